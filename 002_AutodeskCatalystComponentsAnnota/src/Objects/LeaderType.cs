@@ -1,0 +1,13 @@
+namespace Autodesk.Catalyst.Components.Annotations.Objects
+{
+    /// <summary>
+    /// Stored as short; the numbers stay fixed so saved values keep their meaning.
+    /// </summary>
+    public enum LeaderType : short
+    {
+        None = 0,
+        SimpleLine = 1,
+        Elbow = 2,
+        Cone = 3
+    }
+}

@@ -1,0 +1,12 @@
+namespace Autodesk.Catalyst.Components.Annotations.Objects
+{
+    /// <summary>
+    /// Bit flags, so text and image blocks can be combined; zero means unknown.
+    /// </summary>
+    public enum ShapeType : byte
+    {
+        kUseTextBlock = 1 << 0,
+        kUseImageBlock = 1 << 1,
+        kUnknown = 0
+    }
+}

@@ -1,0 +1,19 @@
+using Autodesk.Catalyst.Components.Infrastructure;
+
+namespace Autodesk.Catalyst.Components.Framework.Objects
+{
+    /// <summary>
+    /// Mode of the hotkeys
+    /// </summary>
+    public enum HotKeyMode
+    {
+        /// <summary>
+        /// Activate the hotkey only while pressing
+        /// </summary>
+        HoldMode,
+        /// <summary>
+        /// Toggle the hotkey on/off after press
+        /// </summary>
+        PressMode
+    }
+}

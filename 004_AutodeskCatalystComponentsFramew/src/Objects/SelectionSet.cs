@@ -1,0 +1,85 @@
+using System.Security;
+using System.Collections.Generic;
+
+using Autodesk.Catalyst.Components.Core.Assemblies;
+using Autodesk.Catalyst.Components.Core.Globalization;
+using Autodesk.Catalyst.Components.Core.Localization;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.ExpressionParser;
+using Autodesk.Catalyst.Components.Framework.Events;
+
+namespace Autodesk.Catalyst.Components.Framework.Objects
+{
+    /// <summary>
+    /// A set of Selection objects.
+    /// </summary>
+    public abstract class SelectionSet : PathedObjectSet
+    {
+
+        /// <summary>
+        /// The adorners of the selected objects.
+        /// </summary>
+        protected Dictionary<TypedPathedObject, Adorner> mAdorners;
+        /// <summary>
+        /// The document the selection set belongs to.
+        /// </summary>
+        protected Document mDocument;
+        /// <summary>
+        /// Whether the ribbon context pages are updated from the selection.
+        /// </summary>
+        public static bool selectionBasedRibbonContextPageUpdate = true;
+
+        /// <summary>
+        /// mCanRemove is created in the constructor and has no other use in this base class.
+        /// </summary>
+        private Application mApplication;
+        private Gate mCanRemove;
+
+        /// <summary>
+        /// Gets the unique identifier of the selection set.
+        /// </summary>
+        public abstract string UniqueIdentifier { get; }
+
+        /// <summary>
+        /// Constructs a selection set.
+        /// </summary>
+        /// <param name="application">The application</param>
+        /// <param name="document">The document</param>
+        public SelectionSet(Application application, Document document)
+        {
+            // The adorner dictionary is created empty here so derived sets can add entries without
+            // null checks.
+            mApplication = application;
+            mDocument = document;
+            mCanRemove = new Gate();
+            mAdorners = new Dictionary<TypedPathedObject, Adorner>();
+        }
+
+        /// <summary>
+        /// Adds a selection to the set.
+        /// </summary>
+        /// <param name="selection">The selection to add</param>
+        public virtual void Add(Selection selection)
+        {
+        }
+
+        /// <summary>
+        /// Gets whether this selection will highlight other members of the selection when selected.
+        /// </summary>
+        public virtual bool HighlightSelections
+        {
+            // The base set never highlights, and the setter ignores values; derived sets override
+            // both to change this.
+            get { return false; }
+            set { }
+        }
+
+        /// <summary>
+        /// Gets the application.
+        /// </summary>
+        public Application Application
+        {
+            get { return mApplication; }
+        }
+    }
+}

@@ -1,0 +1,47 @@
+namespace Autodesk.Catalyst.Components.Framework.Objects
+{
+    #region Global Types of Unit Conversions
+
+    public enum LengthUnit
+    {
+        /// <summary>
+        /// Numbering starts at 1, so 0 is not a named unit; Millimeter is 4.
+        /// </summary>
+        InternalLengthUnit = 1,
+        DisplayLengthUnit,
+        CentimeterLengthUnit,
+        MillimeterLengthUnit,
+        MeterLengthUnit,
+        InchLengthUnit,
+        FootLengthUnit,
+        YardLengthUnit,
+        MicronLengthUnit,
+        MilLengthUnit,
+    };
+
+    public enum AngleUnit
+    {
+        /// <summary>
+        /// Also starts at 1: Degree is 3 and Radian is 4.
+        /// </summary>
+        InternalAngleUnit = 1,
+        DisplayAngleUnit,
+        DegreeAngleUnit,
+        RadianAngleUnit
+    };
+
+    #endregion
+
+    /// <summary>
+    /// Enumeration of the unit types.
+    /// </summary>
+    public enum UnitType
+    {
+        /// <summary>
+        /// Starts at 1, so a default zero UnitType has no name.
+        /// </summary>
+        Scalar = 1,     // Scalar unit
+        Angle,          // Angle unit
+        Length          // Length unit
+    };
+}

@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Core.Math;
+
+namespace Autodesk.Catalyst.Components.Interfaces.Display
+{
+    /// <summary>
+	/// Triangle types.
+    /// </summary>
+    public enum TriangleFormat
+    {
+		/// <summary>
+		/// List - Meshes that represent triangle lists.
+		/// </summary>
+        List,
+		/// <summary>
+		/// Strip - Meshes that represent triangle strips.
+		/// </summary>
+        Strip,
+    }
+
+    /// <summary>
+    /// Interface for a TriangleMesh
+    /// </summary>
+    public interface ITriangleMesh : IBaseMesh
+    {
+        /// <summary>
+        /// Gets the type of triangle defined by this mesh.
+        /// </summary>
+        TriangleFormat Format { get;}
+
+        /// <summary>
+		/// Gets whether or not the mesh should render back facing triangles.
+        /// </summary>
+        bool TwoSided { get;}
+
+		/// <summary>
+		/// Gets whether or not the mesh should use the negative winding order to determine front facing.
+		/// </summary>
+        bool FlipWinding { get;}
+    }
+}

@@ -1,0 +1,18 @@
+namespace Autodesk.Catalyst.Components.Interfaces.Framework
+{
+    /// <summary>
+    /// An object notified around migrations.
+    /// </summary>
+    public interface IMigratable
+    {
+        /// <summary>
+        /// Called before the migrations are applied.
+        /// </summary>
+        void OnBeforeMigrations(Migrations m);
+
+        /// <summary>
+        /// Called after the migrations are applied.
+        /// </summary>
+        void OnAfterMigrations(Migrations m);
+    }
+}

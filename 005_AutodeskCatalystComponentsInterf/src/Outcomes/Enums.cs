@@ -1,0 +1,58 @@
+namespace Autodesk.Catalyst.Components.Interfaces.Outcomes
+{
+    /// <summary>
+    /// Kinds of argument and state checks an outcome can report.
+    /// </summary>
+    public enum CheckType
+    {
+        NullObject,
+
+        NullParameter,
+
+        UnexpectedType,
+
+        InvalidValue,
+
+        /// <summary>
+        /// Catch-all when a failure fits none of the above.
+        /// </summary>
+        UnknownError
+    }
+
+    /// <summary>
+    /// Defines the different ways in which the outcome can access help
+    /// </summary>
+    public enum HyperTextReferenceType
+    {
+        /// <summary>
+        /// The help acccessed through a HelpManager
+        /// </summary>
+        HelpKeyword = 0,
+
+        /// <summary>
+        /// The help defined by a URL for retrieving files
+        /// </summary>
+        FilesOnDisk = 1
+    }
+
+    /// <summary>
+    /// Defines the severity of an outcome
+    /// </summary>
+    public enum OutcomeSeverity : byte
+    {
+        /// <summary>
+        /// An error
+        /// </summary>
+        Error = 0x1,
+
+        /// <summary>
+        /// A warning
+        /// </summary>
+        Warning = 0x2,
+
+        /// <summary>
+        /// An information
+        /// </summary>
+        Information = 0x4
+    }
+}

@@ -1,0 +1,25 @@
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Contexts;
+using Autodesk.Catalyst.Talrerex.Components.Dimensions.Objects;
+
+namespace Autodesk.Catalyst.Talrerex.Components.Dimensions.Contexts
+{
+    /// <summary>
+    /// Carries the selected dimensions to whatever builds the context menu; the set is kept as
+    /// passed, not copied.
+    /// </summary>
+    public class ContextMenuDimensionsSource : ContextMenuSource
+    {
+        private PathedObjectSet mDimensions;
+
+        public ContextMenuDimensionsSource(PathedObjectSet dimensions)
+        {
+            mDimensions = dimensions;
+        }
+
+        public PathedObjectSet Dimensions
+        {
+            get { return mDimensions; }
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using Autodesk.Catalyst.Components.Annotations.Objects;
+using Autodesk.Catalyst.Components.Controls.Objects;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.UI;
+using Autodesk.Catalyst.UI.Common.Utility;
+using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
+using Autodesk.Catalyst.Novastar.UI.Commands.Ribbons;
+using Image = Autodesk.Catalyst.Core.Drawing.Image;
+
+namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context
+{
+    /// <summary>
+    /// Builds the contextual ribbon tab shown for label annotations.
+    /// </summary>
+    class LabelContext
+    {
+        internal static RibbonPage Create(ControlContext context, Application application)
+        {
+            ControlDefinitions controlDefinitions = context.ControlDefinitions;
+
+            // The page is registered under the text box context identifier even though it serves
+            // labels.
+            RibbonPage contextualTablAnnotationPage = controlDefinitions.CreateRibbonPage(Globals.RibbonPageTextBoxContext);
+            contextualTablAnnotationPage.Text = Properties.Resources.AnnotationContextGlb;
+            contextualTablAnnotationPage.KeyTip = "A";
+            // The order value positions this tab among the other ribbon pages; it only needs to
+            // stay consistent with the values used by sibling pages.
+            contextualTablAnnotationPage.Order = 1179648;
+            // A contextual page appears only while its context is active, and because it is not
+            // merged it stays a separate tab.
+            contextualTablAnnotationPage.IsContextualPage = true;
+            contextualTablAnnotationPage.IsMergedContextualPage = false;
+
+
+            //create the font group
+            RibbonPageGroup fontgrp = Utility.CreateFontGroup(controlDefinitions, application, "font");
+            fontgrp.Text = Properties.Resources.FontGlb;
+            fontgrp.KeyTip = "FT";
+            contextualTablAnnotationPage.Groups.Add(fontgrp);
+            //create the label style group
+            RibbonPageGroup tableContextualGroup1 = CreateLabelContextGroup(controlDefinitions, application);
+            tableContextualGroup1.Text = Properties.Resources.RibbonGroupLabelStyle;
+            tableContextualGroup1.KeyTip = "LS";
+            contextualTablAnnotationPage.Groups.Add(tableContextualGroup1);
+            //create the size group
+            RibbonPageGroup sizeGroup = AnnotationContext.CreateSizeContextGroup(controlDefinitions, application);
+            tableContextualGroup1.Text = Properties.Resources.RibbonGroupLabelStyle;
+            contextualTablAnnotationPage.Groups.Add(sizeGroup);
+            //create the screen placement group
+            RibbonPageGroup screenPlacementGroup = AnnotationContext.CreateScreenPlacementContextGroup(controlDefinitions, application);
+            screenPlacementGroup.Text = Properties.Resources.RibbonGroupLayer;
+            screenPlacementGroup.KeyTip = "LG";
+            contextualTablAnnotationPage.Groups.Add(screenPlacementGroup);
+            //create the halo gap group
+            RibbonPageGroup haloGapGroup = AnnotationContext.CreateHaloGapContextGroup(controlDefinitions, application);
+            haloGapGroup.Text = Properties.Resources.Halo;
+            haloGapGroup.KeyTip = "HG";
+            contextualTablAnnotationPage.Groups.Add(haloGapGroup);
+
+            return contextualTablAnnotationPage;
+        }
+
+        /// <summary>
+        /// Group holding fill colour, line style, shape gallery and style gallery, in that order on
+        /// the ribbon.
+        /// </summary>
+        private static RibbonPageGroup CreateLabelContextGroup(ControlDefinitions controlDefinitions,
+                                                                 Application application)
+        {
+            RibbonPageGroup pageGroup = controlDefinitions.CreateRibbonPageGroup(Globals.RibbonGroupAnnotationContext);
+            pageGroup.Text = Properties.Resources.RibbonGroupAnnotationStyle;
+
+            //ribbon for fill color start.
+            RibbonControlMenuButton fillColorMenuBtn = Utility.CreateFillMenuBtn(controlDefinitions, application, Globals.CommandFillColor);
+            pageGroup.Controls.Add(fillColorMenuBtn);
+
+            //ribbon for line color start.
+            RibbonControlMenuButton lineMenuBtn = Utility.CreateLineMenuBtn(controlDefinitions, application, Globals.LineStyle, true);
+            pageGroup.Controls.Add(lineMenuBtn);
+
+            //ribbon for Shape gallary
+            pageGroup.Controls.Add(AnnotationContext.CreateShapeGallery(controlDefinitions, application));
+
+            //ribbon for Style gallary
+            pageGroup.Controls.Add(Autodesk.Catalyst.Novastar.UI.Commands.Ribbons.Utility.CreateStyleGallery(controlDefinitions, application));
+
+            return pageGroup;
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Drawing;
+
+namespace Autodesk.Catalyst.UI.Controls.Utility
+{
+    /// <summary>
+    /// Provides system.drawing utility methods.
+    /// </summary>
+    public class ImageHelp
+    {
+        /// <summary>
+        /// Converts a system.drawing bitmap item to an icon item.
+        /// </summary>
+        /// <param name="bitmap">The bitmap item to convert.</param>
+        /// <returns>The image as an icon.</returns>
+        public static Icon FromBitmapToIcon(Bitmap bitmap)
+        {
+            if (bitmap == null)
+            {
+                return null;
+            }
+
+            // GetHicon creates an unmanaged icon handle, and Icon.FromHandle does not take
+            // ownership, so the handle is not released when the Icon is disposed.
+            IntPtr handle = bitmap.GetHicon();
+            Icon icon = Icon.FromHandle(handle);
+            return icon;
+        }
+
+        /// <summary>
+        /// Converts a system.drawing Icon to a bitmap item
+        /// </summary>
+        /// <param name="icon">The system.drawing icon item to convert.</param>
+        /// <param name="sz">The size of the icon to get.</param>
+        public static Bitmap GetBitmapFromIcon(Icon icon, System.Drawing.Size sz)
+        {
+            if (icon == null)
+            {
+                return null;
+            }
+            // Any failure to build the requested size is swallowed and reported as null, the same
+            // as a null icon.
+            try
+            {
+                // Picks the icon image closest to the requested size from those the icon holds.
+                Icon bitIcon = new Icon(icon, sz);
+                if (bitIcon != null)
+                {
+                    return bitIcon.ToBitmap();
+                }
+            }
+            catch (Exception)
+            { }
+            return null;
+        }
+    }
+}
