@@ -5,8 +5,6 @@ using System.Windows.Markup;
 using System.Windows.Forms;
 using System.Windows.Media;
 using System.Windows;
-using Autodesk.Catalyst.Components.Core.Graphics;
-using ag = Autodesk.Catalyst.Components.Core.Graphics;
 
 namespace Autodesk.Catalyst.Components.Core.Utility
 {

@@ -1,0 +1,17 @@
+namespace Autodesk.Catalyst.Components.Core.Math
+{
+	/// <summary>
+	/// A parametric curve: a parameter t maps to a point in space.
+	/// </summary>
+	public abstract class Curve3d : Entity3d
+	{
+		public abstract Point3d evalPoint(double param);
+
+		/// <summary>
+		/// The parameter of the point of the curve nearest to pnt.
+		/// </summary>
+		public abstract double paramOf(Point3d pnt, Tol tol);
+
+		public abstract Point3d closestPointTo(Point3d pnt, Tol tol);
+	}
+}

@@ -1,0 +1,17 @@
+namespace Autodesk.Catalyst.Components.Core.Utility
+{
+	/// <summary>
+	/// A set of paths; two paths with the same elements count as one.
+	/// </summary>
+	public class PathedObjectSet : Set<PathedObject>
+	{
+	}
+
+	/// <summary>
+	/// A set of typed paths to T.
+	/// </summary>
+	public class TypedPathedObjectSet<T> : Set<TypedPathedObject<T, T>>
+		where T : class
+	{
+	}
+}

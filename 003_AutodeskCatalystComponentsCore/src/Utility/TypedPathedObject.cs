@@ -1,0 +1,54 @@
+using System;
+
+namespace Autodesk.Catalyst.Components.Core.Utility
+{
+	/// <summary>
+	/// A path whose elements are TNode and whose leaf is TLeaf.
+	/// </summary>
+	public class TypedPathedObject<TNode, TLeaf> : PathedObject
+		where TNode : class
+		where TLeaf : class
+	{
+		public TypedPathedObject()
+		{
+		}
+
+		public TypedPathedObject(TLeaf obj)
+			: base(obj)
+		{
+		}
+
+		public TypedPathedObject(PathedObject src)
+			: base(src)
+		{
+		}
+
+		public new TLeaf Object
+		{
+			get { return base.Object as TLeaf; }
+		}
+
+		public new TNode First
+		{
+			get { return base.First as TNode; }
+		}
+
+		public void Push(TNode obj)
+		{
+			base.Push(obj);
+		}
+
+		public new TNode Pop()
+		{
+			return base.Pop() as TNode;
+		}
+
+		public new TNode[] ToArray()
+		{
+			TNode[] result = new TNode[mPath.Count];
+			for (int i = 0; i < mPath.Count; i++)
+				result[i] = mPath[i] as TNode;
+			return result;
+		}
+	}
+}
