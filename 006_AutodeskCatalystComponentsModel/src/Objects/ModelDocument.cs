@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Core;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Interfaces.Types;
+using Autodesk.Catalyst.Components.Body.Objects;
+
+namespace Autodesk.Catalyst.Components.Model.Objects
+{
+    /// <summary>
+    /// A document that holds a 3D model: its sheets show the model through cameras, its component
+    /// definitions and instances make up the assembly tree, and its table views list the parts.
+    /// </summary>
+    public class ModelDocument : Document
+    {
+        #region Fields
+
+        private StorageObjectHandle<TableViews> mTableViews;
+        private bool mIsOpening;
+        private bool mWorldOriginVisible = true;
+
+        #endregion
+
+        #region Construction
+
+        /// <summary>
+        /// Used when loading, and by the document type when a new document is made.
+        /// </summary>
+        public ModelDocument(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+
+        #endregion
+
+        #region Sheets and windows
+
+        /// <summary>
+        /// The active sheet when it is a model sheet, else null.
+        /// </summary>
+        public ModelSheet ActiveModelSheet
+        {
+            get { return ActiveSheet as ModelSheet; }
+        }
+
+        /// <summary>
+        /// The default window when it shows the model, else null.
+        /// </summary>
+        public ModelWindow DefaultModelWindow
+        {
+            get { return DefaultWindow as ModelWindow; }
+        }
+
+        /// <summary>
+        /// The top instance of the active 3D sheet's model, the one the browser shows as the root.
+        /// </summary>
+        public ComponentInstance ActiveComponentInstance
+        {
+            get
+            {
+                ModelSheet3D sheet = ActiveModelSheet as ModelSheet3D;
+                if (sheet == null || sheet.Model == null)
+                    return null;
+                return sheet.Model.ComponentInstance;
+            }
+        }
+
+        /// <summary>
+        /// The definition that holds the active 3D sheet's model.
+        /// </summary>
+        public ComponentDefinition GetTopLevelComponentDefinition()
+        {
+            ModelSheet3D sheet = ActiveModelSheet as ModelSheet3D;
+            if (sheet == null || sheet.Model == null)
+                return null;
+            return sheet.Model.ComponentDefinition;
+        }
+
+        /// <summary>
+        /// A new document shows its model on a 3D sheet.
+        /// </summary>
+        public override Sheet CreateSheet()
+        {
+            return new ModelSheet3D(this);
+        }
+
+        /// <summary>
+        /// Makes a new, empty component definition of this document. Documents of a kind that
+        /// keeps more with each definition make their own kind.
+        /// </summary>
+        public virtual ComponentDefinition CreateComponentDefinition()
+        {
+            return new ComponentDefinition(this);
+        }
+
+        #endregion
+
+        #region State
+
+        /// <summary>
+        /// True while the document is being opened from a file.
+        /// </summary>
+        public bool IsOpening
+        {
+            get { return mIsOpening; }
+            set { mIsOpening = value; }
+        }
+
+        /// <summary>
+        /// Shows or hides the marker of the world origin of every 3D sheet and returns whether it
+        /// was shown before.
+        /// </summary>
+        public bool HideShowWorldOrigin(bool show)
+        {
+            bool wasShown = mWorldOriginVisible;
+            mWorldOriginVisible = show;
+            foreach (Sheet sheet in Sheets)
+            {
+                ModelSheet3D sheet3D = sheet as ModelSheet3D;
+                if (sheet3D != null && sheet3D.ActiveGrid != null)
+                {
+                    sheet3D.ActiveGrid.Axis = show;
+                }
+            }
+            return wasShown;
+        }
+
+        #endregion
+
+        #region Table views
+
+        /// <summary>
+        /// The table views of the document, such as parts lists, in the order they were added.
+        /// The collection is made on first use.
+        /// </summary>
+        public TableViews TableViews
+        {
+            get
+            {
+                if (mTableViews == null || mTableViews.Target == null)
+                {
+                    mTableViews = new TableViews(this);
+                }
+                return mTableViews;
+            }
+        }
+
+        #endregion
+
+        #region Overridable behaviour
+
+        /// <summary>
+        /// Marks an object whose source went missing. The plain model document highlights it.
+        /// </summary>
+        public virtual void HighlightSickObject(PathedObject pathedobj)
+        {
+            HighlightSet.Add(pathedobj);
+        }
+
+        public virtual void UnHighlightSickObject(PathedObject pathedobj)
+        {
+            HighlightSet.Remove(pathedobj);
+        }
+
+        /// <summary>
+        /// The style new objects of the given type take. The plain model document has no styles.
+        /// </summary>
+        public virtual IStyleHandle GetDefaultStyleHandle(Type styleOwnertype)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The bodies that replace those of the instance at the given path. The plain model
+        /// document keeps no overrides.
+        /// </summary>
+        public virtual Bodies GetBodyOverridesForPath(PathedObject absolutePath)
+        {
+            return null;
+        }
+
+        #endregion
+
+        #region Storage
+
+        protected override void OnPreLoad()
+        {
+            mIsOpening = true;
+            base.OnPreLoad();
+        }
+
+        protected override void OnPostLoad()
+        {
+            base.OnPostLoad();
+            mIsOpening = false;
+        }
+
+        public override void Save(IStorageContext context)
+        {
+            context.CurrentStream.PushBase("Document");
+            base.Save(context);
+            context.CurrentStream.PopBase();
+
+            context.CurrentStream.SaveHandle("TableViews", mTableViews);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            ulong version = context.CurrentObject.StorageObjectVersion;
+            context.CurrentStream.PushBase("Document");
+            base.Load(context);
+            context.CurrentStream.PopBase();
+
+            if (version == 0)
+            {
+                context.CurrentStream.LoadHandle("TableViews", out mTableViews);
+            }
+        }
+
+        #endregion
+    }
+}
