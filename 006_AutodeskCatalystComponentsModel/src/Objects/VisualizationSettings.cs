@@ -1,5 +1,5 @@
 using System;
-using Autodesk.Catalyst.Components.Display.Common;
+using System.Drawing;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
