@@ -1,0 +1,390 @@
+using System;
+using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Scene;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Display;
+using Autodesk.Catalyst.Components.Interfaces.Framework;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Interfaces.Types;
+
+namespace Autodesk.Catalyst.Components.Model.Objects
+{
+    /// <summary>
+    /// One place of an instance in the assembly tree, given by the path of instances from the top
+    /// instance of the model down to it, with the values the instance has there and nowhere else.
+    /// A scene path reaches the same place through the display nodes: each instance is followed by
+    /// its child definition and that definition's instances.
+    /// </summary>
+    public class ComponentInstanceOccurrence : StorageObject, IComponentInstanceOccurrence
+    {
+        private StorageObjectHandle<ComponentInstance> mComponentInstance;
+        private PathedObject mPath;
+        private Dictionary<string, object> mValues = new Dictionary<string, object>();
+        private bool mSuspend;
+
+        public ComponentInstanceOccurrence(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+
+        /// <summary>
+        /// The occurrence of the instance at the given occurrence path.
+        /// </summary>
+        public ComponentInstanceOccurrence(ComponentInstance componentInstance, PathedObject occurrencePath)
+            : base(componentInstance._StorageProvider)
+        {
+            mComponentInstance = componentInstance;
+            mPath = new PathedObject(occurrencePath);
+        }
+
+        #region Properties
+
+        public ComponentInstance ComponentInstance
+        {
+            get { return mComponentInstance; }
+        }
+
+        IComponentInstance IComponentInstanceOccurrence.ComponentInstance
+        {
+            get { return ComponentInstance as IComponentInstance; }
+        }
+
+        /// <summary>
+        /// The instances from the top of the model down to this one.
+        /// </summary>
+        public PathedObject Path
+        {
+            get { return mPath; }
+        }
+
+        public ModelDocument Document
+        {
+            get { return ComponentInstance != null ? ComponentInstance.Document : null; }
+        }
+
+        /// <summary>
+        /// While suspended, the occurrence's values don't reach the graphics.
+        /// </summary>
+        public bool Suspend
+        {
+            get { return mSuspend; }
+            set { mSuspend = value; }
+        }
+
+        public bool HasValues
+        {
+            get { return mValues.Count > 0; }
+        }
+
+        #endregion
+
+        #region Values
+
+        public bool TryGetValue(string traitName, out object value)
+        {
+            return mValues.TryGetValue(traitName, out value);
+        }
+
+        public void SetValue(string traitName, object value)
+        {
+            mValues[traitName] = value;
+        }
+
+        public void RemoveValue(string traitName)
+        {
+            mValues.Remove(traitName);
+        }
+
+        #endregion
+
+        #region Paths
+
+        /// <summary>
+        /// The occurrence path of a scene path: only its instances, in order.
+        /// </summary>
+        public static PathedObject ConvertComponentScenePathToOccurrence(PathedObject scenePath)
+        {
+            PathedObject occurrencePath = new PathedObject();
+            if (scenePath == null)
+                return occurrencePath;
+            foreach (object item in scenePath)
+            {
+                if (item is ComponentInstance)
+                    occurrencePath.Push(item);
+            }
+            return occurrencePath;
+        }
+
+        /// <summary>
+        /// Like ConvertComponentScenePathToOccurrence, for any path that holds instances, such as
+        /// a storage path that also holds the document.
+        /// </summary>
+        public static PathedObject ConvertGenericPathedObjectToOccurrence(PathedObject pathedObject)
+        {
+            return ConvertComponentScenePathToOccurrence(pathedObject);
+        }
+
+        /// <summary>
+        /// The scene path of an occurrence path: each instance followed by its child definition,
+        /// and, before the next instance, that definition's instances.
+        /// </summary>
+        public static PathedObject ConvertOccurrenceToComponentScenePath(PathedObject occurrencePath)
+        {
+            PathedObject scenePath = new PathedObject();
+            if (occurrencePath == null)
+                return scenePath;
+            bool first = true;
+            foreach (object item in occurrencePath)
+            {
+                ComponentInstance instance = item as ComponentInstance;
+                if (instance == null)
+                    continue;
+                if (!first && instance.Parent != null)
+                    scenePath.Push(instance.Parent.ReferencedComponentInstances);
+                scenePath.Push(instance);
+                if (instance.Child != null)
+                    scenePath.Push(instance.Child);
+                first = false;
+            }
+            // The path ends at the last instance, not at its definition.
+            if (scenePath.Length > 0 && !(scenePath.Object is ComponentInstance))
+                scenePath.Pop();
+            return scenePath;
+        }
+
+        /// <summary>
+        /// The path of scene graph nodes that shows the objects of the scene path: the graphics of
+        /// each object that has any.
+        /// </summary>
+        public static NodePath ConvertScenePathToRelativeNodePath(PathedObject scenePath)
+        {
+            NodePath nodePath = new NodePath();
+            if (scenePath == null)
+                return nodePath;
+            foreach (object item in scenePath)
+            {
+                IDisplayNode displayNode = item as IDisplayNode;
+                Node node = displayNode != null ? displayNode.GraphicsCache as Node : null;
+                if (node != null)
+                    nodePath.Add(node);
+            }
+            return nodePath;
+        }
+
+        /// <summary>
+        /// The occurrence manager for a path: that of the definition of the top instance on it.
+        /// </summary>
+        public static ComponentInstanceOccurrenceManager GetComponentInstanceOccurrenceManager(PathedObject path)
+        {
+            if (path == null)
+                return null;
+            foreach (object item in path)
+            {
+                ComponentInstance instance = item as ComponentInstance;
+                if (instance != null)
+                {
+                    ModelDocument document = instance.Document;
+                    ComponentInstance top = document != null ? document.ActiveComponentInstance : null;
+                    if (top != null && top.Child != null)
+                        return top.Child.ComponentInstanceOccurrenceManager;
+                    return instance.Child != null ? instance.Child.ComponentInstanceOccurrenceManager : null;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// True when the instance at the end of the path has an occurrence there, which is handed
+        /// out.
+        /// </summary>
+        public static bool IsCIO(PathedObject path, out ComponentInstanceOccurrence occurrence)
+        {
+            occurrence = null;
+            ComponentInstanceOccurrenceManager manager = GetComponentInstanceOccurrenceManager(path);
+            if (manager == null)
+                return false;
+            occurrence = manager.FindOccurrence(path) as ComponentInstanceOccurrence;
+            return occurrence != null;
+        }
+
+        /// <summary>
+        /// Shows the bodies of the occurrence at the path again: removes the bodies it was given in
+        /// place of its own.
+        /// </summary>
+        public static void ShowBodies(ComponentInstance instance, PathedObject path)
+        {
+            ComponentInstanceOccurrence occurrence;
+            if (instance != null && IsCIO(path, out occurrence))
+            {
+                occurrence.RemoveValue(ComponentInstanceTraitName.Bodies);
+            }
+        }
+
+        #endregion
+
+        #region Storage
+
+        public override void Save(IStorageContext context)
+        {
+            context.CurrentStream.SaveHandle("ComponentInstance", mComponentInstance);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            if (context.CurrentObject.StorageObjectVersion == 0)
+            {
+                context.CurrentStream.LoadHandle("ComponentInstance", out mComponentInstance);
+            }
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// The occurrences below a top definition that have values of their own, found by their
+    /// occurrence paths.
+    /// </summary>
+    public class ComponentInstanceOccurrenceManager : IComponentInstanceOccurrenceManager
+    {
+        private ComponentDefinition mOwner;
+        private List<ComponentInstanceOccurrence> mOccurrences = new List<ComponentInstanceOccurrence>();
+        private int mSuspendCount;
+
+        public ComponentInstanceOccurrenceManager(ComponentDefinition owner)
+        {
+            mOwner = owner;
+        }
+
+        public ComponentDefinition Owner
+        {
+            get { return mOwner; }
+        }
+
+        public IComponentInstanceOccurrence[] Occurrences
+        {
+            get { return mOccurrences.ToArray(); }
+        }
+
+        public IComponentInstanceOccurrence FindOccurrence(PathedObject pathedObj)
+        {
+            PathedObject key = ComponentInstanceOccurrence.ConvertComponentScenePathToOccurrence(pathedObj);
+            foreach (ComponentInstanceOccurrence occurrence in mOccurrences)
+            {
+                if (SamePath(occurrence.Path, key))
+                    return occurrence;
+            }
+            return null;
+        }
+
+        public IComponentInstanceOccurrence GetOccurrence(PathedObject pathedObj)
+        {
+            return FindOccurrence(pathedObj);
+        }
+
+        public IComponentInstanceOccurrence MakeOccurrence(PathedObject pathedObj)
+        {
+            ComponentInstance instance = pathedObj != null ? pathedObj.Object as ComponentInstance : null;
+            return instance != null ? CreateOccurrence(instance, pathedObj) : null;
+        }
+
+        /// <summary>
+        /// The occurrence of the instance at the path, made when there is none.
+        /// </summary>
+        public ComponentInstanceOccurrence CreateOccurrence(ComponentInstance instance, PathedObject path)
+        {
+            ComponentInstanceOccurrence occurrence = FindOccurrence(path) as ComponentInstanceOccurrence;
+            if (occurrence == null)
+            {
+                occurrence = new ComponentInstanceOccurrence(instance, ComponentInstanceOccurrence.ConvertComponentScenePathToOccurrence(path));
+                occurrence.Suspend = mSuspendCount > 0;
+                mOccurrences.Add(occurrence);
+            }
+            return occurrence;
+        }
+
+        public void RemoveOccurrence(IComponentInstanceOccurrence icio)
+        {
+            mOccurrences.Remove(icio as ComponentInstanceOccurrence);
+        }
+
+        /// <summary>
+        /// An occurrence is needed where an instance is reached through an instance of a definition
+        /// that is placed more than once, since only there can one place differ from another.
+        /// </summary>
+        public bool IsOccurrenceNecessary(PathedObject pathedObj)
+        {
+            PathedObject path = ComponentInstanceOccurrence.ConvertComponentScenePathToOccurrence(pathedObj);
+            return path.Length > 1;
+        }
+
+        public PathedObject ConvertToPathedComponentInstance(IComponentInstance iCI)
+        {
+            ComponentInstance target = iCI as ComponentInstance;
+            Dictionary<ComponentInstance, List<PathedObject>> paths = new Dictionary<ComponentInstance, List<PathedObject>>();
+            PathedObject start = new PathedObject();
+            CollectComponentInstances(mOwner.ReferencedComponentInstances, ref start, ref paths);
+            List<PathedObject> found;
+            if (target != null && paths.TryGetValue(target, out found) && found.Count > 0)
+                return found[0];
+            return null;
+        }
+
+        public void Suspend()
+        {
+            if (mSuspendCount++ == 0)
+            {
+                foreach (ComponentInstanceOccurrence occurrence in mOccurrences)
+                    occurrence.Suspend = true;
+            }
+        }
+
+        public void Resume()
+        {
+            if (mSuspendCount > 0 && --mSuspendCount == 0)
+            {
+                foreach (ComponentInstanceOccurrence occurrence in mOccurrences)
+                    occurrence.Suspend = false;
+            }
+        }
+
+        /// <summary>
+        /// Walks the instances below, depth first, and lists for each instance the occurrence
+        /// paths it is reached by, each starting with the given path. The given path is the same
+        /// on return.
+        /// </summary>
+        public static void CollectComponentInstances(ComponentInstances instances, ref PathedObject path,
+            ref Dictionary<ComponentInstance, List<PathedObject>> instanceToPaths)
+        {
+            if (instances == null)
+                return;
+            foreach (ComponentInstance instance in instances)
+            {
+                path.Push(instance);
+                List<PathedObject> paths;
+                if (!instanceToPaths.TryGetValue(instance, out paths))
+                {
+                    paths = new List<PathedObject>();
+                    instanceToPaths[instance] = paths;
+                }
+                paths.Add(new PathedObject(path));
+                if (instance.Child != null)
+                    CollectComponentInstances(instance.Child.ReferencedComponentInstances, ref path, ref instanceToPaths);
+                path.Pop();
+            }
+        }
+
+        private static bool SamePath(PathedObject a, PathedObject b)
+        {
+            if (a.Length != b.Length)
+                return false;
+            for (int i = 0; i < a.Length; i++)
+            {
+                if (!ReferenceEquals(a[i], b[i]))
+                    return false;
+            }
+            return true;
+        }
+    }
+}
