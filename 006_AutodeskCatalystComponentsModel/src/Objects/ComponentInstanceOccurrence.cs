@@ -160,15 +160,18 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         /// </summary>
         public static NodePath ConvertScenePathToRelativeNodePath(PathedObject scenePath)
         {
-            NodePath nodePath = new NodePath();
+            NodePath nodePath = null;
             if (scenePath == null)
-                return nodePath;
+                return null;
             foreach (object item in scenePath)
             {
                 IDisplayNode displayNode = item as IDisplayNode;
                 Node node = displayNode != null ? displayNode.GraphicsCache as Node : null;
-                if (node != null)
-                    nodePath.Add(node);
+                if (node == null)
+                    continue;
+                if (nodePath == null)
+                    nodePath = new NodePath(((StorageObject)item)._StorageProvider);
+                nodePath.PushLast(node);
             }
             return nodePath;
         }
