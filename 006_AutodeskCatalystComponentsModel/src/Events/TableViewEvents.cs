@@ -1,7 +1,7 @@
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Model.PlugIn;
+using static Autodesk.Catalyst.Components.Model.PlugIn;
 
 namespace Autodesk.Catalyst.Components.Model.Events
 {

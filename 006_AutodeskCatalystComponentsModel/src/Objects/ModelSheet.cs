@@ -12,7 +12,7 @@ using Autodesk.Catalyst.Components.Interfaces.Services;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Model.Graphics;
-using Autodesk.Catalyst.Components.Model.PlugIn;
+using static Autodesk.Catalyst.Components.Model.PlugIn;
 
 namespace Autodesk.Catalyst.Components.Model.Objects
 {
