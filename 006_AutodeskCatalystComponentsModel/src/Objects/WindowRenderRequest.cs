@@ -18,6 +18,8 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     public class WindowRenderRequest : ModelRenderRequest
     {
         ModelWindow mWindow; // to get to camera
+
+        public ModelWindow ModelWindow { get { return mWindow; } }
         private DisplayList mRenderDisplayList;
         private bool mbBiasSpeed;
         bool mbEnableStunningRender;
