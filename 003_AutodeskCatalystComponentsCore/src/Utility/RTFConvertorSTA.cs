@@ -46,7 +46,7 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 		private static RichTextBox LoadAll()
 		{
 			RichTextBox box = Load();
-			box.SelectAll();
+			box.Select(0, box.TextLength);
 			return box;
 		}
 
@@ -58,9 +58,9 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 			RichTextBox box = LoadFirst();
 			Font font = box.SelectionFont;
 			Color color = box.SelectionColor;
-			box.SelectAll();
+			box.Select(0, box.TextLength);
 			box.SelectedText = Text ?? String.Empty;
-			box.SelectAll();
+			box.Select(0, box.TextLength);
 			if (font != null)
 				box.SelectionFont = font;
 			box.SelectionColor = color;

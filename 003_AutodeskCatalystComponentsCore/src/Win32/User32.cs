@@ -1,3 +1,5 @@
+using System;
+using System.Drawing;
 using System.Runtime.InteropServices;
 
 namespace Autodesk.Catalyst.Components.Core.Win32
@@ -9,5 +11,96 @@ namespace Autodesk.Catalyst.Components.Core.Win32
 	{
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		public static extern int SendMessage(nint hWnd, int msg, int wParam, int lParam);
+
+		[DllImport("user32.dll", CharSet = CharSet.Auto)]
+		public static extern bool PostMessage(nint hWnd, uint msg, int wParam, int lParam);
+
+		[DllImport("user32.dll", CharSet = CharSet.Auto)]
+		public static extern bool PeekMessage(ref MSG msg, nint hWnd, uint filterMin, uint filterMax, uint removeMessage);
+
+		[DllImport("user32.dll")]
+		public static extern nint GetActiveWindow();
+
+		[DllImport("user32.dll")]
+		public static extern bool SetForegroundWindow(nint hWnd);
+
+		[DllImport("user32.dll")]
+		public static extern nint WindowFromPoint(Point point);
+
+		[DllImport("user32.dll")]
+		public static extern bool SetWindowPos(nint hWnd, nint hWndInsertAfter, int x, int y, int cx, int cy, uint flags);
+
+		[DllImport("user32.dll")]
+		public static extern nint GetParent(nint hWnd);
+
+		[DllImport("user32.dll")]
+		public static extern nint GetWindowDC(nint hWnd);
+
+		[DllImport("user32.dll")]
+		public static extern int ReleaseDC(nint hWnd, nint hDC);
+
+		[DllImport("user32.dll")]
+		public static extern bool GetIconInfo(nint hIcon, ref IconInfo iconInfo);
+
+		[DllImport("user32.dll")]
+		public static extern nint CreateIconIndirect(ref IconInfo iconInfo);
+	}
+
+	/// <summary>
+	/// Entry points of gdi32.dll.
+	/// </summary>
+	public static class Gdi32
+	{
+		[DllImport("gdi32.dll")]
+		public static extern bool DeleteObject(nint hObject);
+	}
+
+	/// <summary>
+	/// Entry points of kernel32.dll.
+	/// </summary>
+	public static class Kernel32
+	{
+		[DllImport("kernel32.dll", SetLastError = true)]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool GlobalMemoryStatusEx([In, Out] MEMORYSTATUSEX buffer);
+	}
+
+	/// <summary>
+	/// The native memory status record; dwLength is set to its size as the call requires.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+	public class MEMORYSTATUSEX
+	{
+		public uint dwLength;
+		public uint dwMemoryLoad;
+		public ulong ullTotalPhys;
+		public ulong ullAvailPhys;
+		public ulong ullTotalPageFile;
+		public ulong ullAvailPageFile;
+		public ulong ullTotalVirtual;
+		public ulong ullAvailVirtual;
+		public ulong ullAvailExtendedVirtual;
+
+		public MEMORYSTATUSEX()
+		{
+			dwLength = (uint)Marshal.SizeOf(typeof(MEMORYSTATUSEX));
+		}
+	}
+
+	public enum WindowMessages : uint
+	{
+		WM_KEYFIRST = 0x0100,
+		WM_KEYDOWN = 0x0100,
+		WM_KEYLAST = 0x0109,
+	}
+
+	public enum VirtualKeys : uint
+	{
+		ESCAPE = 0x1B,
+	}
+
+	public enum PeekMessageType : uint
+	{
+		PM_REMOVE = 0x0001,
 	}
 }
