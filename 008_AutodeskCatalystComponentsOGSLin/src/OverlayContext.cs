@@ -1,4 +1,3 @@
-using std;
 using OGSDevices = OGS.Devices;
 using OGSGraphics = OGS.Graphics;
 

@@ -6,6 +6,9 @@ namespace SketchUpServer {
 
 	[XmlRoot("MeshMaterial")]
 	public class SketchUpMaterial {
+		/// <summary>
+		/// Channels feed Color.FromArgb, which throws for values outside 0..255.
+		/// </summary>
 		[XmlAttribute("R")]
 		public int R;
 		[XmlAttribute("G")]

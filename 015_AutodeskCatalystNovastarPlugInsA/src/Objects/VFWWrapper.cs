@@ -29,7 +29,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.AVI.Objects
                 return;
             }
 
-            mVFWInterfaceType = Type.GetTypeFromCLSID(mVFWInterfaceCLSID);
+            // The server registered under this CLSID is the Video for Windows stand-in, which carries
+            // the same GUID; it is bound directly, as COM activation is not to be had here.
+            mVFWInterfaceType = typeof(VideoForWindows.VFWInterface);
             mVFWInterfaceObj = Activator.CreateInstance(mVFWInterfaceType);
         }
 
