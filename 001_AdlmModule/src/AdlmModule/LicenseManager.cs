@@ -69,6 +69,15 @@ namespace AdlmModule
 
             return value;
         }
+        /// <summary>
+        /// Logs a status code and returns it unchanged.
+        /// </summary>
+        public static int Log(string message, int value)
+        {
+            Log(message, value.ToString());
+            return value;
+        }
+
         public static void Log(string message)
         {
             if (writeLog)
