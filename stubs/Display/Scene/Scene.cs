@@ -1,0 +1,355 @@
+// Stand-in for the renderer: a scene holds the top group of its graph, its view, lighting, clip planes
+// and options, and answers bounds from the geometry it was given. Nothing is drawn: a compiled
+// display list is empty and a pick finds nothing.
+
+using System;
+using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Common;
+using Autodesk.Catalyst.Components.Display.Renderer;
+using Autodesk.Catalyst.Components.Display.Scene.Resolve;
+using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
+using Autodesk.Catalyst.Components.Interfaces.Display;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Interfaces.Types;
+using DisplayAttributes = Autodesk.Catalyst.Components.Display.Attributes.Attributes;
+
+namespace Autodesk.Catalyst.Components.Display.Scene
+{
+    public class Scene : StorageObject, IDisposable
+    {
+        private Group mTopNode;
+        private View mView;
+        private Lighting mLighting;
+        private readonly RealisticOptions mRealisticOptions = new RealisticOptions();
+        private readonly List<object> mClipPlaneList = new List<object>();
+        private readonly Dictionary<Guid, AttributeGroup> mAttributeGroups = new Dictionary<Guid, AttributeGroup>();
+        private readonly Dictionary<byte, bool> mRealisticLayers = new Dictionary<byte, bool>();
+        private Vector3d mOrientationFront = Vector3d.kAxisMY;
+        private Vector3d mOrientationUp = Vector3d.kAxisZ;
+        private bool mOrientationSet;
+        private bool mResolvedGraphInitialized;
+        private uint mLastObjectId;
+
+        public Scene(IStorageProvider provider)
+            : base(provider)
+        {
+            Initialize();
+        }
+
+        public Scene(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+            Initialize();
+        }
+
+        private void Initialize()
+        {
+            mTopNode = new Group(_StorageProvider);
+            mTopNode.OwnerScene = this;
+            mView = new View(_StorageProvider);
+            mLighting = new Lighting(_StorageProvider);
+        }
+
+        public Group TopNode
+        {
+            get { return mTopNode; }
+        }
+
+        public View View
+        {
+            get { return mView; }
+        }
+
+        public Lighting Lighting
+        {
+            get { return mLighting; }
+        }
+
+        public RealisticOptions RealisticOptions
+        {
+            get { return mRealisticOptions; }
+        }
+
+        /// <summary>
+        /// The clip planes and clip-plane sets that clip the whole scene.
+        /// </summary>
+        public List<object> ClipPlaneList
+        {
+            get { return mClipPlaneList; }
+        }
+
+        public Vector3d OrientationFront
+        {
+            get { return mOrientationFront; }
+            set { mOrientationFront = value; mOrientationSet = true; }
+        }
+
+        public Vector3d OrientationUp
+        {
+            get { return mOrientationUp; }
+            set { mOrientationUp = value; mOrientationSet = true; }
+        }
+
+        /// <summary>
+        /// True until the orientation has been set once.
+        /// </summary>
+        public bool NeedsOrientationInialization
+        {
+            get { return !mOrientationSet; }
+        }
+
+        public bool RenderCulling { get; set; }
+
+        /// <summary>
+        /// A new object id, unique in this scene.
+        /// </summary>
+        public uint UniqueInstantiableObjectId
+        {
+            get { return ++mLastObjectId; }
+        }
+
+        /// <summary>
+        /// The root of the resolved tree: one tree node per path through the graph, rebuilt on each
+        /// read.
+        /// </summary>
+        public TreeNode TreeNode
+        {
+            get { return TreeNode.Resolve(mTopNode, null); }
+        }
+
+        public bool IsSceneResolvedGraphInitialized
+        {
+            get { return mResolvedGraphInitialized; }
+        }
+
+        /// <summary>
+        /// Prepares the graph for the renderer; true when a display list is not needed.
+        /// </summary>
+        public bool InitResolvedGraph(Renderer.Renderer renderer)
+        {
+            mResolvedGraphInitialized = true;
+            return false;
+        }
+
+        public void ShutdownResolvedGraph(Renderer.Renderer renderer)
+        {
+            mResolvedGraphInitialized = false;
+        }
+
+        public DisplayList CompileDisplay()
+        {
+            return CompileDisplay(true);
+        }
+
+        /// <summary>
+        /// The list of what is to be drawn: this stand-in draws nothing, so it holds only the scene.
+        /// </summary>
+        public DisplayList CompileDisplay(bool needsList)
+        {
+            DisplayList list = new DisplayList(this);
+            return list;
+        }
+
+        public Bounds ComputeBounds(bool visibleOnly)
+        {
+            return ComputeBounds(visibleOnly, false);
+        }
+
+        public Bounds ComputeBounds(bool visibleOnly, bool includeOverlays)
+        {
+            return mTopNode.Bounds;
+        }
+
+        /// <summary>
+        /// The bounds of the given tree nodes (all of the scene when none), in a frame whose third
+        /// axis is the direction; added to the given bounds when there are some.
+        /// </summary>
+        public Bounds ComputeOrientedBounds(Vector3d direction, bool visibleOnly, bool includeOverlays, Bounds bounds, List<TreeNode> nodes, bool useTransforms, bool fast)
+        {
+            Bounds result = bounds == null ? new Bounds(_StorageProvider) : new Bounds(bounds);
+            if (nodes == null || nodes.Count == 0)
+            {
+                result.Add(mTopNode.Bounds);
+            }
+            else
+            {
+                foreach (TreeNode node in nodes)
+                {
+                    result.Add(node.WorldBounds);
+                }
+            }
+            Vector3d z = direction.normal();
+            Vector3d x = z.crossProduct(z.isParallelTo(Vector3d.kAxisZ) ? Vector3d.kAxisX : Vector3d.kAxisZ).normal();
+            result.SetDirections(x, z.crossProduct(x).normal(), z);
+            return result;
+        }
+
+        public PickList Pick(int x, int y, double tolerance)
+        {
+            return new PickList();
+        }
+
+        public PickList Pick(PathedObject scope, int x, int y, double tolerance)
+        {
+            return new PickList();
+        }
+
+        /// <summary>
+        /// The world point of a point given in the space of the last node of the path.
+        /// </summary>
+        public Point3d TransformViewportPointToWorld(object[] path, Point3d point)
+        {
+            Matrix3d toWorld = Matrix3d.Identity;
+            if (path != null)
+            {
+                foreach (object element in path)
+                {
+                    Node node = element as Node;
+                    if (node != null)
+                    {
+                        toWorld = toWorld * node.Attributes.Transform;
+                    }
+                }
+            }
+            return toWorld.transform(point);
+        }
+
+        /// <summary>
+        /// The group of attributes under the key; made on first use.
+        /// </summary>
+        public AttributeGroup GetAttributeGroup(Guid key)
+        {
+            AttributeGroup group;
+            if (!mAttributeGroups.TryGetValue(key, out group))
+            {
+                group = new AttributeGroup();
+                mAttributeGroups.Add(key, group);
+            }
+            return group;
+        }
+
+        /// <summary>
+        /// The key of the attribute group of a group id for an object id class.
+        /// </summary>
+        public Guid GetAttributeGroupKey(Guid groupId, Guid objectIdClass)
+        {
+            byte[] a = groupId.ToByteArray();
+            byte[] b = objectIdClass.ToByteArray();
+            for (int i = 0; i < a.Length; i++)
+            {
+                a[i] ^= b[i];
+            }
+            return new Guid(a);
+        }
+
+        public bool IsLayerRealistic(byte layerId)
+        {
+            bool realistic;
+            return mRealisticLayers.TryGetValue(layerId, out realistic) && realistic;
+        }
+
+        public void EnableRealisticLayer(byte layerId, bool enable, IRealisticProgressAndAbortHandler handler)
+        {
+            mRealisticLayers[layerId] = enable;
+        }
+
+        public void PauseRealisticRendering(byte layerId)
+        {
+        }
+
+        public void ResumeRealisticRendering(byte layerId, bool restart)
+        {
+        }
+
+        /// <summary>
+        /// The graph node of the last object along the path that has one, and the path of graph
+        /// nodes down to it (top first).
+        /// </summary>
+        public static Node GetNodeAndPathForPathedObject(PathedObject pathedObject, out NodePath nodePath)
+        {
+            nodePath = null;
+            Node found = null;
+            if (pathedObject == null)
+            {
+                return null;
+            }
+            foreach (object element in pathedObject)
+            {
+                Node node = element as Node;
+                if (node == null)
+                {
+                    IDisplayNode displayNode = element as IDisplayNode;
+                    node = displayNode == null ? null : displayNode.GraphicsCache as Node;
+                }
+                if (node != null)
+                {
+                    if (nodePath == null)
+                    {
+                        nodePath = new NodePath(node._StorageProvider);
+                    }
+                    nodePath.PushLast(node);
+                    found = node;
+                }
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// The resolved tree node for the path, or null.
+        /// </summary>
+        public static TreeNode GetTreeNodeFromPath(PathedObject pathedObject)
+        {
+            NodePath nodePath;
+            Node node = GetNodeAndPathForPathedObject(pathedObject, out nodePath);
+            if (node == null)
+            {
+                return null;
+            }
+            return TreeNode.Resolve(node, null);
+        }
+
+        public void Dispose()
+        {
+            mTopNode.ClearNodes();
+            mAttributeGroups.Clear();
+            mResolvedGraphInitialized = false;
+        }
+    }
+
+    /// <summary>
+    /// Visits each node path of an attribute group.
+    /// </summary>
+    public interface IPathsVisitor
+    {
+        void Visit(NodePath path);
+    }
+
+    /// <summary>
+    /// Attributes that apply to a set of node paths.
+    /// </summary>
+    public class AttributeGroup
+    {
+        private readonly DisplayAttributes mAttributes = new DisplayAttributes();
+        private readonly List<NodePath> mPaths = new List<NodePath>();
+
+        public DisplayAttributes Attributes
+        {
+            get { return mAttributes; }
+        }
+
+        public List<NodePath> Paths
+        {
+            get { return mPaths; }
+        }
+
+        public void Accept(IPathsVisitor visitor)
+        {
+            foreach (NodePath path in mPaths)
+            {
+                visitor.Visit(path);
+            }
+        }
+    }
+}
