@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Autodesk.Catalyst.Components.Interfaces.Actions;
-using Autodesk.Catalyst.Components.Interfaces.Evaluation;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 
 

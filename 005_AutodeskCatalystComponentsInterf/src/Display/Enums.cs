@@ -63,6 +63,11 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         /// Height is measured in standard Autocad.
         /// </summary>
         AcadHeight = 2,
+
+        /// <summary>
+        /// Height is measured by the width of the text.
+        /// </summary>
+        width = 3,
     }
 
     /// <summary>

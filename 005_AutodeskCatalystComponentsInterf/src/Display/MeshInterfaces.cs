@@ -20,7 +20,25 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         /// <summary>
         /// Format to use for NONE.
         /// </summary>
-        None
+        None,
+
+        Fat,
+
+        Format64BitIndices,
+
+        kXY,
+
+        format2D = kXY,
+
+        Segments = List,
+
+        Lines = List,
+
+        LINES = List,
+
+        Strips = Strip,
+
+        LINE_STRIP = Strip
     }
 
     /// <summary>

@@ -4,21 +4,6 @@ using Autodesk.Catalyst.Components.Core.Math;
 namespace Autodesk.Catalyst.Components.Interfaces.Display
 {
     /// <summary>
-	/// Triangle types.
-    /// </summary>
-    public enum TriangleFormat
-    {
-		/// <summary>
-		/// List - Meshes that represent triangle lists.
-		/// </summary>
-        List,
-		/// <summary>
-		/// Strip - Meshes that represent triangle strips.
-		/// </summary>
-        Strip,
-    }
-
-    /// <summary>
     /// Interface for a TriangleMesh
     /// </summary>
     public interface ITriangleMesh : IBaseMesh

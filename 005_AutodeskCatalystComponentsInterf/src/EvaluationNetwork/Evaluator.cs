@@ -83,8 +83,8 @@ namespace Autodesk.Catalyst.Components.Interfaces.EvaluationNetwork
             // does any work.
             mbIsBound = false;
             mbIsDirty = false;
-            mEvaluated = evaluated;
-            mEvaluatee = evaluatee;
+            mEvaluated = (TypedPathedStorageObject<IStorageObjectIdentified>)evaluated;
+            mEvaluatee = (TypedPathedStorageObject<IStorageObjectIdentified>)evaluatee;
         }
 
         public virtual bool IsBound

@@ -15,7 +15,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Events {
         /// Construction is limited to this assembly so the events object is created alongside the
         /// application it belongs to.
         /// </summary>
-        internal EvaluationNetworkEvents(Autodesk.Catalyst.Components.Interfaces.Framework.IApplication application) :
+        public EvaluationNetworkEvents(Autodesk.Catalyst.Components.Interfaces.Framework.IApplication application) :
             base(application) {
         }
 

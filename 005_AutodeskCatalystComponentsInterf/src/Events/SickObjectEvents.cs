@@ -17,7 +17,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Events
         /// </summary>
         private SickObjectEventHandler mSickObjectSickStateChanged = null;
 
-        internal SickObjectEvents (Autodesk.Catalyst.Components.Interfaces.Framework.IApplication application) : base (application)
+        public SickObjectEvents(Autodesk.Catalyst.Components.Interfaces.Framework.IApplication application) : base (application)
         {
         }
 

@@ -13,7 +13,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Events
         /// Main constructor for this class.
         /// </summary>
         /// <param name="application"></param>
-        internal StorageObjectEvents(IApplication application)
+        public StorageObjectEvents(IApplication application)
             : base(application)
         {
         }

@@ -1,6 +1,5 @@
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
-using Autodesk.Catalyst.Components.Interfaces.PlugIn.Options;
 
 namespace Autodesk.Catalyst.Components.Interfaces.Framework
 {

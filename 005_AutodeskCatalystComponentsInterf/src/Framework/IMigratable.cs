@@ -8,11 +8,11 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework
         /// <summary>
         /// Called before the migrations are applied.
         /// </summary>
-        void OnBeforeMigrations(Migrations m);
+        void OnBeforeMigrations(Migrators m);
 
         /// <summary>
         /// Called after the migrations are applied.
         /// </summary>
-        void OnAfterMigrations(Migrations m);
+        void OnAfterMigrations(Migrators m);
     }
 }

@@ -32,7 +32,11 @@ namespace Autodesk.Catalyst.Components.Interfaces.Outcomes
         /// <summary>
         /// The help defined by a URL for retrieving files
         /// </summary>
-        FilesOnDisk = 1
+        FilesOnDisk = 1,
+
+        HTML = HelpKeyword,
+
+        URL = FilesOnDisk
     }
 
     /// <summary>
@@ -53,6 +57,8 @@ namespace Autodesk.Catalyst.Components.Interfaces.Outcomes
         /// <summary>
         /// An information
         /// </summary>
-        Information = 0x4
+        Information = 0x4,
+
+        kError = Error
     }
 }

@@ -26,7 +26,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Outcomes
         /// <summary>
         /// Protein library error outcome. 
         /// </summary>
-        public ProteinLibraryErrorOutcome() : base(string.Empty, Outcome.OutcomeSeverity.Warning)
+        public ProteinLibraryErrorOutcome() : base(string.Empty, OutcomeSeverity.Warning)
         {
             // With no path known, the not-found text is formatted with an empty string in place of
             // the path.
@@ -38,7 +38,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Outcomes
         /// </summary>
         /// <param name="libraryPath">Library path.</param>
         /// <param name="errorType">Error type.</param>
-        public ProteinLibraryErrorOutcome(string libraryPath, ErrorType errorType) : base(string.Empty, Outcome.OutcomeSeverity.Warning)
+        public ProteinLibraryErrorOutcome(string libraryPath, ErrorType errorType) : base(string.Empty, OutcomeSeverity.Warning)
         {
             // The base gets an empty text, and Description is then set here from the error type.
             switch (errorType)

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Autodesk.Catalyst.Components.Core.Utility.Configuration;
+using static Autodesk.Catalyst.Components.Core.Utility.Configuration;
 using Autodesk.Catalyst.Components.Core.Localization;
 
 namespace Autodesk.Catalyst.Components.Interfaces.PlugIn

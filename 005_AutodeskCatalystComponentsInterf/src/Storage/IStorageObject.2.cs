@@ -4,7 +4,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
     /// Defines the interface for actually performing serialization between in memory objects
     /// and objects contained within a storage provider and representing a complete entity.
     /// </summary>
-    public interface IStorageObject
+    public partial interface IStorageObject
     {
         /// <summary>
         /// Instructs an object to serialize itself. The Save function does not call the other object's

@@ -6,7 +6,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 	/// <summary>
 	/// This interface is what defines a generic storage object it gives access to names, guid, type and the model and transaction manager
 	/// </summary>
-	public interface IStorageObject : IPrototype
+	public partial interface IStorageObject : IPrototype
 	{
 		/// <summary>
 		/// Gets the document.

@@ -2,8 +2,7 @@ using System;
 
 using Autodesk.Catalyst.Components.Interfaces.Cloning;
 using Autodesk.Catalyst.Components.Interfaces.Names;
-using Autodesk.Catalyst.Components.Interfaces.PlugIn.Globals;
-using Autodesk.Catalyst.Components.Interfaces.PlugIn.Reader;
+using static Autodesk.Catalyst.Components.Interfaces.PlugIn.Globals;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 
@@ -52,7 +51,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Traits
                 {
                     // Any bit of the Transient flag in the owner's state makes the trait
                     // transient; a trait without an owner is never transient.
-                    rTransient = (Owner.State & Globals.StorageObjectState.Transient) > 0;
+                    rTransient = (Owner.State & StorageObjectStates.Transient) > 0;
                 }
                 return rTransient;
             }

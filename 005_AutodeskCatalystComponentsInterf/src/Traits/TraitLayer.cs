@@ -621,7 +621,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Traits
                 }
             }
 
-            if (orphanedTraits.Count > 0 && Core.Utility.ApplicationInformation.UsingFileValidation)
+            if (orphanedTraits.Count > 0 && Components.Core.Utility.ApplicationInformation.UsingFileValidation)
             {
                 System.Windows.Forms.MessageBox.Show("Traits exist without trait owner, please check the file data and log a defect!!");
             }

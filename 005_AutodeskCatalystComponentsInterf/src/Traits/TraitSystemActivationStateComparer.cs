@@ -1,5 +1,4 @@
 using Autodesk.Catalyst.Components.Interfaces.Cloning;
-using Autodesk.Catalyst.Components.Interfaces.PlugIn.Globals;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 

@@ -129,7 +129,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Types
 
 			// The types of this factory are each passed to UnregisterType, which skips null
 			// entries.
-			mRegisteredTypeFactories.Add(factory);
+			mRegisteredTypeFactories.Remove(factory);
 
 			RegisteredTypes types = factory.RegisteredTypes;
 

@@ -12,7 +12,31 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework.Events
     {
         None = 0,
         Before = 1,
-        After = 2
+        After = 2,
+        Immediate = 3,
+        During = 4,
+        Failed = 5,
+
+        Begin = Before,
+        BeginEvent = Before,
+        Start = Before,
+        Pre = Before,
+        BeforeAction = Before,
+        BeforeOperation = Before,
+
+        End = After,
+        EndEvent = After,
+        Post = After,
+        AFTER = After,
+        AfterAction = After,
+        AfterEvent = After,
+        AfterOperation = After,
+        AfterOperationCompleted = After,
+        AfterProcessing = After,
+        Committed = After,
+        Notified = After,
+        Reported = After,
+        WhenChanged = After
     };
 
     /// <summary>

@@ -1,4 +1,3 @@
-using Autodesk.Catalyst.Components.Interfaces.UI.Settings;
 using Autodesk.Catalyst.Components.Interfaces.Properties;
 
 namespace Autodesk.Catalyst.Components.Interfaces.Names.Settings

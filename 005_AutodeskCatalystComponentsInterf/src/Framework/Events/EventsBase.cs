@@ -1,0 +1,91 @@
+using System;
+
+namespace Autodesk.Catalyst.Components.Interfaces.Framework.Events
+{
+	/// <summary>
+	/// Base of a set of events that the application's event manager holds under UniqueIdentifier.
+	/// Subscriptions go through IncrementListeners and DecrementListeners; Fire methods raise
+	/// nothing while the set is disabled.
+	/// </summary>
+	public abstract class Events
+	{
+		private IApplication mApplication;
+		private bool mEnabled = true;
+
+		protected Events(IApplication application)
+		{
+			mApplication = application;
+		}
+
+		/// <summary>
+		/// The application that the events belong to.
+		/// </summary>
+		protected IApplication Application
+		{
+			get { return mApplication; }
+		}
+
+		/// <summary>
+		/// The key under which the event manager holds this set.
+		/// </summary>
+		public abstract string UniqueIdentifier
+		{
+			get;
+		}
+
+		/// <summary>
+		/// Turning the set off or on calls OnDisabled or OnEnabled once per change.
+		/// </summary>
+		public bool Enabled
+		{
+			get { return mEnabled; }
+			set
+			{
+				if (mEnabled == value)
+				{
+					return;
+				}
+
+				mEnabled = value;
+				if (mEnabled)
+				{
+					OnEnabled();
+				}
+				else
+				{
+					OnDisabled();
+				}
+			}
+		}
+
+		protected abstract void OnEnabled();
+
+		protected abstract void OnDisabled();
+
+		/// <summary>
+		/// Adds a handler to an event's delegate and returns the combined delegate.
+		/// </summary>
+		protected Delegate IncrementListeners(Delegate listeners, Delegate value)
+		{
+			return Delegate.Combine(listeners, value);
+		}
+
+		/// <summary>
+		/// Removes a handler from an event's delegate.
+		/// </summary>
+		protected Delegate DecrementListeners(Delegate listeners, Delegate value)
+		{
+			return Delegate.Remove(listeners, value);
+		}
+
+		protected T IncrementListeners<T>(T listeners, T value) where T : class
+		{
+			return (T)(object)IncrementListeners((Delegate)(object)listeners, (Delegate)(object)value);
+		}
+
+		protected T DecrementListeners<T>(T listeners, T value) where T : class
+		{
+			return (T)(object)DecrementListeners((Delegate)(object)listeners, (Delegate)(object)value);
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using Autodesk.Catalyst.Components.Interfaces.Properties;
+
+namespace Autodesk.Catalyst.Components.Interfaces.Outcomes
+{
+	/// <summary>
+	/// Reports a file that failed to load.
+	/// </summary>
+	public class FailedToLoadFileOutcome : Outcome
+	{
+		public FailedToLoadFileOutcome()
+			: base(Resource.FailedToLoadFileErrorText, OutcomeSeverity.Error)
+		{
+		}
+	}
+}
