@@ -117,6 +117,11 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			return extend(hi);
 		}
 
+		public BoundBlock3d orthoExtend(Point3d point)
+		{
+			return extend(point);
+		}
+
 		public BoundBlock3d orthoExtend(BoundBlock3d block)
 		{
 			return extend(block);

@@ -40,6 +40,50 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			m_vExtent = vVec;
 		}
 
+		/// <summary>
+		/// The side from the origin along U, with its length.
+		/// </summary>
+		public override Vector3d directionU
+		{
+			get { return m_uExtent; }
+		}
+
+		public override Vector3d directionV
+		{
+			get { return m_vExtent; }
+		}
+
+		/// <summary>
+		/// The unbounded plane this lies in.
+		/// </summary>
+		public Plane Plane
+		{
+			get { return new Plane(this); }
+		}
+
+		/// <summary>
+		/// The corners in turn: the origin, then along U, then opposite the origin, then along V.
+		/// </summary>
+		public Point3d point1
+		{
+			get { return m_origin; }
+		}
+
+		public Point3d point2
+		{
+			get { return m_origin + m_uExtent; }
+		}
+
+		public Point3d point3
+		{
+			get { return m_origin + m_uExtent + m_vExtent; }
+		}
+
+		public Point3d point4
+		{
+			get { return m_origin + m_vExtent; }
+		}
+
 		public Point3d Center
 		{
 			get { return m_origin + (m_uExtent + m_vExtent) * 0.5; }

@@ -128,6 +128,35 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			return closestPointTo(pnt, tol).isEqualTo(pnt, tol);
 		}
 
+		/// <summary>
+		/// The angles the arc spans.
+		/// </summary>
+		public Interval interval
+		{
+			get { return new Interval(m_startAng, m_endAng); }
+		}
+
+		/// <summary>
+		/// A whole circle.
+		/// </summary>
+		public bool isClosed(Tol tol)
+		{
+			return m_endAng - m_startAng >= 2.0 * System.Math.PI - tol.equalAngle;
+		}
+
+		/// <summary>
+		/// True, with the plane of both, when the arcs lie in one plane.
+		/// </summary>
+		public bool isCoplanarWith(CircArc3d arc, out Plane plane)
+		{
+			Plane mine = new Plane(m_center, m_normal);
+			plane = null;
+			if (!mine.isCoplanarTo(new Plane(arc.m_center, arc.m_normal), Tol.defaultTol))
+				return false;
+			plane = mine;
+			return true;
+		}
+
 		public override Entity3dType EntityType
 		{
 			get { return Entity3dType.CircArc3d; }

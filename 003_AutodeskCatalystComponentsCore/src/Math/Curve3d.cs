@@ -12,6 +12,11 @@ namespace Autodesk.Catalyst.Components.Core.Math
 		/// </summary>
 		public abstract double paramOf(Point3d pnt, Tol tol);
 
+		public double paramOf(Point3d pnt)
+		{
+			return paramOf(pnt, Tol.defaultTol);
+		}
+
 		public abstract Point3d closestPointTo(Point3d pnt, Tol tol);
 	}
 }

@@ -37,7 +37,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
 
 		public virtual Entity3d translateBy(Vector3d translateVec)
 		{
-			return transformBy(Matrix3d.translation(translateVec));
+			return transformBy(new Matrix3d(translateVec));
 		}
 
 		public bool isEqualTo(Entity3d ent)

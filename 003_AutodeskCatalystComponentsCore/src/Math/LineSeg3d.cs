@@ -20,9 +20,31 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			get { return m_point + m_vector; }
 		}
 
-		public double length
+		public Point3d midPoint
 		{
-			get { return m_vector.length(); }
+			get { return m_point + m_vector * 0.5; }
+		}
+
+		/// <summary>
+		/// Makes this the part of its line between the interval's parameters.
+		/// </summary>
+		public void setInterval(Interval interval)
+		{
+			Point3d s = evalPoint(interval.lower), e = evalPoint(interval.upper);
+			m_point = s;
+			m_vector = e - s;
+		}
+
+		public override bool hasStartPoint(ref Point3d startPnt)
+		{
+			startPnt = start;
+			return true;
+		}
+
+		public override bool hasEndPoint(ref Point3d endPnt)
+		{
+			endPnt = end;
+			return true;
 		}
 
 		protected override double clampParam(double param)

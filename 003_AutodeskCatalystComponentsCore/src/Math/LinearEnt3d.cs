@@ -72,6 +72,90 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			return true;
 		}
 
+		public double distanceTo(Point3d pnt)
+		{
+			return closestPointTo(pnt, Tol.defaultTol).distanceTo(pnt);
+		}
+
+		/// <summary>
+		/// The length between two parameters.
+		/// </summary>
+		public double length(double fromParam, double toParam, double tol)
+		{
+			return System.Math.Abs(toParam - fromParam) * m_vector.length();
+		}
+
+		/// <summary>
+		/// The point of parameter 0, for a ray or a segment; a line has none.
+		/// </summary>
+		public virtual bool hasStartPoint(ref Point3d startPnt)
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// The point of parameter 1, for a segment; a line or a ray has none.
+		/// </summary>
+		public virtual bool hasEndPoint(ref Point3d endPnt)
+		{
+			return false;
+		}
+
+		public bool isParallelTo(LinearEnt3d line, Tol tol)
+		{
+			return m_vector.isParallelTo(line.m_vector, tol);
+		}
+
+		/// <summary>
+		/// Parallel and on one line.
+		/// </summary>
+		public bool isColinearTo(LinearEnt3d line, Tol tol)
+		{
+			return isParallelTo(line, tol) && new Line3d(m_point, m_vector).isOn(line.m_point, tol);
+		}
+
+		/// <summary>
+		/// True, with the plane both lie in, when they do; colinear ones give one such plane.
+		/// </summary>
+		public bool isCoplanarWith(LinearEnt3d line, out Plane plane)
+		{
+			Tol tol = Tol.defaultTol;
+			plane = null;
+			Vector3d normal = m_vector.crossProduct(line.m_vector);
+			if (normal.isZero(tol))
+			{
+				normal = m_vector.crossProduct(line.m_point - m_point);
+				if (normal.isZero(tol))
+					normal = m_vector.perpVector();
+			}
+			else if (System.Math.Abs(normal.normal().dotProduct(line.m_point - m_point)) > tol.equalPoint)
+			{
+				return false;
+			}
+			plane = new Plane(m_point, normal);
+			return true;
+		}
+
+		/// <summary>
+		/// The point where two coplanar, non-parallel linear entities meet, within both ranges.
+		/// </summary>
+		public bool intersectWith(LinearEnt3d line, ref Point3d intPnt, Tol tol)
+		{
+			Vector3d n = m_vector.crossProduct(line.m_vector);
+			double n2 = n.lengthSqrd();
+			if (n2 <= tol.equalVector * tol.equalVector * m_vector.lengthSqrd() * line.m_vector.lengthSqrd())
+				return false;
+			Vector3d r = line.m_point - m_point;
+			if (System.Math.Abs(r.dotProduct(n)) / System.Math.Sqrt(n2) > tol.equalPoint)
+				return false;
+			double s = r.crossProduct(line.m_vector).dotProduct(n) / n2;
+			double t = r.crossProduct(m_vector).dotProduct(n) / n2;
+			if (clampParam(s) != s || line.clampParam(t) != t)
+				return false;
+			intPnt = evalPoint(s);
+			return true;
+		}
+
 		protected Point3d m_point;
 		protected Vector3d m_vector;
 	}

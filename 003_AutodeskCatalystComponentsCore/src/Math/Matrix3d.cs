@@ -26,6 +26,24 @@ namespace Autodesk.Catalyst.Components.Core.Math
 				makeIdentity();
 		}
 
+		/// <summary>
+		/// The move by the vector.
+		/// </summary>
+		public Matrix3d(Vector3d translation)
+			: this(true)
+		{
+			setTranslation(translation);
+		}
+
+		/// <summary>
+		/// The move taking the origin to the point.
+		/// </summary>
+		public Matrix3d(Point3d translation)
+			: this(true)
+		{
+			setTranslation(translation);
+		}
+
 		public Matrix3d(Matrix3d src)
 			: this()
 		{
@@ -133,9 +151,12 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			setTranslation(pnt - Point3d.kOrigin);
 		}
 
-		public Vector3d getTranslation()
+		/// <summary>
+		/// Where the transform takes the origin.
+		/// </summary>
+		public Point3d getTranslation()
 		{
-			return new Vector3d(m03, m13, m23);
+			return new Point3d(m03, m13, m23);
 		}
 
 		/// <summary>
@@ -153,11 +174,66 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			setTranslation(center - transform(center));
 		}
 
-		internal static Matrix3d translation(Vector3d vec)
+		/// <summary>
+		/// Makes this the map from the frame of origin and the three axes to the world: the axes
+		/// become the first three columns.
+		/// </summary>
+		public void setCoordinateSystem(Point3d origin, Vector3d xAxis, Vector3d yAxis, Vector3d zAxis)
 		{
-			Matrix3d m = Identity;
-			m.setTranslation(vec);
-			return m;
+			makeIdentity();
+			setAxis(0, xAxis);
+			setAxis(1, yAxis);
+			setAxis(2, zAxis);
+			setTranslation(origin);
+		}
+
+		/// <summary>
+		/// The frame of the plane: its point, U, V and normal.
+		/// </summary>
+		public void setCoordinateSystem(Plane plane)
+		{
+			setCoordinateSystem(plane.pointOnPlane, plane.directionU, plane.directionV, plane.normal);
+		}
+
+		/// <summary>
+		/// Column i (0, 1 or 2) of the rotation and scale part.
+		/// </summary>
+		public Vector3d getAxis(int i)
+		{
+			return new Vector3d(this[0, i], this[1, i], this[2, i]);
+		}
+
+		public void setAxis(int i, Vector3d axis)
+		{
+			if (i < 0 || i > 2)
+				throw new IndexOutOfRangeException("Range must be in [0,2]!");
+			this[0, i] = axis.x;
+			this[1, i] = axis.y;
+			this[2, i] = axis.z;
+		}
+
+		/// <summary>
+		/// Scales before the present transform: this becomes this * S.
+		/// </summary>
+		public void scale(double sx, double sy, double sz)
+		{
+			setAxis(0, getAxis(0) * sx);
+			setAxis(1, getAxis(1) * sy);
+			setAxis(2, getAxis(2) * sz);
+		}
+
+		public void scale(double s)
+		{
+			scale(s, s, s);
+		}
+
+		/// <summary>
+		/// The inverse, leaving this as it is.
+		/// </summary>
+		public Matrix3d GetInverse()
+		{
+			Matrix3d m = this;
+			return m.invert();
 		}
 
 		internal static Matrix3d scaling(double factor, Point3d center)

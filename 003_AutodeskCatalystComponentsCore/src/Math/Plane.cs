@@ -65,12 +65,12 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			m_v = m_normal.crossProduct(m_u).normal();
 		}
 
-		public Vector3d directionU
+		public virtual Vector3d directionU
 		{
 			get { return m_u; }
 		}
 
-		public Vector3d directionV
+		public virtual Vector3d directionV
 		{
 			get { return m_v; }
 		}

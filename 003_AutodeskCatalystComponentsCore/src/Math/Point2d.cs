@@ -50,6 +50,14 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			return new Vector2d(lhs.x - rhs.x, lhs.y - rhs.y);
 		}
 
+		/// <summary>
+		/// The point lifted to z = 0.
+		/// </summary>
+		public static implicit operator Point3d(Point2d pnt)
+		{
+			return new Point3d(pnt.x, pnt.y, 0);
+		}
+
 		public override string ToString()
 		{
 			return string.Format("[{0},{1}]", x, y);

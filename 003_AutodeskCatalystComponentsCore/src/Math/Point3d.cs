@@ -31,6 +31,14 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			x = src.x; y = src.y; z = src.z;
 		}
 
+		/// <summary>
+		/// The point of the plane lifted to z = 0.
+		/// </summary>
+		public Point3d(Point2d src)
+		{
+			x = src.x; y = src.y; z = 0;
+		}
+
 		public void set(double px, double py, double pz)
 		{
 			x = px; y = py; z = pz;

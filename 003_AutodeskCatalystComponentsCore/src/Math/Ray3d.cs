@@ -15,6 +15,28 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			return param < 0.0 ? 0.0 : param;
 		}
 
+		public override bool hasStartPoint(ref Point3d startPnt)
+		{
+			startPnt = m_point;
+			return true;
+		}
+
+		/// <summary>
+		/// The nearest points of the two lines that carry the rays: false when they are parallel.
+		/// </summary>
+		public bool intersectWithClosest(Ray3d ray, ref Point3d pntOnThis, ref Point3d pntOnOther)
+		{
+			Vector3d d1 = m_vector, d2 = ray.m_vector, r = m_point - ray.m_point;
+			double a = d1.dotProduct(d1), b = d1.dotProduct(d2), c = d2.dotProduct(d2);
+			double d = d1.dotProduct(r), e = d2.dotProduct(r);
+			double denom = a * c - b * b;
+			if (System.Math.Abs(denom) <= Tol.defaultTol.equalVector * a * c)
+				return false;
+			pntOnThis = evalPoint((b * e - c * d) / denom);
+			pntOnOther = ray.evalPoint((a * e - b * d) / denom);
+			return true;
+		}
+
 		public override Entity3dType EntityType
 		{
 			get { return Entity3dType.Ray3d; }

@@ -30,6 +30,60 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			return System.Math.Sqrt(x * x + y * y);
 		}
 
+		public void set(double px, double py)
+		{
+			x = px; y = py;
+		}
+
+		public double dotProduct(Vector2d vec)
+		{
+			return x * vec.x + y * vec.y;
+		}
+
+		/// <summary>
+		/// The unit vector of the same direction; a zero vector stays zero.
+		/// </summary>
+		public Vector2d normal()
+		{
+			double len = length();
+			return len == 0.0 ? this : this / len;
+		}
+
+		/// <summary>
+		/// Makes this vector a unit vector in place and returns it.
+		/// </summary>
+		public Vector2d normalize()
+		{
+			this = normal();
+			return this;
+		}
+
+		/// <summary>
+		/// The angle from the x axis counter-clockwise to this vector, in [0, 2 pi).
+		/// </summary>
+		public double angle()
+		{
+			double a = System.Math.Atan2(y, x);
+			return a < 0.0 ? a + 2.0 * System.Math.PI : a;
+		}
+
+		/// <summary>
+		/// The angle turning this counter-clockwise onto vec, in [0, 2 pi).
+		/// </summary>
+		public double angle(Vector2d vec)
+		{
+			double a = System.Math.Atan2(x * vec.y - y * vec.x, dotProduct(vec));
+			return a < 0.0 ? a + 2.0 * System.Math.PI : a;
+		}
+
+		/// <summary>
+		/// The unit vectors of both lie within tol.equalVector of each other.
+		/// </summary>
+		public bool isCodirectionalTo(Vector2d vec, Tol tol)
+		{
+			return (normal() - vec.normal()).length() <= tol.equalVector;
+		}
+
 		#region operators
 
 		public static Vector2d operator +(Vector2d lhs, Vector2d rhs)

@@ -40,6 +40,11 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			x = to.x - from.x; y = to.y - from.y; z = to.z - from.z;
 		}
 
+		public Vector3d(Vector3d src)
+		{
+			x = src.x; y = src.y; z = src.z;
+		}
+
 		public void set(double px, double py, double pz)
 		{
 			x = px; y = py; z = pz;
@@ -156,6 +161,71 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			return m * this;
 		}
 
+		public double lengthSqrd()
+		{
+			return x * x + y * y + z * z;
+		}
+
+		/// <summary>
+		/// Each component within tol.equalPoint of the other's.
+		/// </summary>
+		public bool isEqualTo(Vector3d vec, Tol tol)
+		{
+			return System.Math.Abs(x - vec.x) <= tol.equalPoint && System.Math.Abs(y - vec.y) <= tol.equalPoint && System.Math.Abs(z - vec.z) <= tol.equalPoint;
+		}
+
+		public bool isEqualTo(Vector3d vec)
+		{
+			return isEqualTo(vec, Tol.defaultTol);
+		}
+
+		public bool isColinearTo(Vector3d vec)
+		{
+			return isParallelTo(vec);
+		}
+
+		/// <summary>
+		/// A unit vector perpendicular to this one, by the arbitrary axis rule.
+		/// </summary>
+		public Vector3d perpVector()
+		{
+			Vector3d n = normal();
+			Vector3d axis = (System.Math.Abs(n.x) < 1.0 / 64 && System.Math.Abs(n.y) < 1.0 / 64) ? kAxisY : kAxisZ;
+			return axis.crossProduct(n).normal();
+		}
+
+		/// <summary>
+		/// The angle turning v1 onto v2 counter-clockwise about normal, in [0, 2 pi).
+		/// </summary>
+		public static double getAngleBetweenVectors(Vector3d v1, Vector3d v2, Vector3d normal)
+		{
+			return v1.angleTo(v2, normal);
+		}
+
+		/// <summary>
+		/// A right-handed unit frame whose x axis runs along direction.
+		/// </summary>
+		public static void BuildBasis(Vector3d direction, ref Vector3d xAxis, ref Vector3d yAxis, ref Vector3d zAxis)
+		{
+			BuildBasis(direction, direction.perpVector(), ref xAxis, ref yAxis, ref zAxis);
+		}
+
+		/// <summary>
+		/// A right-handed unit frame whose x axis runs along direction and whose y axis lies in the
+		/// plane of direction and hint, on hint's side.
+		/// </summary>
+		public static void BuildBasis(Vector3d direction, Vector3d hint, ref Vector3d xAxis, ref Vector3d yAxis, ref Vector3d zAxis)
+		{
+			Vector3d x = direction.normal();
+			Vector3d y = hint - x * hint.dotProduct(x);
+			if (y.isZeroLength())
+				y = x.perpVector();
+			y = y.normal();
+			xAxis = x;
+			yAxis = y;
+			zAxis = x.crossProduct(y);
+		}
+
 		#region operators
 
 		public static Vector3d operator +(Vector3d lhs, Vector3d rhs)
@@ -166,6 +236,11 @@ namespace Autodesk.Catalyst.Components.Core.Math
 		public static Vector3d operator -(Vector3d lhs, Vector3d rhs)
 		{
 			return new Vector3d(lhs.x - rhs.x, lhs.y - rhs.y, lhs.z - rhs.z);
+		}
+
+		public static Point3d operator +(Vector3d lhs, Point3d rhs)
+		{
+			return rhs + lhs;
 		}
 
 		public static Vector3d operator -(Vector3d vec)

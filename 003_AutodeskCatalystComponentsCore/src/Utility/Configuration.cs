@@ -35,6 +35,32 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 		}
 
 		/// <summary>
+		/// The name the list of recently used files is kept under in the user settings.
+		/// </summary>
+		public const string MRUFileName = "MostRecentlyUsed";
+
+		public enum BuildTypeEnum
+		{
+			eDevelopment,
+			eCustom,
+		}
+
+		/// <summary>
+		/// A debug build is a development build; a release build is the one given to customers.
+		/// </summary>
+		public static BuildTypeEnum BuildType
+		{
+			get
+			{
+#if DEBUG
+				return BuildTypeEnum.eDevelopment;
+#else
+				return BuildTypeEnum.eCustom;
+#endif
+			}
+		}
+
+		/// <summary>
 		/// Makes the folder when it does not exist, and returns it.
 		/// </summary>
 		public static DirectoryInfo EnsurePath(DirectoryInfo folder)

@@ -89,6 +89,127 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 			return last;
 		}
 
+		/// <summary>
+		/// Puts an element above the current root.
+		/// </summary>
+		public void AddFirst(object obj)
+		{
+			mPath.Insert(0, obj);
+		}
+
+		/// <summary>
+		/// Makes this path a copy of another.
+		/// </summary>
+		public void Copy(PathedObject src)
+		{
+			mPath.Clear();
+			mPath.AddRange(src.mPath);
+		}
+
+		public IList<object> ObjectPath
+		{
+			get { return mPath.AsReadOnly(); }
+		}
+
+		/// <summary>
+		/// Pops the elements below the deepest element that is a t, and that element too when
+		/// inclusive. False, with the path left as it is, when no element is a t.
+		/// </summary>
+		public bool PopToLast(Type t, bool inclusive)
+		{
+			int i = mPath.FindLastIndex(o => t.IsInstanceOfType(o));
+			return popFrom(i, inclusive);
+		}
+
+		public bool PopToLast(Type t)
+		{
+			return PopToLast(t, false);
+		}
+
+		/// <summary>
+		/// As PopToLast, for the element nearest the root that is a t.
+		/// </summary>
+		public bool PopToFirst(Type t, bool inclusive)
+		{
+			int i = mPath.FindIndex(o => t.IsInstanceOfType(o));
+			return popFrom(i, inclusive);
+		}
+
+		private bool popFrom(int index, bool inclusive)
+		{
+			if (index < 0)
+				return false;
+			int keep = inclusive ? index : index + 1;
+			mPath.RemoveRange(keep, mPath.Count - keep);
+			return true;
+		}
+
+		public bool ContainsObjectType(Type t)
+		{
+			return mPath.Exists(o => t.IsInstanceOfType(o));
+		}
+
+		/// <summary>
+		/// True when the other path's elements start this one.
+		/// </summary>
+		public bool BeginsWith(PathedObject prefix)
+		{
+			if (prefix == null || prefix.mPath.Count > mPath.Count)
+				return false;
+			for (int i = 0; i < prefix.mPath.Count; i++)
+				if (!object.Equals(mPath[i], prefix.mPath[i]))
+					return false;
+			return true;
+		}
+
+		/// <summary>
+		/// True when the other path runs through this one, that is begins with it.
+		/// </summary>
+		public bool IsInclude(PathedObject other)
+		{
+			return other != null && other.BeginsWith(this);
+		}
+
+		/// <summary>
+		/// Takes the prefix's elements off the start of this path; false, with the path as it is,
+		/// when it does not begin with them.
+		/// </summary>
+		public bool RemoveBeginning(PathedObject prefix)
+		{
+			if (!BeginsWith(prefix))
+				return false;
+			mPath.RemoveRange(0, prefix.mPath.Count);
+			return true;
+		}
+
+		/// <summary>
+		/// A path of type TResult rooted at start: the part of this path from start down, or start
+		/// followed by this whole path when start is not in it. Only elements that are TNode are
+		/// kept, and the leaf must be a TLeaf, else the result is null.
+		/// </summary>
+		public TResult ConvertToType<TResult, TNode, TLeaf>(object start)
+			where TResult : PathedObject, new()
+		{
+			TResult result = new TResult();
+			int index = mPath.IndexOf(start);
+			if (index < 0 && start != null)
+				result.mPath.Add(start);
+			for (int i = System.Math.Max(index, 0); i < mPath.Count; i++)
+				if (mPath[i] is TNode)
+					result.mPath.Add(mPath[i]);
+			return result.Object is TLeaf ? result : null;
+		}
+
+		public List<object> ToList()
+		{
+			return new List<object>(mPath);
+		}
+
+		public object[] ToObjectArray()
+		{
+			return mPath.ToArray();
+		}
+
 		public object[] ToArray()
 		{
 			return mPath.ToArray();

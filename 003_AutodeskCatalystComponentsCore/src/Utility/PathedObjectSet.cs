@@ -8,10 +8,9 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 	}
 
 	/// <summary>
-	/// A set of typed paths to T.
+	/// A set of paths whose leaves are T.
 	/// </summary>
-	public class TypedPathedObjectSet<T> : Set<TypedPathedObject<T, T>>
-		where T : class
+	public class TypedPathedObjectSet<T> : PathedObjectSet
 	{
 	}
 }

@@ -54,6 +54,15 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 			return true;
 		}
 
+		/// <summary>
+		/// Removes every item of the other collection.
+		/// </summary>
+		public void RemoveSet(IEnumerable<T> items)
+		{
+			foreach (T item in items)
+				Remove(item);
+		}
+
 		public bool Contains(T item)
 		{
 			return mLookup.Contains(item);

@@ -21,9 +21,22 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 			get { return mFullName; }
 		}
 
-		public static explicit operator string(TemporaryFile file)
+		public static implicit operator string(TemporaryFile file)
 		{
 			return file == null ? null : file.mFullName;
+		}
+
+		public DateTime LastWriteTimeUtc
+		{
+			get { return File.GetLastWriteTimeUtc(mFullName); }
+		}
+
+		/// <summary>
+		/// Removes the file, if there is one.
+		/// </summary>
+		public void Delete()
+		{
+			File.Delete(mFullName);
 		}
 
 		public override string ToString()
