@@ -159,7 +159,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
 
 		public override Entity3dType EntityType
 		{
-			get { return Entity3dType.CircArc3d; }
+			get { return isClosed(Tol.defaultTol) ? Entity3dType.Circle : Entity3dType.CircArc; }
 		}
 
 		public override bool isEqualTo(Entity3d ent, Tol tol)

@@ -8,11 +8,23 @@ namespace Autodesk.Catalyst.Components.Core.Math
 		Line3d,
 		LineSeg3d,
 		Ray3d,
-		CircArc3d,
+		/// <summary>
+		/// A whole circle.
+		/// </summary>
+		Circle,
+		/// <summary>
+		/// A part of a circle.
+		/// </summary>
+		CircArc,
+		Ellipse,
+		Cylinder,
 	}
 
 	public enum SurfaceType
 	{
 		Plane,
+		Planar = Plane,
+		kPlaneType = Plane,
+		Cylinder,
 	}
 }

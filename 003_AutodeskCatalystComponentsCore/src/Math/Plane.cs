@@ -219,8 +219,8 @@ namespace Autodesk.Catalyst.Components.Core.Math
 
 		public override void getEnvelope(ref Interval intervalU, ref Interval intervalV)
 		{
-			intervalU = new Interval(double.MinValue, double.MaxValue);
-			intervalV = new Interval(double.MinValue, double.MaxValue);
+			intervalU = new Interval(double.NegativeInfinity, double.PositiveInfinity);
+			intervalV = new Interval(double.NegativeInfinity, double.PositiveInfinity);
 		}
 
 		public override bool isPlanar(out Plane plane)
