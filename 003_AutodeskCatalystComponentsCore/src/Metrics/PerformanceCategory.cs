@@ -35,11 +35,6 @@ namespace Autodesk.Catalyst.Components.Core.Metrics
 			get { return mEnabled; }
 		}
 
-		public IList<PerformanceCounter> Counters
-		{
-			get { return mPerformanceCounters.AsReadOnly(); }
-		}
-
 		public abstract void PopulateCounters();
 
 		protected void Add(PerformanceCounter counter)

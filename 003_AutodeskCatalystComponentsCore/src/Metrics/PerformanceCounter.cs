@@ -7,6 +7,7 @@ namespace Autodesk.Catalyst.Components.Core.Metrics
 	/// </summary>
 	public abstract class PerformanceCounter
 	{
+		// No member is named Category: the counters' own classes name their category class so.
 		private readonly PerformanceCategory mCategory;
 		private readonly string mName;
 		private readonly string mDescription;
@@ -19,21 +20,6 @@ namespace Autodesk.Catalyst.Components.Core.Metrics
 			mDescription = description;
 		}
 
-		public PerformanceCategory Category
-		{
-			get { return mCategory; }
-		}
-
-		public string Name
-		{
-			get { return mName; }
-		}
-
-		public string Description
-		{
-			get { return mDescription; }
-		}
-
 		public double Value
 		{
 			get { return mValue; }
@@ -42,11 +28,6 @@ namespace Autodesk.Catalyst.Components.Core.Metrics
 		protected bool Recording
 		{
 			get { return mCategory == null || mCategory.Enabled; }
-		}
-
-		public void Reset()
-		{
-			mValue = 0;
 		}
 	}
 

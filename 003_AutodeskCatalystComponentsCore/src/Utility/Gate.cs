@@ -7,6 +7,11 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 	{
 		private bool mIsOpen;
 
+		public Gate()
+			: this(true)
+		{
+		}
+
 		public Gate(bool isOpen)
 		{
 			mIsOpen = isOpen;

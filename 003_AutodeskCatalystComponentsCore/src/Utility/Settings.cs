@@ -32,7 +32,7 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 		}
 
 		/// <summary>
-		/// Reads the object back; a new T when the file is missing or cannot be read.
+		/// Reads the object back: a new T when there is no file yet, null when it cannot be read.
 		/// </summary>
 		public static T DeserializeUserSettings<T>(string name, Type[] extraTypes, DirectoryInfo folder) where T : class, new()
 		{
@@ -43,11 +43,11 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 			{
 				XmlSerializer serializer = extraTypes == null ? new XmlSerializer(typeof(T)) : new XmlSerializer(typeof(T), extraTypes);
 				using (StreamReader reader = new StreamReader(file))
-					return (serializer.Deserialize(reader) as T) ?? new T();
+					return serializer.Deserialize(reader) as T;
 			}
 			catch (InvalidOperationException)
 			{
-				return new T();
+				return null;
 			}
 		}
 
