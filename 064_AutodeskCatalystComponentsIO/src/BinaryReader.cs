@@ -1194,7 +1194,8 @@ namespace Autodesk.Catalyst.Components.IO
 				case Direction.Forward:
 					while(!EndOfStream)
 					{
-						for(int i = 0; (i < pattern.Length) && (!EndOfStream); ++i)
+						int i = 0;
+						for(; (i < pattern.Length) && (!EndOfStream); ++i)
 						{
 							// The candidate start is recorded before its first byte is consumed.
 							if(i == 0)
@@ -1205,6 +1206,9 @@ namespace Autodesk.Catalyst.Components.IO
 								break;
 							}
 						}
+						// A candidate cut short by the end of the stream is no match.
+						if(i < pattern.Length)
+							foundPosition = -1;
 						// A complete match leaves foundPosition set and ends the scan.
 						if(-1 != foundPosition)
 							break;
@@ -1215,7 +1219,8 @@ namespace Autodesk.Catalyst.Components.IO
 				case Direction.Backward:
 					while(0 != Position)
 					{
-						for(int i = 0; (i < pattern.Length) && (0 != Position); ++i)
+						int i = 0;
+						for(; (i < pattern.Length) && (0 != Position); ++i)
 						{
 							if(i == 0)
 								foundPosition = Position - pattern.Length;
@@ -1230,6 +1235,9 @@ namespace Autodesk.Catalyst.Components.IO
 								break;
 							}
 						}
+						// A candidate cut short by the start of the stream is no match.
+						if(i < pattern.Length)
+							foundPosition = -1;
 						// The scan stops on a match or when it reaches the start of the stream.
 						if((-1 != foundPosition) || (0 == Position))
 							break;

@@ -96,9 +96,9 @@ namespace Autodesk.Catalyst.Components.IO
 
 		public override int Read( byte[] array, int offset, int count )
 		{
-			// Only reads smaller than the current chunk size use the cache; larger ones go
-			// straight to disk.
-			if(count < mReadCache.Size && !mForceSuppress)
+			// Only reads smaller than the chunk size use the cache (a chunk not yet allocated
+			// counts at the base size); larger ones go straight to disk.
+			if(count < (mReadCache.Size == 0 ? Chunk.SIZE : mReadCache.Size) && !mForceSuppress)
 			{
 				UpdateReadCache(offset, count);
 				long index = mPosition + offset;
@@ -157,9 +157,9 @@ namespace Autodesk.Catalyst.Components.IO
 
 		public override void Write( byte[] array, int offset, int count )
 		{
-			// Writes smaller than the write chunk size are buffered; larger ones go straight to
-			// disk.
-			if(count < mWriteCache.Size)
+			// Writes smaller than the write chunk size are buffered (a chunk not yet allocated
+			// counts at the base size); larger ones go straight to disk.
+			if(count < (mWriteCache.Size == 0 ? Chunk.SIZE : mWriteCache.Size))
 			{
 				UpdateWriteCache(offset, count);
 				Copy(array, offset, mWriteCache.byteArray, (int)(mPosition - mWriteCache.StartPosition), count);
