@@ -65,12 +65,12 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			m_v = m_normal.crossProduct(m_u).normal();
 		}
 
-		public Vector3d directionU
+		public virtual Vector3d directionU
 		{
 			get { return m_u; }
 		}
 
-		public Vector3d directionV
+		public virtual Vector3d directionV
 		{
 			get { return m_v; }
 		}
@@ -219,8 +219,8 @@ namespace Autodesk.Catalyst.Components.Core.Math
 
 		public override void getEnvelope(ref Interval intervalU, ref Interval intervalV)
 		{
-			intervalU = new Interval(double.MinValue, double.MaxValue);
-			intervalV = new Interval(double.MinValue, double.MaxValue);
+			intervalU = new Interval(double.NegativeInfinity, double.PositiveInfinity);
+			intervalV = new Interval(double.NegativeInfinity, double.PositiveInfinity);
 		}
 
 		public override bool isPlanar(out Plane plane)
