@@ -24,6 +24,18 @@ namespace Autodesk.Catalyst.Components.Display.Common
 
         public Color Color { get; set; }
 
+        public override void Save(IStorageContext context)
+        {
+            context.CurrentStream.SaveColor("Color", Color);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            Color color;
+            context.CurrentStream.LoadColor("Color", out color);
+            Color = color;
+        }
+
         public void Accept(IBackgroundVisitor visitor)
         {
             visitor.Visit(this);
@@ -53,6 +65,21 @@ namespace Autodesk.Catalyst.Components.Display.Common
         public Color ColorTop { get; set; }
 
         public Color ColorBottom { get; set; }
+
+        public override void Save(IStorageContext context)
+        {
+            context.CurrentStream.SaveColor("ColorTop", ColorTop);
+            context.CurrentStream.SaveColor("ColorBottom", ColorBottom);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            Color top, bottom;
+            context.CurrentStream.LoadColor("ColorTop", out top);
+            context.CurrentStream.LoadColor("ColorBottom", out bottom);
+            ColorTop = top;
+            ColorBottom = bottom;
+        }
 
         public void Accept(IBackgroundVisitor visitor)
         {
@@ -110,6 +137,20 @@ namespace Autodesk.Catalyst.Components.Display.Common
         }
 
         public string EnvironmentId { get; set; }
+
+        public override void Save(IStorageContext context)
+        {
+            context.CurrentStream.SaveString("EnvironmentId", EnvironmentId);
+            context.CurrentStream.SaveStorageObject<Texture>("Image", mImage);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            string environmentId;
+            context.CurrentStream.LoadString("EnvironmentId", out environmentId);
+            context.CurrentStream.LoadStorageObject<Texture>("Image", out mImage);
+            EnvironmentId = environmentId;
+        }
 
         public ITexture Image
         {

@@ -82,6 +82,40 @@ namespace Autodesk.Catalyst.Components.Display.Common
             Weight = 1.0f;
         }
 
+        public override void Save(IStorageContext context)
+        {
+            IStorageStream stream = context.CurrentStream;
+            stream.SaveColor("Color", Color);
+            stream.SaveFloat("Weight", Weight);
+            stream.SaveInt32("Space", (int)Space);
+            stream.SaveInt32("Style", (int)Style);
+            stream.SaveInt32("DashStyle", (int)DashStyle);
+            stream.SaveInt32("JoinStyle", (int)JoinStyle);
+            stream.SaveInt32("CapStyle", (int)CapStyle);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            IStorageStream stream = context.CurrentStream;
+            Color color;
+            float weight;
+            int space, style, dashStyle, joinStyle, capStyle;
+            stream.LoadColor("Color", out color);
+            stream.LoadFloat("Weight", out weight);
+            stream.LoadInt32("Space", out space);
+            stream.LoadInt32("Style", out style);
+            stream.LoadInt32("DashStyle", out dashStyle);
+            stream.LoadInt32("JoinStyle", out joinStyle);
+            stream.LoadInt32("CapStyle", out capStyle);
+            Color = color;
+            Weight = weight;
+            Space = (WeightSpace)space;
+            Style = (LineStyle)style;
+            DashStyle = (DashLineStyle)dashStyle;
+            JoinStyle = (WeightedLineJoinStyle)joinStyle;
+            CapStyle = (WeightedLineCapStyle)capStyle;
+        }
+
         public Color Color { get; set; }
 
         public float Weight { get; set; }

@@ -52,6 +52,53 @@ namespace Autodesk.Catalyst.Components.Display.Common
             Opacity = 1.0f;
         }
 
+        public override void Save(IStorageContext context)
+        {
+            IStorageStream stream = context.CurrentStream;
+            stream.SaveColor("DiffuseColor", DiffuseColor);
+            stream.SaveColor("AmbientColor", AmbientColor);
+            stream.SaveColor("SpecularColor", SpecularColor);
+            stream.SaveColor("EmissiveColor", EmissiveColor);
+            stream.SaveFloat("Glossiness", Glossiness);
+            stream.SaveFloat("Opacity", Opacity);
+            stream.SaveFloat("Refraction", Refraction);
+            stream.SaveStorageObject<Texture>("DiffuseTexture", DiffuseTexture);
+            stream.SaveStorageObject<Texture>("BumpTexture", BumpTexture);
+            stream.SaveFloat("BumpAmount", BumpAmount);
+            stream.SaveBoolean("UseColorBlend", UseColorBlend);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            IStorageStream stream = context.CurrentStream;
+            Color diffuse, ambient, specular, emissive;
+            float glossiness, opacity, refraction, bumpAmount;
+            Texture diffuseTexture, bumpTexture;
+            bool useColorBlend;
+            stream.LoadColor("DiffuseColor", out diffuse);
+            stream.LoadColor("AmbientColor", out ambient);
+            stream.LoadColor("SpecularColor", out specular);
+            stream.LoadColor("EmissiveColor", out emissive);
+            stream.LoadFloat("Glossiness", out glossiness);
+            stream.LoadFloat("Opacity", out opacity);
+            stream.LoadFloat("Refraction", out refraction);
+            stream.LoadStorageObject<Texture>("DiffuseTexture", out diffuseTexture);
+            stream.LoadStorageObject<Texture>("BumpTexture", out bumpTexture);
+            stream.LoadFloat("BumpAmount", out bumpAmount);
+            stream.LoadBoolean("UseColorBlend", out useColorBlend);
+            DiffuseColor = diffuse;
+            AmbientColor = ambient;
+            SpecularColor = specular;
+            EmissiveColor = emissive;
+            Glossiness = glossiness;
+            Opacity = opacity;
+            Refraction = refraction;
+            DiffuseTexture = diffuseTexture;
+            BumpTexture = bumpTexture;
+            BumpAmount = bumpAmount;
+            UseColorBlend = useColorBlend;
+        }
+
         public Color DiffuseColor { get; set; }
 
         public Color AmbientColor { get; set; }
@@ -88,6 +135,30 @@ namespace Autodesk.Catalyst.Components.Display.Common
         public StdProteinMaterial(IRegisteredTypeActivationContext context)
             : base(context)
         {
+        }
+
+        public override void Save(IStorageContext context)
+        {
+            IStorageStream stream = context.CurrentStream;
+            stream.SaveString("AssetDefinitionName", AssetDefinitionName);
+            stream.SaveString("LibraryName", LibraryName);
+            stream.SaveString("GenericName", GenericName);
+            stream.SaveColor("DiffuseColor", DiffuseColor);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            IStorageStream stream = context.CurrentStream;
+            string assetDefinitionName, libraryName, genericName;
+            Color diffuse;
+            stream.LoadString("AssetDefinitionName", out assetDefinitionName);
+            stream.LoadString("LibraryName", out libraryName);
+            stream.LoadString("GenericName", out genericName);
+            stream.LoadColor("DiffuseColor", out diffuse);
+            AssetDefinitionName = assetDefinitionName;
+            LibraryName = libraryName;
+            GenericName = genericName;
+            DiffuseColor = diffuse;
         }
 
         public string AssetDefinitionName { get; set; }

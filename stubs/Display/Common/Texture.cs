@@ -43,6 +43,28 @@ namespace Autodesk.Catalyst.Components.Display.Common
         {
         }
 
+        public override void Save(IStorageContext context)
+        {
+            IStorageStream stream = context.CurrentStream;
+            stream.SaveBitmap("Bitmap", mBitmap);
+            stream.SaveMatrix3d("TextureMatrix", mTextureMatrix);
+            stream.SaveInt32("TextureAddress", (int)mTextureAddress);
+            stream.SaveBoolean("Decal", Decal);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            IStorageStream stream = context.CurrentStream;
+            int address;
+            bool decal;
+            stream.LoadBitmap("Bitmap", out mBitmap);
+            stream.LoadMatrix3d("TextureMatrix", out mTextureMatrix);
+            stream.LoadInt32("TextureAddress", out address);
+            stream.LoadBoolean("Decal", out decal);
+            mTextureAddress = (TextureAddress)address;
+            Decal = decal;
+        }
+
         public Bitmap Bitmap
         {
             get { return mBitmap; }

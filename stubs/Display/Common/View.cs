@@ -37,6 +37,42 @@ namespace Autodesk.Catalyst.Components.Display.Common
         {
         }
 
+        public override void Save(IStorageContext context)
+        {
+            IStorageStream stream = context.CurrentStream;
+            stream.SavePoint3d("Position", mPosition);
+            stream.SavePoint3d("Target", mTarget);
+            stream.SaveVector3d("Up", mUp);
+            stream.SaveDouble("Width", mWidth);
+            stream.SaveDouble("Height", mHeight);
+            stream.SaveInt32("Projection", (int)mProjection);
+            stream.SaveDouble("NearClip", mNearClip);
+            stream.SaveDouble("FarClip", mFarClip);
+            stream.SaveSize("Dimensions", mDimensions);
+            stream.SaveFloat("PixelsPerPoint", mPixelsPerPoint);
+            stream.SaveStorageObject<IStorageObject>("Background", mBackground);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            IStorageStream stream = context.CurrentStream;
+            int projection;
+            IStorageObject background;
+            stream.LoadPoint3d("Position", out mPosition);
+            stream.LoadPoint3d("Target", out mTarget);
+            stream.LoadVector3d("Up", out mUp);
+            stream.LoadDouble("Width", out mWidth);
+            stream.LoadDouble("Height", out mHeight);
+            stream.LoadInt32("Projection", out projection);
+            stream.LoadDouble("NearClip", out mNearClip);
+            stream.LoadDouble("FarClip", out mFarClip);
+            stream.LoadSize("Dimensions", out mDimensions);
+            stream.LoadFloat("PixelsPerPoint", out mPixelsPerPoint);
+            stream.LoadStorageObject<IStorageObject>("Background", out background);
+            mProjection = (ProjectionMode)projection;
+            mBackground = background as IBackground;
+        }
+
         public void CopyFrom(View other)
         {
             mPosition = other.mPosition;

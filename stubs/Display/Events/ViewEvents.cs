@@ -21,12 +21,25 @@ namespace Autodesk.Catalyst.Components.Display.Events
 
     public class ViewEvents : FrameworkEvents
     {
-        public static readonly string UniqueIdentifier = "Catalyst-Events-ViewEvents";
+        public static readonly string kUniqueIdentifier = "Catalyst-Events-ViewEvents";
 
         private ViewEventHandler mViewDirtied;
 
         public ViewEvents(IApplication application)
             : base(application)
+        {
+        }
+
+        public override string UniqueIdentifier
+        {
+            get { return kUniqueIdentifier; }
+        }
+
+        protected override void OnEnabled()
+        {
+        }
+
+        protected override void OnDisabled()
         {
         }
 
@@ -62,12 +75,25 @@ namespace Autodesk.Catalyst.Components.Display.Events
 
     public class ViewFidelityEvents : FrameworkEvents
     {
-        public static readonly string UniqueIdentifier = "Catalyst-Events-ViewFidelityEvents";
+        public static readonly string kUniqueIdentifier = "Catalyst-Events-ViewFidelityEvents";
 
         private ViewFidelityEventHandler mViewFidelityChanged;
 
         public ViewFidelityEvents(IApplication application)
             : base(application)
+        {
+        }
+
+        public override string UniqueIdentifier
+        {
+            get { return kUniqueIdentifier; }
+        }
+
+        protected override void OnEnabled()
+        {
+        }
+
+        protected override void OnDisabled()
         {
         }
 

@@ -105,6 +105,78 @@ namespace Autodesk.Catalyst.Components.Display.Geometry
 
         public SizeUnitEnum SizeUnit { get; set; }
 
+        public override void Save(IStorageContext context)
+        {
+            IStorageStream stream = context.CurrentStream;
+            stream.SaveString("Message", Message);
+            stream.SaveString("Typeface", Typeface);
+            stream.SaveInt32("FontSize", FontSize);
+            stream.SaveBoolean("Bold", Bold);
+            stream.SaveBoolean("Italic", Italic);
+            stream.SaveBoolean("Underline", Underline);
+            stream.SaveBoolean("Overline", Overline);
+            stream.SaveBoolean("Strikethrough", Strikethrough);
+            stream.SaveColor("Color", Color);
+            stream.SavePoint3d("Position", Position);
+            stream.SaveInt32("Alignment", (int)Alignment);
+            stream.SaveInt32("VerticalAlignment", (int)VerticalAlignment);
+            stream.SaveInt32("TextContentAlignment", (int)TextContentAlignment);
+            stream.SaveInt32("TextContentVerticalAlignment", (int)TextContentVerticalAlignment);
+            stream.SaveInt32("Format", (int)Format);
+            stream.SaveSize("Envelope", Envelope);
+            stream.SaveFloat("TextHeight", TextHeight);
+            stream.SaveByte("SizeUnit", (byte)SizeUnit);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            IStorageStream stream = context.CurrentStream;
+            string message, typeface;
+            int fontSize, alignment, verticalAlignment, contentAlignment, contentVerticalAlignment, format;
+            bool bold, italic, underline, overline, strikethrough;
+            Color color;
+            Point3d position;
+            Size envelope;
+            float textHeight;
+            byte sizeUnit;
+            stream.LoadString("Message", out message);
+            stream.LoadString("Typeface", out typeface);
+            stream.LoadInt32("FontSize", out fontSize);
+            stream.LoadBoolean("Bold", out bold);
+            stream.LoadBoolean("Italic", out italic);
+            stream.LoadBoolean("Underline", out underline);
+            stream.LoadBoolean("Overline", out overline);
+            stream.LoadBoolean("Strikethrough", out strikethrough);
+            stream.LoadColor("Color", out color);
+            stream.LoadPoint3d("Position", out position);
+            stream.LoadInt32("Alignment", out alignment);
+            stream.LoadInt32("VerticalAlignment", out verticalAlignment);
+            stream.LoadInt32("TextContentAlignment", out contentAlignment);
+            stream.LoadInt32("TextContentVerticalAlignment", out contentVerticalAlignment);
+            stream.LoadInt32("Format", out format);
+            stream.LoadSize("Envelope", out envelope);
+            stream.LoadFloat("TextHeight", out textHeight);
+            stream.LoadByte("SizeUnit", out sizeUnit);
+            Message = message;
+            Typeface = typeface;
+            FontSize = fontSize;
+            Bold = bold;
+            Italic = italic;
+            Underline = underline;
+            Overline = overline;
+            Strikethrough = strikethrough;
+            Color = color;
+            Position = position;
+            Alignment = (TextAlignment)alignment;
+            VerticalAlignment = (VerticalTextAlignment)verticalAlignment;
+            TextContentAlignment = (TextAlignment)contentAlignment;
+            TextContentVerticalAlignment = (VerticalTextAlignment)contentVerticalAlignment;
+            Format = (TextFormat)format;
+            Envelope = envelope;
+            TextHeight = textHeight;
+            SizeUnit = (SizeUnitEnum)sizeUnit;
+        }
+
         /// <summary>
         /// The position alone: a text has no extent in the scene until it is laid out.
         /// </summary>

@@ -15,6 +15,16 @@ namespace Autodesk.Catalyst.Components.Display.Graph
         {
         }
 
+        public override void Save(IStorageContext context)
+        {
+            context.CurrentStream.SaveHandle<IStorageObject>("NodeHandle", mNodeHandle);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            context.CurrentStream.LoadHandle<IStorageObject>("NodeHandle", out mNodeHandle);
+        }
+
         /// <summary>
         /// The handle of the graphics node.
         /// </summary>

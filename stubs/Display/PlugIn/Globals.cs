@@ -15,17 +15,17 @@ namespace Autodesk.Catalyst.Components.Display.PlugIn
 
         public static class RegisteredTypes
         {
-            public static readonly Guid Scene = new Guid("72378152-f339-4a56-b79d-f767b3b4eac1");
-            public static readonly Guid View = new Guid("83850e96-d0c2-46c6-b553-ed5abac064cc");
-            public static readonly Guid Text = new Guid("97beb0b5-5e1a-464b-8c70-ed820034d5f0");
-            public static readonly Guid Texture = new Guid("adb30fdf-9ff2-444d-a59a-560c30f2b588");
-            public static readonly Guid SolidBackground = new Guid("c5bb8955-dcd0-4b28-925f-d6afe311ac67");
-            public static readonly Guid GradientBackground = new Guid("4396c376-c741-4e22-9eab-6e70f53b0362");
-            public static readonly Guid EnvironmentBackground = new Guid("b8e90e98-2b69-4a4f-8ddb-2253e6925c9c");
-            public static readonly Guid StdMaterial = new Guid("7ba2b58f-3a23-407d-a4e1-7e0eff8655fb");
-            public static readonly Guid StdProteinMaterial = new Guid("c394af20-25a9-471c-9edf-557e9d9767d4");
-            public static readonly Guid LineAppearance = new Guid("bb29e752-5676-4d5f-9d78-12cab637a2e2");
-            public static readonly Guid DisplayNodeGraphicsCache = new Guid("93eea906-a2e7-4733-bbce-3faada37f04a");
+            public const string Scene = "72378152-f339-4a56-b79d-f767b3b4eac1";
+            public const string View = "83850e96-d0c2-46c6-b553-ed5abac064cc";
+            public const string Text = "97beb0b5-5e1a-464b-8c70-ed820034d5f0";
+            public const string Texture = "adb30fdf-9ff2-444d-a59a-560c30f2b588";
+            public const string SolidBackground = "c5bb8955-dcd0-4b28-925f-d6afe311ac67";
+            public const string GradientBackground = "4396c376-c741-4e22-9eab-6e70f53b0362";
+            public const string EnvironmentBackground = "b8e90e98-2b69-4a4f-8ddb-2253e6925c9c";
+            public const string StdMaterial = "7ba2b58f-3a23-407d-a4e1-7e0eff8655fb";
+            public const string StdProteinMaterial = "c394af20-25a9-471c-9edf-557e9d9767d4";
+            public const string LineAppearance = "bb29e752-5676-4d5f-9d78-12cab637a2e2";
+            public const string DisplayNodeGraphicsCache = "93eea906-a2e7-4733-bbce-3faada37f04a";
         }
     }
 }

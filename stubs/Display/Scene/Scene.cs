@@ -10,6 +10,7 @@ using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Renderer;
 using Autodesk.Catalyst.Components.Display.Scene.Resolve;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
+using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
@@ -17,7 +18,7 @@ using DisplayAttributes = Autodesk.Catalyst.Components.Display.Attributes.Attrib
 
 namespace Autodesk.Catalyst.Components.Display.Scene
 {
-    public class Scene : StorageObject, IDisposable
+    public class Scene : StorageObject, IVisitable, IDisposable
     {
         private Group mTopNode;
         private View mView;
@@ -50,6 +51,59 @@ namespace Autodesk.Catalyst.Components.Display.Scene
             mTopNode.OwnerScene = this;
             mView = new View(_StorageProvider);
             mLighting = new Lighting(_StorageProvider);
+        }
+
+        /// <summary>
+        /// Keeps the view and the orientation; the graph is rebuilt by the graphics factories of the
+        /// objects it draws.
+        /// </summary>
+        public override void Save(IStorageContext context)
+        {
+            IStorageStream stream = context.CurrentStream;
+            stream.SaveStorageObject<View>("View", mView);
+            stream.SaveVector3d("OrientationFront", mOrientationFront);
+            stream.SaveVector3d("OrientationUp", mOrientationUp);
+            stream.SaveBoolean("OrientationSet", mOrientationSet);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            IStorageStream stream = context.CurrentStream;
+            View view;
+            stream.LoadStorageObject<View>("View", out view);
+            stream.LoadVector3d("OrientationFront", out mOrientationFront);
+            stream.LoadVector3d("OrientationUp", out mOrientationUp);
+            stream.LoadBoolean("OrientationSet", out mOrientationSet);
+            if (view != null)
+            {
+                mView = view;
+            }
+        }
+
+        /// <summary>
+        /// Visits each node of the graph and each geometry it draws, top first.
+        /// </summary>
+        public void Accept(VisitorContext context)
+        {
+            Visit(mTopNode, context.Visitor);
+        }
+
+        private static void Visit(Node node, IVisitor visitor)
+        {
+            visitor.Visit(node);
+            Instance instance = node as Instance;
+            if (instance != null && instance.Geometry != null)
+            {
+                visitor.Visit(instance.Geometry);
+            }
+            Group group = node as Group;
+            if (group != null)
+            {
+                foreach (Node child in group.GetChildrenList())
+                {
+                    Visit(child, visitor);
+                }
+            }
         }
 
         public Group TopNode
