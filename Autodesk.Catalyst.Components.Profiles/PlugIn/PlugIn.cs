@@ -16,7 +16,7 @@ namespace Autodesk.Catalyst.Components.Profiles.PlugIn
 
         PlugInFlags IPlugIn.Flags
         {
-            get { return PlugInFlags.CrossPlatform; }
+            get { return PlugInFlags.None; }
         }
 
         void IPlugIn.OnActivate(IApplication application)

@@ -20,7 +20,7 @@ namespace Autodesk.Catalyst.Components.Shapes.PlugIn
 
         PlugInFlags IPlugIn.Flags
         {
-            get { return PlugInFlags.CrossPlatform; }
+            get { return PlugInFlags.None; }
         }
 
         void IPlugIn.OnActivate(IApplication application)
