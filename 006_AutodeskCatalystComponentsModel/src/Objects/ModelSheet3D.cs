@@ -322,12 +322,11 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         public override void Load(IStorageContext context)
         {
-            ulong version = context.CurrentObject.StorageObjectVersion;
             context.CurrentStream.PushBase("ModelSheet");
             base.Load(context);
             context.CurrentStream.PopBase();
 
-            if (version == 0)
+            // The sheet's version is that of ModelSheet; every version holds these fields.
             {
                 int display;
                 context.CurrentStream.LoadHandle("Model", out mModel);

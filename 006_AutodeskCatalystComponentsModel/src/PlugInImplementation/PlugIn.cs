@@ -30,7 +30,7 @@ namespace Autodesk.Catalyst.Components.Model.PlugInImplementation
 
         PlugInFlags IPlugIn.Flags
         {
-            get { return PlugInFlags.CrossPlatform; }
+            get { return PlugInFlags.None; }
         }
 
         void IPlugIn.OnActivate(IApplication application)

@@ -1,0 +1,597 @@
+using System.Collections;
+using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Interfaces.Display;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Interfaces.Types;
+
+namespace Autodesk.Catalyst.Components.Body.Objects
+{
+    /// <summary>
+    /// The bodies of a component definition.
+    /// </summary>
+    public class Bodies : StorageObject, IEnumerable<Body>, IDisplayNode
+    {
+        private List<Body> mBodies = new List<Body>();
+        private StorageObjectHandle<IStorageObject> mGraphicsCache;
+
+        public Bodies(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+
+        public Bodies(IStorageProvider provider)
+            : base(provider)
+        {
+        }
+
+        public int Count
+        {
+            get { return mBodies.Count; }
+        }
+
+        public Body this[int index]
+        {
+            get { return mBodies[index]; }
+        }
+
+        public void Add(Body body)
+        {
+            if (!mBodies.Contains(body))
+            {
+                body.Owner = this;
+                mBodies.Add(body);
+            }
+        }
+
+        public bool Remove(Body body)
+        {
+            return mBodies.Remove(body);
+        }
+
+        public bool Contains(Body body)
+        {
+            return mBodies.Contains(body);
+        }
+
+        public IEnumerator<Body> GetEnumerator()
+        {
+            return mBodies.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        public IStorageObject GraphicsCache
+        {
+            get { return mGraphicsCache != null ? mGraphicsCache.Target : null; }
+            set { mGraphicsCache = value != null ? new StorageObjectHandle<IStorageObject>(value) : null; }
+        }
+
+        /// <summary>
+        /// The graphics of bodies are made by the renderer's geometry, not by a factory here.
+        /// </summary>
+        public IDisplayNodeGraphicsFactory GraphicsFactory
+        {
+            get { return null; }
+        }
+
+        public override void Save(IStorageContext context)
+        {
+            context.CurrentStream.SaveList("Bodies", mBodies);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            if (context.CurrentObject.StorageObjectVersion == 0)
+            {
+                context.CurrentStream.LoadList("Bodies", out mBodies);
+                foreach (Body body in mBodies)
+                {
+                    body.Owner = this;
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// A body: its points and normals (payloads), the triangle meshes drawn from them, the faces
+    /// and edges of its boundary, and its lines.
+    /// </summary>
+    public class Body : StorageObjectIdentified
+    {
+        private Bodies mOwner;
+        private List<Payload> mPayloads = new List<Payload>();
+        private List<Mesh> mMeshes = new List<Mesh>();
+        private List<Face> mFaces = new List<Face>();
+        private List<Edge> mEdges = new List<Edge>();
+        private List<Line> mLines = new List<Line>();
+
+        public Body(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+
+        /// <summary>
+        /// A new, empty body of the bodies' storage; Bodies.Add makes it theirs.
+        /// </summary>
+        public Body(Bodies owner)
+            : base(owner._StorageProvider)
+        {
+            mOwner = owner;
+        }
+
+        public Bodies Owner
+        {
+            get { return mOwner; }
+            internal set { mOwner = value; }
+        }
+
+        public List<Payload> Payloads
+        {
+            get { return mPayloads; }
+        }
+
+        public List<Mesh> Meshes
+        {
+            get { return mMeshes; }
+        }
+
+        public List<Face> Faces
+        {
+            get { return mFaces; }
+        }
+
+        public List<Edge> Edges
+        {
+            get { return mEdges; }
+        }
+
+        public List<Line> Lines
+        {
+            get { return mLines; }
+        }
+
+        /// <summary>
+        /// The meshes and then the faces, everything of the body that is drawn as triangles.
+        /// </summary>
+        public IEnumerable<Mesh> MeshAndFaceEnumerator
+        {
+            get
+            {
+                foreach (Mesh mesh in mMeshes)
+                    yield return mesh;
+                foreach (Face face in mFaces)
+                    yield return face;
+            }
+        }
+
+        /// <summary>
+        /// True when the faces know their edges.
+        /// </summary>
+        public bool HasFaceEdgeAssociation
+        {
+            get
+            {
+                foreach (Face face in mFaces)
+                {
+                    if (face.Edges.Count > 0)
+                        return true;
+                }
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Joins the meshes that share a payload into one, so the body draws with fewer meshes.
+        /// </summary>
+        public void Coalesce()
+        {
+            Dictionary<Payload, Mesh> byPayload = new Dictionary<Payload, Mesh>();
+            List<Mesh> coalesced = new List<Mesh>();
+            foreach (Mesh mesh in mMeshes)
+            {
+                Mesh target;
+                if (mesh.Payload != null && byPayload.TryGetValue(mesh.Payload, out target) && target.TwoSided == mesh.TwoSided)
+                {
+                    target.Indices.AddRange(mesh.Indices);
+                }
+                else
+                {
+                    if (mesh.Payload != null)
+                        byPayload[mesh.Payload] = mesh;
+                    coalesced.Add(mesh);
+                }
+            }
+            mMeshes = coalesced;
+        }
+
+        /// <summary>
+        /// The box, aligned with the axes, around every point of the body's payloads.
+        /// </summary>
+        public BoundBlock3d GetBoundBlock(Matrix3d transform)
+        {
+            BoundBlock3d block = new BoundBlock3d();
+            foreach (Payload payload in mPayloads)
+            {
+                if (payload.Coordinates == null)
+                    continue;
+                foreach (Point3f point in payload.Coordinates)
+                {
+                    block.orthoExtend(transform.transform((Point3d)point));
+                }
+            }
+            return block;
+        }
+
+        public override void Save(IStorageContext context)
+        {
+            context.CurrentStream.PushBase("StorageObjectIdentified");
+            base.Save(context);
+            context.CurrentStream.PopBase();
+
+            context.CurrentStream.SaveList("Payloads", mPayloads);
+            context.CurrentStream.SaveList("Meshes", mMeshes);
+            context.CurrentStream.SaveList("Faces", mFaces);
+            context.CurrentStream.SaveList("Edges", mEdges);
+            context.CurrentStream.SaveList("Lines", mLines);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            ulong version = context.CurrentObject.StorageObjectVersion;
+            context.CurrentStream.PushBase("StorageObjectIdentified");
+            base.Load(context);
+            context.CurrentStream.PopBase();
+
+            if (version == 0)
+            {
+                context.CurrentStream.LoadList("Payloads", out mPayloads);
+                context.CurrentStream.LoadList("Meshes", out mMeshes);
+                context.CurrentStream.LoadList("Faces", out mFaces);
+                context.CurrentStream.LoadList("Edges", out mEdges);
+                context.CurrentStream.LoadList("Lines", out mLines);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The points of a body, with their normals and texture coordinates, which its meshes index.
+    /// </summary>
+    public class Payload : StorageObject
+    {
+        private Body mBody;
+        private List<Point3f> mCoordinates = new List<Point3f>();
+        private List<Vector3f> mNormals = new List<Vector3f>();
+        private List<Vector2f> mTextureCoordinates = new List<Vector2f>();
+
+        public Payload(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+
+        public Payload(Body body)
+            : base(body._StorageProvider)
+        {
+            mBody = body;
+        }
+
+        public Body Body
+        {
+            get { return mBody; }
+        }
+
+        public List<Point3f> Coordinates
+        {
+            get { return mCoordinates; }
+            set { mCoordinates = value ?? new List<Point3f>(); }
+        }
+
+        public List<Vector3f> Normals
+        {
+            get { return mNormals; }
+            set { mNormals = value ?? new List<Vector3f>(); }
+        }
+
+        public List<Vector2f> TextureCoordinates
+        {
+            get { return mTextureCoordinates; }
+            set { mTextureCoordinates = value ?? new List<Vector2f>(); }
+        }
+
+        public override void Save(IStorageContext context)
+        {
+            context.CurrentStream.SaveList("Coordinates", mCoordinates);
+            context.CurrentStream.SaveList("Normals", mNormals);
+            context.CurrentStream.SaveList("TextureCoordinates", mTextureCoordinates);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            if (context.CurrentObject.StorageObjectVersion == 0)
+            {
+                context.CurrentStream.LoadList("Coordinates", out mCoordinates);
+                context.CurrentStream.LoadList("Normals", out mNormals);
+                context.CurrentStream.LoadList("TextureCoordinates", out mTextureCoordinates);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Triangles over the points of a payload: every three indices make one.
+    /// </summary>
+    public class Mesh : StorageObjectIdentified, IDisplayNode
+    {
+        private Payload mPayload;
+        private List<int> mIndices = new List<int>();
+        private bool mTwoSided;
+        private double mOpacity = 1.0;
+        private StorageObjectHandle<IStorageObject> mGraphicsCache;
+
+        public Mesh(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+
+        public Mesh(Payload payload, List<int> indices)
+            : base(payload._StorageProvider)
+        {
+            mPayload = payload;
+            mIndices = indices ?? new List<int>();
+        }
+
+        public Payload Payload
+        {
+            get { return mPayload; }
+        }
+
+        public List<int> Indices
+        {
+            get { return mIndices; }
+        }
+
+        public int TriangleCount
+        {
+            get { return mIndices.Count / 3; }
+        }
+
+        /// <summary>
+        /// A two-sided mesh is drawn from both sides, whatever way its triangles wind.
+        /// </summary>
+        public bool TwoSided
+        {
+            get { return mTwoSided; }
+            set { mTwoSided = value; }
+        }
+
+        public double Opacity
+        {
+            get { return mOpacity; }
+            set { mOpacity = value; }
+        }
+
+        /// <summary>
+        /// The surface the mesh approximates, where the source gave one.
+        /// </summary>
+        public virtual Surface Surface
+        {
+            get { return null; }
+        }
+
+        public IStorageObject GraphicsCache
+        {
+            get { return mGraphicsCache != null ? mGraphicsCache.Target : null; }
+            set { mGraphicsCache = value != null ? new StorageObjectHandle<IStorageObject>(value) : null; }
+        }
+
+        public IDisplayNodeGraphicsFactory GraphicsFactory
+        {
+            get { return null; }
+        }
+
+        public override void Save(IStorageContext context)
+        {
+            context.CurrentStream.PushBase("StorageObjectIdentified");
+            base.Save(context);
+            context.CurrentStream.PopBase();
+
+            context.CurrentStream.SaveStorageObject("Payload", mPayload);
+            context.CurrentStream.SaveList("Indices", mIndices);
+            context.CurrentStream.SaveBoolean("TwoSided", mTwoSided);
+            context.CurrentStream.SaveDouble("Opacity", mOpacity);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            ulong version = context.CurrentObject.StorageObjectVersion;
+            context.CurrentStream.PushBase("StorageObjectIdentified");
+            base.Load(context);
+            context.CurrentStream.PopBase();
+
+            if (version == 0)
+            {
+                context.CurrentStream.LoadStorageObject("Payload", out mPayload);
+                context.CurrentStream.LoadList("Indices", out mIndices);
+                context.CurrentStream.LoadBoolean("TwoSided", out mTwoSided);
+                context.CurrentStream.LoadDouble("Opacity", out mOpacity);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A face of a body's boundary: triangles over a surface, bounded by edges.
+    /// </summary>
+    public class Face : Mesh
+    {
+        private static int sNextFaceId = 1;
+
+        private Surface mSurface;
+        private List<Edge> mEdges = new List<Edge>();
+        private int mFaceId;
+
+        public Face(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+
+        public Face(Payload payload, List<int> indices, Surface surface)
+            : base(payload, indices)
+        {
+            mSurface = surface;
+            mFaceId = sNextFaceId++;
+        }
+
+        public override Surface Surface
+        {
+            get { return mSurface; }
+        }
+
+        /// <summary>
+        /// The number that tells the face apart in the picks of its body.
+        /// </summary>
+        public int FaceId
+        {
+            get { return mFaceId; }
+        }
+
+        public List<Edge> Edges
+        {
+            get { return mEdges; }
+        }
+
+        public IEnumerable<Edge> EdgeEnumerator
+        {
+            get { return mEdges; }
+        }
+
+        /// <summary>
+        /// Adds an edge to the face's boundary; the edge learns its face.
+        /// </summary>
+        public void Add(Edge edge)
+        {
+            if (!mEdges.Contains(edge))
+            {
+                mEdges.Add(edge);
+                edge.AddFace(this);
+            }
+        }
+
+        public override void Save(IStorageContext context)
+        {
+            context.CurrentStream.PushBase("Mesh");
+            base.Save(context);
+            context.CurrentStream.PopBase();
+            context.CurrentStream.SaveEntity3d("Surface", mSurface);
+            context.CurrentStream.SaveInt32("FaceId", mFaceId);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            context.CurrentStream.PushBase("Mesh");
+            base.Load(context);
+            context.CurrentStream.PopBase();
+            Entity3d surface;
+            context.CurrentStream.LoadEntity3d("Surface", out surface);
+            mSurface = surface as Surface;
+            context.CurrentStream.LoadInt32("FaceId", out mFaceId);
+        }
+    }
+
+    /// <summary>
+    /// An edge of a body's boundary: a curve between the faces it bounds.
+    /// </summary>
+    public class Edge : StorageObjectIdentified
+    {
+        private Curve3d mCurve;
+        private List<Face> mFaces = new List<Face>();
+
+        public Edge(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+
+        public Edge(IStorageProvider provider, Curve3d curve)
+            : base(provider)
+        {
+            mCurve = curve;
+        }
+
+        public Curve3d Curve
+        {
+            get { return mCurve; }
+        }
+
+        public IEnumerable<Face> FaceEnumerator
+        {
+            get { return mFaces; }
+        }
+
+        internal void AddFace(Face face)
+        {
+            if (!mFaces.Contains(face))
+                mFaces.Add(face);
+        }
+
+        public override void Save(IStorageContext context)
+        {
+            context.CurrentStream.PushBase("StorageObjectIdentified");
+            base.Save(context);
+            context.CurrentStream.PopBase();
+            context.CurrentStream.SaveEntity3d("Curve", mCurve);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            context.CurrentStream.PushBase("StorageObjectIdentified");
+            base.Load(context);
+            context.CurrentStream.PopBase();
+            Entity3d curve;
+            context.CurrentStream.LoadEntity3d("Curve", out curve);
+            mCurve = curve as Curve3d;
+        }
+    }
+
+    /// <summary>
+    /// A line of a body that bounds no face, such as a sketch line or a wire.
+    /// </summary>
+    public class Line : StorageObjectIdentified
+    {
+        private Curve3d mCurve;
+
+        public Line(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+
+        public Line(IStorageProvider provider, Curve3d curve)
+            : base(provider)
+        {
+            mCurve = curve;
+        }
+
+        public Curve3d Curve
+        {
+            get { return mCurve; }
+        }
+
+        public override void Save(IStorageContext context)
+        {
+            context.CurrentStream.PushBase("StorageObjectIdentified");
+            base.Save(context);
+            context.CurrentStream.PopBase();
+            context.CurrentStream.SaveEntity3d("Curve", mCurve);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            context.CurrentStream.PushBase("StorageObjectIdentified");
+            base.Load(context);
+            context.CurrentStream.PopBase();
+            Entity3d curve;
+            context.CurrentStream.LoadEntity3d("Curve", out curve);
+            mCurve = curve as Curve3d;
+        }
+    }
+}
