@@ -1,5 +1,6 @@
 using System;
 
+using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 
@@ -7,9 +8,10 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
 {
 	/// <summary>
 	/// A material of the material library, known by its asset definition in a library. Its asset
-	/// instance is the native asset while one is loaded (IntPtr.Zero otherwise).
+	/// instance is the native asset while one is loaded (IntPtr.Zero otherwise); the renderer
+	/// keeps its protein cache in it.
 	/// </summary>
-	public class ProteinMaterial : StorageObject
+	public class ProteinMaterial : RenderCacheContainer
 	{
 		private StorageObjectHandle<ProteinMaterials> mOwner;
 		private string mAssetDefinitionName = string.Empty;
@@ -19,12 +21,12 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
 		private IntPtr mAssetInstance = IntPtr.Zero;
 
 		public ProteinMaterial(IRegisteredTypeActivationContext context)
-			: base(context)
+			: base(context, RenderCacheContainerCapabilities.ProteinCache)
 		{
 		}
 
 		public ProteinMaterial(ProteinMaterials owner, string assetDefinitionName, string libraryName)
-			: base(owner._StorageProvider)
+			: base(owner._StorageProvider, RenderCacheContainerCapabilities.ProteinCache)
 		{
 			mOwner = owner;
 			mAssetDefinitionName = assetDefinitionName ?? string.Empty;

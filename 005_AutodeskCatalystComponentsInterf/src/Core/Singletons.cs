@@ -19,6 +19,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
 		private static IRendererFactory gRendererFactory;
 		private static RegisteredTypeManager gRegisteredTypeManager = new RegisteredTypeManager();
 		private static ActionTypeManager gActionTypeManager = new ActionTypeManager();
+		private static ImageCacheManager gImageCacheManager = new ImageCacheManager();
 
 		public static IApplication Application
 		{
@@ -55,6 +56,11 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
 		public static ActionTypeManager ActionTypeManager
 		{
 			get { return gActionTypeManager; }
+		}
+
+		public static ImageCacheManager ImageCacheManager
+		{
+			get { return gImageCacheManager; }
 		}
 	}
 }

@@ -143,6 +143,8 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         /// </summary>
         List,
 
+        Standard = List,
+
         /// <summary>
         /// Specifies a triangle strip. The first 3 vertices will form a triangle. 
         /// Every new vertex will form a new triangle with the two vertices directly before it.
@@ -159,6 +161,16 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         /// No ordering is present. This means the Index Buffer will be used, or that there are no connectivity between the triangles
         /// </summary>
         None,
+
+        /// <summary>
+        /// A triangle list whose indices are 16 bits wide.
+        /// </summary>
+        Format016,
+
+        /// <summary>
+        /// A triangle list whose indices are 32 bits wide.
+        /// </summary>
+        Format32BitIndices,
     }
 
     /// <summary>

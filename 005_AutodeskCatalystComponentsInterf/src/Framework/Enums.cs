@@ -41,7 +41,43 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework
         /// <summary>
         /// PlugIn preferes to be loaded on startup of the host.
         /// </summary>
-        LoadOnStartUp = 0x01
+        LoadOnStartUp = 0x01,
+
+        // Names under which plug-ins ask to be loaded and activated when the application starts.
+        AutoLoad = LoadOnStartUp,
+        AlwaysLoad = LoadOnStartUp,
+        AutoActivate = LoadOnStartUp,
+        Activatable = LoadOnStartUp,
+        Active = LoadOnStartUp,
+        AppInit = LoadOnStartUp,
+        CreateWhenApplicationStarts = LoadOnStartUp,
+        AutoLoadCommands = LoadOnStartUp,
+
+        // Names of plug-ins with no special handling.
+        Default = None,
+        Standard = None,
+
+        /// <summary>The plug-in runs on every platform the application runs on.</summary>
+        CrossPlatform = 0x02,
+        /// <summary>The plug-in provides a translator.</summary>
+        Translator = 0x04,
+        /// <summary>The plug-in creates user interface.</summary>
+        SupportsUICreation = 0x08,
+        /// <summary>The plug-in belongs to the components framework.</summary>
+        CatalystPlugin = 0x10,
+        FrameworkPlugIn = CatalystPlugin,
+        /// <summary>The plug-in is installed and removed as a package.</summary>
+        PackageManaged = 0x20,
+        /// <summary>The plug-in stores data in documents.</summary>
+        Saveable = 0x40,
+        /// <summary>The plug-in offers options.</summary>
+        Options = 0x80,
+        /// <summary>The plug-in keeps settings.</summary>
+        HasSettings = 0x100,
+        /// <summary>The plug-in is loaded on first use.</summary>
+        Smart = 0x200,
+        /// <summary>The plug-in is disposed when the application shuts down.</summary>
+        DisposeAtShutdown = 0x400
     }
 
     /// <summary>
@@ -240,6 +276,31 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework
         /// Supports one ore more aspects of exporting files that were specified.
         /// </summary>
         FileExportAny = FileExport2D | FileExport3D | FileExportImage | FileExportOther,
+
+        /// <summary>The translator exports mass properties.</summary>
+        ExportMassProperties = 0x10000,
+        /// <summary>The translator reads a thumbnail from a file.</summary>
+        RetrieveThumbnail = 0x20000,
+
+        // Names under which translators state what they do and dialogs ask for it.
+        Import2D = FileImport2D,
+        Export2D = FileExport2D,
+        Import3D = FileImport3D,
+        Export3D = FileExport3D,
+        ImportImage = FileImportImage,
+        ExportImage = FileExportImage,
+        Open = FileOpen3D,
+        TranslatorOpen = FileOpen3D,
+        Import = FileImport3D,
+        TranslatorImport = FileImport3D,
+        Export = FileExport3D,
+        TranslatorCapabilityExport = FileExport3D,
+        CanExport = FileExport2D,
+        CanExportExplicit = FileExport2D,
+        ExportVisible = FileExportAny,
+        ReadFile = FileOpenAny | FileImportAny,
+        NewDocument = FileOpenAny,
+        ExistentDocument = FileImportAny,
     }
 
     /// <summary>

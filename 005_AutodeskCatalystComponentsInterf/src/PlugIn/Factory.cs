@@ -23,6 +23,10 @@ namespace Autodesk.Catalyst.Components.Interfaces.PlugIn
 		private const uint _kProteinMaterials = 9;
 		private const uint _kProteinMaterial = 10;
 		private const uint _kStyleHandleCollectionDictionary = 11;
+		private const uint _kMaterials = 12;
+		private const uint _kMaterial = 13;
+		private const uint _kResources = 14;
+		private const uint _kResourceImage = 15;
 
 		public static Factory Instance = new Factory();
 
@@ -41,6 +45,10 @@ namespace Autodesk.Catalyst.Components.Interfaces.PlugIn
 			mRegisteredTypes.Register(this, typeof(EvaluationNetwork.EvaluationNetwork), (ulong)Globals.RegisteredTypeVersions.EvaluationNetwork.Current, Globals.RegisteredTypes.EvaluationNetwork, _kEvaluationNetwork);
 			mRegisteredTypes.Register(this, typeof(ProteinMaterials), (ulong)Globals.RegisteredTypeVersions.ProteinMaterials.Current, Globals.RegisteredTypes.ProteinMaterials, _kProteinMaterials);
 			mRegisteredTypes.Register(this, typeof(ProteinMaterial), (ulong)Globals.RegisteredTypeVersions.ProteinMaterial.Current, Globals.RegisteredTypes.ProteinMaterial, _kProteinMaterial);
+			mRegisteredTypes.Register(this, typeof(Materials), (ulong)Globals.RegisteredTypeVersions.Materials.Current, Globals.RegisteredTypes.Materials, _kMaterials);
+			mRegisteredTypes.Register(this, typeof(Material), (ulong)Globals.RegisteredTypeVersions.Material.Current, Globals.RegisteredTypes.Material, _kMaterial);
+			mRegisteredTypes.Register(this, typeof(Resources), (ulong)Globals.RegisteredTypeVersions.Resources.Current, Globals.RegisteredTypes.Resources, _kResources);
+			mRegisteredTypes.Register(this, typeof(ResourceImage), (ulong)Globals.RegisteredTypeVersions.ResourceImage.Current, Globals.RegisteredTypes.ResourceImage, _kResourceImage);
 			mRegisteredTypes.Register(this, typeof(StyleHandleCollectionDictionary), (ulong)Globals.RegisteredTypeVersions.StyleHandleCollectionDictionary.Current, Globals.RegisteredTypes.StyleHandleCollectionDictionary, _kStyleHandleCollectionDictionary);
 		}
 
@@ -78,6 +86,14 @@ namespace Autodesk.Catalyst.Components.Interfaces.PlugIn
 				return new ProteinMaterials(context);
 			case _kProteinMaterial:
 				return new ProteinMaterial(context);
+			case _kMaterials:
+				return new Materials(context);
+			case _kMaterial:
+				return new Material(context);
+			case _kResources:
+				return new Resources(context);
+			case _kResourceImage:
+				return new ResourceImage(context);
 			case _kStyleHandleCollectionDictionary:
 				return new StyleHandleCollectionDictionary(context);
 			default:

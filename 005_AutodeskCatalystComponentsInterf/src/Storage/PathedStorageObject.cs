@@ -114,5 +114,29 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 		{
 			get { return base.Object as T; }
 		}
+
+		/// <summary>
+		/// Makes every entry of the path a live object: an entry that is a handle is replaced by
+		/// its target, which loads it when needed.
+		/// </summary>
+		public void Bind()
+		{
+			object[] path = ToArray();
+			bool changed = false;
+			for (int i = 0; i < path.Length; i++)
+			{
+				IStorageObjectHandle handle = path[i] as IStorageObjectHandle;
+				if (handle != null)
+				{
+					path[i] = handle.Target;
+					changed = true;
+				}
+			}
+
+			if (changed)
+			{
+				Copy(new PathedObject(path));
+			}
+		}
 	}
 }

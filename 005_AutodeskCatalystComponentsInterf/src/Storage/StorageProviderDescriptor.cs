@@ -39,18 +39,18 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 	/// </summary>
 	public class StorageProviderDescriptorEmbeddedChildStorage : StorageProviderDescriptor
 	{
-		private Guid mUniqueIdentifier;
+		private Guid mGuid;
 		private EmbeddedStorageType mStorageType;
 
-		public StorageProviderDescriptorEmbeddedChildStorage(Guid uniqueIdentifier, EmbeddedStorageType storageType)
+		public StorageProviderDescriptorEmbeddedChildStorage(Guid guid, EmbeddedStorageType storageType)
 		{
-			mUniqueIdentifier = uniqueIdentifier;
+			mGuid = guid;
 			mStorageType = storageType;
 		}
 
-		public Guid UniqueIdentifier
+		public Guid Guid
 		{
-			get { return mUniqueIdentifier; }
+			get { return mGuid; }
 		}
 
 		public EmbeddedStorageType StorageType

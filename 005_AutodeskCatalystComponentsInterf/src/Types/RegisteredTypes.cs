@@ -39,7 +39,12 @@ namespace Autodesk.Catalyst.Components.Interfaces.Types
 		/// </summary>
 		public RegisteredType Register(RegisteredTypeFactory factory, Type type, ulong version, string globalTypeIdentifier, uint factoryTypeIdentifier)
 		{
-			RegisteredType registeredType = new RegisteredType(factory, type, version, new Guid(globalTypeIdentifier), factoryTypeIdentifier);
+			return Register(factory, type, version, new Guid(globalTypeIdentifier), factoryTypeIdentifier);
+		}
+
+		public RegisteredType Register(RegisteredTypeFactory factory, Type type, ulong version, Guid globalTypeIdentifier, uint factoryTypeIdentifier)
+		{
+			RegisteredType registeredType = new RegisteredType(factory, type, version, globalTypeIdentifier, factoryTypeIdentifier);
 			Register(registeredType);
 			return registeredType;
 		}

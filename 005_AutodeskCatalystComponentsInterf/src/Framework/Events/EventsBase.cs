@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Autodesk.Catalyst.Components.Interfaces.Framework.Events
 {
@@ -63,11 +64,31 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework.Events
 		protected abstract void OnDisabled();
 
 		/// <summary>
-		/// Adds a handler to an event's delegate and returns the combined delegate.
+		/// Adds a handler to an event's delegate and returns the combined delegate, whose handlers
+		/// run in order of decreasing EventHandlerPriority (in subscription order when equal).
 		/// </summary>
 		protected Delegate IncrementListeners(Delegate listeners, Delegate value)
 		{
-			return Delegate.Combine(listeners, value);
+			Delegate combined = Delegate.Combine(listeners, value);
+			if (combined == null)
+			{
+				return null;
+			}
+
+			List<Delegate> handlers = new List<Delegate>(combined.GetInvocationList());
+			List<Delegate> ordered = new List<Delegate>(handlers.Count);
+			for (int priority = byte.MaxValue; priority >= 0 && ordered.Count < handlers.Count; priority--)
+			{
+				foreach (Delegate handler in handlers)
+				{
+					if (EventHandlerPriorityAttribute.Of(handler) == priority)
+					{
+						ordered.Add(handler);
+					}
+				}
+			}
+
+			return Delegate.Combine(ordered.ToArray());
 		}
 
 		/// <summary>
