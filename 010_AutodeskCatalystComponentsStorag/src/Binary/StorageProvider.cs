@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 
+using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
@@ -31,7 +32,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
     /// (<see cref="StorageProvider(StorageContext)"/>), over a reader to load a saved image, or
     /// over a writer, from the provider the document lives in, to save an image.
     /// </summary>
-    public class StorageProvider : IStorageProvider, IStorageProviderIdentifiers, IStorageProviderImports, IRegisteredTypeActivationContext, IDisposable
+    public class StorageProvider : IStorageProvider, IStorageProviderIdentifiers, IStorageProviderImports, IDisposable
     {
         #region Format
 
@@ -82,6 +83,8 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         StorageObjectState[] mStates;
         Dictionary<KeyValuePair<Guid, ulong>, RegisteredType> mStoredTypes = new Dictionary<KeyValuePair<Guid, ulong>, RegisteredType>();
         int mLoadDepth;
+        int mSaveDepth;
+        IRegisteredTypeActivationContext mActivationContext;
 
         // Loading
         BinaryReader mReader;
@@ -198,6 +201,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         {
             mContext = context;
             mContext.Provider = this;
+            mActivationContext = new ActivationContextForProvider(this);
             mStates = new StorageObjectState[4];
             for (byte index = 0; index < mStates.Length; index++)
             {
@@ -231,7 +235,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         /// </summary>
         public IRegisteredTypeActivationContext ActivationContext
         {
-            get { return this; }
+            get { return mActivationContext; }
         }
 
         /// <summary>
@@ -569,12 +573,20 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             StorageStream stream = new StorageStream(this, marker.MarkerIdentifier, null, 0);
             mContext.PushStream(stream);
             mContext.PushObject(new StorageObjectInformation(storageObject, registeredType));
+            if (mSaveDepth++ == 0 && ApplicationInformation.IsPerfMonActive)
+            {
+                Metrics.TimeSpentEncoding.Instance.Start();
+            }
             try
             {
                 storageObject.Save(mContext);
             }
             finally
             {
+                if (--mSaveDepth == 0 && ApplicationInformation.IsPerfMonActive)
+                {
+                    Metrics.TimeSpentEncoding.Instance.Stop();
+                }
                 mContext.PopObject();
                 // Streams the object left open are closed with its record.
                 while (mContext.CurrentStream != null && mContext.CurrentStream != stream)
@@ -681,12 +693,20 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             }
             StorageStream stream = new StorageStream(this, marker.MarkerIdentifier, null, BodyReadPosition);
 
-            IStorageObject storageObject = knownDestination ?? registeredType.Factory.Create(registeredType, this) as IStorageObject;
+            IStorageObject storageObject = knownDestination ?? registeredType.Factory.Create(registeredType, mActivationContext) as IStorageObject;
             if (storageObject == null)
             {
                 return null;
             }
             mObjects.SetMarkerForObject(storageObject, marker, true);
+            if (ApplicationInformation.IsPerfMonActive)
+            {
+                Metrics.NumberOfActivations.Instance.Increment();
+                if (mLoadDepth == 0)
+                {
+                    Metrics.TimeSpentActivating.Instance.Start();
+                }
+            }
 
             ++mLoadDepth;
             mContext.PushStream(stream);
@@ -699,7 +719,10 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             {
                 mContext.PopObject();
                 mContext.PopStream(stream);
-                --mLoadDepth;
+                if (--mLoadDepth == 0 && ApplicationInformation.IsPerfMonActive)
+                {
+                    Metrics.TimeSpentActivating.Instance.Stop();
+                }
             }
 
             IStorageObjectIdentified identified = storageObject as IStorageObjectIdentified;
@@ -778,6 +801,10 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         {
             StorageObjectHandle<T> handle = new StorageObjectHandle<T>(this, markerIdentifier);
             mPendingHandles.Add(delegate { BindHandle(handle); });
+            if (ApplicationInformation.IsPerfMonActive)
+            {
+                Metrics.NumberOfHandlesLoaded.Instance.Increment();
+            }
             return handle;
         }
 
@@ -894,6 +921,10 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             if (target != null)
             {
                 handle.Target = target;
+                if (ApplicationInformation.IsPerfMonActive)
+                {
+                    Metrics.NumberOfHandlesBound.Instance.Increment();
+                }
             }
         }
 
@@ -1019,9 +1050,20 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         {
         }
 
+        /// <summary>
+        /// Drops the entries of objects that are gone; each counts as a zombie cleaned up.
+        /// </summary>
         void IStorageProvider.GCObjectTable()
         {
+            ulong count = mObjects.EntriesByObjectCount;
             mObjects.CollectObjectTableEntry();
+            if (ApplicationInformation.IsPerfMonActive)
+            {
+                for (ulong zombie = mObjects.EntriesByObjectCount; zombie < count; ++zombie)
+                {
+                    Metrics.NumberOfZombies.Instance.Increment();
+                }
+            }
         }
 
         #endregion
@@ -1175,12 +1217,13 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         bool IStorageProviderImports.GetImport(IStorageProvider importedProvider, out StorageProviderImportRecord importRecord)
         {
             uint import;
-            importRecord = null;
+            importRecord = new StorageProviderImportRecord();
             if (!IsImported(importedProvider, out import))
             {
                 return false;
             }
-            importRecord = new StorageProviderImportRecord(import, importedProvider);
+            importRecord.ImportIdentifier = import;
+            importRecord.Provider = importedProvider;
             return true;
         }
 
@@ -1214,11 +1257,24 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
 
         #endregion
 
-        #region IRegisteredTypeActivationContext
+        #region Activation
 
-        IStorageProvider IRegisteredTypeActivationContext.StorageProvider
+        /// <summary>
+        /// Hands the provider that activated objects belong to to their constructors.
+        /// </summary>
+        class ActivationContextForProvider : IRegisteredTypeActivationContext
         {
-            get { return ActivationProvider; }
+            StorageProvider mProvider;
+
+            internal ActivationContextForProvider(StorageProvider provider)
+            {
+                mProvider = provider;
+            }
+
+            IStorageProvider IRegisteredTypeActivationContext.StorageProvider
+            {
+                get { return mProvider.ActivationProvider; }
+            }
         }
 
         #endregion

@@ -297,13 +297,8 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
                 IStorageProviderImports imports = mProvider;
                 foreach (T element in path)
                 {
-                    StorageProviderImportRecord import;
-                    bool imported = element != null && imports.GetImport(element.StorageProvider, out import);
-                    uint importIdentifier = 0;
-                    if (imported)
-                    {
-                        importIdentifier = import.ImportIdentifier;
-                    }
+                    StorageProviderImportRecord import = new StorageProviderImportRecord();
+                    uint importIdentifier = element != null && imports.GetImport(element.StorageProvider, out import) ? import.ImportIdentifier : 0;
                     StorageObjectIdentificationRecord identification = element == null ? default(StorageObjectIdentificationRecord) : element.Identification;
                     Writer.Write(importIdentifier);
                     Writer.Write(identification.UniqueIdentifier);
@@ -339,18 +334,18 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
 
         #region Collections
 
-        public void SaveList<T>(string name, List<T> value) { WriteCollection(typeof(T), value); }
+        public void SaveList<T>(string name, List<T> value) { WriteCollection(value, item => WriteValue(typeof(T), item)); }
         public void LoadList<T>(string name, out List<T> value) { value = ReadCollection<T, List<T>>(ReadValue); }
 
-        public void SaveListBase<T>(string name, List<T> value) { WriteCollection(typeof(T), value); }
+        public void SaveListBase<T>(string name, List<T> value) { WriteCollection(value, item => WriteValue(typeof(T), item)); }
         public void LoadListBase<T>(string name, out List<T> value) { value = ReadCollection<T, List<T>>(ReadValue); }
 
-        public void SaveLinkedListBase<T>(string name, LinkedList<T> value) { WriteCollection(typeof(T), value); }
+        public void SaveLinkedListBase<T>(string name, LinkedList<T> value) { WriteCollection(value, item => WriteValue(typeof(T), item)); }
         public void LoadLinkedListBase<T>(string name, ref LinkedList<T> value) { value = ReadLinkedList<T>(ReadValue); }
 
         public void SaveListHandles<T>(string name, List<StorageObjectHandle<T>> value) where T : class, IStorageObject
         {
-            WriteCollection(typeof(StorageObjectHandle<T>), value);
+            WriteCollection(value, WriteHandle);
         }
 
         public void LoadListHandles<T>(string name, out List<StorageObjectHandle<T>> value) where T : class, IStorageObject
@@ -360,7 +355,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
 
         public void SaveLinkedListHandles<T>(string name, LinkedList<StorageObjectHandle<T>> value) where T : class, IStorageObject
         {
-            WriteCollection(typeof(StorageObjectHandle<T>), value);
+            WriteCollection(value, WriteHandle);
         }
 
         public void LoadLinkedListHandles<T>(string name, out LinkedList<StorageObjectHandle<T>> value) where T : class, IStorageObject
@@ -403,7 +398,15 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             where K : class, IStorageObject
             where V : class, IStorageObject
         {
-            SaveDictionary(name, value);
+            Writer.Write(value == null ? -1 : value.Count);
+            if (value != null)
+            {
+                foreach (KeyValuePair<StorageObjectHandle<K>, StorageObjectHandle<V>> pair in value)
+                {
+                    WriteHandle(pair.Key);
+                    WriteHandle(pair.Value);
+                }
+            }
         }
 
         public void LoadDictionaryHandles<K, V>(string name, out Dictionary<StorageObjectHandle<K>, StorageObjectHandle<V>> value)
@@ -429,7 +432,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         /// </summary>
         public void SaveDictionaryBaseValue<K, V>(string name, Dictionary<K, V> value)
         {
-            WriteCollection(typeof(V), value == null ? null : value.Values);
+            WriteCollection(value == null ? null : value.Values, item => WriteValue(typeof(V), item));
         }
 
         public void LoadDictionaryBaseValue<K, V>(string name, out Dictionary<K, V> value)
@@ -458,7 +461,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             return (K)value;
         }
 
-        void WriteCollection(Type itemType, System.Collections.IEnumerable value)
+        void WriteCollection(System.Collections.IEnumerable value, Action<object> writeItem)
         {
             object[] items = value == null ? null : value.Cast<object>().ToArray();
             Writer.Write(items == null ? -1 : items.Length);
@@ -466,9 +469,14 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             {
                 foreach (object item in items)
                 {
-                    WriteValue(itemType, item);
+                    writeItem(item);
                 }
             }
+        }
+
+        void WriteHandle(object handle)
+        {
+            mProvider.WriteReference(handle == null ? null : ((IStorageObjectHandle)handle).Target);
         }
 
         C ReadCollection<T, C>(Func<Type, object> readItem) where C : ICollection<T>, new()
@@ -648,19 +656,19 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         {
             BinaryReader reader = Reader;
             Tag tag = (Tag)reader.ReadByte();
+            if (tag >= Tag.Record && tag <= Tag.Import)
+            {
+                // The tag is read again with the reference.
+                uint marker;
+                return mProvider.ReadReference(this, true, out marker);
+            }
+            Read(tag);
             object value;
             switch (tag)
             {
                 case Tag.Null:
                     value = null;
                     break;
-                case Tag.Record:
-                case Tag.Reference:
-                case Tag.External:
-                case Tag.Import:
-                    // The tag is read again with the reference.
-                    uint marker;
-                    return mProvider.ReadReference(this, true, out marker);
                 case Tag.Handle:
                     {
                         Type type = ReadType(declared);
