@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 
-using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
@@ -402,7 +401,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         {
             Assembly assembly = Assembly.GetEntryAssembly() ?? typeof(StorageProvider).Assembly;
             version = assembly.GetName().Version;
-            AssemblyProductAttribute product = Attribute.GetCustomAttribute(assembly, typeof(AssemblyProductAttribute)) as AssemblyProductAttribute;
+            AssemblyProductAttribute product = System.Attribute.GetCustomAttribute(assembly, typeof(AssemblyProductAttribute)) as AssemblyProductAttribute;
             productName = (product != null && product.Product.Length > 0 ? product.Product : assembly.GetName().Name) + " " + version;
         }
 
@@ -442,7 +441,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             foreach (EmbeddedEntry embedded in mEmbedded)
             {
                 byte[] image = embedded.GetImage();
-                writer.Write(embedded.Descriptor.Guid.ToByteArray());
+                writer.Write(embedded.Descriptor.UniqueIdentifier.ToByteArray());
                 writer.Write((uint)embedded.Descriptor.StorageType);
                 writer.Write((long)image.Length);
                 writer.Write(image);
@@ -573,7 +572,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             StorageStream stream = new StorageStream(this, marker.MarkerIdentifier, null, 0);
             mContext.PushStream(stream);
             mContext.PushObject(new StorageObjectInformation(storageObject, registeredType));
-            if (mSaveDepth++ == 0 && ApplicationInformation.IsPerfMonActive)
+            if (mSaveDepth++ == 0 && Core.Utility.ApplicationInformation.IsPerfMonActive)
             {
                 Metrics.TimeSpentEncoding.Instance.Start();
             }
@@ -583,7 +582,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             }
             finally
             {
-                if (--mSaveDepth == 0 && ApplicationInformation.IsPerfMonActive)
+                if (--mSaveDepth == 0 && Core.Utility.ApplicationInformation.IsPerfMonActive)
                 {
                     Metrics.TimeSpentEncoding.Instance.Stop();
                 }
@@ -699,7 +698,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
                 return null;
             }
             mObjects.SetMarkerForObject(storageObject, marker, true);
-            if (ApplicationInformation.IsPerfMonActive)
+            if (Core.Utility.ApplicationInformation.IsPerfMonActive)
             {
                 Metrics.NumberOfActivations.Instance.Increment();
                 if (mLoadDepth == 0)
@@ -719,7 +718,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             {
                 mContext.PopObject();
                 mContext.PopStream(stream);
-                if (--mLoadDepth == 0 && ApplicationInformation.IsPerfMonActive)
+                if (--mLoadDepth == 0 && Core.Utility.ApplicationInformation.IsPerfMonActive)
                 {
                     Metrics.TimeSpentActivating.Instance.Stop();
                 }
@@ -801,7 +800,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         {
             StorageObjectHandle<T> handle = new StorageObjectHandle<T>(this, markerIdentifier);
             mPendingHandles.Add(delegate { BindHandle(handle); });
-            if (ApplicationInformation.IsPerfMonActive)
+            if (Core.Utility.ApplicationInformation.IsPerfMonActive)
             {
                 Metrics.NumberOfHandlesLoaded.Instance.Increment();
             }
@@ -921,7 +920,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             if (target != null)
             {
                 handle.Target = target;
-                if (ApplicationInformation.IsPerfMonActive)
+                if (Core.Utility.ApplicationInformation.IsPerfMonActive)
                 {
                     Metrics.NumberOfHandlesBound.Instance.Increment();
                 }
@@ -946,7 +945,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         {
             foreach (EmbeddedEntry embedded in mEmbedded)
             {
-                if (embedded.Descriptor.Guid == descriptor.Guid)
+                if (embedded.Descriptor.UniqueIdentifier == descriptor.UniqueIdentifier)
                 {
                     if (embedded.Provider == null)
                     {
@@ -1057,7 +1056,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         {
             ulong count = mObjects.EntriesByObjectCount;
             mObjects.CollectObjectTableEntry();
-            if (ApplicationInformation.IsPerfMonActive)
+            if (Core.Utility.ApplicationInformation.IsPerfMonActive)
             {
                 for (ulong zombie = mObjects.EntriesByObjectCount; zombie < count; ++zombie)
                 {
@@ -1157,7 +1156,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             StorageProviderDescriptorFile file = importedProvider.Context.Descriptor as StorageProviderDescriptorFile;
             entry.FileName = file == null ? null : file.FileName;
             StorageProviderDescriptorEmbeddedChildStorage child = importedProvider.Context.Descriptor as StorageProviderDescriptorEmbeddedChildStorage;
-            entry.EmbeddedGuid = child == null ? Guid.Empty : child.Guid;
+            entry.EmbeddedGuid = child == null ? Guid.Empty : child.UniqueIdentifier;
             mImports.Add(NextImportIdentifier(), entry);
         }
 
@@ -1203,7 +1202,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             {
                 if (import.Provider == importedProvider)
                 {
-                    import.EmbeddedGuid = entry.Descriptor.Guid;
+                    import.EmbeddedGuid = entry.Descriptor.UniqueIdentifier;
                 }
             }
         }
@@ -1242,7 +1241,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             {
                 foreach (EmbeddedEntry embedded in mEmbedded)
                 {
-                    if (embedded.Descriptor.Guid == import.EmbeddedGuid)
+                    if (embedded.Descriptor.UniqueIdentifier == import.EmbeddedGuid)
                     {
                         import.Provider = LoadEmbeddedStorage(embedded.Descriptor);
                     }

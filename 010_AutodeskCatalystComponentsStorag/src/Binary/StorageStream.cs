@@ -9,6 +9,7 @@ using System.Runtime.Serialization;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Interfaces.Storage.TableFramework;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Storage.Base;
 using Autodesk.Catalyst.Components.Storage.Utilities;
@@ -290,7 +291,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
 
         public void SavePathedObject<T>(string name, TypedPathedStorageObject<T> value) where T : class, IStorageObjectIdentified
         {
-            T[] path = value == null ? null : value.ToArray();
+            T[] path = value == null ? null : value.Cast<T>().ToArray();
             Writer.Write(path == null ? -1 : path.Length);
             if (path != null)
             {
@@ -451,14 +452,17 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             }
         }
 
+        /// <summary>
+        /// The value itself when it is a key, else the key built from it (as a trait layer's key
+        /// is built from its trait).
+        /// </summary>
         static K KeyOf<K>(object value)
         {
-            ITrait trait = value as ITrait;
-            if (trait != null && typeof(K) == typeof(TraitKey))
+            if (value is K)
             {
-                return (K)(object)TraitKey.GetKeyForTrait(trait);
+                return (K)value;
             }
-            return (K)value;
+            return (K)Activator.CreateInstance(typeof(K), value);
         }
 
         void WriteCollection(System.Collections.IEnumerable value, Action<object> writeItem)

@@ -58,7 +58,7 @@ namespace Autodesk.Catalyst.Components.Storage.Cloning
 
         internal override bool WriteExternal(IStorageObject storageObject)
         {
-            if (mPreparation == null || mPreparation.Contains(storageObject))
+            if (mPreparation == null || (mPreparation.IsObjectProcessedForClone(storageObject) && !mPreparation.IsCutOff(storageObject)))
             {
                 return false;
             }
