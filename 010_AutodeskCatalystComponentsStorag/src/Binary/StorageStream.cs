@@ -266,7 +266,23 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         /// </summary>
         public void SaveHandle<T>(string name, StorageObjectHandle<T> value) where T : class, IStorageObject
         {
-            mProvider.WriteReference(value == null ? null : value.Target);
+            mProvider.WriteReference(TargetOf(value));
+        }
+
+        /// <summary>
+        /// The handle's target, bound from the handle's own provider when it is not yet loaded.
+        /// </summary>
+        static T TargetOf<T>(StorageObjectHandle<T> handle) where T : class, IStorageObject
+        {
+            if (handle == null)
+            {
+                return null;
+            }
+            if (!handle.HasTarget && handle.HasHandle && handle._StorageProvider != null)
+            {
+                handle._StorageProvider.BindHandle(handle);
+            }
+            return handle.HasTarget ? handle.Target : null;
         }
 
         /// <summary>
@@ -346,7 +362,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
 
         public void SaveListHandles<T>(string name, List<StorageObjectHandle<T>> value) where T : class, IStorageObject
         {
-            WriteCollection(value, WriteHandle);
+            WriteCollection(value, handle => mProvider.WriteReference(TargetOf((StorageObjectHandle<T>)handle)));
         }
 
         public void LoadListHandles<T>(string name, out List<StorageObjectHandle<T>> value) where T : class, IStorageObject
@@ -356,7 +372,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
 
         public void SaveLinkedListHandles<T>(string name, LinkedList<StorageObjectHandle<T>> value) where T : class, IStorageObject
         {
-            WriteCollection(value, WriteHandle);
+            WriteCollection(value, handle => mProvider.WriteReference(TargetOf((StorageObjectHandle<T>)handle)));
         }
 
         public void LoadLinkedListHandles<T>(string name, out LinkedList<StorageObjectHandle<T>> value) where T : class, IStorageObject
@@ -404,8 +420,8 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             {
                 foreach (KeyValuePair<StorageObjectHandle<K>, StorageObjectHandle<V>> pair in value)
                 {
-                    WriteHandle(pair.Key);
-                    WriteHandle(pair.Value);
+                    mProvider.WriteReference(TargetOf(pair.Key));
+                    mProvider.WriteReference(TargetOf(pair.Value));
                 }
             }
         }
@@ -478,10 +494,6 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             }
         }
 
-        void WriteHandle(object handle)
-        {
-            mProvider.WriteReference(handle == null ? null : ((IStorageObjectHandle)handle).Target);
-        }
 
         C ReadCollection<T, C>(Func<Type, object> readItem) where C : ICollection<T>, new()
         {

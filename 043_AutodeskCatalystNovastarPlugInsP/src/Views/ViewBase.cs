@@ -1,4 +1,3 @@
-using Autodesk.Catalyst.Components.Core.Drawing;
 using Autodesk.Catalyst.Components.Interfaces.Providers;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;

@@ -2,7 +2,6 @@ using System;
 
 using Autodesk.Catalyst.Novastar.PlugIns.Providers.PlugIn;
 using Autodesk.Catalyst.Components.Interfaces;
-using Autodesk.Catalyst.Components.Core.Factory;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
