@@ -441,7 +441,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             foreach (EmbeddedEntry embedded in mEmbedded)
             {
                 byte[] image = embedded.GetImage();
-                writer.Write(embedded.Descriptor.UniqueIdentifier.ToByteArray());
+                writer.Write(embedded.Descriptor.Guid.ToByteArray());
                 writer.Write((uint)embedded.Descriptor.StorageType);
                 writer.Write((long)image.Length);
                 writer.Write(image);
@@ -945,7 +945,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         {
             foreach (EmbeddedEntry embedded in mEmbedded)
             {
-                if (embedded.Descriptor.UniqueIdentifier == descriptor.UniqueIdentifier)
+                if (embedded.Descriptor.Guid == descriptor.Guid)
                 {
                     if (embedded.Provider == null)
                     {
@@ -1156,7 +1156,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             StorageProviderDescriptorFile file = importedProvider.Context.Descriptor as StorageProviderDescriptorFile;
             entry.FileName = file == null ? null : file.FileName;
             StorageProviderDescriptorEmbeddedChildStorage child = importedProvider.Context.Descriptor as StorageProviderDescriptorEmbeddedChildStorage;
-            entry.EmbeddedGuid = child == null ? Guid.Empty : child.UniqueIdentifier;
+            entry.EmbeddedGuid = child == null ? Guid.Empty : child.Guid;
             mImports.Add(NextImportIdentifier(), entry);
         }
 
@@ -1202,7 +1202,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             {
                 if (import.Provider == importedProvider)
                 {
-                    import.EmbeddedGuid = entry.Descriptor.UniqueIdentifier;
+                    import.EmbeddedGuid = entry.Descriptor.Guid;
                 }
             }
         }
@@ -1241,7 +1241,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             {
                 foreach (EmbeddedEntry embedded in mEmbedded)
                 {
-                    if (embedded.Descriptor.UniqueIdentifier == import.EmbeddedGuid)
+                    if (embedded.Descriptor.Guid == import.EmbeddedGuid)
                     {
                         import.Provider = LoadEmbeddedStorage(embedded.Descriptor);
                     }
