@@ -9,7 +9,6 @@ using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Tessellation;
 using Autodesk.Catalyst.Components.Model.Graphics;
-using Autodesk.Catalyst.Components.Model.Scene;
 using Autodesk.Catalyst.Components.Interfaces.Environments;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Display.Attributes;

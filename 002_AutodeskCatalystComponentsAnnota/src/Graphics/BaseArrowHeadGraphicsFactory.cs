@@ -2,7 +2,6 @@ using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using System;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Model.Scene;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using System.Linq;

@@ -1,6 +1,6 @@
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Annotations.PlugIn;
-using Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
+using static Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
 using Autodesk.Catalyst.Components.Annotations.Traits.DetailViewTraits;
 using Autodesk.Catalyst.Components.Annotations.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;

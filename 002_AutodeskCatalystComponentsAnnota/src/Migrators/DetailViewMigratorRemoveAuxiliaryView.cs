@@ -2,7 +2,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Migrators
 {
   using Autodesk.Catalyst.Components.Annotations.Objects;
   using Autodesk.Catalyst.Components.Annotations.PlugIn;
-  using Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
+  using static Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
   using Autodesk.Catalyst.Components.Annotations.Traits.LabelTraits;
   using Autodesk.Catalyst.Components.Framework.Objects;
   using Autodesk.Catalyst.Components.Interfaces.Storage;

@@ -5,7 +5,7 @@ using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Model.Trait;
-using Autodesk.Catalyst.Components.Annotations.Traits.TableAnnotationTraits;
+using static Autodesk.Catalyst.Components.Annotations.Traits.TableAnnotationTraits;
 
 namespace Autodesk.Catalyst.Components.Annotations.Migrators
 {

@@ -3,7 +3,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
     using System.Drawing;
 
     using Autodesk.Catalyst.Components.Annotations.Properties;
-    using Autodesk.Catalyst.Components.Annotations.Traits.ArrowTraits;
+    using static Autodesk.Catalyst.Components.Annotations.Traits.ArrowTraits;
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Interfaces.Core;
     using Autodesk.Catalyst.Components.Interfaces.PlugIn;

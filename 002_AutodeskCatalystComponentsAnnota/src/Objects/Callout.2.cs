@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Annotations.Events;
 using Autodesk.Catalyst.Components.Annotations.Graphics;
 using Autodesk.Catalyst.Components.Annotations.Interface;
-using Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
+using static Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
 using Autodesk.Catalyst.Components.Annotations.Utility;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Storage;
@@ -28,13 +28,10 @@ using Polyline = Autodesk.Catalyst.Components.Core.Math.Polyline;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Names.Storage;
 using AnnotationUtility = Autodesk.Catalyst.Components.Annotations.Utility.AnnotationUtility;
-using Reference = Autodesk.Catalyst.Components.Core.Storage.Reference;
-using Autodesk.Catalyst.Components.Annotations.Tools;
 using Autodesk.Catalyst.Components.Model.Edit;
 using Autodesk.Catalyst.Components.Annotations.Transactions;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Model.Attributes;
-using Autodesk.Catalyst.Components.Model.Selection;
 using Autodesk.Catalyst.Components.Model.Snaps;
 
 namespace Autodesk.Catalyst.Components.Annotations.Objects

@@ -1,8 +1,7 @@
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Annotations.Interface;
-using Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
+using static Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
 using Autodesk.Catalyst.Components.Annotations.Traits.LeaderTraits;
-using Autodesk.Catalyst.Components.Annotations.Types;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Lineage;
 using Autodesk.Catalyst.Components.Core.Math;

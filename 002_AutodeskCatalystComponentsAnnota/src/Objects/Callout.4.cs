@@ -1,22 +1,15 @@
 using System;
 using System.Linq;
-using Autodesk.Catalyst.Components.Annotations.Commands;
-using Autodesk.Catalyst.Components.Annotations.Dialogs;
-using Autodesk.Catalyst.Components.Annotations.Handles;
 using Autodesk.Catalyst.Components.Annotations.Interface;
-using Autodesk.Catalyst.Components.Annotations.Managers;
 using Autodesk.Catalyst.Components.Annotations.Migrators;
 using Autodesk.Catalyst.Components.Annotations.PlugIn;
-using Autodesk.Catalyst.Components.Annotations.Processors;
 using Autodesk.Catalyst.Components.Annotations.Properties;
-using Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
-using Autodesk.Catalyst.Components.Annotations.Utilities;
+using static Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
 using Autodesk.Catalyst.Components.Body.Types;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Core.Colors;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Enums;
-using Autodesk.Catalyst.Components.Environments.SketchInterface;
 using Autodesk.Catalyst.Components.Framework.Presentation;
 using Autodesk.Catalyst.Components.Interfaces.Actions;
 using Autodesk.Catalyst.Components.Interfaces.Annotations;
@@ -36,7 +29,6 @@ using Autodesk.Catalyst.Components.Interfaces.Operations.Sketch;
 using Autodesk.Catalyst.Components.Interfaces.Profile;
 using Autodesk.Catalyst.Components.Interfaces.Profiles;
 using Autodesk.Catalyst.Components.Interfaces.Profiles.Types;
-using Autodesk.Catalyst.Components.Interfaces.Selection;
 using Autodesk.Catalyst.Components.Interfaces.Shapes;
 using Autodesk.Catalyst.Components.Interfaces.States;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
@@ -47,7 +39,6 @@ using Autodesk.Catalyst.Components.MarkupText;
 using Autodesk.Catalyst.Components.Model.Evaluators;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Shapes.Processors;
-using Font = Autodesk.Catalyst.Components.Body.Types.Font;
 
 namespace Autodesk.Catalyst.Components.Annotations.Objects
 {

@@ -10,7 +10,6 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
     using Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes;
     using Autodesk.Catalyst.Components.Interfaces;
     using Autodesk.Catalyst.Components.Annotations.Interface;
-    using Autodesk.Catalyst.Components.Annotations.Content;
     using Autodesk.Catalyst.Components.Annotations.Utility;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Components.Interfaces.Display;
@@ -20,7 +19,6 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
     using Autodesk.Catalyst.Components.Interfaces.Storage;
     using Autodesk.Catalyst.Components.Interfaces.Style;
     using Autodesk.Catalyst.Components.Core.TypeConverters;
-    using Autodesk.Catalyst.Components.Annotations.Profiles;
     using Autodesk.Catalyst.Components.Annotations.Events;
     using Autodesk.Catalyst.Components.Core.Math;
     using Autodesk.Catalyst.Components.Core.Utility;
@@ -30,14 +28,12 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
     using Autodesk.Catalyst.Components.Interfaces.Events;
     using Autodesk.Catalyst.Components.Interfaces.Actions.Core;
     using Autodesk.Catalyst.Components.Annotations.Actions;
-    using Autodesk.Catalyst.Components.Annotations.Display;
     using Autodesk.Catalyst.Components.Annotations.Properties;
-    using Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
+    using static Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
     using Autodesk.Catalyst.Components.Interfaces.Actions;
     using Autodesk.Catalyst.Components.Interfaces.PartFeature;
     using Autodesk.Catalyst.Components.Shapes;
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Annotations.Display.Callout;
     using Autodesk.Catalyst.Components.Shapes.Objects.LeaderShape;
     using Autodesk.Catalyst.Components.Core.Math.Geometries.GeometryTypes;
     using Autodesk.Catalyst.Components.Annotations;

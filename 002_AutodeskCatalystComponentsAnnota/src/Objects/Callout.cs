@@ -3,7 +3,7 @@ using System.Drawing;
 using Autodesk.Catalyst.Components.Annotations.Events;
 using Autodesk.Catalyst.Components.Annotations.Interface;
 using Autodesk.Catalyst.Components.Annotations.PlugIn;
-using Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
+using static Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
 using Autodesk.Catalyst.Components.Annotations.Utility;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;

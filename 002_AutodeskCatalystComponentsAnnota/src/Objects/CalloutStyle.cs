@@ -1,9 +1,8 @@
 using System;
 using System.Drawing;
 using System.Xml;
-using Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
+using static Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Environments;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.PlugIn;
 using Autodesk.Catalyst.Components.Interfaces.Storage;

@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Autodesk.Catalyst.Components.Annotations.Engine;
 using Autodesk.Catalyst.Components.Annotations.Graphics;
 using Autodesk.Catalyst.Components.Annotations.Migrators;
-using Autodesk.Catalyst.Components.Annotations.Traits.CanvasRowTraits;
+using static Autodesk.Catalyst.Components.Annotations.Traits.CanvasRowTraits;
 using Autodesk.Catalyst.Components.Core.CollectionExt;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;

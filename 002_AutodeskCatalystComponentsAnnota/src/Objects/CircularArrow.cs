@@ -1,4 +1,4 @@
-using Autodesk.Catalyst.Components.Annotations.Traits.ArrowTraits;
+using static Autodesk.Catalyst.Components.Annotations.Traits.ArrowTraits;
 using Autodesk.Catalyst.Components.Annotations.Utility;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Display;

@@ -13,7 +13,7 @@ using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Model.Objects.Settings;
 using Autodesk.Catalyst.Components.Model.Utility;
 using A = Autodesk.Catalyst.Components.Model.Objects;
-using I = Autodesk.Catalyst.Components.Interfaces.Framework;
+using I = Autodesk.Catalyst.Components.Interfaces;
 using B = Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Annotations.Traits.LabelTraits;
 using Autodesk.Catalyst.Components.Annotations.Utility;

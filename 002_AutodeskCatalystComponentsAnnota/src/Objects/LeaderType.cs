@@ -8,6 +8,9 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         None = 0,
         SimpleLine = 1,
         Elbow = 2,
-        Cone = 3
+        Cone = 3,
+
+        // The type that older files gave callouts before each leader's own type was migrated.
+        Bent = Elbow
     }
 }

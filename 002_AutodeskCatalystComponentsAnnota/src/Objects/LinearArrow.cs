@@ -1,6 +1,6 @@
 using System.Drawing;
 using Autodesk.Catalyst.Components.Annotations.Events;
-using Autodesk.Catalyst.Components.Annotations.Traits.ArrowTraits;
+using static Autodesk.Catalyst.Components.Annotations.Traits.ArrowTraits;
 using Autodesk.Catalyst.Components.Annotations.Utility;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;

@@ -7,6 +7,12 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
     {
         kUseTextBlock = 1 << 0,
         kUseImageBlock = 1 << 1,
-        kUnknown = 0
+        kUnknown = 0,
+
+        // Names the callers use: a text shape, and an outline built from its own values (an
+        // arrow) that holds neither block.
+        Text = kUseTextBlock,
+        ShapeTypeDynamic = kUnknown,
+        BodyBased = kUnknown
     }
 }

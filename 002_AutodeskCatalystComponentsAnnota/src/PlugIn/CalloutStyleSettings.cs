@@ -1,5 +1,4 @@
 using Autodesk.Catalyst.Components.Annotations.Objects;
-using Autodesk.Catalyst.Components.Environments;
 
 namespace Autodesk.Catalyst.Components.Annotations.PlugIn
 {

@@ -1,7 +1,6 @@
 using System.Drawing;
 
 using Autodesk.Catalyst.Components.Annotations.Objects;
-using Autodesk.Catalyst.Components.Environments;
 
 namespace Autodesk.Catalyst.Components.Annotations.PlugIn
 {

@@ -5,7 +5,6 @@ namespace Autodesk.Catalyst.Components.Annotations.PlugIn
     using Autodesk.Catalyst.Components.Annotations.Events;
     using Autodesk.Catalyst.Components.Annotations.Migrators;
     using Autodesk.Catalyst.Components.Annotations.Objects;
-    using Autodesk.Catalyst.Components.Annotations.Publications.Exceptions;
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Framework.Contexts;
     using Autodesk.Catalyst.Components.Framework.Events;

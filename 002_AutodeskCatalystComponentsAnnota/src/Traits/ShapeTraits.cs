@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Annotations.Shapes;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Annotations.Properties;
 

@@ -8,6 +8,7 @@ using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Traits;
+using AnnotationTraits = Autodesk.Catalyst.Components.Model.Traits.AnnotationTraits;
 
 namespace Autodesk.Catalyst.Components.Annotations.Utility
 {
