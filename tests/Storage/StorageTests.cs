@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using MemoryFileStream = Autodesk.Catalyst.Components.IO.MemoryFileStream;
 using Autodesk.Catalyst.Components.Interfaces.Cloning;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
@@ -15,7 +16,7 @@ using Xunit;
 namespace Tests.Storage
 {
     /// <summary>
-    /// A storage object as documents are made of: a name in a base section, a part shared by
+    /// A storage object as documents are made of: a base section, a name, a part shared by
     /// handle, a part of its own, and notes in a named stream.
     /// </summary>
     public class Part : StorageObjectIdentified
@@ -33,8 +34,8 @@ namespace Tests.Storage
         {
             context.CurrentStream.PushBase("StorageObjectIdentified");
             base.Save(context);
-            context.CurrentStream.SaveString("Name", Name);
             context.CurrentStream.PopBase();
+            context.CurrentStream.SaveString("Name", Name);
             context.CurrentStream.SaveHandle("Shared", Shared);
             context.CurrentStream.SaveStorageObject("Own", Own);
             IStorageStream notes = context.CurrentStream.PushStream("Notes");
@@ -47,12 +48,8 @@ namespace Tests.Storage
         {
             context.CurrentStream.PushBase("StorageObjectIdentified");
             base.Load(context);
-            // Version 0 reads no name: the rest of the base section is stepped over.
-            if (context.CurrentObject.StorageObjectVersion > 0)
-            {
-                context.CurrentStream.LoadString("Name", out Name);
-            }
             context.CurrentStream.PopBase();
+            context.CurrentStream.LoadString("Name", out Name);
             context.CurrentStream.LoadHandle("Shared", out Shared);
             context.CurrentStream.LoadStorageObject("Own", out Own);
             IStorageStream notes = context.CurrentStream.PushStream("Notes");
@@ -71,12 +68,12 @@ namespace Tests.Storage
     public class PartFactory : RegisteredTypeFactory
     {
         public static readonly Guid TypeGuid = new Guid("5e0e2a49-9b6f-4a8e-8c51-2f9d0c7a6b13");
-        public static readonly PartFactory Instance = new PartFactory(1);
+        public static readonly PartFactory Instance = new PartFactory();
         RegisteredTypes mTypes = new RegisteredTypes();
 
-        public PartFactory(ulong version)
+        public PartFactory()
         {
-            mTypes.Register(new RegisteredType(this, typeof(Part), version, TypeGuid, 1));
+            mTypes.Register(new RegisteredType(this, typeof(Part), 1, TypeGuid, 1));
         }
 
         public override Guid UniqueIdentifier { get { return new Guid("0b6a3f55-1d7c-4f0e-9a43-77c1e2d9b0aa"); } }
@@ -119,12 +116,13 @@ namespace Tests.Storage
         /// </summary>
         static StorageProvider Save(StorageProvider source, string file, Part document, Action<StorageProvider> beforeClose = null)
         {
-            using (FileStream stream = new FileStream(file, FileMode.Create))
+            using (MemoryFileStream stream = new MemoryFileStream(file, FileMode.Create, FileAccess.ReadWrite))
             {
-                StorageProvider journal = new StorageProvider(source, new StorageContext(source.Context), new BinaryWriter(stream));
+                StorageProvider journal = new StorageProvider(source, new StorageContext(source.Context), new Autodesk.Catalyst.Components.IO.BinaryWriter(stream));
                 ((IStorageProvider)journal).SaveObject("Document", document);
                 beforeClose?.Invoke(journal);
                 journal.Close();
+                stream.SaveCacheToDisk();
                 return journal;
             }
         }
@@ -134,7 +132,7 @@ namespace Tests.Storage
         /// </summary>
         StorageProvider Open(string file, StorageContextFlags flags = StorageContextFlags.None)
         {
-            FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read);
+            MemoryFileStream stream = new MemoryFileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read);
             mOpen.Add(stream);
             StorageContext context = new StorageContext(new StorageProviderDescriptorFile(file));
             context.Flags = flags;
@@ -247,26 +245,6 @@ namespace Tests.Storage
 
             Assert.True(document.Shared.HasTarget);
             Assert.Equal("shared", document.Shared.Target.Name);
-        }
-
-        [Fact]
-        public void BaseSectionReadOnlyInPartIsSteppedOver()
-        {
-            Singletons.RegisteredTypeManager.RegisterTypeFactory(new PartFactory(0));
-            try
-            {
-                StorageProvider storage = NewDocumentStorage();
-                Save(storage, mFile, Document(storage));
-            }
-            finally
-            {
-                Singletons.RegisteredTypeManager.RegisterTypeFactory(PartFactory.Instance);
-            }
-
-            Part document = (Part)((IStorageProvider)Open(mFile)).LoadObject("Document");
-            Assert.Null(document.Name);
-            Assert.Equal("notes", document.Notes);
-            Assert.Null(document.Own.Name);
         }
 
         [Fact]

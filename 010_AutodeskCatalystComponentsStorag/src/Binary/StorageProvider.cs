@@ -644,7 +644,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         /// The registered type that describes a stored object: the registered one, at the version
         /// the object was saved with, so that its Load can read that version.
         /// </summary>
-        RegisteredType StoredType(Guid guid, ulong version)
+        internal RegisteredType StoredType(Guid guid, ulong version)
         {
             RegisteredType registeredType = Singletons.RegisteredTypeManager.Query(guid);
             if (registeredType == null || registeredType.Version == version)

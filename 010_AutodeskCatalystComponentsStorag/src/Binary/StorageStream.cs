@@ -11,6 +11,7 @@ using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Storage.TableFramework;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
+using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Storage.Base;
 using Autodesk.Catalyst.Components.Storage.Utilities;
 
@@ -98,25 +99,50 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         }
 
         /// <summary>
-        /// Opens the section of a base class: saving writes its length when it is popped, loading
-        /// steps to its end when it is popped, whatever the base read of it.
+        /// Opens the section of a base class, with the version of that class: while it is open
+        /// the context's current object tells the base class and its version, so the base's Load
+        /// reads its own version. Loading steps to the end of the section when it is popped,
+        /// whatever the base read of it.
         /// </summary>
         public void PushBase(string identifier)
         {
+            StorageObjectInformation current = mProvider.Context.CurrentObject;
+            IStorageObject storageObject = current == null ? null : current.StorageObject;
+            Type baseType = null;
+            for (Type type = storageObject == null ? null : storageObject.GetType(); type != null && baseType == null; type = type.BaseType)
+            {
+                string name = type.Name;
+                int arity = name.IndexOf('`');
+                if ((arity < 0 ? name : name.Substring(0, arity)) == identifier)
+                {
+                    baseType = type;
+                }
+            }
+            RegisteredType registeredType = baseType == null ? null : Singletons.RegisteredTypeManager.Query(baseType);
             if (mProvider.IsWriting)
             {
                 mBases.Push(mProvider.BodyWritePosition);
                 Writer.Write((uint)0);
+                Writer.Write(registeredType == null ? 0 : registeredType.Version);
             }
             else
             {
-                uint length = Read(Reader.ReadUInt32());
-                mBases.Push(mPosition + length);
+                BinaryReader reader = Reader;
+                uint length = reader.ReadUInt32();
+                mBases.Push(mPosition + sizeof(uint) + length);
+                ulong version = Read(reader.ReadUInt64());
+                registeredType = registeredType == null ? null : mProvider.StoredType(registeredType.GlobalTypeIdentifier, version);
+                if (registeredType == null)
+                {
+                    registeredType = new RegisteredType(null, baseType, version, Guid.Empty, 0);
+                }
             }
+            mProvider.Context.PushObject(new BaseClassStorageObjectInformation(storageObject, registeredType, baseType));
         }
 
         public void PopBase()
         {
+            mProvider.Context.PopObject();
             uint mark = mBases.Pop();
             if (mProvider.IsWriting)
             {

@@ -32,6 +32,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Providers.Views
             mLineListEntities = null;
         }
 
+        /// <summary>
+        /// For entities without a line width of their own, such as text.
+        /// </summary>
+        public ViewEntityData(Curve3d entity, ViewLayerData layer, CustomStyle style, DrawingColor color)
+            : this(entity, layer, style, color, 0.0)
+        {
+        }
+
         public ViewEntityData(List<LineSeg3d> lineList, ViewLayerData layer, CustomStyle style, DrawingColor color, double lineWidth)
             : base(layer._StorageProvider, color, lineWidth)
         {
