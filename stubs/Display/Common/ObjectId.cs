@@ -28,6 +28,11 @@ namespace Autodesk.Catalyst.Components.Display.Common
         public abstract Guid UniqueIdentifier { get; }
 
         /// <summary>
+        /// A new id of the same class.
+        /// </summary>
+        public abstract object Clone();
+
+        /// <summary>
         /// A number unique among the ids of this run.
         /// </summary>
         public uint Id

@@ -107,6 +107,16 @@ namespace Autodesk.Catalyst.Components.Display.Renderer
             }
         }
 
+        private readonly Scalable2DGenerator mScalable2DGenerator = new Scalable2DGenerator();
+
+        /// <summary>
+        /// The generator of vector output for exporters.
+        /// </summary>
+        public Scalable2DGenerator Scalable2DGenerator
+        {
+            get { return mScalable2DGenerator; }
+        }
+
         public RenderImage CreateRenderImage(int width, int height)
         {
             return new RenderImage(width, height);

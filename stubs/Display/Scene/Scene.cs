@@ -24,7 +24,8 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         private View mView;
         private Lighting mLighting;
         private readonly RealisticOptions mRealisticOptions = new RealisticOptions();
-        private readonly List<object> mClipPlaneList = new List<object>();
+        private readonly Analyses.Analyses mAnalyses = new Analyses.Analyses();
+        private readonly ClipPlaneList mClipPlaneList = new ClipPlaneList();
         private readonly Dictionary<Guid, AttributeGroup> mAttributeGroups = new Dictionary<Guid, AttributeGroup>();
         private readonly Dictionary<byte, bool> mRealisticLayers = new Dictionary<byte, bool>();
         private Vector3d mOrientationFront = Vector3d.kAxisMY;
@@ -127,9 +128,17 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         }
 
         /// <summary>
+        /// The analyses to run with the next draw.
+        /// </summary>
+        public Analyses.Analyses Analyses
+        {
+            get { return mAnalyses; }
+        }
+
+        /// <summary>
         /// The clip planes and clip-plane sets that clip the whole scene.
         /// </summary>
-        public List<object> ClipPlaneList
+        public ClipPlaneList ClipPlaneList
         {
             get { return mClipPlaneList; }
         }
