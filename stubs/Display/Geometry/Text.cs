@@ -105,6 +105,27 @@ namespace Autodesk.Catalyst.Components.Display.Geometry
 
         public SizeUnitEnum SizeUnit { get; set; }
 
+        /// <summary>
+        /// The size of the message laid out on one line, or in the envelope when there is one, with
+        /// the system's font metrics.
+        /// </summary>
+        public Size ComputeSize()
+        {
+            if (string.IsNullOrEmpty(Message))
+            {
+                return Size.Empty;
+            }
+            FontStyle style = (Bold ? FontStyle.Bold : FontStyle.Regular) | (Italic ? FontStyle.Italic : FontStyle.Regular)
+                | (Underline ? FontStyle.Underline : FontStyle.Regular);
+            using (Font font = new Font(string.IsNullOrEmpty(Typeface) ? "Arial" : Typeface, System.Math.Max(FontSize, 1), style, GraphicsUnit.Pixel))
+            using (Bitmap bitmap = new Bitmap(1, 1))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                SizeF size = Envelope.IsEmpty ? graphics.MeasureString(Message, font) : graphics.MeasureString(Message, font, Envelope.Width);
+                return new Size((int)System.Math.Ceiling(size.Width), (int)System.Math.Ceiling(size.Height));
+            }
+        }
+
         public override void Save(IStorageContext context)
         {
             IStorageStream stream = context.CurrentStream;

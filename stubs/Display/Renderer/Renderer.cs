@@ -92,19 +92,7 @@ namespace Autodesk.Catalyst.Components.Display.Renderer
         /// </summary>
         public Rectangle ComputeSize(Text text)
         {
-            if (text == null || string.IsNullOrEmpty(text.Message))
-            {
-                return Rectangle.Empty;
-            }
-            FontStyle style = (text.Bold ? FontStyle.Bold : FontStyle.Regular) | (text.Italic ? FontStyle.Italic : FontStyle.Regular)
-                | (text.Underline ? FontStyle.Underline : FontStyle.Regular);
-            using (Font font = new Font(string.IsNullOrEmpty(text.Typeface) ? "Arial" : text.Typeface, Math.Max(text.FontSize, 1), style, GraphicsUnit.Pixel))
-            using (Bitmap bitmap = new Bitmap(1, 1))
-            using (Graphics graphics = Graphics.FromImage(bitmap))
-            {
-                SizeF size = text.Envelope.IsEmpty ? graphics.MeasureString(text.Message, font) : graphics.MeasureString(text.Message, font, text.Envelope.Width);
-                return new Rectangle(0, 0, (int)Math.Ceiling(size.Width), (int)Math.Ceiling(size.Height));
-            }
+            return text == null ? Rectangle.Empty : new Rectangle(Point.Empty, text.ComputeSize());
         }
 
         private readonly Scalable2DGenerator mScalable2DGenerator = new Scalable2DGenerator();
