@@ -272,22 +272,29 @@ namespace Tests.Storage
             Assert.Same(storage, copy._StorageProvider);
         }
 
+        /// <summary>
+        /// As TransactionForObject keeps undo states: the object's image only, pointing at the
+        /// other objects in memory, restored into the same object.
+        /// </summary>
         [Fact]
-        public void ReducedImageRestoresAnObjectInPlace()
+        public void UndoImageRestoresAnObjectInPlaceAndKeepsItsReferences()
         {
+            const StorageContextFlags undo = StorageContextFlags.CONTEXT_LOCKUP | StorageContextFlags.CONTEXT_REDUCED_HEADER;
             StorageProvider storage = NewDocumentStorage();
-            Part part = new Part(storage, "before");
+            Part shared = new Part(storage, "shared");
+            Part part = new Part(storage, "before") { Shared = new StorageObjectHandle<Part>(shared) };
             MemoryStream image = new MemoryStream();
-            StorageContext context = new StorageContext(storage.Context) { Flags = StorageContextFlags.CONTEXT_REDUCED_HEADER };
-            StorageProvider writer = new StorageProvider(storage, context, new BinaryWriter(image));
+            StorageProvider writer = new StorageProvider(storage, new StorageContext(storage.Context) { Flags = undo }, new BinaryWriter(image));
             ((IStorageProvider)writer).SaveObject("State", part);
             writer.Close();
 
             part.Name = "after";
+            part.Shared = null;
             image.Position = 0;
-            context = new StorageContext(storage.Context) { Flags = StorageContextFlags.CONTEXT_REDUCED_HEADER };
+            StorageContext context = new StorageContext(storage.Context) { Flags = undo };
             ((IStorageProvider)new StorageProvider(context, new BinaryReader(image))).LoadObject("State", part);
             Assert.Equal("before", part.Name);
+            Assert.Same(shared, part.Shared.Target);
         }
     }
 }

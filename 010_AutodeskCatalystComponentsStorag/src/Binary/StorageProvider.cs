@@ -541,11 +541,58 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         }
 
         /// <summary>
-        /// Lets a provider keep an object out of its image, writing a reference of its own.
+        /// Under CONTEXT_LOCKUP only the objects saved by name are imaged: the others they refer
+        /// to are written as references to the objects in memory, looked up again on load. (An
+        /// undo image of one object so keeps pointing at the document's other objects.)
         /// </summary>
         internal virtual bool WriteExternal(IStorageObject storageObject)
         {
-            return false;
+            if (!mContext.HasFlag(StorageContextFlags.CONTEXT_LOCKUP))
+            {
+                return false;
+            }
+            WriteExternalReference(storageObject);
+            return true;
+        }
+
+        /// <summary>
+        /// The objects in memory that images refer to, by object ID.
+        /// </summary>
+        static Dictionary<ulong, WeakReference> gExternals = new Dictionary<ulong, WeakReference>();
+        static int gExternalsAtLastCollect;
+
+        internal void WriteExternalReference(IStorageObject storageObject)
+        {
+            lock (gExternals)
+            {
+                if (gExternals.Count > 2 * gExternalsAtLastCollect + 1000)
+                {
+                    List<ulong> gone = new List<ulong>();
+                    foreach (KeyValuePair<ulong, WeakReference> external in gExternals)
+                    {
+                        if (!external.Value.IsAlive)
+                        {
+                            gone.Add(external.Key);
+                        }
+                    }
+                    gone.ForEach(objectID => gExternals.Remove(objectID));
+                    gExternalsAtLastCollect = gExternals.Count;
+                }
+                gExternals[storageObject.ObjectID] = new WeakReference(storageObject);
+            }
+            mBodyWriter.Write((byte)Tag.External);
+            mBodyWriter.Write(storageObject.ObjectID);
+        }
+
+        static IStorageObject ReadExternal(BinaryReader reader)
+        {
+            ulong objectID = reader.ReadUInt64();
+            WeakReference external;
+            lock (gExternals)
+            {
+                gExternals.TryGetValue(objectID, out external);
+            }
+            return external == null ? null : external.Target as IStorageObject;
         }
 
         /// <summary>
@@ -785,11 +832,6 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
                 return entry.Object;
             }
             return eager ? LoadRecord(marker) : null;
-        }
-
-        internal virtual IStorageObject ReadExternal(BinaryReader reader)
-        {
-            throw new InvalidDataException("External references are read by clones only.");
         }
 
         /// <summary>

@@ -17,10 +17,8 @@ namespace Autodesk.Catalyst.Components.Storage.Cloning
     public class CloneStorageProvider : StorageProvider
     {
         /// <summary>
-        /// The objects that clone images refer to, and the providers they were saved from, by
-        /// object ID and by image identifier.
+        /// The providers that clone images were saved from, by image identifier.
         /// </summary>
-        static Dictionary<ulong, WeakReference> gExternals = new Dictionary<ulong, WeakReference>();
         static Dictionary<Guid, WeakReference> gSources = new Dictionary<Guid, WeakReference>();
 
         ClonePreparationContext mPreparation;
@@ -62,24 +60,8 @@ namespace Autodesk.Catalyst.Components.Storage.Cloning
             {
                 return false;
             }
-            lock (gExternals)
-            {
-                gExternals[storageObject.ObjectID] = new WeakReference(storageObject);
-            }
-            BodyWriter.Write((byte)Tag.External);
-            BodyWriter.Write(storageObject.ObjectID);
+            WriteExternalReference(storageObject);
             return true;
-        }
-
-        internal override IStorageObject ReadExternal(BinaryReader reader)
-        {
-            ulong objectID = reader.ReadUInt64();
-            WeakReference external;
-            lock (gExternals)
-            {
-                gExternals.TryGetValue(objectID, out external);
-            }
-            return external == null ? null : external.Target as IStorageObject;
         }
 
         public override void Close()
