@@ -58,7 +58,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             Null = 0,
             Record = 1,      // the object's record follows
             Reference = 2,   // the marker identifier of a record written before
-            External = 3,    // an object that stays where it is (clones)
+            External = 3,    // an object in memory, looked up again (clones, undo images)
             Import = 4,      // an identified object of an imported provider
             Handle = 5,
             Guid = 30, Color, Size, SizeF, Point, PointF, Rectangle, RectangleF, Bitmap, Enum, Array, Value,
