@@ -4,7 +4,9 @@
 using Autodesk.Catalyst.Components.Display.Events;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Interfaces.Types;
+using FrameworkEvents = Autodesk.Catalyst.Components.Interfaces.Framework.Events.Events;
 
 namespace Autodesk.Catalyst.Components.Display.PlugIn
 {
@@ -54,20 +56,38 @@ namespace Autodesk.Catalyst.Components.Display.PlugIn
         {
             mApplication = application;
             Singletons.RendererFactory = Factory.Instance;
-            mViewEvents = new ViewEvents(application);
-            mViewFidelityEvents = new ViewFidelityEvents(application);
-            application.EventManager.Add(mViewEvents);
-            application.EventManager.Add(mViewFidelityEvents);
+            mViewEvents = Register(application, new ViewEvents(application));
+            mViewFidelityEvents = Register(application, new ViewFidelityEvents(application));
+        }
+
+        /// <summary>
+        /// The event set the application's event manager holds under the same identifier, or the
+        /// given one, which is then added to it.
+        /// </summary>
+        private static T Register<T>(IApplication application, T events) where T : FrameworkEvents
+        {
+            IEventManager manager = application == null ? null : application.EventManager;
+            if (manager == null)
+            {
+                return events;
+            }
+            T registered = manager[events.UniqueIdentifier] as T;
+            if (registered != null)
+            {
+                return registered;
+            }
+            manager.Add(events);
+            return events;
         }
 
         void IPlugIn.OnDeactivate()
         {
-            if (mApplication != null)
+            if (mApplication != null && mApplication.EventManager != null)
             {
                 mApplication.EventManager.Remove(mViewEvents);
                 mApplication.EventManager.Remove(mViewFidelityEvents);
-                mApplication = null;
             }
+            mApplication = null;
             Factory.Instance.ShutDown();
         }
 
