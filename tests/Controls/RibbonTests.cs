@@ -133,24 +133,31 @@ namespace Tests.Controls
             events.OnRibbonActiveTabChanged += context => tabChanges++;
             events.OnRibbonTruncatedChanged += context => truncations.Add(context.IsCurrentTruncated);
 
-            RibbonPage home = new RibbonPage("Home") { Order = 0x10000 };
-            RibbonPage view = new RibbonPage("View") { Order = 0x40000 };
+            // Pages the plug-ins define go onto the ribbon, by an Order that may be set later; a
+            // page added twice is held once.
+            ControlDefinitions definitions = new ControlContexts().Create("PlugIn").ControlDefinitions;
+            RibbonPage view = definitions.CreateRibbonPage("View");
+            view.Order = 0x40000;
+            RibbonPage home = definitions.CreateRibbonPage("Home");
+            home.Order = 0x10000;
+            RibbonPage context = definitions.CreateRibbonPage("Context");
+            context.IsContextualPage = true;
             RibbonPage model = new RibbonPage("Model") { Order = 0x20000 };
-            ribbon.Pages.Add(home);
-            ribbon.Pages.Add(view);
             ribbon.Pages.Add(model);
-            Assert.Equal(new[] { home, model, view }, ribbon.Pages);
+            ribbon.Pages.Add(model);
+            Assert.Equal(new[] { context, home, model, view }, ribbon.Pages);
+            Assert.Same(home, ribbon.Pages.HomePage);
 
-            ribbon.PushSelectedPage(home);
+            ribbon.Pages.SetHomePage();
+            Assert.Same(home, ribbon.SelectedPage);
             ribbon.PushSelectedPage(view);
             Assert.Same(view, ribbon.SelectedPage);
             ribbon.PopSelectedPage();
             Assert.Same(home, ribbon.SelectedPage);
-            ribbon.PopSelectedPage();
-            Assert.Null(ribbon.SelectedPage);
             // Nothing left to restore: the selection stays.
             ribbon.PopSelectedPage();
-            Assert.Equal(4, tabChanges);
+            Assert.Same(home, ribbon.SelectedPage);
+            Assert.Equal(3, tabChanges);
 
             ribbon.IsTruncated = true;
             ribbon.IsTruncated = true;
@@ -159,7 +166,7 @@ namespace Tests.Controls
 
             events.Enabled = false;
             ribbon.PushSelectedPage(model);
-            Assert.Equal(4, tabChanges);
+            Assert.Equal(3, tabChanges);
 
             // The application menu finds items nested in items and fires on opening and closing.
             ApplicationMenu menu = new ApplicationMenu(application);

@@ -28,10 +28,18 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
             get { return mRibbonControls; }
         }
 
+        /// <summary>
+        /// Makes a page; it goes onto the application's ribbon too, where a contextual page shows
+        /// only while a category holding it is shown.
+        /// </summary>
         public RibbonPage CreateRibbonPage(string uniqueIdentifier)
         {
             RibbonPage page = new RibbonPage(uniqueIdentifier);
             mRibbonPages.Add(page);
+            if (Ribbon.Current != null)
+            {
+                Ribbon.Current.Pages.Add(page);
+            }
             return page;
         }
 

@@ -1,70 +1,98 @@
-using System.Collections.ObjectModel;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 
 namespace Autodesk.Catalyst.Components.Controls.Objects
 {
     /// <summary>
-    /// Controls kept sorted by their Order: an added control goes after every control whose
-    /// Order is not greater, so controls of equal Order keep the order they were added in.
+    /// Controls listed by their Order, which may still change after they were added; controls
+    /// of equal Order keep the order they were added in. A control is held once.
     /// </summary>
-    public abstract class OrderedControls<T> : Collection<T> where T : Control, IOrderedControl
+    public abstract class OrderedControls<T> : IEnumerable<T> where T : Control, IOrderedControl
     {
+        private List<T> mControls = new List<T>();
+
+        private List<T> Sorted
+        {
+            get { return mControls.OrderBy(control => control.Order).ToList(); }
+        }
+
+        public int Count
+        {
+            get { return mControls.Count; }
+        }
+
+        public T this[int index]
+        {
+            get { return Sorted[index]; }
+        }
+
         /// <summary>
         /// The first control with this identifier, or null.
         /// </summary>
         public T this[string uniqueIdentifier]
         {
-            get
-            {
-                foreach (T control in this)
-                {
-                    if (control.UniqueIdentifier == uniqueIdentifier)
-                    {
-                        return control;
-                    }
-                }
-                return null;
-            }
-        }
-
-        protected override void InsertItem(int index, T item)
-        {
-            index = 0;
-            while (index < Count && this[index].Order <= item.Order)
-            {
-                index++;
-            }
-            base.InsertItem(index, item);
-            OnInserted(index, item);
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            T item = this[index];
-            base.RemoveItem(index);
-            OnRemoved(item);
-        }
-
-        protected override void ClearItems()
-        {
-            while (Count > 0)
-            {
-                RemoveItem(Count - 1);
-            }
+            get { return Sorted.Find(control => control.UniqueIdentifier == uniqueIdentifier); }
         }
 
         /// <summary>
-        /// Called after a control was added at the given index.
+        /// Adds the control unless it is held already.
         /// </summary>
-        protected virtual void OnInserted(int index, T item)
+        public void Add(T control)
+        {
+            if (!mControls.Contains(control))
+            {
+                mControls.Add(control);
+                OnAdded(Sorted.IndexOf(control), control);
+            }
+        }
+
+        public bool Remove(T control)
+        {
+            if (!mControls.Remove(control))
+            {
+                return false;
+            }
+            OnRemoved(control);
+            return true;
+        }
+
+        public bool Contains(T control)
+        {
+            return mControls.Contains(control);
+        }
+
+        public void Clear()
+        {
+            foreach (T control in mControls.ToArray())
+            {
+                Remove(control);
+            }
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return Sorted.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        /// <summary>
+        /// Called after a control was added; index is its place by Order.
+        /// </summary>
+        protected virtual void OnAdded(int index, T control)
         {
         }
 
         /// <summary>
         /// Called after a control was removed.
         /// </summary>
-        protected virtual void OnRemoved(T item)
+        protected virtual void OnRemoved(T control)
         {
         }
     }
@@ -85,19 +113,38 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
             mRibbon = ribbon;
         }
 
-        protected override void OnInserted(int index, RibbonPage item)
+        /// <summary>
+        /// The first visible page that is not contextual, by Order, or null.
+        /// </summary>
+        public RibbonPage HomePage
         {
-            if (mRibbon != null)
+            get { return this.FirstOrDefault(page => !page.IsContextualPage && page.Visible); }
+        }
+
+        /// <summary>
+        /// Selects the home page on the ribbon these pages belong to.
+        /// </summary>
+        public void SetHomePage()
+        {
+            if (mRibbon != null && HomePage != null)
             {
-                mRibbon.OnPageAdded(index, item);
+                mRibbon.SelectPage(HomePage);
             }
         }
 
-        protected override void OnRemoved(RibbonPage item)
+        protected override void OnAdded(int index, RibbonPage control)
         {
             if (mRibbon != null)
             {
-                mRibbon.OnPageRemoved(item);
+                mRibbon.OnPageAdded(index, control);
+            }
+        }
+
+        protected override void OnRemoved(RibbonPage control)
+        {
+            if (mRibbon != null)
+            {
+                mRibbon.OnPageRemoved(control);
             }
         }
     }
@@ -123,19 +170,19 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
             mRibbon = ribbon;
         }
 
-        protected override void OnInserted(int index, RibbonPageCategory item)
+        protected override void OnAdded(int index, RibbonPageCategory control)
         {
             if (mRibbon != null)
             {
-                mRibbon.OnPageCategoryAdded(index, item);
+                mRibbon.OnPageCategoryAdded(index, control);
             }
         }
 
-        protected override void OnRemoved(RibbonPageCategory item)
+        protected override void OnRemoved(RibbonPageCategory control)
         {
             if (mRibbon != null)
             {
-                mRibbon.OnPageCategoryRemoved(item);
+                mRibbon.OnPageCategoryRemoved(control);
             }
         }
     }

@@ -34,6 +34,7 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
         public Ribbon(IApplication application)
             : base("Catalyst-Ribbon")
         {
+            Current = this;
             mPages = new RibbonPages(this);
             mPageCategories = new RibbonPageCategories(this);
             mEvents = new RibbonEvents(application);
@@ -130,6 +131,12 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
 
         #region Internal
 
+        /// <summary>
+        /// The ribbon of the application (the one made last); the pages control definitions make
+        /// go onto it.
+        /// </summary>
+        internal static Ribbon Current { get; private set; }
+
         private ISupportForRibbon RibbonSupport
         {
             get
@@ -139,7 +146,7 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
             }
         }
 
-        private void SelectPage(RibbonPage page)
+        internal void SelectPage(RibbonPage page)
         {
             mSelectedPage = page;
             if (page != null && RibbonSupport != null)
