@@ -158,7 +158,7 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
     public class RibbonControlGallery : RibbonControl, IRibbonControlGallery
     {
         private IRibbonControlGalleryHandler mHandler;
-        private List<RibbonControlGalleryGroup> mGroups = new List<RibbonControlGalleryGroup>();
+        private RibbonControlList<RibbonControlGalleryGroup> mGroups = new RibbonControlList<RibbonControlGalleryGroup>();
         private RibbonControlGalleryItem mSelectedItem;
 
         public RibbonControlGallery(string uniqueIdentifier)
@@ -173,7 +173,7 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
             set { mHandler = ChangeHandler(mHandler, value); }
         }
 
-        public List<RibbonControlGalleryGroup> Groups
+        public RibbonControlList<RibbonControlGalleryGroup> Groups
         {
             get { return mGroups; }
         }
