@@ -53,6 +53,39 @@ namespace Autodesk.Catalyst.Components.Core.Math
 	}
 
 	/// <summary>
+	/// An unbounded straight line through a point along a direction.
+	/// </summary>
+	public class Line2d : Entity2d
+	{
+		public Line2d(Point2d pnt, Vector2d vec)
+		{
+			m_point = pnt;
+			m_direction = vec.normal();
+		}
+
+		/// <summary>
+		/// The foot of the perpendicular from the point to the line.
+		/// </summary>
+		public Point2d closestPointTo(Point2d pnt)
+		{
+			return m_point + m_direction * (pnt - m_point).dotProduct(m_direction);
+		}
+
+		public override Entity2d transformBy(Matrix2d xfrm)
+		{
+			return new Line2d(xfrm * m_point, xfrm * m_direction);
+		}
+
+		public override object Clone()
+		{
+			return new Line2d(m_point, m_direction);
+		}
+
+		private Point2d m_point;
+		private Vector2d m_direction;
+	}
+
+	/// <summary>
 	/// An elliptical arc: the point of angle a is center + cos a * majorAxisLen * majorAxis + sin a *
 	/// minorAxisLen * minorAxis, from startAngParam to endAngParam, with unit axes. It runs clockwise when the
 	/// minor axis is the major axis turned clockwise.

@@ -16,6 +16,9 @@ namespace Autodesk.Catalyst.Components.Core.Win32
 		public static extern bool PostMessage(nint hWnd, uint msg, int wParam, int lParam);
 
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
+		public static extern bool PostMessage(nint hWnd, uint msg, uint wParam, uint lParam);
+
+		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		public static extern bool PeekMessage(ref MSG msg, nint hWnd, uint filterMin, uint filterMax, uint removeMessage);
 
 		[DllImport("user32.dll")]
