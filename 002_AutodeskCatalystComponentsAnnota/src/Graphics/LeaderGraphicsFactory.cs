@@ -14,6 +14,7 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Shapes.Objects;
+using BaseShapes = Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes;
 
 namespace Autodesk.Catalyst.Components.Annotations.Graphics
 {

@@ -625,7 +625,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                 AnnotationUtility.PushLocalTraitSystemMode(context.Document as ModelDocument);
             }
 
-            Rectangle lastestClientWindowRectangle = Document.MDIChild.ClientWindowRectangle;
+            System.Drawing.Rectangle lastestClientWindowRectangle = Document.MDIChild.ClientWindowRectangle;
             // Resize handling runs only for a visible callout, or for one whose document is not
             // active.
             if (Visibility || Application.ActiveDocument != Document)

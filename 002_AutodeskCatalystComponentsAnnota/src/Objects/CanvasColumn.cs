@@ -30,7 +30,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
 		private StorageObjectHandle<TableAnnotation> mTableAnnotation = null;
 		private StorageObjectHandle<IStorageObject> mGraphicsCache = null;
 		private TextBlock mTextBlock = null;
-		private Point2d mPosition = null;
+		private Point2d mPosition;
 		private int mColumnID = -1;
 		private bool mVisibility = true;
 		private TraitDictionary mTraits = null;

@@ -18,7 +18,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
     /// </summary>
     public class ImageBlock
         : StorageObjectIdentified,
-          IDisplayNode
+          IDisplayNode, ITraitOwner
     {
         /// <summary>
         /// The block shares the shape's storage provider, and its position is held in a trait owned

@@ -17,7 +17,6 @@ using Autodesk.Catalyst.Components.Interfaces.Style;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes;
 using PositionTrait = Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits.PositionTrait;
 
 namespace Autodesk.Catalyst.Components.Annotations.Objects
@@ -72,7 +71,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             mShape.SetText(mRTFStringTrait.ActiveValue, AutoFit, ShapeGuid);
             if (!AutoFit)
             {
-                Size size = style != null && style.Size != Size.Empty ? style.Size : ImageLabel.DEFAULTSIZE;
+                Size size = style != null && style.BoundingBoxSize != Size.Empty ? style.BoundingBoxSize : ImageLabel.DEFAULTSIZE;
                 mCircumscribedBoundingBoxTrait = new LabelCircumscribedBoundingBoxTrait(this, size);
                 mShape.UpdateShape(size, false, ShapeGuid);
                 mInscribedBoundingBoxTrait = new LabelInscribedBoundingBoxTrait(this, mShape.Profile.InscribedBoundingBox);
@@ -128,7 +127,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             mFillColorTrait = new LabelFillColorTrait(this, hasStyle ? style.FillColor : Color.White);
             mLineColorTrait = new LabelLineColorTrait(this, hasStyle ? style.OutlineColor : Color.Black);
             mLineWeightTrait = new LabelLineWeightTrait(this, hasStyle ? style.LineWeight : 1.0f);
-            mShapeGuidTrait = new LabelShapeGuidTrait(this, hasStyle ? style.ShapeGuid : Rectangle.gUniqueIdentifier);
+            mShapeGuidTrait = new LabelShapeGuidTrait(this, hasStyle ? style.ShapeGuid : Shapes.Objects.BaseShapes.Rectangle.gUniqueIdentifier);
             mAutoFitTrait = new LabelAutoFitTrait(this, hasStyle ? style.AutoFit : true);
             mRTFStringTrait = new LabelRTFStringTrait(this, hasStyle ? style.RTFString :
                 string.Format(Callout.RTF_DEFAULT_STYLE, Properties.Resources.DefaultText));

@@ -7,6 +7,7 @@ using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Profiles.Objects;
 using Autodesk.Catalyst.Components.Shapes;
@@ -22,7 +23,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
     /// text box is the inscribed box and the outline is built round it; otherwise the outline
     /// fills the circumscribed box and the text wraps inside the inscribed one.
     /// </summary>
-    public class Shape : StorageObjectIdentified, IDisplayNode
+    public class Shape : StorageObjectIdentified, IDisplayNode, ITraitOwner
     {
         /// <summary>
         /// The smallest circumscribed box a shape is given.
@@ -245,6 +246,29 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         public IDisplayNodeGraphicsFactory GraphicsFactory
         {
             get { return ShapeGraphicsFactory.Instance; }
+        }
+
+        #endregion
+
+        #region ITraitOwner
+
+        private TraitDictionary mTraits;
+
+        public TraitSystem TraitSystem
+        {
+            get { return TraitSystem.GetTraitSystem(this); }
+        }
+
+        /// <summary>
+        /// The shape holds no traits of its own; it is the owner the detail views ask about.
+        /// </summary>
+        public TraitDictionary Traits
+        {
+            get { return mTraits ?? (mTraits = new TraitDictionary(this)); }
+        }
+
+        public void OnTraitChanged(TraitChangedContext context)
+        {
         }
 
         #endregion

@@ -18,7 +18,6 @@ using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
 using static Autodesk.Catalyst.Components.Annotations.Traits.TableAnnotationTraits;
-using static Autodesk.Catalyst.Components.Display.Geometry.Text;
 
 namespace Autodesk.Catalyst.Components.Annotations.Objects
 {
@@ -645,8 +644,8 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                 text.Underline = (style & FontStyle.Underline) != 0;
             }
             int alignment = Layout.TextAlignment;
-            text.Alignment = alignment % 3 == 0 ? TextAlignment.Left : alignment % 3 == 1 ? TextAlignment.Center : TextAlignment.Right;
-            text.VerticalAlignment = alignment / 3 == 0 ? VerticalTextAlignment.Top : alignment / 3 == 1 ? VerticalTextAlignment.Center : VerticalTextAlignment.Bottom;
+            text.Alignment = alignment % 3 == 0 ? Text.TextAlignment.Left : alignment % 3 == 1 ? Text.TextAlignment.Center : Text.TextAlignment.Right;
+            text.VerticalAlignment = alignment / 3 == 0 ? Text.VerticalTextAlignment.Top : alignment / 3 == 1 ? Text.VerticalTextAlignment.Center : Text.VerticalTextAlignment.Bottom;
         }
 
         #endregion

@@ -1,6 +1,7 @@
 using System.Drawing;
 using Autodesk.Catalyst.Components.Annotations.Graphics;
 using Autodesk.Catalyst.Components.Annotations.Traits;
+using Autodesk.Catalyst.Components.Annotations.Utility;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Actions;
 using Autodesk.Catalyst.Components.Interfaces.Core;

@@ -3,7 +3,6 @@ using System.Drawing;
 using Autodesk.Catalyst.Components.Annotations.Interface;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Shapes.Objects.Arrowheads;
-using Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes;
 
 namespace Autodesk.Catalyst.Components.Annotations.PlugIn
 {
@@ -17,7 +16,7 @@ namespace Autodesk.Catalyst.Components.Annotations.PlugIn
         protected Color mFillColor = Color.White;
         protected Color mLineColor = Color.Black;
         protected float mLineWeight = 1.0f;
-        protected Guid mShapeGuid = Rectangle.gUniqueIdentifier;
+        protected Guid mShapeGuid = Shapes.Objects.BaseShapes.Rectangle.gUniqueIdentifier;
         protected Guid mArrowHeadGuid = FilledArrow.gUniqueIdentifier;
         protected string mRTFString = string.Format(Callout.RTF_DEFAULT_STYLE, string.Empty);
         protected bool mAssociateProperty;

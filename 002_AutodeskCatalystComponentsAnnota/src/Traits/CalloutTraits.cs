@@ -686,6 +686,14 @@ namespace Autodesk.Catalyst.Components.Annotations.Traits
 			/// <summary>
 			/// When true, width and height are tied to the image's original aspect ratio.
 			/// </summary>
+			/// <summary>
+			/// The trait of the owner without a value, to look the owner's trait up in a layer.
+			/// </summary>
+			public ImageCalloutLockAspectRatioTrait(ITraitOwner owner)
+			: base(owner, false)
+			{
+			}
+
 			public ImageCalloutLockAspectRatioTrait(ITraitOwner owner, bool value)
 			: base(owner, value)
 			{

@@ -21,6 +21,14 @@ namespace Autodesk.Catalyst.Components.Annotations.Traits.DetailViewTraits
         {
         }
 
+        /// <summary>
+        /// The trait of the owner without a value, to look the owner's trait up in a layer.
+        /// </summary>
+        public DetailViewScaleTrait(ITraitOwner owner)
+            : base(owner, 0f)
+        {
+        }
+
         public DetailViewScaleTrait(ITraitOwner owner, float value)
             : base(owner, value)
         {
@@ -54,6 +62,14 @@ namespace Autodesk.Catalyst.Components.Annotations.Traits.DetailViewTraits
         {
         }
 
+        /// <summary>
+        /// The trait of the owner without a value, to look the owner's trait up in a layer.
+        /// </summary>
+        public DetailViewAssociatedTrait(ITraitOwner owner)
+            : base(owner, false)
+        {
+        }
+
         public DetailViewAssociatedTrait(ITraitOwner owner, bool value)
             : base(owner, value)
         {
@@ -84,6 +100,14 @@ namespace Autodesk.Catalyst.Components.Annotations.Traits.DetailViewTraits
     {
         public DetailViewFocalLockedTrait(IRegisteredTypeActivationContext context)
             : base(context)
+        {
+        }
+
+        /// <summary>
+        /// The trait of the owner without a value, to look the owner's trait up in a layer.
+        /// </summary>
+        public DetailViewFocalLockedTrait(ITraitOwner owner)
+            : base(owner, false)
         {
         }
 
