@@ -299,6 +299,15 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             mCircumscribedBoundingBoxTrait.Value = size;
         }
 
+        /// <summary>
+        /// Asks the graphics of the label to follow a change.
+        /// </summary>
+        public new void UpdateGraphics(UpdateFlags flags)
+        {
+            var path = new TypedPathedObject<IDisplayNode, IDisplayNode>(this);
+            GraphicsFactory.Update(new DisplayNodeGraphicsFactoryUpdateRequest(path, flags));
+        }
+
         public virtual Transaction CreateTransaction()
         {
             return new TransactionForLabel(Application.TransactionManager, this);

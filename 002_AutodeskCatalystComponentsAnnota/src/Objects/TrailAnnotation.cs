@@ -2,6 +2,7 @@ using System.Drawing;
 using Autodesk.Catalyst.Components.Annotations.Graphics;
 using Autodesk.Catalyst.Components.Annotations.Traits;
 using Autodesk.Catalyst.Components.Annotations.Utility;
+using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Actions;
 using Autodesk.Catalyst.Components.Interfaces.Core;
@@ -102,6 +103,41 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         {
             get { return mHaloGapTrait.ActiveValue; }
             set { if (mHaloGapTrait.ActiveValue != value) mHaloGapTrait.ActiveValue = value; }
+        }
+
+        /// <summary>
+        /// Bends the trail where the occurrence stands now: its present place becomes the last
+        /// point of its trail.
+        /// </summary>
+        public void AddCurrentPositionAsTrailPoint()
+        {
+            SequenceList<Matrix3d> points = TrailPoints;
+            points.Add((Matrix3d)TargetComponentInstance.GetTraitValue(ComponentInstanceTraitName.Transform, mPathTargetComponentInstance));
+            TargetComponentInstance.SetTraitValue(ComponentInstanceTraitName.TrailPoints, mPathTargetComponentInstance, points);
+        }
+
+        /// <summary>
+        /// Takes the last bend off the trail, if there is one.
+        /// </summary>
+        public void PopLastTrailPoint()
+        {
+            SequenceList<Matrix3d> points = TrailPoints;
+            if (points.Count == 0)
+                return;
+            points.RemoveAt(points.Count - 1);
+            TargetComponentInstance.SetTraitValue(ComponentInstanceTraitName.TrailPoints, mPathTargetComponentInstance, points);
+        }
+
+        /// <summary>
+        /// A copy of the points of the occurrence's trail.
+        /// </summary>
+        private SequenceList<Matrix3d> TrailPoints
+        {
+            get
+            {
+                var points = TargetComponentInstance.GetTraitValue(ComponentInstanceTraitName.TrailPoints, mPathTargetComponentInstance) as SequenceList<Matrix3d>;
+                return points == null ? new SequenceList<Matrix3d>() : new SequenceList<Matrix3d>(points);
+            }
         }
 
         public override bool ShowInBrowser
