@@ -1,3 +1,5 @@
+using System;
+using Autodesk.Catalyst.Components.Framework.Objects;
 namespace Autodesk.Catalyst.Components.Framework.Events
 {
     /// <summary>
@@ -6,4 +8,260 @@ namespace Autodesk.Catalyst.Components.Framework.Events
     /// 
     /// <param name="context">The event context.</param>
     public delegate void MouseEventContextHandler(MouseEventContext context);
+
+    /// <summary>
+    /// The MouseEvents group of the event manager, looked up by "Catalyst-Events-Mouse".
+    /// </summary>
+    public class MouseEvents : Events
+    {
+        #region Members
+
+        private MouseEventContextHandler mOnMouseEventDown;
+        private MouseEventContextHandler mOnMouseEventUp;
+        private MouseEventContextHandler mOnMouseEventMove;
+        private MouseEventContextHandler mOnMouseEventClick;
+        private MouseEventContextHandler mOnMouseEventDoubleClick;
+        private MouseEventContextHandler mOnMouseEventWheel;
+        private MouseEventContextHandler mOnMouseEventHoverBegin;
+        private MouseEventContextHandler mOnMouseEventHoverEnd;
+        private EventContextHandler mOnMouseEventEnter;
+        private EventContextHandler mOnMouseEventLeave;
+        private int mPauses;
+
+        #endregion
+
+        public override string UniqueIdentifier
+        {
+            get { return "Catalyst-Events-Mouse"; }
+        }
+
+        /// <summary>
+        /// While paused (one call per pause, nested), no event of this group is fired.
+        /// </summary>
+        public void IncrementPauses()
+        {
+            mPauses++;
+        }
+
+        public void DecrementPauses()
+        {
+            if (mPauses > 0)
+            {
+                mPauses--;
+            }
+        }
+
+        public bool IsPaused
+        {
+            get { return mPauses > 0; }
+        }
+
+        public event MouseEventContextHandler OnMouseEventDown
+        {
+            add
+            {
+                mOnMouseEventDown = (MouseEventContextHandler)IncrementListeners(mOnMouseEventDown, value);
+            }
+            remove
+            {
+                mOnMouseEventDown = (MouseEventContextHandler)DecrementListeners(mOnMouseEventDown, value);
+            }
+        }
+
+        public event MouseEventContextHandler OnMouseEventUp
+        {
+            add
+            {
+                mOnMouseEventUp = (MouseEventContextHandler)IncrementListeners(mOnMouseEventUp, value);
+            }
+            remove
+            {
+                mOnMouseEventUp = (MouseEventContextHandler)DecrementListeners(mOnMouseEventUp, value);
+            }
+        }
+
+        public event MouseEventContextHandler OnMouseEventMove
+        {
+            add
+            {
+                mOnMouseEventMove = (MouseEventContextHandler)IncrementListeners(mOnMouseEventMove, value);
+            }
+            remove
+            {
+                mOnMouseEventMove = (MouseEventContextHandler)DecrementListeners(mOnMouseEventMove, value);
+            }
+        }
+
+        public event MouseEventContextHandler OnMouseEventClick
+        {
+            add
+            {
+                mOnMouseEventClick = (MouseEventContextHandler)IncrementListeners(mOnMouseEventClick, value);
+            }
+            remove
+            {
+                mOnMouseEventClick = (MouseEventContextHandler)DecrementListeners(mOnMouseEventClick, value);
+            }
+        }
+
+        public event MouseEventContextHandler OnMouseEventDoubleClick
+        {
+            add
+            {
+                mOnMouseEventDoubleClick = (MouseEventContextHandler)IncrementListeners(mOnMouseEventDoubleClick, value);
+            }
+            remove
+            {
+                mOnMouseEventDoubleClick = (MouseEventContextHandler)DecrementListeners(mOnMouseEventDoubleClick, value);
+            }
+        }
+
+        public event MouseEventContextHandler OnMouseEventWheel
+        {
+            add
+            {
+                mOnMouseEventWheel = (MouseEventContextHandler)IncrementListeners(mOnMouseEventWheel, value);
+            }
+            remove
+            {
+                mOnMouseEventWheel = (MouseEventContextHandler)DecrementListeners(mOnMouseEventWheel, value);
+            }
+        }
+
+        public event MouseEventContextHandler OnMouseEventHoverBegin
+        {
+            add
+            {
+                mOnMouseEventHoverBegin = (MouseEventContextHandler)IncrementListeners(mOnMouseEventHoverBegin, value);
+            }
+            remove
+            {
+                mOnMouseEventHoverBegin = (MouseEventContextHandler)DecrementListeners(mOnMouseEventHoverBegin, value);
+            }
+        }
+
+        public event MouseEventContextHandler OnMouseEventHoverEnd
+        {
+            add
+            {
+                mOnMouseEventHoverEnd = (MouseEventContextHandler)IncrementListeners(mOnMouseEventHoverEnd, value);
+            }
+            remove
+            {
+                mOnMouseEventHoverEnd = (MouseEventContextHandler)DecrementListeners(mOnMouseEventHoverEnd, value);
+            }
+        }
+
+        public event EventContextHandler OnMouseEventEnter
+        {
+            add
+            {
+                mOnMouseEventEnter = (EventContextHandler)IncrementListeners(mOnMouseEventEnter, value);
+            }
+            remove
+            {
+                mOnMouseEventEnter = (EventContextHandler)DecrementListeners(mOnMouseEventEnter, value);
+            }
+        }
+
+        public event EventContextHandler OnMouseEventLeave
+        {
+            add
+            {
+                mOnMouseEventLeave = (EventContextHandler)IncrementListeners(mOnMouseEventLeave, value);
+            }
+            remove
+            {
+                mOnMouseEventLeave = (EventContextHandler)DecrementListeners(mOnMouseEventLeave, value);
+            }
+        }
+
+        public void FireMouseDown(MouseEventContext context)
+        {
+            if (mOnMouseEventDown != null && Enabled && !IsPaused)
+            {
+                mOnMouseEventDown(context);
+            }
+        }
+
+        public void FireMouseUp(MouseEventContext context)
+        {
+            if (mOnMouseEventUp != null && Enabled && !IsPaused)
+            {
+                mOnMouseEventUp(context);
+            }
+        }
+
+        public void FireMouseMove(MouseEventContext context)
+        {
+            if (mOnMouseEventMove != null && Enabled && !IsPaused)
+            {
+                mOnMouseEventMove(context);
+            }
+        }
+
+        public void FireMouseClick(MouseEventContext context)
+        {
+            if (mOnMouseEventClick != null && Enabled && !IsPaused)
+            {
+                mOnMouseEventClick(context);
+            }
+        }
+
+        public void FireMouseDoubleClick(MouseEventContext context)
+        {
+            if (mOnMouseEventDoubleClick != null && Enabled && !IsPaused)
+            {
+                mOnMouseEventDoubleClick(context);
+            }
+        }
+
+        public void FireMouseWheel(MouseEventContext context)
+        {
+            if (mOnMouseEventWheel != null && Enabled && !IsPaused)
+            {
+                mOnMouseEventWheel(context);
+            }
+        }
+
+        public void FireMouseHoverBegin(MouseEventContext context)
+        {
+            if (mOnMouseEventHoverBegin != null && Enabled && !IsPaused)
+            {
+                mOnMouseEventHoverBegin(context);
+            }
+        }
+
+        public void FireMouseHoverEnd(MouseEventContext context)
+        {
+            if (mOnMouseEventHoverEnd != null && Enabled && !IsPaused)
+            {
+                mOnMouseEventHoverEnd(context);
+            }
+        }
+
+        public void FireMouseEnter(EventContext context)
+        {
+            if (mOnMouseEventEnter != null && Enabled && !IsPaused)
+            {
+                mOnMouseEventEnter(context);
+            }
+        }
+
+        public void FireMouseLeave(EventContext context)
+        {
+            if (mOnMouseEventLeave != null && Enabled && !IsPaused)
+            {
+                mOnMouseEventLeave(context);
+            }
+        }
+
+        protected override void OnEnabled()
+        {
+        }
+
+        protected override void OnDisabled()
+        {
+        }
+    }
 }

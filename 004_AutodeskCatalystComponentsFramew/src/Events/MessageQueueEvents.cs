@@ -1,0 +1,50 @@
+using System;
+using Autodesk.Catalyst.Components.Framework.Objects;
+
+namespace Autodesk.Catalyst.Components.Framework.Events
+{
+    /// <summary>
+    /// The MessageQueueEvents group of the event manager, looked up by "Catalyst-Events-MessageQueue".
+    /// </summary>
+    public class MessageQueueEvents : Events
+    {
+        #region Members
+
+        private MessageQueueEventContextHandler mOnMessageAdded;
+
+        #endregion
+
+        public override string UniqueIdentifier
+        {
+            get { return "Catalyst-Events-MessageQueue"; }
+        }
+
+        public event MessageQueueEventContextHandler OnMessageAdded
+        {
+            add
+            {
+                mOnMessageAdded = (MessageQueueEventContextHandler)IncrementListeners(mOnMessageAdded, value);
+            }
+            remove
+            {
+                mOnMessageAdded = (MessageQueueEventContextHandler)DecrementListeners(mOnMessageAdded, value);
+            }
+        }
+
+        public void FireMessageAdded(MessageQueueEventContext context)
+        {
+            if (mOnMessageAdded != null && Enabled)
+            {
+                mOnMessageAdded(context);
+            }
+        }
+
+        protected override void OnEnabled()
+        {
+        }
+
+        protected override void OnDisabled()
+        {
+        }
+    }
+}
