@@ -1,0 +1,437 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Settings;
+using Autodesk.Catalyst.Components.Framework.Utilities;
+using Autodesk.Catalyst.Components.Interfaces.Framework;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
+using Autodesk.Catalyst.Components.Interfaces.UI;
+
+namespace Autodesk.Catalyst.Components.Framework.Objects
+{
+    /// <summary>
+    /// The running application: its documents and windows, the plug-ins, commands and
+    /// transactions, the events, services and settings. There is one instance per process,
+    /// reached through ApplicationInstance; the program's own application class derives from it
+    /// and hands in its client (the main frame) with Initialize.
+    /// </summary>
+    public class Application : IApplication
+    {
+        #region Members
+
+        private static Application mApplicationInstance;
+
+        private IClientApplication mClientApplication;
+        private IClientMDIParent mMDIParent;
+        private ApplicationInformation mApplicationInformation;
+        private FrameworkSettingsCollection mSettings;
+        private GeneralAppSettings mGeneralAppSettings;
+        private EventManager mEventManager;
+        private ApplicationEvents mApplicationEvents;
+        private ServiceManager mServiceManager;
+        private TransactionManager mTransactionManager;
+        private CommandManager mCommandManager;
+        private ControlManager mControlManager;
+        private HotKeyManager mHotKeyManager;
+        private CommandLineManager mCommandLineManager;
+        private Documents mDocuments;
+        private Windows mWindows;
+        private Translators mTranslators;
+        private PlugIns mPlugIns;
+        private Clipboard mClipboard;
+        private AppCERManager mAppCERManager;
+        private Document mActiveDocument;
+        private List<Thread> mAppThreads = new List<Thread>();
+        private int mHeartbeatsDisabled;
+        private string mStatusBarText = string.Empty;
+        private string mHelpNamespace = string.Empty;
+
+        #endregion
+
+        #region Constructors
+
+        public Application()
+            : this(new ApplicationInformation())
+        {
+        }
+
+        public Application(ApplicationInformation applicationInformation)
+        {
+            mApplicationInstance = this;
+            mApplicationInformation = applicationInformation;
+            mSettings = new FrameworkSettingsCollection();
+            mGeneralAppSettings = new GeneralAppSettings();
+            mEventManager = new EventManager(this);
+            mApplicationEvents = new ApplicationEvents();
+            mServiceManager = new ServiceManager(this);
+            // The framework's own services are there from the start; plug-ins registered later
+            // take precedence over them.
+            mServiceManager.RegisterService(new DefaultApplicationService());
+            mTransactionManager = new TransactionManager(this);
+            mCommandManager = new CommandManager(this);
+            mCommandLineManager = new CommandLineManager(new string[0]);
+            mDocuments = new Documents(this);
+            mWindows = new Windows(this);
+            mTranslators = new Translators(this);
+            mClipboard = new Clipboard();
+        }
+
+        #endregion
+
+        #region Start
+
+        /// <summary>
+        /// Hands in the client that shows the application (the main frame, or a headless one),
+        /// reads the command line and creates what needs the client: hot keys and controls.
+        /// </summary>
+        public virtual void Initialize(IClientApplication clientApplication, IClientMDIParent mdiParent, string[] commandLine)
+        {
+            mClientApplication = clientApplication;
+            mMDIParent = mdiParent;
+            mCommandLineManager = new CommandLineManager(commandLine ?? new string[0]);
+            mHotKeyManager = new HotKeyManager(this);
+            mPlugIns = new PlugIns(this);
+        }
+
+        /// <summary>
+        /// Creates the controls model; it needs the ribbon of the client, so a headless
+        /// application does without.
+        /// </summary>
+        public void InitializeControls()
+        {
+            mControlManager = new ControlManager(this);
+        }
+
+        /// <summary>
+        /// The plug-in assemblies of a folder, in a stable (name) order.
+        /// </summary>
+        public virtual FileInfo[] GetDllNamesForStartup(DirectoryInfo directory)
+        {
+            FileInfo[] files = directory.GetFiles("*.dll");
+            Array.Sort(files, (left, right) => string.Compare(left.Name, right.Name, StringComparison.OrdinalIgnoreCase));
+            return files;
+        }
+
+        /// <summary>
+        /// Threads started during start-up that must be done before the plug-ins are activated.
+        /// </summary>
+        public void AddAppThread(Thread thread)
+        {
+            lock (mAppThreads)
+            {
+                mAppThreads.Add(thread);
+            }
+        }
+
+        public void WaitForAppThreadsToFinish()
+        {
+            Thread[] threads;
+            lock (mAppThreads)
+            {
+                threads = mAppThreads.ToArray();
+                mAppThreads.Clear();
+            }
+            foreach (Thread thread in threads)
+            {
+                thread.Join();
+            }
+        }
+
+        /// <summary>
+        /// Activates every loaded plug-in and translator, referenced assemblies first, then lets
+        /// each create its commands and its user interface.
+        /// </summary>
+        public virtual void FinalModuleActivation()
+        {
+            Modules modules = new Modules();
+            foreach (PlugIn plugIn in mPlugIns.Values)
+            {
+                modules.Add(plugIn);
+            }
+            foreach (Translator translator in mTranslators.Values)
+            {
+                modules.Add(translator);
+            }
+            modules.SortByActivationOrder();
+            foreach (Module module in modules)
+            {
+                module.Activate();
+            }
+            foreach (PlugIn plugIn in mPlugIns.Values)
+            {
+                plugIn.CreateCommands();
+            }
+            foreach (PlugIn plugIn in mPlugIns.Values)
+            {
+                plugIn.CreateUI();
+            }
+            mApplicationEvents.FireApplicationReady(new ApplicationEventContext(this, this, EventContextTiming.After));
+        }
+
+        /// <summary>
+        /// Deactivates the plug-ins in reverse order and closes the documents.
+        /// </summary>
+        public virtual void Shutdown()
+        {
+            mApplicationEvents.FireApplicationClose(new ApplicationEventContext(this, this, EventContextTiming.Before));
+            foreach (Document document in new List<Document>(mDocuments))
+            {
+                document.Close();
+            }
+            if (mPlugIns != null)
+            {
+                Modules modules = new Modules();
+                foreach (PlugIn plugIn in mPlugIns.Values)
+                {
+                    modules.Add(plugIn);
+                }
+                modules.SortByDeactivationOrder();
+                foreach (Module module in modules)
+                {
+                    module.Deactivate();
+                }
+            }
+            if (mApplicationInstance == this)
+            {
+                mApplicationInstance = null;
+            }
+        }
+
+        #endregion
+
+        #region Properties
+
+        public static Application ApplicationInstance
+        {
+            get { return mApplicationInstance; }
+        }
+
+        public IClientApplication ClientApplication
+        {
+            get { return mClientApplication; }
+        }
+
+        public IClientMDIParent MDIParent
+        {
+            get { return mMDIParent; }
+        }
+
+        public ApplicationInformation ApplicationInformation
+        {
+            get { return mApplicationInformation; }
+        }
+
+        public FrameworkSettingsCollection Settings
+        {
+            get { return mSettings; }
+        }
+
+        public GeneralAppSettings GeneralAppSettings
+        {
+            get { return mGeneralAppSettings; }
+        }
+
+        public EventManager EventManager
+        {
+            get { return mEventManager; }
+        }
+
+        public ApplicationEvents ApplicationEvents
+        {
+            get { return mApplicationEvents; }
+        }
+
+        public ServiceManager ServiceManager
+        {
+            get { return mServiceManager; }
+        }
+
+        public TransactionManager TransactionManager
+        {
+            get { return mTransactionManager; }
+        }
+
+        public CommandManager CommandManager
+        {
+            get { return mCommandManager; }
+        }
+
+        public ControlManager ControlManager
+        {
+            get { return mControlManager; }
+        }
+
+        public HotKeyManager HotKeyManager
+        {
+            get { return mHotKeyManager; }
+        }
+
+        public CommandLineManager CommandLineManager
+        {
+            get { return mCommandLineManager; }
+            set { mCommandLineManager = value; }
+        }
+
+        public Documents Documents
+        {
+            get { return mDocuments; }
+        }
+
+        public Windows Windows
+        {
+            get { return mWindows; }
+        }
+
+        public Translators Translators
+        {
+            get { return mTranslators; }
+        }
+
+        public PlugIns PlugIns
+        {
+            get { return mPlugIns; }
+        }
+
+        public Clipboard Clipboard
+        {
+            get { return mClipboard; }
+        }
+
+        public AppCERManager AppCERManager
+        {
+            get
+            {
+                if (mAppCERManager == null)
+                {
+                    mAppCERManager = new AppCERManager(mApplicationInformation);
+                }
+                return mAppCERManager;
+            }
+        }
+
+        public string HelpNamespace
+        {
+            get { return mHelpNamespace; }
+            set { mHelpNamespace = value; }
+        }
+
+        /// <summary>
+        /// The text of the status bar; the client shows it.
+        /// </summary>
+        public string StatusBarText
+        {
+            get { return mStatusBarText; }
+            set
+            {
+                mStatusBarText = value ?? string.Empty;
+                if (mControlManager != null && mControlManager.StatusBar != null)
+                {
+                    mControlManager.StatusBar.Text = mStatusBarText;
+                }
+            }
+        }
+
+        #endregion
+
+        #region Documents
+
+        public Document ActiveDocument
+        {
+            get { return mActiveDocument; }
+        }
+
+        /// <summary>
+        /// Makes the document the active one: the old one is told it is deactivated, the new one
+        /// that it is activated.
+        /// </summary>
+        public void SetActiveDocument(Document document)
+        {
+            if (mActiveDocument == document)
+            {
+                return;
+            }
+            Document oldDocument = mActiveDocument;
+            if (oldDocument != null)
+            {
+                mEventManager.DocumentEvents.FireDocumentDeactivated(new DocumentEventContext(this, this, oldDocument, EventContextTiming.After));
+            }
+            mActiveDocument = document;
+            if (document != null)
+            {
+                document.Activate();
+                mEventManager.DocumentEvents.FireDocumentActivated(new DocumentEventContext(this, this, document, EventContextTiming.After));
+            }
+        }
+
+        #endregion
+
+        #region Heartbeats
+
+        /// <summary>
+        /// Heartbeats (the idle timer that redraws and runs queued messages) are off while a long
+        /// operation runs; calls nest.
+        /// </summary>
+        public void DisableHeartbeats()
+        {
+            mHeartbeatsDisabled++;
+        }
+
+        public void EnableHeartbeats()
+        {
+            if (mHeartbeatsDisabled > 0)
+            {
+                mHeartbeatsDisabled--;
+            }
+        }
+
+        public bool HeartbeatsEnabled
+        {
+            get { return mHeartbeatsDisabled == 0; }
+        }
+
+        #endregion
+
+        #region IApplication
+
+        IDocument IApplication.ActiveDocument
+        {
+            get { return mActiveDocument; }
+        }
+
+        IPlugIns IApplication.PlugIns
+        {
+            get { return mPlugIns; }
+        }
+
+        IFrameworkSettingsCollection IApplication.Settings
+        {
+            get { return mSettings; }
+        }
+
+        IEventManager IApplication.EventManager
+        {
+            get { return mEventManager; }
+        }
+
+        IServiceManager IApplication.ServiceManager
+        {
+            get { return mServiceManager; }
+        }
+
+        public void AbortRender(bool bWait)
+        {
+            foreach (Window window in mWindows)
+            {
+                if (window.MessageQueue != null)
+                {
+                    window.MessageQueue.Clear();
+                }
+            }
+        }
+
+        #endregion
+    }
+}
