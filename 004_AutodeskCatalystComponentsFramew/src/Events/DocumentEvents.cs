@@ -55,6 +55,11 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         #endregion
 
+        public DocumentEvents(Application application)
+            : base(application)
+        {
+        }
+
         public override string UniqueIdentifier
         {
             get { return "Catalyst-Events-Document"; }

@@ -16,6 +16,11 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         #endregion
 
+        public HeadsUpDisplayEvents(Application application)
+            : base(application)
+        {
+        }
+
         public override string UniqueIdentifier
         {
             get { return "Catalyst-Events-HeadsUpDisplay"; }

@@ -16,6 +16,11 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         #endregion
 
+        public KeyboardEvents(Application application)
+            : base(application)
+        {
+        }
+
         public override string UniqueIdentifier
         {
             get { return "Catalyst-Events-Keyboard"; }

@@ -17,6 +17,11 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         #endregion
 
+        public ManipulatorEvents(Application application)
+            : base(application)
+        {
+        }
+
         public override string UniqueIdentifier
         {
             get { return "Catalyst-Events-Manipulator"; }

@@ -14,6 +14,11 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         #endregion
 
+        public MessageQueueEvents(Application application)
+            : base(application)
+        {
+        }
+
         public override string UniqueIdentifier
         {
             get { return "Catalyst-Events-MessageQueue"; }

@@ -30,6 +30,11 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         #endregion
 
+        public MouseEvents(Application application)
+            : base(application)
+        {
+        }
+
         public override string UniqueIdentifier
         {
             get { return "Catalyst-Events-Mouse"; }

@@ -25,6 +25,11 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         #endregion
 
+        public ScopeEditEvents(Application application)
+            : base(application)
+        {
+        }
+
         public override string UniqueIdentifier
         {
             get { return "Catalyst-Events-ScopeEdit"; }

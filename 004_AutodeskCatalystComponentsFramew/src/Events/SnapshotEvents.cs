@@ -15,6 +15,11 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         #endregion
 
+        public SnapshotEvents(Application application)
+            : base(application)
+        {
+        }
+
         public override string UniqueIdentifier
         {
             get { return "Catalyst-Events-Snapshot"; }

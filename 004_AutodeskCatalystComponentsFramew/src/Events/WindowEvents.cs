@@ -29,6 +29,11 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         #endregion
 
+        public WindowEvents(Application application)
+            : base(application)
+        {
+        }
+
         public override string UniqueIdentifier
         {
             get { return "Catalyst-Events-Window"; }

@@ -65,7 +65,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             mSettings = new FrameworkSettingsCollection();
             mGeneralAppSettings = new GeneralAppSettings();
             mEventManager = new EventManager(this);
-            mApplicationEvents = new ApplicationEvents();
+            mApplicationEvents = new ApplicationEvents(this);
             mServiceManager = new ServiceManager(this);
             // The framework's own services are there from the start; plug-ins registered later
             // take precedence over them.
@@ -168,7 +168,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 plugIn.CreateUI();
             }
-            mApplicationEvents.FireApplicationReady(new ApplicationEventContext(this, this, EventContextTiming.After));
+            mApplicationEvents.FireReady(new ApplicationEventContext(this, this, EventContextTiming.After));
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// </summary>
         public virtual void Shutdown()
         {
-            mApplicationEvents.FireApplicationClose(new ApplicationEventContext(this, this, EventContextTiming.Before));
+            mApplicationEvents.FireClose(new ApplicationEventContext(this, this, EventContextTiming.Before));
             foreach (Document document in new List<Document>(mDocuments))
             {
                 document.Close();
