@@ -1,0 +1,151 @@
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Framework.Events;
+
+namespace Autodesk.Catalyst.Components.Framework.Objects
+{
+    /// <summary>
+    /// Decides what the mouse picks while it is the active mode of the selection events: it
+    /// listens to the mouse while active, picks in the window under the cursor and fires the
+    /// selection events.
+    /// </summary>
+    public abstract class SelectionMode
+    {
+        #region Members
+
+        private Application mApplication;
+        private bool mActive;
+
+        #endregion
+
+        public Application Application
+        {
+            get { return mApplication ?? Application.ApplicationInstance; }
+        }
+
+        public SelectionEvents SelectionEvents
+        {
+            get { return Application.EventManager.SelectionEvents; }
+        }
+
+        public bool IsActive
+        {
+            get { return mActive; }
+        }
+
+        internal void Activate(Application application)
+        {
+            if (mActive)
+            {
+                return;
+            }
+            mApplication = application;
+            mActive = true;
+            MouseEvents mouseEvents = application.EventManager.MouseEvents;
+            mouseEvents.OnMouseEventDown += OnMouseEventDown;
+            mouseEvents.OnMouseEventUp += OnMouseEventUp;
+            mouseEvents.OnMouseEventMove += OnMouseEventMove;
+            mouseEvents.OnMouseEventLeave += OnMouseEventLeave;
+            OnActivate();
+        }
+
+        internal void Deactivate()
+        {
+            if (!mActive)
+            {
+                return;
+            }
+            mActive = false;
+            MouseEvents mouseEvents = mApplication.EventManager.MouseEvents;
+            mouseEvents.OnMouseEventDown -= OnMouseEventDown;
+            mouseEvents.OnMouseEventUp -= OnMouseEventUp;
+            mouseEvents.OnMouseEventMove -= OnMouseEventMove;
+            mouseEvents.OnMouseEventLeave -= OnMouseEventLeave;
+            OnDeactivate();
+        }
+
+        protected virtual void OnActivate()
+        {
+        }
+
+        protected virtual void OnDeactivate()
+        {
+        }
+
+        /// <summary>
+        /// Picks in the window at the mouse position.
+        /// </summary>
+        protected virtual Selection OnSelect(Window window, MouseEventContext context)
+        {
+            return window.Select(new WindowSelectionContext(window, context));
+        }
+
+        /// <summary>
+        /// The window the mouse event happened in, or the default window of the active document.
+        /// </summary>
+        protected Window GetWindow(MouseEventContext context)
+        {
+            Window window = context.Sender as Window;
+            if (window == null && Application.ActiveDocument != null)
+            {
+                window = Application.ActiveDocument.DefaultWindow;
+            }
+            return window;
+        }
+
+        protected virtual void OnMouseEventMove(MouseEventContext eventContext)
+        {
+            Window window = GetWindow(eventContext);
+            if (window == null)
+            {
+                return;
+            }
+            Selection selection = OnSelect(window, eventContext);
+            if (selection != null && !selection.Empty)
+            {
+                SelectionEventQueryContext query = new SelectionEventQueryContext(Application, window, selection);
+                SelectionEvents.FirePreSelectPermitted(query);
+                if (query.IsPermitted)
+                {
+                    SelectionEvents.FirePreSelect(new SelectionEventContext(Application, window, selection));
+                }
+            }
+            else
+            {
+                SelectionEvents.FireUnPreSelect(new SelectionEventContext(Application, window, selection));
+            }
+        }
+
+        protected virtual void OnMouseEventDown(MouseEventContext eventContext)
+        {
+        }
+
+        protected virtual void OnMouseEventUp(MouseEventContext eventContext)
+        {
+            if (eventContext.MouseEventArgs == null || eventContext.MouseEventArgs.Button != MouseButtons.Left)
+            {
+                return;
+            }
+            Window window = GetWindow(eventContext);
+            if (window == null)
+            {
+                return;
+            }
+            Selection selection = OnSelect(window, eventContext);
+            if (selection == null || selection.Empty)
+            {
+                SelectionEvents.FireSelectEmpty(new SelectionEventContext(Application, window, selection));
+                return;
+            }
+            SelectionEventQueryContext query = new SelectionEventQueryContext(Application, window, selection);
+            SelectionEvents.FireSelectPermitted(query);
+            if (query.IsPermitted)
+            {
+                SelectionEvents.FireSelect(new SelectionEventContext(Application, window, selection));
+            }
+        }
+
+        protected virtual void OnMouseEventLeave(EventContext eventContext)
+        {
+        }
+    }
+}

@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
+
+namespace Autodesk.Catalyst.Components.Framework.Selections
+{
+    /// <summary>
+    /// A selection mode that lets only some objects be picked: a pick whose object the mode
+    /// does not allow is made empty.
+    /// </summary>
+    public abstract class FilterSelectionMode : SelectionMode
+    {
+        /// <summary>
+        /// Whether an object on the picked path may be selected.
+        /// </summary>
+        public abstract bool IsAllowed(object pathEntry);
+
+        /// <summary>
+        /// The types of object this mode selects.
+        /// </summary>
+        public abstract List<Type> GetSupportedTypes(SelectionFilter contextSelFilter);
+
+        /// <summary>
+        /// Whether the picked path may be selected; by default its object must be allowed.
+        /// </summary>
+        public virtual bool IsPathedObjectAllowed(PathedObject pathedObject)
+        {
+            return pathedObject != null && IsAllowed(pathedObject.Object);
+        }
+
+        /// <summary>
+        /// Changes the selections of an area pick before they are reported; by default they
+        /// stay as they are.
+        /// </summary>
+        public virtual List<Selection> PostProcessSelections(List<Selection> selections)
+        {
+            return selections;
+        }
+
+        protected override Selection OnSelect(Window window, MouseEventContext context)
+        {
+            Selection selection = base.OnSelect(window, context);
+            if (selection == null)
+            {
+                return new Selection(null, null);
+            }
+            if (!selection.Empty && !IsPathedObjectAllowed(selection.PathedObject))
+            {
+                return new Selection(selection.SelectionContext, null);
+            }
+            return selection;
+        }
+    }
+
+    /// <summary>
+    /// Several filter modes side by side: an object is allowed when any of them allows it.
+    /// </summary>
+    public class SiblingFilterSelectionMode : FilterSelectionMode
+    {
+        private List<FilterSelectionMode> mModes = new List<FilterSelectionMode>();
+
+        public SiblingFilterSelectionMode()
+        {
+        }
+
+        public SiblingFilterSelectionMode(params FilterSelectionMode[] modes)
+            : this((IEnumerable<FilterSelectionMode>)modes)
+        {
+        }
+
+        public SiblingFilterSelectionMode(IEnumerable<FilterSelectionMode> modes)
+        {
+            foreach (FilterSelectionMode mode in modes)
+            {
+                Add(mode);
+            }
+        }
+
+        public void Add(FilterSelectionMode mode)
+        {
+            if (mode != null && !mModes.Contains(mode))
+            {
+                mModes.Add(mode);
+            }
+        }
+
+        public void Remove(FilterSelectionMode mode)
+        {
+            mModes.Remove(mode);
+        }
+
+        public IEnumerable<FilterSelectionMode> Modes
+        {
+            get { return mModes; }
+        }
+
+        public override bool IsAllowed(object pathEntry)
+        {
+            foreach (FilterSelectionMode mode in mModes)
+            {
+                if (mode.IsAllowed(pathEntry))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public override bool IsPathedObjectAllowed(PathedObject pathedObject)
+        {
+            foreach (FilterSelectionMode mode in mModes)
+            {
+                if (mode.IsPathedObjectAllowed(pathedObject))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public override List<Type> GetSupportedTypes(SelectionFilter contextSelFilter)
+        {
+            List<Type> types = new List<Type>();
+            foreach (FilterSelectionMode mode in mModes)
+            {
+                foreach (Type type in mode.GetSupportedTypes(contextSelFilter))
+                {
+                    if (!types.Contains(type))
+                    {
+                        types.Add(type);
+                    }
+                }
+            }
+            return types;
+        }
+
+        public override List<Selection> PostProcessSelections(List<Selection> selections)
+        {
+            foreach (FilterSelectionMode mode in mModes)
+            {
+                selections = mode.PostProcessSelections(selections);
+            }
+            return selections;
+        }
+    }
+
+    /// <summary>
+    /// The kinds of object a selection filter lets through, as the user set them.
+    /// </summary>
+    public class SelectionFilter
+    {
+        private List<Type> mTypes = new List<Type>();
+
+        public List<Type> Types
+        {
+            get { return mTypes; }
+        }
+
+        public bool Allows(Type type)
+        {
+            return mTypes.Count == 0 || mTypes.Exists(t => t.IsAssignableFrom(type));
+        }
+    }
+}
