@@ -54,7 +54,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         #region Constructors
 
         public Application()
-            : this(new ApplicationInformation())
+            : this(ApplicationInformation.Instance)
         {
         }
 
@@ -62,6 +62,10 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         {
             mApplicationInstance = this;
             mApplicationInformation = applicationInformation;
+            if (ApplicationInformation.Instance == null)
+            {
+                ApplicationInformation.Instance = applicationInformation;
+            }
             mSettings = new FrameworkSettingsCollection();
             mGeneralAppSettings = new GeneralAppSettings();
             mEventManager = new EventManager(this);
