@@ -44,9 +44,9 @@ namespace Autodesk.Catalyst.Components.Framework.Events
             Add(new MessageQueueEvents(application));
             Add(new ToolTipEvents(application));
             Add(new AutomationEvents(application));
-            Add(new StorageObjectEvents());
-            Add(new TraitSystemEvents());
-            Add(new EvaluationNetworkEvents());
+            Add(new StorageObjectEvents(application));
+            Add(new TraitSystemEvents(application));
+            Add(new EvaluationNetworkEvents(application));
             mInPlaceEditEvents = new InPlaceEditEvents(application);
         }
 
