@@ -66,7 +66,10 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 ApplicationInformation.Instance = applicationInformation;
             }
-            mSettings = new FrameworkSettingsCollection();
+            mSettings = new FrameworkSettingsCollection(this);
+            // The framework's settings answer before its plug-in is loaded: they tell where the
+            // plug-ins are.
+            mSettings.Add(new ApplicationSettings());
             mGeneralAppSettings = new GeneralAppSettings();
             mEventManager = new EventManager(this);
             mApplicationEvents = new ApplicationEvents(this);

@@ -1,0 +1,302 @@
+using System;
+using System.Collections.Generic;
+
+namespace Autodesk.Catalyst.Components.Framework.Objects
+{
+    /// <summary>
+    /// A command of the application, found by its unique identifier. Execute runs it when it is
+    /// enabled and not suspended; an interactive command begins an Interactor from OnExecute.
+    /// </summary>
+    public abstract class Command
+    {
+        #region Members
+
+        private Application mApplication;
+        private bool mSuspended;
+        private bool mPressed;
+        private object mExecuteContext;
+        private string mInvocationMethod = string.Empty;
+        private string mUserName;
+
+        #endregion
+
+        protected Command(Application application)
+        {
+            mApplication = application;
+        }
+
+        #region Properties
+
+        public Application Application
+        {
+            get { return mApplication; }
+        }
+
+        public abstract string UniqueIdentifier { get; }
+
+        /// <summary>
+        /// The name the undo list shows for what the command did; by default its identifier.
+        /// </summary>
+        public string UserName
+        {
+            get { return mUserName ?? UniqueIdentifier; }
+            set { mUserName = value; }
+        }
+
+        public virtual bool Enabled
+        {
+            get { return mApplication != null; }
+        }
+
+        /// <summary>
+        /// A repeatable command is offered again (Enter repeats the last command).
+        /// </summary>
+        public virtual bool Repeatable
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// Suspended commands do not run (while a modal operation holds the application).
+        /// </summary>
+        public bool Suspended
+        {
+            get { return mSuspended; }
+            set { mSuspended = value; }
+        }
+
+        /// <summary>
+        /// The pressed state the controls of a toggling command show.
+        /// </summary>
+        public bool Pressed
+        {
+            get { return mPressed; }
+            set { mPressed = value; }
+        }
+
+        /// <summary>
+        /// Whether the controls of the command show it pressed while it runs.
+        /// </summary>
+        public virtual bool PressControls
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// What the command was started with (the control or the item); null when none.
+        /// </summary>
+        public object ExecuteContext
+        {
+            get { return mExecuteContext; }
+            set { mExecuteContext = value; }
+        }
+
+        /// <summary>
+        /// How the command was started ("HotKey", a control, ...).
+        /// </summary>
+        public string InvocationMethod
+        {
+            get { return mInvocationMethod; }
+            set { mInvocationMethod = value ?? string.Empty; }
+        }
+
+        #endregion
+
+        #region Behaviour
+
+        /// <summary>
+        /// An exclusive command ends the running interactive command before it begins.
+        /// </summary>
+        public virtual bool IsExclusive()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// An interrupting command runs on top of the active one, which resumes when it ends.
+        /// </summary>
+        public virtual bool IsInterrupting()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Whether the command works on the selection.
+        /// </summary>
+        public virtual bool IsSelectionUsed()
+        {
+            return false;
+        }
+
+        public void Execute()
+        {
+            if (mSuspended || !Enabled)
+            {
+                return;
+            }
+            OnExecute();
+            if (mApplication != null && mApplication.CommandManager != null)
+            {
+                mApplication.CommandManager.OnCommandExecuted(this);
+            }
+        }
+
+        public void Execute(object executeContext)
+        {
+            mExecuteContext = executeContext;
+            Execute();
+        }
+
+        protected abstract void OnExecute();
+
+        /// <summary>
+        /// Brings the command's controls up to date (enabled, pressed).
+        /// </summary>
+        public virtual void OnUpdateUI()
+        {
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// The commands of the application by unique identifier.
+    /// </summary>
+    public class Commands : Dictionary<string, Command>, IEnumerable<Command>
+    {
+        public void Add(Command command)
+        {
+            base[command.UniqueIdentifier] = command;
+        }
+
+        public void Remove(Command command)
+        {
+            Command registered;
+            if (TryGetValue(command.UniqueIdentifier, out registered) && registered == command)
+            {
+                base.Remove(command.UniqueIdentifier);
+            }
+        }
+
+        /// <summary>
+        /// The command of the identifier, or null when there is none.
+        /// </summary>
+        public new Command this[string uniqueIdentifier]
+        {
+            get
+            {
+                Command command;
+                TryGetValue(uniqueIdentifier ?? string.Empty, out command);
+                return command;
+            }
+        }
+
+        public new IEnumerator<Command> GetEnumerator()
+        {
+            return Values.GetEnumerator();
+        }
+
+        IEnumerator<Command> IEnumerable<Command>.GetEnumerator()
+        {
+            return Values.GetEnumerator();
+        }
+    }
+
+    /// <summary>
+    /// Holds the commands and keeps their controls up to date.
+    /// </summary>
+    public class CommandManager
+    {
+        private Application mApplication;
+        private Commands mCommands = new Commands();
+        private Command mLastCommand;
+        private int mSuspensions;
+
+        public CommandManager(Application application)
+        {
+            mApplication = application;
+        }
+
+        public Application Application
+        {
+            get { return mApplication; }
+        }
+
+        public Commands Commands
+        {
+            get { return mCommands; }
+        }
+
+        /// <summary>
+        /// The last repeatable command run.
+        /// </summary>
+        public Command LastCommand
+        {
+            get { return mLastCommand; }
+        }
+
+        internal void OnCommandExecuted(Command command)
+        {
+            if (command.Repeatable)
+            {
+                mLastCommand = command;
+            }
+        }
+
+        public void UpdateUI()
+        {
+            foreach (Command command in mCommands)
+            {
+                command.OnUpdateUI();
+            }
+        }
+
+        /// <summary>
+        /// Suspends every command (nested: each SuspendAll is matched by a ResumeAll).
+        /// </summary>
+        public void SuspendAll()
+        {
+            mSuspensions++;
+            foreach (Command command in mCommands)
+            {
+                command.Suspended = true;
+            }
+        }
+
+        public void ResumeAll()
+        {
+            if (mSuspensions > 0 && --mSuspensions == 0)
+            {
+                foreach (Command command in mCommands)
+                {
+                    command.Suspended = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Asks the commands which ribbon categories the current edit context shows.
+        /// </summary>
+        public void FireQueryRibbonCategories(CommandEventQueryRibbonCategoriesContext context)
+        {
+            if (OnQueryRibbonCategories != null)
+            {
+                OnQueryRibbonCategories(context);
+            }
+        }
+
+        public event Action<CommandEventQueryRibbonCategoriesContext> OnQueryRibbonCategories;
+    }
+
+    /// <summary>
+    /// Asks the commands which ribbon categories the edit context of a document shows, and
+    /// which page to select.
+    /// </summary>
+    public class CommandEventQueryRibbonCategoriesContext : Autodesk.Catalyst.Components.Framework.Events.SelectionEventQueryRibbonCategoriesContext
+    {
+        public CommandEventQueryRibbonCategoriesContext(Document document, Autodesk.Catalyst.Components.Controls.Objects.RibbonPageCategories categories, object sender)
+            : base(document, categories, sender)
+        {
+        }
+    }
+}
