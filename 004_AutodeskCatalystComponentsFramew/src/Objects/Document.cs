@@ -42,6 +42,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private Set<Document> mOpenDependencies = new Set<Document>();
         private Set<Document> mOpenDependants = new Set<Document>();
         private EvaluationNetwork mEvaluationNetwork;
+        private List<StorageObjectHandle<Settings>> mSettings = new List<StorageObjectHandle<Settings>>();
 
         #endregion
 
@@ -183,6 +184,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         {
             get { return mEvaluationNetwork; }
             protected set { mEvaluationNetwork = value; }
+        }
+
+        /// <summary>
+        /// The settings kept in the document.
+        /// </summary>
+        public DocumentSettingsCollection Settings
+        {
+            get { return new DocumentSettingsCollection(mSettings); }
         }
 
         public Interactors Interactors
@@ -335,6 +344,23 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             }
         }
 
+        /// <summary>
+        /// Draws; with immediate set the windows draw at once even while drawing is suspended
+        /// (an animation frame).
+        /// </summary>
+        public void Draw(bool immediate)
+        {
+            if (!immediate)
+            {
+                Draw();
+                return;
+            }
+            foreach (Window window in Windows)
+            {
+                window.Draw();
+            }
+        }
+
         public bool DrawSuspended
         {
             get { return mDrawSuspensions > 0; }
@@ -442,6 +468,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             context.CurrentStream.SaveGuid("UniqueIdentifier", mUniqueIdentifier);
             context.CurrentStream.SaveListHandles("Sheets", mSheets);
             context.CurrentStream.SaveHandle("ActiveSheet", mActiveSheet);
+            context.CurrentStream.SaveListHandles("Settings", mSettings);
         }
 
         public override void Load(IStorageContext context)
@@ -454,6 +481,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             stream.LoadGuid("UniqueIdentifier", out mUniqueIdentifier);
             stream.LoadListHandles("Sheets", out mSheets);
             stream.LoadHandle("ActiveSheet", out mActiveSheet);
+            stream.LoadListHandles("Settings", out mSettings);
             mIsDirty = false;
         }
 
