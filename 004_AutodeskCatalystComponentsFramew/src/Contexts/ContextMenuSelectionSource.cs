@@ -1,4 +1,3 @@
-using Autodesk.Catalyst.Components.Infrastructure.Event;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;

@@ -1,9 +1,7 @@
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Framework.Interaction;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Controls;
 using Autodesk.Catalyst.Components.Interfaces.Display;
-using Autodesk.Catalyst.Components.Interfaces.Settings;
 
 namespace Autodesk.Catalyst.Components.Framework.Events
 {

@@ -1,6 +1,5 @@
 using Autodesk.Catalyst.Components.Framework.Messages;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Settings;
 
 namespace Autodesk.Catalyst.Components.Framework.Events
 {

@@ -1,6 +1,5 @@
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Contexts;
-using Autodesk.Catalyst.Components.Framework.Interaction;
 using Autodesk.Catalyst.Components.Framework.Messages;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Utilities;

@@ -6,6 +6,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
     using System.Drawing.Imaging;
     using System.Runtime.InteropServices.ComTypes;
     using System.Windows.Forms;
+    using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
     using System.Security.Permissions;
 
     /// <summary>

@@ -1,8 +1,5 @@
 using Autodesk.Catalyst.Components.Framework.Contexts;
-using Autodesk.Catalyst.Components.Framework.GestureImplementation;
-using Autodesk.Catalyst.Components.Framework.Interaction;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Types;
 
 namespace Autodesk.Catalyst.Components.Framework.Events
 {

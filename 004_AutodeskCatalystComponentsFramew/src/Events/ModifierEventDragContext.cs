@@ -2,7 +2,6 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.IO;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Framework.UserControllers;
 
 namespace Autodesk.Catalyst.Components.Framework.Events
 {

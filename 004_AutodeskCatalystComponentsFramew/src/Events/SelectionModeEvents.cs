@@ -1,4 +1,3 @@
-using Autodesk.Catalyst.Components.Core.Transform;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Objects;

@@ -1,8 +1,6 @@
-using Autodesk.Catalyst.Components.Core.Transform;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Types;
 
 namespace Autodesk.Catalyst.Components.Framework.Events
 {

@@ -1,6 +1,5 @@
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
-using Autodesk.Catalyst.Components.Interfaces.Framework.Messages;
 
 namespace Autodesk.Catalyst.Components.Framework.Events
 {

@@ -4,11 +4,8 @@ using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Services;
-using Autodesk.Catalyst.Components.Interfaces.Framework.StudioTypes;
-using Autodesk.Catalyst.Components.Interfaces.MatlExtensions;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Services;
-using Autodesk.Catalyst.Components.Framework.StudioTypes;
 
 namespace Autodesk.Catalyst.Components.Framework.Events
 {

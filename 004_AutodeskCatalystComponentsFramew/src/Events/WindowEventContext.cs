@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Catalyst.Components.Core.Drawing;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 

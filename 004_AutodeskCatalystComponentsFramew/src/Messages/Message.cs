@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Catalyst.Components.Interfaces.Framework.Messages;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 
 namespace Autodesk.Catalyst.Components.Framework.Messages

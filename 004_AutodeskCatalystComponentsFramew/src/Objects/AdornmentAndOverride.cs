@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Framework.Types;
-using Autodesk.Catalyst.Components.Interfaces.Utilities;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
 {

@@ -8,7 +8,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 
-using Autodesk.Catalyst.Components.Infrastructure;
 using Autodesk.Catalyst.Components.Framework.Services;
 using Autodesk.Catalyst.Components.Framework.Properties;
 using Autodesk.Catalyst.Components.Core.Utility;

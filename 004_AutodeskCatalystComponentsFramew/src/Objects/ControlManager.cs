@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Interfaces.Framework.Contexts;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
-using Autodesk.Catalyst.Components.Interfaces.Framework.Messages;
-using Autodesk.Catalyst.Components.Interfaces.Framework.Objects;
 
 
 namespace Autodesk.Catalyst.Components.Framework.Objects

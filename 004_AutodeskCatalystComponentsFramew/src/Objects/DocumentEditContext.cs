@@ -1,10 +1,7 @@
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Core.Utility;
 using System.Collections.Generic;
-using Autodesk.Catalyst.Components.Messaging;
 using Autodesk.Catalyst.Components.Framework.Messages;
-using Autodesk.Catalyst.Components.Window;
-using Autodesk.Catalyst.Components.View;
 using Autodesk.Catalyst.Components.Controls.Objects;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects

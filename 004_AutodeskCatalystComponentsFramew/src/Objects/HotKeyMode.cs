@@ -1,4 +1,3 @@
-using Autodesk.Catalyst.Components.Infrastructure;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
 {

@@ -3,24 +3,14 @@ using System.Collections.Generic;
 
 using Autodesk.Catalyst.Components.Core.Utility;
 
-using Autodesk.Catalyst.Components.Infrastructure;
 
-using Autodesk.Catalyst.Components.Core.Security;
-using Autodesk.Catalyst.Components.Core.Versioning;
 
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Infrastructure.VersionProviders;
 
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Services;
-using Autodesk.Catalyst.Components.Interfaces.Framework.StudioTypes.ParameterTypes;
-using Autodesk.Catalyst.Components.Interfaces.Framework.Installers;
-using Autodesk.Catalyst.Components.Interfaces.MainAppsCommunications;
-using Autodesk.Catalyst.Components.Interfaces.Autocam.Material;
-using Autodesk.Catalyst.Components.Interfaces.MatlExtensions;
-using Autodesk.Catalyst.Components.Interfaces.CommonUI;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
 {

@@ -1,11 +1,8 @@
 using System.Security;
 using System.Collections.Generic;
 
-using Autodesk.Catalyst.Components.Core.Assemblies;
-using Autodesk.Catalyst.Components.Core.Globalization;
 using Autodesk.Catalyst.Components.Core.Localization;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.ExpressionParser;
 using Autodesk.Catalyst.Components.Framework.Events;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects

@@ -1,7 +1,5 @@
-using Autodesk.Catalyst.Components.Framework.Components;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Interaction;
 
 namespace Autodesk.Catalyst.Components.Framework.Selections
 {

@@ -3,7 +3,6 @@ using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using System.Collections.Generic;
-using Autodesk.Catalyst.Components.ExpressionParser;
 using System.Windows.Forms;
 
 namespace Autodesk.Catalyst.Components.Framework.Selections

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Xml;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Core.Objects;
 
 namespace Autodesk.Catalyst.Components.Framework.Settings
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Utilities;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
-using Autodesk.Catalyst.Components.RemotingSupport.Diagnostics;
 
 namespace Autodesk.Catalyst.Components.Framework.Transactions
 {
