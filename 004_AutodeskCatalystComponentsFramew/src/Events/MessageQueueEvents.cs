@@ -10,7 +10,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
     {
         #region Members
 
-        private MessageQueueEventContextHandler mOnMessageAdded;
+        private MessageQueueEventContext.MessageQueueEventContextHandler mOnMessageAdded;
 
         #endregion
 
@@ -24,15 +24,15 @@ namespace Autodesk.Catalyst.Components.Framework.Events
             get { return "Catalyst-Events-MessageQueue"; }
         }
 
-        public event MessageQueueEventContextHandler OnMessageAdded
+        public event MessageQueueEventContext.MessageQueueEventContextHandler OnMessageAdded
         {
             add
             {
-                mOnMessageAdded = (MessageQueueEventContextHandler)IncrementListeners(mOnMessageAdded, value);
+                mOnMessageAdded = (MessageQueueEventContext.MessageQueueEventContextHandler)IncrementListeners(mOnMessageAdded, value);
             }
             remove
             {
-                mOnMessageAdded = (MessageQueueEventContextHandler)DecrementListeners(mOnMessageAdded, value);
+                mOnMessageAdded = (MessageQueueEventContext.MessageQueueEventContextHandler)DecrementListeners(mOnMessageAdded, value);
             }
         }
 
