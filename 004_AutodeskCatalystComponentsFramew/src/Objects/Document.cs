@@ -37,6 +37,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private StorageObjectHandle<Sheet> mActiveSheet;
         private Interactors mInteractors;
         private Manipulators mManipulators;
+        private Modifiers mModifiers = new Modifiers();
+        private Adorners mAdorners;
         private SelectionSets mSelectionSets = new SelectionSets();
         private HighlightSets mHighlightSets = new HighlightSets();
         private Set<Document> mOpenDependencies = new Set<Document>();
@@ -64,6 +66,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             }
             mInteractors = new Interactors(this);
             mManipulators = new Manipulators(mApplication, this);
+            mAdorners = new Adorners(mApplication, this);
         }
 
         #endregion
@@ -202,6 +205,16 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public Manipulators Manipulators
         {
             get { return mManipulators; }
+        }
+
+        public Modifiers Modifiers
+        {
+            get { return mModifiers; }
+        }
+
+        public Adorners Adorners
+        {
+            get { return mAdorners; }
         }
 
         /// <summary>
