@@ -45,6 +45,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private Set<Document> mOpenDependants = new Set<Document>();
         private EvaluationNetwork mEvaluationNetwork;
         private List<StorageObjectHandle<Settings>> mSettings = new List<StorageObjectHandle<Settings>>();
+        private StorageObjectHandle<SavedSelectionSet> mSavedSelectionSet;
 
         #endregion
 
@@ -205,6 +206,21 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public Manipulators Manipulators
         {
             get { return mManipulators; }
+        }
+
+        /// <summary>
+        /// The named selections kept in the document.
+        /// </summary>
+        public SavedSelectionSet SavedSelectionSet
+        {
+            get
+            {
+                if (mSavedSelectionSet == null)
+                {
+                    mSavedSelectionSet = new SavedSelectionSet(this);
+                }
+                return mSavedSelectionSet;
+            }
         }
 
         public Modifiers Modifiers
@@ -482,6 +498,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             context.CurrentStream.SaveListHandles("Sheets", mSheets);
             context.CurrentStream.SaveHandle("ActiveSheet", mActiveSheet);
             context.CurrentStream.SaveListHandles("Settings", mSettings);
+            context.CurrentStream.SaveHandle("SavedSelectionSet", mSavedSelectionSet);
         }
 
         public override void Load(IStorageContext context)
@@ -495,6 +512,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             stream.LoadListHandles("Sheets", out mSheets);
             stream.LoadHandle("ActiveSheet", out mActiveSheet);
             stream.LoadListHandles("Settings", out mSettings);
+            stream.LoadHandle("SavedSelectionSet", out mSavedSelectionSet);
             mIsDirty = false;
         }
 
