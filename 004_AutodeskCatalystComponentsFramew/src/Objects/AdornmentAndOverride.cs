@@ -28,7 +28,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// </summary>
         None = 0,
         Opacity = 1,
-        Color = 2
+        Color = 2,
+        OpacityOverride = Opacity,
+        ColorOverride = Color
     }
 
 }

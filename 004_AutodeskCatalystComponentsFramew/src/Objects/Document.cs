@@ -46,6 +46,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private EvaluationNetwork mEvaluationNetwork;
         private List<StorageObjectHandle<Settings>> mSettings = new List<StorageObjectHandle<Settings>>();
         private StorageObjectHandle<SavedSelectionSet> mSavedSelectionSet;
+        private StorageObjectHandle<RenderingStyleHandles> mRenderingStyleHandles;
 
         #endregion
 
@@ -220,6 +221,21 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                     mSavedSelectionSet = new SavedSelectionSet(this);
                 }
                 return mSavedSelectionSet;
+            }
+        }
+
+        /// <summary>
+        /// The rendering styles of the document, in the order the gallery shows them.
+        /// </summary>
+        public RenderingStyleHandles RenderingStyleHandles
+        {
+            get
+            {
+                if (mRenderingStyleHandles == null)
+                {
+                    mRenderingStyleHandles = new RenderingStyleHandles(this);
+                }
+                return mRenderingStyleHandles;
             }
         }
 
@@ -499,6 +515,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             context.CurrentStream.SaveHandle("ActiveSheet", mActiveSheet);
             context.CurrentStream.SaveListHandles("Settings", mSettings);
             context.CurrentStream.SaveHandle("SavedSelectionSet", mSavedSelectionSet);
+            context.CurrentStream.SaveHandle("RenderingStyleHandles", mRenderingStyleHandles);
         }
 
         public override void Load(IStorageContext context)
@@ -513,6 +530,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             stream.LoadHandle("ActiveSheet", out mActiveSheet);
             stream.LoadListHandles("Settings", out mSettings);
             stream.LoadHandle("SavedSelectionSet", out mSavedSelectionSet);
+            stream.LoadHandle("RenderingStyleHandles", out mRenderingStyleHandles);
             mIsDirty = false;
         }
 
