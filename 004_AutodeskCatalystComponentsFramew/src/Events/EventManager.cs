@@ -3,6 +3,7 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.EvaluationNetwork;
 using Autodesk.Catalyst.Components.Interfaces.Events;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
+using IEvents = Autodesk.Catalyst.Components.Interfaces.Framework.Events.Events;
 
 namespace Autodesk.Catalyst.Components.Framework.Events
 {
@@ -16,7 +17,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         #region Members
 
         private Application mApplication;
-        private Dictionary<string, Events> mEvents = new Dictionary<string, Events>();
+        private Dictionary<string, IEvents> mEvents = new Dictionary<string, IEvents>();
 
         #endregion
 
@@ -62,14 +63,14 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         /// <summary>
         /// Adds a group; a later group with the same identifier replaces the earlier one.
         /// </summary>
-        public void Add(Events events)
+        public void Add(IEvents events)
         {
             mEvents[events.UniqueIdentifier] = events;
         }
 
-        public void Remove(Events events)
+        public void Remove(IEvents events)
         {
-            Events registered;
+            IEvents registered;
             if (mEvents.TryGetValue(events.UniqueIdentifier, out registered) && registered == events)
             {
                 mEvents.Remove(events.UniqueIdentifier);
@@ -79,11 +80,11 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         /// <summary>
         /// The group of the identifier, or null when there is none.
         /// </summary>
-        public Events this[string uniqueidentifier]
+        public IEvents this[string uniqueidentifier]
         {
             get
             {
-                Events events;
+                IEvents events;
                 mEvents.TryGetValue(uniqueidentifier, out events);
                 return events;
             }
@@ -97,7 +98,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         #region The framework's groups
 
-        private T Get<T>(string uniqueIdentifier) where T : Events
+        private T Get<T>(string uniqueIdentifier) where T : IEvents
         {
             return this[uniqueIdentifier] as T;
         }

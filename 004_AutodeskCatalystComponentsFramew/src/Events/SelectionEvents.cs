@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 
 namespace Autodesk.Catalyst.Components.Framework.Events

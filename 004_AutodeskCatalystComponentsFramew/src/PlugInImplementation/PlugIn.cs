@@ -3,7 +3,7 @@ using Autodesk.Catalyst.Components.Framework.Services;
 using Autodesk.Catalyst.Components.Framework.Transactions;
 using Autodesk.Catalyst.Components.Framework.Utilities;
 using Autodesk.Catalyst.Components.Interfaces;
-using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
+using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.Components.Interfaces.Events;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;

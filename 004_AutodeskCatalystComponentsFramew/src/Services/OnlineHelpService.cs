@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 
 using Autodesk.Catalyst.Components.Core.Localization;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Core.Utility.Configuration;
+using static Autodesk.Catalyst.Components.Core.Utility.Configuration;
 using Autodesk.Catalyst.Components.Core.Utility;
 
 namespace Autodesk.Catalyst.Components.Framework.Services

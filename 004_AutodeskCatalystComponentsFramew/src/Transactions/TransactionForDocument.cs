@@ -1,5 +1,3 @@
-using Autodesk.Catalyst.Components.Controls.HostInteraction;
-using Autodesk.Catalyst.Components.Controls.Services;
 using Autodesk.Catalyst.Components.Framework.Objects;
 
 namespace Autodesk.Catalyst.Components.Framework.Transactions

@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Catalyst.Components.Controls.Dialogs;
 
 namespace Autodesk.Catalyst.Components.Framework.Utilities
 {
