@@ -300,3 +300,38 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         }
     }
 }
+
+namespace Autodesk.Catalyst.Components.Framework.Events
+{
+    /// <summary>
+    /// Asks the listeners for the contents of the tooltip of an item.
+    /// </summary>
+    public class ToolTipEventQueryContentsContext : EventContext
+    {
+        private object mItem;
+        private object mContents;
+
+        public ToolTipEventQueryContentsContext(Application application, object sender, object item)
+            : base(application, sender)
+        {
+            mItem = item;
+        }
+
+        /// <summary>
+        /// What the tooltip is for (a control, an item of a heads-up display).
+        /// </summary>
+        public object Item
+        {
+            get { return mItem; }
+        }
+
+        /// <summary>
+        /// What the tooltip shows, set by a listener.
+        /// </summary>
+        public object Contents
+        {
+            get { return mContents; }
+            set { mContents = value; }
+        }
+    }
+}
