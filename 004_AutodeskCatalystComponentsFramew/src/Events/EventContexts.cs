@@ -136,10 +136,16 @@ namespace Autodesk.Catalyst.Components.Framework.Events
             get { return mCommand; }
         }
 
-        public Interactor Interactor
+        /// <summary>
+        /// The interactor that takes the drag, set by the listener that offers one.
+        /// </summary>
+        public InteractorForDragAndDrop Interactor
         {
-            get { return Document != null ? Document.Interactors.ActiveInteractor : null; }
+            get { return mInteractor; }
+            set { mInteractor = value; }
         }
+
+        private InteractorForDragAndDrop mInteractor;
     }
 
     /// <summary>

@@ -27,6 +27,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         private EventContextHandler mOnMouseEventEnter;
         private EventContextHandler mOnMouseEventLeave;
         private int mPauses;
+        private MouseEventContext mActiveMouseEventContext;
 
         #endregion
 
@@ -54,6 +55,14 @@ namespace Autodesk.Catalyst.Components.Framework.Events
             {
                 mPauses--;
             }
+        }
+
+        /// <summary>
+        /// The context of the last mouse event fired.
+        /// </summary>
+        public MouseEventContext ActiveMouseEventContext
+        {
+            get { return mActiveMouseEventContext; }
         }
 
         public bool IsPaused
@@ -183,6 +192,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireMouseDown(MouseEventContext context)
         {
+            mActiveMouseEventContext = context;
             if (mOnMouseEventDown != null && Enabled && !IsPaused)
             {
                 mOnMouseEventDown(context);
@@ -191,6 +201,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireMouseUp(MouseEventContext context)
         {
+            mActiveMouseEventContext = context;
             if (mOnMouseEventUp != null && Enabled && !IsPaused)
             {
                 mOnMouseEventUp(context);
@@ -199,6 +210,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireMouseMove(MouseEventContext context)
         {
+            mActiveMouseEventContext = context;
             if (mOnMouseEventMove != null && Enabled && !IsPaused)
             {
                 mOnMouseEventMove(context);
@@ -207,6 +219,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireMouseClick(MouseEventContext context)
         {
+            mActiveMouseEventContext = context;
             if (mOnMouseEventClick != null && Enabled && !IsPaused)
             {
                 mOnMouseEventClick(context);
@@ -215,6 +228,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireMouseDoubleClick(MouseEventContext context)
         {
+            mActiveMouseEventContext = context;
             if (mOnMouseEventDoubleClick != null && Enabled && !IsPaused)
             {
                 mOnMouseEventDoubleClick(context);
@@ -223,6 +237,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireMouseWheel(MouseEventContext context)
         {
+            mActiveMouseEventContext = context;
             if (mOnMouseEventWheel != null && Enabled && !IsPaused)
             {
                 mOnMouseEventWheel(context);
@@ -231,6 +246,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireMouseHoverBegin(MouseEventContext context)
         {
+            mActiveMouseEventContext = context;
             if (mOnMouseEventHoverBegin != null && Enabled && !IsPaused)
             {
                 mOnMouseEventHoverBegin(context);
@@ -239,6 +255,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireMouseHoverEnd(MouseEventContext context)
         {
+            mActiveMouseEventContext = context;
             if (mOnMouseEventHoverEnd != null && Enabled && !IsPaused)
             {
                 mOnMouseEventHoverEnd(context);

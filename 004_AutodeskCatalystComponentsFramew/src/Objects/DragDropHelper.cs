@@ -1,0 +1,44 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
+
+namespace Autodesk.Catalyst.Components.Framework.Objects
+{
+    /// <summary>
+    /// The shell's drag image helper (a Windows COM object): it draws the image of the data
+    /// under the cursor while dragging.
+    /// </summary>
+    [ComImport, Guid("4657278A-411B-11D2-839A-00C04FD918D0")]
+    public class DragDropHelper
+    {
+    }
+
+    [ComVisible(true), ComImport, Guid("DE5BF786-477A-11D2-839D-00C04FD918D0"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    public interface IDragSourceHelper
+    {
+        void InitializeFromBitmap([In, MarshalAs(UnmanagedType.Struct)] ref ShDragImage dragImage, [In, MarshalAs(UnmanagedType.Interface)] IDataObject dataObject);
+
+        void InitializeFromWindow([In] IntPtr hwnd, [In] ref Win32Point pt, [In, MarshalAs(UnmanagedType.Interface)] IDataObject dataObject);
+    }
+
+    [ComVisible(true), ComImport, Guid("4657278B-411B-11D2-839A-00C04FD918D0"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    public interface IDropTargetHelper
+    {
+        void DragEnter([In] IntPtr hwndTarget, [In, MarshalAs(UnmanagedType.Interface)] IDataObject dataObject, [In] ref Win32Point pt, [In] int effect);
+
+        void DragLeave();
+
+        void DragOver([In] ref Win32Point pt, [In] int effect);
+
+        void Drop([In, MarshalAs(UnmanagedType.Interface)] IDataObject dataObject, [In] ref Win32Point pt, [In] int effect);
+
+        void Show([In] bool show);
+    }
+
+    /// <summary>
+    /// A data object for drags the application starts: any format can be put on it.
+    /// </summary>
+    public class DragDropDataObject : System.Windows.Forms.DataObject
+    {
+    }
+}
