@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Forms;
+using IDataObject = System.Runtime.InteropServices.ComTypes.IDataObject;
 
 namespace Autodesk.Catalyst.Components.Framework.Events
 {

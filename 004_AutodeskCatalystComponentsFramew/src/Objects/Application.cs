@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Services;
 using Autodesk.Catalyst.Components.Framework.Settings;
 using Autodesk.Catalyst.Components.Framework.Utilities;
 using Autodesk.Catalyst.Components.Interfaces.Framework;

@@ -190,8 +190,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             string hotKeyStr = string.Empty;
 
             // These navigation commands never report a hot key string, even when one is assigned.
-            if (commandId == Commands.CommandOrientOrbit || commandId == Commands.CommandZoom
-                || commandId == Commands.CommandZoomPan || commandId == Commands.CommandConstrainedOrbit)
+            if (commandId == Interfaces.Names.Commands.CommandOrientOrbit || commandId == Interfaces.Names.Commands.CommandZoom
+                || commandId == Interfaces.Names.Commands.CommandZoomPan || commandId == Interfaces.Names.Commands.CommandConstrainedOrbit)
             {
                 return string.Empty;
             }
@@ -527,7 +527,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                             // active and is not the select interactor.
                             if (this.mPreviousInteractor.Command != null
                                 && !this.mPreviousInteractor.Command.UniqueIdentifier.Equals(this.mApplication.ActiveDocument.Interactors.ActiveInteractor.Command.UniqueIdentifier)
-                                && !this.mPreviousInteractor.Command.UniqueIdentifier.Equals(Commands.CommandSelect))
+                                && !this.mPreviousInteractor.Command.UniqueIdentifier.Equals(Interfaces.Names.Commands.CommandSelect))
                             {
                                 this.mApplication.ActiveDocument.Interactors.Push(this.mPreviousInteractor);
                                 this.mPreviousInteractor.Resume();
@@ -544,7 +544,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                             // never resumed to show its context like object transform triads, the only option to my mind was to resume manipulators explicitly here.
                             if (this.mPreviousInteractor.Command != null
                                 && this.mPreviousInteractor.Command.UniqueIdentifier.Equals(this.mApplication.ActiveDocument.Interactors.ActiveInteractor.Command.UniqueIdentifier)
-                                && this.mPreviousInteractor.Command.UniqueIdentifier.Equals(Commands.CommandSelect)
+                                && this.mPreviousInteractor.Command.UniqueIdentifier.Equals(Interfaces.Names.Commands.CommandSelect)
                                 && this.mApplication.ActiveDocument.Manipulators != null)
                             {
                                 this.mApplication.ActiveDocument.Manipulators.ResumeManipulators();

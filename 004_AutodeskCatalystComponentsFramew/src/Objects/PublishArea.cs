@@ -2,6 +2,7 @@
 
 using System.Drawing;
 using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using static Autodesk.Catalyst.Components.Framework.Traits.PublishAreaTraits;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;

@@ -139,6 +139,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
+        /// The storyboard's thumbnail: that of its first entry.
+        /// </summary>
+        public System.Drawing.Bitmap Thumbnail
+        {
+            get { return Storyboard.Thumbnail; }
+        }
+
+        /// <summary>
         /// A storyboard shows while any of its entries shows.
         /// </summary>
         public void UpdateVisibility()
@@ -265,6 +273,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         {
             get { return Snapshot.Visible; }
             set { Snapshot.Visible = value; }
+        }
+
+        public System.Drawing.Bitmap Thumbnail
+        {
+            get { return Snapshot.Thumbnail; }
         }
 
         /// <summary>

@@ -127,7 +127,7 @@ namespace Autodesk.Catalyst.Components.Framework.Transactions
         private void RecordOldLayers(Storyboard storyboard)
         {
             // Searches every layer in the document recursively, not just the active sheet.
-            var traitLayers = TraitOwnerUtility.CollectAllTraitLayers(Document, recursive: true);
+            var traitLayers = TraitOwnerUtility.CollectAllTraitLayers(Document, includingInheritedTraitLayers: true);
 
             foreach (var layer in traitLayers)
             {
