@@ -41,7 +41,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             mPlugIn = plugIn;
         }
 
-        public IPlugIn Definition
+        public IPlugIn InternalPlugIn
         {
             get { return mPlugIn; }
         }

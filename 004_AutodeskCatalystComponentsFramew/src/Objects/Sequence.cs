@@ -196,15 +196,15 @@ namespace Autodesk.Catalyst.Components.Framework.Objects {
         /// position among visible entries.
         /// </summary>
         internal void Add(SequenceEntry item) {
-            SequenceEvents se = mStoryboard.Document.Application.EventManager.SequenceEvents;
+            SequenceEvents se = Storyboard.Document.Application.EventManager.SequenceEvents;
 
             // Listeners get the Before event while the entry is not yet in the list, and the After
             // event once it is added and numbered.
-            se.FireSequenceEntryAdded(new SequenceEventContext(mStoryboard.Document, this, item, EventContextTiming.BeforeOperation));
+            se.FireSequenceEntryAdded(new SequenceEventContext(Storyboard.Document, this, item, EventContextTiming.BeforeOperation));
             mSequenceEntries.AddLast(item);
             // Generate number, parent can be null here
             GenerateNumber(item);
-            se.FireSequenceEntryAdded(new SequenceEventContext(mStoryboard.Document, this, item, EventContextTiming.AfterOperation));
+            se.FireSequenceEntryAdded(new SequenceEventContext(Storyboard.Document, this, item, EventContextTiming.AfterOperation));
 
             // Mark actions dirty
             if (item is SnapshotSequenceEntry) {
@@ -233,9 +233,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects {
         /// so the index must be in the range 0 to Count.
         /// </summary>
         public void Insert(SequenceEntry item, int index) {
-            SequenceEvents se = mStoryboard.Document.Application.EventManager.SequenceEvents;
+            SequenceEvents se = Storyboard.Document.Application.EventManager.SequenceEvents;
 
-            se.FireSequenceEntryAdded(new SequenceEventContext(mStoryboard.Document, this, item, EventContextTiming.BeforeOperation));
+            se.FireSequenceEntryAdded(new SequenceEventContext(Storyboard.Document, this, item, EventContextTiming.BeforeOperation));
 
             if (index == 0) {
                 mSequenceEntries.AddFirst(item);
@@ -247,7 +247,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects {
             // rebuilt.
             RegenerateNumbers(this);
 
-            se.FireSequenceEntryAdded(new SequenceEventContext(mStoryboard.Document, this, item, EventContextTiming.AfterOperation));
+            se.FireSequenceEntryAdded(new SequenceEventContext(Storyboard.Document, this, item, EventContextTiming.AfterOperation));
 
             if (item is SnapshotSequenceEntry) {
                 SnapshotSequenceEntry ssequenceEntry = item as SnapshotSequenceEntry;
@@ -279,16 +279,16 @@ namespace Autodesk.Catalyst.Components.Framework.Objects {
         public void Remove(SequenceEntry item, bool fireStateChangeEvent) {
             SnapshotSequenceEntry nextSnapshotEntry = item.NextSnapshotEntry;
 
-            SequenceEvents se = mStoryboard.Document.Application.EventManager.SequenceEvents;
+            SequenceEvents se = Storyboard.Document.Application.EventManager.SequenceEvents;
 
-            se.FireSequenceEntryRemoved(new SequenceEventContext(mStoryboard.Document, this, item, EventContextTiming.BeforeOperation));
+            se.FireSequenceEntryRemoved(new SequenceEventContext(Storyboard.Document, this, item, EventContextTiming.BeforeOperation));
 
             mSequenceEntries.Remove(item);
 
             // Regenerate numbers because this is an ordered list
             RegenerateNumbers(this);
 
-            se.FireSequenceEntryRemoved(new SequenceEventContext(mStoryboard.Document, this, item, EventContextTiming.AfterOperation));
+            se.FireSequenceEntryRemoved(new SequenceEventContext(Storyboard.Document, this, item, EventContextTiming.AfterOperation));
 
             // Passing false keeps the entry alive, which lets Reverse move a transition without
             // deleting it.

@@ -2,9 +2,10 @@ using System;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Settings;
 using Autodesk.Catalyst.Components.Framework.Traits;
+using Autodesk.Catalyst.Components.Framework.PlugIn;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 
-namespace Autodesk.Catalyst.Components.Framework.PlugIn
+namespace Autodesk.Catalyst.Components.Framework.PlugInImplementation
 {
     /// <summary>
     /// Makes the framework's storage objects when a document is read.
