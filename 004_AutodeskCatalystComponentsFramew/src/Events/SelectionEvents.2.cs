@@ -710,6 +710,25 @@ namespace Autodesk.Catalyst.Components.Framework.Events
             get { return mIsSelectAreaEnabled; }
         }
 
+        /// <summary>
+        /// An area is being dragged out to select in.
+        /// </summary>
+        public bool IsSelectAreaActive
+        {
+            get { return mIsSelectAreaActive; }
+            set { mIsSelectAreaActive = value; }
+        }
+
+        /// <summary>
+        /// Ends the area being dragged out without selecting.
+        /// </summary>
+        public void DeactivateSelectArea()
+        {
+            mIsSelectAreaActive = false;
+        }
+
+        private bool mIsSelectAreaActive;
+
         public void EnableSelectArea()
         {
             mIsSelectAreaEnabled = true;

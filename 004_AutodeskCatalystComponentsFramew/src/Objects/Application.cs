@@ -17,7 +17,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     /// The running application: its documents and windows, the plug-ins, commands and
     /// transactions, the events, services and settings. There is one instance per process,
     /// reached through ApplicationInstance; the program's own application class derives from it
-    /// and hands in its client (the main frame) with Initialize.
+    /// and hands in its client (the main frame) with OnApplicationBegin.
     /// </summary>
     public class Application : IApplication
     {
@@ -26,7 +26,6 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private static Application mApplicationInstance;
 
         private IClientApplication mClientApplication;
-        private IClientMDIParent mMDIParent;
         private ApplicationInformation mApplicationInformation;
         private FrameworkSettingsCollection mSettings;
         private GeneralAppSettings mGeneralAppSettings;
@@ -89,28 +88,56 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 
         #endregion
 
-        #region Start
+        #region Start and end
 
         /// <summary>
-        /// Hands in the client that shows the application (the main frame, or a headless one),
-        /// reads the command line and creates what needs the client: hot keys and controls.
+        /// Starts the application in its client (the main frame, or a headless one): the hot
+        /// keys, the controls model, and the plug-ins found in the plug-in folders, loaded but not
+        /// yet activated (PlugIns.ActivatePlugIns does that).
         /// </summary>
-        public virtual void Initialize(IClientApplication clientApplication, IClientMDIParent mdiParent, string[] commandLine)
+        public virtual void OnApplicationBegin(IClientApplication clientApplication)
         {
             mClientApplication = clientApplication;
-            mMDIParent = mdiParent;
-            mCommandLineManager = new CommandLineManager(commandLine ?? new string[0]);
             mHotKeyManager = new HotKeyManager(this);
+            mControlManager = new ControlManager(this);
             mPlugIns = new PlugIns(this);
+            mPlugIns.Load();
         }
 
         /// <summary>
-        /// Creates the controls model; it needs the ribbon of the client, so a headless
-        /// application does without.
+        /// Called once every plug-in has made its commands, before they make their user interface.
         /// </summary>
-        public void InitializeControls()
+        public virtual void OnApplicationCommandsReady()
         {
-            mControlManager = new ControlManager(this);
+        }
+
+        /// <summary>
+        /// Ends the application: the documents are closed and the plug-ins deactivated in the
+        /// reverse of their activation order.
+        /// </summary>
+        public virtual void OnApplicationEnd()
+        {
+            foreach (Document document in new List<Document>(mDocuments))
+            {
+                document.Close();
+            }
+            if (mPlugIns != null)
+            {
+                Modules modules = new Modules();
+                foreach (PlugIn plugIn in mPlugIns.Values)
+                {
+                    modules.Add(plugIn);
+                }
+                modules.SortByDeactivationOrder();
+                foreach (Module module in modules)
+                {
+                    module.Deactivate();
+                }
+            }
+            if (mApplicationInstance == this)
+            {
+                mApplicationInstance = null;
+            }
         }
 
         /// <summary>
@@ -149,8 +176,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
-        /// Activates every loaded plug-in and translator, referenced assemblies first, then lets
-        /// each create its commands and its user interface.
+        /// Activates every loaded plug-in and translator, the assemblies they reference first.
         /// </summary>
         public virtual void FinalModuleActivation()
         {
@@ -168,44 +194,6 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 module.Activate();
             }
-            foreach (PlugIn plugIn in mPlugIns.Values)
-            {
-                plugIn.CreateCommands();
-            }
-            foreach (PlugIn plugIn in mPlugIns.Values)
-            {
-                plugIn.CreateUI();
-            }
-            mApplicationEvents.FireReady(new ApplicationEventContext(this, this, EventContextTiming.After));
-        }
-
-        /// <summary>
-        /// Deactivates the plug-ins in reverse order and closes the documents.
-        /// </summary>
-        public virtual void Shutdown()
-        {
-            mApplicationEvents.FireClose(new ApplicationEventContext(this, this, EventContextTiming.Before));
-            foreach (Document document in new List<Document>(mDocuments))
-            {
-                document.Close();
-            }
-            if (mPlugIns != null)
-            {
-                Modules modules = new Modules();
-                foreach (PlugIn plugIn in mPlugIns.Values)
-                {
-                    modules.Add(plugIn);
-                }
-                modules.SortByDeactivationOrder();
-                foreach (Module module in modules)
-                {
-                    module.Deactivate();
-                }
-            }
-            if (mApplicationInstance == this)
-            {
-                mApplicationInstance = null;
-            }
         }
 
         #endregion
@@ -222,9 +210,12 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             get { return mClientApplication; }
         }
 
+        /// <summary>
+        /// The main frame, which the client makes once the application has begun.
+        /// </summary>
         public IClientMDIParent MDIParent
         {
-            get { return mMDIParent; }
+            get { return mClientApplication != null ? mClientApplication.MDIParent : null; }
         }
 
         public ApplicationInformation ApplicationInformation

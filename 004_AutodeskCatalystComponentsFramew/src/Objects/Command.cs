@@ -235,6 +235,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             get { return mLastCommand; }
         }
 
+        /// <summary>
+        /// The identifier of the last repeatable command run, or "" when none was.
+        /// </summary>
+        public string LastCommandID
+        {
+            get { return mLastCommand == null ? string.Empty : mLastCommand.UniqueIdentifier; }
+        }
+
         internal void OnCommandExecuted(Command command)
         {
             if (command.Repeatable)

@@ -149,6 +149,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             mApplication.EventManager.DocumentEvents.FireDocumentModified(new DocumentEventContext(mApplication, this, this, EventContextTiming.After));
         }
 
+        /// <summary>
+        /// Marks the document as saved (unchanged).
+        /// </summary>
+        public void ClearDirty()
+        {
+            mIsDirty = false;
+        }
+
         public bool IsClosing
         {
             get { return mIsClosing; }

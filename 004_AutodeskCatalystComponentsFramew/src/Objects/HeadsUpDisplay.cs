@@ -384,9 +384,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         {
         }
 
-        public void Add(HeadsUpDisplayBehavior behavior)
+        public void AddBehavior(HeadsUpDisplayBehavior behavior)
         {
             mBehaviors.Add(behavior);
+        }
+
+        public void Add(HeadsUpDisplayBehavior behavior)
+        {
+            AddBehavior(behavior);
         }
 
         public void Remove(HeadsUpDisplayBehavior behavior)

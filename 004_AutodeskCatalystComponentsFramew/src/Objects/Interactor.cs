@@ -26,8 +26,40 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             BeginRootCommand = 4
         }
 
+        /// <summary>
+        /// The Done and Cancel buttons an interactor shows while it runs.
+        /// </summary>
+        [System.Flags]
+        public enum SupportUIInteract
+        {
+            None = 0,
+            NONE = None,
+            Done = 0x1,
+            Cancel = 0x2,
+            CancelAndDone = Done | Cancel,
+            KeepCurrentCommand = 0x4
+        }
+
+        /// <summary>
+        /// The state of those buttons.
+        /// </summary>
+        [System.Flags]
+        public enum UIInteractButtonStates
+        {
+            Hidden = 0,
+            IS_DONE_ENABLE = 0x1,
+            IS_CANCEL_ENABLE = 0x2,
+            CancelDisabledAndDoneEnabled = IS_DONE_ENABLE,
+            CancelAndDoneEnabled = IS_DONE_ENABLE | IS_CANCEL_ENABLE,
+            Enabled = CancelAndDoneEnabled,
+            Pending = 0x4,
+            Pressed = 0x8,
+            All = IS_DONE_ENABLE | IS_CANCEL_ENABLE | Pending | Pressed
+        }
+
         #region Members
 
+        private UIInteractButtonStates mUIInteractButtonState = UIInteractButtonStates.Enabled;
         private Application mApplication;
         private Document mDocument;
         private Command mCommand;
@@ -115,6 +147,20 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public void SetDefaultCursor(Cursor cursor)
         {
             mDefaultCursor = cursor;
+        }
+
+        /// <summary>
+        /// The buttons the interactor offers; none by default.
+        /// </summary>
+        public virtual SupportUIInteract UIInteract
+        {
+            get { return SupportUIInteract.None; }
+        }
+
+        public UIInteractButtonStates UIInteractButtonState
+        {
+            get { return mUIInteractButtonState; }
+            set { mUIInteractButtonState = value; }
         }
 
         public virtual bool AllowRibbonCategoryActivation

@@ -95,7 +95,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <summary>
         /// Lets an active plug-in add its commands, once.
         /// </summary>
-        internal void CreateCommands()
+        public void CreateCommands()
         {
             if (IsActive && !mCommandsCreated)
             {
@@ -107,7 +107,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <summary>
         /// Lets an active plug-in build its user interface, once, when the application has one.
         /// </summary>
-        internal void CreateUI()
+        public void CreateUI()
         {
             if (IsActive && !mUICreated && Application.ControlManager != null)
             {

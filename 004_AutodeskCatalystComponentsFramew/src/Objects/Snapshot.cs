@@ -30,6 +30,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private bool mDirty;
         private Bitmap mThumbnail;
         private object mTag;
+        private bool mPin;
+        private bool mShowOnControl;
 
         #endregion
 
@@ -168,6 +170,24 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
+        /// A pinned snapshot is kept as it is when the model changes (its notice stays up).
+        /// </summary>
+        public bool Pin
+        {
+            get { return mPin; }
+            set { mPin = value; }
+        }
+
+        /// <summary>
+        /// Whether the storyboard shows the snapshot's actions on its control.
+        /// </summary>
+        public bool ShowOnControl
+        {
+            get { return mShowOnControl; }
+            set { mShowOnControl = value; }
+        }
+
+        /// <summary>
         /// What a publisher keeps with the snapshot (its place in a published file).
         /// </summary>
         public object Tag
@@ -254,6 +274,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             context.CurrentStream.SaveDouble("Duration", mDuration);
             context.CurrentStream.SaveBoolean("Visible", mVisible);
             context.CurrentStream.SaveBoolean("Hidden", mHidden);
+            context.CurrentStream.SaveBoolean("Pin", mPin);
         }
 
         public override void Load(IStorageContext context)
@@ -268,6 +289,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             context.CurrentStream.LoadDouble("Duration", out mDuration);
             context.CurrentStream.LoadBoolean("Visible", out mVisible);
             context.CurrentStream.LoadBoolean("Hidden", out mHidden);
+            context.CurrentStream.LoadBoolean("Pin", out mPin);
         }
 
         #endregion
