@@ -1,0 +1,361 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Framework.Services;
+using Autodesk.Catalyst.Components.Framework.Settings;
+using Autodesk.Catalyst.Components.Framework.Transactions;
+using Autodesk.Catalyst.Components.Framework.Utilities;
+using Autodesk.Catalyst.Components.Interfaces.Core;
+using Autodesk.Catalyst.Components.Interfaces.Framework;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Services;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Interfaces.Types;
+using Xunit;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+using FrameworkPlugIn = Autodesk.Catalyst.Components.Framework.PlugInImplementation.PlugIn;
+
+namespace Tests.Framework
+{
+    public class TestInformation : ApplicationInformation
+    {
+        public override string Name { get { return "FrameworkTests"; } }
+        public override string ShortName { get { return "Tests"; } }
+        public override string CopyrightName { get { return string.Empty; } }
+        public override string Trademarks { get { return string.Empty; } }
+        public override int MajorVersion { get { return 1; } }
+        public override int MinorVersion { get { return 0; } }
+        public override int BuildVersion { get { return 0; } }
+        public override int RevisionVersion { get { return 0; } }
+        public override string ProductReleaseVersion { get { return "1.0"; } }
+        public override string ProductNameInRegistry { get { return "Tests"; } }
+        public override string ProductVersionInRegistry { get { return "1.0"; } }
+        public override string ProductOnlineHelpAppID { get { return string.Empty; } }
+        public override string ProductOnlineSearchAppID { get { return string.Empty; } }
+        public override Image SplashScreen { get { return null; } }
+        public override Image AboutImage { get { return null; } }
+    }
+
+    /// <summary>
+    /// A sheet as the kinds of document have: the trait system a storyboard animates.
+    /// </summary>
+    public class TestSheet : Sheet
+    {
+        public TestSheet(IRegisteredTypeActivationContext context) : base(context) { }
+        public TestSheet(Document document) : base(document) { }
+        public override void InitializeNew() { }
+        public override void Close(EventTiming timing) { }
+        public override void Draw(EventTiming timing) { }
+        public override DocumentEditContext EditContext { get { return null; } }
+        public override void Fit() { }
+        public override void Update() { }
+    }
+
+    /// <summary>
+    /// A kind of document: one sheet, and the snapshot defaults among its settings.
+    /// </summary>
+    public class TestDocument : Document
+    {
+        public TestDocument(IRegisteredTypeActivationContext context) : base(context) { }
+
+        protected override void OnInitializeNew()
+        {
+            AddSheet(new TestSheet(this));
+            Settings.Add(new SnapshotDefaultSettings(this));
+        }
+    }
+
+    public class TestDocumentFactory : RegisteredTypeFactory
+    {
+        public static readonly Guid DocumentType = new Guid("2f6a9c1e-7d43-4b8a-9e15-3c0d8b7f6a21");
+        public static readonly TestDocumentFactory Instance = new TestDocumentFactory();
+        readonly RegisteredTypes mTypes = new RegisteredTypes();
+
+        TestDocumentFactory()
+        {
+            mTypes.Register(this, typeof(TestDocument), 0UL, DocumentType, 1);
+            mTypes.Register(this, typeof(TestSheet), 0UL, new Guid("8c1d5e7a-2b94-4f06-a3d1-6e5b0c9f7a42"), 2);
+        }
+
+        public override Guid UniqueIdentifier { get { return new Guid("51b7e0c3-9a2d-4e68-8f1b-0d4c6a3e9b57"); } }
+        public override RegisteredTypes RegisteredTypes { get { return mTypes; } }
+
+        public override object Create(RegisteredType registeredType, IRegisteredTypeActivationContext context)
+        {
+            if (registeredType.FactoryTypeIdentifier == 1)
+            {
+                return new TestDocument(context);
+            }
+            return new TestSheet(context);
+        }
+    }
+
+    public class TestService : Service
+    {
+        public static readonly Guid Type = new Guid("7e3b1a95-4c2d-4f8e-b6a0-9d5c2e1f8a63");
+        readonly Guid mId = Guid.NewGuid();
+        public override Guid ServiceType { get { return Type; } }
+        public override Guid UniqueIdentifier { get { return mId; } }
+    }
+
+    public class TestCommand : Command
+    {
+        public int Runs;
+        public TestCommand(Application application) : base(application) { }
+        public override string UniqueIdentifier { get { return "Tests.Command"; } }
+        protected override void OnExecute() { Runs++; }
+    }
+
+    [Collection("Framework")]
+    public class FrameworkTests : IDisposable
+    {
+        readonly string mFolder = Path.Combine(Path.GetTempPath(), "framework-" + Guid.NewGuid().ToString("N"));
+        readonly Application mApplication;
+
+        static FrameworkTests()
+        {
+            ApplicationInformation.Instance = new TestInformation();
+            Singletons.RegisteredTypeManager.RegisterTypeFactory(TestDocumentFactory.Instance);
+            // As the framework's plug-in does when it is activated: its types can be read.
+            Singletons.RegisteredTypeManager.RegisterTypeFactories(((IPlugIn)new FrameworkPlugIn()).RegisteredTypeFactories);
+        }
+
+        public FrameworkTests()
+        {
+            Directory.CreateDirectory(mFolder);
+            mApplication = new Application(new TestInformation());
+        }
+
+        public void Dispose()
+        {
+            mApplication.OnApplicationEnd();
+            Directory.Delete(mFolder, true);
+        }
+
+        Document NewDocument()
+        {
+            return mApplication.Documents.Add(TestDocumentFactory.DocumentType, true);
+        }
+
+        [Fact]
+        public void PlugInsInTheBinFolderAreLoadedCachedAndActivatedReferencesFirst()
+        {
+            mApplication.OnApplicationBegin(new Autodesk.Catalyst.Components.Interfaces.Headless.ClientApplication());
+            mApplication.PlugIns.ActivatePlugIns();
+
+            string frameworkId = typeof(FrameworkPlugIn).Assembly.GetName().Name;
+            PlugIn framework = mApplication.PlugIns[frameworkId];
+            Assert.True(framework.IsActive);
+            // The framework's own plug-in registers its services when it is activated.
+            Assert.NotNull(mApplication.ServiceManager.OnlineHelpService);
+
+            // Referenced assemblies come first: the interfaces' plug-in before the framework's.
+            Modules modules = new Modules();
+            foreach (PlugIn plugIn in mApplication.PlugIns.Values)
+            {
+                modules.Add(plugIn);
+            }
+            modules.SortByActivationOrder();
+            List<string> order = modules.Select(module => module.UniqueIdentifier).ToList();
+            string interfacesId = typeof(IPlugIn).Assembly.GetName().Name;
+            Assert.True(order.IndexOf(interfacesId) < order.IndexOf(frameworkId));
+
+            // What was learned is kept in the user settings for the next start.
+            PlugInCache cache = Autodesk.Catalyst.Components.Core.Utility.Settings.DeserializeUserSettings<PlugInCache>("PlugInCache");
+            AssemblyInformation cached = cache.Query(new FileInfo(typeof(FrameworkPlugIn).Assembly.Location));
+            Assert.True(cached.IsValid());
+            Assert.Contains(cached.PlugIns, plugIn => plugIn.UniqueIdentifier == frameworkId);
+        }
+
+        [Fact]
+        public void ANewDocumentIsSavedClosedAndOpenedAgainWithItsContents()
+        {
+            Document document = NewDocument();
+            Assert.Same(document, mApplication.ActiveDocument);
+            SnapshotDefaultSettings defaults = (SnapshotDefaultSettings)document.Settings["Catalyst-Settings-SnapshotDefaultSettings"];
+            Snapshot snapshot = new Snapshot(document) { Duration = 2.5, DisplayName = "Start", Description = "The first view" };
+            defaults.SetAsDefault(snapshot);
+
+            string file = Path.Combine(mFolder, "Saved.nov");
+            document.Storage.SaveNative(file);
+            document.Close();
+            Assert.Equal(0, mApplication.Documents.Count);
+
+            Document opened = mApplication.Documents.OpenNative(file, true);
+            Assert.IsType<TestDocument>(opened);
+            Assert.Equal("Saved.nov", opened.DisplayName);
+            SnapshotDefaultSettings read = (SnapshotDefaultSettings)opened.Settings["Catalyst-Settings-SnapshotDefaultSettings"];
+            Snapshot applied = new Snapshot(opened);
+            read.ApplyDefault(applied);
+            Assert.Equal(2.5, applied.Duration);
+            Assert.Equal("Start", applied.DisplayName);
+            Assert.Equal("The first view", applied.Description);
+            Assert.IsType<TestSheet>(opened.ActiveSheet);
+            // Opening the same file again gives the open document.
+            Assert.Same(opened, mApplication.Documents.OpenNative(file, true));
+        }
+
+        static void Change(TransactionManager manager, Document document, Transition transition, double duration)
+        {
+            TransactionForTransition transaction = new TransactionForTransition(manager, transition);
+            transition.Duration = duration;
+            manager.StartTransaction(document, transaction);
+            transaction.Commit();
+        }
+
+        [Fact]
+        public void UndoAndRedoGoOverNestedMultiTransactionsAsOneStep()
+        {
+            Document document = NewDocument();
+            TransactionManager manager = mApplication.TransactionManager;
+            Transition transition = new Transition(document) { Duration = 1 };
+
+            Change(manager, document, transition, 2);
+            manager.StartMultiTransaction(document, "Outer");
+            Change(manager, document, transition, 3);
+            manager.StartMultiTransaction(document, "Inner");
+            Change(manager, document, transition, 4);
+            Change(manager, document, transition, 5);
+            manager.EndMultiTransaction();
+            manager.EndMultiTransaction();
+            Assert.Equal("Outer", manager.GetUndoTransactingUnitName());
+
+            manager.Undo();
+            Assert.Equal(2, transition.Duration);
+            manager.Undo();
+            Assert.Equal(1, transition.Duration);
+            manager.Redo();
+            manager.Redo();
+            Assert.Equal(5, transition.Duration);
+            Assert.True(document.IsDirty);
+        }
+
+        [Fact]
+        public void SavingOverAFileKeepsOldVersionsByTheBackupRules()
+        {
+            string file = Path.Combine(mFolder, "Plan.nov");
+            string oldVersions = mFolder + "\\OldVersions";
+            GeneralAppSettings.FileBackupState backup = mApplication.GeneralAppSettings.mFileBackupState;
+            Func<int> kept = () => Directory.Exists(oldVersions) ? Directory.GetFiles(oldVersions).Length : 0;
+
+            backup.MaxFileNumber = 0;
+            File.WriteAllText(file, "v1");
+            Assert.False(FileHandleUtil.SaveOldVersion(mApplication, file, 1));
+            Assert.Equal(0, kept());
+
+            backup.MaxFileNumber = 2;
+            for (ushort version = 1; version <= 3; version++)
+            {
+                File.WriteAllText(file, "v" + version);
+                Assert.True(FileHandleUtil.SaveOldVersion(mApplication, file, version));
+            }
+            // The count is held: the oldest went.
+            Assert.Equal(2, kept());
+            Assert.False(File.Exists(oldVersions + "\\Plan.0001.nov"));
+
+            backup.MaxFileNumber = -1;
+            File.WriteAllText(file, "v4");
+            FileHandleUtil.SaveOldVersion(mApplication, file, 4);
+            Assert.Equal(3, kept());
+
+            // Over the capacity the oldest go, but the newest is always kept.
+            backup.MaxCapacity_Megabytes = 0;
+            File.WriteAllText(file, "v5");
+            FileHandleUtil.SaveOldVersion(mApplication, file, 5);
+            Assert.Equal(new[] { "Plan.0005.nov" }, Directory.GetFiles(oldVersions).Select(Path.GetFileName).ToArray());
+
+            string current;
+            int version5;
+            Assert.True(FileHandleUtil.IsOldVersionOf(oldVersions + "\\Plan.0005.nov", out current, out version5));
+            Assert.Equal(5, version5);
+
+            // Restoring puts the old version back in place of the current file.
+            File.WriteAllText(file, "v6");
+            int restored;
+            Assert.True(FileHandleUtil.RestoreOldVersion(oldVersions + "\\Plan.0005.nov", out current, out restored));
+            Assert.Equal("v5", File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void RecentFilesAreAddedPinnedWrittenAndReadBack()
+        {
+            MostRecentlyUsed mru = new MostRecentlyUsed();
+            string first = Path.Combine(mFolder, "First.nov");
+            string second = Path.Combine(mFolder, "Second.nov");
+            File.WriteAllText(first, "1");
+            File.WriteAllText(second, "2");
+            mru.AddMRUEntry(first);
+            mru.AddMRUEntry(second);
+            mru.ChangeEntryPinState(first);
+            Assert.True(mru.WriteMRUListToFile());
+
+            MostRecentlyUsed reread = new MostRecentlyUsed();
+            IMRUList list = reread.ReadMRUList();
+            Assert.True(reread.GetMRUEntryByFileName(first).Pinned);
+            Assert.False(reread.GetMRUEntryByFileName(second).Pinned);
+            Assert.True(list.Count >= 2);
+        }
+
+        [Fact]
+        public void TheCommandLineGivesSwitchesAndTheFileToOpen()
+        {
+            string file;
+            CommandLineManager commandLine = new CommandLineManager(new[] { "/NoLogo", "-NoEULA", "/tmp/Part.nov" });
+            Assert.True(commandLine.HideSplashScreen);
+            Assert.True(commandLine.HideEULA);
+            Assert.True(commandLine.UserOptions());
+            Assert.True(commandLine.GetFileToOpen(out file));
+            Assert.Equal("/tmp/Part.nov", file);
+
+            // A second copy of the program hands its command line to the running one.
+            Assert.True(commandLine.ReInitializeWithNewCommandLine(new[] { "A.nov", "B.nov" }));
+            Assert.False(commandLine.HideSplashScreen);
+            Assert.False(commandLine.GetFileToOpen(out file));
+            Assert.Equal("A.nov", file);
+            Assert.False(commandLine.ReInitializeWithNewCommandLine(new[] { "/Unknown" }));
+        }
+
+        [Fact]
+        public void HotKeysRunTheirCommandUnlessSuspended()
+        {
+            mApplication.OnApplicationBegin(new Autodesk.Catalyst.Components.Interfaces.Headless.ClientApplication());
+            TestCommand command = new TestCommand(mApplication);
+            mApplication.CommandManager.Commands.Add(command);
+            HotKeyManager hotKeys = mApplication.HotKeyManager;
+            hotKeys.Add(command.UniqueIdentifier, Keys.Control | Keys.T, HotKeyMode.PressMode);
+            Assert.Equal("Control+T", hotKeys.GetHotkey(command.UniqueIdentifier));
+            Assert.Equal(command.UniqueIdentifier, hotKeys.HotKeyAssignments[Keys.Control | Keys.T].CommandId);
+
+            KeyboardEvents keyboard = mApplication.EventManager.KeyboardEvents;
+            NewDocument();
+            hotKeys.Suspend();
+            keyboard.FireKeyDown(new KeyboardEventContext(mApplication, this, new KeyEventArgs(Keys.Control | Keys.T)));
+            Assert.Equal(0, command.Runs);
+            hotKeys.Resume();
+            keyboard.FireKeyDown(new KeyboardEventContext(mApplication, this, new KeyEventArgs(Keys.Control | Keys.T)));
+            Assert.Equal(1, command.Runs);
+            Assert.True(hotKeys.Remove(Keys.Control | Keys.T));
+        }
+
+        [Fact]
+        public void TheLastRegisteredServiceOfATypeIsTheOneFound()
+        {
+            ServiceManager services = mApplication.ServiceManager;
+            TestService first = new TestService();
+            TestService second = new TestService();
+            Assert.Null(services.GetService(TestService.Type));
+            services.RegisterService(first);
+            services.RegisterService(second);
+            Assert.Same(second, services.GetService(TestService.Type));
+            services.UnregisterService(second);
+            Assert.Same(first, services.GetService(TestService.Type));
+            // The framework's own application service is there from the start.
+            Assert.NotNull(services.ApplicationService);
+        }
+    }
+}
