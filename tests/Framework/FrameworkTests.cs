@@ -56,12 +56,34 @@ namespace Tests.Framework
         public override void Update() { }
     }
 
+    public class TestSelectionSet : SelectionSet
+    {
+        public TestSelectionSet(Application application, Document document) : base(application, document) { }
+        public override string UniqueIdentifier { get { return "Tests-SelectionSet"; } }
+    }
+
+    public class TestHighlightSet : HighlightSet
+    {
+        public TestHighlightSet(Application application, Document document) : base(application, document) { }
+        public override string UniqueIdentifier { get { return "Tests-HighlightSet"; } }
+    }
+
     /// <summary>
     /// A kind of document: one sheet, and the snapshot defaults among its settings.
     /// </summary>
     public class TestDocument : Document
     {
-        public TestDocument(IRegisteredTypeActivationContext context) : base(context) { }
+        readonly SelectionSet mSelectionSet;
+        readonly HighlightSet mHighlightSet;
+
+        public TestDocument(IRegisteredTypeActivationContext context) : base(context)
+        {
+            mSelectionSet = new TestSelectionSet(Application, this);
+            mHighlightSet = new TestHighlightSet(Application, this);
+        }
+
+        public override SelectionSet SelectionSet { get { return mSelectionSet; } }
+        public override HighlightSet HighlightSet { get { return mHighlightSet; } }
 
         protected override void OnInitializeNew()
         {
@@ -121,9 +143,9 @@ namespace Tests.Framework
         {
             ApplicationInformation.Instance = new TestInformation();
             Singletons.RegisteredTypeManager.RegisterTypeFactory(TestDocumentFactory.Instance);
-            // As the framework's plug-in does when it is activated: its types can be read.
-            Singletons.RegisteredTypeManager.RegisterTypeFactories(((IPlugIn)new FrameworkPlugIn()).RegisteredTypeFactories);
         }
+
+        readonly List<PlugIn> mActivated = new List<PlugIn>();
 
         public FrameworkTests()
         {
@@ -134,17 +156,39 @@ namespace Tests.Framework
         public void Dispose()
         {
             mApplication.OnApplicationEnd();
+            mActivated.ForEach(plugIn => plugIn.Deactivate());
             Directory.Delete(mFolder, true);
+        }
+
+        /// <summary>
+        /// Activates, as the program does at its start, the plug-ins that documents need: the
+        /// interfaces' (storage and traits) and the framework's own.
+        /// </summary>
+        void ActivateCorePlugIns()
+        {
+            mActivated.Add(new PlugIn(mApplication, typeof(IPlugIn).Assembly, new Autodesk.Catalyst.Components.Interfaces.PlugIn.PlugIn()));
+            mActivated.Add(new PlugIn(mApplication, typeof(FrameworkPlugIn).Assembly, new FrameworkPlugIn()));
+            mActivated.ForEach(plugIn => plugIn.Activate());
+        }
+
+        /// <summary>
+        /// The folder the program's assemblies were built to (the test runner may run copies).
+        /// </summary>
+        static string BinFolder
+        {
+            get { return Path.GetDirectoryName(new Uri(typeof(FrameworkPlugIn).Assembly.CodeBase).LocalPath); }
         }
 
         Document NewDocument()
         {
+            ActivateCorePlugIns();
             return mApplication.Documents.Add(TestDocumentFactory.DocumentType, true);
         }
 
         [Fact]
         public void PlugInsInTheBinFolderAreLoadedCachedAndActivatedReferencesFirst()
         {
+            ((ApplicationSettings)mApplication.Settings[Autodesk.Catalyst.Components.Interfaces.Names.Settings.ApplicationSettings.UniqueIdentifier]).PlugInLocation = BinFolder;
             mApplication.OnApplicationBegin(new Autodesk.Catalyst.Components.Interfaces.Headless.ClientApplication());
             mApplication.PlugIns.ActivatePlugIns();
 
@@ -167,7 +211,7 @@ namespace Tests.Framework
 
             // What was learned is kept in the user settings for the next start.
             PlugInCache cache = Autodesk.Catalyst.Components.Core.Utility.Settings.DeserializeUserSettings<PlugInCache>("PlugInCache");
-            AssemblyInformation cached = cache.Query(new FileInfo(typeof(FrameworkPlugIn).Assembly.Location));
+            AssemblyInformation cached = cache.Query(new FileInfo(Path.Combine(BinFolder, frameworkId + ".dll")));
             Assert.True(cached.IsValid());
             Assert.Contains(cached.PlugIns, plugIn => plugIn.UniqueIdentifier == frameworkId);
         }
@@ -239,7 +283,7 @@ namespace Tests.Framework
         public void SavingOverAFileKeepsOldVersionsByTheBackupRules()
         {
             string file = Path.Combine(mFolder, "Plan.nov");
-            string oldVersions = mFolder + "\\OldVersions";
+            string oldVersions = Path.Combine(mFolder, "OldVersions");
             GeneralAppSettings.FileBackupState backup = mApplication.GeneralAppSettings.mFileBackupState;
             Func<int> kept = () => Directory.Exists(oldVersions) ? Directory.GetFiles(oldVersions).Length : 0;
 
@@ -256,7 +300,7 @@ namespace Tests.Framework
             }
             // The count is held: the oldest went.
             Assert.Equal(2, kept());
-            Assert.False(File.Exists(oldVersions + "\\Plan.0001.nov"));
+            Assert.False(File.Exists(Path.Combine(oldVersions, "Plan.0001.nov")));
 
             backup.MaxFileNumber = -1;
             File.WriteAllText(file, "v4");
@@ -271,13 +315,13 @@ namespace Tests.Framework
 
             string current;
             int version5;
-            Assert.True(FileHandleUtil.IsOldVersionOf(oldVersions + "\\Plan.0005.nov", out current, out version5));
+            Assert.True(FileHandleUtil.IsOldVersionOf(Path.Combine(oldVersions, "Plan.0005.nov"), out current, out version5));
             Assert.Equal(5, version5);
 
             // Restoring puts the old version back in place of the current file.
             File.WriteAllText(file, "v6");
             int restored;
-            Assert.True(FileHandleUtil.RestoreOldVersion(oldVersions + "\\Plan.0005.nov", out current, out restored));
+            Assert.True(FileHandleUtil.RestoreOldVersion(Path.Combine(oldVersions, "Plan.0005.nov"), out current, out restored));
             Assert.Equal("v5", File.ReadAllText(file));
         }
 

@@ -20,7 +20,7 @@ namespace Autodesk.Catalyst.Components.Framework.Utilities
         /// Leading backslash lets this be appended directly to a directory path and also found as a
         /// path segment.
         /// </summary>
-        private static readonly String OldVersionsDirectoryName = "\\OldVersions";
+        private static readonly String OldVersionsDirectoryName = Path.DirectorySeparatorChar + "OldVersions";
 
         #endregion
 
@@ -83,7 +83,7 @@ namespace Autodesk.Catalyst.Components.Framework.Utilities
             {
                 // The version is inserted before the extension, e.g. "Plan.dwg" with version 12
                 // becomes "OldVersions\Plan.0012.dwg".
-                string oldVerFilePath = dirPath + @"\" + curFileName.Insert(curFileName.Length - curFileExt.Length,
+                string oldVerFilePath = dirPath + Path.DirectorySeparatorChar + curFileName.Insert(curFileName.Length - curFileExt.Length,
                                                                             FormatVersionDot(version));
                 if (File.Exists(oldVerFilePath))
                 {
