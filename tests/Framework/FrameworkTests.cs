@@ -211,7 +211,7 @@ namespace Tests.Framework
 
             // What was learned is kept in the user settings for the next start.
             PlugInCache cache = Autodesk.Catalyst.Components.Core.Utility.Settings.DeserializeUserSettings<PlugInCache>("PlugInCache");
-            AssemblyInformation cached = cache.Query(new FileInfo(Path.Combine(BinFolder, frameworkId + ".dll")));
+            AssemblyInformation cached = cache.Assemblies.Single(assembly => assembly.FullName == typeof(FrameworkPlugIn).Assembly.FullName);
             Assert.True(cached.IsValid());
             Assert.Contains(cached.PlugIns, plugIn => plugIn.UniqueIdentifier == frameworkId);
         }
@@ -318,11 +318,14 @@ namespace Tests.Framework
             Assert.True(FileHandleUtil.IsOldVersionOf(Path.Combine(oldVersions, "Plan.0005.nov"), out current, out version5));
             Assert.Equal(5, version5);
 
-            // Restoring puts the old version back in place of the current file.
+            // Restoring puts the old version back in place of the current file, which is kept as
+            // the newest old version.
+            backup.MaxCapacity_Megabytes = -1;
             File.WriteAllText(file, "v6");
             int restored;
             Assert.True(FileHandleUtil.RestoreOldVersion(Path.Combine(oldVersions, "Plan.0005.nov"), out current, out restored));
             Assert.Equal("v5", File.ReadAllText(file));
+            Assert.Equal("v6", File.ReadAllText(Path.Combine(oldVersions, "Plan.0006.nov")));
         }
 
         [Fact]
