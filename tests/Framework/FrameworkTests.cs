@@ -12,9 +12,11 @@ using Autodesk.Catalyst.Components.Framework.Settings;
 using Autodesk.Catalyst.Components.Framework.Transactions;
 using Autodesk.Catalyst.Components.Framework.Utilities;
 using Autodesk.Catalyst.Components.Interfaces.Core;
+using Autodesk.Catalyst.Components.Interfaces.Events;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Services;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Xunit;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
@@ -48,7 +50,8 @@ namespace Tests.Framework
     {
         public TestSheet(IRegisteredTypeActivationContext context) : base(context) { }
         public TestSheet(Document document) : base(document) { }
-        public override void InitializeNew() { }
+        // A new sheet starts in a state of its own, which the storyboard animates from.
+        public override void InitializeNew() { TraitSystem.ActivateTraitLayer(new Snapshot(Document)); }
         public override void Close(EventTiming timing) { }
         public override void Draw(EventTiming timing) { }
         public override DocumentEditContext EditContext { get { return null; } }
@@ -115,6 +118,47 @@ namespace Tests.Framework
             }
             return new TestSheet(context);
         }
+    }
+
+    /// <summary>
+    /// Something of the model whose position a storyboard animates.
+    /// </summary>
+    public class Mover : StorageObject, ITraitOwner
+    {
+        readonly TraitDictionary mTraits;
+        public readonly PositionTrait Position;
+        public Mover() : base(GlobalStorageProvider.Instance)
+        {
+            mTraits = new TraitDictionary(this);
+            Position = new PositionTrait(this, 0f);
+        }
+        public TraitDictionary Traits { get { return mTraits; } }
+        public TraitSystem TraitSystem { get { return null; } }
+        public void OnTraitChanged(TraitChangedContext context) { }
+    }
+
+    public class PositionTraitType : TraitType
+    {
+        public PositionTraitType() : base("Tests-Position", "Position") { }
+
+        // Positions blend along the transition.
+        public override ITrait Interpolate(ITrait initialValue, ITrait finalValue, double parameter)
+        {
+            if (initialValue == null || finalValue == null)
+            {
+                return base.Interpolate(initialValue, finalValue, parameter);
+            }
+            float from = ((PositionTrait)initialValue).Value, to = ((PositionTrait)finalValue).Value;
+            return new PositionTrait(initialValue.Owner, (float)(from + (to - from) * parameter));
+        }
+    }
+
+    public class PositionTrait : Trait<float>
+    {
+        static readonly TraitType gType = new PositionTraitType();
+        public PositionTrait(ITraitOwner owner, float value) : base(owner, value) { }
+        protected override Trait<float> newInstance() { return new PositionTrait(Owner, Value); }
+        public override ITraitType Type { get { return gType; } }
     }
 
     public class TestService : Service
@@ -404,5 +448,54 @@ namespace Tests.Framework
             // The framework's own application service is there from the start.
             Assert.NotNull(services.ApplicationService);
         }
-    }
+    
+        [Fact]
+        public void AStoryboardPlaysPausesResumesAndStopsThroughItsSnapshots()
+        {
+            Document document = NewDocument();
+            SheetTraitSystem traitSystem = document.ActiveSheet.TraitSystem;
+            Mover mover = new Mover();
+            Storyboard storyboard = document.ActiveSheet.StoryboardSequenceEntry.Storyboard;
+            Snapshot snapshot = null;
+            foreach (float position in new[] { 10f, 20f })
+            {
+                snapshot = new Snapshot(document);
+                snapshot.Add(new PositionTrait(mover, position));
+                storyboard.Sequence.AddSnapshotSequenceEntry(snapshot, document.ActiveSheet.StoryboardSequenceEntry);
+                storyboard.Sequence.AddTransitionSequenceEntry(0.3, document.ActiveSheet.StoryboardSequenceEntry);
+            }
+            StoryboardPlaybackManager playback = storyboard.StoryboardPlaybackManager;
+            Func<float> shown = () => ((Trait<float>)traitSystem.TraitLayerStack.Resolve(mover.Position)).Value;
+
+            // The transition to the second snapshot is paused once it is under way.
+            Snapshot second = snapshot;
+            TraitSystemInterpolatedEventHandler pauseOnSecond = context =>
+            {
+                TraitInterpolationContext interpolation = context.InterpolationContext;
+                if (interpolation.FinalState == second && interpolation.Parameter > 0 && interpolation.Parameter < 1)
+                {
+                    playback.Pause();
+                }
+            };
+            TraitSystemEvents traitEvents = Autodesk.Catalyst.Components.Interfaces.PlugIn.PlugIn.gTraitSystemEvents;
+            traitEvents.OnTraitLayerInterpolated += pauseOnSecond;
+            playback.Play(storyboard);
+            traitEvents.OnTraitLayerInterpolated -= pauseOnSecond;
+            Assert.True(playback.IsPaused);
+            Assert.False(playback.IsPlaying);
+            Assert.InRange(shown(), 10f, 20f);
+            Assert.NotEqual(20f, shown());
+
+            // Resumed, it goes on to the last snapshot and ends there.
+            playback.Play(storyboard);
+            Assert.False(playback.IsPaused);
+            Assert.False(playback.IsPlaying);
+            Assert.Equal(20f, shown());
+
+            // Stopped, it starts again from the first snapshot.
+            playback.Stop();
+            playback.Play(storyboard);
+            Assert.Equal(20f, shown());
+        }
+}
 }

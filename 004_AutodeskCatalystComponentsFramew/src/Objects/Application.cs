@@ -9,6 +9,7 @@ using Autodesk.Catalyst.Components.Framework.Settings;
 using Autodesk.Catalyst.Components.Framework.Utilities;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.UI;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
@@ -19,7 +20,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     /// reached through ApplicationInstance; the program's own application class derives from it
     /// and hands in its client (the main frame) with OnApplicationBegin.
     /// </summary>
-    public class Application : IApplication
+    public class Application : IApplication, IStorageProviderHost
     {
         #region Members
 
@@ -429,6 +430,89 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                     window.MessageQueue.Clear();
                 }
             }
+        }
+
+        #endregion
+
+        #region IStorageProviderHost
+
+        /// <summary>
+        /// The open document that lives in the storage provider.
+        /// </summary>
+        public IDocument GetDocumentForStorageProvider(IStorageProvider storageProvider)
+        {
+            if (storageProvider == null)
+            {
+                return null;
+            }
+            foreach (Document document in mDocuments)
+            {
+                if (document._StorageProvider == storageProvider)
+                {
+                    return document;
+                }
+            }
+            return null;
+        }
+
+        public IDocument GetDocumentForStorageObject(IStorageObject storageObject)
+        {
+            return storageObject == null ? null : GetDocumentForStorageProvider(storageObject.StorageProvider);
+        }
+
+        /// <summary>
+        /// The storage of a file another document refers to: that of its open document, which is
+        /// opened (hidden) when it is not open yet.
+        /// </summary>
+        public IStorageProvider Resolve(StorageProviderDescriptorFile descriptor)
+        {
+            Document document = mDocuments.OpenNative(descriptor.FileName, false);
+            return document == null ? null : document._StorageProvider;
+        }
+
+        public IStorageProvider Resolve(IStorageProvider provider, StorageProviderDescriptorEmbeddedChildStorage descriptor)
+        {
+            Document document = mDocuments.OpenEmbedded(provider, descriptor);
+            return document == null ? null : document._StorageProvider;
+        }
+
+        /// <summary>
+        /// Puts the content of one storage into another as an embedded child storage.
+        /// </summary>
+        public void Embed(IStorageProvider source, IStorageProvider target)
+        {
+            IStorageProviderImports imports = target as IStorageProviderImports;
+            if (imports != null)
+            {
+                imports.EmbedChildImport(source, EmbeddedStorageType.ComponentDefinition);
+            }
+        }
+
+        public IStorageObject Copy(IStorageObject source)
+        {
+            return Copy(source, source.StorageProvider);
+        }
+
+        /// <summary>
+        /// A copy of the object (and of what it owns), made by writing it out as a clone and
+        /// reading it back.
+        /// </summary>
+        public IStorageObject Copy(IStorageObject source, IStorageProvider newProvider)
+        {
+            Autodesk.Catalyst.Components.Interfaces.Cloning.ClonePreparationContext preparation = new Autodesk.Catalyst.Components.Interfaces.Cloning.ClonePreparationContext();
+            preparation.PrepareForCloning(source);
+            MemoryStream image = new MemoryStream();
+            Autodesk.Catalyst.Components.Storage.Binary.StorageContext context = new Autodesk.Catalyst.Components.Storage.Binary.StorageContext(new StorageProviderDescriptorMemory());
+            context.Flags = StorageContextFlags.Clone;
+            Autodesk.Catalyst.Components.Storage.Cloning.CloneStorageProvider writer = new Autodesk.Catalyst.Components.Storage.Cloning.CloneStorageProvider(
+                (newProvider ?? source.StorageProvider) as Autodesk.Catalyst.Components.Storage.Binary.StorageProvider, context, new BinaryWriter(image), preparation);
+            ((IStorageProvider)writer).SaveObject("Copy", source);
+            writer.Close();
+            image.Position = 0;
+            context = new Autodesk.Catalyst.Components.Storage.Binary.StorageContext(new StorageProviderDescriptorMemory());
+            context.Flags = StorageContextFlags.Clone;
+            IStorageProvider reader = new Autodesk.Catalyst.Components.Storage.Cloning.CloneStorageProvider(context, new BinaryReader(image));
+            return reader.LoadObject("Copy") as IStorageObject;
         }
 
         #endregion

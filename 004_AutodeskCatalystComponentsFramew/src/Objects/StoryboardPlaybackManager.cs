@@ -86,6 +86,13 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <param name="storyboard">The entire storyboard</param>
         public void Play(Storyboard storyboard)
         {   
+            if (this.bIsPaused)
+            {
+                // Resuming: the snapshot the pause interrupted (the index is already past it and
+                // its transition) plays again for what remained of its transition.
+                this.bIsPaused = false;
+                this.mIndex = Math.Max(0, this.mIndex - 2);
+            }
             this.Play(storyboard.Sequence);
         }
 
@@ -184,6 +191,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             // The playback loop checks these flags after each frame, so a pause takes effect at
             // the next DoEvents.
             this.bIsPaused = true;
+            this.bShouldPlayAfterPause = true;
         }
 
         /// <summary>
