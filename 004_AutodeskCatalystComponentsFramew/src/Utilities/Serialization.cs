@@ -1,15 +1,14 @@
-using System;
 using System.IO;
-using System.Reflection;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Storage.Binary;
 
 namespace Autodesk.Catalyst.Components.Framework.Utilities
 {
     /// <summary>
-    /// Keeps the state of one storage object in memory and puts it back: the object is written
-    /// as a native image (as a file would hold it) and read back over the object itself. Used by
-    /// the transactions that undo a change by restoring an object's earlier state.
+    /// Keeps the state of one storage object in memory and puts it back into the same object:
+    /// the transactions that undo a change by restoring an object's earlier state use it. Under
+    /// the flags they pass (CONTEXT_LOCKUP), the image holds the object only and refers to the
+    /// other objects in memory.
     /// </summary>
     public class Serialization
     {
@@ -21,14 +20,12 @@ namespace Autodesk.Catalyst.Components.Framework.Utilities
         public MemoryStream Serialize(IStorageObject storageObject, StorageContextFlags flags)
         {
             MemoryStream stream = new MemoryStream();
-            StorageProvider source = storageObject.StorageProvider as StorageProvider;
-            StorageContext context = new StorageContext(new StorageProviderDescriptorMemory());
+            StorageProvider source = (StorageProvider)storageObject.StorageProvider;
+            StorageContext context = new StorageContext(source.Context);
             context.Flags = flags;
-            System.IO.BinaryWriter writer = new Autodesk.Catalyst.Components.IO.BinaryWriter(stream);
-            StorageProvider provider = new StorageProvider(source, context, writer);
-            provider.SaveObject(ObjectName, storageObject);
-            provider.Close();
-            writer.Flush();
+            StorageProvider writer = new StorageProvider(source, context, new Autodesk.Catalyst.Components.IO.BinaryWriter(stream));
+            ((IStorageProvider)writer).SaveObject(ObjectName, storageObject);
+            writer.Close();
             stream.Position = 0;
             return stream;
         }
@@ -39,34 +36,12 @@ namespace Autodesk.Catalyst.Components.Framework.Utilities
         public void Deserialize(MemoryStream stream, IStorageObject storageObject, StorageContextFlags flags)
         {
             stream.Position = 0;
-            StorageContext context = new StorageContext(new StorageProviderDescriptorMemory());
-            context.Flags = flags | StorageContextFlags.Full;
-            System.IO.BinaryReader reader = new Autodesk.Catalyst.Components.IO.BinaryReader(stream);
-            StorageProvider provider = new StorageProvider(context, reader);
-            object loaded = provider.LoadObject(ObjectName);
-            if (loaded != null && loaded.GetType() == storageObject.GetType())
-            {
-                CopyState(loaded, storageObject);
-            }
+            StorageProvider source = (StorageProvider)storageObject.StorageProvider;
+            StorageContext context = new StorageContext(source.Context);
+            context.Flags = flags;
+            IStorageProvider reader = new StorageProvider(context, new Autodesk.Catalyst.Components.IO.BinaryReader(stream));
+            reader.LoadObject(ObjectName, storageObject);
             stream.Position = 0;
-        }
-
-        /// <summary>
-        /// Copies the state of one object onto another of the same type, leaving the storage
-        /// identity (the provider and state of the target) as it is.
-        /// </summary>
-        private static void CopyState(object from, object to)
-        {
-            for (Type type = to.GetType(); type != null && type != typeof(StorageObject) && type != typeof(object); type = type.BaseType)
-            {
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!typeof(Delegate).IsAssignableFrom(field.FieldType))
-                    {
-                        field.SetValue(to, field.GetValue(from));
-                    }
-                }
-            }
         }
     }
 }
