@@ -39,6 +39,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private Manipulators mManipulators;
         private Modifiers mModifiers = new Modifiers();
         private Adorners mAdorners;
+        private Units mUnits;
         private SelectionSets mSelectionSets = new SelectionSets();
         private HighlightSets mHighlightSets = new HighlightSets();
         private Set<Document> mOpenDependencies = new Set<Document>();
@@ -244,6 +245,21 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                     mRenderingStyleHandles = new RenderingStyleHandles(this);
                 }
                 return mRenderingStyleHandles;
+            }
+        }
+
+        /// <summary>
+        /// The units the document shows values in.
+        /// </summary>
+        public Units Units
+        {
+            get
+            {
+                if (mUnits == null)
+                {
+                    mUnits = new Units(this);
+                }
+                return mUnits;
             }
         }
 
