@@ -20,5 +20,29 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         {
             get { return mApplication; }
         }
+
+        private int mPauses;
+
+        /// <summary>
+        /// Pauses the group: it fires nothing until each pause is matched by DecrementPauses.
+        /// </summary>
+        public void IncrementPauses()
+        {
+            mPauses++;
+            Enabled = false;
+        }
+
+        public void DecrementPauses()
+        {
+            if (mPauses > 0 && --mPauses == 0)
+            {
+                Enabled = true;
+            }
+        }
+
+        public bool IsPaused
+        {
+            get { return mPauses > 0; }
+        }
     }
 }

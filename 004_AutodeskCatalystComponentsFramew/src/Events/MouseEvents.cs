@@ -26,7 +26,6 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         private MouseEventContextHandler mOnMouseEventHoverEnd;
         private EventContextHandler mOnMouseEventEnter;
         private EventContextHandler mOnMouseEventLeave;
-        private int mPauses;
         private MouseEventContext mActiveMouseEventContext;
 
         #endregion
@@ -42,32 +41,11 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         }
 
         /// <summary>
-        /// While paused (one call per pause, nested), no event of this group is fired.
-        /// </summary>
-        public void IncrementPauses()
-        {
-            mPauses++;
-        }
-
-        public void DecrementPauses()
-        {
-            if (mPauses > 0)
-            {
-                mPauses--;
-            }
-        }
-
-        /// <summary>
         /// The context of the last mouse event fired.
         /// </summary>
         public MouseEventContext ActiveMouseEventContext
         {
             get { return mActiveMouseEventContext; }
-        }
-
-        public bool IsPaused
-        {
-            get { return mPauses > 0; }
         }
 
         public event MouseEventContextHandler OnMouseEventDown
@@ -193,7 +171,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public void FireMouseDown(MouseEventContext context)
         {
             mActiveMouseEventContext = context;
-            if (mOnMouseEventDown != null && Enabled && !IsPaused)
+            if (mOnMouseEventDown != null && Enabled)
             {
                 mOnMouseEventDown(context);
             }
@@ -202,7 +180,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public void FireMouseUp(MouseEventContext context)
         {
             mActiveMouseEventContext = context;
-            if (mOnMouseEventUp != null && Enabled && !IsPaused)
+            if (mOnMouseEventUp != null && Enabled)
             {
                 mOnMouseEventUp(context);
             }
@@ -211,7 +189,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public void FireMouseMove(MouseEventContext context)
         {
             mActiveMouseEventContext = context;
-            if (mOnMouseEventMove != null && Enabled && !IsPaused)
+            if (mOnMouseEventMove != null && Enabled)
             {
                 mOnMouseEventMove(context);
             }
@@ -220,7 +198,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public void FireMouseClick(MouseEventContext context)
         {
             mActiveMouseEventContext = context;
-            if (mOnMouseEventClick != null && Enabled && !IsPaused)
+            if (mOnMouseEventClick != null && Enabled)
             {
                 mOnMouseEventClick(context);
             }
@@ -229,7 +207,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public void FireMouseDoubleClick(MouseEventContext context)
         {
             mActiveMouseEventContext = context;
-            if (mOnMouseEventDoubleClick != null && Enabled && !IsPaused)
+            if (mOnMouseEventDoubleClick != null && Enabled)
             {
                 mOnMouseEventDoubleClick(context);
             }
@@ -238,7 +216,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public void FireMouseWheel(MouseEventContext context)
         {
             mActiveMouseEventContext = context;
-            if (mOnMouseEventWheel != null && Enabled && !IsPaused)
+            if (mOnMouseEventWheel != null && Enabled)
             {
                 mOnMouseEventWheel(context);
             }
@@ -247,7 +225,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public void FireMouseHoverBegin(MouseEventContext context)
         {
             mActiveMouseEventContext = context;
-            if (mOnMouseEventHoverBegin != null && Enabled && !IsPaused)
+            if (mOnMouseEventHoverBegin != null && Enabled)
             {
                 mOnMouseEventHoverBegin(context);
             }
@@ -256,7 +234,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public void FireMouseHoverEnd(MouseEventContext context)
         {
             mActiveMouseEventContext = context;
-            if (mOnMouseEventHoverEnd != null && Enabled && !IsPaused)
+            if (mOnMouseEventHoverEnd != null && Enabled)
             {
                 mOnMouseEventHoverEnd(context);
             }
@@ -264,7 +242,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireMouseEnter(EventContext context)
         {
-            if (mOnMouseEventEnter != null && Enabled && !IsPaused)
+            if (mOnMouseEventEnter != null && Enabled)
             {
                 mOnMouseEventEnter(context);
             }
@@ -272,7 +250,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireMouseLeave(EventContext context)
         {
-            if (mOnMouseEventLeave != null && Enabled && !IsPaused)
+            if (mOnMouseEventLeave != null && Enabled)
             {
                 mOnMouseEventLeave(context);
             }

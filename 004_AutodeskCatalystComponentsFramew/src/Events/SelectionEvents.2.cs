@@ -58,7 +58,6 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         private SelectAreaEventContextHandler mOnSelectionEventSelectAreaMove;
         private SelectAreaEventContextHandler mOnSelectionEventSelectAreaEnd;
         private SelectionModeEventContextHandler mOnSelectionModeChanged;
-        private int mPauses;
 
         #endregion
 
@@ -70,27 +69,6 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public override string UniqueIdentifier
         {
             get { return "Catalyst-Events-Selection"; }
-        }
-
-        /// <summary>
-        /// While paused (one call per pause, nested), no event of this group is fired.
-        /// </summary>
-        public void IncrementPauses()
-        {
-            mPauses++;
-        }
-
-        public void DecrementPauses()
-        {
-            if (mPauses > 0)
-            {
-                mPauses--;
-            }
-        }
-
-        public bool IsPaused
-        {
-            get { return mPauses > 0; }
         }
 
         public event SelectionEventContextHandler OnSelectionEventPreSelect
@@ -395,7 +373,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FirePreSelect(SelectionEventContext context)
         {
-            if (mOnSelectionEventPreSelect != null && Enabled && !IsPaused)
+            if (mOnSelectionEventPreSelect != null && Enabled)
             {
                 mOnSelectionEventPreSelect(context);
             }
@@ -403,7 +381,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireUnPreSelect(SelectionEventContext context)
         {
-            if (mOnSelectionEventUnPreSelect != null && Enabled && !IsPaused)
+            if (mOnSelectionEventUnPreSelect != null && Enabled)
             {
                 mOnSelectionEventUnPreSelect(context);
             }
@@ -411,7 +389,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireSelect(SelectionEventContext context)
         {
-            if (mOnSelectionEventSelect != null && Enabled && !IsPaused)
+            if (mOnSelectionEventSelect != null && Enabled)
             {
                 mOnSelectionEventSelect(context);
             }
@@ -419,7 +397,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireUnSelect(SelectionEventContext context)
         {
-            if (mOnSelectionEventUnSelect != null && Enabled && !IsPaused)
+            if (mOnSelectionEventUnSelect != null && Enabled)
             {
                 mOnSelectionEventUnSelect(context);
             }
@@ -427,7 +405,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireSelectEmpty(SelectionEventContext context)
         {
-            if (mOnSelectionEventSelectEmpty != null && Enabled && !IsPaused)
+            if (mOnSelectionEventSelectEmpty != null && Enabled)
             {
                 mOnSelectionEventSelectEmpty(context);
             }
@@ -435,7 +413,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FirePreSelectPermitted(SelectionEventQueryContext context)
         {
-            if (mOnSelectionEventPreSelectPermitted != null && Enabled && !IsPaused)
+            if (mOnSelectionEventPreSelectPermitted != null && Enabled)
             {
                 mOnSelectionEventPreSelectPermitted(context);
             }
@@ -443,7 +421,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireUnPreSelectPermitted(SelectionEventQueryContext context)
         {
-            if (mOnSelectionEventUnPreSelectPermitted != null && Enabled && !IsPaused)
+            if (mOnSelectionEventUnPreSelectPermitted != null && Enabled)
             {
                 mOnSelectionEventUnPreSelectPermitted(context);
             }
@@ -451,7 +429,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireSelectPermitted(SelectionEventQueryContext context)
         {
-            if (mOnSelectionEventSelectPermitted != null && Enabled && !IsPaused)
+            if (mOnSelectionEventSelectPermitted != null && Enabled)
             {
                 mOnSelectionEventSelectPermitted(context);
             }
@@ -459,7 +437,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireUnSelectPermitted(UnSelectEventQueryContext context)
         {
-            if (mOnSelectionEventUnSelectPermitted != null && Enabled && !IsPaused)
+            if (mOnSelectionEventUnSelectPermitted != null && Enabled)
             {
                 mOnSelectionEventUnSelectPermitted(context);
             }
@@ -467,7 +445,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FirePreSelectionChanged(SelectionChangedEventQueryContext context)
         {
-            if (mOnSelectionEventPreSelectionChanged != null && Enabled && !IsPaused)
+            if (mOnSelectionEventPreSelectionChanged != null && Enabled)
             {
                 mOnSelectionEventPreSelectionChanged(context);
             }
@@ -475,7 +453,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireQueryMultiselect(SelectionEventQueryMultiselectContext context)
         {
-            if (mOnSelectionEventQueryMultiselect != null && Enabled && !IsPaused)
+            if (mOnSelectionEventQueryMultiselect != null && Enabled)
             {
                 mOnSelectionEventQueryMultiselect(context);
             }
@@ -483,7 +461,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireQueryRibbonCategories(SelectionEventQueryRibbonCategoriesContext context)
         {
-            if (mOnSelectionEventQueryRibbonCategories != null && Enabled && !IsPaused)
+            if (mOnSelectionEventQueryRibbonCategories != null && Enabled)
             {
                 mOnSelectionEventQueryRibbonCategories(context);
             }
@@ -491,7 +469,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireQuerySelectionAdorner(SelectionEventQueryAdornerContext context)
         {
-            if (mOnSelectionEventQuerySelectionAdorner != null && Enabled && !IsPaused)
+            if (mOnSelectionEventQuerySelectionAdorner != null && Enabled)
             {
                 mOnSelectionEventQuerySelectionAdorner(context);
             }
@@ -499,7 +477,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireQueryHighlightAdorner(SelectionEventQueryAdornerContext context)
         {
-            if (mOnSelectionEventQueryHighlightAdorner != null && Enabled && !IsPaused)
+            if (mOnSelectionEventQueryHighlightAdorner != null && Enabled)
             {
                 mOnSelectionEventQueryHighlightAdorner(context);
             }
@@ -507,7 +485,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireDragPermitted(DragEventQueryContext context)
         {
-            if (mOnSelectionEventDragPermitted != null && Enabled && !IsPaused)
+            if (mOnSelectionEventDragPermitted != null && Enabled)
             {
                 mOnSelectionEventDragPermitted(context);
             }
@@ -515,7 +493,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireDragBegin(DragEventContext context)
         {
-            if (mOnSelectionEventDragBegin != null && Enabled && !IsPaused)
+            if (mOnSelectionEventDragBegin != null && Enabled)
             {
                 mOnSelectionEventDragBegin(context);
             }
@@ -523,7 +501,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireDragMove(DragEventContext context)
         {
-            if (mOnSelectionEventDragMove != null && Enabled && !IsPaused)
+            if (mOnSelectionEventDragMove != null && Enabled)
             {
                 mOnSelectionEventDragMove(context);
             }
@@ -531,7 +509,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireDragEnd(DragEventEndContext context)
         {
-            if (mOnSelectionEventDragEnd != null && Enabled && !IsPaused)
+            if (mOnSelectionEventDragEnd != null && Enabled)
             {
                 mOnSelectionEventDragEnd(context);
             }
@@ -539,7 +517,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireDragEnabled(DragEventContext context)
         {
-            if (mOnSelectionEventDragEnabled != null && Enabled && !IsPaused)
+            if (mOnSelectionEventDragEnabled != null && Enabled)
             {
                 mOnSelectionEventDragEnabled(context);
             }
@@ -547,7 +525,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireDragDisabled(DragEventContext context)
         {
-            if (mOnSelectionEventDragDisabled != null && Enabled && !IsPaused)
+            if (mOnSelectionEventDragDisabled != null && Enabled)
             {
                 mOnSelectionEventDragDisabled(context);
             }
@@ -555,7 +533,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireSelectAreaPermitted(SelectAreaEventQueryContext context)
         {
-            if (mOnSelectionEventSelectAreaPermitted != null && Enabled && !IsPaused)
+            if (mOnSelectionEventSelectAreaPermitted != null && Enabled)
             {
                 mOnSelectionEventSelectAreaPermitted(context);
             }
@@ -563,7 +541,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireSelectAreaBegin(SelectAreaEventContext context)
         {
-            if (mOnSelectionEventSelectAreaBegin != null && Enabled && !IsPaused)
+            if (mOnSelectionEventSelectAreaBegin != null && Enabled)
             {
                 mOnSelectionEventSelectAreaBegin(context);
             }
@@ -571,7 +549,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireSelectAreaMove(SelectAreaEventContext context)
         {
-            if (mOnSelectionEventSelectAreaMove != null && Enabled && !IsPaused)
+            if (mOnSelectionEventSelectAreaMove != null && Enabled)
             {
                 mOnSelectionEventSelectAreaMove(context);
             }
@@ -579,7 +557,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireSelectAreaEnd(SelectAreaEventContext context)
         {
-            if (mOnSelectionEventSelectAreaEnd != null && Enabled && !IsPaused)
+            if (mOnSelectionEventSelectAreaEnd != null && Enabled)
             {
                 mOnSelectionEventSelectAreaEnd(context);
             }
@@ -587,7 +565,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireSelectionModeChanged(SelectionModeEventContext context)
         {
-            if (mOnSelectionModeChanged != null && Enabled && !IsPaused)
+            if (mOnSelectionModeChanged != null && Enabled)
             {
                 mOnSelectionModeChanged(context);
             }

@@ -49,6 +49,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private int mHeartbeatsDisabled;
         private string mStatusBarText = string.Empty;
         private string mHelpNamespace = string.Empty;
+        private Autodesk.Catalyst.Components.Controls.Objects.ApplicationMenu mApplicationMenu;
+        private Dictionary<int, string> mLaunchInfos = new Dictionary<int, string>();
 
         #endregion
 
@@ -99,8 +101,12 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public virtual void OnApplicationBegin(IClientApplication clientApplication)
         {
             mClientApplication = clientApplication;
+            // The controls register their events with the application they find here.
+            Autodesk.Catalyst.Components.Interfaces.Core.Singletons.Application = this;
             mHotKeyManager = new HotKeyManager(this);
             mControlManager = new ControlManager(this);
+            mApplicationMenu = new Autodesk.Catalyst.Components.Controls.Objects.ApplicationMenu(this);
+            mApplicationMenu.MostRecentlyUsed = new MostRecentlyUsed();
             mPlugIns = new PlugIns(this);
             mPlugIns.Load();
         }
@@ -138,6 +144,10 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             if (mApplicationInstance == this)
             {
                 mApplicationInstance = null;
+            }
+            if (Autodesk.Catalyst.Components.Interfaces.Core.Singletons.Application == this)
+            {
+                Autodesk.Catalyst.Components.Interfaces.Core.Singletons.Application = null;
             }
         }
 
@@ -309,6 +319,43 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                     mAppCERManager = new AppCERManager(mApplicationInformation);
                 }
                 return mAppCERManager;
+            }
+        }
+
+        /// <summary>
+        /// The application menu, with the recent-files list.
+        /// </summary>
+        public Autodesk.Catalyst.Components.Controls.Objects.ApplicationMenu ApplicationMenu
+        {
+            get { return mApplicationMenu; }
+        }
+
+        /// <summary>
+        /// Keeps the file another start of the program handed over, under the cookie of the
+        /// WM_LAUNCH message that tells the main window to open it.
+        /// </summary>
+        public void AddLaunchInfo(int cookie, string path)
+        {
+            lock (mLaunchInfos)
+            {
+                mLaunchInfos[cookie] = path;
+            }
+        }
+
+        /// <summary>
+        /// The file handed over under the cookie, taken out of the launch information; null when
+        /// there is none.
+        /// </summary>
+        public string TakeLaunchInfo(int cookie)
+        {
+            lock (mLaunchInfos)
+            {
+                string path;
+                if (mLaunchInfos.TryGetValue(cookie, out path))
+                {
+                    mLaunchInfos.Remove(cookie);
+                }
+                return path;
             }
         }
 

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
+using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
 {
@@ -7,7 +9,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     /// A command of the application, found by its unique identifier. Execute runs it when it is
     /// enabled and not suspended; an interactive command begins an Interactor from OnExecute.
     /// </summary>
-    public abstract class Command
+    public abstract class Command : IRibbonControlButtonHandler, IRibbonControlMenuItemHandler
     {
         #region Members
 
@@ -17,6 +19,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private object mExecuteContext;
         private string mInvocationMethod = string.Empty;
         private string mUserName;
+        private List<IControl> mUnderlyingControls = new List<IControl>();
 
         #endregion
 
@@ -154,6 +157,71 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// </summary>
         public virtual void OnUpdateUI()
         {
+        }
+
+        #endregion
+
+        #region Controls
+
+        /// <summary>
+        /// The controls that run the command (they advise it when it becomes their handler).
+        /// </summary>
+        public IList<IControl> UnderlyingControls
+        {
+            get { return mUnderlyingControls; }
+        }
+
+        protected List<T> GetUnderlyingControls<T>() where T : class
+        {
+            List<T> controls = new List<T>();
+            foreach (IControl control in mUnderlyingControls)
+            {
+                T typed = control as T;
+                if (typed != null)
+                {
+                    controls.Add(typed);
+                }
+            }
+            return controls;
+        }
+
+        public virtual void Advise(IControl control)
+        {
+            if (!mUnderlyingControls.Contains(control))
+            {
+                mUnderlyingControls.Add(control);
+            }
+        }
+
+        public virtual void UnAdvise(IControl control)
+        {
+            mUnderlyingControls.Remove(control);
+        }
+
+        /// <summary>
+        /// A control of the command is about to be made (its items can be filled here).
+        /// </summary>
+        public void OnPreCreate(IControl control)
+        {
+            OnPreCreateControl(control);
+        }
+
+        protected virtual void OnPreCreateControl(IControl control)
+        {
+        }
+
+        /// <summary>
+        /// A button or menu item of the command was clicked: the command runs with it as its
+        /// context.
+        /// </summary>
+        public virtual void OnClick(IRibbonControlButton button)
+        {
+            Execute(button);
+        }
+
+        public virtual void OnClick(IRibbonControlMenuItem menuItem)
+        {
+            Execute(menuItem);
         }
 
         #endregion

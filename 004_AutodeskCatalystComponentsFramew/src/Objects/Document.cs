@@ -40,6 +40,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private Modifiers mModifiers = new Modifiers();
         private Adorners mAdorners;
         private Units mUnits;
+        private StorageObjectHandle<Autodesk.Catalyst.Components.Interfaces.Core.Materials> mMaterials;
+        private StorageObjectHandle<DocumentPreviews> mPreviews;
         private SelectionSets mSelectionSets = new SelectionSets();
         private HighlightSets mHighlightSets = new HighlightSets();
         private Set<Document> mOpenDependencies = new Set<Document>();
@@ -260,6 +262,36 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                     mUnits = new Units(this);
                 }
                 return mUnits;
+            }
+        }
+
+        /// <summary>
+        /// The materials of the document.
+        /// </summary>
+        public Autodesk.Catalyst.Components.Interfaces.Core.Materials Materials
+        {
+            get
+            {
+                if (mMaterials == null)
+                {
+                    mMaterials = new Autodesk.Catalyst.Components.Interfaces.Core.Materials(this);
+                }
+                return mMaterials;
+            }
+        }
+
+        /// <summary>
+        /// The preview images saved with the document.
+        /// </summary>
+        public DocumentPreviews Previews
+        {
+            get
+            {
+                if (mPreviews == null)
+                {
+                    mPreviews = new DocumentPreviews(this);
+                }
+                return mPreviews;
             }
         }
 
@@ -540,6 +572,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             context.CurrentStream.SaveListHandles("Settings", mSettings);
             context.CurrentStream.SaveHandle("SavedSelectionSet", mSavedSelectionSet);
             context.CurrentStream.SaveHandle("RenderingStyleHandles", mRenderingStyleHandles);
+            context.CurrentStream.SaveHandle("Materials", mMaterials);
+            // The previews go in a stream of their own, which a file list reads alone.
+            IStorageStream preview = context.CurrentStream.PushStream("Preview");
+            preview.SaveHandle("Previews", mPreviews);
+            preview.Close();
         }
 
         public override void Load(IStorageContext context)
@@ -555,6 +592,10 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             stream.LoadListHandles("Settings", out mSettings);
             stream.LoadHandle("SavedSelectionSet", out mSavedSelectionSet);
             stream.LoadHandle("RenderingStyleHandles", out mRenderingStyleHandles);
+            stream.LoadHandle("Materials", out mMaterials);
+            IStorageStream preview = stream.PushStream("Preview");
+            preview.LoadHandle("Previews", out mPreviews);
+            preview.Close();
             mIsDirty = false;
         }
 

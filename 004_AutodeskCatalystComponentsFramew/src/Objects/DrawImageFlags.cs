@@ -24,6 +24,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <summary>
         /// All sets every bit of the byte, including 0x80, which has no named flag.
         /// </summary>
+        DRAWIMAGE_CAMERACAPTURE = TightFit, // The camera's view exactly as the window shows it.
         All = 0xFF,                         // Shortcut to indicate all of the above flags are to be used. Cannot be used for ThumbnailAsync.
     }
 }

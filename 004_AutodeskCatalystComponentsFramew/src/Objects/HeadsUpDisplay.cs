@@ -325,6 +325,21 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             get { return mHeadsUpDisplay; }
         }
 
+        /// <summary>
+        /// Whether the item is the display's active item (under the mouse or in use).
+        /// </summary>
+        public bool Active
+        {
+            get { return mHeadsUpDisplay != null && mHeadsUpDisplay.ActiveItem == this; }
+        }
+
+        /// <summary>
+        /// Draws the item into the display's drawing.
+        /// </summary>
+        public virtual void Draw(HeadsUpDisplayDrawContext context)
+        {
+        }
+
         public virtual void OnSelectionBegin()
         {
         }

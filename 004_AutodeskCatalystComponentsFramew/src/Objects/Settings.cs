@@ -82,6 +82,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             mSettings.RemoveAll(handle => handle.Target == settings);
         }
 
+        public bool Contains(string uniqueIdentifier)
+        {
+            return this[uniqueIdentifier] != null;
+        }
+
         /// <summary>
         /// The settings of the identifier, or null.
         /// </summary>

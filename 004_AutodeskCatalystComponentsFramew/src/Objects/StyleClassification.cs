@@ -31,6 +31,34 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <summary>
         /// An obsoleted style that is loaded from the document.
         /// </summary>
-        Obsoleted = 0x04
+        Obsoleted = 0x04,
+        /// <summary>
+        /// No classification given yet (a handle before its style is placed).
+        /// </summary>
+        NotDefined = 0x05,
+        /// <summary>
+        /// A handle that refers to a style of the document.
+        /// </summary>
+        Ref = 0x06,
+        /// <summary>
+        /// A standard style with an override (colour, opacity) of its own.
+        /// </summary>
+        StandardOverride = 0x07,
+        /// <summary>
+        /// A style taken out of the document's list (undo can put it back).
+        /// </summary>
+        Discard = 0x08,
+        /// <summary>
+        /// The empty style: nothing is applied.
+        /// </summary>
+        Empty = 0x09,
+        /// <summary>
+        /// A style that only others derive from; it is not applied itself.
+        /// </summary>
+        Abstract = 0x0A,
+        /// <summary>
+        /// The system's default style.
+        /// </summary>
+        System = 0x0B
     }
 }

@@ -42,6 +42,10 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// </summary>
         Scalar = 1,     // Scalar unit
         Angle,          // Angle unit
-        Length          // Length unit
+        Length,         // Length unit
+        Decimal,        // A plain decimal number
+        ModelDistance,  // A length in the model's own unit
+        Distance = Length,
+        kLength = Length
     };
 }

@@ -47,6 +47,7 @@ namespace Autodesk.Catalyst.Components.Framework.PlugIn
             public const string HatchingStyle = "FB689A70-7614-5F60-919B-1DD058E39959";
             public const string SnapshotDefaultSettings = "4124A7CD-E9F7-51D0-A98F-D74787BBB9DC";
             public const string PublishAreaSizeTrait = "B0F53203-8B3D-57D1-B5BB-FA4CB7DEC9A5";
+            public const string DocumentPreviews = "AF6BCC62-B77A-5BFC-885F-0DFFA96B1BC9";
             public const string PublishAreaDPITrait = "E35158F8-8520-54A6-A23F-E1AFC40D8FFA";
         }
 

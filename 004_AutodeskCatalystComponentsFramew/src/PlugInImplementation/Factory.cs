@@ -33,6 +33,7 @@ namespace Autodesk.Catalyst.Components.Framework.PlugInImplementation
             this.mRegisteredTypes.Register(this, typeof(HatchingStyle), 0UL, Globals.RegisteredTypes.HatchingStyle, _kHatchingStyle);
             this.mRegisteredTypes.Register(this, typeof(Settings.SnapshotDefaultSettings), 0UL, Globals.RegisteredTypes.SnapshotDefaultSettings, _kSnapshotDefaultSettings);
             this.mRegisteredTypes.Register(this, typeof(Traits.PublishAreaTraits.PublishAreaSizeTrait), 0UL, Globals.RegisteredTypes.PublishAreaSizeTrait, _kPublishAreaSizeTrait);
+            this.mRegisteredTypes.Register(this, typeof(DocumentPreviews), 0UL, Globals.RegisteredTypes.DocumentPreviews, _kDocumentPreviews);
             this.mRegisteredTypes.Register(this, typeof(Traits.PublishAreaTraits.PublishAreaDPITrait), 0UL, Globals.RegisteredTypes.PublishAreaDPITrait, _kPublishAreaDPITrait);
         }
 
@@ -83,6 +84,8 @@ namespace Autodesk.Catalyst.Components.Framework.PlugInImplementation
                     return new Traits.PublishAreaTraits.PublishAreaSizeTrait(context);
                 case _kPublishAreaDPITrait:
                     return new Traits.PublishAreaTraits.PublishAreaDPITrait(context);
+                case _kDocumentPreviews:
+                    return new DocumentPreviews(context);
                 default:
                     return null;
             }
@@ -111,5 +114,6 @@ namespace Autodesk.Catalyst.Components.Framework.PlugInImplementation
         private const uint _kSnapshotDefaultSettings = 17;
         private const uint _kPublishAreaSizeTrait = 18;
         private const uint _kPublishAreaDPITrait = 19;
+        private const uint _kDocumentPreviews = 20;
     }
 }

@@ -135,6 +135,18 @@ namespace Autodesk.Catalyst.Components.Framework.Utilities
         }
 
         /// <summary>
+        /// The program's own path (the first argument of its command line).
+        /// </summary>
+        public string ApplicationName
+        {
+            get
+            {
+                string[] args = Environment.GetCommandLineArgs();
+                return args.Length > 0 ? args[0] : string.Empty;
+            }
+        }
+
+        /// <summary>
         /// The arguments that are not switches.
         /// </summary>
         public string[] Parameters
