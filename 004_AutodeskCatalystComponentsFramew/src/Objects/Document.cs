@@ -573,7 +573,15 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             context.CurrentStream.SaveHandle("SavedSelectionSet", mSavedSelectionSet);
             context.CurrentStream.SaveHandle("RenderingStyleHandles", mRenderingStyleHandles);
             context.CurrentStream.SaveHandle("Materials", mMaterials);
-            // The previews go in a stream of their own, which a file list reads alone.
+            // The previews go in a stream of their own, which a file list reads alone, and in the
+            // file's header.
+            Autodesk.Catalyst.Components.Storage.Binary.StorageContext binaryContext = context as Autodesk.Catalyst.Components.Storage.Binary.StorageContext;
+            if (binaryContext != null && binaryContext.Provider != null && mPreviews != null)
+            {
+                binaryContext.Provider.HeaderInformation.ThumbnailLarge = Previews.ThumbnailLarge;
+                binaryContext.Provider.HeaderInformation.ThumbnailMedium = Previews.ThumbnailMedium;
+                binaryContext.Provider.HeaderInformation.ThumbnailSmall = Previews.ThumbnailSmall;
+            }
             IStorageStream preview = context.CurrentStream.PushStream("Preview");
             preview.SaveHandle("Previews", mPreviews);
             preview.Close();
