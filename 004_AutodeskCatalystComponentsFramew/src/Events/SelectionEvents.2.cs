@@ -637,6 +637,20 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         }
 
         /// <summary>
+        /// What the active selection mode picks in the window at the mouse position; without a
+        /// mode, what the window itself picks.
+        /// </summary>
+        public Selection Select(Window window, MouseEventContext context)
+        {
+            SelectionMode mode = ActiveSelectionMode;
+            if (mode != null)
+            {
+                return mode.Select(window, context);
+            }
+            return window.Select(new WindowSelectionContext(window, context));
+        }
+
+        /// <summary>
         /// Forgets the selection being dragged and the drag targets (the window they were in is
         /// closing).
         /// </summary>

@@ -589,6 +589,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 
         public override void Load(IStorageContext context)
         {
+            OnPreLoad();
             IStorageStream stream = context.CurrentStream;
             stream.PushBase("StorageObject");
             base.Load(context);
@@ -604,10 +605,74 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             IStorageStream preview = stream.PushStream("Preview");
             preview.LoadHandle("Previews", out mPreviews);
             preview.Close();
+            OnPostLoad();
             mIsDirty = false;
         }
 
+        /// <summary>
+        /// Called before the document reads itself from storage.
+        /// </summary>
+        protected virtual void OnPreLoad()
+        {
+        }
+
+        /// <summary>
+        /// Called once the document has read itself.
+        /// </summary>
+        protected virtual void OnPostLoad()
+        {
+        }
+
         #endregion
+
+        /// <summary>
+        /// Whether the document is the given one or one that it uses, directly or not.
+        /// </summary>
+        public bool IsInDocumentTree(Document document)
+        {
+            if (document == this)
+            {
+                return true;
+            }
+            foreach (Document dependency in mOpenDependencies)
+            {
+                if (dependency.IsInDocumentTree(document))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Renders again, once the current message is done, the thumbnails of the snapshots of
+        /// every storyboard of the document.
+        /// </summary>
+        public void UpdateThumbnails()
+        {
+            foreach (Sheet sheet in Sheets)
+            {
+                if (sheet.StoryboardSequenceEntry != null)
+                {
+                    UpdateThumbnails(sheet.StoryboardSequenceEntry.Storyboard);
+                }
+            }
+        }
+
+        private static void UpdateThumbnails(Storyboard storyboard)
+        {
+            foreach (SequenceEntry entry in storyboard.Sequence)
+            {
+                if (entry is SnapshotSequenceEntry)
+                {
+                    ((SnapshotSequenceEntry)entry).Snapshot.UpdateThumbnail(false);
+                }
+                else if (entry is StoryboardSequenceEntry)
+                {
+                    UpdateThumbnails(((StoryboardSequenceEntry)entry).Storyboard);
+                }
+            }
+        }
     }
 
     /// <summary>

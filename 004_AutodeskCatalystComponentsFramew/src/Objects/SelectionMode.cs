@@ -72,6 +72,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
+        /// What the mode picks in the window at the mouse position.
+        /// </summary>
+        public Selection Select(Window window, MouseEventContext context)
+        {
+            return OnSelect(window, context);
+        }
+
+        /// <summary>
         /// Picks in the window at the mouse position.
         /// </summary>
         protected virtual Selection OnSelect(Window window, MouseEventContext context)

@@ -78,5 +78,24 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         {
             get { return mApplication; }
         }
+
+        /// <summary>
+        /// The types of the objects selected, each once.
+        /// </summary>
+        public Set<System.Type> Types
+        {
+            get
+            {
+                Set<System.Type> types = new Set<System.Type>();
+                foreach (PathedObject selected in this)
+                {
+                    if (selected != null && selected.Object != null && !types.Contains(selected.Object.GetType()))
+                    {
+                        types.Add(selected.Object.GetType());
+                    }
+                }
+                return types;
+            }
+        }
     }
 }
