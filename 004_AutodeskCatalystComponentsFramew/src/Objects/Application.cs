@@ -30,6 +30,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private ApplicationInformation mApplicationInformation;
         private FrameworkSettingsCollection mSettings;
         private GeneralAppSettings mGeneralAppSettings;
+        private EnvironmentSettings mEnvironmentSettings = new EnvironmentSettings();
         private EventManager mEventManager;
         private ApplicationEvents mApplicationEvents;
         private ServiceManager mServiceManager;
@@ -242,6 +243,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public GeneralAppSettings GeneralAppSettings
         {
             get { return mGeneralAppSettings; }
+        }
+
+        public EnvironmentSettings EnvironmentSettings
+        {
+            get { return mEnvironmentSettings; }
         }
 
         public EventManager EventManager

@@ -78,4 +78,13 @@ namespace Autodesk.Catalyst.Components.Framework.Settings
             public int MaxCapacity_Megabytes = -1;
         }
     }
+
+    /// <summary>
+    /// The environment (the lighting and the backdrop of the 3D view) the application shows.
+    /// </summary>
+    [Serializable]
+    public class EnvironmentSettings
+    {
+        public string mActiveEnvironment = Autodesk.Catalyst.Components.Interfaces.Names.Settings.EnvironmentSettings.DefaultEnvironmentIdentifier;
+    }
 }
