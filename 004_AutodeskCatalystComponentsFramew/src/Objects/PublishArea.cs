@@ -79,8 +79,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects {
             context.CurrentStream.SaveHandle("Document", mDocument);
             context.CurrentStream.SaveTrait("Size", mSize);
             context.CurrentStream.SaveTrait("PPI", mPPI);
-            // Saved under the key "SizeOption", while Load reads "SizeOptions".
-            context.CurrentStream.SaveUInt16("SizeOption", (ushort)mDefinedSizeOption);
+            context.CurrentStream.SaveUInt16("SizeOptions", (ushort)mDefinedSizeOption);
         }
 
         public override void Load(IStorageContext context) {

@@ -633,10 +633,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects {
             context.CurrentStream.PushBase("StorageObject");
             base.Save(context);
             context.CurrentStream.PopBase();
-            // The list is written under the key "SequenceEntires", while Load reads
-            // "SequenceEntries".
             context.CurrentStream.SaveHandle("Storyboard", mStoryboard);
-            context.CurrentStream.SaveLinkedListHandles("SequenceEntires", mSequenceEntries);
+            context.CurrentStream.SaveLinkedListHandles("SequenceEntries", mSequenceEntries);
         }
 
         public override void Load(IStorageContext context) {
