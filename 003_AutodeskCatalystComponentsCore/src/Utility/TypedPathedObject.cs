@@ -3,9 +3,35 @@ using System;
 namespace Autodesk.Catalyst.Components.Core.Utility
 {
 	/// <summary>
+	/// A path kept apart from plain paths, the base of the typed ones, so that paths of any
+	/// element types can be held together (such as the keys of a selection's adorners).
+	/// </summary>
+	public class TypedPathedObject : PathedObject
+	{
+		public TypedPathedObject()
+		{
+		}
+
+		public TypedPathedObject(object obj)
+			: base(obj)
+		{
+		}
+
+		public TypedPathedObject(PathedObject src)
+			: base(src)
+		{
+		}
+
+		public TypedPathedObject(object[] path)
+			: base(path)
+		{
+		}
+	}
+
+	/// <summary>
 	/// A path whose elements are TNode and whose leaf is TLeaf.
 	/// </summary>
-	public class TypedPathedObject<TNode, TLeaf> : PathedObject
+	public class TypedPathedObject<TNode, TLeaf> : TypedPathedObject
 		where TNode : class
 		where TLeaf : class
 	{

@@ -25,6 +25,12 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework
         /// The event has no deterministic order relative to some other event.
         /// </summary>
         kNone = 4,
+
+        // The names callers use for the same times.
+        Before = kBefore,
+        During = kMiddle,
+        On = kMiddle,
+        After = kAfter,
     }
 
     /// <summary>

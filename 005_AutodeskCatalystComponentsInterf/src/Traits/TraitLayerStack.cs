@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 
 using Autodesk.Catalyst.Components.Interfaces.PlugIn;
@@ -12,7 +13,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Traits
 	/// inherits when it was pushed with them, supplements merged per context. It is built on first
 	/// use and rebuilt after a push, a pop or InvalidateFlattenedLayer.
 	/// </summary>
-	public class TraitLayerStack : StorageObject
+	public class TraitLayerStack : StorageObject, IEnumerable<TraitLayer>
 	{
 		/// <summary>
 		/// One pushed layer, and whether its inherited layers take part in flattening.
@@ -110,6 +111,22 @@ namespace Autodesk.Catalyst.Components.Interfaces.Traits
 			mLayers.RemoveAt(mLayers.Count - 1);
 			InvalidateFlattenedLayer();
 			return top;
+		}
+
+		/// <summary>
+		/// The pushed layers, bottom to top (their inherited layers are not listed).
+		/// </summary>
+		public IEnumerator<TraitLayer> GetEnumerator()
+		{
+			foreach (Entry entry in mLayers)
+			{
+				yield return entry.Layer;
+			}
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
 		}
 
 		/// <summary>

@@ -11,5 +11,26 @@ namespace Autodesk.Catalyst.Components.Interfaces.Types
 		public RegisteredTypeFactories()
 		{
 		}
+
+		/// <summary>
+		/// How many types the factories register between them.
+		/// </summary>
+		public int TotalRegisteredTypes
+		{
+			get
+			{
+				int total = 0;
+				foreach (RegisteredTypeFactory factory in this)
+				{
+					RegisteredTypes types = factory.RegisteredTypes;
+					if (types != null)
+					{
+						foreach (RegisteredType type in types)
+							total++;
+					}
+				}
+				return total;
+			}
+		}
 	}
 }
