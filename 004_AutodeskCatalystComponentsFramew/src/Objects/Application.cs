@@ -45,12 +45,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private PlugIns mPlugIns;
         private Clipboard mClipboard;
         private AppCERManager mAppCERManager;
+        private CIPManager mCIPManager;
         private Document mActiveDocument;
         private List<Thread> mAppThreads = new List<Thread>();
         private int mHeartbeatsDisabled;
         private string mStatusBarText = string.Empty;
         private string mHelpNamespace = string.Empty;
         private Autodesk.Catalyst.Components.Controls.Objects.ApplicationMenu mApplicationMenu;
+        private Autodesk.Catalyst.Components.Controls.Objects.QuickAccessToolBar mQuickAccessToolBar;
         private Dictionary<int, string> mLaunchInfos = new Dictionary<int, string>();
 
         #endregion
@@ -108,6 +110,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             mControlManager = new ControlManager(this);
             mApplicationMenu = new Autodesk.Catalyst.Components.Controls.Objects.ApplicationMenu(this);
             mApplicationMenu.MostRecentlyUsed = new MostRecentlyUsed();
+            mQuickAccessToolBar = new Autodesk.Catalyst.Components.Controls.Objects.QuickAccessToolBar();
             mPlugIns = new PlugIns(this);
             mPlugIns.Load();
         }
@@ -329,12 +332,41 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
+        /// The customer involvement program's opt-in, made on first use.
+        /// </summary>
+        public CIPManager CIPManager
+        {
+            get
+            {
+                if (mCIPManager == null)
+                {
+                    mCIPManager = new CIPManager();
+                }
+                return mCIPManager;
+            }
+        }
+
+        /// <summary>
         /// The application menu, with the recent-files list.
         /// </summary>
         public Autodesk.Catalyst.Components.Controls.Objects.ApplicationMenu ApplicationMenu
         {
             get { return mApplicationMenu; }
         }
+
+        /// <summary>
+        /// The quick access toolbar: the standard commands the plug-ins wire, and items beside them.
+        /// </summary>
+        public Autodesk.Catalyst.Components.Controls.Objects.QuickAccessToolBar QuickAccessToolBar
+        {
+            get { return mQuickAccessToolBar; }
+        }
+
+        /// <summary>
+        /// The toolbars a host shows besides the ribbon, set by that host; null when it shows none,
+        /// so that commands update only the quick access toolbar then.
+        /// </summary>
+        public Autodesk.Catalyst.Components.Interfaces.Controls.Objects.IToolBarManager ToolBarManager { get; set; }
 
         /// <summary>
         /// Keeps the file another start of the program handed over, under the cookie of the
