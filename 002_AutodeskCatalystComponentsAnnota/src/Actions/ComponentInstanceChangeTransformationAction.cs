@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using Autodesk.Catalyst.Components.Core.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Actions;
 using Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceTraits;
 using Autodesk.Catalyst.Components.Annotations.PlugIn;

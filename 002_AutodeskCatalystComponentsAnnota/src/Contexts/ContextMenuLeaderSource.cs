@@ -2,10 +2,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Contexts
 {
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Framework.Contexts;
-    using Autodesk.Catalyst.Components.Model.Samples.Extractors;
-    using Autodesk.Catalyst.Components.Model.Samples.Streams;
     using Autodesk.Catalyst.Components.Model.Objects;
-    using Autodesk.Catalyst.Components.Model.Publications.Assets;
 
     /// <summary>
     /// Context menu source chosen by the plug-in when the selection holds only leader types; it

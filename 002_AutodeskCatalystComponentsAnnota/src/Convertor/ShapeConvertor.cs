@@ -2,7 +2,6 @@ using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Model.Properties.PropertyValues;
 using Autodesk.Catalyst.Components.Profiles.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using System;

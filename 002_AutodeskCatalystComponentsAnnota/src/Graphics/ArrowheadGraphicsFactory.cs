@@ -1,5 +1,3 @@
-using Autodesk.Catalyst.Components.Model.Objects.Graphics;
-using Autodesk.Catalyst.Components.Model.Objects.Animations;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Display.Scene;
 using System;
@@ -7,7 +5,6 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Common;
-using Autodesk.Catalyst.Components.Display.Tessellation;
 using Autodesk.Catalyst.Components.Model.Graphics;
 using Autodesk.Catalyst.Components.Interfaces.Environments;
 using Autodesk.Catalyst.Components.Annotations.Objects;

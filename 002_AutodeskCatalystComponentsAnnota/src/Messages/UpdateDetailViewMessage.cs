@@ -6,7 +6,6 @@ using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Messages;
 using Autodesk.Catalyst.Components.Interfaces.Core;
-using Autodesk.Catalyst.Components.Core.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 
 

@@ -4,7 +4,6 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
-using Autodesk.Catalyst.Components.Model.Trait;
 using static Autodesk.Catalyst.Components.Annotations.Traits.TableAnnotationTraits;
 
 namespace Autodesk.Catalyst.Components.Annotations.Migrators

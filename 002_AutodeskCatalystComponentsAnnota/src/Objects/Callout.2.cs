@@ -10,29 +10,21 @@ using Autodesk.Catalyst.Components.Annotations.Interface;
 using static Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
 using Autodesk.Catalyst.Components.Annotations.Utility;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Core.Storage;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Events;
-using Autodesk.Catalyst.Components.Interfaces.Names.Events;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.States;
-using Autodesk.Catalyst.Components.Model.Navigation;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Utils;
 using Point3d = Autodesk.Catalyst.Components.Core.Math.Point3d;
-using Polyline = Autodesk.Catalyst.Components.Core.Math.Polyline;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
-using Autodesk.Catalyst.Components.Interfaces.Names.Storage;
 using AnnotationUtility = Autodesk.Catalyst.Components.Annotations.Utility.AnnotationUtility;
-using Autodesk.Catalyst.Components.Model.Edit;
 using Autodesk.Catalyst.Components.Annotations.Transactions;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Model.Attributes;
-using Autodesk.Catalyst.Components.Model.Snaps;
 
 namespace Autodesk.Catalyst.Components.Annotations.Objects
 {

@@ -9,17 +9,12 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Actions;
 using Autodesk.Catalyst.Components.Interfaces.Display;
-using Autodesk.Catalyst.Components.Interfaces.Server;
 using Autodesk.Catalyst.Components.Interfaces.States;
 using Autodesk.Catalyst.Components.Interfaces.Style;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Interfaces.Units;
 using Autodesk.Catalyst.Components.Model.Evaluators;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Model.Reader;
-using Autodesk.Catalyst.Components.Model.Undo;
-using Autodesk.Catalyst.Components.Model.Visitor;
 using Autodesk.Catalyst.Components.Annotations.Properties;
 
 using System;

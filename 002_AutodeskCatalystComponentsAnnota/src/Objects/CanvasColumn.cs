@@ -10,7 +10,6 @@ using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using static Autodesk.Catalyst.Components.Display.Geometry.Text;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Interfaces.Dependency;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;

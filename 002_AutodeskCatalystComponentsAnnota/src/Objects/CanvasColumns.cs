@@ -6,10 +6,7 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Annotations.Graphics;
 using Autodesk.Catalyst.Components.Interfaces.Display;
-using Autodesk.Catalyst.Components.Interfaces.Profiles;
-using Autodesk.Catalyst.Components.Model.CrossSection;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Model.DesignData;
 using Autodesk.Catalyst.Components.Profiles;
 
 namespace Autodesk.Catalyst.Components.Annotations.Objects

@@ -4,7 +4,6 @@ using System.Drawing;
 using Autodesk.Catalyst.Components.Annotations.Graphics;
 using Autodesk.Catalyst.Components.Annotations.Migrators;
 using static Autodesk.Catalyst.Components.Annotations.Traits.CanvasRowTraits;
-using Autodesk.Catalyst.Components.Core.CollectionExt;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Display;

@@ -8,7 +8,6 @@ using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Profiles.Objects;
-using Autodesk.Catalyst.Components.Profiles.Types;
 
 namespace Autodesk.Catalyst.Components.Annotations.Objects
 {

@@ -10,8 +10,6 @@ using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Model.Objects.Settings;
-using Autodesk.Catalyst.Components.Model.Utility;
 using A = Autodesk.Catalyst.Components.Model.Objects;
 using I = Autodesk.Catalyst.Components.Interfaces;
 using B = Autodesk.Catalyst.Components.Body.Objects;

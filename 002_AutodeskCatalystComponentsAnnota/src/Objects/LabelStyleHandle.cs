@@ -4,11 +4,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
     using Autodesk.Catalyst.Components.Interfaces.Core;
     using Autodesk.Catalyst.Components.Interfaces.Types;
     using Autodesk.Catalyst.Components.Model.Objects;
-    using Autodesk.Catalyst.Components.Interfaces.Types.AttributeTypes;
     using Autodesk.Catalyst.Components.Interfaces.Display;
-    using Autodesk.Catalyst.Components.Core.Display;
-    using Autodesk.Catalyst.Components.Core.ColorDisplay;
-    using Autodesk.Catalyst.Components.Core.Shapes;
 
     /// <summary>
     /// StyleHandle for a Label annotation.

@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Catalyst.Components.Core.Geometry;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Annotations.Events;
@@ -11,19 +10,15 @@ using Autodesk.Catalyst.Components.Interfaces.States;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Model.Planes;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
-using Autodesk.Catalyst.Components.Display.Converters;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Display.Graph;
 using Autodesk.Catalyst.Components.Annotations.Utility;
-using Autodesk.Catalyst.Components.Model.States;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Profiles;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
-using Autodesk.Catalyst.Components.Interfaces.Command;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Display.Events;
 

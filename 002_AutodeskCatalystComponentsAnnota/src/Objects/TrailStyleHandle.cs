@@ -1,12 +1,8 @@
 namespace Autodesk.Catalyst.Components.Annotations.Objects
 {
-    using Autodesk.Catalyst.Components.Core.ColorDisplay;
-    using Autodesk.Catalyst.Components.Core.Display;
     using Autodesk.Catalyst.Components.Core.Math;
-    using Autodesk.Catalyst.Components.Core.Shapes;
     using Autodesk.Catalyst.Components.Interfaces.Core;
     using Autodesk.Catalyst.Components.Interfaces.Display;
-    using Autodesk.Catalyst.Components.Interfaces.Display.Renderer;
     using Autodesk.Catalyst.Components.Interfaces.Storage;
     using Autodesk.Catalyst.Components.Interfaces.Types;
     using Autodesk.Catalyst.Components.Model.Objects;

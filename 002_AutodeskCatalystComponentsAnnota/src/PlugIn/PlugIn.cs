@@ -8,7 +8,6 @@ namespace Autodesk.Catalyst.Components.Annotations.PlugIn
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Framework.Contexts;
     using Autodesk.Catalyst.Components.Framework.Events;
-    using Autodesk.Catalyst.Components.Framework.Names;
     using Autodesk.Catalyst.Components.Framework.Objects;
     using Autodesk.Catalyst.Components.Interfaces.Actions;
     using Autodesk.Catalyst.Components.Interfaces.Core;
@@ -16,10 +15,7 @@ namespace Autodesk.Catalyst.Components.Annotations.PlugIn
     using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Components.Model.Properties;
-    using Autodesk.Catalyst.Components.Model.Publications.Objects;
-    using Autodesk.Catalyst.Components.Model.Samples.Stages;
     using Autodesk.Catalyst.Components.Model.Selections;
-    using Autodesk.Catalyst.Components.Shapes.Contexts;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -1,4 +1,3 @@
-using Autodesk.Catalyst.Components.Framework.Annotations;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 

@@ -1,6 +1,5 @@
 using System.Drawing;
 
-using Autodesk.Catalyst.Components.Framework.Annotations;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 

@@ -2,7 +2,6 @@ using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
-using Autodesk.Catalyst.Components.Interfaces.Persistence;
 using System;
 using System.Collections.Generic;
 using System.Linq;
