@@ -6,6 +6,7 @@ using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Framework;
 
 namespace Autodesk.Catalyst.Components.Model.Objects
 {
@@ -79,11 +80,28 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
-        /// A new document shows its model on a 3D sheet.
+        /// The sheet a new document shows its model on: a 3D sheet. Documents of a kind that shows
+        /// more make their own kind.
         /// </summary>
-        public override Sheet CreateSheet()
+        public virtual Sheet CreateSheet()
         {
             return new ModelSheet3D(this);
+        }
+
+        /// <summary>
+        /// A new document gets one sheet, which becomes the active one.
+        /// </summary>
+        protected override void OnInitializeNew()
+        {
+            AddSheet(CreateSheet());
+        }
+
+        /// <summary>
+        /// The model is shown in a model window.
+        /// </summary>
+        protected override Window CreateWindow(bool visible)
+        {
+            return new ModelWindow(Application, this, visible);
         }
 
         /// <summary>
@@ -185,30 +203,65 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         #region Storage
 
-        protected override void OnPreLoad()
+        /// <summary>
+        /// Called before the document is read; the document is opening until OnPostLoad.
+        /// </summary>
+        protected virtual void OnPreLoad()
         {
             mIsOpening = true;
-            base.OnPreLoad();
         }
 
-        protected override void OnPostLoad()
+        /// <summary>
+        /// Called once the document has been read.
+        /// </summary>
+        protected virtual void OnPostLoad()
         {
-            base.OnPostLoad();
             mIsOpening = false;
+        }
+
+        protected virtual void OnPreSave()
+        {
+        }
+
+        protected virtual void OnPostSave()
+        {
+        }
+
+        /// <summary>
+        /// Called around a translation into the document, and around an update of it from its
+        /// sources; kinds of documents set their trait systems up for it.
+        /// </summary>
+        protected virtual void OnBeginTranslation(TranslatorOptions translationOptions)
+        {
+        }
+
+        protected virtual void OnEndTranslation(TranslatorOptions translationOptions)
+        {
+        }
+
+        protected virtual void OnBeginUpdate()
+        {
+        }
+
+        protected virtual void OnEndUpdate()
+        {
         }
 
         public override void Save(IStorageContext context)
         {
+            OnPreSave();
             context.CurrentStream.PushBase("Document");
             base.Save(context);
             context.CurrentStream.PopBase();
 
             context.CurrentStream.SaveHandle("TableViews", mTableViews);
+            OnPostSave();
         }
 
         public override void Load(IStorageContext context)
         {
             ulong version = context.CurrentObject.StorageObjectVersion;
+            OnPreLoad();
             context.CurrentStream.PushBase("Document");
             base.Load(context);
             context.CurrentStream.PopBase();
@@ -217,6 +270,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             {
                 context.CurrentStream.LoadHandle("TableViews", out mTableViews);
             }
+            OnPostLoad();
         }
 
         #endregion
