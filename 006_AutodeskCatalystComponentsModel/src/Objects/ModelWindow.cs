@@ -1,0 +1,431 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Common;
+using Autodesk.Catalyst.Components.Display.Renderer;
+using Autodesk.Catalyst.Components.Display.Scene;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Framework;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
+using Autodesk.Catalyst.Components.Model.Events;
+
+namespace Autodesk.Catalyst.Components.Model.Objects
+{
+    /// <summary>
+    /// A window that shows a model document: it renders the active sheet's scene through the
+    /// sheet's active camera, draws the heads-up displays over it, picks what is under the mouse
+    /// and draws the scene into images.
+    /// </summary>
+    public class ModelWindow : Window
+    {
+        private Size mSize = new Size(800, 600);
+        private Renderer mRenderer;
+        private bool mRenderNeedsList = true;
+        private bool mStunningDraw = true;
+
+        public ModelWindow(Application application, ModelDocument document, bool bVisible)
+            : base(application, document, bVisible)
+        {
+            mRenderer = new Renderer(RendererType.eWindow);
+        }
+
+        #region Properties
+
+        public ModelDocument ModelDocument
+        {
+            get { return Document as ModelDocument; }
+        }
+
+        public Renderer Renderer
+        {
+            get { return mRenderer; }
+        }
+
+        /// <summary>
+        /// Whether the next render compiles the scene into a new display list.
+        /// </summary>
+        public bool RenderNeedsList
+        {
+            get { return mRenderNeedsList; }
+            set { mRenderNeedsList = value; }
+        }
+
+        public override Size Size
+        {
+            get { return mSize; }
+            set { mSize = value; }
+        }
+
+        private Camera ActiveCamera
+        {
+            get
+            {
+                ModelDocument document = ModelDocument;
+                ModelSheet sheet = document != null ? document.ActiveModelSheet : null;
+                return sheet != null ? sheet.ActiveCamera : null;
+            }
+        }
+
+        private Autodesk.Catalyst.Components.Display.Common.View View
+        {
+            get
+            {
+                ModelDocument document = ModelDocument;
+                ModelSheet sheet = document != null ? document.ActiveModelSheet : null;
+                return sheet != null && sheet.Scene != null ? sheet.Scene.View : null;
+            }
+        }
+
+        #endregion
+
+        #region Drawing
+
+        public void EnableStunningDraw()
+        {
+            mStunningDraw = true;
+        }
+
+        public void DisableStunningDraw()
+        {
+            mStunningDraw = false;
+        }
+
+        /// <summary>
+        /// Asks for a draw once the current message is done.
+        /// </summary>
+        public void DrawLater()
+        {
+            Document.DrawLater();
+        }
+
+        /// <summary>
+        /// The display list of what the heads-up displays of the window draw.
+        /// </summary>
+        public DisplayList GetDisplayListForHeadsUpDisplays()
+        {
+            ModelHeadsUpDisplayDrawContext context = new ModelHeadsUpDisplayDrawContext(this);
+            foreach (HeadsUpDisplay hud in HeadsUpDisplays)
+            {
+                if (hud.Visible)
+                {
+                    hud.Draw(context);
+                }
+            }
+            return context.DisplayList;
+        }
+
+        /// <summary>
+        /// Draws the scene as the window shows it into an image of the given size.
+        /// </summary>
+        public Bitmap DrawImage(Size size)
+        {
+            return DrawImage(size.Width, size.Height, DrawImageFlags.None);
+        }
+
+        private Bitmap Render(int width, int height, int dpi, DrawImageFlags flags)
+        {
+            if (width <= 0 || height <= 0)
+                return null;
+            DrawImageEventContext before = new DrawImageEventContext(Application, this, new Size(width, height), dpi, flags, EventContextTiming.Before);
+            PlugIn.gModelWindowEvents.FireDrawImage(before);
+            new WindowRenderRequest(this, false, mStunningDraw, false).Submit();
+            RenderImage image = mRenderer.CreateRenderImage(width, height);
+            Bitmap bitmap = image.ConvertToBitmap();
+            DrawImageEventContext after = new DrawImageEventContext(Application, this, new Size(width, height), dpi, flags, EventContextTiming.After);
+            PlugIn.gModelWindowEvents.FireDrawImage(after);
+            return bitmap;
+        }
+
+        #endregion
+
+        #region Geometry of the window
+
+        /// <summary>
+        /// The world point under a point of the window, on the plane through the camera's target.
+        /// </summary>
+        public Point3d DeviceToWorld(Point2d devicePoint)
+        {
+            Autodesk.Catalyst.Components.Display.Common.View view = View;
+            return view != null ? view.WindowToWorld(devicePoint) : Point3d.kOrigin;
+        }
+
+        /// <summary>
+        /// The ray from the eye through a point of the window.
+        /// </summary>
+        public Ray3d GetRayFromDevice(Point2d devicePoint)
+        {
+            return GetRayFromDevice(devicePoint, 0.0);
+        }
+
+        public Ray3d GetRayFromDevice(Point2d devicePoint, double tolerance)
+        {
+            Autodesk.Catalyst.Components.Display.Common.View view = View;
+            if (view == null)
+                return new Ray3d(Point3d.kOrigin, Vector3d.kAxisZ);
+            return view.GetPickRay((int)devicePoint.x, (int)devicePoint.y, tolerance);
+        }
+
+        /// <summary>
+        /// The ray from the eye through the world point, and the size of a pixel there.
+        /// </summary>
+        public Ray3d GetRayFromWorld(Point3d worldPoint, out double pixelLength)
+        {
+            Autodesk.Catalyst.Components.Display.Common.View view = View;
+            if (view == null)
+            {
+                pixelLength = 1.0;
+                return new Ray3d(worldPoint, Vector3d.kAxisZ);
+            }
+            pixelLength = view.GetPixelSize(worldPoint);
+            return new Ray3d(view.Position, worldPoint - view.Position);
+        }
+
+        /// <summary>
+        /// How many pixels a length in the world takes at a distance from the eye.
+        /// </summary>
+        public double GetDeviceSizeForWorldSize(double worldSize, double distance)
+        {
+            Autodesk.Catalyst.Components.Display.Common.View view = View;
+            double pixel = view != null ? view.GetPixelSize(distance) : 1.0;
+            return pixel > 0 ? worldSize / pixel : 0.0;
+        }
+
+        /// <summary>
+        /// How long in the world a number of pixels is at the start of the ray.
+        /// </summary>
+        public double GetWorldSizeForDeviceSize(Ray3d ray, double deviceSize)
+        {
+            Autodesk.Catalyst.Components.Display.Common.View view = View;
+            double pixel = view != null ? view.GetPixelSize(ray.origin) : 1.0;
+            return deviceSize * pixel;
+        }
+
+        /// <summary>
+        /// Hands the compiled scene of the active sheet to a consumer, such as an exporter of flat
+        /// images, as a render would draw it.
+        /// </summary>
+        public void PerformSceneProcess(ISceneConsumer consumer, bool biasSpeed, bool cameraOperating)
+        {
+            ModelDocument document = ModelDocument;
+            ModelSheet sheet = document != null ? document.ActiveModelSheet : null;
+            if (sheet == null || sheet.Scene == null)
+                return;
+            consumer.BeforeCompile(sheet.Scene);
+            DisplayList list = sheet.Scene.CompileDisplay(true);
+            consumer.BeginConsumption();
+            consumer.Consume(list);
+            consumer.EndConsumption();
+        }
+
+        #endregion
+
+        #region Window implementation
+
+        protected override void OnResize(EventTiming timing, Size size)
+        {
+            mSize = size;
+            Camera camera = ActiveCamera;
+            if (camera != null)
+            {
+                camera.BeginChange(false);
+                camera.WindowSize = size;
+                camera.EndChange();
+            }
+            Autodesk.Catalyst.Components.Display.Common.View view = View;
+            if (view != null)
+            {
+                view.Dimensions = size;
+            }
+        }
+
+        protected override void OnDraw(EventTiming timing)
+        {
+            if (ModelDocument == null || ModelDocument.ActiveModelSheet == null)
+                return;
+            new WindowRenderRequest(this, false, mStunningDraw, false).Submit();
+        }
+
+        protected override void OnPaint(EventTiming timing)
+        {
+            OnDraw(timing);
+        }
+
+        protected override Bitmap OnDrawImage(EventTiming timing, int width, int height, DrawImageFlags flags, Stack<IImageRenderComplete> restoreobjects)
+        {
+            return Render(width, height, RenderImage.gDefaultDPI, flags);
+        }
+
+        protected override Bitmap OnDrawImage(EventTiming timing, int width, int height, int dpi, DrawImageFlags flags, Stack<IImageRenderComplete> restoreobjects)
+        {
+            return Render(width, height, dpi, flags);
+        }
+
+        protected override IRenderImage OnDrawRenderImage(EventTiming timing, int width, int height, int dpi, DrawImageFlags flags, Stack<IImageRenderComplete> restoreobjects)
+        {
+            new WindowRenderRequest(this, false, mStunningDraw, false).Submit();
+            return mRenderer.CreateRenderImage(width, height);
+        }
+
+        protected override void OnRunAnalyses(int width, int height, Stack<IImageRenderComplete> restoreObjects)
+        {
+        }
+
+        protected override void OnClose(EventTiming timing)
+        {
+            if (mRenderer != null)
+            {
+                mRenderer.Dispose();
+                mRenderer = null;
+            }
+        }
+
+        protected override void OnInitializeVisualization(EventTiming timing)
+        {
+            if (mRenderer == null)
+            {
+                mRenderer = new Renderer(RendererType.eWindow);
+            }
+        }
+
+        protected override void OnDeinitializeVisualization(EventTiming timing)
+        {
+        }
+
+        /// <summary>
+        /// The nearest object of the scene under the mouse.
+        /// </summary>
+        protected override Selection OnSelect(WindowSelectionContext selectionContext)
+        {
+            ModelDocument document = ModelDocument;
+            ModelSheet sheet = document != null ? document.ActiveModelSheet : null;
+            if (sheet == null || sheet.Scene == null)
+                return null;
+            Point location = selectionContext.MouseContext.MouseEventArgs.Location;
+            PickList picks = sheet.Scene.Pick(location.X, location.Y, 3.0);
+            if (picks == null || picks.Count == 0)
+                return null;
+            return new Selection(selectionContext, picks.First.Value.PathedObjectFull);
+        }
+
+        /// <summary>
+        /// The objects of the scene inside the rectangle dragged with the mouse.
+        /// </summary>
+        protected override List<Selection> OnAreaSelect(AreaSelectionContext selectionContext)
+        {
+            List<Selection> selections = new List<Selection>();
+            ModelDocument document = ModelDocument;
+            ModelSheet sheet = document != null ? document.ActiveModelSheet : null;
+            if (sheet == null || sheet.Scene == null)
+                return selections;
+            Rectangle area = selectionContext.Rectangle;
+            for (int x = area.Left; x <= area.Right; x++)
+            {
+                for (int y = area.Top; y <= area.Bottom; y++)
+                {
+                    PickList picks = sheet.Scene.Pick(x, y, 0.0);
+                    if (picks == null)
+                        continue;
+                    foreach (PickItem pick in picks)
+                    {
+                        if (!selections.Exists(s => s.PathedObject.Equals(pick.PathedObjectFull)))
+                            selections.Add(new Selection(selectionContext, pick.PathedObjectFull));
+                    }
+                }
+            }
+            return selections;
+        }
+
+        protected override void OnInitializeComponent(EventTiming timing, Control control)
+        {
+        }
+
+        protected override ControlStyles OnEnabledControlStyles()
+        {
+            return ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.Opaque;
+        }
+
+        protected override ControlStyles OnDisabledControlStyles()
+        {
+            return ControlStyles.OptimizedDoubleBuffer;
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// A request to render a window. BeginSubmit prepares what is to be drawn on the main thread,
+    /// Process draws it; the requests it hands back to the main thread run once it is done. The
+    /// renderer here draws at once, so Submit does both in turn.
+    /// </summary>
+    public abstract class ModelRenderRequest
+    {
+        private Renderer mRenderer;
+        private bool mIsAborted;
+        private readonly List<MainThreadRequest> mMainRequests = new List<MainThreadRequest>();
+
+        protected ModelRenderRequest(Renderer renderer)
+        {
+            mRenderer = renderer;
+        }
+
+        public Renderer Renderer
+        {
+            get { return mRenderer; }
+        }
+
+        public bool IsAborted
+        {
+            get { return mIsAborted; }
+        }
+
+        public void Abort()
+        {
+            mIsAborted = true;
+        }
+
+        public abstract void BeginSubmit();
+
+        public abstract void Process();
+
+        /// <summary>
+        /// Prepares, renders and then runs the requests handed back to the main thread in order.
+        /// </summary>
+        public void Submit()
+        {
+            BeginSubmit();
+            Process();
+            foreach (MainThreadRequest request in mMainRequests)
+            {
+                request.Process();
+            }
+            mMainRequests.Clear();
+        }
+
+        /// <summary>
+        /// Hands a request back to the main thread; a waiting request runs at once.
+        /// </summary>
+        protected void SubmitMainRequest(MainThreadRequest request, bool wait)
+        {
+            if (wait)
+                request.Process();
+            else
+                mMainRequests.Add(request);
+        }
+    }
+
+    /// <summary>
+    /// Work a render request hands back to the thread of the window it renders.
+    /// </summary>
+    public abstract class MainThreadRequest
+    {
+        public abstract void Process();
+
+        /// <summary>
+        /// The window whose thread runs the request.
+        /// </summary>
+        public abstract IntPtr RequestHWND { get; }
+    }
+}
