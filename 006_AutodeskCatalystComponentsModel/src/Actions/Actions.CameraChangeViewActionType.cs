@@ -1,6 +1,7 @@
 using System;
 using Autodesk.Catalyst.Components.Interfaces.Actions;
 using Autodesk.Catalyst.Components.Interfaces.Names;
+using ActionTypes = Autodesk.Catalyst.Components.Interfaces.Names.ActionTypes;
 using ActionType = Autodesk.Catalyst.Components.Interfaces.Actions.ActionType;
 using Autodesk.Catalyst.Components.Model.Traits;
 

@@ -23,6 +23,14 @@ namespace Autodesk.Catalyst.Components.Model.Events
         {
         }
 
+        protected override void OnEnabled()
+        {
+        }
+
+        protected override void OnDisabled()
+        {
+        }
+
         public override string UniqueIdentifier
         {
             get { return kDispatcherId; }
@@ -80,7 +88,7 @@ namespace Autodesk.Catalyst.Components.Model.Events
         /// <summary>
         /// The name under which the event manager holds these events.
         /// </summary>
-        public const string COMPONENT = "Catalyst-Events-ComponentInstance";
+        public const string COMPONENT_INSTANCE_EVENT_SERVICE_NAME = "Catalyst-Events-ComponentInstance";
 
         private ComponentInstanceEventContextHandler mOnAdded;
         private ComponentInstanceEventContextHandler mOnRemoved;
@@ -95,9 +103,17 @@ namespace Autodesk.Catalyst.Components.Model.Events
         {
         }
 
+        protected override void OnEnabled()
+        {
+        }
+
+        protected override void OnDisabled()
+        {
+        }
+
         public override string UniqueIdentifier
         {
-            get { return COMPONENT; }
+            get { return COMPONENT_INSTANCE_EVENT_SERVICE_NAME; }
         }
 
         public event ComponentInstanceEventContextHandler OnComponentInstanceEventAdded
@@ -190,6 +206,14 @@ namespace Autodesk.Catalyst.Components.Model.Events
         {
         }
 
+        protected override void OnEnabled()
+        {
+        }
+
+        protected override void OnDisabled()
+        {
+        }
+
         public override string UniqueIdentifier
         {
             get { return "Catalyst-Events-PartsListEvents"; }
@@ -220,6 +244,14 @@ namespace Autodesk.Catalyst.Components.Model.Events
 
         public ImagesEvents(Application application)
             : base(application)
+        {
+        }
+
+        protected override void OnEnabled()
+        {
+        }
+
+        protected override void OnDisabled()
         {
         }
 
@@ -264,6 +296,14 @@ namespace Autodesk.Catalyst.Components.Model.Events
 
         public TableMasterEvents(Application application)
             : base(application)
+        {
+        }
+
+        protected override void OnEnabled()
+        {
+        }
+
+        protected override void OnDisabled()
         {
         }
 

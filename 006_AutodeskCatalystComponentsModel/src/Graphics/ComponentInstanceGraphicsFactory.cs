@@ -6,11 +6,12 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
     using Autodesk.Catalyst.Components.Display.Attributes;
     using Autodesk.Catalyst.Components.Display.Common;
     using Autodesk.Catalyst.Components.Display.Scene;
-    using Autodesk.Catalyst.Components.Framework.Objects.Application;
+    using static Autodesk.Catalyst.Components.Framework.Objects.Application;
     using Autodesk.Catalyst.Components.Interfaces.Core;
     using Autodesk.Catalyst.Components.Interfaces.Display;
     using Autodesk.Catalyst.Components.Model.Objects;
     using AttributeTypes = Autodesk.Catalyst.Components.Display.Attributes.Attribute.AttributeTypes;
+    using Attribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
 
     public class ComponentInstanceGraphicsFactory : BaseGraphicsFactory
     {

@@ -140,7 +140,7 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
                 matrix.makeIdentity();
                 // offset each point from the center, to its coorindates 
 
-                Vector3D center = image.Location.Center;
+                var center = image.Location.Center;
 
                 matrix.setTranslation(center);
 

@@ -271,19 +271,12 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
-        /// Writes the trait values the style can hold into the style.
+        /// Writes the annotation's look into a style made of it.
         /// </summary>
-        protected void InitializeStyle(Style style)
+        protected virtual void InitializeStyle(Style style)
         {
-            if (style == null)
-                return;
-            foreach (ITrait trait in Traits)
-            {
-                if (trait != null && style.HasAttribute(trait.Type))
-                {
-                    style.SetAttributeValue(trait);
-                }
-            }
+            // The values of the base annotation (visibility, place) are not held by styles; each
+            // kind of annotation writes its own after this.
         }
 
         /// <summary>
@@ -366,7 +359,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             if (GraphicsCache == null || GraphicsFactory == null)
                 return;
             TypedPathedObject<IDisplayNode, IDisplayNode> path = new TypedPathedObject<IDisplayNode, IDisplayNode>(this);
-            GraphicsFactory.Update(new DisplayNodeGraphicsFactoryUpdateRequest(path, flags, 0));
+            GraphicsFactory.Update(new DisplayNodeGraphicsFactoryUpdateRequest(path, flags));
         }
 
         #endregion

@@ -649,6 +649,20 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         #endregion
 
+        #region IActionOwner
+
+        public string DisplayName
+        {
+            get { return "Camera"; }
+        }
+
+        public Bitmap DisplayImage
+        {
+            get { return Autodesk.Catalyst.Components.Model.Properties.Resources.IconOrbit; }
+        }
+
+        #endregion
+
         #region ITraitOwner
 
         public virtual TraitSystem TraitSystem

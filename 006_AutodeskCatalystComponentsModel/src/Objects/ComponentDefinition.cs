@@ -6,6 +6,8 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
+using Autodesk.Catalyst.Components.Interfaces.Explode;
+using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Providers;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
@@ -19,7 +21,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     /// holds, and what is attached to it (annotations, dimensions, images, lights, section planes,
     /// a parts list). Instances place a definition; a definition may be placed many times.
     /// </summary>
-    public class ComponentDefinition : StorageObjectIdentified, IDisplayNode
+    public class ComponentDefinition : StorageObjectIdentified, IDisplayNode, IComponentDefinition
     {
         /// <summary>
         /// Client id of the appearance attribute that the definition's material puts on its node.
@@ -30,7 +32,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         private StorageObjectHandle<ModelDocument> mDocument;
         private string mName = string.Empty;
-        private string mType = ComponentDefinitionNames.Part;
+        private Guid mType = ComponentDefinitionNames.Part;
         private StorageObjectHandle<Bodies> mBodies;
         private StorageObjectHandle<ComponentInstances> mReferencedComponentInstances;
         private StorageObjectHandle<Annotations> mAnnotations;
@@ -41,8 +43,8 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         private StorageObjectHandle<PartsList> mPartsList;
         private StorageObjectHandle<Material> mMaterial;
         private StorageObjectHandle<ProteinMaterial> mProteinMaterial;
-        private MaterialResolution mMaterialResolution = MaterialResolution.One;
-        private ProteinMaterialResolution mProteinMaterialResolution = ProteinMaterialResolution.One;
+        private MaterialResolution mMaterialResolution = MaterialResolution.UseLocalMaterial;
+        private ProteinMaterialResolution mProteinMaterialResolution = ProteinMaterialResolution.UseLocalMaterial;
         private Matrix3d mScalingTransform = Matrix3d.Identity;
         private PropertySets mPropertySets;
         private StorageObjectHandle<ProviderInformation> mProviderInformation;
@@ -103,7 +105,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         /// Whether the definition is a part or an assembly, one of the names of
         /// Interfaces.Names.ComponentDefinitions.
         /// </summary>
-        public string Type
+        public Guid Type
         {
             get { return mType; }
             set { mType = value; }
@@ -260,6 +262,20 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             }
         }
 
+        IDocument IComponentDefinition.Document
+        {
+            get { return Document; }
+        }
+
+        /// <summary>
+        /// How the definition's instances are spread out in an exploded view; a plain definition
+        /// has no explosion of its own.
+        /// </summary>
+        public virtual IExplode Explode
+        {
+            get { return null; }
+        }
+
         #endregion
 
         #region Methods
@@ -270,7 +286,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         /// </summary>
         public Material CreateMaterial()
         {
-            return new Material(_StorageProvider);
+            return new Material(Document.Materials);
         }
 
         /// <summary>
@@ -282,7 +298,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             if (factory == null)
                 return;
             TypedPathedObject<IDisplayNode, IDisplayNode> path = new TypedPathedObject<IDisplayNode, IDisplayNode>(this);
-            factory.Update(new DisplayNodeGraphicsFactoryUpdateRequest(path, UpdateFlags.UpdateAll, 0));
+            factory.Update(new DisplayNodeGraphicsFactoryUpdateRequest(path, UpdateFlags.UpdateAll));
         }
 
         /// <summary>
@@ -303,11 +319,11 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             {
                 foreach (Autodesk.Catalyst.Components.Body.Objects.Body body in bodies)
                 {
-                    foreach (Mesh mesh in body.Meshes)
+                    foreach (Mesh mesh in body.MeshAndFaceEnumerator)
                     {
-                        foreach (Point3d point in mesh.Points)
+                        foreach (Point3f point in mesh.Payload.Coordinates)
                         {
-                            block.Extend(transform * point);
+                            block.orthoExtend(transform.transform((Point3d)point));
                         }
                     }
                 }
@@ -348,7 +364,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
             context.CurrentStream.SaveHandle("Document", mDocument);
             context.CurrentStream.SaveString("Name", mName);
-            context.CurrentStream.SaveString("Type", mType);
+            context.CurrentStream.SaveGuid("Type", mType);
             context.CurrentStream.SaveHandle("Bodies", mBodies);
             context.CurrentStream.SaveHandle("ReferencedComponentInstances", mReferencedComponentInstances);
             context.CurrentStream.SaveHandle("Annotations", mAnnotations);
@@ -379,7 +395,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 int materialResolution, proteinMaterialResolution;
                 context.CurrentStream.LoadHandle("Document", out mDocument);
                 context.CurrentStream.LoadString("Name", out mName);
-                context.CurrentStream.LoadString("Type", out mType);
+                context.CurrentStream.LoadGuid("Type", out mType);
                 context.CurrentStream.LoadHandle("Bodies", out mBodies);
                 context.CurrentStream.LoadHandle("ReferencedComponentInstances", out mReferencedComponentInstances);
                 context.CurrentStream.LoadHandle("Annotations", out mAnnotations);

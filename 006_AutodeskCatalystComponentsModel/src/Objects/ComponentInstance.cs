@@ -7,6 +7,7 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
+using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
@@ -78,7 +79,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     /// an occurrence may carry its own values (visibility, transform, material...) that snapshots
     /// change without touching the instance itself.
     /// </summary>
-    public class ComponentInstance : StorageObjectIdentified, IDisplayNode
+    public class ComponentInstance : StorageObjectIdentified, IDisplayNode, ITraitOwner, IComponentInstance
     {
         /// <summary>
         /// The name of the transform of an occurrence to world space.
@@ -97,12 +98,13 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         private float mOpacity = 1.0f;
         private StorageObjectHandle<Material> mMaterial;
         private StorageObjectHandle<ProteinMaterial> mProteinMaterial;
-        private MaterialResolution mMaterialResolution = MaterialResolution.One;
-        private ProteinMaterialResolution mProteinMaterialResolution = ProteinMaterialResolution.One;
+        private MaterialResolution mMaterialResolution = MaterialResolution.UseLocalMaterial;
+        private ProteinMaterialResolution mProteinMaterialResolution = ProteinMaterialResolution.UseLocalMaterial;
         private SourceFileState mSourceFileState = SourceFileState.UNKNOWN;
         private bool mIsPositioning;
         private PropertySets mPropertySets;
         private StorageObjectHandle<IStorageObject> mGraphicsCache;
+        private TraitDictionary mTraits;
 
         #endregion
 
@@ -423,7 +425,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         /// </summary>
         public Material CreateMaterial()
         {
-            return new Material(_StorageProvider);
+            return new Material(Document.Materials);
         }
 
         private Matrix3d GetParentToWorldTransform(PathedObject path, bool withOccurrences)
@@ -518,6 +520,47 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             if (events == null)
                 return;
             fire(events)(new ComponentInstanceEventContext(Application, this, Document, this));
+        }
+
+        #endregion
+
+        #region ITraitOwner, IComponentInstance
+
+        public virtual TraitSystem TraitSystem
+        {
+            get { return TraitSystem.GetTraitSystem(this); }
+        }
+
+        /// <summary>
+        /// The traits of the instance itself; those of its occurrences belong to the occurrences.
+        /// </summary>
+        public virtual TraitDictionary Traits
+        {
+            get
+            {
+                if (mTraits == null)
+                    mTraits = new TraitDictionary(this);
+                return mTraits;
+            }
+        }
+
+        void ITraitOwner.OnTraitChanged(TraitChangedContext context)
+        {
+            if (context.Timing == ValueChangedTiming.After)
+            {
+                FireEvent(e => e.FireComponentInstanceTransformChanged);
+            }
+        }
+
+        IComponentDefinition IComponentInstance.ComponentDefinition
+        {
+            get { return Child; }
+        }
+
+        Matrix3d IComponentInstance.Transformation
+        {
+            get { return ChildToParentTransform; }
+            set { ChildToParentTransform = value; }
         }
 
         #endregion

@@ -155,6 +155,14 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
+        /// The scene path of an occurrence.
+        /// </summary>
+        public static PathedObject ConvertOccurrenceToComponentScenePath(ComponentInstanceOccurrence occurrence)
+        {
+            return ConvertOccurrenceToComponentScenePath(occurrence != null ? occurrence.Path : null);
+        }
+
+        /// <summary>
         /// The path of scene graph nodes that shows the objects of the scene path: the graphics of
         /// each object that has any.
         /// </summary>
@@ -213,16 +221,19 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
-        /// Shows the bodies of the occurrence at the path again: removes the bodies it was given in
-        /// place of its own.
+        /// Makes the occurrence at the path show the given bodies; bodies equal to those of the
+        /// instance's definition remove the occurrence's own.
         /// </summary>
-        public static void ShowBodies(ComponentInstance instance, PathedObject path)
+        public static void ShowBodies(Bodies bodies, PathedObject path)
         {
             ComponentInstanceOccurrence occurrence;
-            if (instance != null && IsCIO(path, out occurrence))
-            {
+            if (!IsCIO(path, out occurrence))
+                return;
+            ComponentInstance instance = occurrence.ComponentInstance;
+            if (instance == null || bodies == null || bodies == instance.OriginalBodies)
                 occurrence.RemoveValue(ComponentInstanceTraitName.Bodies);
-            }
+            else
+                occurrence.SetValue(ComponentInstanceTraitName.Bodies, bodies);
         }
 
         #endregion

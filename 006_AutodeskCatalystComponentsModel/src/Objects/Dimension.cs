@@ -33,6 +33,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     using Autodesk.Catalyst.Components.Model.Traits.DimensionTraits;
 
     using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+    using PlugIn = Autodesk.Catalyst.Components.Model.PlugIn;
 
     /// <summary>
     /// Base for measurement annotations owned by a component definition. Subclasses supply the

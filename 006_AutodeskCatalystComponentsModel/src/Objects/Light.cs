@@ -50,6 +50,41 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         {
         }
 
+        /// <summary>
+        /// A light of a lighting mode, which belongs to no collection of lights.
+        /// </summary>
+        public Light(IStorageProvider provider) : base(provider)
+        {
+        }
+
+        /// <summary>
+        /// The kinds of lights, as a lighting mode names them.
+        /// </summary>
+        public enum TypeEnum : short
+        {
+            Directional = LightType.Directional,
+            Point = LightType.Point,
+            Spot = LightType.Spot
+        }
+
+        public TypeEnum Type
+        {
+            get { return (TypeEnum)mLightType; }
+            set { mLightType = (LightType)value; }
+        }
+
+        public bool Shadow
+        {
+            get { return mbShadow; }
+            set { mbShadow = value; }
+        }
+
+        public double ShadowAmount
+        {
+            get { return mfShadowAmount; }
+            set { mfShadowAmount = value; }
+        }
+
         #region Properties
 
         public string Name

@@ -297,6 +297,11 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             }
         }
 
+        TraitSystem ITraitOwner.TraitSystem
+        {
+            get { return TraitSystem; }
+        }
+
         void ITraitOwner.OnTraitChanged(TraitChangedContext context)
         {
         }

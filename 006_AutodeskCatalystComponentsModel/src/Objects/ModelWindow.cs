@@ -8,9 +8,12 @@ using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Renderer;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
+using Autodesk.Catalyst.Components.Interfaces.UI;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Model.Events;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 namespace Autodesk.Catalyst.Components.Model.Objects
 {
@@ -199,7 +202,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public double GetWorldSizeForDeviceSize(Ray3d ray, double deviceSize)
         {
             Autodesk.Catalyst.Components.Display.Common.View view = View;
-            double pixel = view != null ? view.GetPixelSize(ray.origin) : 1.0;
+            double pixel = view != null ? view.GetPixelSize(ray.pointOnLine) : 1.0;
             return deviceSize * pixel;
         }
 
@@ -320,7 +323,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             ModelSheet sheet = document != null ? document.ActiveModelSheet : null;
             if (sheet == null || sheet.Scene == null)
                 return selections;
-            Rectangle area = selectionContext.Rectangle;
+            Point start = selectionContext.InitialPointMouseContext.MouseEventArgs.Location;
+            Point end = selectionContext.TerminationPointMouseContext.MouseEventArgs.Location;
+            Rectangle area = Rectangle.FromLTRB(Math.Min(start.X, end.X), Math.Min(start.Y, end.Y), Math.Max(start.X, end.X), Math.Max(start.Y, end.Y));
             for (int x = area.Left; x <= area.Right; x++)
             {
                 for (int y = area.Top; y <= area.Bottom; y++)

@@ -71,7 +71,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     public class PartsListComponentItem : PartsListItem
     {
         private Set<TypedPathedStorageObject<ComponentDefinition>> mPaths;
-        private Image mImage;
+        private System.Drawing.Image mImage;
 
         public PartsListComponentItem(IRegisteredTypeActivationContext context)
             : base(context)
@@ -113,7 +113,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         /// A picture of the part, drawn by UpdateImage; null until then or when there is no
         /// window to draw in.
         /// </summary>
-        public Image Image
+        public System.Drawing.Image Image
         {
             get { return mImage; }
         }

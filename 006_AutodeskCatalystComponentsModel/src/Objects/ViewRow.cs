@@ -427,7 +427,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     public class PropertyChangeData
     {
         public PropertyChangeData(TableView tableView, int rowID, int columnID, ComponentDefinition componentDefinition,
-            ComponentInstance componentInstance, string propertyName, string newValue, string oldValue)
+            ComponentInstance componentInstance, string propertyName, object newValue, object oldValue)
         {
             TableView = tableView;
             RowID = rowID;
@@ -445,8 +445,8 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public ComponentDefinition ComponentDefinition { get; private set; }
         public ComponentInstance ComponentInstance { get; private set; }
         public string PropertyName { get; private set; }
-        public string NewValue { get; private set; }
-        public string OldValue { get; private set; }
+        public object NewValue { get; private set; }
+        public object OldValue { get; private set; }
     }
 
     /// <summary>

@@ -6,7 +6,6 @@ using Autodesk.Catalyst.Components.Framework.Application;
 using Autodesk.Catalyst.Components.Framework.Commands;
 using Autodesk.Catalyst.Components.Framework.PlugIn.CompoundFile;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Objects.RenderRequest;
 using Autodesk.Catalyst.Components.Framework.Prompters;
 using Autodesk.Catalyst.Components.Framework.PlugIn.IOSupport;
 using Autodesk.Catalyst.Components.Model.Events;
@@ -128,9 +127,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 CameraSettings ret = null;
                 if ((null != this.mWindow) && (null != this.mWindow.Document) && (null != this.mWindow.Document.Settings))
                 {
-                    if (this.mWindow.Document.Settings.Contains(CameraSettings.UniqueIdentifier))
+                    if (this.mWindow.Document.Settings.Contains(Interfaces.Names.Settings.CameraSettings.UniqueIdentifier))
                     {
-                        ret = this.mWindow.Document.Settings[CameraSettings.UniqueIdentifier] as CameraSettings;
+                        ret = this.mWindow.Document.Settings[Interfaces.Names.Settings.CameraSettings.UniqueIdentifier] as CameraSettings;
                     }
                 }
                 return ret;

@@ -56,7 +56,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         /// </summary>
         public virtual string ToString(int precision)
         {
-            return GetType().Name + " " + mText + " " + mOrigin.ToString(precision);
+            return GetType().Name + " " + mText + " " + mOrigin.ToString();
         }
 
         public override void Save(IStorageContext context)

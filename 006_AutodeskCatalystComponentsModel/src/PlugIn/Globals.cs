@@ -17,6 +17,17 @@ namespace Autodesk.Catalyst.Components.Model
                 public static Guid Default = new Guid("{6A1D3C52-0F64-4B7E-9C1A-3E58B0D27F41}");
             }
 
+            /// <summary>
+            /// Event objects of this assembly, under the names the event manager holds them by.
+            /// </summary>
+            public class RegisteredEvents
+            {
+                public class TableViewEvents
+                {
+                    public const string UniqueId = "Catalyst-Events-TableView";
+                }
+            }
+
             public class RegisteredTypes
             {
                 public const string EvaluatorsComponentDefinitionAbsolutePositionEvaluator = "{F8C902CD-5BE6-5B29-9D46-009664E3C61A}";
@@ -59,7 +70,9 @@ namespace Autodesk.Catalyst.Components.Model
                 public const string ViewColumn = "{B74CBE51-A06E-504A-8017-F2811BE067ED}";
                 public const string ViewRow = "{174EDF49-F022-547E-83D5-3BA8680208FD}";
                 public const string VisualizationSettings = "{E6BD5034-F9E8-51C4-83B4-6EF014B7B98C}";
+                public const string WorkAxis = "{13CEDD5A-4C90-502E-9166-089238DE3EBF}";
                 public const string WorkPoint = "{BC85875E-CD18-5702-BED1-B5DF322E7258}";
+                public const string ObjectsModelGeometriesSymbol2d = "{9513E044-6937-5FD9-BD4C-A78F24FC53B5}";
                 public const string HomeViewSettings = "{64EDED17-6214-57C2-8D8B-374EAF256B17}";
                 public const string TraitsAnnotationPlaneTraitsVisibilityTrait = "{1A077305-AE63-5BB0-9D0C-FBFF432F973F}";
                 public const string TraitsCameraTraitsFarTrait = "{5901769B-1988-5028-85F9-48688FDF9465}";
@@ -110,6 +123,95 @@ namespace Autodesk.Catalyst.Components.Model
 
             public class RegisteredTypeVersions
             {
+                public const ulong EvaluatorsComponentDefinitionAbsolutePositionEvaluator = 0;
+                public const ulong Annotations = 2;
+                public const ulong Camera = 0;
+                public const ulong CameraSettings = 0;
+                public const ulong Cameras = 0;
+                public const ulong CloudLightingMode = 0;
+                public const ulong ComponentDefinition = 0;
+                public const ulong ComponentDefinitionObjectId = 0;
+                public const ulong ComponentInstance = 0;
+                public const ulong ComponentInstanceOccurrence = 0;
+                public const ulong ComponentInstances = 0;
+                public const ulong DataColumn = 0;
+                public const ulong DataRow = 0;
+                public const ulong DimensionText = 0;
+                public const ulong Dimensions = 1;
+                public const ulong Grid = 0;
+                public const ulong HeadlightLightingMode = 0;
+                public const ulong Image = 2;
+                public const ulong Images = 0;
+                public const ulong Light = 1;
+                public const ulong Lights = 1;
+                public const ulong ModelBlock = 0;
+                public const ulong ModelDocument = 0;
+                public const ulong ModelSheet2D = 2;
+                public const ulong ModelSheet3D = 2;
+                public const ulong PartsList = 0;
+                public const ulong PartsListComponentItem = 0;
+                public const ulong PartsListItems = 0;
+                public const ulong SectionGroup = 1;
+                public const ulong SectionPlane = 1;
+                public const ulong SectionPlanes = 0;
+                public const ulong SunLightingMode = 0;
+                public const ulong Symbol2dCollection = 0;
+                public const ulong TableMaster = 0;
+                public const ulong TableView = 1;
+                public const ulong TableViews = 0;
+                public const ulong ViewCell = 0;
+                public const ulong ViewColumn = 0;
+                public const ulong ViewRow = 0;
+                public const ulong VisualizationSettings = 0;
+                public const ulong WorkAxis = 0;
+                public const ulong WorkPoint = 0;
+                public const ulong ObjectsModelGeometriesSymbol2d = 0;
+                public const ulong HomeViewSettings = 0;
+                public const ulong TraitsAnnotationPlaneTraitsVisibilityTrait = 0;
+                public const ulong TraitsCameraTraitsFarTrait = 0;
+                public const ulong TraitsCameraTraitsHeightTrait = 0;
+                public const ulong TraitsCameraTraitsNearTrait = 0;
+                public const ulong TraitsCameraTraitsPositionTrait = 0;
+                public const ulong TraitsCameraTraitsProjectionTrait = 0;
+                public const ulong TraitsCameraTraitsTargetTrait = 0;
+                public const ulong TraitsCameraTraitsUpTrait = 0;
+                public const ulong TraitsCameraTraitsWidthTrait = 0;
+                public const ulong TraitsComponentInstanceOccurrenceTraitsMaterialResolutionTrait = 0;
+                public const ulong TraitsComponentInstanceOccurrenceTraitsMaterialTrait = 0;
+                public const ulong TraitsComponentInstanceOccurrenceTraitsOccurrenceTransformationTrait = 0;
+                public const ulong TraitsComponentInstanceOccurrenceTraitsOpacityTrait = 0;
+                public const ulong TraitsComponentInstanceOccurrenceTraitsProteinMaterialTrait = 0;
+                public const ulong TraitsComponentInstanceOccurrenceTraitsRenderingStyleTrait = 0;
+                public const ulong TraitsComponentInstanceOccurrenceTraitsTrailVisibleTrait = 0;
+                public const ulong TraitsComponentInstanceOccurrenceTraitsVisibleTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsEnabledTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsGroundedTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsHatchingStyleTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsMaterialResolutionTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsMaterialTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsOpacityTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsProteinMaterialTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsRenderingStyleHandleTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsRenderingStyleTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsScalingTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsSuppressedTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsTrailOffsetTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsTrailPointsTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsTrailVisibleTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsTransformationTrait = 0;
+                public const ulong TraitsComponentInstanceTraitsVisibleTrait = 0;
+                public const ulong TraitsModelSheet3DTraitsBackgroundTrait = 0;
+                public const ulong TraitsModelSheet3DTraitsDisplayModeTrait = 0;
+                public const ulong TraitsModelSheet3DTraitsFloorReflectionTrait = 0;
+                public const ulong TraitsModelSheet3DTraitsGroundShadowTrait = 0;
+                public const ulong TraitsModelSheet3DTraitsIsolatedObjectsTrait = 0;
+                public const ulong TraitsModelSheet3DTraitsLightingModeTrait = 0;
+                public const ulong TraitsSectionPlaneTraitsCapMaterialTrait = 0;
+                public const ulong TraitsSectionPlaneTraitsFlippedTrait = 0;
+                public const ulong TraitsSectionPlaneTraitsNormalTrait = 0;
+                public const ulong TraitsSectionPlaneTraitsPositionTrait = 0;
+                public const ulong TraitsSectionPlaneTraitsUnitedTrait = 0;
+                public const ulong TraitsSectionPlaneTraitsVisibilityTrait = 0;
                 public const ulong EvaluatorsComponentDefinitionAbsolutePositionEvaluator = 0;
                 public const ulong Annotations = 2;
                 public const ulong Camera = 0;

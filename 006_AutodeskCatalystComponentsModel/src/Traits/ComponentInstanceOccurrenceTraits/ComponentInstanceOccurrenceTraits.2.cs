@@ -66,8 +66,8 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
                 return;
             }
 
-            Adorners.Adorners.RenderingStyleAdorner newAdorner = null;
-            var adorners = Adorners.Services.AdornerService.Instance;
+            Components.Adorners.Adorners.RenderingStyleAdorner newAdorner = null;
+            var adorners = Components.Adorners.Services.AdornerService.Instance;
             // No adorner is made without an adorner service, a handle, a style, or when the
             // classification is Empty; the payload is then null and nothing is added to the
             // document.
@@ -78,7 +78,7 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
             {
                 // The as cast turns an adorner of any other type into null, so only
                 // RenderingStyleAdorner instances are ever stored as payloads.
-                newAdorner = adorners.CreateAdornerFromRenderingStyle(handleTrait.Value.Style, convertedPath) as Adorners.Adorners.RenderingStyleAdorner;
+                newAdorner = adorners.CreateAdornerFromRenderingStyle(handleTrait.Value.Style, convertedPath) as Components.Adorners.Adorners.RenderingStyleAdorner;
             }
             if (newAdorner != null)
             {
@@ -109,7 +109,7 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
             ComponentInstanceOccurrence;
             if (occurrence == null)
                 return;
-            Adorners.Adorners.RenderingStyleAdorner oldAdorner = originalPayload as Adorners.Adorners.RenderingStyleAdorner;
+            Components.Adorners.Adorners.RenderingStyleAdorner oldAdorner = originalPayload as Components.Adorners.Adorners.RenderingStyleAdorner;
 
             // We cannot get the document to retrieve its adorners from the new trait as it is the same
             // object of the trait that holds the old payload, so we retrieve them from the old trait
@@ -155,8 +155,8 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
                 return;
             }
 
-            Adorners.Adorners.RenderingStyleAdorner newAdorner = null;
-            var adorners = Adorners.Services.AdornerService.Instance;
+            Components.Adorners.Adorners.RenderingStyleAdorner newAdorner = null;
+            var adorners = Components.Adorners.Services.AdornerService.Instance;
             // Same conditions as in CreatePayload; when they fail, newPayload ends up null and the
             // occurrence has no rendering style adorner.
             if (adorners != null &&
@@ -164,7 +164,7 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
                  handleTrait.Value.Style != null &&
                  handleTrait.Value.Classification != Framework.Objects.StyleClassification.Empty)
             {
-                newAdorner = adorners.CreateAdornerFromRenderingStyle(handleTrait.Value.Style, convertedPath) as Adorners.Adorners.RenderingStyleAdorner;
+                newAdorner = adorners.CreateAdornerFromRenderingStyle(handleTrait.Value.Style, convertedPath) as Components.Adorners.Adorners.RenderingStyleAdorner;
             }
             if (newAdorner != null)
             {
@@ -193,7 +193,7 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
             }
             if (document == null)
                 return;
-            Adorners.Adorners.RenderingStyleAdorner originalAdorner = originalPayload as Adorners.Adorners.RenderingStyleAdorner;
+            Components.Adorners.Adorners.RenderingStyleAdorner originalAdorner = originalPayload as Components.Adorners.Adorners.RenderingStyleAdorner;
             if (originalAdorner != null)
             {
                 document.Adorners.Remove(originalAdorner);
@@ -413,10 +413,10 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
 
             // Unlike the rendering style case, no service or classification is checked; any
             // non-null hatching value produces an adorner.
-            Adorners.Adorners.HatchingStyleAdorner newAdorner = null;
+            Components.Adorners.Adorners.HatchingStyleAdorner newAdorner = null;
             if (null != hatchingTrait.Value)
             {
-                newAdorner = new Adorners.Adorners.HatchingStyleAdorner(convertedPath, hatchingTrait.Value);
+                newAdorner = new Components.Adorners.Adorners.HatchingStyleAdorner(convertedPath, hatchingTrait.Value);
             }
             if (null != newAdorner)
             {
@@ -444,7 +444,7 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
             ComponentInstanceOccurrence;
             if (occurrence == null)
                 return;
-            Adorners.Adorners.HatchingStyleAdorner oldAdorner = originalPayload as Adorners.Adorners.HatchingStyleAdorner;
+            Components.Adorners.Adorners.HatchingStyleAdorner oldAdorner = originalPayload as Components.Adorners.Adorners.HatchingStyleAdorner;
 
             // We cannot get the document to retrieve its adorners from the new trait as it is the same
             // object of the trait that holds the old payload, so we retrieve them from the old trait
@@ -485,10 +485,10 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
                 return;
             }
 
-            Adorners.Adorners.HatchingStyleAdorner newAdorner = null;
+            Components.Adorners.Adorners.HatchingStyleAdorner newAdorner = null;
             if (null != hatchingTrait.Value)
             {
-                newAdorner = new Adorners.Adorners.HatchingStyleAdorner(convertedPath, hatchingTrait.Value);
+                newAdorner = new Components.Adorners.Adorners.HatchingStyleAdorner(convertedPath, hatchingTrait.Value);
             }
             if (null != newAdorner)
             {
@@ -516,7 +516,7 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
             }
             if (document == null)
                 return;
-            Adorners.Adorners.HatchingStyleAdorner originalAdorner = originalPayload as Adorners.Adorners.HatchingStyleAdorner;
+            Components.Adorners.Adorners.HatchingStyleAdorner originalAdorner = originalPayload as Components.Adorners.Adorners.HatchingStyleAdorner;
             if (originalAdorner != null)
             {
                 document.Adorners.Remove(originalAdorner);
