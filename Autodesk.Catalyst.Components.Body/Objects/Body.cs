@@ -97,6 +97,41 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     }
 
     /// <summary>
+    /// A list of the parts of a body that is shown as one node of its own.
+    /// </summary>
+    public class BodyPartList<T> : List<T>, IDisplayNode
+    {
+        private IStorageObject mGraphicsCache;
+
+        public IStorageObject GraphicsCache
+        {
+            get { return mGraphicsCache; }
+            set { mGraphicsCache = value; }
+        }
+
+        public IDisplayNodeGraphicsFactory GraphicsFactory
+        {
+            get { return null; }
+        }
+    }
+
+    public class Meshes : BodyPartList<Mesh>
+    {
+    }
+
+    public class Faces : BodyPartList<Face>
+    {
+    }
+
+    public class Edges : BodyPartList<Edge>
+    {
+    }
+
+    public class Lines : BodyPartList<Line>
+    {
+    }
+
+    /// <summary>
     /// A body: its points and normals (payloads), the triangle meshes drawn from them, the faces
     /// and edges of its boundary, and its lines.
     /// </summary>
@@ -104,10 +139,10 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     {
         private Bodies mOwner;
         private List<Payload> mPayloads = new List<Payload>();
-        private List<Mesh> mMeshes = new List<Mesh>();
-        private List<Face> mFaces = new List<Face>();
-        private List<Edge> mEdges = new List<Edge>();
-        private List<Line> mLines = new List<Line>();
+        private Meshes mMeshes = new Meshes();
+        private Faces mFaces = new Faces();
+        private Edges mEdges = new Edges();
+        private Lines mLines = new Lines();
 
         public Body(IRegisteredTypeActivationContext context)
             : base(context)
@@ -134,22 +169,22 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             get { return mPayloads; }
         }
 
-        public List<Mesh> Meshes
+        public Meshes Meshes
         {
             get { return mMeshes; }
         }
 
-        public List<Face> Faces
+        public Faces Faces
         {
             get { return mFaces; }
         }
 
-        public List<Edge> Edges
+        public Edges Edges
         {
             get { return mEdges; }
         }
 
-        public List<Line> Lines
+        public Lines Lines
         {
             get { return mLines; }
         }
@@ -190,7 +225,7 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         public void Coalesce()
         {
             Dictionary<Payload, Mesh> byPayload = new Dictionary<Payload, Mesh>();
-            List<Mesh> coalesced = new List<Mesh>();
+            Meshes coalesced = new Meshes();
             foreach (Mesh mesh in mMeshes)
             {
                 Mesh target;
@@ -233,10 +268,10 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             context.CurrentStream.PopBase();
 
             context.CurrentStream.SaveList("Payloads", mPayloads);
-            context.CurrentStream.SaveList("Meshes", mMeshes);
-            context.CurrentStream.SaveList("Faces", mFaces);
-            context.CurrentStream.SaveList("Edges", mEdges);
-            context.CurrentStream.SaveList("Lines", mLines);
+            context.CurrentStream.SaveList<Mesh>("Meshes", mMeshes);
+            context.CurrentStream.SaveList<Face>("Faces", mFaces);
+            context.CurrentStream.SaveList<Edge>("Edges", mEdges);
+            context.CurrentStream.SaveList<Line>("Lines", mLines);
         }
 
         public override void Load(IStorageContext context)
@@ -249,10 +284,22 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             if (version == 0)
             {
                 context.CurrentStream.LoadList("Payloads", out mPayloads);
-                context.CurrentStream.LoadList("Meshes", out mMeshes);
-                context.CurrentStream.LoadList("Faces", out mFaces);
-                context.CurrentStream.LoadList("Edges", out mEdges);
-                context.CurrentStream.LoadList("Lines", out mLines);
+                List<Mesh> meshes;
+                context.CurrentStream.LoadList("Meshes", out meshes);
+                mMeshes = new Meshes();
+                if (meshes != null) mMeshes.AddRange(meshes);
+                List<Face> faces;
+                context.CurrentStream.LoadList("Faces", out faces);
+                mFaces = new Faces();
+                if (faces != null) mFaces.AddRange(faces);
+                List<Edge> edges;
+                context.CurrentStream.LoadList("Edges", out edges);
+                mEdges = new Edges();
+                if (edges != null) mEdges.AddRange(edges);
+                List<Line> lines;
+                context.CurrentStream.LoadList("Lines", out lines);
+                mLines = new Lines();
+                if (lines != null) mLines.AddRange(lines);
             }
         }
     }
@@ -425,11 +472,11 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     /// </summary>
     public class Face : Mesh
     {
-        private static int sNextFaceId = 1;
+        private static uint sNextFaceId = 1;
 
         private Surface mSurface;
-        private List<Edge> mEdges = new List<Edge>();
-        private int mFaceId;
+        private Edges mEdges = new Edges();
+        private uint mFaceId;
 
         public Face(IRegisteredTypeActivationContext context)
             : base(context)
@@ -451,12 +498,12 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         /// <summary>
         /// The number that tells the face apart in the picks of its body.
         /// </summary>
-        public int FaceId
+        public uint FaceId
         {
             get { return mFaceId; }
         }
 
-        public List<Edge> Edges
+        public Edges Edges
         {
             get { return mEdges; }
         }
@@ -484,7 +531,7 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             base.Save(context);
             context.CurrentStream.PopBase();
             context.CurrentStream.SaveEntity3d("Surface", mSurface);
-            context.CurrentStream.SaveInt32("FaceId", mFaceId);
+            context.CurrentStream.SaveUInt32("FaceId", mFaceId);
         }
 
         public override void Load(IStorageContext context)
@@ -495,17 +542,29 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             Entity3d surface;
             context.CurrentStream.LoadEntity3d("Surface", out surface);
             mSurface = surface as Surface;
-            context.CurrentStream.LoadInt32("FaceId", out mFaceId);
+            context.CurrentStream.LoadUInt32("FaceId", out mFaceId);
         }
     }
 
     /// <summary>
     /// An edge of a body's boundary: a curve between the faces it bounds.
     /// </summary>
-    public class Edge : StorageObjectIdentified
+    public class Edge : StorageObjectIdentified, IDisplayNode
     {
         private Curve3d mCurve;
-        private List<Face> mFaces = new List<Face>();
+        private IStorageObject mGraphicsCache;
+
+        public IStorageObject GraphicsCache
+        {
+            get { return mGraphicsCache; }
+            set { mGraphicsCache = value; }
+        }
+
+        public IDisplayNodeGraphicsFactory GraphicsFactory
+        {
+            get { return null; }
+        }
+        private Faces mFaces = new Faces();
 
         public Edge(IRegisteredTypeActivationContext context)
             : base(context)
@@ -556,9 +615,21 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     /// <summary>
     /// A line of a body that bounds no face, such as a sketch line or a wire.
     /// </summary>
-    public class Line : StorageObjectIdentified
+    public class Line : StorageObjectIdentified, IDisplayNode
     {
         private Curve3d mCurve;
+        private IStorageObject mGraphicsCache;
+
+        public IStorageObject GraphicsCache
+        {
+            get { return mGraphicsCache; }
+            set { mGraphicsCache = value; }
+        }
+
+        public IDisplayNodeGraphicsFactory GraphicsFactory
+        {
+            get { return null; }
+        }
 
         public Line(IRegisteredTypeActivationContext context)
             : base(context)
