@@ -305,19 +305,4 @@ namespace Autodesk.Catalyst.Components.Adorners.Adorners
             get { return mMovedObject; }
         }
     }
-
-    /// <summary>
-    /// A list kept in sequence order, such as the points of a trail.
-    /// </summary>
-    public class SequenceList<T> : List<T>
-    {
-        public SequenceList()
-        {
-        }
-
-        public SequenceList(IEnumerable<T> items)
-            : base(items ?? new T[0])
-        {
-        }
-    }
 }

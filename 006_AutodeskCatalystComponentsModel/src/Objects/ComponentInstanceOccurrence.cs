@@ -130,9 +130,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         /// The scene path of an occurrence path: each instance followed by its child definition,
         /// and, before the next instance, that definition's instances.
         /// </summary>
-        public static PathedObject ConvertOccurrenceToComponentScenePath(PathedObject occurrencePath)
+        public static TypedPathedObject<IDisplayNode, IDisplayNode> ConvertOccurrenceToComponentScenePath(PathedObject occurrencePath)
         {
-            PathedObject scenePath = new PathedObject();
+            TypedPathedObject<IDisplayNode, IDisplayNode> scenePath = new TypedPathedObject<IDisplayNode, IDisplayNode>();
             if (occurrencePath == null)
                 return scenePath;
             bool first = true;
@@ -142,10 +142,10 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 if (instance == null)
                     continue;
                 if (!first && instance.Parent != null)
-                    scenePath.Push(instance.Parent.ReferencedComponentInstances);
-                scenePath.Push(instance);
+                    scenePath.Push((IDisplayNode)instance.Parent.ReferencedComponentInstances);
+                scenePath.Push((IDisplayNode)instance);
                 if (instance.Child != null)
-                    scenePath.Push(instance.Child);
+                    scenePath.Push((IDisplayNode)instance.Child);
                 first = false;
             }
             // The path ends at the last instance, not at its definition.
@@ -157,7 +157,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         /// <summary>
         /// The scene path of an occurrence.
         /// </summary>
-        public static PathedObject ConvertOccurrenceToComponentScenePath(ComponentInstanceOccurrence occurrence)
+        public static TypedPathedObject<IDisplayNode, IDisplayNode> ConvertOccurrenceToComponentScenePath(ComponentInstanceOccurrence occurrence)
         {
             return ConvertOccurrenceToComponentScenePath(occurrence != null ? occurrence.Path : null);
         }

@@ -75,5 +75,28 @@ namespace Autodesk.Catalyst.Components.Model.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        internal static string MetricsCounterTimeToGenerateIDMapName {
+            get {
+                return ResourceManager.GetString("MetricsCounterTimeToGenerateIDMapName", resourceCulture);
+            }
+        }
+
+        internal static string MetricsCounterTimeToGenerateIDMapDescription {
+            get {
+                return ResourceManager.GetString("MetricsCounterTimeToGenerateIDMapDescription", resourceCulture);
+            }
+        }
+
+        internal static string MetricsCounterFramesPerSecondName {
+            get {
+                return ResourceManager.GetString("MetricsCounterFramesPerSecondName", resourceCulture);
+            }
+        }
+
+        internal static string MetricsCounterFramesPerSecondDescription {
+            get {
+                return ResourceManager.GetString("MetricsCounterFramesPerSecondDescription", resourceCulture);
+            }
+        }
     }
 }

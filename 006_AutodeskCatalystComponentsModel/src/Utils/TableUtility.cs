@@ -23,6 +23,8 @@ using Attribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
 
 namespace Autodesk.Catalyst.Components.Model.Utils
 {
+    using Body = Autodesk.Catalyst.Components.Body.Objects.Body;
+
     /// <summary>
     /// Provides utility functions for Table Views.
     /// </summary>
