@@ -11,6 +11,7 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.UI;
+using Autodesk.Catalyst.Components.Interfaces.Autocam;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Model.Events;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
@@ -249,6 +250,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             if (ModelDocument == null || ModelDocument.ActiveModelSheet == null)
                 return;
             new WindowRenderRequest(this, false, mStunningDraw, false).Submit();
+            Autodesk.Catalyst.Components.Model.Metrics.FramesPerSecond.Instance.Increment();
         }
 
         protected override void OnPaint(EventTiming timing)
