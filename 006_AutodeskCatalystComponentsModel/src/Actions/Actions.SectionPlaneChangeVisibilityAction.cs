@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Linq;
 using Autodesk.Catalyst.Components.Interfaces.Actions;
-using Autodesk.Catalyst.Components.Interfaces.Framework.Display;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Properties;
 using Action = Autodesk.Catalyst.Components.Interfaces.Actions.Action;

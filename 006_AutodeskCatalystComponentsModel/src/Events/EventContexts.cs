@@ -1,6 +1,5 @@
 using System;
 
-using Autodesk.Catalyst.Components.Core.Events;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;

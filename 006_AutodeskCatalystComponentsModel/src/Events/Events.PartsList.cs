@@ -1,5 +1,4 @@
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Interfaces.Framework.Environment;
 using Autodesk.Catalyst.Components.Model.Objects;
 
 namespace Autodesk.Catalyst.Components.Model.Events

@@ -8,29 +8,23 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     using System.Linq;
 
     using Autodesk.Catalyst.Components.Core.Math;
-    using Autodesk.Catalyst.Components.Core.Pool;
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Display.Graph;
     using Autodesk.Catalyst.Components.Framework.Events;
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Interfaces.Algorithms;
     using Autodesk.Catalyst.Components.Interfaces.Cloning;
     using Autodesk.Catalyst.Components.Interfaces.Display;
     using Autodesk.Catalyst.Components.Interfaces.Environments;
     using Autodesk.Catalyst.Components.Interfaces.Events;
     using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
-    using Autodesk.Catalyst.Components.Interfaces.Selection;
-    using Autodesk.Catalyst.Components.Interfaces.Shapes;
     using Autodesk.Catalyst.Components.Interfaces.States;
     using Autodesk.Catalyst.Components.Interfaces.Storage;
     using Autodesk.Catalyst.Components.Interfaces.Style;
     using Autodesk.Catalyst.Components.Interfaces.Traits;
     using Autodesk.Catalyst.Components.Interfaces.Types;
-    using Autodesk.Catalyst.Components.Model.Display;
     using Autodesk.Catalyst.Components.Model.Events;
     using Autodesk.Catalyst.Components.Model.PlugInImplementation;
     using Autodesk.Catalyst.Components.Model.Traits.AnnotationTraits;
-    using Autodesk.Catalyst.Components.Model.Traits.DimensionTraits;
 
     using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
     using PlugIn = Autodesk.Catalyst.Components.Model.PlugIn;

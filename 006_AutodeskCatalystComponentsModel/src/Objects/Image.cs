@@ -1,23 +1,17 @@
 using System;
-using Autodesk.Catalyst.Components.Core.Cloning;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Graph;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Types;
-using Autodesk.Catalyst.Components.Framework.Types.Versioning;
 using Autodesk.Catalyst.Components.Interfaces.Cloning;
 using Autodesk.Catalyst.Components.Interfaces.Core;
-using Autodesk.Catalyst.Components.Interfaces.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Interfaces.Types.Versioning;
 using Autodesk.Catalyst.Components.Model.Graphics;
 using Math = System.Math;
-using Size = Autodesk.Catalyst.Components.Core.Math.Size;
 
 namespace Autodesk.Catalyst.Components.Model.Objects
 {

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Catalyst.Components.Display.Graph;
-using Autodesk.Catalyst.Components.Environments;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Framework;

@@ -1,20 +1,13 @@
-using Autodesk.Catalyst.Components.Core.Teigha.Utility;
 using System;
 
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Cloning;
-using Autodesk.Catalyst.Components.Interfaces.Rendering;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Shapes;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Model.Factories;
-using Autodesk.Catalyst.Components.Model.Flags;
 using Autodesk.Catalyst.Components.Interfaces.Events;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Framework.PlugIn.IOSupport;
-using Autodesk.Catalyst.Components.Model.Resources;
-using Autodesk.Catalyst.Components.Interfaces.Nodes;
 
 namespace Autodesk.Catalyst.Components.Model.Objects
 {

@@ -1,27 +1,12 @@
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core;
-using Autodesk.Catalyst.Components.Core.Display;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Services;
-using Autodesk.Catalyst.Components.Header;
-using Autodesk.Catalyst.Components.Header.Commands;
 using Autodesk.Catalyst.Components.Interfaces.Display;
-using Autodesk.Catalyst.Components.Interfaces.Services;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
-using Autodesk.Catalyst.Components.Interfaces.Undo;
-using Autodesk.Catalyst.Components.Model.ChangeEvents.Events;
-using Autodesk.Catalyst.Components.Model.Commands;
-using Autodesk.Catalyst.Components.Model.Commands.BodyOperations;
-using Autodesk.Catalyst.Components.Model.Objects.Blocks;
-using Autodesk.Catalyst.Components.Model.Traits.ModelTraits;
-using Autodesk.Catalyst.Components.Selection.SelectionCandidates;
-using Autodesk.Catalyst.Components.Identity;
-using Autodesk.Catalyst.Components.Interfaces.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Selection;
-using Autodesk.Catalyst.Components.Model.Helpers;
 using Autodesk.Catalyst.Components.Model.Objects.ModelGeometries;
 using Autodesk.Catalyst.Components.Shapes;
 

@@ -1,19 +1,11 @@
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Framework.Events.Observable;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Types;
-using Autodesk.Catalyst.Components.Framework.Types.Versioning;
 using Autodesk.Catalyst.Components.Interfaces.Core;
-using Autodesk.Catalyst.Components.Interfaces.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Display;
-using Autodesk.Catalyst.Components.Interfaces.Docking;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
-using Autodesk.Catalyst.Components.Interfaces.Styles;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Math = Autodesk.Catalyst.Components.Core.Math.Math;
-using RenderSettings = Autodesk.Catalyst.Components.Display.Common.RenderSettings;
 
 namespace Autodesk.Catalyst.Components.Model.Objects
 {

@@ -2,7 +2,6 @@ namespace Autodesk.Catalyst.Components.Model.Selections
 {
 	using System;
 	using System.Collections.Generic;
-	using Autodesk.Catalyst.Components.Environments;
 	using Autodesk.Catalyst.Components.Framework.Objects;
 	using Autodesk.Catalyst.Components.Framework.Selections;
 	using Autodesk.Catalyst.Components.Interfaces.Display;

@@ -1,7 +1,6 @@
 namespace Autodesk.Catalyst.Components.Model.Settings
 {
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Interfaces.Settings;
     using Autodesk.Catalyst.Components.Interfaces.Storage;
     using Autodesk.Catalyst.Components.Interfaces.Types;
     using Autodesk.Catalyst.Components.Model.Objects;

@@ -1,16 +1,11 @@
 using System.Collections.Generic;
 
-using Autodesk.Catalyst.Components.Environments.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Utils;
-using Autodesk.Catalyst.Components.Shapes.Events;
 using Autodesk.Catalyst.Components.Shapes.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Graphics;
-using Autodesk.Catalyst.Components.Framework.Translator;
 using System.Windows.Forms;
 using System.Drawing;
-using Autodesk.Catalyst.Components.Framework.Undo;
 
 namespace Autodesk.Catalyst.Components.Model.Transactions
 {

@@ -10,15 +10,11 @@ using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Display.Attributes;
-using Autodesk.Catalyst.Components.Styles.Objects.RenderingStyles;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Body.Objects;
-using Autodesk.Catalyst.Components.Framework.Undo;
 using Autodesk.Catalyst.Components.Core.BoundingGeometry;
-using I = Autodesk.Catalyst.Components.Body.Objects.Quilt;
 using Autodesk.Catalyst.Components.Display.Common;
-using Autodesk.Catalyst.Components.Framework.Interfaces;
 using Attribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
 
 namespace Autodesk.Catalyst.Components.Model.Utils

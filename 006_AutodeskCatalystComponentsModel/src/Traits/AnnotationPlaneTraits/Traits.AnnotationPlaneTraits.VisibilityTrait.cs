@@ -1,7 +1,6 @@
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Model.PlugInImplementation;
-using KeySection = Autodesk.Catalyst.Components.Framework.Utilities.Key.Section;
 
 namespace Autodesk.Catalyst.Components.Model.Traits.AnnotationPlaneTraits
 {

@@ -1,13 +1,9 @@
 using System;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Utilities.Key;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Model.PlugInImplementation;
-using KeySection = Autodesk.Catalyst.Components.Framework.Utilities.Key.Section;
-using KeyPath = Autodesk.Catalyst.Components.Framework.Utilities.Key.Path;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using String = Autodesk.Catalyst.Components.Interfaces.Utilities.Type.String;
 namespace Autodesk.Catalyst.Components.Model.Traits.AnnotationPlaneTraits
 {
     /// <summary>
