@@ -3,12 +3,13 @@ using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using IStorageObject = Autodesk.Catalyst.Components.Interfaces.Storage.IStorageObject;
-using IO = System.IO;
 using Autodesk.Catalyst.Components.Model.Objects;
 using DataRow = Autodesk.Catalyst.Components.Model.Objects.DataRow;
 
 namespace Autodesk.Catalyst.Components.Model.Migrators
 {
+    using IO = System.IO;
+
     /// <summary>
     /// Removes the full path of the key [Bug:AX][Bug #579489]
     /// </summary>
