@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
@@ -143,6 +144,9 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         private Faces mFaces = new Faces();
         private Edges mEdges = new Edges();
         private Lines mLines = new Lines();
+        private StorageObjectHandle<Material> mMaterial;
+        private StorageObjectHandle<ProteinMaterial> mProteinMaterial;
+        private PhysicalProperty mPhysicalProperty = new PhysicalProperty();
 
         public Body(IRegisteredTypeActivationContext context)
             : base(context)
@@ -201,6 +205,44 @@ namespace Autodesk.Catalyst.Components.Body.Objects
                 foreach (Face face in mFaces)
                     yield return face;
             }
+        }
+
+        /// <summary>
+        /// The lines and then the edges: every curve of the body.
+        /// </summary>
+        public IEnumerable<Line> LineAndEdgeEnumerator
+        {
+            get
+            {
+                foreach (Line line in mLines)
+                    yield return line;
+                foreach (Edge edge in mEdges)
+                    yield return edge;
+            }
+        }
+
+        /// <summary>
+        /// The material of the body, or null when it shows that of its definition.
+        /// </summary>
+        public Material Material
+        {
+            get { return mMaterial; }
+            set { mMaterial = value; }
+        }
+
+        public ProteinMaterial ProteinMaterial
+        {
+            get { return mProteinMaterial; }
+            set { mProteinMaterial = value; }
+        }
+
+        /// <summary>
+        /// What the body is made of, and the material it shows by default.
+        /// </summary>
+        public PhysicalProperty PhysicalProperty
+        {
+            get { return mPhysicalProperty; }
+            set { mPhysicalProperty = value ?? new PhysicalProperty(); }
         }
 
         /// <summary>
@@ -272,6 +314,8 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             context.CurrentStream.SaveList<Face>("Faces", mFaces);
             context.CurrentStream.SaveList<Edge>("Edges", mEdges);
             context.CurrentStream.SaveList<Line>("Lines", mLines);
+            context.CurrentStream.SaveHandle("Material", mMaterial);
+            context.CurrentStream.SaveHandle("ProteinMaterial", mProteinMaterial);
         }
 
         public override void Load(IStorageContext context)
@@ -300,6 +344,8 @@ namespace Autodesk.Catalyst.Components.Body.Objects
                 context.CurrentStream.LoadList("Lines", out lines);
                 mLines = new Lines();
                 if (lines != null) mLines.AddRange(lines);
+                context.CurrentStream.LoadHandle("Material", out mMaterial);
+                context.CurrentStream.LoadHandle("ProteinMaterial", out mProteinMaterial);
             }
         }
     }
@@ -375,6 +421,9 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         private List<int> mIndices = new List<int>();
         private bool mTwoSided;
         private double mOpacity = 1.0;
+        private StorageObjectHandle<Material> mMaterial;
+        private StorageObjectHandle<ProteinMaterial> mProteinMaterial;
+        private MaterialResolution mMaterialResolution;
         private StorageObjectHandle<IStorageObject> mGraphicsCache;
 
         public Mesh(IRegisteredTypeActivationContext context)
@@ -420,6 +469,35 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         }
 
         /// <summary>
+        /// The material of the mesh, or null when it shows that of its body.
+        /// </summary>
+        public Material Material
+        {
+            get { return mMaterial; }
+            set { mMaterial = value; }
+        }
+
+        public ProteinMaterial ProteinMaterial
+        {
+            get { return mProteinMaterial; }
+            set { mProteinMaterial = value; }
+        }
+
+        public MaterialResolution MaterialResolution
+        {
+            get { return mMaterialResolution; }
+            set { mMaterialResolution = value; }
+        }
+
+        /// <summary>
+        /// Evaluates points and normals of the mesh.
+        /// </summary>
+        public MeshEvaluator Evaluator
+        {
+            get { return new MeshEvaluator(this); }
+        }
+
+        /// <summary>
         /// The surface the mesh approximates, where the source gave one.
         /// </summary>
         public virtual Surface Surface
@@ -448,6 +526,9 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             context.CurrentStream.SaveList("Indices", mIndices);
             context.CurrentStream.SaveBoolean("TwoSided", mTwoSided);
             context.CurrentStream.SaveDouble("Opacity", mOpacity);
+            context.CurrentStream.SaveHandle("Material", mMaterial);
+            context.CurrentStream.SaveHandle("ProteinMaterial", mProteinMaterial);
+            context.CurrentStream.SaveInt32("MaterialResolution", (int)mMaterialResolution);
         }
 
         public override void Load(IStorageContext context)
@@ -463,6 +544,11 @@ namespace Autodesk.Catalyst.Components.Body.Objects
                 context.CurrentStream.LoadList("Indices", out mIndices);
                 context.CurrentStream.LoadBoolean("TwoSided", out mTwoSided);
                 context.CurrentStream.LoadDouble("Opacity", out mOpacity);
+                int materialResolution;
+                context.CurrentStream.LoadHandle("Material", out mMaterial);
+                context.CurrentStream.LoadHandle("ProteinMaterial", out mProteinMaterial);
+                context.CurrentStream.LoadInt32("MaterialResolution", out materialResolution);
+                mMaterialResolution = (MaterialResolution)materialResolution;
             }
         }
     }
@@ -547,72 +633,6 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     }
 
     /// <summary>
-    /// An edge of a body's boundary: a curve between the faces it bounds.
-    /// </summary>
-    public class Edge : StorageObjectIdentified, IDisplayNode
-    {
-        private Curve3d mCurve;
-        private IStorageObject mGraphicsCache;
-
-        public IStorageObject GraphicsCache
-        {
-            get { return mGraphicsCache; }
-            set { mGraphicsCache = value; }
-        }
-
-        public IDisplayNodeGraphicsFactory GraphicsFactory
-        {
-            get { return null; }
-        }
-        private Faces mFaces = new Faces();
-
-        public Edge(IRegisteredTypeActivationContext context)
-            : base(context)
-        {
-        }
-
-        public Edge(IStorageProvider provider, Curve3d curve)
-            : base(provider)
-        {
-            mCurve = curve;
-        }
-
-        public Curve3d Curve
-        {
-            get { return mCurve; }
-        }
-
-        public IEnumerable<Face> FaceEnumerator
-        {
-            get { return mFaces; }
-        }
-
-        internal void AddFace(Face face)
-        {
-            if (!mFaces.Contains(face))
-                mFaces.Add(face);
-        }
-
-        public override void Save(IStorageContext context)
-        {
-            context.CurrentStream.PushBase("StorageObjectIdentified");
-            base.Save(context);
-            context.CurrentStream.PopBase();
-            context.CurrentStream.SaveEntity3d("Curve", mCurve);
-        }
-
-        public override void Load(IStorageContext context)
-        {
-            context.CurrentStream.PushBase("StorageObjectIdentified");
-            base.Load(context);
-            context.CurrentStream.PopBase();
-            Entity3d curve;
-            context.CurrentStream.LoadEntity3d("Curve", out curve);
-            mCurve = curve as Curve3d;
-        }
-    }
-
-    /// <summary>
     /// A line of a body that bounds no face, such as a sketch line or a wire.
     /// </summary>
     public class Line : StorageObjectIdentified, IDisplayNode
@@ -663,6 +683,35 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             Entity3d curve;
             context.CurrentStream.LoadEntity3d("Curve", out curve);
             mCurve = curve as Curve3d;
+        }
+    }
+
+    /// <summary>
+    /// An edge of a body's boundary: a line between the faces it bounds.
+    /// </summary>
+    public class Edge : Line
+    {
+        private List<Face> mFaces = new List<Face>();
+
+        public Edge(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+
+        public Edge(IStorageProvider provider, Curve3d curve)
+            : base(provider, curve)
+        {
+        }
+
+        public IEnumerable<Face> FaceEnumerator
+        {
+            get { return mFaces; }
+        }
+
+        internal void AddFace(Face face)
+        {
+            if (!mFaces.Contains(face))
+                mFaces.Add(face);
         }
     }
 }

@@ -592,6 +592,79 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
+        /// Turns the view left or right: the target turns about the up vector through the position.
+        /// </summary>
+        public void Yaw(double angle)
+        {
+            Turn(Up, angle, false);
+        }
+
+        /// <summary>
+        /// Turns the view up or down: the target turns about the right vector through the position.
+        /// </summary>
+        public void Tilt(double angle)
+        {
+            Turn(Right, angle, true);
+        }
+
+        /// <summary>
+        /// Rolls the view: the up vector turns about the direction.
+        /// </summary>
+        public void Spin(double angle)
+        {
+            BeginChange(true);
+            Up = Up.rotateBy(angle, Direction);
+            EndChange();
+        }
+
+        private void Turn(Vector3d axis, double angle, bool turnUp)
+        {
+            Vector3d toTarget = Target - Position;
+            BeginChange(true);
+            Target = Position + toTarget.rotateBy(angle, axis);
+            if (turnUp)
+                Up = Up.rotateBy(angle, axis);
+            EndChange();
+        }
+
+        /// <summary>
+        /// Takes the values of a renderer view.
+        /// </summary>
+        public void FromView(View view)
+        {
+            if (view == null)
+                return;
+            BeginChange(true);
+            Position = view.Position;
+            Target = view.Target;
+            Up = view.Up;
+            Width = view.Width;
+            Height = view.Height;
+            EndChange();
+        }
+
+        /// <summary>
+        /// The axes of a box aligned with the view: direction, up and right.
+        /// </summary>
+        public Vector3d[] GetDirectionForOrientedBoundingBox()
+        {
+            return new Vector3d[] { Direction, Up.normal(), Right };
+        }
+
+        /// <summary>
+        /// An edit of the camera's scope, such as a change of projection, made as one change.
+        /// </summary>
+        public void BeginScopeEdit()
+        {
+            BeginChange(true);
+        }
+
+        public void EndScopeEdit()
+        {
+            EndChange();
+        }
+
+        /// <summary>
         /// Keeps a copy of the values, to be put back by RestoreState. States nest.
         /// </summary>
         public void SaveState()

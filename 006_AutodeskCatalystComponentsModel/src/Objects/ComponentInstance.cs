@@ -27,6 +27,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         OOD,
         MISSING,
         NOT,
+        NOT_PRESENT = MISSING,
         UpToDate = UTD,
         OutOfDate = OOD,
         OutOfSync = OOD,
@@ -699,6 +700,45 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 return instance;
             instance.Parent = Owner;
             mInstances.Add(instance);
+            ComponentInstanceEvents events = PlugIn.gComponentInstanceEvents;
+            if (events != null)
+            {
+                events.FireComponentInstanceAdded(new ComponentInstanceEventContext(Owner.Application, this, Owner.Document, instance));
+            }
+            return instance;
+        }
+
+        /// <summary>
+        /// Adds an instance just before another of the collection (at the end when the other is
+        /// not in it).
+        /// </summary>
+        public ComponentInstance AddBefore(ComponentInstance instance, ComponentInstance reference)
+        {
+            return Insert(instance, IndexOf(reference));
+        }
+
+        /// <summary>
+        /// Adds an instance just after another of the collection.
+        /// </summary>
+        public ComponentInstance AddAfter(ComponentInstance instance, ComponentInstance reference)
+        {
+            int index = IndexOf(reference);
+            return Insert(instance, index < 0 ? -1 : index + 1);
+        }
+
+        private int IndexOf(ComponentInstance instance)
+        {
+            return mInstances.FindIndex(handle => handle.Target == instance);
+        }
+
+        private ComponentInstance Insert(ComponentInstance instance, int index)
+        {
+            if (Contains(instance))
+                mInstances.RemoveAt(IndexOf(instance));
+            if (index < 0 || index > mInstances.Count)
+                index = mInstances.Count;
+            instance.Parent = Owner;
+            mInstances.Insert(index, instance);
             ComponentInstanceEvents events = PlugIn.gComponentInstanceEvents;
             if (events != null)
             {

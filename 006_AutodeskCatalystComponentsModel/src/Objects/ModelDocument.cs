@@ -19,6 +19,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         #region Fields
 
         private StorageObjectHandle<TableViews> mTableViews;
+        private StorageObjectHandle<Materials> mMaterials;
+        private StorageObjectHandle<ProteinMaterials> mProteinMaterials;
+        private StorageObjectHandle<Resources> mResources;
         private bool mIsOpening;
         private bool mWorldOriginVisible = true;
 
@@ -111,6 +114,55 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public virtual ComponentDefinition CreateComponentDefinition()
         {
             return new ComponentDefinition(this);
+        }
+
+        #endregion
+
+        #region Materials and resources
+
+        /// <summary>
+        /// The materials of the document's objects; alike materials are shared (UseSimilar).
+        /// </summary>
+        public Materials Materials
+        {
+            get
+            {
+                if (mMaterials == null || mMaterials.Target == null)
+                    mMaterials = new Materials(this);
+                return mMaterials;
+            }
+        }
+
+        public ProteinMaterials ProteinMaterials
+        {
+            get
+            {
+                if (mProteinMaterials == null || mProteinMaterials.Target == null)
+                    mProteinMaterials = new ProteinMaterials(this);
+                return mProteinMaterials;
+            }
+        }
+
+        /// <summary>
+        /// The images the document keeps, such as textures and canvases.
+        /// </summary>
+        public Resources Resources
+        {
+            get
+            {
+                if (mResources == null || mResources.Target == null)
+                    mResources = new Resources(this);
+                return mResources;
+            }
+        }
+
+        /// <summary>
+        /// A new instance placing the child definition in the parent, not yet added to the
+        /// parent's instances.
+        /// </summary>
+        public ComponentInstance CreateComponentInstance(ComponentDefinition parent, ComponentDefinition child)
+        {
+            return new ComponentInstance(parent, child, Autodesk.Catalyst.Components.Core.Math.Matrix3d.Identity);
         }
 
         #endregion
@@ -255,6 +307,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             context.CurrentStream.PopBase();
 
             context.CurrentStream.SaveHandle("TableViews", mTableViews);
+            context.CurrentStream.SaveHandle("Materials", mMaterials);
+            context.CurrentStream.SaveHandle("ProteinMaterials", mProteinMaterials);
+            context.CurrentStream.SaveHandle("Resources", mResources);
             OnPostSave();
         }
 
@@ -269,6 +324,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             if (version == 0)
             {
                 context.CurrentStream.LoadHandle("TableViews", out mTableViews);
+                context.CurrentStream.LoadHandle("Materials", out mMaterials);
+                context.CurrentStream.LoadHandle("ProteinMaterials", out mProteinMaterials);
+                context.CurrentStream.LoadHandle("Resources", out mResources);
             }
             OnPostLoad();
         }

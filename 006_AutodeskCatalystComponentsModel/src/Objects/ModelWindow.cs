@@ -29,6 +29,8 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         private Renderer mRenderer;
         private bool mRenderNeedsList = true;
         private bool mStunningDraw = true;
+        private bool mStunningBeforeDynamic = true;
+        private int mDynamicDrawCount;
 
         public ModelWindow(Application application, ModelDocument document, bool bVisible)
             : base(application, document, bVisible)
@@ -98,6 +100,27 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
+        /// While dynamic drawing lasts, as during an animation, frames are drawn for speed rather
+        /// than for looks. Brackets nest.
+        /// </summary>
+        public void BeginDynamicDraw()
+        {
+            if (mDynamicDrawCount++ == 0)
+            {
+                mStunningBeforeDynamic = mStunningDraw;
+                mStunningDraw = false;
+            }
+        }
+
+        public void EndDynamicDraw()
+        {
+            if (mDynamicDrawCount > 0 && --mDynamicDrawCount == 0)
+            {
+                mStunningDraw = mStunningBeforeDynamic;
+            }
+        }
+
+        /// <summary>
         /// Asks for a draw once the current message is done.
         /// </summary>
         public void DrawLater()
@@ -154,6 +177,15 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         {
             Autodesk.Catalyst.Components.Display.Common.View view = View;
             return view != null ? view.WindowToWorld(devicePoint) : Point3d.kOrigin;
+        }
+
+        /// <summary>
+        /// The point of the window that shows a world point.
+        /// </summary>
+        public Point2d WorldToDevice(Point3d worldPoint)
+        {
+            Autodesk.Catalyst.Components.Display.Common.View view = View;
+            return view != null ? view.WorldToWindow(worldPoint) : new Point2d(0, 0);
         }
 
         /// <summary>
