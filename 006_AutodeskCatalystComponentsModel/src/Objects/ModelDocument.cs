@@ -22,6 +22,8 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         private StorageObjectHandle<Materials> mMaterials;
         private StorageObjectHandle<ProteinMaterials> mProteinMaterials;
         private StorageObjectHandle<Resources> mResources;
+        private readonly SelectionSet mSelectionSet;
+        private readonly HighlightSet mHighlightSet;
         private bool mIsOpening;
         private bool mWorldOriginVisible = true;
 
@@ -35,6 +37,24 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public ModelDocument(IRegisteredTypeActivationContext context)
             : base(context)
         {
+            mSelectionSet = new ModelSelectionSet(Application, this);
+            mHighlightSet = new ModelHighlightSet(Application, this);
+        }
+
+        /// <summary>
+        /// What the user selected in the document.
+        /// </summary>
+        public override SelectionSet SelectionSet
+        {
+            get { return mSelectionSet; }
+        }
+
+        /// <summary>
+        /// What is highlighted in the document's windows.
+        /// </summary>
+        public override HighlightSet HighlightSet
+        {
+            get { return mHighlightSet; }
         }
 
         #endregion
@@ -332,5 +352,37 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         #endregion
+    }
+
+    /// <summary>
+    /// The selection of a model document.
+    /// </summary>
+    public class ModelSelectionSet : SelectionSet
+    {
+        public ModelSelectionSet(Application application, Document document)
+            : base(application, document)
+        {
+        }
+
+        public override string UniqueIdentifier
+        {
+            get { return "Catalyst-SelectionSet-Model"; }
+        }
+    }
+
+    /// <summary>
+    /// The highlights of a model document.
+    /// </summary>
+    public class ModelHighlightSet : HighlightSet
+    {
+        public ModelHighlightSet(Application application, Document document)
+            : base(application, document)
+        {
+        }
+
+        public override string UniqueIdentifier
+        {
+            get { return "Catalyst-HighlightSet-Model"; }
+        }
     }
 }
