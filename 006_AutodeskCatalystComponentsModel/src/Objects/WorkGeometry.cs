@@ -128,3 +128,53 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
     }
 }
+
+namespace Autodesk.Catalyst.Components.Model.Objects
+{
+    using Autodesk.Catalyst.Components.Core.Math;
+    using Autodesk.Catalyst.Components.Interfaces.Storage;
+    using Autodesk.Catalyst.Components.Interfaces.Types;
+
+    /// <summary>
+    /// A work plane: a bounded plane through the origin, on which images and sketches are placed.
+    /// </summary>
+    public class WorkPlane : WorkGeometry
+    {
+        private BoundedPlane mLocation;
+
+        public WorkPlane(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+
+        public WorkPlane(ComponentDefinition owner, BoundedPlane location)
+            : base(owner, location.pointOnPlane)
+        {
+            mLocation = location;
+        }
+
+        public BoundedPlane Location
+        {
+            get { return mLocation; }
+            set { mLocation = value; }
+        }
+
+        public override void Save(IStorageContext context)
+        {
+            context.CurrentStream.PushBase("WorkGeometry");
+            base.Save(context);
+            context.CurrentStream.PopBase();
+            context.CurrentStream.SaveEntity3d("Location", mLocation);
+        }
+
+        public override void Load(IStorageContext context)
+        {
+            context.CurrentStream.PushBase("WorkGeometry");
+            base.Load(context);
+            context.CurrentStream.PopBase();
+            Entity3d location;
+            context.CurrentStream.LoadEntity3d("Location", out location);
+            mLocation = location as BoundedPlane;
+        }
+    }
+}
