@@ -13,14 +13,14 @@ namespace Autodesk.Catalyst.Components.Styles.Objects.RenderingStyles
 
         /// <summary>
         /// A new copy of the style objects are drawn in when nothing else is asked for: shaded, a
-        /// style of the system.
+        /// built-in (preset) style.
         /// </summary>
         public RenderingStyle GetDefaultRenderingStyle(Document document)
         {
             return new ShadedRenderingStyle(document)
             {
                 Name = "Default",
-                StyleClassification = StyleClassification.System
+                StyleClassification = StyleClassification.Preset
             };
         }
     }
