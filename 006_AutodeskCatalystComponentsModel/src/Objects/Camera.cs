@@ -53,7 +53,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     /// Changes are bracketed by BeginChange and EndChange: the outermost EndChange pushes the values
     /// into the associated view and raises the camera change event once.
     /// </summary>
-    public class Camera : StorageObject, ITraitOwner, IActionOwner
+    public class Camera : StorageObject, ITraitOwner, IActionOwner, IOperationWrapper
     {
         #region Fields
 
