@@ -29,6 +29,8 @@ namespace Tests.Model
         public ModelTests()
         {
             mApplication = new Application(new Tests.Framework.TestInformation());
+            // The program's windows are those of the headless client, as in a run without a screen.
+            mApplication.OnApplicationBegin(new Autodesk.Catalyst.Components.Interfaces.Headless.ClientApplication());
             Activate(new Autodesk.Catalyst.Components.Interfaces.PlugIn.PlugIn());
             Activate(new Autodesk.Catalyst.Components.Framework.PlugInImplementation.PlugIn());
             Activate(new Autodesk.Catalyst.Components.Display.PlugIn.PlugIn());
