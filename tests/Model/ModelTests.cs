@@ -103,7 +103,8 @@ namespace Tests.Model
             Assert.Null(group.IncludedInstances);
 
             // Including all after one instance was included forgets the list; undo gives it back.
-            PathedStorageObject path = new PathedStorageObject(document._StorageProvider);
+            // The group keeps paths of identified objects, as the selection gives them.
+            TypedPathedStorageObject<IStorageObjectIdentified> path = new TypedPathedStorageObject<IStorageObjectIdentified>(document._StorageProvider);
             path.Push(top);
             group.Add(path);
             Run(manager, document, new TransactionForSectionGroupIncludeAll(manager, document, group));
