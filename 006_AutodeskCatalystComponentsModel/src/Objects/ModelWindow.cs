@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Body.Selections;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Renderer;
@@ -344,7 +345,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             PickList picks = sheet.Scene.Pick(location.X, location.Y, 3.0);
             if (picks == null || picks.Count == 0)
                 return null;
-            return new Selection(selectionContext, picks.First.Value.PathedObjectFull);
+            return new ModelSelection(selectionContext, picks.First.Value, picks);
         }
 
         /// <summary>
@@ -370,7 +371,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                     foreach (PickItem pick in picks)
                     {
                         if (!selections.Exists(s => s.PathedObject.Equals(pick.PathedObjectFull)))
-                            selections.Add(new Selection(selectionContext, pick.PathedObjectFull));
+                            selections.Add(new ModelSelection(selectionContext, pick, null));
                     }
                 }
             }
