@@ -345,7 +345,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             PickList picks = sheet.Scene.Pick(location.X, location.Y, 3.0);
             if (picks == null || picks.Count == 0)
                 return null;
-            return new ModelSelection(selectionContext, picks.First.Value, picks);
+            return new ModelSelection(selectionContext, document, picks.First.Value, picks);
         }
 
         /// <summary>
@@ -371,7 +371,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                     foreach (PickItem pick in picks)
                     {
                         if (!selections.Exists(s => s.PathedObject.Equals(pick.PathedObjectFull)))
-                            selections.Add(new ModelSelection(selectionContext, pick, null));
+                            selections.Add(new ModelSelection(selectionContext, document, pick, null));
                     }
                 }
             }
