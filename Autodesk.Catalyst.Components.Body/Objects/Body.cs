@@ -126,6 +126,29 @@ namespace Autodesk.Catalyst.Components.Body.Objects
 
     public class Edges : BodyPartList<Edge>
     {
+        private readonly StorageObject mOwner;
+
+        public Edges()
+        {
+        }
+
+        /// <summary>
+        /// The edges of a body, which new edges are stored with.
+        /// </summary>
+        public Edges(StorageObject owner)
+        {
+            mOwner = owner;
+        }
+
+        /// <summary>
+        /// A new edge along the curve, added at the end; it is stored with the owner of the list.
+        /// </summary>
+        public Edge AddFromCurve3d(Curve3d curve)
+        {
+            Edge edge = new Edge(mOwner == null ? null : mOwner._StorageProvider, curve);
+            Add(edge);
+            return edge;
+        }
     }
 
     public class Lines : BodyPartList<Line>
@@ -142,7 +165,7 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         private List<Payload> mPayloads = new List<Payload>();
         private Meshes mMeshes = new Meshes();
         private Faces mFaces = new Faces();
-        private Edges mEdges = new Edges();
+        private Edges mEdges;
         private Lines mLines = new Lines();
         private StorageObjectHandle<Material> mMaterial;
         private StorageObjectHandle<ProteinMaterial> mProteinMaterial;
@@ -151,6 +174,7 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         public Body(IRegisteredTypeActivationContext context)
             : base(context)
         {
+            mEdges = new Edges(this);
         }
 
         /// <summary>
@@ -160,6 +184,7 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             : base(owner._StorageProvider)
         {
             mOwner = owner;
+            mEdges = new Edges(this);
         }
 
         public Bodies Owner
@@ -338,7 +363,7 @@ namespace Autodesk.Catalyst.Components.Body.Objects
                 if (faces != null) mFaces.AddRange(faces);
                 List<Edge> edges;
                 context.CurrentStream.LoadList("Edges", out edges);
-                mEdges = new Edges();
+                mEdges = new Edges(this);
                 if (edges != null) mEdges.AddRange(edges);
                 List<Line> lines;
                 context.CurrentStream.LoadList("Lines", out lines);
