@@ -250,6 +250,21 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
+        /// True when the dimension is in this collection.
+        /// </summary>
+        public bool Contains(Dimension dimension)
+        {
+            foreach (Dimension item in this)
+            {
+                if (item == dimension)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
         /// Remove the specified dimension from this collection.
         /// </summary>
         /// <param name="dimension">

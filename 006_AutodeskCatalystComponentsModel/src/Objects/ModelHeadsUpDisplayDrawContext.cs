@@ -101,6 +101,43 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
+        /// Draws the items of a display list built by a heads-up display, each with its own
+        /// attributes after those that apply now; they belong to the pushed hit test item.
+        /// </summary>
+        public void Draw(DisplayList displayList)
+        {
+            if (displayList == null)
+                return;
+            foreach (DisplayListItem listItem in displayList.Items)
+            {
+                if (listItem == null || listItem.Geometry == null)
+                    continue;
+                DisplayAttributes attributes = new DisplayAttributes();
+                foreach (Attribute current in mAttributes.Peek())
+                {
+                    attributes.Add(current);
+                }
+                if (listItem.Attributes != null)
+                {
+                    foreach (Attribute own in listItem.Attributes)
+                    {
+                        attributes.Add(own);
+                    }
+                }
+                DisplayListItem item = new DisplayListItem(listItem.Geometry, attributes);
+                mDisplayList.Add(item);
+                if (mHitTestItems.Count > 0)
+                {
+                    mHitTestItemOfDrawn[item] = mHitTestItems.Peek();
+                }
+            }
+            foreach (DisplayList inner in displayList.Lists)
+            {
+                Draw(inner);
+            }
+        }
+
+        /// <summary>
         /// The control a drawn item belongs to, or null.
         /// </summary>
         public object GetHitTestItem(DisplayListItem item)

@@ -206,28 +206,28 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
-        /// The ray from the eye through the world point, and the size of a pixel there.
+        /// The ray from the eye through the world point (its point is the eye), for measuring a
+        /// length of pixels at the depth of the point.
         /// </summary>
-        public Ray3d GetRayFromWorld(Point3d worldPoint, out double pixelLength)
+        public Ray3d GetRayFromWorld(Point3d worldPoint, double pixelLength)
         {
             Autodesk.Catalyst.Components.Display.Common.View view = View;
             if (view == null)
             {
-                pixelLength = 1.0;
                 return new Ray3d(worldPoint, Vector3d.kAxisZ);
             }
-            pixelLength = view.GetPixelSize(worldPoint);
             return new Ray3d(view.Position, worldPoint - view.Position);
         }
 
         /// <summary>
-        /// How many pixels a length in the world takes at a distance from the eye.
+        /// How long in the world a size in pixels is at a distance from the eye (the callers pass
+        /// a pixel count and place the result in the world).
         /// </summary>
-        public double GetDeviceSizeForWorldSize(double worldSize, double distance)
+        public double GetDeviceSizeForWorldSize(double deviceSize, double distance)
         {
             Autodesk.Catalyst.Components.Display.Common.View view = View;
             double pixel = view != null ? view.GetPixelSize(distance) : 1.0;
-            return pixel > 0 ? worldSize / pixel : 0.0;
+            return deviceSize * pixel;
         }
 
         /// <summary>
