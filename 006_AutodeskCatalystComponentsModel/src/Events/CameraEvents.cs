@@ -96,7 +96,7 @@ namespace Autodesk.Catalyst.Components.Model.Events
         private ComponentInstanceEventContextHandler mOnBodiesChanged;
         private ComponentInstanceEventContextHandler mOnSourceFileStateChanged;
         private ComponentInstanceEventContextHandler mOnTransformChanged;
-        private ComponentInstanceEventContextHandler mOnTrailVisibilityInitialValue;
+        private PathedComponentInstanceEventContextHandler mOnTrailVisibilityInitialValue;
 
         public ComponentInstanceEvents(Application application)
             : base(application)
@@ -152,10 +152,13 @@ namespace Autodesk.Catalyst.Components.Model.Events
             remove { mOnTransformChanged = (ComponentInstanceEventContextHandler)DecrementListeners(mOnTransformChanged, value); }
         }
 
-        public event ComponentInstanceEventContextHandler OnComponentInstanceEventTrailVisibilityInitialValue
+        /// <summary>
+        /// Asks, for an instance reached through a path, the first visibility of its trail.
+        /// </summary>
+        public event PathedComponentInstanceEventContextHandler OnComponentInstanceEventTrailVisibilityInitialValue
         {
-            add { mOnTrailVisibilityInitialValue = (ComponentInstanceEventContextHandler)IncrementListeners(mOnTrailVisibilityInitialValue, value); }
-            remove { mOnTrailVisibilityInitialValue = (ComponentInstanceEventContextHandler)DecrementListeners(mOnTrailVisibilityInitialValue, value); }
+            add { mOnTrailVisibilityInitialValue = (PathedComponentInstanceEventContextHandler)IncrementListeners(mOnTrailVisibilityInitialValue, value); }
+            remove { mOnTrailVisibilityInitialValue = (PathedComponentInstanceEventContextHandler)DecrementListeners(mOnTrailVisibilityInitialValue, value); }
         }
 
         public void FireComponentInstanceAdded(ComponentInstanceEventContext context)
@@ -188,7 +191,7 @@ namespace Autodesk.Catalyst.Components.Model.Events
             if (mOnTransformChanged != null && this.Enabled) mOnTransformChanged(context);
         }
 
-        public void FireComponentInstanceTrailVisibilityInitialValue(ComponentInstanceEventContext context)
+        public void FireComponentInstanceTrailVisibilityInitialValue(PathedComponentInstanceEventContext context)
         {
             if (mOnTrailVisibilityInitialValue != null && this.Enabled) mOnTrailVisibilityInitialValue(context);
         }

@@ -24,6 +24,7 @@ namespace Autodesk.Catalyst.Components.Model.Events
     /// Handler for component instance events.
     /// </summary>
     public delegate void ComponentInstanceEventContextHandler(ComponentInstanceEventContext context);
+    public delegate void PathedComponentInstanceEventContextHandler(PathedComponentInstanceEventContext context);
 
     /// <summary>
     /// Handler for model window events.

@@ -31,7 +31,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     /// look from a style, and remembers which of the values not held by traits the user set
     /// himself, so that a change of the style leaves those alone.
     /// </summary>
-    public abstract class Annotation : StorageObjectIdentified, ITraitOwner, IDisplayNode
+    public abstract class Annotation : StorageObjectIdentified, ITraitOwner, IDisplayNode, IStyleOwner
     {
         /// <summary>
         /// Names of the values not held by traits that a style gives.
@@ -47,8 +47,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         private Position2dTrait mPosition2d;
         private bool mLockPosition;
         private bool mHalo;
-        private IStyleHandle mStyleHandle;
+        protected IStyleHandle mStyleHandle;
         private Dictionary<string, bool> mOverriddenProperties = new Dictionary<string, bool>();
+        private Stack<bool> mStackSettingOverridden = new Stack<bool>();
         private StorageObjectHandle<IStorageObject> mGraphicsCache;
         private TraitDictionary mTraits;
 
@@ -180,7 +181,11 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public virtual bool LockPosition
         {
             get { return mLockPosition; }
-            set { mLockPosition = value; }
+            set
+            {
+                mLockPosition = value;
+                CheckAndSetPropertyOverridden(LockPositionProperty, true);
+            }
         }
 
         /// <summary>
@@ -229,6 +234,19 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public IStyleHandle StyleHandle
         {
             get { return mStyleHandle; }
+        }
+
+        public IStyleHandle GetStyleHandle()
+        {
+            return mStyleHandle;
+        }
+
+        /// <summary>
+        /// True when the user set any of the values the style gives.
+        /// </summary>
+        public bool HasOverride()
+        {
+            return mOverriddenProperties != null && mOverriddenProperties.ContainsValue(true);
         }
 
         /// <summary>
@@ -323,9 +341,66 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 mOverriddenProperties[LockPositionProperty] = false;
         }
 
-        protected Dictionary<string, bool> OverriddenProperties
+        public Dictionary<string, bool> OverriddenProperties
         {
             get { return mOverriddenProperties; }
+            set { mOverriddenProperties = value ?? new Dictionary<string, bool>(); }
+        }
+
+        /// <summary>
+        /// Whether setting a value marks it as set by the user, one entry for each suspension; the
+        /// top entry applies.
+        /// </summary>
+        public Stack<bool> StackSettingOverridden
+        {
+            get { return mStackSettingOverridden; }
+            set { mStackSettingOverridden = value ?? new Stack<bool>(); }
+        }
+
+        /// <summary>
+        /// Until the matching ResumePropertyOverridden, values set are not marked as set by the
+        /// user (a value changed for a while by the program itself).
+        /// </summary>
+        public void SuspendPropertyOverridden()
+        {
+            mStackSettingOverridden.Push(false);
+        }
+
+        public void ResumePropertyOverridden()
+        {
+            if (mStackSettingOverridden.Count > 0)
+                mStackSettingOverridden.Pop();
+        }
+
+        /// <summary>
+        /// True when the value is to be taken from the style: a style is set and the user did not
+        /// set the value himself.
+        /// </summary>
+        public bool UseStylePropertyValue(string propertyName)
+        {
+            return mStyleHandle != null && !IsNonTraitPropertyOverridden(propertyName);
+        }
+
+        /// <summary>
+        /// Marks the value as set by the user or not, unless marking is suspended.
+        /// </summary>
+        public void CheckAndSetPropertyOverridden(string propertyName, bool overridden)
+        {
+            if (mStackSettingOverridden.Count > 0 && !mStackSettingOverridden.Peek())
+                return;
+            mOverriddenProperties[propertyName] = overridden;
+        }
+
+        /// <summary>
+        /// Tells the listeners of the annotations that this one was shown or hidden.
+        /// </summary>
+        public void FireVisibilityChangedEvent()
+        {
+            AnnotationEvents events = PlugIn.gAnnotationEvents;
+            if (events != null)
+            {
+                events.FireAnnotationVisibilityChanged(new AnnotationEventContexts(Application, this, Document, this));
+            }
         }
 
         public bool IsNonTraitPropertyOverridden(string propertyName)
@@ -396,11 +471,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 return;
             if (mVisibility != null && context.Trait.Type == mVisibility.Type)
             {
-                AnnotationEvents events = PlugIn.gAnnotationEvents;
-                if (events != null)
-                {
-                    events.FireAnnotationVisibilityChanged(new AnnotationEventContexts(Application, this, Document, this));
-                }
+                FireVisibilityChangedEvent();
                 UpdateGraphics(UpdateFlags.Visibility);
             }
             else

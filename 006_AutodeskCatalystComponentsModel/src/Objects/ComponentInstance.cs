@@ -71,6 +71,10 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public const string Graphics = "Graphics";
         public const string InclusionTrait = "Inclusion";
         public const string IsDefinitionLinked = "IsDefinitionLinked";
+        /// <summary>
+        /// The trail of an occurrence: the transforms it went through, a SequenceList of Matrix3d.
+        /// </summary>
+        public const string TrailPoints = "TrailPoints";
     }
 
     /// <summary>
@@ -80,7 +84,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     /// an occurrence may carry its own values (visibility, transform, material...) that snapshots
     /// change without touching the instance itself.
     /// </summary>
-    public class ComponentInstance : StorageObjectIdentified, IDisplayNode, ITraitOwner, IComponentInstance
+    public class ComponentInstance : StorageObjectIdentified, IDisplayNode, ITraitOwner, IComponentInstance, Interfaces.Actions.IActionOwner
     {
         /// <summary>
         /// The name of the transform of an occurrence to world space.
@@ -170,6 +174,22 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         {
             get { return mName; }
             set { mName = value ?? string.Empty; }
+        }
+
+        /// <summary>
+        /// The name the actions on the instance show (that of the instance).
+        /// </summary>
+        public string DisplayName
+        {
+            get { return mName; }
+        }
+
+        /// <summary>
+        /// The actions on an instance show no picture of their own.
+        /// </summary>
+        public System.Drawing.Bitmap DisplayImage
+        {
+            get { return null; }
         }
 
         /// <summary>
@@ -661,6 +681,14 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public ComponentDefinition Owner
         {
             get { return mOwner; }
+        }
+
+        /// <summary>
+        /// The instances, in order, as a list of their own.
+        /// </summary>
+        public static implicit operator List<ComponentInstance>(ComponentInstances instances)
+        {
+            return instances == null ? null : new List<ComponentInstance>(instances);
         }
 
         public int Count

@@ -63,6 +63,14 @@ namespace Autodesk.Catalyst.Components.Model.Traits.AnnotationTraits
         {
         }
 
+        /// <summary>
+        /// The owner's visibility trait as a key, to look it up in a layer.
+        /// </summary>
+        public VisibilityTrait(Interfaces.Traits.ITraitOwner owner)
+            : base(owner, true)
+        {
+        }
+
         public VisibilityTrait(Interfaces.Traits.ITraitOwner owner, bool value)
             : base(owner, value)
         {
