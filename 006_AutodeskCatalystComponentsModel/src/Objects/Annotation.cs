@@ -31,7 +31,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     /// look from a style, and remembers which of the values not held by traits the user set
     /// himself, so that a change of the style leaves those alone.
     /// </summary>
-    public abstract class Annotation : StorageObjectIdentified, ITraitOwner, IDisplayNode, IStyleOwner
+    public abstract class Annotation : StorageObjectIdentified, ITraitOwner, IDisplayNode, Interfaces.Style.IStyleOwner
     {
         /// <summary>
         /// Names of the values not held by traits that a style gives.
