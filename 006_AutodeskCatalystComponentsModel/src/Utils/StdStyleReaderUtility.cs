@@ -186,6 +186,12 @@ namespace Autodesk.Catalyst.Components.Model.Utils
             {
                 return;
             }
+            // A style's default text may still be its template (braces doubled, the text as {0}):
+            // it becomes rich text, with no text, before the settings go in.
+            if (rtfString.StartsWith("{{", StringComparison.Ordinal) && rtfString.Contains("{0}"))
+            {
+                rtfString = string.Format(CultureInfo.InvariantCulture, rtfString, string.Empty);
+            }
 
             string value = element.GetAttribute(Globals.StdAStyle_xmlNameFontName);
             if (!string.IsNullOrEmpty(value))
