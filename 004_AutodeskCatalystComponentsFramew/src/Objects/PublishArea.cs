@@ -2,7 +2,8 @@
 
 using System.Drawing;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Framework.Traits.PublishAreaTraits;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
+using static Autodesk.Catalyst.Components.Framework.Traits.PublishAreaTraits;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
@@ -78,8 +79,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects {
             context.CurrentStream.SaveHandle("Document", mDocument);
             context.CurrentStream.SaveTrait("Size", mSize);
             context.CurrentStream.SaveTrait("PPI", mPPI);
-            // Saved under the key "SizeOption", while Load reads "SizeOptions".
-            context.CurrentStream.SaveUInt16("SizeOption", (ushort)mDefinedSizeOption);
+            context.CurrentStream.SaveUInt16("SizeOptions", (ushort)mDefinedSizeOption);
         }
 
         public override void Load(IStorageContext context) {

@@ -1,11 +1,8 @@
 using System.Security;
 using System.Collections.Generic;
 
-using Autodesk.Catalyst.Components.Core.Assemblies;
-using Autodesk.Catalyst.Components.Core.Globalization;
 using Autodesk.Catalyst.Components.Core.Localization;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.ExpressionParser;
 using Autodesk.Catalyst.Components.Framework.Events;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
@@ -80,6 +77,25 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public Application Application
         {
             get { return mApplication; }
+        }
+
+        /// <summary>
+        /// The types of the objects selected, each once.
+        /// </summary>
+        public Set<System.Type> Types
+        {
+            get
+            {
+                Set<System.Type> types = new Set<System.Type>();
+                foreach (PathedObject selected in this)
+                {
+                    if (selected != null && selected.Object != null && !types.Contains(selected.Object.GetType()))
+                    {
+                        types.Add(selected.Object.GetType());
+                    }
+                }
+                return types;
+            }
         }
     }
 }
