@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Framework.Types;
-using Autodesk.Catalyst.Components.Interfaces.Utilities;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
 {
@@ -30,7 +28,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// </summary>
         None = 0,
         Opacity = 1,
-        Color = 2
+        Color = 2,
+        OpacityOverride = Opacity,
+        ColorOverride = Color
     }
 
 }
