@@ -27,7 +27,7 @@ namespace Autodesk.Catalyst.Components.RemotingSupport
         public int OpenPort(string userSettingFolder, Type remoteObjectType, string objectUri)
         {
             int port = Process.GetCurrentProcess().Id;
-            ChannelServices.RegisterChannel(new IpcServerChannel("localhost_" + port), false);
+            ChannelServices.RegisterChannel(new IpcChannel("localhost_" + port), false);
             RemotingConfiguration.RegisterWellKnownServiceType(remoteObjectType, objectUri, WellKnownObjectMode.Singleton);
             Directory.CreateDirectory(userSettingFolder);
             File.WriteAllText(Path.Combine(userSettingFolder, PortFileName), port.ToString());
