@@ -130,9 +130,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         /// The scene path of an occurrence path: each instance followed by its child definition,
         /// and, before the next instance, that definition's instances.
         /// </summary>
-        public static PathedObject ConvertOccurrenceToComponentScenePath(PathedObject occurrencePath)
+        public static TypedPathedObject<IDisplayNode, IDisplayNode> ConvertOccurrenceToComponentScenePath(PathedObject occurrencePath)
         {
-            PathedObject scenePath = new PathedObject();
+            TypedPathedObject<IDisplayNode, IDisplayNode> scenePath = new TypedPathedObject<IDisplayNode, IDisplayNode>();
             if (occurrencePath == null)
                 return scenePath;
             bool first = true;
@@ -142,16 +142,24 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 if (instance == null)
                     continue;
                 if (!first && instance.Parent != null)
-                    scenePath.Push(instance.Parent.ReferencedComponentInstances);
-                scenePath.Push(instance);
+                    scenePath.Push((IDisplayNode)instance.Parent.ReferencedComponentInstances);
+                scenePath.Push((IDisplayNode)instance);
                 if (instance.Child != null)
-                    scenePath.Push(instance.Child);
+                    scenePath.Push((IDisplayNode)instance.Child);
                 first = false;
             }
             // The path ends at the last instance, not at its definition.
             if (scenePath.Length > 0 && !(scenePath.Object is ComponentInstance))
                 scenePath.Pop();
             return scenePath;
+        }
+
+        /// <summary>
+        /// The scene path of an occurrence.
+        /// </summary>
+        public static TypedPathedObject<IDisplayNode, IDisplayNode> ConvertOccurrenceToComponentScenePath(ComponentInstanceOccurrence occurrence)
+        {
+            return ConvertOccurrenceToComponentScenePath(occurrence != null ? occurrence.Path : null);
         }
 
         /// <summary>
@@ -213,16 +221,19 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
-        /// Shows the bodies of the occurrence at the path again: removes the bodies it was given in
-        /// place of its own.
+        /// Makes the occurrence at the path show the given bodies; bodies equal to those of the
+        /// instance's definition remove the occurrence's own.
         /// </summary>
-        public static void ShowBodies(ComponentInstance instance, PathedObject path)
+        public static void ShowBodies(Bodies bodies, PathedObject path)
         {
             ComponentInstanceOccurrence occurrence;
-            if (instance != null && IsCIO(path, out occurrence))
-            {
+            if (!IsCIO(path, out occurrence))
+                return;
+            ComponentInstance instance = occurrence.ComponentInstance;
+            if (instance == null || bodies == null || bodies == instance.OriginalBodies)
                 occurrence.RemoveValue(ComponentInstanceTraitName.Bodies);
-            }
+            else
+                occurrence.SetValue(ComponentInstanceTraitName.Bodies, bodies);
         }
 
         #endregion
