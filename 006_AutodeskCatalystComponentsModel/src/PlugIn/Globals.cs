@@ -17,6 +17,17 @@ namespace Autodesk.Catalyst.Components.Model
                 public static Guid Default = new Guid("{6A1D3C52-0F64-4B7E-9C1A-3E58B0D27F41}");
             }
 
+            /// <summary>
+            /// Event objects of this assembly, under the names the event manager holds them by.
+            /// </summary>
+            public class RegisteredEvents
+            {
+                public class TableViewEvents
+                {
+                    public const string UniqueId = "Catalyst-Events-TableView";
+                }
+            }
+
             public class RegisteredTypes
             {
                 public const string EvaluatorsComponentDefinitionAbsolutePositionEvaluator = "{F8C902CD-5BE6-5B29-9D46-009664E3C61A}";
@@ -59,7 +70,9 @@ namespace Autodesk.Catalyst.Components.Model
                 public const string ViewColumn = "{B74CBE51-A06E-504A-8017-F2811BE067ED}";
                 public const string ViewRow = "{174EDF49-F022-547E-83D5-3BA8680208FD}";
                 public const string VisualizationSettings = "{E6BD5034-F9E8-51C4-83B4-6EF014B7B98C}";
+                public const string WorkAxis = "{13CEDD5A-4C90-502E-9166-089238DE3EBF}";
                 public const string WorkPoint = "{BC85875E-CD18-5702-BED1-B5DF322E7258}";
+                public const string ObjectsModelGeometriesSymbol2d = "{9513E044-6937-5FD9-BD4C-A78F24FC53B5}";
                 public const string HomeViewSettings = "{64EDED17-6214-57C2-8D8B-374EAF256B17}";
                 public const string TraitsAnnotationPlaneTraitsVisibilityTrait = "{1A077305-AE63-5BB0-9D0C-FBFF432F973F}";
                 public const string TraitsCameraTraitsFarTrait = "{5901769B-1988-5028-85F9-48688FDF9465}";
@@ -150,7 +163,9 @@ namespace Autodesk.Catalyst.Components.Model
                 public const ulong ViewColumn = 0;
                 public const ulong ViewRow = 0;
                 public const ulong VisualizationSettings = 0;
+                public const ulong WorkAxis = 0;
                 public const ulong WorkPoint = 0;
+                public const ulong ObjectsModelGeometriesSymbol2d = 0;
                 public const ulong HomeViewSettings = 0;
                 public const ulong TraitsAnnotationPlaneTraitsVisibilityTrait = 0;
                 public const ulong TraitsCameraTraitsFarTrait = 0;
