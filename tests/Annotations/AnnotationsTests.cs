@@ -255,6 +255,47 @@ namespace Tests.Annotations
             Assert.True(trail._IsValid);
         }
 
+        /// <summary>
+        /// Replaces, in a saved file, the version an object of the type was written with, as an
+        /// earlier build wrote it.
+        /// </summary>
+        static void WrittenWithVersion(string file, Type type, ulong saved, ulong older)
+        {
+            byte[] bytes = System.IO.File.ReadAllBytes(file);
+            byte[] record = Singletons.RegisteredTypeManager.Query(type).GlobalTypeIdentifier.ToByteArray().Concat(BitConverter.GetBytes(saved)).ToArray();
+            int found = 0;
+            for (int i = 0; i + record.Length <= bytes.Length; i++)
+            {
+                if (bytes.Skip(i).Take(record.Length).SequenceEqual(record))
+                {
+                    BitConverter.GetBytes(older).CopyTo(bytes, i + 16);
+                    found++;
+                }
+            }
+            Assert.Equal(1, found);
+            System.IO.File.WriteAllBytes(file, bytes);
+        }
+
+        [Fact]
+        public void AnOlderDocumentIsUpgradedOnOpen()
+        {
+            CircularArrow arrow = new CircularArrow(Model, Matrix3d.Identity, new CircularArrowInfo(10, 10, 0, 4, 3));
+            mAnnotations.Add(arrow);
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "annotations-" + Guid.NewGuid().ToString("N") + ".nov");
+            mDocument.Storage.SaveNative(file);
+            mDocument.Close();
+
+            // The first stored arrows kept no radius: on open it is taken from their box, and the
+            // arrow is drawn again from it.
+            WrittenWithVersion(file, typeof(CircularArrow), 1, 0);
+            ModelDocument opened = (ModelDocument)mApplication.Documents.OpenNative(file, true);
+            CircularArrow read = ((ModelSheet3D)opened.ActiveModelSheet).Model.ComponentDefinition.Annotations.OfType<CircularArrow>().Single();
+            Assert.Equal(arrow.BoundingBox.Width / 2, read.MajorRadius);
+            Assert.NotEqual(arrow.MajorRadius, read.MajorRadius);
+            opened.Close();
+            System.IO.File.Delete(file);
+        }
+
         [Fact]
         public void TheContextMenuOfSelectedAnnotationsIsTheirs()
         {
