@@ -320,7 +320,7 @@ namespace Tests.Framework
             manager.Redo();
             manager.Redo();
             Assert.Equal(5, transition.Duration);
-            Assert.True(document.IsDirty);
+            Assert.True(document.IsDirty());
         }
 
         [Fact]
@@ -396,7 +396,8 @@ namespace Tests.Framework
         public void TheCommandLineGivesSwitchesAndTheFileToOpen()
         {
             string file;
-            CommandLineManager commandLine = new CommandLineManager(new[] { "/NoLogo", "-NoEULA", "/tmp/Part.nov" });
+            // A command line comes whole, the program first.
+            CommandLineManager commandLine = new CommandLineManager(new[] { "Novastar.exe", "/NoLogo", "-NoEULA", "/tmp/Part.nov" });
             Assert.True(commandLine.HideSplashScreen);
             Assert.True(commandLine.HideEULA);
             Assert.True(commandLine.UserOptions());
@@ -404,11 +405,11 @@ namespace Tests.Framework
             Assert.Equal("/tmp/Part.nov", file);
 
             // A second copy of the program hands its command line to the running one.
-            Assert.True(commandLine.ReInitializeWithNewCommandLine(new[] { "A.nov", "B.nov" }));
+            Assert.True(commandLine.ReInitializeWithNewCommandLine(new[] { commandLine.Parser.ApplicationName, "A.nov", "B.nov" }));
             Assert.False(commandLine.HideSplashScreen);
             Assert.False(commandLine.GetFileToOpen(out file));
             Assert.Equal("A.nov", file);
-            Assert.False(commandLine.ReInitializeWithNewCommandLine(new[] { "/Unknown" }));
+            Assert.False(commandLine.ReInitializeWithNewCommandLine(new[] { "Novastar.exe", "/Unknown" }));
         }
 
         [Fact]

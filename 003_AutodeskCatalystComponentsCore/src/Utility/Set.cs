@@ -82,6 +82,14 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 			return mList[index];
 		}
 
+		/// <summary>
+		/// The item at the index, in the order the items were added.
+		/// </summary>
+		public T this[int index]
+		{
+			get { return mList[index]; }
+		}
+
 		public void CopyTo(T[] array, int arrayIndex)
 		{
 			mList.CopyTo(array, arrayIndex);

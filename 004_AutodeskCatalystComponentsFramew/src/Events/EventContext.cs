@@ -34,6 +34,14 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         {
         }
 
+        /// <summary>
+        /// A context about the document, which is also its sender.
+        /// </summary>
+        public EventContext(Application application, Document document)
+            : this(application, document, EventContextTiming.None, document)
+        {
+        }
+
         public EventContext(Application application, object sender, EventContextTiming timing)
             : this(application, sender, timing, null)
         {

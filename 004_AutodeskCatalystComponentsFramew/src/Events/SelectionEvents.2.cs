@@ -640,6 +640,22 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         /// What the active selection mode picks in the window at the mouse position; without a
         /// mode, what the window itself picks.
         /// </summary>
+        /// <summary>
+        /// Picks at the mouse in the active document's window, as the last mouse event left it;
+        /// null when there is no window or no mouse event yet.
+        /// </summary>
+        public Selection Select()
+        {
+            Document document = Application.ActiveDocument;
+            Window window = document != null ? document.DefaultWindow : null;
+            MouseEventContext context = Application.EventManager.MouseEvents.ActiveMouseEventContext;
+            if (window == null || context == null)
+            {
+                return null;
+            }
+            return Select(window, context);
+        }
+
         public Selection Select(Window window, MouseEventContext context)
         {
             SelectionMode mode = ActiveSelectionMode;

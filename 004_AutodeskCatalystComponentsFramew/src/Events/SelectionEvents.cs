@@ -225,7 +225,15 @@ namespace Autodesk.Catalyst.Components.Framework.Events
             /// <summary>
             /// The selection will always multi-select.
             /// </summary>
-            ForceMultiselect
+            ForceMultiselect,
+
+            // Names the tools use: adding to the selection always multi-selects; a new selection
+            // only (or one that leaves the selection as it is) never does.
+            MultiSelect = ForceMultiselect,
+            SelectAdditive = ForceMultiselect,
+            Add = ForceMultiselect,
+            PermitNewOnly = DisallowMultiselect,
+            AlterIndependent = DisallowMultiselect
         }
 
         private Behavior mBehavior;

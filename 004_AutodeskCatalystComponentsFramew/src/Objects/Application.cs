@@ -46,6 +46,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private Clipboard mClipboard;
         private AppCERManager mAppCERManager;
         private CIPManager mCIPManager;
+        private HeadsUpDisplayInput mHeadsUpDisplayInput;
         private Document mActiveDocument;
         private List<Thread> mAppThreads = new List<Thread>();
         private int mHeartbeatsDisabled;
@@ -83,6 +84,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             // The framework's own services are there from the start; plug-ins registered later
             // take precedence over them.
             mServiceManager.RegisterService(new DefaultApplicationService());
+            // The migrators plug-ins add when they activate are kept here.
+            mServiceManager.RegisterService(new Autodesk.Catalyst.Components.Interfaces.Framework.Services.MigrationService());
             mTransactionManager = new TransactionManager(this);
             mCommandManager = new CommandManager(this);
             mCommandLineManager = new CommandLineManager(new string[0]);
@@ -111,6 +114,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             mApplicationMenu = new Autodesk.Catalyst.Components.Controls.Objects.ApplicationMenu(this);
             mApplicationMenu.MostRecentlyUsed = new MostRecentlyUsed();
             mQuickAccessToolBar = new Autodesk.Catalyst.Components.Controls.Objects.QuickAccessToolBar();
+            mHeadsUpDisplayInput = new HeadsUpDisplayInput(this);
             mPlugIns = new PlugIns(this);
             mPlugIns.Load();
         }

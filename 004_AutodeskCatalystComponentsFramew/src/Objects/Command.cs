@@ -46,6 +46,22 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             set { mUserName = value; }
         }
 
+        /// <summary>
+        /// What the command is called where it is shown to the user; by default its UserName.
+        /// </summary>
+        public virtual string Description
+        {
+            get { return UserName; }
+        }
+
+        /// <summary>
+        /// Whether the select-other glyph may be offered while the command runs.
+        /// </summary>
+        public virtual bool IsSelectOtherGlyphAllowed
+        {
+            get { return true; }
+        }
+
         public virtual bool Enabled
         {
             get { return mApplication != null; }
@@ -74,15 +90,23 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public bool Pressed
         {
             get { return mPressed; }
-            set { mPressed = value; }
+            set
+            {
+                mPressed = value;
+                // The buttons that run the command show it.
+                foreach (Autodesk.Catalyst.Components.Controls.Objects.RibbonControlButton button in GetUnderlyingControls<Autodesk.Catalyst.Components.Controls.Objects.RibbonControlButton>())
+                {
+                    button.Pressed = value;
+                }
+            }
         }
 
         /// <summary>
-        /// Whether the controls of the command show it pressed while it runs.
+        /// Shows the command's controls pressed (or not), without running it.
         /// </summary>
-        public virtual bool PressControls
+        public void PressControls(bool press)
         {
-            get { return true; }
+            Pressed = press;
         }
 
         /// <summary>
@@ -124,6 +148,16 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
+        /// Whether the command's interactor may begin on top of the active one (which is then
+        /// suspended) rather than ending it: by default when the command is not exclusive or
+        /// interrupts.
+        /// </summary>
+        public virtual bool CanCoExist(Interactor activeInteractor)
+        {
+            return !IsExclusive() || IsInterrupting();
+        }
+
+        /// <summary>
         /// Whether the command works on the selection.
         /// </summary>
         public virtual bool IsSelectionUsed()
@@ -150,7 +184,12 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             Execute();
         }
 
-        protected abstract void OnExecute();
+        /// <summary>
+        /// What the command does; nothing unless a command says.
+        /// </summary>
+        protected virtual void OnExecute()
+        {
+        }
 
         /// <summary>
         /// Brings the command's controls up to date (enabled, pressed).

@@ -137,10 +137,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <summary>
         /// Changed since it was last saved.
         /// </summary>
-        public bool IsDirty
+        public bool IsDirty()
         {
-            get { return mIsDirty; }
-            set { mIsDirty = value; }
+            return mIsDirty;
         }
 
         /// <summary>
@@ -431,15 +430,15 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 
         /// <summary>
         /// Ends one suspension; with the last one a draw that was asked for meanwhile is made,
-        /// or one is made anyway when drawNow is set.
+        /// or the whole scene is drawn anyway when drawBackToFront is set (the default).
         /// </summary>
-        public void DrawResume(bool drawNow)
+        public void DrawResume(bool drawBackToFront = true)
         {
             if (mDrawSuspensions > 0)
             {
                 mDrawSuspensions--;
             }
-            if (mDrawSuspensions == 0 && (drawNow || mDrawPending))
+            if (mDrawSuspensions == 0 && (drawBackToFront || mDrawPending))
             {
                 Draw();
             }

@@ -25,6 +25,15 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// All sets every bit of the byte, including 0x80, which has no named flag.
         /// </summary>
         DRAWIMAGE_CAMERACAPTURE = TightFit, // The camera's view exactly as the window shows it.
+        Transparent = TransparentBackground,    // The names other callers use for the flags above.
+        dispRealisticImage = AllowRealistic,
+        Shaded = None,                      // The window's own look (shaded, with edges, its background),
+        Edges = None,                       // which is what an image shows without other flags.
+        ApplyBackground = None,
+        NoVectorOutput = None,              // Images are always raster images.
+        DisableProgressCallback = None,     // Images are drawn at once, without progress reports.
+        RubberBandDisplayList = None,       // The display lists a window draws are always included.
+        UseMattes = 0x80,                   // Draw the mattes (the masks around detail views) into the image.
         All = 0xFF,                         // Shortcut to indicate all of the above flags are to be used. Cannot be used for ThumbnailAsync.
     }
 }

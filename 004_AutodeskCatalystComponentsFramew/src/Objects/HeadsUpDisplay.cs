@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
+using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Events;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
@@ -19,10 +20,13 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private List<HeadsUpDisplay> mChildren = new List<HeadsUpDisplay>();
         private HeadsUpDisplayBehavior mBehavior;
         private HeadsUpDisplayItem mActiveItem;
+        private PathedObject mActiveItemPath;
         private HeadsUpDisplayState mState = HeadsUpDisplayState.Normal;
         private Rectangle mBounds;
-        private double mOpacity = 1.0;
+        private Point mCenter;
+        private float mOpacity = 1.0f;
         private bool mVisible = true;
+        private string mUniqueIdentifier;
 
         #endregion
 
@@ -34,9 +38,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         protected HeadsUpDisplay(HeadsUpDisplay parent)
             : this(parent.Application)
         {
-            mParent = parent;
             mWindow = parent.Window;
-            parent.mChildren.Add(this);
+            Parent = parent;
         }
 
         #region Properties
@@ -52,7 +55,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public virtual Window Window
         {
             get { return mWindow; }
-            internal set { mWindow = value; }
+            set { mWindow = value; }
         }
 
         public Document Document
@@ -60,19 +63,43 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             get { return Window != null ? Window.Document : mApplication.ActiveDocument; }
         }
 
+        /// <summary>
+        /// The name of the display; its type's name until one is set.
+        /// </summary>
         public virtual string UniqueIdentifier
         {
-            get { return GetType().FullName; }
+            get { return mUniqueIdentifier ?? GetType().FullName; }
+            set { mUniqueIdentifier = value; }
         }
 
+        /// <summary>
+        /// The display this one belongs to (a menu's parent menu); setting it moves the display
+        /// among the parent's children, null detaches it.
+        /// </summary>
         public HeadsUpDisplay Parent
         {
             get { return mParent; }
+            set
+            {
+                if (mParent == value)
+                {
+                    return;
+                }
+                if (mParent != null)
+                {
+                    mParent.mChildren.Remove(this);
+                }
+                mParent = value;
+                if (mParent != null)
+                {
+                    mParent.mChildren.Add(this);
+                }
+            }
         }
 
-        public bool HasChildren
+        public bool HasChildren()
         {
-            get { return mChildren.Count > 0; }
+            return mChildren.Count > 0;
         }
 
         public IEnumerable<HeadsUpDisplay> Children
@@ -89,13 +116,36 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             set { mBounds = value; }
         }
 
+        /// <summary>
+        /// The point the display is placed about, in the window's client coordinates.
+        /// </summary>
+        public virtual Point Center
+        {
+            get { return mCenter; }
+            set { mCenter = value; }
+        }
+
+        /// <summary>
+        /// The display's state; a change runs OnStateChanged.
+        /// </summary>
         public HeadsUpDisplayState State
         {
             get { return mState; }
-            set { mState = value; }
+            set
+            {
+                if (mState == value)
+                {
+                    return;
+                }
+                mState = value;
+                OnStateChanged();
+            }
         }
 
-        public double Opacity
+        /// <summary>
+        /// How opaque the display is drawn, from 0 (invisible) to 1.
+        /// </summary>
+        public virtual float Opacity
         {
             get { return mOpacity; }
             set { mOpacity = value; }
@@ -122,21 +172,30 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public HeadsUpDisplayItem ActiveItem
         {
             get { return mActiveItem; }
-            set
+            set { SetActiveItem(value, value != null ? new PathedObject(value) : null); }
+        }
+
+        /// <summary>
+        /// Makes the item the active one: the old one's highlight ends, the new one's begins, each
+        /// told the path it was picked by.
+        /// </summary>
+        internal void SetActiveItem(HeadsUpDisplayItem item, PathedObject pathToItem)
+        {
+            if (mActiveItem == item)
             {
-                if (mActiveItem == value)
-                {
-                    return;
-                }
-                if (mActiveItem != null)
-                {
-                    mActiveItem.OnHighlightEnd();
-                }
-                mActiveItem = value;
-                if (mActiveItem != null)
-                {
-                    mActiveItem.OnHighlightBegin();
-                }
+                return;
+            }
+            HeadsUpDisplayItem old = mActiveItem;
+            PathedObject oldPath = mActiveItemPath;
+            mActiveItem = item;
+            mActiveItemPath = pathToItem;
+            if (old != null)
+            {
+                old.OnHighlightEnd(oldPath ?? new PathedObject(old));
+            }
+            if (item != null)
+            {
+                item.OnHighlightBegin(pathToItem ?? new PathedObject(item));
             }
         }
 
@@ -177,7 +236,22 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         {
         }
 
-        public abstract HeadsUpDisplayItem GetHitItem(Point point);
+        /// <summary>
+        /// Runs when State changes.
+        /// </summary>
+        protected virtual void OnStateChanged()
+        {
+            Invalidate();
+        }
+
+        /// <summary>
+        /// The item at the point (relative to the display), or null; a display without items
+        /// has none.
+        /// </summary>
+        public virtual HeadsUpDisplayItem GetHitItem(Point point)
+        {
+            return null;
+        }
 
         public abstract void Draw(HeadsUpDisplayDrawContext context);
 
@@ -314,6 +388,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     public abstract class HeadsUpDisplayItem
     {
         private HeadsUpDisplay mHeadsUpDisplay;
+        private Bitmap mImageDefault;
+        private Bitmap mImageForHighlight;
 
         protected HeadsUpDisplayItem(HeadsUpDisplay headsUpDisplay)
         {
@@ -334,25 +410,90 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
+        /// The image the item draws normally.
+        /// </summary>
+        public Bitmap ImageDefault
+        {
+            get { return mImageDefault; }
+            set { mImageDefault = value; }
+        }
+
+        /// <summary>
+        /// The image the item draws while highlighted (the mouse over it).
+        /// </summary>
+        public Bitmap ImageForHighlight
+        {
+            get { return mImageForHighlight; }
+            set { mImageForHighlight = value; }
+        }
+
+        /// <summary>
         /// Draws the item into the display's drawing.
         /// </summary>
         public virtual void Draw(HeadsUpDisplayDrawContext context)
         {
         }
 
-        public virtual void OnSelectionBegin()
+        /// <summary>
+        /// The item is pressed (the button went down on it); pathToObject is the path it was
+        /// picked by.
+        /// </summary>
+        public virtual void OnSelectionBegin(PathedObject pathToObject)
         {
         }
 
+        /// <summary>
+        /// The item is let go (the button came up after OnSelectionBegin).
+        /// </summary>
+        public virtual void OnSelectionEnd(PathedObject pathToObject)
+        {
+        }
+
+        /// <summary>
+        /// The item was chosen (clicked).
+        /// </summary>
         public virtual void OnSelect()
         {
         }
 
-        public virtual void OnHighlightBegin()
+        /// <summary>
+        /// The mouse came onto the item.
+        /// </summary>
+        public virtual void OnHighlightBegin(PathedObject pathToObject)
         {
         }
 
-        public virtual void OnHighlightEnd()
+        /// <summary>
+        /// The mouse left the item.
+        /// </summary>
+        public virtual void OnHighlightEnd(PathedObject pathToObject)
+        {
+        }
+
+        /// <summary>
+        /// The item was clicked: the button went down and came up on it.
+        /// </summary>
+        public virtual void OnClick(PathedObject pathToObject)
+        {
+        }
+
+        /// <summary>
+        /// The window's mouse events while they concern the item (down and up on the item, and
+        /// the up after a down on it wherever the mouse is; click and double click on it).
+        /// </summary>
+        public virtual void OnMouseEventDown(MouseEventContext context)
+        {
+        }
+
+        public virtual void OnMouseEventUp(MouseEventContext context)
+        {
+        }
+
+        public virtual void OnMouseEventClick(MouseEventContext context)
+        {
+        }
+
+        public virtual void OnMouseEventDoubleClick(MouseEventContext context)
         {
         }
     }
@@ -390,7 +531,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     /// <summary>
     /// Several behaviors of one display, begun in order and ended in reverse.
     /// </summary>
-    public class HeadsUpDisplayCompositeBehavior : HeadsUpDisplayBehavior
+    public class HeadsUpDisplayCompositeBehavior : HeadsUpDisplayBehavior, IEnumerable<HeadsUpDisplayBehavior>
     {
         private List<HeadsUpDisplayBehavior> mBehaviors = new List<HeadsUpDisplayBehavior>();
 
@@ -412,6 +553,24 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public void Remove(HeadsUpDisplayBehavior behavior)
         {
             mBehaviors.Remove(behavior);
+        }
+
+        public int Count
+        {
+            get { return mBehaviors.Count; }
+        }
+
+        /// <summary>
+        /// The behaviors, in the order they begin.
+        /// </summary>
+        public IEnumerator<HeadsUpDisplayBehavior> GetEnumerator()
+        {
+            return mBehaviors.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
 
         public override void Begin()
@@ -482,7 +641,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     /// </summary>
     public class HeadsUpDisplayFadeBehavior : HeadsUpDisplayBehavior
     {
-        public const double FadedOpacity = 0.5;
+        public const float FadedOpacity = 0.5f;
 
         public HeadsUpDisplayFadeBehavior(HeadsUpDisplay headsUpDisplay)
             : base(headsUpDisplay)
@@ -497,13 +656,13 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public override void End()
         {
             HeadsUpDisplay.Application.EventManager.MouseEvents.OnMouseEventMove -= OnMouseMove;
-            HeadsUpDisplay.Opacity = 1.0;
+            HeadsUpDisplay.Opacity = 1.0f;
         }
 
         private void OnMouseMove(MouseEventContext context)
         {
             Point relative;
-            double opacity = HeadsUpDisplay.Occupies(context.MouseEventArgs.Location, out relative) ? 1.0 : FadedOpacity;
+            float opacity = HeadsUpDisplay.Occupies(context.MouseEventArgs.Location, out relative) ? 1.0f : FadedOpacity;
             if (opacity != HeadsUpDisplay.Opacity)
             {
                 HeadsUpDisplay.Opacity = opacity;

@@ -37,7 +37,10 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public abstract int Count
         { get;}
 
-        public abstract HeadsUpDisplayItem GetHitItem(Point point);
+        public virtual HeadsUpDisplayItem GetHitItem(Point point)
+        {
+            return null;
+        }
         #endregion
     }
 }

@@ -11,6 +11,15 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <summary>
         /// The HeadsUpDisplay collapsed into the minimum toolbar display.
         /// </summary>
-        Minimized = 1
+        Minimized = 1,
+
+        // The same two states under the names displays use: shown in full (expanded, live) or
+        // reduced to its banner (collapsed, historical, hidden).
+        Expanded = Normal,
+        Shown = Normal,
+        Live = Normal,
+        Collapsed = Minimized,
+        Hidden = Minimized,
+        Historical = Minimized
     };
 }

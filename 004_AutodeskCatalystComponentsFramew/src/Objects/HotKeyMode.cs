@@ -13,6 +13,12 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <summary>
         /// Toggle the hotkey on/off after press
         /// </summary>
-        PressMode
+        PressMode,
+
+        // Names callers register plain shortcuts under: each runs its command when pressed.
+        File = PressMode,
+        Always = PressMode,
+        AnywhereExceptTextBox = PressMode,
+        Shared = PressMode
     }
 }

@@ -126,9 +126,13 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             get { return mOperations > 0; }
         }
 
+        /// <summary>
+        /// The cursor shown while no other is asked for.
+        /// </summary>
         public Cursor DefaultCursor
         {
             get { return mDefaultCursor; }
+            set { SetDefaultCursor(value); }
         }
 
         public Cursor ActiveCursor
@@ -168,6 +172,15 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             get { return true; }
         }
 
+        /// <summary>
+        /// Whether the ribbon's context categories may change (with the selection) while the
+        /// interactor runs.
+        /// </summary>
+        public virtual bool AllowRibbonCategoryExchange
+        {
+            get { return true; }
+        }
+
         #endregion
 
         #region Life
@@ -181,7 +194,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 return;
             }
-            if (mCommand != null && mCommand.IsExclusive() && !mCommand.IsInterrupting() && mDocument.Interactors.ActiveInteractor != null)
+            if (mCommand != null && mDocument.Interactors.ActiveInteractor != null && !mCommand.CanCoExist(mDocument.Interactors.ActiveInteractor))
             {
                 // An exclusive command ends what runs before it begins.
                 mDocument.Interactors.EndAll(ReasonsForEnding.BeginRootCommand);
@@ -195,7 +208,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             mApplication.EventManager.KeyboardEvents.OnKeyboardEventKeyDown += keyboardEvents_OnKeyboardEventKeyDown;
             if (mCommand != null)
             {
-                mCommand.Pressed = mCommand.PressControls;
+                mCommand.PressControls(true);
             }
             OnPrepareUIOptions();
             OnBegin();

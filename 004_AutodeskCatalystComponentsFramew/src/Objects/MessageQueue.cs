@@ -10,7 +10,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     /// processed on each pump until its Process returns true. While the queue runs, a timer
     /// pumps it; it can also be pumped directly.
     /// </summary>
-    public class MessageQueue
+    public class MessageQueue : IEnumerable<Message>
     {
         public const int PumpInterval = 15;
 
@@ -42,6 +42,21 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public int Count
         {
             get { return mParallel.Count + mSeries.Count; }
+        }
+
+        /// <summary>
+        /// The waiting messages: those that run together, then those that run one after the other.
+        /// </summary>
+        public IEnumerator<Message> GetEnumerator()
+        {
+            List<Message> messages = new List<Message>(mParallel);
+            messages.AddRange(mSeries);
+            return messages.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
 
         public bool IsRunning

@@ -18,7 +18,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects {
     public class PublishArea : StorageObjectIdentified, ITraitOwner, IStorageObject {
         public enum SizeOptions {
             Pixels = 1,
-            Print = 2,            
+            Print = 2,
+            // A print size is given in inches.
+            Inches = Print,
         }
 
         private StorageObjectHandle<Document> mDocument;

@@ -51,6 +51,16 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
+        /// A snapshot of the document made as the supplement for a context (an object, such as
+        /// settings, whose traits it holds).
+        /// </summary>
+        public Snapshot(Document document, StorageObject context)
+            : base(context)
+        {
+            mDocument = document;
+        }
+
+        /// <summary>
         /// A copy of another snapshot's traits and properties, as a new snapshot.
         /// </summary>
         public Snapshot(Snapshot snapshot)

@@ -70,6 +70,18 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public ParentData[] ParentPaths { get; set; }
 
         /// <summary>
+        /// The item's metadata (title, description, sizes...) as the storage service keeps it.
+        /// </summary>
+        [DataMember]
+        public StorageItemMetaData MetaData
+        {
+            get { return mMetaData ?? (mMetaData = new StorageItemMetaData()); }
+            set { mMetaData = value; }
+        }
+
+        private StorageItemMetaData mMetaData;
+
+        /// <summary>
         /// The path of an item in the given folder (null for the top).
         /// </summary>
         public static ParentData[] GetParentPath(StorageItem item, StorageItem parent)
@@ -81,6 +93,27 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 path.AddRange(parent.ParentPaths ?? GetParentPath(parent, null));
             }
             return path.ToArray();
+        }
+    }
+
+    /// <summary>
+    /// The metadata of a stored item: values by name, the names compared without regard to case.
+    /// </summary>
+    [CollectionDataContract(ItemName = "Entry", KeyName = "Name", ValueName = "Value")]
+    public class StorageItemMetaData : Dictionary<string, string>
+    {
+        public StorageItemMetaData()
+            : base(System.StringComparer.OrdinalIgnoreCase)
+        {
+        }
+
+        /// <summary>
+        /// The value of the name; empty when the item has none.
+        /// </summary>
+        public string GetValue(string name)
+        {
+            string value;
+            return TryGetValue(name, out value) && value != null ? value : string.Empty;
         }
     }
 }

@@ -48,7 +48,15 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             /// <summary>
             /// No multi-transaction level was specified. Close one at a time implicitly.
             /// </summary>
-            Unknown = -1
+            Unknown = -1,
+
+            // Names callers end multi-transactions with: RootLevel and UndoRootStart end every
+            // open one down to the root; the others end only the innermost, as Unknown does.
+            RootLevel = CommandLevel,
+            UndoRootStart = CommandLevel,
+            NoneSelected = Unknown,
+            Max = int.MaxValue,
+            _End = Max
         }
         /// <summary>
         /// Transaction manager constructor.

@@ -22,6 +22,21 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <summary>
         /// Accelerate from zero velocity to maximum velocity and decelerate to zero velocity at the end.
         /// </summary>
-        Smooth = 3
+        Smooth = 3,
+
+        // The same curves under the names the publishers and editors use: constant speed, easing
+        // in (t squared), easing out, and the S-curve slow at both ends.
+        Constant = Linear,
+        OneToOne = Linear,
+        Accelerating = Acceleration,
+        In = Acceleration,
+        ExpoToOne = Acceleration,
+        Fast = Acceleration,
+        Out = Decelerating,
+        OneToExpo = Decelerating,
+        Slow = Decelerating,
+        InOut = Smooth,
+        Logistic = Smooth,
+        Sigmoidal = Smooth
     }
 }

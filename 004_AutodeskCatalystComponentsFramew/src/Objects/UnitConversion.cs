@@ -17,6 +17,16 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         YardLengthUnit,
         MicronLengthUnit,
         MilLengthUnit,
+
+        // The names the dimension and measure tools use. Invalid (also Un_Specified) and
+        // LastValue mark the ends of the range; Decimal is the plain internal number.
+        Invalid = 0,
+        Un_Specified = Invalid,
+        LastValue = MilLengthUnit + 1,
+        Decimal = InternalLengthUnit,
+        Millimeter = MillimeterLengthUnit,
+        Meter = MeterLengthUnit,
+        Micrometers = MicronLengthUnit,
     };
 
     public enum AngleUnit
@@ -27,7 +37,16 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         InternalAngleUnit = 1,
         DisplayAngleUnit,
         DegreeAngleUnit,
-        RadianAngleUnit
+        RadianAngleUnit,
+
+        // The names the dimension and measure tools use (see LengthUnit).
+        Invalid = 0,
+        Un_Specified = Invalid,
+        LastValue = RadianAngleUnit + 1,
+        Decimal = InternalAngleUnit,
+        Degree = DegreeAngleUnit,
+        Degrees = DegreeAngleUnit,
+        Radians = RadianAngleUnit,
     };
 
     #endregion

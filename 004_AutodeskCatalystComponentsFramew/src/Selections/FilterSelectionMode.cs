@@ -15,12 +15,18 @@ namespace Autodesk.Catalyst.Components.Framework.Selections
         /// <summary>
         /// Whether an object on the picked path may be selected.
         /// </summary>
-        public abstract bool IsAllowed(object pathEntry);
+        public virtual bool IsAllowed(object pathEntry)
+        {
+            return true;
+        }
 
         /// <summary>
         /// The types of object this mode selects.
         /// </summary>
-        public abstract List<Type> GetSupportedTypes(SelectionFilter contextSelFilter);
+        public virtual List<Type> GetSupportedTypes(SelectionFilter contextSelFilter)
+        {
+            return new List<Type>();
+        }
 
         /// <summary>
         /// Whether the picked path may be selected; by default its object must be allowed.

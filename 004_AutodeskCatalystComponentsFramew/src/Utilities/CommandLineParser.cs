@@ -163,8 +163,9 @@ namespace Autodesk.Catalyst.Components.Framework.Utilities
         }
 
         /// <summary>
-        /// Sets the target's switches from the arguments; false when an argument names no
-        /// switch of the target or a value does not fit its switch.
+        /// Sets the target's switches from a whole command line, the program first (as
+        /// Environment.GetCommandLineArgs gives it; the program is not a parameter); false when
+        /// an argument names no switch of the target or a value does not fit its switch.
         /// </summary>
         public bool Parse(string[] args, object target)
         {
@@ -181,8 +182,10 @@ namespace Autodesk.Catalyst.Components.Framework.Utilities
 
             bool valid = true;
             List<string> parameters = new List<string>();
-            foreach (string arg in args ?? new string[0])
+            args = args ?? new string[0];
+            for (int i = 1; i < args.Length; i++)
             {
+                string arg = args[i];
                 Match match = SwitchPattern.Match(arg);
                 if (!match.Success)
                 {
