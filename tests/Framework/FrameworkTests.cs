@@ -11,6 +11,7 @@ using Autodesk.Catalyst.Components.Framework.Services;
 using Autodesk.Catalyst.Components.Framework.Settings;
 using Autodesk.Catalyst.Components.Framework.Transactions;
 using Autodesk.Catalyst.Components.Framework.Utilities;
+using Autodesk.Catalyst.Components.Interfaces.Autocam;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Events;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
@@ -72,7 +73,7 @@ namespace Tests.Framework
     }
 
     /// <summary>
-    /// A kind of document: one sheet, and the snapshot defaults among its settings.
+    /// A kind of document: one sheet.
     /// </summary>
     public class TestDocument : Document
     {
@@ -91,7 +92,6 @@ namespace Tests.Framework
         protected override void OnInitializeNew()
         {
             AddSheet(new TestSheet(this));
-            Settings.Add(new SnapshotDefaultSettings(this));
         }
     }
 
@@ -118,6 +118,51 @@ namespace Tests.Framework
             }
             return new TestSheet(context);
         }
+    }
+
+    /// <summary>
+    /// A window that draws nothing and picks only heads-up displays.
+    /// </summary>
+    public class TestWindow : Window
+    {
+        public TestWindow(Application application, Document document) : base(application, document, false) { }
+        public override Size Size { get; set; }
+        protected override void OnResize(EventTiming timing, Size size) { }
+        protected override void OnDraw(EventTiming timing) { }
+        protected override void OnPaint(EventTiming timing) { }
+        protected override Bitmap OnDrawImage(EventTiming timing, int width, int height, DrawImageFlags flags, Stack<IImageRenderComplete> restore) { return null; }
+        protected override Bitmap OnDrawImage(EventTiming timing, int width, int height, int dpi, DrawImageFlags flags, Stack<IImageRenderComplete> restore) { return null; }
+        protected override IRenderImage OnDrawRenderImage(EventTiming timing, int width, int height, int dpi, DrawImageFlags flags, Stack<IImageRenderComplete> restore) { return null; }
+        protected override void OnRunAnalyses(int width, int height, Stack<IImageRenderComplete> restore) { }
+        protected override void OnClose(EventTiming timing) { }
+        protected override void OnInitializeVisualization(EventTiming timing) { }
+        protected override void OnDeinitializeVisualization(EventTiming timing) { }
+        protected override Selection OnSelect(WindowSelectionContext context) { return null; }
+        protected override List<Selection> OnAreaSelect(AreaSelectionContext context) { return new List<Selection>(); }
+        protected override void OnInitializeComponent(EventTiming timing, Control control) { }
+        protected override ControlStyles OnEnabledControlStyles() { return 0; }
+        protected override ControlStyles OnDisabledControlStyles() { return 0; }
+    }
+
+    /// <summary>
+    /// A display of one button, what happens to which it counts.
+    /// </summary>
+    public class TestDisplay : HeadsUpDisplay
+    {
+        public readonly TestButton Button;
+        public TestDisplay(Application application) : base(application) { Button = new TestButton(this); Bounds = new Rectangle(10, 10, 50, 20); }
+        public override HeadsUpDisplayItem GetHitItem(Point point) { return point.X < 25 ? Button : null; }
+        public override void Draw(HeadsUpDisplayDrawContext context) { }
+    }
+
+    public class TestButton : HeadsUpDisplayItem
+    {
+        public int Highlights, Presses, Clicks;
+        public TestButton(HeadsUpDisplay display) : base(display) { }
+        public override void OnHighlightBegin(PathedObject path) { Highlights++; }
+        public override void OnHighlightEnd(PathedObject path) { Highlights--; }
+        public override void OnSelectionBegin(PathedObject path) { Presses++; }
+        public override void OnClick(PathedObject path) { Clicks++; }
     }
 
     /// <summary>
@@ -268,6 +313,8 @@ namespace Tests.Framework
             SnapshotDefaultSettings defaults = (SnapshotDefaultSettings)document.Settings["Catalyst-Settings-SnapshotDefaultSettings"];
             Snapshot snapshot = new Snapshot(document) { Duration = 2.5, DisplayName = "Start", Description = "The first view" };
             defaults.SetAsDefault(snapshot);
+            TransitionDefaultSettings transitionDefaults = (TransitionDefaultSettings)document.Settings["Catalyst-Settings-TransitionDefaultSettings"];
+            transitionDefaults.SetAsDefault(new Transition(document) { Duration = 3, Acceleration = TransitionAcceleration.Linear });
 
             string file = Path.Combine(mFolder, "Saved.nov");
             document.Storage.SaveNative(file);
@@ -283,6 +330,10 @@ namespace Tests.Framework
             Assert.Equal(2.5, applied.Duration);
             Assert.Equal("Start", applied.DisplayName);
             Assert.Equal("The first view", applied.Description);
+            Transition transition = new Transition(opened);
+            ((TransitionDefaultSettings)opened.Settings["Catalyst-Settings-TransitionDefaultSettings"]).ApplyDefault(transition);
+            Assert.Equal(3, transition.Duration);
+            Assert.Equal(TransitionAcceleration.Linear, transition.Acceleration);
             Assert.IsType<TestSheet>(opened.ActiveSheet);
             // Opening the same file again gives the open document.
             Assert.Same(opened, mApplication.Documents.OpenNative(file, true));
@@ -321,6 +372,19 @@ namespace Tests.Framework
             manager.Redo();
             Assert.Equal(5, transition.Duration);
             Assert.True(document.IsDirty());
+
+            // A snapshot's changes, kept from before they were made until the commit.
+            Snapshot snapshot = new Snapshot(document) { DisplayName = "Before", Duration = 1 };
+            TransactionForSnapshot forSnapshot = new TransactionForSnapshot(manager, snapshot);
+            manager.StartTransaction(document, forSnapshot);
+            snapshot.DisplayName = "After";
+            snapshot.Duration = 4;
+            forSnapshot.Commit();
+            manager.Undo();
+            Assert.Equal("Before", snapshot.DisplayName);
+            Assert.Equal(1, snapshot.Duration);
+            manager.Redo();
+            Assert.Equal("After", snapshot.DisplayName);
         }
 
         [Fact]
@@ -498,5 +562,34 @@ namespace Tests.Framework
             playback.Play(storyboard);
             Assert.Equal(20f, shown());
         }
-}
+
+        [Fact]
+        public void TheMouseHighlightsPressesAndClicksTheItemsOfHeadsUpDisplays()
+        {
+            mApplication.OnApplicationBegin(new Autodesk.Catalyst.Components.Interfaces.Headless.ClientApplication());
+            Document document = NewDocument();
+            TestWindow window = new TestWindow(mApplication, document);
+            TestDisplay display = new TestDisplay(mApplication);
+            window.HeadsUpDisplays.Add(display);
+            MouseEvents mouse = mApplication.EventManager.MouseEvents;
+            Func<MouseButtons, int, MouseEventContext> at = (button, x) => new MouseEventContext(mApplication, window, new MouseEventArgs(button, 1, x, 15, 0));
+
+            mouse.FireMouseMove(at(MouseButtons.None, 12));
+            Assert.Same(display.Button, display.ActiveItem);
+            Assert.Equal(1, display.Button.Highlights);
+            mouse.FireMouseMove(at(MouseButtons.None, 40));
+            Assert.Null(display.ActiveItem);
+            Assert.Equal(0, display.Button.Highlights);
+
+            mouse.FireMouseDown(at(MouseButtons.Left, 12));
+            mouse.FireMouseUp(at(MouseButtons.Left, 13));
+            Assert.Equal(1, display.Button.Presses);
+            Assert.Equal(1, display.Button.Clicks);
+            // Let go elsewhere, it is no click.
+            mouse.FireMouseDown(at(MouseButtons.Left, 12));
+            mouse.FireMouseUp(at(MouseButtons.Left, 100));
+            Assert.Equal(2, display.Button.Presses);
+            Assert.Equal(1, display.Button.Clicks);
+        }
+    }
 }

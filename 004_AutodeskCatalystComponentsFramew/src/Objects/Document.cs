@@ -477,6 +477,10 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         {
             mVisible = visible;
             SetDisplayNameFromFileName(string.Format("Document{0}", mApplication.Documents.GetNextNewDocumentIndex()));
+            // New snapshots and transitions take their properties from these, which the user can
+            // set from an existing snapshot or transition.
+            Settings.Add(new Autodesk.Catalyst.Components.Framework.Settings.SnapshotDefaultSettings(this));
+            Settings.Add(new Autodesk.Catalyst.Components.Framework.Settings.TransitionDefaultSettings(this));
             OnInitializeNew();
             foreach (Sheet sheet in Sheets)
             {

@@ -49,6 +49,7 @@ namespace Autodesk.Catalyst.Components.Framework.PlugIn
             public const string PublishAreaSizeTrait = "B0F53203-8B3D-57D1-B5BB-FA4CB7DEC9A5";
             public const string DocumentPreviews = "AF6BCC62-B77A-5BFC-885F-0DFFA96B1BC9";
             public const string PublishAreaDPITrait = "E35158F8-8520-54A6-A23F-E1AFC40D8FFA";
+            public const string TransitionDefaultSettings = "7D2E4B91-3C6A-5F08-9B14-E0A5C7D3F612";
         }
 
         /// <summary>

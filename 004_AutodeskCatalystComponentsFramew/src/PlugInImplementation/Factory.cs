@@ -35,6 +35,7 @@ namespace Autodesk.Catalyst.Components.Framework.PlugInImplementation
             this.mRegisteredTypes.Register(this, typeof(Traits.PublishAreaTraits.PublishAreaSizeTrait), 0UL, Globals.RegisteredTypes.PublishAreaSizeTrait, _kPublishAreaSizeTrait);
             this.mRegisteredTypes.Register(this, typeof(DocumentPreviews), 0UL, Globals.RegisteredTypes.DocumentPreviews, _kDocumentPreviews);
             this.mRegisteredTypes.Register(this, typeof(Traits.PublishAreaTraits.PublishAreaDPITrait), 0UL, Globals.RegisteredTypes.PublishAreaDPITrait, _kPublishAreaDPITrait);
+            this.mRegisteredTypes.Register(this, typeof(Settings.TransitionDefaultSettings), 0UL, Globals.RegisteredTypes.TransitionDefaultSettings, _kTransitionDefaultSettings);
         }
 
         public override Guid UniqueIdentifier => Globals.RegisteredTypeFactories.Default;
@@ -80,6 +81,8 @@ namespace Autodesk.Catalyst.Components.Framework.PlugInImplementation
                     return new HatchingStyle(context);
                 case _kSnapshotDefaultSettings:
                     return new Settings.SnapshotDefaultSettings(context);
+                case _kTransitionDefaultSettings:
+                    return new Settings.TransitionDefaultSettings(context);
                 case _kPublishAreaSizeTrait:
                     return new Traits.PublishAreaTraits.PublishAreaSizeTrait(context);
                 case _kPublishAreaDPITrait:
@@ -115,5 +118,6 @@ namespace Autodesk.Catalyst.Components.Framework.PlugInImplementation
         private const uint _kPublishAreaSizeTrait = 18;
         private const uint _kPublishAreaDPITrait = 19;
         private const uint _kDocumentPreviews = 20;
+        private const uint _kTransitionDefaultSettings = 21;
     }
 }
