@@ -700,6 +700,15 @@ namespace Autodesk.Catalyst.Components.Framework.Events
             set { mIsDragActive = value; }
         }
 
+        /// <summary>
+        /// Enables dragging the given selections (they become the drag targets).
+        /// </summary>
+        public void EnableDrag(List<Selection> dragTargets)
+        {
+            DragTargets = dragTargets;
+            EnableDrag();
+        }
+
         public void EnableDrag()
         {
             mIsDragEnabled = true;

@@ -9,7 +9,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     /// A command of the application, found by its unique identifier. Execute runs it when it is
     /// enabled and not suspended; an interactive command begins an Interactor from OnExecute.
     /// </summary>
-    public abstract class Command : IRibbonControlButtonHandler, IRibbonControlMenuItemHandler
+    public abstract class Command : IRibbonControlButtonHandler, IRibbonControlMenuItemHandler, IRibbonControlGalleryHandler,
+        IRibbonControlComboBoxHandler, IRibbonControlSliderHandler, IRibbonControlSpinnerHandler, IRibbonControlRadioButtonGroupHandler
     {
         #region Members
 
@@ -17,6 +18,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private bool mSuspended;
         private bool mPressed;
         private object mExecuteContext;
+        private InteractorForPreviewing mPreviewInteractor;
         private string mInvocationMethod = string.Empty;
         private string mUserName;
         private List<IControl> mUnderlyingControls = new List<IControl>();
@@ -261,6 +263,101 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public virtual void OnClick(IRibbonControlMenuItem menuItem)
         {
             Execute(menuItem);
+        }
+
+        /// <summary>
+        /// A combo box, radio button group, slider or spinner of the command changed: the command
+        /// runs with the control as its context.
+        /// </summary>
+        public virtual void OnSelectedValueChanged(object sender, EventArgs e)
+        {
+            Execute(sender);
+        }
+
+        public virtual void OnCurrentChanged(object sender, EventArgs e)
+        {
+            Execute(sender);
+        }
+
+        public virtual void OnValueChanged(IRibbonControlSlider slider)
+        {
+            Execute(slider);
+        }
+
+        public virtual void OnValueChanged(IRibbonControlSpinner spinner)
+        {
+            Execute(spinner);
+        }
+
+        #endregion
+
+        #region Gallery previews
+
+        /// <summary>
+        /// The interactor that previews the items of the command's gallery; none by default (the
+        /// command then just runs when an item is chosen).
+        /// </summary>
+        public virtual InteractorForPreviewing CreateInteractorForPreviewing()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The mouse is over an item of the command's gallery.
+        /// </summary>
+        public void OnPreview(IRibbonControlGalleryItem galleryItem)
+        {
+            mExecuteContext = galleryItem;
+            if (mPreviewInteractor == null)
+            {
+                mPreviewInteractor = CreateInteractorForPreviewing();
+            }
+            if (mPreviewInteractor != null)
+            {
+                mPreviewInteractor.OnPreviewBegin();
+            }
+        }
+
+        /// <summary>
+        /// The item previewed last was chosen: the preview interactor runs with it, or else the
+        /// command does.
+        /// </summary>
+        public void OnPreviewCommit()
+        {
+            InteractorForPreviewing interactor = mPreviewInteractor ?? CreateInteractorForPreviewing();
+            mPreviewInteractor = null;
+            if (interactor == null)
+            {
+                Execute(mExecuteContext);
+                return;
+            }
+            interactor.OnPreviewCommit();
+            if (mSuspended || !Enabled)
+            {
+                return;
+            }
+            interactor.Begin();
+            if (interactor.IsInteracting)
+            {
+                interactor.End(Interactor.ReasonsForEnding.Completed);
+            }
+            if (mApplication != null && mApplication.CommandManager != null)
+            {
+                mApplication.CommandManager.OnCommandExecuted(this);
+            }
+        }
+
+        /// <summary>
+        /// The mouse left the gallery without a choice.
+        /// </summary>
+        public void OnPreviewAbort(IRibbonControlGalleryItem galleryItemPeek)
+        {
+            if (mPreviewInteractor != null)
+            {
+                mPreviewInteractor.OnPreviewAbort(galleryItemPeek);
+                mPreviewInteractor = null;
+            }
+            mExecuteContext = null;
         }
 
         #endregion

@@ -97,6 +97,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             set { mStorage = value; }
         }
 
+        /// <summary>
+        /// The icon the document shows with (in the window's title and the document lists).
+        /// </summary>
+        public virtual System.Drawing.Icon Icon
+        {
+            get { return null; }
+        }
+
         public string DisplayName
         {
             get { return mDisplayName; }
@@ -469,6 +477,31 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         #endregion
 
         #region Life
+
+        /// <summary>
+        /// Keeps the other document inside this one: it is saved as an embedded child storage of
+        /// this document's file.
+        /// </summary>
+        public void Embed(Document child)
+        {
+            IStorageProviderImports imports = _StorageProvider as IStorageProviderImports;
+            if (imports != null && child != null)
+            {
+                imports.EmbedChildImport(child._StorageProvider, EmbeddedStorageType.ComponentDefinition);
+            }
+        }
+
+        /// <summary>
+        /// No longer keeps the other document inside this one.
+        /// </summary>
+        public void UnEmbed(Document child)
+        {
+            IStorageProviderImports imports = _StorageProvider as IStorageProviderImports;
+            if (imports != null && child != null)
+            {
+                imports.UnEmbedChildImport(child._StorageProvider);
+            }
+        }
 
         /// <summary>
         /// Sets up a new document: its sheets and whatever the kind of document needs.

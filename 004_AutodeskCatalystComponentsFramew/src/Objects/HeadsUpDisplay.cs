@@ -607,6 +607,86 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     }
 
     /// <summary>
+    /// Keeps the display in the top right corner of its window as the window changes size.
+    /// </summary>
+    public class HeadsUpDisplayDockBehavior : HeadsUpDisplayBehavior
+    {
+        public HeadsUpDisplayDockBehavior(HeadsUpDisplay headsUpDisplay)
+            : base(headsUpDisplay)
+        {
+        }
+
+        public override void Begin()
+        {
+            HeadsUpDisplay.Application.EventManager.WindowEvents.OnWindowEventSizeChanged += OnSizeChanged;
+            Dock();
+        }
+
+        public override void End()
+        {
+            HeadsUpDisplay.Application.EventManager.WindowEvents.OnWindowEventSizeChanged -= OnSizeChanged;
+        }
+
+        private void OnSizeChanged(WindowEventContext context)
+        {
+            if (context.Window == HeadsUpDisplay.Window)
+            {
+                Dock();
+            }
+        }
+
+        private void Dock()
+        {
+            Window window = HeadsUpDisplay.Window;
+            if (window == null)
+            {
+                return;
+            }
+            Rectangle client = window.ClientWindowRectangle;
+            Rectangle bounds = HeadsUpDisplay.Bounds;
+            HeadsUpDisplay.Bounds = new Rectangle(client.Right - bounds.Width, client.Top, bounds.Width, bounds.Height);
+        }
+    }
+
+    /// <summary>
+    /// Keeps the display over the whole client area of its window.
+    /// </summary>
+    public class HeadsUpDisplayFillBehavior : HeadsUpDisplayBehavior
+    {
+        public HeadsUpDisplayFillBehavior(HeadsUpDisplay headsUpDisplay)
+            : base(headsUpDisplay)
+        {
+        }
+
+        public override void Begin()
+        {
+            HeadsUpDisplay.Application.EventManager.WindowEvents.OnWindowEventSizeChanged += OnSizeChanged;
+            Fill();
+        }
+
+        public override void End()
+        {
+            HeadsUpDisplay.Application.EventManager.WindowEvents.OnWindowEventSizeChanged -= OnSizeChanged;
+        }
+
+        private void OnSizeChanged(WindowEventContext context)
+        {
+            if (context.Window == HeadsUpDisplay.Window)
+            {
+                Fill();
+            }
+        }
+
+        private void Fill()
+        {
+            if (HeadsUpDisplay.Window != null)
+            {
+                HeadsUpDisplay.Bounds = HeadsUpDisplay.Window.ClientWindowRectangle;
+            }
+        }
+    }
+
+    /// <summary>
     /// Escape hides the display.
     /// </summary>
     public class HeadsUpDisplayCloseOnEscapeBehavior : HeadsUpDisplayBehavior

@@ -154,6 +154,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
+        /// Makes the cursor of a cursor file's contents (a resource) the default cursor.
+        /// </summary>
+        public void SetDefaultCursor(byte[] cursorFile)
+        {
+            SetDefaultCursor(cursorFile == null ? null : Autodesk.Catalyst.Components.Core.Utility.ResourceUtilities.LoadCursor(cursorFile));
+        }
+
+        /// <summary>
         /// The buttons the interactor offers; none by default.
         /// </summary>
         public virtual SupportUIInteract UIInteract

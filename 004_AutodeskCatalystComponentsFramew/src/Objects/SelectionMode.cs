@@ -15,6 +15,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private Application mApplication;
         private bool mActive;
 
+        /// <summary>
+        /// Where the button last went down in the window, (-1, -1) when it is up.
+        /// </summary>
+        protected System.Drawing.Point mMouseDownPosition = new System.Drawing.Point(-1, -1);
+
         #endregion
 
         public Application Application
@@ -125,10 +130,15 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 
         protected virtual void OnMouseEventDown(MouseEventContext eventContext)
         {
+            if (eventContext.MouseEventArgs != null)
+            {
+                mMouseDownPosition = eventContext.MouseEventArgs.Location;
+            }
         }
 
         protected virtual void OnMouseEventUp(MouseEventContext eventContext)
         {
+            mMouseDownPosition = new System.Drawing.Point(-1, -1);
             if (eventContext.MouseEventArgs == null || eventContext.MouseEventArgs.Button != MouseButtons.Left)
             {
                 return;

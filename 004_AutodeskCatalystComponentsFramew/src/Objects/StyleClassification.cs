@@ -59,6 +59,19 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <summary>
         /// The system's default style.
         /// </summary>
-        System = 0x0B
+        System = 0x0B,
+
+        // Names the style commands and dialogs use: styles of the application, styles the user
+        // made, handles that refer to other handles, prototypes, and the default style.
+        Application = Preset,
+        Global = Preset,
+        Custom = UserDefined,
+        Style = UserDefined,
+        User = UserDefined,
+        Defined = Ref,
+        Instance = Ref,
+        Reference = Ref,
+        ProtoInstance = Abstract,
+        Base = System
     }
 }

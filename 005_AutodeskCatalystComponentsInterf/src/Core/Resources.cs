@@ -37,6 +37,22 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
 			mResources.Add(resource);
 		}
 
+		/// <summary>
+		/// Keeps the image among the resources.
+		/// </summary>
+		public ResourceImage AddImage(Bitmap image)
+		{
+			return new ResourceImage(this, image);
+		}
+
+		/// <summary>
+		/// Keeps the image of the file among the resources; it is read when first used.
+		/// </summary>
+		public ResourceImage AddImage(string fileName)
+		{
+			return new ResourceImage(this, fileName);
+		}
+
 		public IEnumerator<ResourceImage> GetEnumerator()
 		{
 			return new StorageObjectHandleEnumerator<ResourceImage>(mResources.GetEnumerator());
