@@ -4,6 +4,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Actions
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Interfaces.Actions;
     using Autodesk.Catalyst.Components.Interfaces.Names;
+    using ActionTypes = Autodesk.Catalyst.Components.Interfaces.Names.ActionTypes;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits;
     using Autodesk.Catalyst.Components.Interfaces.Framework.Events;

@@ -13,6 +13,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
     using Autodesk.Catalyst.Components.Model.Objects;
 
     using Globals = Autodesk.Catalyst.Components.Interfaces.PlugIn.Globals;
+    using Resources = Autodesk.Catalyst.Components.Annotations.Properties.Resources;
 
     /// <summary>
     /// The Arrow style.

@@ -257,7 +257,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                 // The write order here, the evaluator before the path, must match the read order
                 // in every Load branch.
                 context.CurrentStream.SaveStorageObject<Point3dEvaluator>("Point3dEvaluator", mPoint3dEvaluator);
-                context.CurrentStream.SavePathedObject<IStorageObjectIdentified>("AssociatedObject", mAssociatedObject);
+                context.CurrentStream.SavePathedObject<IStorageObjectIdentified>("AssociatedObject", new TypedPathedStorageObject<IStorageObjectIdentified>(mAssociatedObject));
             }
         }
 
@@ -746,7 +746,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             get
             {
                 if (mAssociatedObject == null) return null;
-                IStorageObjectIdentified[] objs = mAssociatedObject.ToArray();
+                IStorageObjectIdentified[] objs = mAssociatedObject.OfType<IStorageObjectIdentified>().ToArray();
                 for (var i = objs.Length - 1; i >= 0; i--)
                     if (objs[i] is Bodies)
                         return objs[i] as Bodies;
@@ -762,7 +762,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             get
             {
                 if (mAssociatedObject == null) return null;
-                IStorageObjectIdentified[] objs = mAssociatedObject.ToArray();
+                IStorageObjectIdentified[] objs = mAssociatedObject.OfType<IStorageObjectIdentified>().ToArray();
                 for (var i = objs.Length - 1; i >= 0; i--)
                     if (objs[i] is ComponentInstance)
                         return objs[i] as ComponentInstance;

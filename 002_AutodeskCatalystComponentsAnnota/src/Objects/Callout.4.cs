@@ -18,6 +18,7 @@ using Autodesk.Catalyst.Components.Interfaces.Style;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Model.Evaluators;
 using Autodesk.Catalyst.Components.Model.Objects;
+using Resources = Autodesk.Catalyst.Components.Annotations.Properties.Resources;
 
 namespace Autodesk.Catalyst.Components.Annotations.Objects
 {

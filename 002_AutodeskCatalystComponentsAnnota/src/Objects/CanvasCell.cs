@@ -6,6 +6,7 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using static Autodesk.Catalyst.Components.Display.Geometry.Text;
+using TextAlignment = Autodesk.Catalyst.Components.Display.Geometry.Text.TextAlignment;
 using System.Diagnostics;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Scene;

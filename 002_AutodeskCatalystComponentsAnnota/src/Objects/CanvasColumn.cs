@@ -9,6 +9,7 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using static Autodesk.Catalyst.Components.Display.Geometry.Text;
+using TextAlignment = Autodesk.Catalyst.Components.Display.Geometry.Text.TextAlignment;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;

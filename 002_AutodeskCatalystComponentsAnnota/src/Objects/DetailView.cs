@@ -34,6 +34,7 @@ using Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes;
 using InterfaceEvents = Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Storyboard = Autodesk.Catalyst.Components.Framework.Objects.Storyboard;
 using TransactionManager = Autodesk.Catalyst.Components.Framework.Objects.TransactionManager;
+using Resources = Autodesk.Catalyst.Components.Annotations.Properties.Resources;
 
 namespace Autodesk.Catalyst.Components.Annotations.Objects
 {

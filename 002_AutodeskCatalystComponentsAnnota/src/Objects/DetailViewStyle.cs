@@ -10,6 +10,7 @@ using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Model.Utils;
 using Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes;
+using Resources = Autodesk.Catalyst.Components.Annotations.Properties.Resources;
 
 namespace Autodesk.Catalyst.Components.Annotations.Objects
 {

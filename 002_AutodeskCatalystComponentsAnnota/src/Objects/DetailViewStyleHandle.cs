@@ -2,6 +2,7 @@ using Autodesk.Catalyst.Components.Annotations.Properties;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
+using Resources = Autodesk.Catalyst.Components.Annotations.Properties.Resources;
 
 namespace Autodesk.Catalyst.Components.Annotations.Objects
 {

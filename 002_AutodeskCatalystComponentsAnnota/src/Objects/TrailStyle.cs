@@ -11,6 +11,7 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Traits;
 using System.Drawing;
 using System.Xml;
+using Resources = Autodesk.Catalyst.Components.Annotations.Properties.Resources;
 namespace Autodesk.Catalyst.Components.Annotations.Objects
 {
 	/// <summary>

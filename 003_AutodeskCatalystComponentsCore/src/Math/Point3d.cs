@@ -98,6 +98,15 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			return mat.transform(pnt);
 		}
 
+		/// <summary>
+		/// The point with each coordinate given to that many digits after the point.
+		/// </summary>
+		public string ToString(int precision)
+		{
+			string format = "F" + System.Math.Max(precision, 0);
+			return string.Format("[{0},{1},{2}]", x.ToString(format), y.ToString(format), z.ToString(format));
+		}
+
 		public override string ToString()
 		{
 			return string.Format("[{0},{1},{2}]", x, y, z);

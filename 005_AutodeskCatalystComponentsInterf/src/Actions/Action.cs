@@ -40,6 +40,22 @@ namespace Autodesk.Catalyst.Components.Interfaces.Actions
 		}
 
 		/// <summary>
+		/// The picture of the owner that the action's header shows, when its type gives one.
+		/// </summary>
+		public Bitmap OwnerImage
+		{
+			get; set;
+		}
+
+		/// <summary>
+		/// Whether choosing the action also selects its owner in the model, and the reverse.
+		/// </summary>
+		public virtual bool CrossSelectionEnabled
+		{
+			get { return true; }
+		}
+
+		/// <summary>
 		/// An action is shown only while it holds at least one changed trait.
 		/// </summary>
 		public virtual bool Valid

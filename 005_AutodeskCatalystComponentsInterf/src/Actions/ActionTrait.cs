@@ -30,6 +30,18 @@ namespace Autodesk.Catalyst.Components.Interfaces.Actions
 			get { return mCurrentTrait; }
 		}
 
+		/// <summary>
+		/// The owner of the changed trait.
+		/// </summary>
+		public IActionOwner ActionOwner
+		{
+			get
+			{
+				ITrait trait = mCurrentTrait ?? mPreviousTrait;
+				return (trait == null) ? null : trait.Owner as IActionOwner;
+			}
+		}
+
 		public object CurrentValue
 		{
 			get { return (mCurrentTrait == null) ? null : mCurrentTrait.Value; }

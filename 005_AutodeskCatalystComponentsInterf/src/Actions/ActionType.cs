@@ -46,6 +46,26 @@ namespace Autodesk.Catalyst.Components.Interfaces.Actions
 		/// A new action of this type for the owner.
 		/// </summary>
 		public abstract Action NewInstance(IActionOwner owner);
+
+		/// <summary>
+		/// A new action of this type for the owner, holding those of the changed traits that are
+		/// the owner's.
+		/// </summary>
+		public virtual Action NewInstance(IActionOwner owner, ActionTraits actionTraits)
+		{
+			Action action = NewInstance(owner);
+			if (action != null)
+			{
+				foreach (ActionTrait actionTrait in actionTraits)
+				{
+					if (actionTrait.ActionOwner == owner)
+					{
+						action.ActionTraits.Add(actionTrait);
+					}
+				}
+			}
+			return action;
+		}
 	}
 
 	/// <summary>

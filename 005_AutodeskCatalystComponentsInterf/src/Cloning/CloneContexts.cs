@@ -35,6 +35,14 @@ namespace Autodesk.Catalyst.Components.Interfaces.Cloning
 			}
 		}
 
+		/// <summary>
+		/// The same for a handle or a list of handles of T objects.
+		/// </summary>
+		public void PrepareForCloning<T>(object obj)
+		{
+			PrepareForCloning(obj);
+		}
+
 		public bool IsObjectProcessedForClone(object obj)
 		{
 			return obj != null && mProcessed.Contains(obj);
@@ -81,6 +89,14 @@ namespace Autodesk.Catalyst.Components.Interfaces.Cloning
 			{
 				cloneable.PostPasteFixup(this);
 			}
+		}
+
+		/// <summary>
+		/// The same for a handle or a list of T objects.
+		/// </summary>
+		public void PostPasteFixup<T>(object obj)
+		{
+			PostPasteFixup(obj);
 		}
 	}
 }

@@ -9,7 +9,13 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
         /// Zero means the parent material, so a default-initialised value inherits it.
         /// </summary>
         UseParentMaterial = 0,
-        UseLocalMaterial = 1
+        UseLocalMaterial = 1,
+
+        /// <summary>
+        /// The node's own material replaces those of the bodies below it.
+        /// </summary>
+        One = UseLocalMaterial,
+        OverrideBody = UseLocalMaterial
     }
 
     /// <summary>
@@ -21,6 +27,12 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
         /// Same values as MaterialResolution, but kept as a separate type for protein materials.
         /// </summary>
         UseParentMaterial = 0,
-        UseLocalMaterial = 1
+        UseLocalMaterial = 1,
+
+        /// <summary>
+        /// The node's own material replaces those of the bodies below it.
+        /// </summary>
+        One = UseLocalMaterial,
+        OverrideBody = UseLocalMaterial
     }
 }

@@ -31,7 +31,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
 	/// <summary>
 	/// The properties of a set, by key.
 	/// </summary>
-	public class PropertyCollection : IEnumerable<Property>
+	public class PropertyCollection : IEnumerable<KeyValuePair<string, Property>>
 	{
 		private Dictionary<string, Property> mProperties = new Dictionary<string, Property>();
 
@@ -43,6 +43,20 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
 		public Dictionary<string, Property>.ValueCollection Values
 		{
 			get { return mProperties.Values; }
+		}
+
+		/// <summary>
+		/// The property under the key, or null.
+		/// </summary>
+		public Property this[string key]
+		{
+			get
+			{
+				Property property;
+				mProperties.TryGetValue(key, out property);
+				return property;
+			}
+			set { mProperties[key] = value; }
 		}
 
 		public bool ContainsKey(string key)
@@ -66,19 +80,30 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
 			return property;
 		}
 
+		/// <summary>
+		/// A new property under the key, in place of any there.
+		/// </summary>
+		public Property Add(string key)
+		{
+			Property property = new Property();
+			property.Key = key;
+			mProperties[key] = property;
+			return property;
+		}
+
 		public bool Remove(string key)
 		{
 			return mProperties.Remove(key);
 		}
 
-		public IEnumerator<Property> GetEnumerator()
+		public IEnumerator<KeyValuePair<string, Property>> GetEnumerator()
 		{
-			return mProperties.Values.GetEnumerator();
+			return mProperties.GetEnumerator();
 		}
 
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return mProperties.Values.GetEnumerator();
+			return mProperties.GetEnumerator();
 		}
 	}
 }

@@ -280,6 +280,83 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         /// Semantic update to indicate that all areas should be updated
         /// </summary>
         All = 0xFFFF,
+        /// <summary>
+        /// Names the model's factories use: aliases of the flags above, and flags of their own
+        /// where one switch tells them apart (an image's content, its key cache, ...).
+        /// </summary>
+        UpdateAll = All,
+        UpdateTransform = Transform,
+        UpdateSelection = Select,
+        Selected = Select,
+        Selection = Select,
+        Paint = Appearance,
+        Selectability = Pickability,
+        Pick = Pickability,
+        Content = Geometry,
+        Refresh = All,
+        HidesStatusChanged = Visibility,
+        Child = 0x800,
+        ChildCollection = 0x1000,
+        AppearanceAsset = 0x2000,
+        ComputeBoundingBody = 0x4000,
+        KeyCache = 0x80000,
+        MetadataChanged = 0x100000,
+        NameChanged = 0x200000,
+        Reset = 0x400000,
+        ResizeCamera = 0x800000,
+        StoreLoaded = 0x1000000,
+
+        /// <summary>
+        /// Names the annotations' factories use: aliases where they mean one of the flags above,
+        /// and values of their own (steps of 0x2000000) where one switch tells them apart.
+        /// </summary>
+        FlagGeometry = Geometry,
+        FlagMaterial = Appearance,
+        FlagEnable = Transform,
+        FlagCPGraphicalAttrs = Visibility,
+        Position = Transform,
+        TransformDirty = Transform,
+        eTransform = Transform,
+        Translation = Transform,
+        UncommittedTransform = Transform,
+        Shape = Geometry,
+        ShapeChanged = Geometry,
+        Text = Geometry,
+        Size = Geometry,
+        VisibleChanged = Visibility,
+        Presence = Visibility,
+        StyleAppearance = Appearance,
+        Attributes = Appearance,
+        DisplayStyle = Appearance,
+        Render = Appearance,
+        eDisplayFlagPixelScaling = PixelScaling,
+        kGraphics = All,
+        UpdateGraphics = All,
+        ForceUpdate = All,
+        StateUpdate = All,
+        Edit = All,
+        Context = All,
+        Graph = All,
+        Dependent = 0x2000000,
+        ViewChanged = 0x4000000,
+        DependentAndViewChanged = Dependent | ViewChanged,
+        Visual = 0x8000000,
+        Style = 0xA000000,
+        Vertices = 0xC000000,
+        LineType = 0xE000000,
+        LineWeight = LineType,
+        LineFormat = LineType,
+        FillColor = 0x10000000,
+        OverlayFillColor = 0x12000000,
+        OnTop = 0x14000000,
+        Overlay = OnTop,
+        OnTopChanged = OnTop,
+        AlwaysOnTop = OnTop,
+        OnTopOff = 0x16000000,
+        Zoom = 0x18000000,
+        Active = 0x1A000000,
+        Inactive = 0x1C000000,
+        UPDATE_FROM_CHILD = 0x1E000000,
     }
 
     /// <summary>
@@ -301,5 +378,10 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         /// After the object is updated in the rendering engine
         /// </summary>
         After = 2,
+
+        /// <summary>
+        /// Before the others of the same time (the same as Before).
+        /// </summary>
+        Prior = Before,
     }
 }

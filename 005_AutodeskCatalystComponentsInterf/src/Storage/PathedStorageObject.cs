@@ -106,6 +106,20 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 			: base(other)
 		{
 		}
+		/// <summary>
+		/// A storage path of the provider holding the objects of a path.
+		/// </summary>
+		public TypedPathedStorageObject(IStorageProvider storageProvider, Autodesk.Catalyst.Components.Core.Utility.PathedObject pathedObject)
+			: base(storageProvider)
+		{
+			if (pathedObject != null)
+			{
+				foreach (object item in pathedObject.ToArray())
+				{
+					Push(item);
+				}
+			}
+		}
 
 		/// <summary>
 		/// The last object of the path, or null when it is not a T.

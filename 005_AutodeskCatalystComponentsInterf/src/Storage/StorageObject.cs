@@ -17,6 +17,20 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 		private ulong mObjectID;
 
 		/// <summary>
+		/// Readies the objects this one refers to for a copy; nothing in the base.
+		/// </summary>
+		public virtual void PrepareForCloning(Autodesk.Catalyst.Components.Interfaces.Cloning.ClonePreparationContext context)
+		{
+		}
+
+		/// <summary>
+		/// Mends the references of a pasted copy; nothing in the base.
+		/// </summary>
+		public virtual void PostPasteFixup(Autodesk.Catalyst.Components.Interfaces.Cloning.PasteContainerContext context)
+		{
+		}
+
+		/// <summary>
 		/// Activation constructor: the object is about to be loaded from the context's provider.
 		/// </summary>
 		protected StorageObject(IRegisteredTypeActivationContext context)
@@ -29,6 +43,15 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 		{
 			mStorageProvider = provider;
 			mObjectID = StorageObjectIdProvider.AcquireObjectID();
+		}
+
+		/// <summary>
+		/// An object of the provider that starts in the given state (a transient one, say).
+		/// </summary>
+		protected StorageObject(IStorageProvider provider, StorageObjectStates state)
+			: this(provider)
+		{
+			mState = state;
 		}
 
 		/// <summary>

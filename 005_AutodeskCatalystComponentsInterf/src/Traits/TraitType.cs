@@ -20,6 +20,11 @@ namespace Autodesk.Catalyst.Components.Interfaces.Traits
 			get { return mUniqueIdentifier; }
 		}
 
+		/// <summary>
+		/// Whether a style may give the value of traits of this type.
+		/// </summary>
+		public bool Styleable { get; set; }
+
 		public string Name
 		{
 			get { return mName; }

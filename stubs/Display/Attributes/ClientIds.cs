@@ -21,6 +21,14 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
     {
         public const byte PlmOnlyDim = 140;
     }
+
+    /// <summary>
+    /// Client ids of the attributes the model's factories set (its 3D view's visibility).
+    /// </summary>
+    public enum DisplayAttributeClientResourceSetDescription : byte
+    {
+        VisibilityAttribute = 21
+    }
 }
 
 namespace Autodesk.Catalyst.Components.Display.Common

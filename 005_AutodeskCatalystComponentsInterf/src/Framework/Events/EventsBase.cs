@@ -12,6 +12,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework.Events
 	{
 		private IApplication mApplication;
 		private bool mEnabled = true;
+		private int mPauses;
 
 		protected Events(IApplication application)
 		{
@@ -56,6 +57,23 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework.Events
 				{
 					OnDisabled();
 				}
+			}
+		}
+
+		/// <summary>
+		/// Pauses the set: it fires nothing until each pause is matched by DecrementPauses.
+		/// </summary>
+		public void IncrementPauses()
+		{
+			mPauses++;
+			Enabled = false;
+		}
+
+		public void DecrementPauses()
+		{
+			if (mPauses > 0 && --mPauses == 0)
+			{
+				Enabled = true;
 			}
 		}
 
