@@ -231,6 +231,23 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 			return true;
 		}
 
+		/// <summary>
+		/// Two paths are equal when they hold the same objects in the same order.
+		/// </summary>
+		public static bool operator ==(PathedObject first, PathedObject second)
+		{
+			if (object.ReferenceEquals(first, second))
+				return true;
+			if (object.ReferenceEquals(first, null) || object.ReferenceEquals(second, null))
+				return false;
+			return first.Equals(second);
+		}
+
+		public static bool operator !=(PathedObject first, PathedObject second)
+		{
+			return !(first == second);
+		}
+
 		public override int GetHashCode()
 		{
 			int hash = 17;
