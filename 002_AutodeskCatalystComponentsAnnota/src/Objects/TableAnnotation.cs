@@ -436,6 +436,14 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             get { return HeaderHeight + SortedVisibleCanvasRows(true).Sum(row => row.Height); }
         }
 
+        /// <summary>
+        /// The rectangle the table covers in the window, from its upper left corner.
+        /// </summary>
+        public BoundingBox2d BoundingBox
+        {
+            get { return new BoundingBox2d(WindowPosition, new Point2d(WindowPosition.x + ScaledWidth, WindowPosition.y + ScaledHeight)); }
+        }
+
         public float OriginalWidth
         {
             get { return SortedVisibleCanvasColumns().Sum(column => column.OriginalWidth); }
