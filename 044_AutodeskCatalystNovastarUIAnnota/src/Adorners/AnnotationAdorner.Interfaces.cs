@@ -5,22 +5,13 @@ using Autodesk.Catalyst.Components.Adorners;
 using Autodesk.Catalyst.Components.Adorners.Adorners;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Framework.Events.Contexts;
-using Autodesk.Catalyst.Components.Display.Enumerations;
-using Autodesk.Catalyst.Components.Shapes.Events;
-using Autodesk.Catalyst.Components.Display.Interfaces;
-using Autodesk.Catalyst.Components.Framework.Enumerations;
-using Autodesk.Catalyst.Components.Adorners.Helpers;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Annotations.Objects;
-using Autodesk.Catalyst.Components.Annotations.Geometry;
-using Autodesk.Catalyst.Components.Annotations.Helpers;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Objects;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Interfaces;
 
-using Autodesk.Catalyst.Novastar.UI.Annotations.UndoRedo;
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Adorners
 {
     /// <summary>

@@ -4,7 +4,6 @@ using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Utility.UserInterface;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Adorners

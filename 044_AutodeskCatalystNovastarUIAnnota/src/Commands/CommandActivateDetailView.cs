@@ -1,14 +1,11 @@
 using System;
-using Autodesk.Catalyst.Components.Framework.Helpers;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;
-using Autodesk.Catalyst.Components.Model.State.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.Components.Adorners;
 using Autodesk.Catalyst.UI.SelectOther;
-using Autodesk.Catalyst.Components.Model.Members;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 {

@@ -12,7 +12,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
     using Autodesk.Catalyst.Novastar.UI.Annotations.Utility;
-    using Autodesk.Catalyst.Components.OverlayControls.Transactions;
     using System.Collections.Generic;
     using Autodesk.Catalyst.Components.Body.Selections;
     using Autodesk.Catalyst.Components.Core.Math;

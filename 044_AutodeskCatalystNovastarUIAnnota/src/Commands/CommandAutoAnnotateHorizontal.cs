@@ -2,8 +2,6 @@ using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Model.Persistence.BOM;
-using Autodesk.Catalyst.Components.Model.Persistence.BOM.Column;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Evaluators;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands

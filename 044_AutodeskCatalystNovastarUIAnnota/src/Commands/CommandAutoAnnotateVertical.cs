@@ -2,11 +2,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 {
     using Autodesk.Catalyst.Components.Core.Math;
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Interfaces.Annotations;
-    using Autodesk.Catalyst.Components.Interfaces.Body;
     using Autodesk.Catalyst.Components.Interfaces.Display;
-    using Autodesk.Catalyst.Components.Interfaces.Model;
-    using Autodesk.Catalyst.Components.Interfaces.Shapes;
     using Autodesk.Catalyst.Novastar.UI.Annotations.Evaluators;
     using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
     using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;

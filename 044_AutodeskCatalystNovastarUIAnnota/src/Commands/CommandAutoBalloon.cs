@@ -27,8 +27,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
     {
         private List<TableAnnotation> mSelectedTables = new List<TableAnnotation>();
 
-        private Dictionary<TableAnnotation, List<Components.Model.Objects.ComponentDefinition>> mNotBalloonedComponents = new Dictionary<TableAnnotation, List<Components.Model.Objects.ComponentDefinition>>();
-        private Dictionary<TableAnnotation, List<Components.Model.Objects.ComponentInstance>> mNotBalloonedInstances = new Dictionary<TableAnnotation, List<Components.Model.Objects.ComponentInstance>>();
+        private Dictionary<TableAnnotation, List<Catalyst.Components.Model.Objects.ComponentDefinition>> mNotBalloonedComponents = new Dictionary<TableAnnotation, List<Catalyst.Components.Model.Objects.ComponentDefinition>>();
+        private Dictionary<TableAnnotation, List<Catalyst.Components.Model.Objects.ComponentInstance>> mNotBalloonedInstances = new Dictionary<TableAnnotation, List<Catalyst.Components.Model.Objects.ComponentInstance>>();
 
 
         public CommandAutoBalloon(Autodesk.Catalyst.Components.Framework.Objects.Application application)
@@ -137,10 +137,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
             {
                 // The assembly each table documents is added to the selection as a top-level
                 // instance path, so the base command has components to annotate for that table.
-                Components.Model.Objects.ComponentDefinition componentDef = tableAnnotation.TableView.AssociatedAssemblyDefinition;
+                Catalyst.Components.Model.Objects.ComponentDefinition componentDef = tableAnnotation.TableView.AssociatedAssemblyDefinition;
                 // This can return null when the assembly is not a direct child of the root model;
                 // BuildPathedObject then wraps null.
-                Components.Model.Objects.ComponentInstance topAssemblyComponentInstance = GetTopAssemblyComponentInstance(componentDef);
+                Catalyst.Components.Model.Objects.ComponentInstance topAssemblyComponentInstance = GetTopAssemblyComponentInstance(componentDef);
                 base.ModelDocument.SelectionSet.Add(BuildPathedObject(base.ModelDocument, topAssemblyComponentInstance));
             }
 
@@ -161,7 +161,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 // The key path is copied before it is trimmed to its last definition, because
                 // PopToLast changes the path in place and pair.Key is still needed as the
                 // dictionary key.
-                tmpPathedComponent.PopToLast(typeof(Components.Model.Objects.ComponentDefinition), true);
+                tmpPathedComponent.PopToLast(typeof(Catalyst.Components.Model.Objects.ComponentDefinition), true);
                 // Components with no visible row in a selected table are dropped here and get no
                 // callout.
                 ViewRow row = FindVisibleViewRowForComponent(tmpPathedComponent);
@@ -191,12 +191,12 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                     {
                         continue;
                     }
-                    List<Components.Model.Objects.ComponentDefinition> compDefs = curRow.ViewRow.DataRow.GetReferencedComponentDefinitions();
-                    List<Components.Model.Objects.ComponentInstance> compInstances = curRow.ViewRow.DataRow.GetReferencedComponentInstances();
+                    List<Catalyst.Components.Model.Objects.ComponentDefinition> compDefs = curRow.ViewRow.DataRow.GetReferencedComponentDefinitions();
+                    List<Catalyst.Components.Model.Objects.ComponentInstance> compInstances = curRow.ViewRow.DataRow.GetReferencedComponentInstances();
                     bool isFind = false;
                     if (compDefs.Count > 0)
                     {
-                        foreach (Components.Model.Objects.ComponentDefinition compDef in compDefs)
+                        foreach (Catalyst.Components.Model.Objects.ComponentDefinition compDef in compDefs)
                         {
                             // A definition that has instances of its own is an assembly; it is
                             // skipped, so an assembly row is never reported, whether or not it got
@@ -207,7 +207,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                             }
                             foreach (KeyValuePair<PathedObject, Neighborhoods> pair in validComponentToNeighborhoodsPairs)
                             {
-                                Components.Model.Objects.ComponentDefinition def = pair.Key.Object as Components.Model.Objects.ComponentDefinition;
+                                Catalyst.Components.Model.Objects.ComponentDefinition def = pair.Key.Object as Catalyst.Components.Model.Objects.ComponentDefinition;
                                 if (def == compDef)
                                 {
                                     isFind = true;
@@ -222,24 +222,24 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                         {
                             if (!mNotBalloonedComponents.ContainsKey(table))
                             {
-                                mNotBalloonedComponents.Add(table, new List<Components.Model.Objects.ComponentDefinition>());
+                                mNotBalloonedComponents.Add(table, new List<Catalyst.Components.Model.Objects.ComponentDefinition>());
                             }
-                            List<Components.Model.Objects.ComponentDefinition> comps = mNotBalloonedComponents[table];
+                            List<Catalyst.Components.Model.Objects.ComponentDefinition> comps = mNotBalloonedComponents[table];
                             comps.Add(compDefs[0]);
                         }
                     }
                     else if (compInstances.Count > 0)
                     {
-                        foreach (Components.Model.Objects.ComponentInstance compInst in compInstances)
+                        foreach (Catalyst.Components.Model.Objects.ComponentInstance compInst in compInstances)
                         {
-                            Components.Model.Objects.ComponentDefinition compDef = compInst.Child;
+                            Catalyst.Components.Model.Objects.ComponentDefinition compDef = compInst.Child;
                             if (compDef.ReferencedComponentInstances.Count > 0)
                             {
                                 continue;
                             }
                             foreach (KeyValuePair<PathedObject, Neighborhoods> pair in validComponentToNeighborhoodsPairs)
                             {
-                                Components.Model.Objects.ComponentDefinition def = pair.Key.Object as Components.Model.Objects.ComponentDefinition;
+                                Catalyst.Components.Model.Objects.ComponentDefinition def = pair.Key.Object as Catalyst.Components.Model.Objects.ComponentDefinition;
                                 if (def == compDef)
                                 {
                                     isFind = true;
@@ -251,9 +251,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                         {
                             if (!mNotBalloonedInstances.ContainsKey(table))
                             {
-                                mNotBalloonedInstances.Add(table, new List<Components.Model.Objects.ComponentInstance>());
+                                mNotBalloonedInstances.Add(table, new List<Catalyst.Components.Model.Objects.ComponentInstance>());
                             }
-                            List<Components.Model.Objects.ComponentInstance> compInsts = mNotBalloonedInstances[table];
+                            List<Catalyst.Components.Model.Objects.ComponentInstance> compInsts = mNotBalloonedInstances[table];
                             compInsts.Add(compInstances[0]);
                         }
                     }
@@ -311,11 +311,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 {
                     if (mNotBalloonedComponents != null && mNotBalloonedComponents.Count > 0)
                     {
-                        foreach (KeyValuePair<TableAnnotation, List<Components.Model.Objects.ComponentDefinition>> pair in mNotBalloonedComponents)
+                        foreach (KeyValuePair<TableAnnotation, List<Catalyst.Components.Model.Objects.ComponentDefinition>> pair in mNotBalloonedComponents)
                         {
                             TableAnnotation annotation = pair.Key;
                             List<ViewRow> invalidViewRows = new List<ViewRow>();
-                            foreach (Components.Model.Objects.ComponentDefinition def in pair.Value)
+                            foreach (Catalyst.Components.Model.Objects.ComponentDefinition def in pair.Value)
                             {
                                 ViewRow row = GetViewRowByComponentDefinition(annotation, def);
                                 if (row != null)
@@ -341,11 +341,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                     }
                     else
                     {
-                        foreach (KeyValuePair<TableAnnotation, List<Components.Model.Objects.ComponentInstance>> pair in mNotBalloonedInstances)
+                        foreach (KeyValuePair<TableAnnotation, List<Catalyst.Components.Model.Objects.ComponentInstance>> pair in mNotBalloonedInstances)
                         {
                             TableAnnotation annotation = pair.Key;
                             List<ViewRow> invalidViewRows = new List<ViewRow>();
-                            foreach (Components.Model.Objects.ComponentInstance inst in pair.Value)
+                            foreach (Catalyst.Components.Model.Objects.ComponentInstance inst in pair.Value)
                             {
                                 ViewRow row = GetViewRowByComponentInstance(annotation, inst);
                                 if (row != null)
@@ -406,7 +406,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
         /// Find the top assembly
         /// </summary>
         /// <returns></returns>
-        private Components.Model.Objects.ComponentInstance GetTopAssemblyComponentInstance(Components.Model.Objects.ComponentDefinition componentDef)
+        private Catalyst.Components.Model.Objects.ComponentInstance GetTopAssemblyComponentInstance(Catalyst.Components.Model.Objects.ComponentDefinition componentDef)
         {
             ModelDocument doc = base.ModelDocument;
             ModelSheet3D modelSheet3D = doc.ActiveModelSheet as ModelSheet3D;
@@ -416,8 +416,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 return null;
             }
 
-            Components.Model.Objects.Model rootModel = modelSheet3D.Model;
-            Components.Model.Objects.ComponentDefinition topDefine = rootModel.ComponentDefinition;
+            Catalyst.Components.Model.Objects.Model rootModel = modelSheet3D.Model;
+            Catalyst.Components.Model.Objects.ComponentDefinition topDefine = rootModel.ComponentDefinition;
 
             if (topDefine == null)
             {
@@ -426,7 +426,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 
             // Only the direct children of the root definition are searched, so a deeper
             // sub-assembly gives null.
-            foreach (Components.Model.Objects.ComponentInstance comp in rootModel.ComponentDefinition.ReferencedComponentInstances)
+            foreach (Catalyst.Components.Model.Objects.ComponentInstance comp in rootModel.ComponentDefinition.ReferencedComponentInstances)
             {
                 if (comp.Child.Equals(componentDef))
                 {
@@ -463,7 +463,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
         /// <param name="modelDocument"></param>
         /// <param name="componentInstance"></param>
         /// <returns></returns>
-        private static PathedObject BuildPathedObject(ModelDocument modelDocument, Components.Model.Objects.ComponentInstance componentInstance)
+        private static PathedObject BuildPathedObject(ModelDocument modelDocument, Catalyst.Components.Model.Objects.ComponentInstance componentInstance)
         {
             List<Object> paths = new List<object>();
 
@@ -489,7 +489,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
             return new PathedObject(paths.ToArray());
         }       
 
-        private ViewRow GetViewRowByComponentDefinition(TableAnnotation tableAnnotation, Components.Model.Objects.ComponentDefinition componentDef)
+        private ViewRow GetViewRowByComponentDefinition(TableAnnotation tableAnnotation, Catalyst.Components.Model.Objects.ComponentDefinition componentDef)
         {
             if (tableAnnotation != null && componentDef != null)
             {
@@ -502,7 +502,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                     ViewRow tmpRow = tableAnnotation.TableView.GetRow(pair.Key, true);
                     if (tmpRow != null && tmpRow.DataRow != null)
                     {
-                        List<Components.Model.Objects.ComponentDefinition> defs = tmpRow.DataRow.GetReferencedComponentDefinitions();
+                        List<Catalyst.Components.Model.Objects.ComponentDefinition> defs = tmpRow.DataRow.GetReferencedComponentDefinitions();
                         if (defs != null && defs.Count > 0)
                         {
                             if (defs.Exists(definition => definition == componentDef))
@@ -511,7 +511,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                                 break;
                             }
                         }
-                        List<Components.Model.Objects.ComponentInstance> insts = tmpRow.DataRow.GetReferencedComponentInstances();
+                        List<Catalyst.Components.Model.Objects.ComponentInstance> insts = tmpRow.DataRow.GetReferencedComponentInstances();
                         if (insts != null && insts.Count > 0)
                         {
                             if (insts.Exists(instance => instance.Child == componentDef))
@@ -527,7 +527,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
             return null;
         }
 
-        private ViewRow GetViewRowByComponentInstance(TableAnnotation tableAnnotation, Components.Model.Objects.ComponentInstance componentInst)
+        private ViewRow GetViewRowByComponentInstance(TableAnnotation tableAnnotation, Catalyst.Components.Model.Objects.ComponentInstance componentInst)
         {
             if (tableAnnotation != null && componentInst != null)
             {
@@ -537,7 +537,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                     ViewRow tmpRow = tableAnnotation.TableView.GetRow(pair.Key, true);
                     if (tmpRow != null && tmpRow.DataRow != null)
                     {
-                        List<Components.Model.Objects.ComponentInstance> insts = tmpRow.DataRow.GetReferencedComponentInstances();
+                        List<Catalyst.Components.Model.Objects.ComponentInstance> insts = tmpRow.DataRow.GetReferencedComponentInstances();
                         if (insts != null && insts.Count > 0)
                         {
                             // Instances are matched by reference, not by their definition.
@@ -559,14 +559,14 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
         /// </summary>
         /// <param name="tableAnnotation"></param>
         /// <returns></returns>
-        private List<Components.Model.Objects.ComponentDefinition> GetReferencedComponentsByTableAnnotation(TableAnnotation tableAnnotation)
+        private List<Catalyst.Components.Model.Objects.ComponentDefinition> GetReferencedComponentsByTableAnnotation(TableAnnotation tableAnnotation)
         {
             if (tableAnnotation == null)
             {
                 return null;
             }
 
-            List<Components.Model.Objects.ComponentDefinition> list = new List<Components.Model.Objects.ComponentDefinition>();
+            List<Catalyst.Components.Model.Objects.ComponentDefinition> list = new List<Catalyst.Components.Model.Objects.ComponentDefinition>();
             // When a row lists definitions, its instances are ignored; instance children are used
             // only as a fallback, so duplicates can occur across rows.
             foreach (KeyValuePair<int, int> pair in tableAnnotation.RowsVisibilityIndex)
@@ -574,7 +574,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 ViewRow row = tableAnnotation.TableView.GetRow(pair.Key, true);
                 if (row != null && row.DataRow != null)
                 {
-                    List<Components.Model.Objects.ComponentDefinition> defs = row.DataRow.GetReferencedComponentDefinitions();
+                    List<Catalyst.Components.Model.Objects.ComponentDefinition> defs = row.DataRow.GetReferencedComponentDefinitions();
                     if (defs != null && defs.Count > 0)
                     {
                         list.AddRange(defs);
@@ -583,7 +583,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                     {
 
                         // if component definitions empty, then get it from instance
-                        List<Components.Model.Objects.ComponentInstance> insts = row.DataRow.GetReferencedComponentInstances();
+                        List<Catalyst.Components.Model.Objects.ComponentInstance> insts = row.DataRow.GetReferencedComponentInstances();
                         if (insts != null && insts.Count > 0)
                         {
                             list.AddRange(insts.Select(instance => instance.Child));
@@ -706,7 +706,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                         PathedObject tmpPathedComponent = new PathedObject(pathedComponent);
                         // The instance match is done on the last instance in the path, while the
                         // definition match above starts from the definition.
-                        tmpPathedComponent.PopToLast(typeof(Components.Model.Objects.ComponentInstance), true);
+                        tmpPathedComponent.PopToLast(typeof(Catalyst.Components.Model.Objects.ComponentInstance), true);
                         if (IsMatchedReferencedInstance(tmpPathedComponent, viewRow))
                         {
                             return viewRow;
@@ -726,8 +726,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 return false;
             }
 
-            Components.Model.Objects.ComponentDefinition componentDef = pathedComponent.Object as Components.Model.Objects.ComponentDefinition;
-            List<Components.Model.Objects.ComponentDefinition> defs = viewRow.DataRow.GetReferencedComponentDefinitions();
+            Catalyst.Components.Model.Objects.ComponentDefinition componentDef = pathedComponent.Object as Catalyst.Components.Model.Objects.ComponentDefinition;
+            List<Catalyst.Components.Model.Objects.ComponentDefinition> defs = viewRow.DataRow.GetReferencedComponentDefinitions();
             // A matched row with a parent also needs the enclosing assembly on the path to match
             // that parent row, so a part shows as found only when its whole chain of table rows
             // matches. For example, a bolt inside sub-assembly A matches the bolt row under A and
@@ -743,7 +743,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 // The current definition is popped first so that PopToLast reaches the next
                 // definition up the path, not the same one.
                 pathedComponent.Pop();
-                pathedComponent.PopToLast(typeof(Components.Model.Objects.ComponentDefinition), true);
+                pathedComponent.PopToLast(typeof(Catalyst.Components.Model.Objects.ComponentDefinition), true);
                 return IsMatchedReferencedComponent(pathedComponent, viewRow.Parent);
             }
             return false;
@@ -756,8 +756,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 return false;
             }
 
-            Components.Model.Objects.ComponentInstance componentInst = pathedComponent.Object as Components.Model.Objects.ComponentInstance;
-            List<Components.Model.Objects.ComponentInstance> insts = viewRow.DataRow.GetReferencedComponentInstances();
+            Catalyst.Components.Model.Objects.ComponentInstance componentInst = pathedComponent.Object as Catalyst.Components.Model.Objects.ComponentInstance;
+            List<Catalyst.Components.Model.Objects.ComponentInstance> insts = viewRow.DataRow.GetReferencedComponentInstances();
             if (insts.Exists(instance => instance == componentInst))
             {
                 // is root row ! 
@@ -769,7 +769,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 // The same walk is done for instances: pop the current instance, then move to the
                 // next one up for the parent row.
                 pathedComponent.Pop();
-                pathedComponent.PopToLast(typeof(Components.Model.Objects.ComponentInstance), true);
+                pathedComponent.PopToLast(typeof(Catalyst.Components.Model.Objects.ComponentInstance), true);
                 return IsMatchedReferencedInstance(pathedComponent, viewRow.Parent);
             }
             return false;

@@ -9,6 +9,7 @@ using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 {

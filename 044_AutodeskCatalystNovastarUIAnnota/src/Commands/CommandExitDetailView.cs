@@ -1,8 +1,6 @@
-using Autodesk.Catalyst.Components.Core.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.UI.Controls.View;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 {

@@ -1,15 +1,10 @@
 using System;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
-using Autodesk.Catalyst.Components.Framework.Helpers;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
-using Autodesk.Catalyst.Components.Interfaces.State;
-using Autodesk.Catalyst.Components.Interfaces.Meta;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;
 using Autodesk.Catalyst.Components.Annotations.Objects;
-using Autodesk.Catalyst.Components.Model.Graph;
 using Autodesk.Catalyst.UI.Controls;
-using Autodesk.Catalyst.Components.Core.Transactions;
 using Autodesk.Catalyst.Components.Annotations.Transactions;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands

@@ -1,5 +1,4 @@
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Framework.Objects.Interactor;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
@@ -9,7 +8,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
     internal class CommandForAutoAnnotateInteractor : CommandForModelInteractor
     {
         public CommandForAutoAnnotateInteractor(
-            Components.Framework.Objects.Application application,
+            Catalyst.Components.Framework.Objects.Application application,
             ModelDocument document,
             CommandForModel command) :
             base(application, document, command)

@@ -1,22 +1,12 @@
 using Autodesk.Catalyst.Components.Annotations.Transactions;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Persistence;
 using Autodesk.Catalyst.Components.Framework.Transactions;
 using Autodesk.Catalyst.Components.Model.Events;
-using Autodesk.Catalyst.Components.Model.Exceptions.Persistence;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Model.Objects.GeometricEntity.DetailedEntity;
-using Autodesk.Catalyst.Components.Model.Persistence;
-using Autodesk.Catalyst.Components.Model.Property.ModelProperty;
-using Autodesk.Catalyst.Components.Model.Property.ModelProperty.Annotate;
 using Autodesk.Catalyst.Components.Model.Transactions;
 using Autodesk.Catalyst.UI.Common.Commands;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
-using Autodesk.Catalyst.UI.Common.Events;
-using Autodesk.Catalyst.UI.Common.Events.Containers;
-using Autodesk.Catalyst.UI.Common.Events.Delay;
-using Autodesk.Catalyst.Components.Model.Objects.AnnotationSystem.Objects;
 
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands

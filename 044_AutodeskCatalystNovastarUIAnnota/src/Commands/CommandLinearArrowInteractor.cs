@@ -14,7 +14,6 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Commands.Edit;
 using Autodesk.Catalyst.Components.Body.Objects;
-using Autodesk.Catalyst.Components.Adorners.Objects;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 {

@@ -2,7 +2,6 @@ using System;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Annotations.Transactions;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Utility;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Utility;

@@ -1,5 +1,4 @@
 using Autodesk.Catalyst.Components.Annotations.Objects;
-using Autodesk.Catalyst.Components.Framework.Commands.Base;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;

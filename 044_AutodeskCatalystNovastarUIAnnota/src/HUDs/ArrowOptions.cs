@@ -9,7 +9,6 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Modifiers.Triad.Objects;
-using Autodesk.Catalyst.Components.OverlayControls.Composition;
 using Autodesk.Catalyst.Components.OverlayControls.Events;
 using Autodesk.Catalyst.Components.OverlayControls.Windows;
 using Autodesk.Catalyst.Novastar.UI.Annotations.HUDs;

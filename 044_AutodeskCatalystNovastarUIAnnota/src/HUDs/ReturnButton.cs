@@ -4,13 +4,13 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.HUDs
     using Autodesk.Catalyst.Components.Display.Attributes;
     using Autodesk.Catalyst.Components.Framework.Events;
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Framework.Utilities.Extensions;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Components.OverlayControls.Controls;
     using System;
     using System.Drawing;
     using System.Windows.Forms;
     using PlugIn = Novastar.UI.Annotations.PlugIn;
+    using Button = Autodesk.Catalyst.Components.OverlayControls.Controls.Button;
 
     /// <summary>
     /// Overlay button kept in the bottom-right corner of the window that raises its own click event

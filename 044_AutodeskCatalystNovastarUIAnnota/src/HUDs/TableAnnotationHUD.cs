@@ -16,6 +16,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.HUDs
 	using System;
 	using Autodesk.Catalyst.Components.Annotations.Events;
 	using Autodesk.Catalyst.Components.Annotations.Interface;
+	using Window = Autodesk.Catalyst.Components.OverlayControls.Windows.Window;
 
 	/// <summary>
 	/// Heads-up display for paging through a multi-page table annotation.

@@ -4,7 +4,6 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -15,7 +14,7 @@ using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;
 using Autodesk.Catalyst.Components.Annotations.Events;
 using Autodesk.Catalyst.Components.Annotations.Utility;
-using Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers.SizeModifierComponent;
+using static Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers.SizeModifierComponent;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
 {

@@ -1,7 +1,6 @@
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers
 {
     using System.Windows.Forms;
-    using Autodesk.Catalyst.Components.Interfaces.Annotations;
     using Autodesk.Catalyst.Components.Interfaces.Display;
     using Autodesk.Catalyst.Novastar.UI.Annotations.Graphics;
 

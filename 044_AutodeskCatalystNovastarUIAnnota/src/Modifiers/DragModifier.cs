@@ -7,7 +7,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers
     using Autodesk.Catalyst.Components.Model.Objects;
     using System.Drawing;
     using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
-    using Object = Autodesk.Catalyst.Components.Framework.Objects.Object;
 
     /// <summary>
     /// Modifier that follows a drag on one object and reports how far the mouse has moved since the

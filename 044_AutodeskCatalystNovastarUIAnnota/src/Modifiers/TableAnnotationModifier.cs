@@ -12,7 +12,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers
     using Autodesk.Catalyst.Components.Framework.Events;
     using Autodesk.Catalyst.Components.Framework.Objects;
     using Autodesk.Catalyst.Components.Interfaces.Display;
-    using Autodesk.Catalyst.Components.Interfaces.Objects;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Novastar.UI.Annotations.Graphics;
 

@@ -1,14 +1,10 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Autodesk.Catalyst.Components.Annotations.Helpers;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Display.Objects;
-using Autodesk.Catalyst.Components.Display.Interfaces;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Novastar.UI.Annotations.Constants;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Objects
 {

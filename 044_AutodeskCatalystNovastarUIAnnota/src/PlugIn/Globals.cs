@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Catalyst.Components.Annotations.Modifiers;
 using Autodesk.Catalyst.UI.Common.Utility;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn

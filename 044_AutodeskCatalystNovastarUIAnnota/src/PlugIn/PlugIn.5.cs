@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Catalyst.Components.Annotations.Contexts;
-using Autodesk.Catalyst.Components.Annotations.Manipulators;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Annotations.Utility;
-using Autodesk.Catalyst.Components.Body.Contexts;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Controls.Utility;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Events;
@@ -14,13 +11,10 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
-using Autodesk.Catalyst.Components.Model.Contexts;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Windows;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.UI.Common.Utility;
-using Autodesk.Catalyst.UI.SelectOther.Contexts;
-using Autodesk.Catalyst.UI.SelectOther.Objects;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
 {

@@ -22,22 +22,22 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons
         /// </summary>
         internal static RibbonPageGroup CreateFontGroup(ControlDefinitions controlDefinitions, Application application, string unique)
         {
-            RibbonControlComboBox fontFamilysCombBox = Commands.Ribbons.Utility.CreateFontFamily(controlDefinitions, application, Globals.CommandFontFamilys);
+            RibbonControlComboBox fontFamilysCombBox = Novastar.UI.Commands.Ribbons.Utility.CreateFontFamily(controlDefinitions, application, Globals.CommandFontFamilys);
 
-            RibbonControlComboBox fontSizeCombBox = Commands.Ribbons.Utility.CreateFontSize(controlDefinitions, application, Globals.CommandFontSizes);
+            RibbonControlComboBox fontSizeCombBox = Novastar.UI.Commands.Ribbons.Utility.CreateFontSize(controlDefinitions, application, Globals.CommandFontSizes);
 
-            RibbonControlMenuButton fontColorButton = Commands.Ribbons.Utility.CreateFontColorMenuBtn(controlDefinitions, application, Globals.CommandFontColors);
+            RibbonControlMenuButton fontColorButton = Novastar.UI.Commands.Ribbons.Utility.CreateFontColorMenuBtn(controlDefinitions, application, Globals.CommandFontColors);
 
             RibbonControlSeperator seperatorLinear = controlDefinitions.CreateRibbonControlSeparator();
             seperatorLinear.SeparatorStyle = RibbonControlSeparatorStyle.Dot;
 
             RibbonControlRowBreak autoBreakControl1 = controlDefinitions.CreateRibbonControlRowBreak();
 
-            RibbonControlButton fontBoldButton = Commands.Ribbons.Utility.CreateFontBoldStyleBtn(controlDefinitions, application, Globals.CommandFontBold);
+            RibbonControlButton fontBoldButton = Novastar.UI.Commands.Ribbons.Utility.CreateFontBoldStyleBtn(controlDefinitions, application, Globals.CommandFontBold);
 
-            RibbonControlButton fontItalicButton = Commands.Ribbons.Utility.CreateFontItalicStyleBtn(controlDefinitions, application, Globals.CommandFontItalic);
+            RibbonControlButton fontItalicButton = Novastar.UI.Commands.Ribbons.Utility.CreateFontItalicStyleBtn(controlDefinitions, application, Globals.CommandFontItalic);
 
-            RibbonControlButton fontUnderlineButton = Commands.Ribbons.Utility.CreateFontUnderlineStyleBtn(controlDefinitions, application, Globals.CommandFontUnderline);
+            RibbonControlButton fontUnderlineButton = Novastar.UI.Commands.Ribbons.Utility.CreateFontUnderlineStyleBtn(controlDefinitions, application, Globals.CommandFontUnderline);
 
             RibbonPageGroup ribbonPageGroup = controlDefinitions.CreateRibbonPageGroup(unique);
             // The same separator instance is added several times over, so any change to its style
@@ -90,21 +90,21 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons
         {
             string commandName = Globals.CommandFillColor;
 
-            RibbonControlMenuButton fillButton = Commands.Ribbons.Utility.CreateFillMenuGroupBtn(controlDefinitions, application, 
+            RibbonControlMenuButton fillButton = Novastar.UI.Commands.Ribbons.Utility.CreateFillMenuGroupBtn(controlDefinitions, application, 
 						unique);
 			// The fill button is bound to the fill colour command, not to the unique id; that
 			// command must already be registered or the cast gets null.
 			fillButton.Handler = (Interfaces.Controls.Handlers.IRibbonControlButtonHandler)application.CommandManager.Commands[commandName];
 
-			RibbonControlMenuItem standardColorItem = Commands.Ribbons.Utility.CreateStandardColorsMenuItem( 
+			RibbonControlMenuItem standardColorItem = Novastar.UI.Commands.Ribbons.Utility.CreateStandardColorsMenuItem( 
 						controlDefinitions, application, commandName);
 			fillButton.Items.Add(standardColorItem);
 
-			RibbonControlMenuItem noFillItem = Commands.Ribbons.Utility.CreateNoFillMenuItem( controlDefinitions, 
+			RibbonControlMenuItem noFillItem = Novastar.UI.Commands.Ribbons.Utility.CreateNoFillMenuItem( controlDefinitions, 
 						application, commandName);
 			fillButton.Items.Add(noFillItem);
 
-			RibbonControlMenuItem moreColorItem = Commands.Ribbons.Utility.CreateMoreColorMenuItem( controlDefinitions,
+			RibbonControlMenuItem moreColorItem = Novastar.UI.Commands.Ribbons.Utility.CreateMoreColorMenuItem( controlDefinitions,
 						application, commandName);
 			fillButton.Items.Add(moreColorItem);
 
@@ -117,17 +117,17 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons
 		/// </summary>
 		public static RibbonControlMenuButton CreateLineMenuBtn(ControlDefinitions controlDefinitions, Application application, string unique, bool bSupportNoBorder = true)
 		{
-			RibbonControlMenuButton lineButton = Commands.Ribbons.Utility.CreateLineMenuGroupBtn(controlDefinitions, application, unique);
+			RibbonControlMenuButton lineButton = Novastar.UI.Commands.Ribbons.Utility.CreateLineMenuGroupBtn(controlDefinitions, application, unique);
 
 			// Clicking the button itself runs the line border command, while the colour items run
 			// the line colour command.
 			lineButton.Handler = (Interfaces.Controls.Handlers.IRibbonControlButtonHandler)application.CommandManager.Commands[Globals.CommandLineBorder];
 
-			RibbonControlMenuItem standardColorItem = Commands.Ribbons.Utility.CreateStandardColorsMenuItem(controlDefinitions,
+			RibbonControlMenuItem standardColorItem = Novastar.UI.Commands.Ribbons.Utility.CreateStandardColorsMenuItem(controlDefinitions,
 						application, Globals.CommandLineColor);
 			lineButton.Items.Add(standardColorItem);
 
-			RibbonControlMenuItem moreColorItem = Commands.Ribbons.Utility.CreateMoreColorMenuItem(controlDefinitions,
+			RibbonControlMenuItem moreColorItem = Novastar.UI.Commands.Ribbons.Utility.CreateMoreColorMenuItem(controlDefinitions,
 						application, Globals.CommandLineColor);
 			lineButton.Items.Add(moreColorItem);
 
@@ -136,8 +136,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons
 		lineButton.Items.Add(seperator);
 
 		// Width_3 is the weight handed to the line weight item as it is built.
-		Commands.Ribbons.Utility.LineWeightType lineWeightType = Commands.Ribbons.Utility.LineWeightType.Width_3;
-		RibbonControlMenuItem lineWeightItem = Commands.Ribbons.Utility.CreateLineWeightMenuItem(controlDefinitions,
+		Novastar.UI.Commands.Ribbons.Utility.LineWeightType lineWeightType = Novastar.UI.Commands.Ribbons.Utility.LineWeightType.Width_3;
+		RibbonControlMenuItem lineWeightItem = Novastar.UI.Commands.Ribbons.Utility.CreateLineWeightMenuItem(controlDefinitions,
 						application, Globals.CommandLineWeight, lineWeightType);
 		lineButton.Items.Add(lineWeightItem);
 

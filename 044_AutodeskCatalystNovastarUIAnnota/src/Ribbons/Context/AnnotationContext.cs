@@ -6,8 +6,8 @@ using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
 using Autodesk.Catalyst.Components.Shapes;
 using Autodesk.Catalyst.Components.Shapes.Objects;
 using Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes;
-using Autodesk.Catalyst.Components.Framework.Enums;
 using Autodesk.Catalyst.Novastar.UI.Commands.Ribbons;
+using Shape = Autodesk.Catalyst.Components.Shapes.Objects.Shape;
 
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context

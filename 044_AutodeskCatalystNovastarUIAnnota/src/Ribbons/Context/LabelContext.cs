@@ -5,7 +5,6 @@ using Autodesk.Catalyst.Components.Interfaces.UI;
 using Autodesk.Catalyst.UI.Common.Utility;
 using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
 using Autodesk.Catalyst.Novastar.UI.Commands.Ribbons;
-using Image = Autodesk.Catalyst.Core.Drawing.Image;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context
 {

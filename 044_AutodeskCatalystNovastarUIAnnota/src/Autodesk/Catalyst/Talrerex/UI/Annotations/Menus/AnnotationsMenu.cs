@@ -4,7 +4,7 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.OverlayControls.Windows;
 
-namespace Autodesk.Catalyst.Talrerex.UI.Annotations.Menus
+namespace Autodesk.Catalyst.Novastar.UI.Annotations.Menus
 {
     // ===============================================================================
     // -------------------------Class::AnnotationsMenu--------------------------------

@@ -5,9 +5,9 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Talrerex.UI.Annotations.Graphics;
+using Autodesk.Catalyst.Novastar.UI.Annotations.Graphics;
 
-namespace Autodesk.Catalyst.Talrerex.UI.Annotations.Modifiers
+namespace Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers
 {
     // ===============================================================================
     /// <summary>

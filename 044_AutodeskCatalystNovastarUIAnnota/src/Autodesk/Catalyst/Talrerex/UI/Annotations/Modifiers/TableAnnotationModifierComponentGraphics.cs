@@ -3,7 +3,7 @@ using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using System.Collections.Generic;
 
-namespace Autodesk.Catalyst.Talrerex.UI.Annotations.Modifiers {
+namespace Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers {
 
     #region Using Directives
 

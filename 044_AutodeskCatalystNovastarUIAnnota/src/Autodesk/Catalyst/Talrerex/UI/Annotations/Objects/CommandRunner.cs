@@ -2,7 +2,7 @@ using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using System.Threading;
 
-namespace Autodesk.Catalyst.Talrerex.UI.Annotations.Objects {
+namespace Autodesk.Catalyst.Novastar.UI.Annotations.Objects {
     /// <summary>
     /// When command executed from an external use this class to invoke SA command.
     /// The command is added to ApplicationEventIdleContextHandler.

@@ -1,8 +1,8 @@
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Talrerex.UI.Annotations.PlugIn;
+using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
 
-namespace Autodesk.Catalyst.Talrerex.UI.Annotations.Ribbons.Categories {
+namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Categories {
 
     #region Using Directives
 

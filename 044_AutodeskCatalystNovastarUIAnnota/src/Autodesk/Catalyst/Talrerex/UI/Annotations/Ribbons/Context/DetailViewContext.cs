@@ -1,12 +1,12 @@
-namespace Autodesk.Catalyst.Talrerex.UI.Annotations.Ribbons.Context {
+namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context {
     #region Using Directives
 
     using Autodesk.Catalyst.Components.Controls.Objects;
     using Autodesk.Catalyst.Components.Framework.Objects;
     using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
-    using Autodesk.Catalyst.Talrerex.UI.Annotations.PlugIn;
-    using Autodesk.Catalyst.Talrerex.UI.Annotations.Properties;
-    using Autodesk.Catalyst.Talrerex.UI.Commands.Ribbons;
+    using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
+    using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;
+    using Autodesk.Catalyst.Novastar.UI.Commands.Ribbons;
 
     #endregion
 
@@ -83,7 +83,7 @@ namespace Autodesk.Catalyst.Talrerex.UI.Annotations.Ribbons.Context {
 
             string syncDetailViewCmdId = (string)PlugIn.Globals.CommandSyncDetailView;
             RibbonControlButton syncBtn = controlDefinitions.CreateRibbonControlButton(syncDetailViewCmdId);
-            syncBtn.Text = Autodesk.Catalyst.Talrerex.UI.Annotations.Properties.Resources.SyncDetailViewName;
+            syncBtn.Text = Autodesk.Catalyst.Novastar.UI.Annotations.Properties.Resources.SyncDetailViewName;
             syncBtn.Icon = PlugIn.Statics.SyncDetailView;
             syncBtn.KeyTip = "SY";
             // The handler is looked up by the same id the button was created with, so the button
@@ -130,7 +130,7 @@ namespace Autodesk.Catalyst.Talrerex.UI.Annotations.Ribbons.Context {
 
             group.Controls.Add(detailViewCheckBoxGroup);
 
-            group.Controls.Add(Commands.Ribbons.Utility.CreateStyleGallery(controlDefinitions, application));
+            group.Controls.Add(Novastar.UI.Commands.Ribbons.Utility.CreateStyleGallery(controlDefinitions, application));
 
             return group;
         }
