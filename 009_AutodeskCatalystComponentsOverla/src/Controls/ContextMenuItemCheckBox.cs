@@ -1,6 +1,6 @@
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
+using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.Components.OverlayControls.Properties;
 using HeadsUpDisplay = Autodesk.Catalyst.Components.Framework.Objects.HeadsUpDisplay;
 using RibbonControlCheckBox = Autodesk.Catalyst.Components.Controls.Objects.RibbonControlCheckBox;

@@ -186,7 +186,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
                 Point screenCursor = System.Windows.Forms.Cursor.Position;
                 Point windowCursor = HeadsUpDisplay.Application.ActiveDocument.MDIChild.PointToClientWindow(screenCursor);
                
-                if(menu.Occupies(windowCursor, ref screenCursor))
+                if(menu.Occupies(windowCursor, out screenCursor))
                 {
                     //remember where we are
                     mCMBDownPoint = context.ScreenCursorPosition;

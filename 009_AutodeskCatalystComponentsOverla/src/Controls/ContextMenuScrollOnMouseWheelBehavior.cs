@@ -47,7 +47,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
                 Point windowCursor = HeadsUpDisplay.Application.ActiveDocument.MDIChild.PointToClientWindow(screenCursor);
 
                 // Only wheel events over the menu are used; others pass through unhandled.
-                if (menu.Occupies(windowCursor, ref screenCursor))
+                if (menu.Occupies(windowCursor, out screenCursor))
                 {
                     // Scroll the content directly, otherwise fall back to the vertical scroll bar.
                     if (menu.ControlView.LayoutForVScrollBar == ControlView.ScrollBarLayout.Content)

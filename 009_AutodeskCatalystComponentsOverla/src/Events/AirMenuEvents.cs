@@ -23,6 +23,11 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Events
 
         }
 
+        /// <summary>
+        /// The identifier under which the event manager holds these events.
+        /// </summary>
+        public static readonly string StaticName = PlugIn.Globals.RegisteredEvents.AirMenuEvents.UniqueId;
+
         public void Advise()
         {
             MouseEvents mouseEvents = Application.EventManager.MouseEvents;

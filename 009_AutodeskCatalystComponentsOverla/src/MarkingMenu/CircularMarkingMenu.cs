@@ -5,7 +5,7 @@ using Autodesk.Catalyst.Components.OverlayControls.Menus;
 using System;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Framework.Settings;
-using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
+using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.Components.Model.Objects;
 using System.Linq;
 

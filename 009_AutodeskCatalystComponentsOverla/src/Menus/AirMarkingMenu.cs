@@ -12,7 +12,7 @@ using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.OverlayControls.PlugIn;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
+using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Support;
 
@@ -492,7 +492,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Menus
                     var cmd = this.mApplication.CommandManager.Commands[cmdId];
                     if ( cmd != null && cmd.UniqueIdentifier == Interfaces.Names.Commands.CommandUndo)
                     {
-                        tt = this.Application.QuickAccessToolBar.GetStandardItemTooltip(QuickAccessStandardCommands.CommandUndo) as FullToolTip;
+                        tt = this.Application.QuickAccessToolBar.GetStandardItemTooltip(QuickAccessStandardCommands.Undo) as FullToolTip;
                     }
                 }
 

@@ -1,5 +1,4 @@
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Drawing;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;

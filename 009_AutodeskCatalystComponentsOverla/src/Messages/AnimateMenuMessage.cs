@@ -1,6 +1,5 @@
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Messages;
-using Autodesk.Catalyst.Components.Model.Cameras;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Components.OverlayControls.Menus;
 using Autodesk.Catalyst.Components.OverlayControls.Windows;

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using Autodesk.Catalyst.Components.Framework.PlugIn;
-using PlugInTypeFactory = Autodesk.Catalyst.Components.Interfaces.Framework.PlugIn.TypeFactory;
 
 namespace Autodesk.Catalyst.Components.OverlayControls.PlugIn
 {

@@ -13,6 +13,7 @@ using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Components.OverlayControls.Messages;
+using Control = Autodesk.Catalyst.Components.OverlayControls.Controls.Control;
 
 namespace Autodesk.Catalyst.Components.OverlayControls.Windows
 {
