@@ -3,6 +3,7 @@ using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Components.OverlayControls.Windows;
+using FrameworkWindow = Autodesk.Catalyst.Components.Framework.Objects.Window;
 
 namespace Autodesk.Catalyst.UI.SelectOther.Controls
 {
@@ -14,7 +15,7 @@ namespace Autodesk.Catalyst.UI.SelectOther.Controls
     {
         private RibbonControlButton mSelectedButton;
 
-        public SelectOtherMenu(Point location, Window window)
+        public SelectOtherMenu(Point location, FrameworkWindow window)
             : base(location, window)
         {
         }
