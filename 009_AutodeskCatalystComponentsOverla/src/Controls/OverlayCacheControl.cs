@@ -11,7 +11,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
     /// A heads-up display drawn from cached images: its default-state image over its bounds, then
     /// the display list it builds. The regions image, of the same size, tells its parts apart.
     /// </summary>
-    public abstract class OverlayCacheControl : HeadsUpDisplay
+    public abstract class OverlayCacheControl : Windows.Window
     {
         private Bitmap mImageForRegions;
         private Bitmap mImageForDefaultState;
