@@ -7,6 +7,7 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
+using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
@@ -26,6 +27,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         OOD,
         MISSING,
         NOT,
+        NOT_PRESENT = MISSING,
         UpToDate = UTD,
         OutOfDate = OOD,
         OutOfSync = OOD,
@@ -69,6 +71,10 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public const string Graphics = "Graphics";
         public const string InclusionTrait = "Inclusion";
         public const string IsDefinitionLinked = "IsDefinitionLinked";
+        /// <summary>
+        /// The trail of an occurrence: the transforms it went through, a SequenceList of Matrix3d.
+        /// </summary>
+        public const string TrailPoints = "TrailPoints";
     }
 
     /// <summary>
@@ -78,7 +84,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     /// an occurrence may carry its own values (visibility, transform, material...) that snapshots
     /// change without touching the instance itself.
     /// </summary>
-    public class ComponentInstance : StorageObjectIdentified, IDisplayNode
+    public class ComponentInstance : StorageObjectIdentified, IDisplayNode, ITraitOwner, IComponentInstance, Interfaces.Actions.IActionOwner
     {
         /// <summary>
         /// The name of the transform of an occurrence to world space.
@@ -97,12 +103,13 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         private float mOpacity = 1.0f;
         private StorageObjectHandle<Material> mMaterial;
         private StorageObjectHandle<ProteinMaterial> mProteinMaterial;
-        private MaterialResolution mMaterialResolution = MaterialResolution.One;
-        private ProteinMaterialResolution mProteinMaterialResolution = ProteinMaterialResolution.One;
+        private MaterialResolution mMaterialResolution = MaterialResolution.UseLocalMaterial;
+        private ProteinMaterialResolution mProteinMaterialResolution = ProteinMaterialResolution.UseLocalMaterial;
         private SourceFileState mSourceFileState = SourceFileState.UNKNOWN;
         private bool mIsPositioning;
         private PropertySets mPropertySets;
         private StorageObjectHandle<IStorageObject> mGraphicsCache;
+        private TraitDictionary mTraits;
 
         #endregion
 
@@ -167,6 +174,22 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         {
             get { return mName; }
             set { mName = value ?? string.Empty; }
+        }
+
+        /// <summary>
+        /// The name the actions on the instance show (that of the instance).
+        /// </summary>
+        public string DisplayName
+        {
+            get { return mName; }
+        }
+
+        /// <summary>
+        /// The actions on an instance show no picture of their own.
+        /// </summary>
+        public System.Drawing.Bitmap DisplayImage
+        {
+            get { return null; }
         }
 
         /// <summary>
@@ -423,7 +446,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         /// </summary>
         public Material CreateMaterial()
         {
-            return new Material(_StorageProvider);
+            return new Material(Document.Materials);
         }
 
         private Matrix3d GetParentToWorldTransform(PathedObject path, bool withOccurrences)
@@ -518,6 +541,47 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             if (events == null)
                 return;
             fire(events)(new ComponentInstanceEventContext(Application, this, Document, this));
+        }
+
+        #endregion
+
+        #region ITraitOwner, IComponentInstance
+
+        public virtual TraitSystem TraitSystem
+        {
+            get { return TraitSystem.GetTraitSystem(this); }
+        }
+
+        /// <summary>
+        /// The traits of the instance itself; those of its occurrences belong to the occurrences.
+        /// </summary>
+        public virtual TraitDictionary Traits
+        {
+            get
+            {
+                if (mTraits == null)
+                    mTraits = new TraitDictionary(this);
+                return mTraits;
+            }
+        }
+
+        void ITraitOwner.OnTraitChanged(TraitChangedContext context)
+        {
+            if (context.Timing == ValueChangedTiming.After)
+            {
+                FireEvent(e => e.FireComponentInstanceTransformChanged);
+            }
+        }
+
+        IComponentDefinition IComponentInstance.ComponentDefinition
+        {
+            get { return Child; }
+        }
+
+        Matrix3d IComponentInstance.Transformation
+        {
+            get { return ChildToParentTransform; }
+            set { ChildToParentTransform = value; }
         }
 
         #endregion
@@ -619,6 +683,14 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             get { return mOwner; }
         }
 
+        /// <summary>
+        /// The instances, in order, as a list of their own.
+        /// </summary>
+        public static implicit operator List<ComponentInstance>(ComponentInstances instances)
+        {
+            return instances == null ? null : new List<ComponentInstance>(instances);
+        }
+
         public int Count
         {
             get { return mInstances.Count; }
@@ -656,6 +728,45 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 return instance;
             instance.Parent = Owner;
             mInstances.Add(instance);
+            ComponentInstanceEvents events = PlugIn.gComponentInstanceEvents;
+            if (events != null)
+            {
+                events.FireComponentInstanceAdded(new ComponentInstanceEventContext(Owner.Application, this, Owner.Document, instance));
+            }
+            return instance;
+        }
+
+        /// <summary>
+        /// Adds an instance just before another of the collection (at the end when the other is
+        /// not in it).
+        /// </summary>
+        public ComponentInstance AddBefore(ComponentInstance instance, ComponentInstance reference)
+        {
+            return Insert(instance, IndexOf(reference));
+        }
+
+        /// <summary>
+        /// Adds an instance just after another of the collection.
+        /// </summary>
+        public ComponentInstance AddAfter(ComponentInstance instance, ComponentInstance reference)
+        {
+            int index = IndexOf(reference);
+            return Insert(instance, index < 0 ? -1 : index + 1);
+        }
+
+        private int IndexOf(ComponentInstance instance)
+        {
+            return mInstances.FindIndex(handle => handle.Target == instance);
+        }
+
+        private ComponentInstance Insert(ComponentInstance instance, int index)
+        {
+            if (Contains(instance))
+                mInstances.RemoveAt(IndexOf(instance));
+            if (index < 0 || index > mInstances.Count)
+                index = mInstances.Count;
+            instance.Parent = Owner;
+            mInstances.Insert(index, instance);
             ComponentInstanceEvents events = PlugIn.gComponentInstanceEvents;
             if (events != null)
             {

@@ -8,7 +8,6 @@ using Autodesk.Catalyst.Components.Interfaces.Cloning;
 using Autodesk.Catalyst.Components.Display.Graph;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Core.Namespace;
 using Autodesk.Catalyst.Components.Model.Graphics;
 using Autodesk.Catalyst.Components.Core.Utility;
 
@@ -48,6 +47,41 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
         public Light(IRegisteredTypeActivationContext context) : base(context)
         {
+        }
+
+        /// <summary>
+        /// A light of a lighting mode, which belongs to no collection of lights.
+        /// </summary>
+        public Light(IStorageProvider provider) : base(provider)
+        {
+        }
+
+        /// <summary>
+        /// The kinds of lights, as a lighting mode names them.
+        /// </summary>
+        public enum TypeEnum : short
+        {
+            Directional = LightType.Directional,
+            Point = LightType.Point,
+            Spot = LightType.Spot
+        }
+
+        public TypeEnum Type
+        {
+            get { return (TypeEnum)mLightType; }
+            set { mLightType = (LightType)value; }
+        }
+
+        public bool Shadow
+        {
+            get { return mbShadow; }
+            set { mbShadow = value; }
+        }
+
+        public double ShadowAmount
+        {
+            get { return mfShadowAmount; }
+            set { mfShadowAmount = value; }
         }
 
         #region Properties
