@@ -115,14 +115,6 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
         }
 
         /// <summary>
-        /// The control's margins as a layout reads them.
-        /// </summary>
-        internal Margins LayoutMargins
-        {
-            get { return ControlMargins; }
-        }
-
-        /// <summary>
         /// Sets the highlight and the default image; the control takes the default image's size.
         /// </summary>
         public void SetImages(Bitmap highlightImage, Bitmap defaultImage)
@@ -155,9 +147,9 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             Extents = new Rectangle(Extents.Location, new Size(width, Extents.Height));
         }
 
-        public void SetHeight(int height)
+        public void SetSize(Size size)
         {
-            Extents = new Rectangle(Extents.Location, new Size(Extents.Width, height));
+            Extents = new Rectangle(Extents.Location, size);
         }
 
         /// <summary>

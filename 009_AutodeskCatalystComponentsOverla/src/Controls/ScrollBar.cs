@@ -257,3 +257,145 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
         protected abstract int GetDeltaForRestoreSliderToDragBegionPostion();
     }
 }
+
+namespace Autodesk.Catalyst.Components.OverlayControls.Controls
+{
+    using Autodesk.Catalyst.Components.OverlayControls.PlugIn;
+
+    /// <summary>
+    /// A scroll bar standing beside a content taller than its room: the slider's share of the bar
+    /// is the share of the content shown, and its offset along the bar is the content's scroll.
+    /// </summary>
+    public class VerticalScrollBar : ScrollBar
+    {
+        /// <summary>
+        /// The bar is as wide as its bitmap.
+        /// </summary>
+        public static readonly int WIDTH = Statics.VerticalBar.Width;
+
+        private const int MIN_SLIDER_HEIGHT = 16;
+
+        private int mContentHeight;
+
+        public VerticalScrollBar(HeadsUpDisplay headsUpDisplay)
+            : base(headsUpDisplay)
+        {
+            FullScrollBar = new StaticImage(headsUpDisplay);
+            Slider = new ScrollSlider(headsUpDisplay, this);
+            FirstGutter = new StaticImage(headsUpDisplay);
+            SecondGutter = new StaticImage(headsUpDisplay);
+            DefaultImageForSlider = Statics.VerticalSliderNormal;
+            HighligtImageForSlider = Statics.VerticalSliderHover;
+            ActiveImageForSlider = Statics.VerticalSliderActive;
+            FullScrollBar.SetImages(Statics.VerticalBar, Statics.VerticalBar, true);
+            Slider.SetImages(HighligtImageForSlider, DefaultImageForSlider, true);
+        }
+
+        /// <summary>
+        /// The height of the whole content.
+        /// </summary>
+        public int ContentHeight
+        {
+            get { return mContentHeight; }
+            set { mContentHeight = value; }
+        }
+
+        public override Rectangle Extents
+        {
+            get { return base.Extents; }
+            set
+            {
+                base.Extents = value;
+                PerformLayout();
+            }
+        }
+
+        protected override void PerformLayout()
+        {
+            mScrollLocation.TotalRange = mContentHeight;
+            mScrollLocation.VisibleRange = mControlExtents.Height;
+            mScrollLocation.Fit();
+            FullScrollBar.Extents = Extents;
+            PlaceSlider();
+        }
+
+        protected override void OnScroll(int delta)
+        {
+            ScrollLocation track = SliderTrack();
+            int free = track.TotalRange - track.VisibleRange;
+            if (free <= 0)
+            {
+                return;
+            }
+            int sliderOffset = Math.Max(0, Math.Min(free, track.VisibleBegin + delta));
+            int freeContent = mScrollLocation.TotalRange - mScrollLocation.VisibleRange;
+            mScrollLocation.VisibleBegin = (int)((long)sliderOffset * freeContent / free);
+            mScrollLocation.Fit();
+            PlaceSlider();
+            HeadsUpDisplay.Invalidate();
+        }
+
+        protected override void OnUnitScroll(int delta)
+        {
+            mScrollLocation.VisibleBegin += delta * ScrollUnitPixel;
+            mScrollLocation.Fit();
+            PlaceSlider();
+            HeadsUpDisplay.Invalidate();
+        }
+
+        protected override void CalculateGuttersExtents()
+        {
+            FirstGutter.Extents = new Rectangle(Extents.X, Extents.Y, Extents.Width, Slider.Extents.Top - Extents.Top);
+            SecondGutter.Extents = new Rectangle(Extents.X, Slider.Extents.Bottom, Extents.Width, Extents.Bottom - Slider.Extents.Bottom);
+        }
+
+        protected override bool NeedStopPaging()
+        {
+            return LastMouseDownPosition.Y >= Slider.Extents.Top && LastMouseDownPosition.Y <= Slider.Extents.Bottom;
+        }
+
+        protected override int GetDeltaForPaggingStep()
+        {
+            return ShowFirstGutter ? -Slider.Extents.Height : Slider.Extents.Height;
+        }
+
+        protected override int GetDeltaForRestoreSliderToDragBegionPostion()
+        {
+            return SliderDragBeginPosition.Y - Slider.Extents.Y;
+        }
+
+        public override void OnSelectionEventDragMove(DragEventContext context)
+        {
+            base.OnSelectionEventDragMove(context);
+            if (IsDragging)
+            {
+                Point cursor = context.MouseEventContext.MouseEventArgs.Location;
+                int delta = cursor.Y - LastMousePosition.Y;
+                LastMousePosition = cursor;
+                Scroll(delta);
+            }
+        }
+
+        /// <summary>
+        /// The slider's place along the bar, in pixels: its offset, its height and the bar's.
+        /// </summary>
+        private ScrollLocation SliderTrack()
+        {
+            int bar = Math.Max(0, Extents.Height - 2);
+            int slider = mScrollLocation.TotalRange > 0
+                ? Math.Max(MIN_SLIDER_HEIGHT, (int)((long)bar * mScrollLocation.VisibleRange / mScrollLocation.TotalRange))
+                : bar;
+            ScrollLocation track = mScrollLocation.MapToTotalRange(bar, Math.Min(slider, bar));
+            track.Fit();
+            return track;
+        }
+
+        private void PlaceSlider()
+        {
+            ScrollLocation track = SliderTrack();
+            Slider.Extents = new Rectangle(Extents.X, Extents.Y + 1 + track.VisibleBegin, Extents.Width, track.VisibleRange);
+            mSliderPosition = Slider.Extents.Location;
+            CalculateGuttersExtents();
+        }
+    }
+}

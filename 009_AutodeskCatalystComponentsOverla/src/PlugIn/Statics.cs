@@ -55,8 +55,14 @@ namespace Autodesk.Catalyst.Components.OverlayControls.PlugIn
         internal static System.Drawing.Bitmap Selector = Properties.Resources.Selector;
         internal static System.Drawing.Bitmap State_Minimized = Properties.Resources.State_Minimized;
         internal static System.Drawing.Bitmap State_Normal = Properties.Resources.State_Normal;
+        internal static System.Drawing.Bitmap TreeNodeCollapsed = Properties.Resources.TreeNodeCollapsed;
+        internal static System.Drawing.Bitmap TreeNodeExpanded = Properties.Resources.TreeNodeExpanded;
         internal static System.Drawing.Bitmap UnselectedRight = Properties.Resources.UnselectedRight;
         internal static System.Drawing.Bitmap UnselectedRightActive = Properties.Resources.UnselectedRightActive;
         internal static System.Drawing.Bitmap UnselectedRightHighlight = Properties.Resources.UnselectedRightHighlight;
+        internal static System.Drawing.Bitmap VerticalBar = Properties.Resources.VerticalBar;
+        internal static System.Drawing.Bitmap VerticalSliderActive = Properties.Resources.VerticalSliderActive;
+        internal static System.Drawing.Bitmap VerticalSliderHover = Properties.Resources.VerticalSliderHover;
+        internal static System.Drawing.Bitmap VerticalSliderNormal = Properties.Resources.VerticalSliderNormal;
     }
 }

@@ -389,6 +389,20 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Properties {
             }
         }
         
+        internal static System.Drawing.Bitmap TreeNodeCollapsed {
+            get {
+                object obj = ResourceManager.GetObject("TreeNodeCollapsed", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap TreeNodeExpanded {
+            get {
+                object obj = ResourceManager.GetObject("TreeNodeExpanded", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         internal static System.Drawing.Bitmap UnselectedRight {
             get {
                 object obj = ResourceManager.GetObject("UnselectedRight", resourceCulture);
@@ -406,6 +420,34 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Properties {
         internal static System.Drawing.Bitmap UnselectedRightHighlight {
             get {
                 object obj = ResourceManager.GetObject("UnselectedRightHighlight", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap VerticalBar {
+            get {
+                object obj = ResourceManager.GetObject("VerticalBar", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap VerticalSliderActive {
+            get {
+                object obj = ResourceManager.GetObject("VerticalSliderActive", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap VerticalSliderHover {
+            get {
+                object obj = ResourceManager.GetObject("VerticalSliderHover", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap VerticalSliderNormal {
+            get {
+                object obj = ResourceManager.GetObject("VerticalSliderNormal", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
