@@ -204,29 +204,6 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             HeadsUpDisplay.Invalidate();
         }
 
-        /// <summary>
-        /// The control was clicked.
-        /// </summary>
-        public virtual void OnClick(PathedObject pathToObject)
-        {
-        }
-
-        public virtual void OnMouseEventClick(MouseEventContext context)
-        {
-        }
-
-        public virtual void OnMouseEventDoubleClick(MouseEventContext context)
-        {
-        }
-
-        public virtual void OnMouseEventDown(MouseEventContext context)
-        {
-        }
-
-        public virtual void OnMouseEventUp(MouseEventContext context)
-        {
-        }
-
         public virtual void OnSelectionEventDragMove(DragEventContext context)
         {
         }
