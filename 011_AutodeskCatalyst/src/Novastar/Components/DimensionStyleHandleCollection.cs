@@ -1,7 +1,7 @@
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Novastar.Components.Dimensions.Properties;
+using Resources = Autodesk.Catalyst.Novastar.Components.Dimensions.Properties.Resources;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.PlugIn;
 
 namespace Autodesk.Catalyst.Novastar.Components

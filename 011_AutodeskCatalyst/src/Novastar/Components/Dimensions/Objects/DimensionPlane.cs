@@ -52,7 +52,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects
         /// </summary>
         public PathedObject AssociatedObject
         {
-            get { return (PathedObject)(TypedPathedObject<IStorageObjectIdentified, IStorageObjectIdentified>)this.mAssociatedObject; }
+            get { return (PathedObject)this.mAssociatedObject; }
             set { }
         }
 

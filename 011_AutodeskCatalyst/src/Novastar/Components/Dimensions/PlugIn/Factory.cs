@@ -116,32 +116,29 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.PlugIn
         {
             // register all supported types
             mRegisteredTypes = new RegisteredTypes();
-            // Each registration ties together the CLR type, how it is created, its global type
+            // Each registration ties together the CLR type, its current storage version, its global type
             // identifier and the local identifier that Create switches on. A constant used here
             // with no matching case in Create makes Create return null for that type.
-            mRegisteredTypes.Register(this, typeof(AnchorPoint), (uint)RegisteredCreationMethods.UsingFactoryMethod, Globals.RegisteredTypes.AnchorPoint, kAnchorPoint);
-            mRegisteredTypes.Register(this, typeof(WitnessLine), (uint)RegisteredCreationMethods.UsingConstructors, Globals.RegisteredTypes.WitnessLine, kWitnessLine);  
-            mRegisteredTypes.Register(this, typeof(WitnessLines), (uint)RegisteredCreationMethods.UsingConstructors, Globals.RegisteredTypes.WitnessLines, kWitnessLines);  
-            // DimensionLine, LinearDimension, DimensionProperties and AngularDimension use
-            // UsingNewKeyword, while AnchorPoint and AnnotativeDimension use UsingFactoryMethod.
-            // Create does not look at the creation method, only at the local identifier.
-            mRegisteredTypes.Register(this, typeof(DimensionLine), (uint)RegisteredCreationMethods.UsingNewKeyword, Globals.RegisteredTypes.DimensionLine, kDimensionLine);  
-            mRegisteredTypes.Register(this, typeof(DimensionPlane), (uint)RegisteredCreationMethods.UsingConstructors, Globals.RegisteredTypes.DimensionPlane, kDimensionPlane);
-            mRegisteredTypes.Register(this, typeof(AnnotativeDimension), (uint)RegisteredCreationMethods.UsingFactoryMethod, Globals.RegisteredTypes.AnnotativeDimension, kAnnotativeDimension);
-            mRegisteredTypes.Register(this, typeof(LinearDimension), (uint)RegisteredCreationMethods.UsingNewKeyword, Globals.RegisteredTypes.LinearDimension, kLinearDimension);
-            mRegisteredTypes.Register(this, typeof(DimensionProperties), (uint)RegisteredCreationMethods.UsingNewKeyword, Globals.RegisteredTypes.DimensionProperties, kDimensionProperties);
-            mRegisteredTypes.Register(this, typeof(ArrowHead), (uint)RegisteredCreationMethods.UsingConstructors, Globals.RegisteredTypes.ArrowHead, kArrowHead);
+            mRegisteredTypes.Register(this, typeof(AnchorPoint), (ulong)Globals.RegisteredTypeVersions.AnchorPoint.Current, Globals.RegisteredTypes.AnchorPoint, kAnchorPoint);
+            mRegisteredTypes.Register(this, typeof(WitnessLine), (ulong)Globals.RegisteredTypeVersions.WitnessLine.Current, Globals.RegisteredTypes.WitnessLine, kWitnessLine);  
+            mRegisteredTypes.Register(this, typeof(WitnessLines), (ulong)Globals.RegisteredTypeVersions.WitnessLines.Current, Globals.RegisteredTypes.WitnessLines, kWitnessLines);  
+            mRegisteredTypes.Register(this, typeof(DimensionLine), (ulong)Globals.RegisteredTypeVersions.DimensionLine.Current, Globals.RegisteredTypes.DimensionLine, kDimensionLine);  
+            mRegisteredTypes.Register(this, typeof(DimensionPlane), (ulong)Globals.RegisteredTypeVersions.DimensionPlane.Current, Globals.RegisteredTypes.DimensionPlane, kDimensionPlane);
+            mRegisteredTypes.Register(this, typeof(AnnotativeDimension), (ulong)Globals.RegisteredTypeVersions.AnnotativeDimension.Current, Globals.RegisteredTypes.AnnotativeDimension, kAnnotativeDimension);
+            mRegisteredTypes.Register(this, typeof(LinearDimension), (ulong)Globals.RegisteredTypeVersions.LinearDimension.Current, Globals.RegisteredTypes.LinearDimension, kLinearDimension);
+            mRegisteredTypes.Register(this, typeof(DimensionProperties), (ulong)Globals.RegisteredTypeVersions.DimensionProperties.Current, Globals.RegisteredTypes.DimensionProperties, kDimensionProperties);
+            mRegisteredTypes.Register(this, typeof(ArrowHead), (ulong)Globals.RegisteredTypeVersions.ArrowHead.Current, Globals.RegisteredTypes.ArrowHead, kArrowHead);
 
             // The constants between kArrowHead and kAngularDimension are not registered here, so
             // Create never receives them from these registrations.
-            mRegisteredTypes.Register(this, typeof(AngularDimension), (uint)RegisteredCreationMethods.UsingNewKeyword, Globals.RegisteredTypes.AngularDimension, kAngularDimension);
-            mRegisteredTypes.Register(this, typeof(RadiusDimension), (uint)RegisteredCreationMethods.UsingConstructors, Globals.RegisteredTypes.RadiusDimension, kRadiusDimension);
-            mRegisteredTypes.Register(this, typeof(RadiusWitnessLine), (uint)RegisteredCreationMethods.UsingConstructors, Globals.RegisteredTypes.RadiusWitnessLine, kRadiusWitnessLine);
+            mRegisteredTypes.Register(this, typeof(AngularDimension), (ulong)Globals.RegisteredTypeVersions.AngularDimension.Current, Globals.RegisteredTypes.AngularDimension, kAngularDimension);
+            mRegisteredTypes.Register(this, typeof(RadiusDimension), (ulong)Globals.RegisteredTypeVersions.RadiusDimension.Current, Globals.RegisteredTypes.RadiusDimension, kRadiusDimension);
+            mRegisteredTypes.Register(this, typeof(RadiusWitnessLine), (ulong)Globals.RegisteredTypeVersions.RadiusWitnessLine.Current, Globals.RegisteredTypes.RadiusWitnessLine, kRadiusWitnessLine);
             // The style constants are declared as int while the others are uint. The case labels
             // in Create still match because these values are positive constants.
-            mRegisteredTypes.Register(this, typeof(DimensionStyle), (uint)RegisteredCreationMethods.UsingConstructors, Globals.RegisteredTypes.DimensionStyle, kDimensionStyle);
-            mRegisteredTypes.Register(this, typeof(DimensionStyleHandle), (uint)RegisteredCreationMethods.UsingConstructors, Globals.RegisteredTypes.DimensionStyleHandle, kDimensionStyleHandle);
-            mRegisteredTypes.Register(this, typeof(DimensionStyleHandleCollection), (uint)RegisteredCreationMethods.UsingConstructors, Globals.RegisteredTypes.DimensionStyleHandleCollection, kDimensionStyleCollection);
+            mRegisteredTypes.Register(this, typeof(DimensionStyle), (ulong)Globals.RegisteredTypeVersions.DimensionStyle.Current, Globals.RegisteredTypes.DimensionStyle, kDimensionStyle);
+            mRegisteredTypes.Register(this, typeof(DimensionStyleHandle), (ulong)Globals.RegisteredTypeVersions.DimensionStyleHandle.Current, Globals.RegisteredTypes.DimensionStyleHandle, kDimensionStyleHandle);
+            mRegisteredTypes.Register(this, typeof(DimensionStyleHandleCollection), (ulong)Globals.RegisteredTypeVersions.DimensionStyleHandleCollection.Current, Globals.RegisteredTypes.DimensionStyleHandleCollection, kDimensionStyleCollection);
         }
 
         /// <summary>

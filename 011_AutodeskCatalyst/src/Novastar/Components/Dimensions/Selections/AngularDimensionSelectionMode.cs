@@ -5,7 +5,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Selections
     using Autodesk.Catalyst.Components.Core.Math;
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Framework.Selections;
-    using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
+    using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
     #endregion
 
     /// <summary>

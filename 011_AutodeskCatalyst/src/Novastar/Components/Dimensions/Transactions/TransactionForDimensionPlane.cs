@@ -1,6 +1,7 @@
 namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions
 {
     #region Using Directives
+    using Components = Autodesk.Catalyst.Components;
     using System.Linq;
 
     using Autodesk.Catalyst.Components.Core.Math;

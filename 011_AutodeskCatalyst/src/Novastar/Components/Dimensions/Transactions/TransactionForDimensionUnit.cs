@@ -106,7 +106,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions
 		/// </summary>
 		protected void Refresh()
 		{
-			var dimNode = new TypedPathedObject<IDisplayNode, AnnotativeDimension>(mDimension);
+			var dimNode = new TypedPathedObject<IDisplayNode, IDisplayNode>(mDimension);
 			var request = new DisplayNodeGraphicsFactoryUpdateRequest(dimNode, UpdateFlags.UpdateUncullable);
 			dimNode.Object.GraphicsFactory.Update(request);
 			Document.Draw();

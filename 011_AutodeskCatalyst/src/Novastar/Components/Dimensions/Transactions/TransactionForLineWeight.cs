@@ -1,6 +1,7 @@
 namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions
 {
     #region Using Directives
+    using Components = Autodesk.Catalyst.Components;
     using Autodesk.Catalyst.Components.Framework.Objects;
     using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
     using Autodesk.Catalyst.Novastar.Components.Dimensions.Utility;

@@ -1,8 +1,8 @@
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Contexts;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Objects;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 
-namespace Autodesk.Catalyst.Talrerex.Components.Dimensions.Contexts
+namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Contexts
 {
     /// <summary>
     /// Carries the selected dimensions to whatever builds the context menu; the set is kept as

@@ -2,9 +2,9 @@ using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Interfaces;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Objects;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 
-namespace Autodesk.Catalyst.Talrerex.Components.Dimensions.Events
+namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Events
 {
     /// <summary>
     /// Event context that keeps a typed reference to the dimension it was raised for, beside the

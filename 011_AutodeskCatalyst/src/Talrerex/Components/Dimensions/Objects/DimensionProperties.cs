@@ -1,6 +1,6 @@
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Display.Geometry.Text;
+using static Autodesk.Catalyst.Components.Display.Geometry.Text;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
@@ -8,7 +8,7 @@ using Autodesk.Catalyst.Components.Shapes.Objects.Arrowheads;
 using System;
 using System.Drawing;
 
-namespace Autodesk.Catalyst.Talrerex.Components.Dimensions.Objects
+namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects
 {
     /// <summary>
     /// Per-dimension display settings. Each getter returns the style's value unless that property

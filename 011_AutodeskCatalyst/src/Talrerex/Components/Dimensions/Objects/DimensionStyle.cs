@@ -8,10 +8,10 @@ using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Model.Utils;
 using Autodesk.Catalyst.Components.Shapes.Objects.Arrowheads;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Properties;
+using Resources = Autodesk.Catalyst.Novastar.Components.Dimensions.Properties.Resources;
 using UIResources = Autodesk.Catalyst.UI.CommonResources.Properties.Resources;
 
-namespace Autodesk.Catalyst.Talrerex.Components.Dimensions.Objects
+namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects
 {
     /// <summary>
     /// Stores the properties of a Dimension.
@@ -653,4 +653,4 @@ namespace Autodesk.Catalyst.Talrerex.Components.Dimensions.Objects
         }
         #endregion
     } // class DimensionStyle
-} // end namespace Autodesk.Catalyst.Talrerex.Components.Dimensions.Objects
+} // end namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects

@@ -5,7 +5,7 @@ using Autodesk.Catalyst.Components.Shapes.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
-using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
+using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
@@ -14,10 +14,10 @@ using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Profiles.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Graphics;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Graphics;
 
 
-namespace Autodesk.Catalyst.Talrerex.Components.Dimensions.Objects
+namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects
 {
     /// <summary>
     /// Radius or diameter dimension attached to a circular arc through an anchor point. The start
@@ -97,7 +97,7 @@ namespace Autodesk.Catalyst.Talrerex.Components.Dimensions.Objects
             mWitnessLine = new RadiusWitnessLine(this, null);
 
             // The style setting picks only between diameter and the enum default, Radius.
-            if (Autodesk.Catalyst.Talrerex.Components.Dimensions.PlugIn.DimensionStyleSettings.Instance.DiameterType) mRadiusType = RadiusDimensionType.Diameter;
+            if (Autodesk.Catalyst.Novastar.Components.Dimensions.PlugIn.DimensionStyleSettings.Instance.DiameterType) mRadiusType = RadiusDimensionType.Diameter;
 
             // Every constructor path and Load subscribe to anchor moves, so the dimension follows
             // its target from any of them.

@@ -1,12 +1,12 @@
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Objects;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Framework.Utility;
 
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Utility;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Utility;
 
-namespace Autodesk.Catalyst.Talrerex.Components.Dimensions.Transactions
+namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions
 {
     /// <summary>
     /// The Transaction class intercepts the deletion of Dimension and give it the ability to Undo,Redo,Commit,Abort.

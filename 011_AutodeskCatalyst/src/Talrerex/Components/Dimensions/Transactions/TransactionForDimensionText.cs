@@ -1,11 +1,11 @@
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Objects;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Utility;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Utility;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 
-namespace Autodesk.Catalyst.Talrerex.Components.Dimensions.Transactions
+namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions
 {
     /// <summary>
     /// Undoable change of a dimension's RTF text together with its user-override flag, so both are

@@ -1,16 +1,16 @@
 using System;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Objects;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Utility;
 
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Interfaces.Display;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.PlugIn;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Utility;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.PlugIn;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Utility;
 
-namespace Autodesk.Catalyst.Talrerex.Components.Dimensions.Transactions
+namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions
 {
     /// <summary>
     /// Records a radius dimension before and after a radius or diameter switch, so undo and redo
