@@ -88,7 +88,7 @@ namespace Autodesk.Catalyst.Talrerex.Components.Migrations.PlugIn
                 // Replace string Shade and Edge graphics representations attached
                 // to SCChannels with object references to graphics resource
                 // created 09 November 2011
-                migrators.Add(Autodesk.Catalyst.Talrerex.Components.Documents.Migrators.RenderingStyleMigrator.Instance);
+                migrators.Add(Autodesk.Catalyst.Novastar.Components.Documents.Migrators.RenderingStyleMigrator.Instance);
                 // Remove string document asset id attached to SCChannels in mechanical documents
                 // that were actually resource ids but didn't need to be as assets as bulid when
                 // CR 893 was implemented that make the graphics resources indended as document
@@ -97,7 +97,7 @@ namespace Autodesk.Catalyst.Talrerex.Components.Migrations.PlugIn
                 // @HACK DocumentAsset.Id for existing documents with versions older than 6.3.0.70
                 // @HACK created 14-15 December 2011 for CR 1328 as a stop gap until
                 // @HACK creation of a better solution
-                migrators.Add(Autodesk.Catalyst.Talrerex.Components.Documents.Migrators.DocumentAssetMigrator.Instance);
+                migrators.Add(Autodesk.Catalyst.Novastar.Components.Documents.Migrators.DocumentAssetMigrator.Instance);
 
                 // Convert callout layout percentage properties to AutoCad equivalent of eNames
                 // created 16 December 2011 for CR 1023
@@ -134,7 +134,7 @@ namespace Autodesk.Catalyst.Talrerex.Components.Migrations.PlugIn
                 migrators.Add(Autodesk.Catalyst.Components.Model.Migrators.AreaSelectionAcceleratedMigrator.Instance);
                 // Create component instances from pre-existing documents
                 // created 21 March 2012 for CR 1661
-                migrators.Add(Autodesk.Catalyst.Talrerex.Components.Documents.Migrators.ComponentInstanceMigrator.Instance);
+                migrators.Add(Autodesk.Catalyst.Novastar.Components.Documents.Migrators.ComponentInstanceMigrator.Instance);
 
                 // Convert Body object IDs from string separators ('.') to integer separators ('|').
                 // created 29 May 2012 for CR 2147
@@ -183,7 +183,7 @@ namespace Autodesk.Catalyst.Talrerex.Components.Migrations.PlugIn
                 // by the semanatic binder that this mechanism is intended to repair upon the document being loaded into the application.
                 // Added as an error repair for CR 2561  Linear Dimension incorrectly set to a diameter unit
                 // created 08 January 2013 for CR 2561
-                migrators.Add(Autodesk.Catalyst.Talrerex.Components.Dimensions.Migrators.AnchorPointMigrator.Instance);
+                migrators.Add(Autodesk.Catalyst.Novastar.Components.Dimensions.Migrators.AnchorPointMigrator.Instance);
 
                 // scans pre-existing bodies for meshes with coalesced edges and clears mesh arrays as needed to dirty the
                 // mesh for regeneration so that the new CoalescedLineListsData data is produced into the mesh.
@@ -202,7 +202,7 @@ namespace Autodesk.Catalyst.Talrerex.Components.Migrations.PlugIn
 
                 // remove wild annotative dimensions that snuck in from Inventor caused by CR 2765 in beta phase
                 // created 30 January 2013 to address random dimension annotative state creation on CR 2663
-                migrators.Add(Autodesk.Catalyst.Talrerex.Components.Dimensions.Migrators.RemoveWildAnnotativeDimensionMigrator.Instance);
+                migrators.Add(Autodesk.Catalyst.Novastar.Components.Dimensions.Migrators.RemoveWildAnnotativeDimensionMigrator.Instance);
 
                 // fixes bodies and such with meshes to dirty up the meshes to regenereate the coalesed line lists dynamic data
                 // found that there where some edge cases not covered by prvious sweeps.
@@ -224,7 +224,7 @@ namespace Autodesk.Catalyst.Talrerex.Components.Migrations.PlugIn
                 // stored in documents with componenet model version compatible with pre-versions of dimension
                 // OTK DLL 8.4.0.237 that calculated the angular dimension defaults incorrectly
                 // created 06 August 2013 for CR 2814
-                migrators.Add(Autodesk.Catalyst.Talrerex.Components.Dimensions.Migrators.CalculateInitAngularDimensionMigrator.Instance);
+                migrators.Add(Autodesk.Catalyst.Novastar.Components.Dimensions.Migrators.CalculateInitAngularDimensionMigrator.Instance);
 
                 // Remove wild annotations that have been embedded into table composites
                 // created 16 January 2012 for CR 2960
@@ -240,7 +240,7 @@ namespace Autodesk.Catalyst.Talrerex.Components.Migrations.PlugIn
 
                 // move graphics resources in documents from assets to resources   
                 // created 28 February 2013 for CR 1792   
-                migrators.Add(Autodesk.Catalyst.Talrerex.Components.Documents.Migrators.ImageAssetMigrator.Instance);
+                migrators.Add(Autodesk.Catalyst.Novastar.Components.Documents.Migrators.ImageAssetMigrator.Instance);
 
             }
         }

@@ -16,6 +16,9 @@ using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using RenderingStyleHandle = Autodesk.Catalyst.Components.Framework.Objects.RenderingStyleHandle;
 using TraitLayer = Autodesk.Catalyst.Components.Interfaces.Traits.TraitLayer;
 using TraitLayerStack = Autodesk.Catalyst.Components.Interfaces.Traits.TraitLayerStack;
+using Attribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
+using MaterialTrait = Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits.MaterialTrait;
+using ProteinMaterialTrait = Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits.ProteinMaterialTrait;
 
 namespace Autodesk.Catalyst.Novastar.Components.Documents.Migrators
 {

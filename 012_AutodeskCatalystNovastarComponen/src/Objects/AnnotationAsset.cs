@@ -62,7 +62,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
         public virtual StorageStatus GetStorageStatus(FileInfo info)
         {
             // Every file is reported as not existing, whatever info is passed.
-            return StorageStatus.NonExisting;
+            return StorageStatus.NotFound;
         }
         /// <summary>
         /// Saves the annotation asset to the storage context.

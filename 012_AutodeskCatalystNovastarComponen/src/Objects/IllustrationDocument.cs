@@ -196,7 +196,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
                     Guid styleSetID = Guid.NewGuid();
                     StyleSet styleSet = this.GetOrCreateKeyedDocumentAsset<StyleSet>(styleSetID.ToString(), () =>
                         {
-                            return new StyleSet(this, Resources.IKEAUSStyleSetDisplayName, Resources.IKEAUSStyleSetDescription, styleSetID);
+                            return new StyleSet(this, Properties.Resources.IKEAUSStyleSetDisplayName, Properties.Resources.IKEAUSStyleSetDescription, styleSetID);
                         }, null
                     );
 
@@ -240,7 +240,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
         {
             get
             {
-                return Resources.NovastarFile;
+                return Properties.Resources.NovastarFile;
             }
         }
 
