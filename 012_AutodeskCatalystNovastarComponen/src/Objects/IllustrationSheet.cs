@@ -137,6 +137,11 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
             set { mPublishArea = value; }
         }
 
+        /// <summary>
+        /// False for a sheet read from a file that kept no publish area.
+        /// </summary>
+        public bool IsSupportPublishAreaWhenLoad { get; private set; } = true;
+
         #region Storage
         public override void Save(IStorageContext context)
         {
@@ -162,6 +167,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
             context.CurrentStream.LoadHandle("DetailViewStoryboardSequenceEntry", out mDetailViewStoryboardSequenceEntry);
             context.CurrentStream.LoadHandle("BaseSnapshotSequenceEntry", out mBaseSnapshotSequenceEntry);
             context.CurrentStream.LoadHandle("PublishArea", out mPublishArea);
+            IsSupportPublishAreaWhenLoad = mPublishArea != null;
         }
         #endregion
     }

@@ -12,7 +12,6 @@ using ACIMO = Autodesk.Catalyst.Components.Interfaces.Model.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using ACCFM = Autodesk.Catalyst.Components.Framework.Manager;
 
-using ACCP = Autodesk.Catalyst.Novastar.Components.Dimensions.PersistentData;
 
 
 namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions
