@@ -3,7 +3,6 @@ using System.Linq;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Utilities;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
-using Autodesk.Catalyst.Components.RemotingSupport.Diagnostics;
 
 namespace Autodesk.Catalyst.Components.Framework.Transactions
 {
@@ -128,7 +127,7 @@ namespace Autodesk.Catalyst.Components.Framework.Transactions
         private void RecordOldLayers(Storyboard storyboard)
         {
             // Searches every layer in the document recursively, not just the active sheet.
-            var traitLayers = TraitOwnerUtility.CollectAllTraitLayers(Document, recursive: true);
+            var traitLayers = TraitOwnerUtility.CollectAllTraitLayers(Document, includingInheritedTraitLayers: true);
 
             foreach (var layer in traitLayers)
             {
