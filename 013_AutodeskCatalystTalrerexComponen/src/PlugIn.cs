@@ -3,7 +3,6 @@ using System.Linq;
 
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Interfaces.Commands;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Services;
 
 using Autodesk.Catalyst.Components.Framework.Objects;

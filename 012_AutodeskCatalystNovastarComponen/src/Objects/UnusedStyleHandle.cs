@@ -7,9 +7,6 @@ using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Storage;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
-using Autodesk.Catalyst.Novastar.Components.Documents.Base;
-using Autodesk.Catalyst.Novastar.Components.Documents.Libraries;
-using Autodesk.Catalyst.Novastar.Components.Documents.Core;
 using Autodesk.Catalyst.Novastar.Components.Dimensions;
 
 namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects

@@ -1,5 +1,4 @@
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.DocumentManager;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 
 namespace Autodesk.Catalyst.Novastar.Components.Documents.Transactions

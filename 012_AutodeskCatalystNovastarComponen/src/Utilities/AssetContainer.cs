@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Utility;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 
 namespace Autodesk.Catalyst.Novastar.Components.Documents.Utilities

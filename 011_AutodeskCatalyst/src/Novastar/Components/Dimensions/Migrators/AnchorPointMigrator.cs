@@ -1,7 +1,6 @@
 namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Migrators
 {
     #region Using Directives
-    using Autodesk.Catalyst.Components.Interfaces.Annotations;
     using Autodesk.Catalyst.Components.Interfaces.Framework;
     using Autodesk.Catalyst.Components.Interfaces.Storage;
     using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;

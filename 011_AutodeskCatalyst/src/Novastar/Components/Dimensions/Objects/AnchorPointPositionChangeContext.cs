@@ -1,12 +1,8 @@
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Interfaces.Model;
-using Autodesk.Catalyst.Components.Interfaces.Persistence;
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Framework.Traits;
-using Autodesk.Catalyst.Components.Framework.Methods;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Framework.Components;
 using Autodesk.Catalyst.UI.CommonResources;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;

@@ -1,11 +1,7 @@
 using System;
-using Autodesk.Catalyst.Components.Core.Color;
-using Autodesk.Catalyst.Components.Core.Geometry;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Interfaces.Model;
 using Autodesk.Catalyst.Components.Framework;
-using Autodesk.Catalyst.Components.Framework.Types;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects; 
 

@@ -7,7 +7,6 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions
     using Autodesk.Catalyst.Components.Core.Math;
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Interfaces.Annotations;
     using Autodesk.Catalyst.Components.Interfaces.Display;
     using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
     using Autodesk.Catalyst.Novastar.Components.Dimensions.Utility;

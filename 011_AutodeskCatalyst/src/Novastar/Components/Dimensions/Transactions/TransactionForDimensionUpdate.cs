@@ -4,7 +4,6 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions
     using Components = Autodesk.Catalyst.Components;
     using Autodesk.Catalyst.Components.Core.Math;
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Interfaces.Annotations;
     using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
     using Autodesk.Catalyst.Novastar.Components.Dimensions.Utility;
     #endregion

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Contexts;
 
 namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions
 {

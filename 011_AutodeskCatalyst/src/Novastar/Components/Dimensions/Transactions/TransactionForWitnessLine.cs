@@ -7,10 +7,7 @@ using ACCM = Autodesk.Catalyst.Components.Core.Math;
 using ACCO = Autodesk.Catalyst.Components.Framework.Objects;
 using ACII = Autodesk.Catalyst.Components.Interfaces;
 using ACIF = Autodesk.Catalyst.Components.Interfaces.Framework;
-using ACIM = Autodesk.Catalyst.Components.Interfaces.Model;
-using ACIMO = Autodesk.Catalyst.Components.Interfaces.Model.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
-using ACCFM = Autodesk.Catalyst.Components.Framework.Manager;
 
 
 

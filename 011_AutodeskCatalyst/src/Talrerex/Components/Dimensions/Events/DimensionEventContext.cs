@@ -1,5 +1,4 @@
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Framework.Interfaces;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;

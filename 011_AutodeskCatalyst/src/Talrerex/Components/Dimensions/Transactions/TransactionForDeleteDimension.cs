@@ -2,7 +2,6 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Framework.Utility;
 
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Utility;
 
