@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Autodesk.Catalyst.Components.Annotations.Engine;
 using Autodesk.Catalyst.Components.Annotations.Graphics;
 using Autodesk.Catalyst.Components.Annotations.Migrators;
-using Autodesk.Catalyst.Components.Annotations.Traits.CanvasRowTraits;
-using Autodesk.Catalyst.Components.Core.CollectionExt;
+using static Autodesk.Catalyst.Components.Annotations.Traits.CanvasRowTraits;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Display;
