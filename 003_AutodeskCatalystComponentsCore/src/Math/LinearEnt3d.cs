@@ -50,6 +50,11 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			return evalPoint(clampParam(paramOf(pnt, tol)));
 		}
 
+		public Point3d closestPointTo(Point3d pnt)
+		{
+			return closestPointTo(pnt, Tol.defaultTol);
+		}
+
 		public override bool isOn(Point3d pnt, Tol tol)
 		{
 			return closestPointTo(pnt, tol).isEqualTo(pnt, tol);

@@ -149,6 +149,11 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 			return mPath.Exists(o => t.IsInstanceOfType(o));
 		}
 
+		public bool Contains(object obj)
+		{
+			return mPath.Contains(obj);
+		}
+
 		/// <summary>
 		/// True when the other path's elements start this one.
 		/// </summary>

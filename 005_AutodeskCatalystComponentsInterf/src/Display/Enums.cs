@@ -357,6 +357,23 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         Active = 0x1A000000,
         Inactive = 0x1C000000,
         UPDATE_FROM_CHILD = 0x1E000000,
+
+        /// <summary>
+        /// Names the dimensions use: a dimension is drawn anew unless only its visibility or
+        /// appearance changed.
+        /// </summary>
+        GeometryAndAttributes = Geometry | Appearance,
+        Graphics = All,
+        Redraw = All,
+        kUpdateFlagModel = All,
+        UpdateCullable = All,
+        UpdateUncullable = All,
+        DirtyCulling = All,
+        UpdateModifyExtents = Geometry,
+        TemporaryGraphics = Geometry,
+        Input = Geometry,
+        DirtyPosition = Transform,
+        DirtyDependentData = Dependent,
     }
 
     /// <summary>

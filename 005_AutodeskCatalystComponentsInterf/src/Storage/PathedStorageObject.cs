@@ -64,6 +64,14 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 		/// The storage path of a display path that starts below start: start, then each object of
 		/// the path that is an identified storage object (start itself is not repeated).
 		/// </summary>
+		/// <summary>
+		/// The storage path of the path's identified objects, with no start object.
+		/// </summary>
+		public static PathedStorageObject FromPathedObject(PathedObject pathedObject)
+		{
+			return FromPathedObject(null, pathedObject);
+		}
+
 		public static PathedStorageObject FromPathedObject(IStorageObjectIdentified start, PathedObject pathedObject)
 		{
 			TypedPathedStorageObject<IStorageObjectIdentified> ret = new TypedPathedStorageObject<IStorageObjectIdentified>((start == null) ? null : start.StorageProvider);
