@@ -2,18 +2,6 @@ using System.Windows.Forms;
 
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Interfaces.Scene;
-using Autodesk.Catalyst.Components.Interfaces.Collections;
-using Autodesk.Catalyst.Components.Interfaces.Geometry;
-using Autodesk.Catalyst.Components.Interfaces.DataSets;
-using Autodesk.Catalyst.Components.Interfaces.Base;
-using Autodesk.Catalyst.Components.Interfaces.Base.Framework;
-using Autodesk.Catalyst.Components.Interfaces.Tasks;
-using Autodesk.Catalyst.Components.Interfaces.Composition;
-using Autodesk.Catalyst.Components.Interfaces.MsgLog;
-using Autodesk.Catalyst.Components.Interfaces.Standard.SceneEditor;
-using Autodesk.Catalyst.Components.Interfaces.Standard.SceneEditor.Geometry;
-using Autodesk.Catalyst.UI.Controls.Village;
 using Autodesk.Catalyst.UI.Controls.Dialog;
 
 
@@ -77,5 +65,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.BaseTranslator
             return new TranslatorOpenResults(false);
         }
         #endregion
+
+        /// <summary>
+        /// Nothing to release here; the translators built on this class override it (sealed) and
+        /// free their own resources.
+        /// </summary>
+        public virtual void Dispose()
+        {
+        }
     }
 }

@@ -2,20 +2,16 @@ using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-using SMART3DThread = Autodesk.Catalyst.Components.Framework.SMART3DThread;
-using ScriptDataObject = Autodesk.Catalyst.Components.Framework.ScriptDataObject;
 using ITranslator = Autodesk.Catalyst.Components.Interfaces.Framework.ITranslator;
 using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using IApplication = Autodesk.Catalyst.Components.Interfaces.Framework.IApplication;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
-using IScriptDataObject = Autodesk.Catalyst.Components.Interfaces.Framework.IScriptDataObject;
 using ITranslatorImport = Autodesk.Catalyst.Components.Interfaces.Framework.ITranslatorImport;
 using ITranslatorExport = Autodesk.Catalyst.Components.Interfaces.Framework.ITranslatorExport;
 using ITranslatorOpen = Autodesk.Catalyst.Components.Interfaces.Framework.ITranslatorOpen;
 using ITranslatorSave = Autodesk.Catalyst.Components.Interfaces.Framework.ITranslatorSave;
 using ITranslatorUpdate = Autodesk.Catalyst.Components.Interfaces.Framework.ITranslatorUpdate;
-using IObjectFactory = Autodesk.Catalyst.Components.Interfaces.Framework.IObjectFactory;
-using IDomain = Autodesk.Catalyst.Components.Interfaces.Framework.IDomain;
+using TranslatorCapabilities = Autodesk.Catalyst.Components.Interfaces.Framework.TranslatorCapabilities;
 using BaseTranslatorOpen = Autodesk.Catalyst.Novastar.PlugIns.BaseTranslator.BaseTranslatorOpen;
 using IGESIOMethods = IGES.IGESIOMethods;
 
@@ -64,6 +60,19 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Iges
 		public virtual string UniqueIdentifier 
         {
 			get {return Names.Translators.IGES.UniqueIdentifier;}
+		}
+		public virtual TranslatorCapabilities Capabilities
+        {
+            // Only opening is offered, so the open and insert dialogs list it among the 3D files.
+            get { return TranslatorCapabilities.FileOpen3D; }
+		}
+		public virtual string FileFilterDescription
+        {
+            get { return "IGES Files (*.igs;*.iges)"; }
+		}
+		public virtual string FileFilterExtensions
+        {
+            get { return "*.igs;*.iges"; }
 		}
 		public virtual ITranslatorOpen TranslatorForOpen
         {

@@ -43,6 +43,22 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.ProE
             get { return Autodesk.Catalyst.Components.Interfaces.Names.Translators.ProE.UniqueIdentifier; }
         }
 
+        public virtual Autodesk.Catalyst.Components.Interfaces.Framework.TranslatorCapabilities Capabilities
+        {
+            // Only opening is offered, so the open and insert dialogs list it among the 3D files.
+            get { return Autodesk.Catalyst.Components.Interfaces.Framework.TranslatorCapabilities.FileOpen3D; }
+        }
+
+        public virtual string FileFilterDescription
+        {
+            get { return "ProE Files (*.prt;*.asm)"; }
+        }
+
+        public virtual string FileFilterExtensions
+        {
+            get { return "*.prt;*.asm"; }
+        }
+
         public virtual Autodesk.Catalyst.Components.Interfaces.Framework.ITranslatorOpen TranslatorForOpen
         {
             // Open requests are routed to this instance, which handles them through the base
@@ -72,6 +88,11 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.ProE
         {
             // A null translator tells the host that updating is unsupported.
             get { return null; }
+        }
+
+        public virtual string RetrieveDisplayName()
+        {
+            return "ProE";
         }
 
         #endregion
