@@ -10,7 +10,6 @@ using Autodesk.Catalyst.Components.Model.Objects;
 
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core;
-using Autodesk.Catalyst.Components.Core.Base.Objects;
 
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Novastar.Components.Documents.Utilities;

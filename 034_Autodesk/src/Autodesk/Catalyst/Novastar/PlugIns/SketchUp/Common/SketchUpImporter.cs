@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Body.Utilities;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Novastar.Components.Documents.Utilities;
-using AutoTrace = Autodesk.Catalyst.UI.Common.Utility.Trace;
 using Autodesk.Catalyst.UI.Common.Utility;
 using Autodesk.Catalyst.Components.Model.Objects;
 using System.Runtime.InteropServices;
@@ -141,7 +139,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchUp.Common
         {
             try
             {
-                mImporterType = Type.GetTypeFromCLSID(SKETCHUP_IMPORTER_CLSID);
+                // The server registered under this CLSID is the converter's stand-in, which carries
+                // the same GUID; it is bound directly, as COM activation is not to be had here.
+                mImporterType = typeof(SketchUpConverter.SketchUpImporter);
                 mImporter = Activator.CreateInstance(mImporterType);
             }
             catch (Exception setException)
@@ -494,9 +494,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchUp.Common
             // never cached yields null.
             ComponentInstance loCatalystMeshCI = mContext.QueryCatalystEntity(meshCI) as ComponentInstance;
 
-            Novastar.Components.Documents.Objects.ComponentInstanceOccurrenceManager manager = 
+            Autodesk.Catalyst.Components.Model.Objects.ComponentInstanceOccurrenceManager manager = 
                 mContext.GetEmbedDoc().GetTopLevelComponentDefinition().ComponentInstanceOccurrenceManager as 
-                Novastar.Components.Documents.Objects.ComponentInstanceOccurrenceManager;
+                Autodesk.Catalyst.Components.Model.Objects.ComponentInstanceOccurrenceManager;
             // One instance can appear through many parent paths; each occurrence gets its own
             // hidden override.
             List<Autodesk.Catalyst.Components.Core.Utility.PathedObject> pathedCI =

@@ -1,10 +1,7 @@
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Interfaces.Model;
-using Autodesk.Catalyst.Components.Model.Utilities;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Novastar.PlugIns.SketchUp.Common;
-using AutoTrace = Autodesk.Catalyst.UI.Common.Utility.Trace;
 using Autodesk.Catalyst.UI.Common.Utility;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.SketchUp.Properties;
@@ -50,7 +47,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchUp.Translator
         {
             get
             {
-                return Translators.SketchUp.UniqueIdentifier;
+                return Autodesk.Catalyst.Components.Interfaces.Names.Translators.SketchUp.UniqueIdentifier;
             }
         }
 
