@@ -345,6 +345,19 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             return null;
         }
 
+        /// <summary>
+        /// Every occurrence path the instance is reached by below the top definition; empty when
+        /// it is not below it.
+        /// </summary>
+        public List<PathedObject> GetAllPathedCI(ComponentInstance instance)
+        {
+            Dictionary<ComponentInstance, List<PathedObject>> paths = new Dictionary<ComponentInstance, List<PathedObject>>();
+            PathedObject start = new PathedObject();
+            CollectComponentInstances(mOwner.ReferencedComponentInstances, ref start, ref paths);
+            List<PathedObject> found;
+            return instance != null && paths.TryGetValue(instance, out found) ? found : new List<PathedObject>();
+        }
+
         public void Suspend()
         {
             if (mSuspendCount++ == 0)
