@@ -8,7 +8,6 @@ using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Profiles.Objects;
-using Autodesk.Catalyst.Components.Profiles.Types;
 
 namespace Autodesk.Catalyst.Components.Annotations.Objects
 {
@@ -18,7 +17,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
     /// </summary>
     public class ImageBlock
         : StorageObjectIdentified,
-          IDisplayNode
+          IDisplayNode, ITraitOwner
     {
         /// <summary>
         /// The block shares the shape's storage provider, and its position is held in a trait owned
