@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.UI;
 
@@ -41,6 +42,19 @@ namespace Novastar
                     mHasBeenVisible = true;
                     mWindow.InitializeRenderer();
                 }
+            }
+        }
+
+        /// <summary>
+        /// A document window the user closes closes its window of the document (and the document
+        /// with its last window).
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            base.OnFormClosed(e);
+            if (mMDIParent.RemoveMDIChild(mWindow))
+            {
+                ((Window)mWindow).Close();
             }
         }
 

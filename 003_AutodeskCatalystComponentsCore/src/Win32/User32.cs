@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Reflection;
 using System.Runtime.InteropServices;
 
 namespace Autodesk.Catalyst.Components.Core.Win32
@@ -12,11 +13,35 @@ namespace Autodesk.Catalyst.Components.Core.Win32
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		public static extern int SendMessage(nint hWnd, int msg, int wParam, int lParam);
 
-		[DllImport("user32.dll", CharSet = CharSet.Auto)]
-		public static extern bool PostMessage(nint hWnd, uint msg, int wParam, int lParam);
+		public static bool PostMessage(nint hWnd, uint msg, int wParam, int lParam)
+		{
+			return PostMessage(hWnd, msg, (nint)wParam, (nint)lParam);
+		}
 
-		[DllImport("user32.dll", CharSet = CharSet.Auto)]
-		public static extern bool PostMessage(nint hWnd, uint msg, uint wParam, uint lParam);
+		public static bool PostMessage(nint hWnd, uint msg, uint wParam, uint lParam)
+		{
+			return PostMessage(hWnd, msg, (nint)wParam, (nint)lParam);
+		}
+
+		/// <summary>
+		/// Under Mono, whose user32 has no PostMessage, the message goes into the queue of Mono's
+		/// Windows Forms (its internal XplatUI.PostMessage), which hands it to the window's WndProc.
+		/// </summary>
+		private static bool PostMessage(nint hWnd, uint msg, nint wParam, nint lParam)
+		{
+			if (Type.GetType("Mono.Runtime") == null)
+			{
+				return PostMessageNative(hWnd, msg, wParam, lParam);
+			}
+			Assembly forms = typeof(System.Windows.Forms.Form).Assembly;
+			Type msgType = forms.GetType("System.Windows.Forms.Msg");
+			MethodInfo post = forms.GetType("System.Windows.Forms.XplatUI").GetMethod("PostMessage", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic,
+				null, new Type[] { typeof(IntPtr), msgType, typeof(IntPtr), typeof(IntPtr) }, null);
+			return (bool)post.Invoke(null, new object[] { (IntPtr)hWnd, Enum.ToObject(msgType, (int)msg), (IntPtr)wParam, (IntPtr)lParam });
+		}
+
+		[DllImport("user32.dll", CharSet = CharSet.Auto, EntryPoint = "PostMessage")]
+		private static extern bool PostMessageNative(nint hWnd, uint msg, nint wParam, nint lParam);
 
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		public static extern bool PeekMessage(ref MSG msg, nint hWnd, uint filterMin, uint filterMax, uint removeMessage);

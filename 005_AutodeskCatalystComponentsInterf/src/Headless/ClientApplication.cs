@@ -20,6 +20,15 @@ namespace Autodesk.Catalyst.Components.Interfaces.Headless
 			get { return mMDIParent; }
 		}
 
+		IClientMDIParent IClientApplication.CreateMDIParent()
+		{
+			return mMDIParent;
+		}
+
+		void IClientApplication.ShowMDIParent()
+		{
+		}
+
 		void IClientApplication.Exit()
 		{
 			System.Windows.Forms.Application.Exit();

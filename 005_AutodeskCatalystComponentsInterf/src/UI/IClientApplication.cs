@@ -14,6 +14,16 @@ namespace Autodesk.Catalyst.Components.Interfaces.UI
 		}
 
 		/// <summary>
+		/// Makes the main window, before the plug-ins make their user interface.
+		/// </summary>
+		IClientMDIParent CreateMDIParent();
+
+		/// <summary>
+		/// Shows the main window once the plug-ins have made their user interface.
+		/// </summary>
+		void ShowMDIParent();
+
+		/// <summary>
 		/// Ends the program.
 		/// </summary>
 		void Exit();
