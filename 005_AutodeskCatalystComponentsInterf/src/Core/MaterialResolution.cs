@@ -15,7 +15,12 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
         /// The node's own material replaces those of the bodies below it.
         /// </summary>
         One = UseLocalMaterial,
-        OverrideBody = UseLocalMaterial
+        OverrideBody = UseLocalMaterial,
+
+        /// <summary>
+        /// The material is the node's own, given to it when it was read in.
+        /// </summary>
+        Embedded = UseLocalMaterial
     }
 
     /// <summary>

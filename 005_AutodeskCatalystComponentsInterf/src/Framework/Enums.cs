@@ -375,6 +375,21 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework
         /// The open should rebuild the underlying model from a potentially corrupted input file.
         /// </summary>
         Recover = 0x04,
+
+        /// <summary>
+        /// The open runs as a batch job, with no user interface.
+        /// </summary>
+        Batch = 0x08,
+
+        /// <summary>
+        /// The file opened is the primary document of the open.
+        /// </summary>
+        Primary = 0x10,
+
+        /// <summary>
+        /// The file is only read.
+        /// </summary>
+        Read = 0x20,
     }
 
     /// <summary>
