@@ -132,11 +132,6 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             mControls.Add(control);
         }
 
-        public void Remove(Control control)
-        {
-            mControls.Remove(control);
-        }
-
         /// <summary>
         /// Sizes the rows, stacks them from the view's location and sets the view's extents to the
         /// rows shown (and the arrow sliders while some rows are hidden).

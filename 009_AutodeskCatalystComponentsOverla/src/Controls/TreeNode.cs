@@ -746,15 +746,6 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             mNodes.Add(node);
         }
 
-        public void Remove(TreeNode node)
-        {
-            if (mNodes.Remove(node))
-            {
-                node.TreeView = null;
-                mSelectedNodes.Remove(node);
-            }
-        }
-
         /// <summary>
         /// Selects the node alone.
         /// </summary>
