@@ -7,6 +7,7 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 
 namespace Autodesk.Catalyst.Components.Model.Objects
@@ -17,12 +18,13 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     /// A scene path reaches the same place through the display nodes: each instance is followed by
     /// its child definition and that definition's instances.
     /// </summary>
-    public class ComponentInstanceOccurrence : StorageObject, IComponentInstanceOccurrence
+    public class ComponentInstanceOccurrence : StorageObject, IComponentInstanceOccurrence, ITraitOwner
     {
         private StorageObjectHandle<ComponentInstance> mComponentInstance;
         private PathedObject mPath;
         private Dictionary<string, object> mValues = new Dictionary<string, object>();
         private bool mSuspend;
+        private TraitDictionary mTraits;
 
         public ComponentInstanceOccurrence(IRegisteredTypeActivationContext context)
             : base(context)
@@ -95,6 +97,39 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public void RemoveValue(string traitName)
         {
             mValues.Remove(traitName);
+        }
+
+        #endregion
+
+        #region Traits
+
+        /// <summary>
+        /// The traits of the occurrence (those a snapshot's layer holds for this place).
+        /// </summary>
+        public TraitDictionary Traits
+        {
+            get
+            {
+                if (mTraits == null)
+                    mTraits = new TraitDictionary(this);
+                return mTraits;
+            }
+        }
+
+        public TraitSystem TraitSystem
+        {
+            get { return ComponentInstance != null ? ComponentInstance.TraitSystem : null; }
+        }
+
+        /// <summary>
+        /// The value a layer gives one of the occurrence's traits becomes its own value here, under
+        /// the name of the trait's type.
+        /// </summary>
+        void ITraitOwner.OnTraitChanged(TraitChangedContext context)
+        {
+            TraitType type = context.Trait != null ? context.Trait.Type as TraitType : null;
+            if (context.Timing == ValueChangedTiming.After && type != null)
+                SetValue(type.Name, context.Trait.ActiveValue);
         }
 
         #endregion

@@ -74,6 +74,7 @@ namespace Autodesk.Catalyst.Components.Model
                 public const string WorkPoint = "{BC85875E-CD18-5702-BED1-B5DF322E7258}";
                 public const string ObjectsModelGeometriesSymbol2d = "{9513E044-6937-5FD9-BD4C-A78F24FC53B5}";
                 public const string HomeViewSettings = "{64EDED17-6214-57C2-8D8B-374EAF256B17}";
+                public const string RenderingStyleSettings = "{A9BEA4ED-8F6B-588C-9D36-7314F6331C51}";
                 public const string TraitsAnnotationPlaneTraitsVisibilityTrait = "{1A077305-AE63-5BB0-9D0C-FBFF432F973F}";
                 public const string TraitsCameraTraitsFarTrait = "{5901769B-1988-5028-85F9-48688FDF9465}";
                 public const string TraitsCameraTraitsHeightTrait = "{07D79404-110E-5CDE-9EB4-387AC6B09B28}";
@@ -167,6 +168,7 @@ namespace Autodesk.Catalyst.Components.Model
                 public const ulong WorkPoint = 0;
                 public const ulong ObjectsModelGeometriesSymbol2d = 0;
                 public const ulong HomeViewSettings = 0;
+                public const ulong RenderingStyleSettings = 0;
                 public const ulong TraitsAnnotationPlaneTraitsVisibilityTrait = 0;
                 public const ulong TraitsCameraTraitsFarTrait = 0;
                 public const ulong TraitsCameraTraitsHeightTrait = 0;

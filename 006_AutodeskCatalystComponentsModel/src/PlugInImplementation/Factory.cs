@@ -99,6 +99,7 @@ namespace Autodesk.Catalyst.Components.Model.PlugInImplementation
         private const uint kTraitsSectionPlaneTraitsPositionTrait = 87;
         private const uint kTraitsSectionPlaneTraitsUnitedTrait = 88;
         private const uint kTraitsSectionPlaneTraitsVisibilityTrait = 89;
+        private const uint kRenderingStyleSettings = 90;
         #endregion
 
         public static Factory Instance = new Factory();
@@ -162,6 +163,7 @@ namespace Autodesk.Catalyst.Components.Model.PlugInImplementation
             mRegisteredTypes.Register(this, typeof(global::Autodesk.Catalyst.Components.Model.Objects.WorkPoint), Globals.RegisteredTypeVersions.WorkPoint, Globals.RegisteredTypes.WorkPoint, kWorkPoint);
             mRegisteredTypes.Register(this, typeof(global::Autodesk.Catalyst.Components.Model.Objects.ModelGeometries.Symbol2d), Globals.RegisteredTypeVersions.ObjectsModelGeometriesSymbol2d, Globals.RegisteredTypes.ObjectsModelGeometriesSymbol2d, kObjectsModelGeometriesSymbol2d);
             mRegisteredTypes.Register(this, typeof(global::Autodesk.Catalyst.Components.Model.Settings.HomeViewSettings), Globals.RegisteredTypeVersions.HomeViewSettings, Globals.RegisteredTypes.HomeViewSettings, kHomeViewSettings);
+            mRegisteredTypes.Register(this, typeof(global::Autodesk.Catalyst.Components.Model.Settings.RenderingStyleSettings), Globals.RegisteredTypeVersions.RenderingStyleSettings, Globals.RegisteredTypes.RenderingStyleSettings, kRenderingStyleSettings);
             mRegisteredTypes.Register(this, typeof(global::Autodesk.Catalyst.Components.Model.Traits.AnnotationPlaneTraits.VisibilityTrait), Globals.RegisteredTypeVersions.TraitsAnnotationPlaneTraitsVisibilityTrait, Globals.RegisteredTypes.TraitsAnnotationPlaneTraitsVisibilityTrait, kTraitsAnnotationPlaneTraitsVisibilityTrait);
             mRegisteredTypes.Register(this, typeof(global::Autodesk.Catalyst.Components.Model.Traits.CameraTraits.FarTrait), Globals.RegisteredTypeVersions.TraitsCameraTraitsFarTrait, Globals.RegisteredTypes.TraitsCameraTraitsFarTrait, kTraitsCameraTraitsFarTrait);
             mRegisteredTypes.Register(this, typeof(global::Autodesk.Catalyst.Components.Model.Traits.CameraTraits.HeightTrait), Globals.RegisteredTypeVersions.TraitsCameraTraitsHeightTrait, Globals.RegisteredTypes.TraitsCameraTraitsHeightTrait, kTraitsCameraTraitsHeightTrait);
@@ -257,6 +259,7 @@ namespace Autodesk.Catalyst.Components.Model.PlugInImplementation
                 case kWorkPoint: return new global::Autodesk.Catalyst.Components.Model.Objects.WorkPoint(context);
                 case kObjectsModelGeometriesSymbol2d: return new global::Autodesk.Catalyst.Components.Model.Objects.ModelGeometries.Symbol2d(context);
                 case kHomeViewSettings: return new global::Autodesk.Catalyst.Components.Model.Settings.HomeViewSettings(context);
+                case kRenderingStyleSettings: return new global::Autodesk.Catalyst.Components.Model.Settings.RenderingStyleSettings(context);
                 case kTraitsAnnotationPlaneTraitsVisibilityTrait: return new global::Autodesk.Catalyst.Components.Model.Traits.AnnotationPlaneTraits.VisibilityTrait(context);
                 case kTraitsCameraTraitsFarTrait: return new global::Autodesk.Catalyst.Components.Model.Traits.CameraTraits.FarTrait(context);
                 case kTraitsCameraTraitsHeightTrait: return new global::Autodesk.Catalyst.Components.Model.Traits.CameraTraits.HeightTrait(context);

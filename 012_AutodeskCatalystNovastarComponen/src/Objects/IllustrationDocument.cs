@@ -490,7 +490,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
             if (mSheet == null)
                 return;
 
-            Model model = mSheet.Model;
+            ModelBlock model = mSheet.Model;
             if (model == null)
                 return;
 
@@ -691,7 +691,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
             if (mSheet == null)
                 return null;
 
-            Model model = mSheet.Model;
+            ModelBlock model = mSheet.Model;
             if (model == null)
                 return null;
 
