@@ -279,6 +279,8 @@ namespace Tests.Annotations
         [Fact]
         public void AnOlderDocumentIsUpgradedOnOpen()
         {
+            // The migration plug-in registers the upgrades, in their order.
+            Activate(new Autodesk.Catalyst.Talrerex.Components.Migrations.PlugIn.PlugIn());
             CircularArrow arrow = new CircularArrow(Model, Matrix3d.Identity, new CircularArrowInfo(10, 10, 0, 4, 3));
             mAnnotations.Add(arrow);
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "annotations-" + Guid.NewGuid().ToString("N") + ".nov");

@@ -210,6 +210,8 @@ namespace Tests.Storage
             Part saved = Document(storage);
             Save(storage, mFile, saved);
             CountingMigrator migrator = new CountingMigrator();
+            // Registered as the migration plug-in registers its migrators: only those are run.
+            new Migrators(true).Add(migrator);
             Part.MigrateOnLoad = migrator;
 
             StorageProvider opened = Open(mFile);

@@ -27,6 +27,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.PlugIn
 		private const uint _kMaterial = 13;
 		private const uint _kResources = 14;
 		private const uint _kResourceImage = 15;
+		private const uint _kStyle = 16;
 
 		public static Factory Instance = new Factory();
 
@@ -50,6 +51,8 @@ namespace Autodesk.Catalyst.Components.Interfaces.PlugIn
 			mRegisteredTypes.Register(this, typeof(Resources), (ulong)Globals.RegisteredTypeVersions.Resources.Current, Globals.RegisteredTypes.Resources, _kResources);
 			mRegisteredTypes.Register(this, typeof(ResourceImage), (ulong)Globals.RegisteredTypeVersions.ResourceImage.Current, Globals.RegisteredTypes.ResourceImage, _kResourceImage);
 			mRegisteredTypes.Register(this, typeof(StyleHandleCollectionDictionary), (ulong)Globals.RegisteredTypeVersions.StyleHandleCollectionDictionary.Current, Globals.RegisteredTypes.StyleHandleCollectionDictionary, _kStyleHandleCollectionDictionary);
+			// Abstract: registered for the version a style's Load reads in the base section its subclasses push.
+			mRegisteredTypes.Register(this, typeof(Core.Style), (ulong)Globals.RegisteredTypeVersions.Style.Current, Globals.RegisteredTypes.Style, _kStyle);
 		}
 
 		public override Guid UniqueIdentifier

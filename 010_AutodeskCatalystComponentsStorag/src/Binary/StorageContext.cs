@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Services;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 
 namespace Autodesk.Catalyst.Components.Storage.Binary
@@ -106,8 +107,9 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
         }
 
         /// <summary>
-        /// Runs the migrations that the loaded objects asked for, each once per object and in the
-        /// order asked, and forgets them.
+        /// Runs the migrations that the loaded objects asked for, each once per object, in the
+        /// order the migration plug-in registered the migrators (those it did not register are
+        /// not run), and forgets them.
         /// </summary>
         internal void RunMigrations()
         {
@@ -115,10 +117,7 @@ namespace Autodesk.Catalyst.Components.Storage.Binary
             {
                 List<KeyValuePair<IStorageObject, Migrator>> migrations = mMigrations;
                 mMigrations = new List<KeyValuePair<IStorageObject, Migrator>>();
-                foreach (KeyValuePair<IStorageObject, Migrator> migration in migrations)
-                {
-                    migration.Value.Migrate(migration.Key);
-                }
+                MigrationService.Run(migrations);
             }
         }
 

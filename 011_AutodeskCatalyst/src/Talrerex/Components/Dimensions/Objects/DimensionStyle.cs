@@ -489,7 +489,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects
         {
             // The base class fields are written inside their own named scope so Load can read them
             // back under the same scope name.
-            context.CurrentStream.PushBase("StorageObjectIdentified");
+            context.CurrentStream.PushBase("Style");
             {
                 base.Save(context);
             }
@@ -524,7 +524,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects
             {
                 case 0:
                     {
-                        context.CurrentStream.PushBase("StorageObjectIdentified");
+                        context.CurrentStream.PushBase("Style");
                         {
                             base.Load(context);
                         }
