@@ -2181,7 +2181,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
 
         }
 
-        public void DecrementKeyedAsset<T>(string key, StorageObject dependant) where T : KeyedAsset
+        public void DecrementKeyedAsset<T>(string key, StorageObject dependant = null) where T : KeyedAsset
         {
             T ka = GetKeyedDocumentAsset<T>(key);
 
