@@ -3,20 +3,13 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects
     using System;
     using Autodesk.Catalyst.Components.Annotations.Objects;
     using Autodesk.Catalyst.Components.Core;
-    using Autodesk.Catalyst.Components.Core.Annotations;
-    using Autodesk.Catalyst.Components.Core.Colors;
     using Autodesk.Catalyst.Components.Core.Math;
     using Autodesk.Catalyst.Components.Core.Utility;
-    using Autodesk.Catalyst.Components.Interfaces.Annotations;
     using Autodesk.Catalyst.Components.Interfaces.Display;
     using Autodesk.Catalyst.Components.Interfaces.Events;
     using Autodesk.Catalyst.Components.Interfaces.Storage;
     using Autodesk.Catalyst.Components.Interfaces.Types;
     using Autodesk.Catalyst.Components.Model.Annotations;
-    using Autodesk.Catalyst.Components.Model.Annotations.Base;
-    using Autodesk.Catalyst.Components.Model.Annotations.Drafting;
-    using Autodesk.Catalyst.Components.Model.Annotations.Operations;
-    using Autodesk.Catalyst.Components.Model.General;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Components.Shapes;
     using Plane = Autodesk.Catalyst.Components.Core.Math.Plane;
@@ -52,7 +45,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects
         /// </summary>
         public PathedObject AssociatedObject
         {
-            get { return (PathedObject)(TypedPathedObject<IStorageObjectIdentified, IStorageObjectIdentified>)this.mAssociatedObject; }
+            get { return (PathedObject)this.mAssociatedObject; }
             set { }
         }
 
