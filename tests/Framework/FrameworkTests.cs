@@ -439,6 +439,8 @@ namespace Tests.Framework
         [Fact]
         public void RecentFilesAreAddedPinnedWrittenAndReadBack()
         {
+            // Pinned entries outlive the list's length, so a list left by earlier runs is cleared first.
+            File.Delete(Path.Combine(Configuration.UserSettingsLocation.FullName, Configuration.MRUFileName + ".xml"));
             MostRecentlyUsed mru = new MostRecentlyUsed();
             string first = Path.Combine(mFolder, "First.nov");
             string second = Path.Combine(mFolder, "Second.nov");
