@@ -415,6 +415,12 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Properties {
             }
         }
 
+        public static string CommandArrowPositionName {
+            get {
+                return ResourceManager.GetString("CommandArrowPositionName", resourceCulture);
+            }
+        }
+
         public static string CommandAutoBalloonText {
             get {
                 return ResourceManager.GetString("CommandAutoBalloonText", resourceCulture);
@@ -448,6 +454,12 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Properties {
         public static string CommandEditTableAnnotationText {
             get {
                 return ResourceManager.GetString("CommandEditTableAnnotationText", resourceCulture);
+            }
+        }
+
+        public static string CommandEditTextUserName {
+            get {
+                return ResourceManager.GetString("CommandEditTextUserName", resourceCulture);
             }
         }
 
@@ -718,6 +730,12 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Properties {
         public static string FontBoldCommandUserName {
             get {
                 return ResourceManager.GetString("FontBoldCommandUserName", resourceCulture);
+            }
+        }
+
+        public static string FontColorCommandUserName {
+            get {
+                return ResourceManager.GetString("FontColorCommandUserName", resourceCulture);
             }
         }
 
@@ -1361,6 +1379,12 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Properties {
             }
         }
 
+        public static string StatusBarCircularArrowEndPoint {
+            get {
+                return ResourceManager.GetString("StatusBarCircularArrowEndPoint", resourceCulture);
+            }
+        }
+
         public static string StatusBarCircularArrowStartPoint {
             get {
                 return ResourceManager.GetString("StatusBarCircularArrowStartPoint", resourceCulture);
@@ -1721,6 +1745,12 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Properties {
         public static string UndoActivateDetailView {
             get {
                 return ResourceManager.GetString("UndoActivateDetailView", resourceCulture);
+            }
+        }
+
+        public static string UndoActivatePreviewDetailView {
+            get {
+                return ResourceManager.GetString("UndoActivatePreviewDetailView", resourceCulture);
             }
         }
 
