@@ -26,7 +26,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
 	using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 	using Autodesk.Catalyst.Components.Interfaces.Traits;
 	using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
-	using Autodesk.Catalyst.Components.Core.Interfaces;
 	using Autodesk.Catalyst.Components.Annotations.Objects;
 
 	public class CommandFileInsert : Command

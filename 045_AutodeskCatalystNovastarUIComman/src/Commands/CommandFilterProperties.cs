@@ -10,6 +10,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
+    using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 	/// <summary>
 	/// Filter properties command.

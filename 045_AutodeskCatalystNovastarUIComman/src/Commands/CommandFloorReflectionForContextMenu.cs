@@ -3,12 +3,9 @@ using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Interfaces.Model;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
-using Autodesk.Catalyst.Novastar.Components.Dynamics.Objects;
-using Autodesk.Catalyst.Novastar.Components.Language.Strings;
 using Autodesk.Catalyst.Novastar.UI.Commands.PlugIn;
 using Autodesk.Catalyst.UI.Common.Commands.Rendering;
 #endregion

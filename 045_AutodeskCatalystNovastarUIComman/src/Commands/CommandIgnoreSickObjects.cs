@@ -3,14 +3,12 @@ using System.Collections.Generic;
 
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Framework.Handlers;
 using Autodesk.Catalyst.Components.Interfaces.States;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.Novastar.UI.Commands.Transactions;
-using Autodesk.Catalyst.Components.Framework.Processors;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;

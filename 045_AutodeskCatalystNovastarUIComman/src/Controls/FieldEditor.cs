@@ -1,10 +1,8 @@
 using System;
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Adorners.Objects.Protein.Decorators;
 using Autodesk.Catalyst.Components.Core.Win32;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Modifiers.Objects;
-using Autodesk.Catalyst.Components.Modifiers.Objects.Camera;
 using Autodesk.Catalyst.Novastar.UI.Commands.Commands;
 using Autodesk.Catalyst.Novastar.UI.Commands.Properties;
 using TriadHUDsDecorator = Autodesk.Catalyst.Novastar.UI.Commands.Objects.TriadHUDsDecorator;

@@ -12,6 +12,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Dialog
     using Autodesk.Catalyst.Novastar.UI.Commands.Commands;
     using Autodesk.Catalyst.UI.Controls.Dialog;
     using Autodesk.Catalyst.Novastar.UI.Commands.Properties;
+    using CommonDialog = Autodesk.Catalyst.UI.Controls.Dialog.CommonDialog;
 
     /// <summary>
     /// Dialog used when showing the welcome panel.

@@ -5,14 +5,13 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Components.OverlayControls.Windows;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Model.Display;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Display.Geometry;
-using Autodesk.Catalyst.Components.Display.Drawing;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Novastar.UI.Commands.PlugIn;
 using Autodesk.Catalyst.Novastar.Components.Documents.CommandStates;
 using Autodesk.Catalyst.Novastar.UI.Commands.Commands;
+using Window = Autodesk.Catalyst.Components.OverlayControls.Windows.Window;
 
 namespace Autodesk.Catalyst.Novastar.UI.Commands.HUDs
 {

@@ -2,7 +2,6 @@ using System.Drawing;
 
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Framework.Contexts;
-using Autodesk.Catalyst.Components.Framework.Handlers;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;

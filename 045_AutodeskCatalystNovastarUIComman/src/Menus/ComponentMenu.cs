@@ -1,25 +1,14 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Action.Components;
-using Autodesk.Catalyst.Components.Action.Components.Objects;
-using Autodesk.Catalyst.Components.Action.Modifiers;
-using Autodesk.Catalyst.Components.Adorners.AdornmentDisplay;
-using Autodesk.Catalyst.Components.Adorners.Objects;
-using Autodesk.Catalyst.Components.Core.Contexts;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Selections;
-using Autodesk.Catalyst.Components.OverlayControls.Contexts;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Components.OverlayControls.Windows;
-using Autodesk.Catalyst.Components.Framework.Interactions;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Model.Geometry.Assemblies;
-using Autodesk.Catalyst.Components.Model.Geometry;
 using Autodesk.Catalyst.Components.Model.Selections;
-using Autodesk.Catalyst.Components.Model.Measurements;
 
 namespace Autodesk.Catalyst.Novastar.UI.Commands.Menus
 {

@@ -1,21 +1,12 @@
 #region Available Namespaces
-using Autodesk.Catalyst.Components.Core.FaceStrip;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Common;
-using Autodesk.Catalyst.Components.Display.Common.Textures;
-using Autodesk.Catalyst.Components.Display.Utility.Adorners;
-using Autodesk.Catalyst.Components.Display.Utility.Visitor;
 using Autodesk.Catalyst.Components.Framework.Contexts;
-using Autodesk.Catalyst.Components.Framework.Controls;
-using Autodesk.Catalyst.Components.Framework.Customization;
 using Autodesk.Catalyst.Components.Framework.Messages;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Components.OverlayControls.Messages;
 using Autodesk.Catalyst.Components.OverlayControls.Windows;
-using Autodesk.Catalyst.Components.Rendering.Objects.Renderables;
-using Autodesk.Catalyst.Novastar.UI.Commands.Interactors;
-using Autodesk.Catalyst.Novastar.UI.Commands.Measuring;
 using System.Drawing;
 #endregion
 

@@ -1,14 +1,11 @@
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Core.Geometry;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
-using Autodesk.Catalyst.Novastar.UI.Commands.Graphics;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Storage;
 using Autodesk.Catalyst.Components.Display.Geometry;
-using Autodesk.Catalyst.Components.Interfaces.Display.Geometry;
 
 namespace Autodesk.Catalyst.Novastar.UI.Commands.Modifiers
 {

@@ -1,13 +1,10 @@
 using System.Collections.Generic;
-using Autodesk.Catalyst.Novastar.UI.Commands.Graphics;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Interfaces.Display.Geometry;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Core.Utility;
 
 using Autodesk.Catalyst.Components.Storage;
-using Autodesk.Catalyst.Components.Display.Nodes;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Framework.Extensions;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Support;
 using Autodesk.Catalyst.Components.Interfaces.Framework;

@@ -7,7 +7,6 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Materials.Utility;
 using Autodesk.Catalyst.Components.Materials.Objects;
 
 

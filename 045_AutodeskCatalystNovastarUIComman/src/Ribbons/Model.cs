@@ -1,27 +1,15 @@
 using System;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Framework.Commands;
-using Autodesk.Catalyst.Components.Framework.Commands.Managers;
-using Autodesk.Catalyst.Components.Framework.Controls.Contexts;
-using Autodesk.Catalyst.Components.Framework.Interactions;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Selections;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model;
-using Autodesk.Catalyst.Components.Model.Documents;
-using Autodesk.Catalyst.Components.Model.Geometry;
-using Autodesk.Catalyst.Components.Model.Geometry.Assemblies;
 using Autodesk.Catalyst.Components.Model.Selections;
-using Autodesk.Catalyst.Components.Model.Display;
-using Autodesk.Catalyst.Components.Model.Measurements;
 using Autodesk.Catalyst.Novastar.UI.Commands.PlugIn;
-using Autodesk.Catalyst.Novastar.Components.Documents.Interactors;
-using Autodesk.Catalyst.Novastar.Components.Documents.Commands;
 using Autodesk.Catalyst.Novastar.UI.Commands.Commands;
-using Autodesk.Catalyst.Components.Framework.Display;
 
 namespace Autodesk.Catalyst.Novastar.UI.Commands.Ribbons
 {

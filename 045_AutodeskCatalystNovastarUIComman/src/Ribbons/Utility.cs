@@ -13,6 +13,8 @@ using Autodesk.Catalyst.Components.Materials;
 
 namespace Autodesk.Catalyst.Novastar.UI.Commands.Ribbons
 {
+    using Components = Autodesk.Catalyst.Components;
+
     public class Utility
     {
         /// <summary>
