@@ -180,7 +180,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
 		/// component. Returns an empty list, never null, when nothing is selected or the model has
 		/// no trail annotations.
 		/// </summary>
-		private static List<TrailAnnotation> CollectRelatedTrailAnnotations(ModelDocument activeDocument)
+		internal static List<TrailAnnotation> CollectRelatedTrailAnnotations(ModelDocument activeDocument)
 		{
 			var selectedComponents = CollectSelectedComponents(activeDocument);
 			if (selectedComponents == null || selectedComponents.Count == 0)

@@ -15,7 +15,6 @@ using Autodesk.Catalyst.Novastar.UI.Commands.Menus;
 using Autodesk.Catalyst.UI.Common.Commands.Context;
 using Autodesk.Catalyst.UI.Common.Commands.View;
 using Autodesk.Catalyst.Novastar.Components.Documents;
-using Autodesk.Catalyst.Novastar.Components.Application.Utilities;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Annotations;
 using System.Windows;

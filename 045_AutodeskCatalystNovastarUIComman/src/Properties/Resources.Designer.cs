@@ -213,6 +213,22 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Properties {
             get { return (byte[])ResourceManager.GetObject("CursorAddComponent", resourceCulture); }
         }
 
+        internal static string DlgRenameCustomStyleCancel {
+            get { return ResourceManager.GetString("DlgRenameCustomStyleCancel", resourceCulture); }
+        }
+
+        internal static string DlgRenameCustomStyleName {
+            get { return ResourceManager.GetString("DlgRenameCustomStyleName", resourceCulture); }
+        }
+
+        internal static string DlgRenameCustomStyleNameTaken {
+            get { return ResourceManager.GetString("DlgRenameCustomStyleNameTaken", resourceCulture); }
+        }
+
+        internal static string DlgRenameCustomStyleOK {
+            get { return ResourceManager.GetString("DlgRenameCustomStyleOK", resourceCulture); }
+        }
+
         internal static System.Drawing.Bitmap DropDownButtonDefault {
             get { return (System.Drawing.Bitmap)ResourceManager.GetObject("DropDownButtonDefault", resourceCulture); }
         }

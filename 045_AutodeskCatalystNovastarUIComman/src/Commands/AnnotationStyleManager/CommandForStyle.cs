@@ -15,7 +15,6 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
-using Autodesk.Catalyst.Novastar.Components.Application.Commands;
 using Autodesk.Catalyst.Novastar.UI.Commands.Dialog;
 using Autodesk.Catalyst.Novastar.UI.Commands.Transactions;
 using Autodesk.Catalyst.UI.Common;
