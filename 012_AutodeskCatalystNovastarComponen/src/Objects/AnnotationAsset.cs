@@ -3,9 +3,7 @@ using System.IO;
 
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Display;
-using Autodesk.Catalyst.Components.Interfaces.Math;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -62,7 +60,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
         public virtual StorageStatus GetStorageStatus(FileInfo info)
         {
             // Every file is reported as not existing, whatever info is passed.
-            return StorageStatus.NonExisting;
+            return StorageStatus.NotFound;
         }
         /// <summary>
         /// Saves the annotation asset to the storage context.

@@ -6,31 +6,23 @@ using System.Windows.Forms;
 
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Display;
-using Autodesk.Catalyst.Components.Interfaces.Data;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Interfaces.NotifyService;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Interfaces.Toolkits;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;     
-using Autodesk.Catalyst.Components.Model.Resources;
 using Autodesk.Catalyst.Components.Model.Settings;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Model.Utility;
 using Autodesk.Catalyst.Components.Body.Objects;
-using Autodesk.Catalyst.Components.Model.Object.Utilities;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Novastar.Components.Documents.Properties;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Interfaces.Names.Settings;
 using Autodesk.Catalyst.Components.Framework.Transactions;
-using Autodesk.Catalyst.Components.Annotations.Displays;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Annotations.Utility;
-using Autodesk.Catalyst.Components.Interfaces.Annotations;
 using Autodesk.Catalyst.Components.Model.Graphics;
 using Autodesk.Catalyst.Components.Display.Graph;
 using Autodesk.Catalyst.Components.Controls;
@@ -38,14 +30,12 @@ using Autodesk.Catalyst.Components.Core.Localization;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Display.Attributes;
-using Autodesk.Catalyst.Novastar.Components.Dimensions.CommandContexts;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Novastar.PlugIns.Providers.Inventor;
 using Autodesk.Catalyst.Novastar.PlugIns.Providers.FusionDWG;
 using Autodesk.Catalyst.Novastar.Components.Documents.Events;
 using Autodesk.Catalyst.Novastar.Components.Documents.Migrators;
 using Autodesk.Catalyst.Components.Interfaces.Core;
-using Autodesk.Catalyst.Components.Interfaces.Utility;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Adorners;
 
@@ -196,7 +186,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
                     Guid styleSetID = Guid.NewGuid();
                     StyleSet styleSet = this.GetOrCreateKeyedDocumentAsset<StyleSet>(styleSetID.ToString(), () =>
                         {
-                            return new StyleSet(this, Resources.IKEAUSStyleSetDisplayName, Resources.IKEAUSStyleSetDescription, styleSetID);
+                            return new StyleSet(this, Properties.Resources.IKEAUSStyleSetDisplayName, Properties.Resources.IKEAUSStyleSetDescription, styleSetID);
                         }, null
                     );
 
@@ -240,7 +230,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
         {
             get
             {
-                return Resources.NovastarFile;
+                return Properties.Resources.NovastarFile;
             }
         }
 
