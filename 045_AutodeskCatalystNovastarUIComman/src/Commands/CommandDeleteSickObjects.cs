@@ -3,6 +3,7 @@ using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Annotations.Transactions;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.States;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions;
@@ -51,15 +52,14 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
                 Annotation annotation = obj as Annotation;
                 if (dimension != null)
                 {
-                    Autodesk.Catalyst.Components.Model.Objects.Dimensions dimensions = dimension.ComponentDefinition.Dimensions;
-                    TransactionForDeleteDimension transaction = new TransactionForDeleteDimension(transactionManager, dimensions, dimension);
+                    TransactionForDeleteDimension transaction = new TransactionForDeleteDimension(transactionManager, dimension.Parent, dimension);
+                    dimension._StorageChangeState(StorageObjectStates.Deleted);
                     transactionManager.StartTransaction(modelDocument, transaction);
-                    dimensions.Remove(dimension);
                     transaction.Commit();
                 }
                 else if (annotation != null)
                 {
-                    Autodesk.Catalyst.Components.Model.Objects.Annotations annotations = annotation.ComponentDefinition.Annotations;
+                    Autodesk.Catalyst.Components.Model.Objects.Annotations annotations = annotation.Owner.Annotations;
                     TransactionForDeleteAnnotation transaction = new TransactionForDeleteAnnotation(transactionManager, annotations, annotation);
                     transactionManager.StartTransaction(modelDocument, transaction);
                     annotations.Remove(annotation);

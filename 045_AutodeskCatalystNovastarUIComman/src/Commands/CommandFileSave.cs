@@ -41,7 +41,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
             {
                 return;
             }
-            TranslatorSaveOptions options;
+            TranslatorSaveOptions options = null;
             ITranslatorSave translatorForSave = document.Storage.CanSave ? document.Storage.GetTranslatorForSave(out options) : null;
             if (translatorForSave == null)
             {

@@ -151,7 +151,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
                 return null;
             }
 
-            Model model = modelSheet3D.Model;
+            ModelBlock model = modelSheet3D.Model;
 
             if (null == model)
             {

@@ -145,6 +145,21 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
             }
         }
 
+        private string mStatusBackup = string.Empty;
+
+        /// <summary>
+        /// Keeps the status bar text, to put it back when the interactor stops listening.
+        /// </summary>
+        private void SaveStatus()
+        {
+            mStatusBackup = Application.StatusBarText;
+        }
+
+        private void RestoreStatus()
+        {
+            Application.StatusBarText = mStatusBackup;
+        }
+
         private void Advise()
         {
             SaveStatus();

@@ -195,7 +195,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
                 return null;
             }
 
-            Model activeModel = activeSheet.Model;
+            ModelBlock activeModel = activeSheet.Model;
             if(null == activeModel)
             {
                 return null;

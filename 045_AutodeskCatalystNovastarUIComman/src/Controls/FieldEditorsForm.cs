@@ -10,6 +10,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Controls
     using Autodesk.Catalyst.Novastar.UI.Commands.Commands;
     using Autodesk.Catalyst.Novastar.UI.Commands.Objects;
     using Autodesk.Catalyst.Novastar.UI.Commands.Properties;
+    using Clipboard = System.Windows.Forms.Clipboard;
 
     public partial class FieldEditorsForm : Form
     {

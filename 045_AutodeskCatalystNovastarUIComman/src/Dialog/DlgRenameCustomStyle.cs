@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.UI.Commands.Properties;
+using Resources = Autodesk.Catalyst.Novastar.UI.Commands.Properties.Resources;
 
 namespace Autodesk.Catalyst.Novastar.UI.Commands.Dialog
 {

@@ -4,6 +4,7 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.UI.Controls.Dialog;
+using FileDialog = Autodesk.Catalyst.UI.Controls.Dialog.FileDialog;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 namespace Autodesk.Catalyst.Novastar.UI.Commands.Dialog

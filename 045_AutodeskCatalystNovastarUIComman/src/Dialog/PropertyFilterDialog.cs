@@ -6,6 +6,7 @@ using Autodesk.Catalyst.UI.Controls.Dialog;
 using Autodesk.Catalyst.Novastar.UI.Commands.Objects;
 using Autodesk.Catalyst.Novastar.UI.Commands.Properties;
 using Autodesk.Catalyst.Components.Interfaces.Core;
+using Resources = Autodesk.Catalyst.Novastar.UI.Commands.Properties.Resources;
 
 namespace Autodesk.Catalyst.Novastar.UI.Commands.Dialog
 {

@@ -13,6 +13,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Dialog
     using Autodesk.Catalyst.UI.Controls.Dialog;
     using Autodesk.Catalyst.Novastar.UI.Commands.Properties;
     using CommonDialog = Autodesk.Catalyst.UI.Controls.Dialog.CommonDialog;
+    using PlugIn = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn;
 
     /// <summary>
     /// Dialog used when showing the welcome panel.

@@ -2,6 +2,7 @@ using System.Drawing;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Window = Autodesk.Catalyst.Components.OverlayControls.Windows.Window;
 
 namespace Autodesk.Catalyst.Novastar.UI.Commands.HUDs

@@ -18,6 +18,7 @@ using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.ProteinMaterialUtility;
+using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.UI.Common;
 using Autodesk.Catalyst.UI.Common.Commands.Edit;
 using Autodesk.Catalyst.UI.Common.Commands.Materials;
@@ -47,6 +48,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Objects
             /// Unknown.
             /// </summary>
             Unknown = 0,
+
+            /// <summary>
+            /// No field: a label that stands for no value (the fields call it so).
+            /// </summary>
+            None = Unknown,
 
             /// <summary>
             /// Origin control.
@@ -87,6 +93,15 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Objects
             /// All controls.
             /// </summary>
             All = 65535
+        }
+
+        /// <summary>
+        /// The frames the fields can measure in. Viewport is the triad's own frame as it stands in the
+        /// view, where the rotation fields apply: that is the Here measure.
+        /// </summary>
+        public static class TriadLocalCoordinatesMode
+        {
+            public const MeasureFromType Viewport = MeasureFromType.Here;
         }
 
         /// <summary>

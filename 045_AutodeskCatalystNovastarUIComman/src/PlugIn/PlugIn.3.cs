@@ -74,26 +74,26 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
                     GetElbowTrailRibbonControls(context.RibbonControls, true);
                     if (componentContext || componenetsContext)
                     {
-                        TrailAnnotation trail = this.CollectRelatedTrailAnnotations(mApplication.ActiveDocument as ModelDocument).FirstOrDefault();
+                        TrailAnnotation trail = CollectRelatedTrailAnnotations(mApplication.ActiveDocument as ModelDocument).FirstOrDefault();
 
                         if (trail != null && trail.Visibility)
                         {
                             AddStyleManagerMenu(context.RibbonControls, trail, false);
                             // The halo radio image is only touched when its checked state changes,
                             // keeping IsChecked and Image in step.
-                            if (this.mHalo.IsChecked != trail.Halo)
+                            if (mHalo.IsChecked != trail.Halo)
                             {
-                                this.mHalo.IsChecked = trail.Halo;
-                                this.mHalo.Image = mHalo.IsChecked ? Statics.RadioChecked : Statics.RadioUnChecked;
+                                mHalo.IsChecked = trail.Halo;
+                                mHalo.Image = mHalo.IsChecked ? Statics.RadioChecked : Statics.RadioUnChecked;
                             }
                         }
                     }
                 }
 
-                if (Commands.CommandToggleSuppressAssemblyFeatures.CheckHasAssemblyFeatures(this.Application))
+                if (Commands.CommandToggleSuppressAssemblyFeatures.CheckHasAssemblyFeatures(Application))
                 {
-                    this.mSuppressAssemblyFeaturesControl.IsChecked = Commands.CommandToggleSuppressAssemblyFeatures.CheckSuppressAssemblyFeatures(this.Application);
-                    context.RibbonControls.Add(this.mSuppressAssemblyFeaturesControl);
+                    mSuppressAssemblyFeaturesControl.IsChecked = Commands.CommandToggleSuppressAssemblyFeatures.CheckSuppressAssemblyFeatures(Application);
+                    context.RibbonControls.Add(mSuppressAssemblyFeaturesControl);
                 }
             }
 
@@ -156,7 +156,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
             {
                 // Delete is only offered while no heads-up display is active in the default
                 // window.
-                if (this.mApplication.ActiveDocument.DefaultWindow.HeadsUpDisplays.ActiveHeadsUpDisplay == null)
+                if (mApplication.ActiveDocument.DefaultWindow.HeadsUpDisplays.ActiveHeadsUpDisplay == null)
                 {
                     AddDeleteContext(context.RibbonControls);
                 }
@@ -427,10 +427,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
                 return;
             }
             // always clear the controls
-            this.mIgnoreSickObjectSplit.Items.Clear();
-            this.mDeleteSickObjectsSplit.Items.Clear();
+            mIgnoreSickObjectSplit.Items.Clear();
+            mDeleteSickObjectsSplit.Items.Clear();
 
-            ModelDocument doc = this.Application.ActiveDocument as ModelDocument;
+            ModelDocument doc = Application.ActiveDocument as ModelDocument;
             // sick objects only exist in model documents
             if (doc == null)
             {
@@ -477,29 +477,29 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
             // separator, so the dimension block below only adds items to them.
             if (detailViewSick == true)
             {
-                this.mIgnoreSickObjectSplit.Items.Add(this.mIgnoreSickDetailViews);
-                container.Add(this.mIgnoreSickObjectSplit);
+                mIgnoreSickObjectSplit.Items.Add(mIgnoreSickDetailViews);
+                container.Add(mIgnoreSickObjectSplit);
 
-                this.mDeleteSickObjectsSplit.Items.Add(this.mDeleteSickDetailVIews);
-                container.Add(this.mDeleteSickObjectsSplit);
+                mDeleteSickObjectsSplit.Items.Add(mDeleteSickDetailVIews);
+                container.Add(mDeleteSickObjectsSplit);
 
-                container.Add(this.mSeperator);
+                container.Add(mSeperator);
             }
 
             if (dimensionSick == true)
             {
-                this.mIgnoreSickObjectSplit.Items.Add(this.mIgnoreSickDimensions);
-                this.mDeleteSickObjectsSplit.Items.Add(this.mDeleteSickDimensions);
+                mIgnoreSickObjectSplit.Items.Add(mIgnoreSickDimensions);
+                mDeleteSickObjectsSplit.Items.Add(mDeleteSickDimensions);
 
                 // Only adds the splits and the separator when the detail view block did not, so
                 // neither appears twice.
                 if (detailViewSick != true)
                 {
 
-                    container.Add(this.mIgnoreSickObjectSplit);
-                    container.Add(this.mDeleteSickObjectsSplit);
+                    container.Add(mIgnoreSickObjectSplit);
+                    container.Add(mDeleteSickObjectsSplit);
 
-                    container.Add(this.mSeperator);
+                    container.Add(mSeperator);
                 }
             }
         }
@@ -528,7 +528,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
                     return false;
                 }
 
-                Model model = modelSheet.Model;
+                ModelBlock model = modelSheet.Model;
                 if (model == null)
                 {
                     return false;

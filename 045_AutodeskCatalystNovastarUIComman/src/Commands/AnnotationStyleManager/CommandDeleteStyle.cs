@@ -9,6 +9,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands.AnnotationStyleManager
     using Autodesk.Catalyst.Novastar.UI.Commands.PlugIn;
     using Autodesk.Catalyst.Novastar.UI.Commands.Properties;
     using Autodesk.Catalyst.Novastar.UI.Commands.Transactions;
+    using Resources = Autodesk.Catalyst.Novastar.UI.Commands.Properties.Resources;
 
     /// <summary>
     /// Command for Deleting a Style. 
