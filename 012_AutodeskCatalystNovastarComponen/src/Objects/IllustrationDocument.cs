@@ -490,7 +490,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
             if (mSheet == null)
                 return;
 
-            Model model = mSheet.Model;
+            ModelBlock model = mSheet.Model;
             if (model == null)
                 return;
 
@@ -691,7 +691,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
             if (mSheet == null)
                 return null;
 
-            Model model = mSheet.Model;
+            ModelBlock model = mSheet.Model;
             if (model == null)
                 return null;
 
@@ -2181,7 +2181,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
 
         }
 
-        public void DecrementKeyedAsset<T>(string key, StorageObject dependant) where T : KeyedAsset
+        public void DecrementKeyedAsset<T>(string key, StorageObject dependant = null) where T : KeyedAsset
         {
             T ka = GetKeyedDocumentAsset<T>(key);
 
