@@ -3,6 +3,7 @@ using System.Reflection;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Interfaces.UI;
+using ViewSettingsOfUser = Autodesk.Catalyst.Novastar.Components.Application.Settings.ViewSettings;
 
 namespace Autodesk.Catalyst.Novastar.Components.Application.Objects
 {
@@ -16,9 +17,27 @@ namespace Autodesk.Catalyst.Novastar.Components.Application.Objects
 
         public static readonly string CommandWelcomeScreen = string.Concat(UniqueIdentifier, ".CommandWelcomeScreen");
 
+        private ViewSettingsOfUser mViewSettings;
+
         public Application()
             : base(new NovastarApplicationInformation())
         {
+        }
+
+        /// <summary>
+        /// The user's view settings, read from the user settings folder when first asked for.
+        /// </summary>
+        public ViewSettingsOfUser ViewSettings
+        {
+            get
+            {
+                if (mViewSettings == null)
+                {
+                    mViewSettings = Autodesk.Catalyst.Components.Core.Utility.Settings.DeserializeUserSettings<ViewSettingsOfUser>(ViewSettingsOfUser.UniqueId)
+                        ?? new ViewSettingsOfUser();
+                }
+                return mViewSettings;
+            }
         }
 
         /// <summary>
@@ -32,6 +51,18 @@ namespace Autodesk.Catalyst.Novastar.Components.Application.Objects
             AddApplicationMenuItem(ApplicationMenuItems.ApplicationMenuItemVaultServer, "Vault Server");
             AddApplicationMenuItem("AppliationMenu-ADSKAccounts", "Accounts");
             AddApplicationMenuItem(ApplicationMenuItems.ApplicationMenuItemJALRANIXAccounts, "Sign In");
+        }
+
+        /// <summary>
+        /// The view settings are written back when the application ends.
+        /// </summary>
+        public override void OnApplicationEnd()
+        {
+            if (mViewSettings != null)
+            {
+                Autodesk.Catalyst.Components.Core.Utility.Settings.SerializeUserSettings(ViewSettingsOfUser.UniqueId, mViewSettings);
+            }
+            base.OnApplicationEnd();
         }
 
         private void AddApplicationMenuItem(string uniqueIdentifier, string text)
