@@ -80,6 +80,12 @@ namespace Autodesk.Catalyst.UI.Common.Model
                 System.Windows.Forms.Application.EnableVisualStyles();
 
                 form = mMDIApplication.CreateMDIParent();
+                Form parentForm = form.Window as Form;
+                if (parentForm != null)
+                {
+                    parentForm.MdiChildActivate += mdiParentForm_MdiChildActivate;
+                    parentForm.Load += mdiParentForm_Load;
+                }
                 form.SuspendLayout();
 
                 Modules modules = new Modules();
