@@ -23,6 +23,14 @@ namespace Autodesk.Catalyst.Components.Model.Events
         {
         }
 
+        protected override void OnEnabled()
+        {
+        }
+
+        protected override void OnDisabled()
+        {
+        }
+
         public override string UniqueIdentifier
         {
             get { return kDispatcherId; }
@@ -80,7 +88,7 @@ namespace Autodesk.Catalyst.Components.Model.Events
         /// <summary>
         /// The name under which the event manager holds these events.
         /// </summary>
-        public const string COMPONENT = "Catalyst-Events-ComponentInstance";
+        public const string COMPONENT_INSTANCE_EVENT_SERVICE_NAME = "Catalyst-Events-ComponentInstance";
 
         private ComponentInstanceEventContextHandler mOnAdded;
         private ComponentInstanceEventContextHandler mOnRemoved;
@@ -88,16 +96,24 @@ namespace Autodesk.Catalyst.Components.Model.Events
         private ComponentInstanceEventContextHandler mOnBodiesChanged;
         private ComponentInstanceEventContextHandler mOnSourceFileStateChanged;
         private ComponentInstanceEventContextHandler mOnTransformChanged;
-        private ComponentInstanceEventContextHandler mOnTrailVisibilityInitialValue;
+        private PathedComponentInstanceEventContextHandler mOnTrailVisibilityInitialValue;
 
         public ComponentInstanceEvents(Application application)
             : base(application)
         {
         }
 
+        protected override void OnEnabled()
+        {
+        }
+
+        protected override void OnDisabled()
+        {
+        }
+
         public override string UniqueIdentifier
         {
-            get { return COMPONENT; }
+            get { return COMPONENT_INSTANCE_EVENT_SERVICE_NAME; }
         }
 
         public event ComponentInstanceEventContextHandler OnComponentInstanceEventAdded
@@ -136,10 +152,13 @@ namespace Autodesk.Catalyst.Components.Model.Events
             remove { mOnTransformChanged = (ComponentInstanceEventContextHandler)DecrementListeners(mOnTransformChanged, value); }
         }
 
-        public event ComponentInstanceEventContextHandler OnComponentInstanceEventTrailVisibilityInitialValue
+        /// <summary>
+        /// Asks, for an instance reached through a path, the first visibility of its trail.
+        /// </summary>
+        public event PathedComponentInstanceEventContextHandler OnComponentInstanceEventTrailVisibilityInitialValue
         {
-            add { mOnTrailVisibilityInitialValue = (ComponentInstanceEventContextHandler)IncrementListeners(mOnTrailVisibilityInitialValue, value); }
-            remove { mOnTrailVisibilityInitialValue = (ComponentInstanceEventContextHandler)DecrementListeners(mOnTrailVisibilityInitialValue, value); }
+            add { mOnTrailVisibilityInitialValue = (PathedComponentInstanceEventContextHandler)IncrementListeners(mOnTrailVisibilityInitialValue, value); }
+            remove { mOnTrailVisibilityInitialValue = (PathedComponentInstanceEventContextHandler)DecrementListeners(mOnTrailVisibilityInitialValue, value); }
         }
 
         public void FireComponentInstanceAdded(ComponentInstanceEventContext context)
@@ -172,7 +191,7 @@ namespace Autodesk.Catalyst.Components.Model.Events
             if (mOnTransformChanged != null && this.Enabled) mOnTransformChanged(context);
         }
 
-        public void FireComponentInstanceTrailVisibilityInitialValue(ComponentInstanceEventContext context)
+        public void FireComponentInstanceTrailVisibilityInitialValue(PathedComponentInstanceEventContext context)
         {
             if (mOnTrailVisibilityInitialValue != null && this.Enabled) mOnTrailVisibilityInitialValue(context);
         }
@@ -187,6 +206,14 @@ namespace Autodesk.Catalyst.Components.Model.Events
 
         public PartsListEvents(Application application)
             : base(application)
+        {
+        }
+
+        protected override void OnEnabled()
+        {
+        }
+
+        protected override void OnDisabled()
         {
         }
 
@@ -220,6 +247,14 @@ namespace Autodesk.Catalyst.Components.Model.Events
 
         public ImagesEvents(Application application)
             : base(application)
+        {
+        }
+
+        protected override void OnEnabled()
+        {
+        }
+
+        protected override void OnDisabled()
         {
         }
 
@@ -264,6 +299,14 @@ namespace Autodesk.Catalyst.Components.Model.Events
 
         public TableMasterEvents(Application application)
             : base(application)
+        {
+        }
+
+        protected override void OnEnabled()
+        {
+        }
+
+        protected override void OnDisabled()
         {
         }
 
