@@ -4,8 +4,6 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 
 namespace Autodesk.Catalyst.Tools.Diagnostics.UI
 {
-    public delegate void OverlayDrawEvent(PaintEventArgs e);
-
     /// <summary>
     /// A see-through window laid over the document's window; whoever draws on it does so in
     /// OnDraw, in the window's client coordinates.

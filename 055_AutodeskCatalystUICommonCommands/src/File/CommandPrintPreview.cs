@@ -4,7 +4,6 @@ using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 using RibbonControlNames = Autodesk.Catalyst.Components.Controls.RibbonControlNames;
 using TaskDialog = Autodesk.Catalyst.Components.Controls.Objects.TaskDialog;
 using Resources = Autodesk.Catalyst.UI.Common.Properties.Resources;
-using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Command = Autodesk.Catalyst.Components.Framework.Objects.Command;
 

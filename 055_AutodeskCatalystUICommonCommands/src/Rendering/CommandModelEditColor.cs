@@ -9,7 +9,6 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Styles.Objects.RenderingStyles;
-using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using Components = Autodesk.Catalyst.Components;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 

@@ -1,4 +1,3 @@
-using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Command = Autodesk.Catalyst.Components.Framework.Objects.Command;
 

@@ -1,5 +1,4 @@
 using CameraView = Autodesk.Catalyst.Components.Model.Objects.CameraView;
-using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.View

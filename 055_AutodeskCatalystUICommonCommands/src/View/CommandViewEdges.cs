@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Command = Autodesk.Catalyst.Components.Framework.Objects.Command;
 

@@ -1,4 +1,3 @@
-using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.View

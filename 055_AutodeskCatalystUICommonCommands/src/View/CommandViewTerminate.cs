@@ -1,5 +1,4 @@
 using Autodesk.Catalyst.UI.Common.Commands.Base;
-using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.View

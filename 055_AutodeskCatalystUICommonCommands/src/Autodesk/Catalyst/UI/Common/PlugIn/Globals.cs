@@ -1,3 +1,6 @@
+// The commands name each other as Names.Commands.X throughout this assembly.
+global using Names = Autodesk.Catalyst.Components.Interfaces.Names;
+
 namespace Autodesk.Catalyst.UI.Common.PlugIn
 {
     using System;

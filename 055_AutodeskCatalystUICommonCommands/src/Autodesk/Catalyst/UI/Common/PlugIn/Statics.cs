@@ -1,7 +1,7 @@
 namespace Autodesk.Catalyst.UI.Common.PlugIn
 {
     using System.Drawing;
-    using UI.Common.Properties;
+    using Autodesk.Catalyst.UI.Common.Properties;
 
     #region class Statics
 
