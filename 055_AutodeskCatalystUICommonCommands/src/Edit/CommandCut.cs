@@ -34,7 +34,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Edit
         {
             get
             {
-                return Commands.CommandCut;
+                return Names.Commands.CommandCut;
             }
         }
 

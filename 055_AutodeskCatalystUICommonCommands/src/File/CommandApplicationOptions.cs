@@ -31,7 +31,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.File
         {
             get
             {
-                return Commands.CommandApplicationOptions;
+                return Names.Commands.CommandApplicationOptions;
             }
         }
 

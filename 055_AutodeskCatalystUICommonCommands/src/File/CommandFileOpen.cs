@@ -43,7 +43,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.File
         {
             get
             {
-                return Commands.CommandFileOpen;
+                return Names.Commands.CommandFileOpen;
             }
         }
 

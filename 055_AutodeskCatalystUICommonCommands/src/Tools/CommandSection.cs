@@ -36,7 +36,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Tools
         {
             get
             {
-                return Commands.CommandSection;
+                return Names.Commands.CommandSection;
             }
         }
 

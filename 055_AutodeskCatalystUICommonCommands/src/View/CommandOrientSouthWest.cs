@@ -36,7 +36,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
         {
             get
             {
-                return Commands.CommandOrientSouthWest;
+                return Names.Commands.CommandOrientSouthWest;
             }
         }
 

@@ -37,7 +37,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
         {
             get
             {
-                return Commands.CommandRenderingTransparent;
+                return Names.Commands.CommandRenderingTransparent;
             }
         }
 

@@ -26,7 +26,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
         {
             get
             {
-                return Commands.CommandRenderingWireframe;
+                return Names.Commands.CommandRenderingWireframe;
             }
         }
         

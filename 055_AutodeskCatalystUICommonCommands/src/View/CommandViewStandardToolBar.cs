@@ -31,7 +31,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
         {
             get
             {
-                return Commands.CommandViewStandardToolBar;
+                return Names.Commands.CommandViewStandardToolBar;
             }
         }
 

@@ -28,7 +28,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Windows
         {
             get
             {
-                return Commands.CommandActiveWindow;
+                return Names.Commands.CommandActiveWindow;
             }
         }
         #endregion
