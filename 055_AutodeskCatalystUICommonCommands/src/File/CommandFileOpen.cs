@@ -64,7 +64,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.File
             dlg.Title = Resources.Open;
             // DWF is only the preselected translator. The user can still pick another one in the
             // dialog.
-            dlg.DefaultTranslator = Translators.DWF.UniqueIdentifier;
+            dlg.DefaultTranslator = Names.Translators.DWF.UniqueIdentifier;
             if (DialogResult.OK == dlg.ShowDialog())
             {
                 // The result is not checked here, so the environment-change event fires even if
