@@ -51,7 +51,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Context
 
 					// Enabled only while the active interactor's button state has the Cancel flag
 					// set; other flags in that state do not matter.
-					return UIInteractButtonStateEnum.Cancel == ( interactor.UIInteractButtonState & UIInteractButtonStateEnum.Cancel );
+					return Interactor.UIInteractButtonStates.IS_CANCEL_ENABLE == ( interactor.UIInteractButtonState & Interactor.UIInteractButtonStates.IS_CANCEL_ENABLE );
 				}
 
 				return false;

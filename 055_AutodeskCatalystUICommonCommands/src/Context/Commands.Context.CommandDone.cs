@@ -43,7 +43,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Context
 
                     // Enabled only while the interactor is mid-interaction and its button state
                     // includes the Done button.
-                    return interactor.IsInteracting && (interactor.UIInteractButtonState & InteractButtonState.DoneButton) != 0;
+                    return interactor.IsInteracting && (interactor.UIInteractButtonState & Interactor.UIInteractButtonStates.IS_DONE_ENABLE) != 0;
                 }
 
                 return false;

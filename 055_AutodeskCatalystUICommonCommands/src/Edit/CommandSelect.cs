@@ -26,7 +26,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Edit
     /// </summary>
     public override string UniqueIdentifier
     {
-      get { return Commands.CommandSelect; }
+      get { return Names.Commands.CommandSelect; }
     }
 
     /// <summary>

@@ -4,6 +4,7 @@ using System.Drawing.Printing;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.UI.Common.Properties;
@@ -19,7 +20,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.File
 
         public override string UniqueIdentifier
         {
-            get { return Interfaces.Names.Commands.CommandPrint; }
+            get { return Names.Commands.CommandPrint; }
         }
 
         /// <summary>

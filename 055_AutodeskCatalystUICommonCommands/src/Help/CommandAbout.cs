@@ -65,7 +65,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Help
             // case the button is hidden and no click action is set.
             Application.CommandManager.Commands.TryGetValue(Names.Commands.CommandShowLicenseInfo, out licenseInfoUICommand);
             dialog.ShowLicenseButton = licenseInfoUICommand != null;
-            dialog.OnShowLicenseClick = licenseInfoUICommand != null ? licenseInfoUICommand.Execute : (Action)null;
+            dialog.OnShowLicenseClick = licenseInfoUICommand != null ? licenseInfoUICommand.Execute : (System.Action)null;
 
             dialog.ShowDialog();
         }

@@ -37,7 +37,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Help
         {
             get
             {
-                return Commands.CommandCIP;
+                return Names.Commands.CommandCIP;
             }
         }
 

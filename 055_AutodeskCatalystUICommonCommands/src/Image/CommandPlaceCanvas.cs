@@ -32,7 +32,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
             : base(application)
         {
             mDlgFILTER = string.Format("{0}(*.png;*.bmp;*.jpg;*.jpeg;*.jpe;*.jfif;*.tif;*.tiff)|*.png;*.bmp;*.JPG;*.JPEG;*.JPE;*.JFIF;*.tif;*.tiff|{1}(*.png)|*.png|{2}(*.bmp)|*.bmp|{3}(*.jpg;*.jpeg;*.jpe;*.jfif)|*.JPG;*.JPEG;*.JPE;*.JFIF|{4}(*.tif;*.tiff)|*.tif;*.tiff|{5}(*.*)|*.*",
-                Resources.ImageOpenDlg_AllPictures, Resources.ImageOpenDlg_PNG, Resources.ImageOpenDlg_BMP, Resources.ImageOpenDlg_JPG, Resources.ImageOpenDlg_TIF, Resources.ImageOpenDlg_AllFiles);
+                Properties.Resources.ImageOpenDlg_AllPictures, Properties.Resources.ImageOpenDlg_PNG, Properties.Resources.ImageOpenDlg_BMP, Properties.Resources.ImageOpenDlg_JPG, Properties.Resources.ImageOpenDlg_TIF, Properties.Resources.ImageOpenDlg_AllFiles);
         }
 
         public override string UniqueIdentifier

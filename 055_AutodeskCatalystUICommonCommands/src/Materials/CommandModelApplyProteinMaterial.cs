@@ -124,7 +124,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials
           // Commits the preview material already shown on the objects.
           CreateTransaction(pathedObjs, oldMaterials, m_previewMaterial);
 
-          mTransaction.UserName = Resources.IDS_APPLY_PROTEIN_MATERIAL;
+          mTransaction.UserName = Properties.Resources.IDS_APPLY_PROTEIN_MATERIAL;
 
           Application.TransactionManager.StartTransaction(ModelDocument, mTransaction);
 
@@ -148,7 +148,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials
           {
             CreateTransaction(pathedObjs, oldMaterials, m_appliedMaterial);
 
-            mTransaction.UserName = Resources.IDS_APPLY_PROTEIN_MATERIAL;
+            mTransaction.UserName = Properties.Resources.IDS_APPLY_PROTEIN_MATERIAL;
 
             Application.TransactionManager.StartTransaction(ModelDocument, mTransaction);
 

@@ -124,7 +124,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials {
                     // Copies are passed so that clearing m_lastPreviewObjects below does not empty
                     // the transaction's lists.
                     mTransaction = new ApplyMaterialTransaction(Application.TransactionManager, ModelDocument, lastPreviewObj, oldmats, appliedMaterial);
-                    mTransaction.UserName = Resources.IDS_APPLY_APPEARENCE;
+                    mTransaction.UserName = Properties.Resources.IDS_APPLY_APPEARENCE;
                     Application.TransactionManager.StartTransaction(ModelDocument, mTransaction);
                     if (mTransaction != null)
                         mTransaction.Commit();
@@ -229,7 +229,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials {
                     List<string> appliedMaterial = new List<string>();
                     appliedMaterial.Add(m_appliedMaterial == null ? null : m_appliedMaterial.InternalName);
                     mTransaction = new ApplyMaterialTransaction(Application.TransactionManager, ModelDocument, currentPreviewObjects, oldMaterials, appliedMaterial);
-                    mTransaction.UserName = Resources.IDS_APPLY_APPEARENCE;
+                    mTransaction.UserName = Properties.Resources.IDS_APPLY_APPEARENCE;
                     Application.TransactionManager.StartTransaction(ModelDocument, mTransaction);
                     if (mTransaction != null)
                         mTransaction.Commit();
@@ -321,7 +321,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials {
                 {
                     //save a transaction here, so we can undo
                     mTransaction = new ApplyMaterialTransaction(Application.TransactionManager, ModelDocument, pathedObjects, oldMaterials, internalNames);
-                    mTransaction.UserName = Resources.IDS_APPLY_APPEARENCE;
+                    mTransaction.UserName = Properties.Resources.IDS_APPLY_APPEARENCE;
                     Application.TransactionManager.StartTransaction(ModelDocument, mTransaction);
                     if (mTransaction != null)
                         mTransaction.Commit();

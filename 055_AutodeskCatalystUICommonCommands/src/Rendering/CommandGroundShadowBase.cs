@@ -31,7 +31,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
         public override string UniqueIdentifier
         {
             //implementions are subclasses
-            get { return Commands.CommandEmptyForModel; }
+            get { return Names.Commands.CommandEmptyForModel; }
         }
 
         public Boolean IsGroundShadowSet
@@ -70,9 +70,9 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
                     UserName = control.Text;
 
                 //only change if the ctx menu is pressed or a ribbon command is pressed that changes the current state.
-                if ((UniqueIdentifier == Commands.CommandNoGroundShadowForRibbon && oldValue == true)
-                    || (UniqueIdentifier == Commands.CommandGroundShadowForRibbon && oldValue == false)
-                    ||(UniqueIdentifier == Commands.CommandGroundShadowForContext))
+                if ((UniqueIdentifier == Names.Commands.CommandNoGroundShadowForRibbon && oldValue == true)
+                    || (UniqueIdentifier == Names.Commands.CommandGroundShadowForRibbon && oldValue == false)
+                    ||(UniqueIdentifier == Names.Commands.CommandGroundShadowForContext))
                 {
                     OnBeginTransaction();
                     modelSheet.ShowGroundShadow = !oldValue;
@@ -99,7 +99,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
             // on ControlContexts.
             ControlContext context = Application.ControlManager.ControlContexts["Autodesk.Catalyst.Novastar.UI.Commands"];
             RibbonControlSplitButton ctl =
-                context.ControlDefinitions.RibbonControls[Commands.CommandGroundShadowForRibbonSplitButton]
+                context.ControlDefinitions.RibbonControls[Names.Commands.CommandGroundShadowForRibbonSplitButton]
                 as RibbonControlSplitButton;
 
             if (ctl != null)

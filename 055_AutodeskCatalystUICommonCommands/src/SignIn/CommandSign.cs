@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Framework.Services;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Interfaces;
@@ -45,7 +46,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.SignIn
 
         public override string UniqueIdentifier
         {
-            get { return Interfaces.Names.Commands.CommandSign; }
+            get { return Names.Commands.CommandSign; }
         }
 
         #endregion

@@ -16,7 +16,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Tools
         {
             get
             {
-                return Commands.CommandMeasure;
+                return Names.Commands.CommandMeasure;
             }
         }
 

@@ -4,6 +4,7 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Math.Utility;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.UI.Common.Properties;
@@ -41,7 +42,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Tools
 
         public override string UniqueIdentifier
         {
-            get { return Interfaces.Names.Commands.CommandToolsSavePosition; }
+            get { return Names.Commands.CommandToolsSavePosition; }
         }
 
         protected override void OnExecute()

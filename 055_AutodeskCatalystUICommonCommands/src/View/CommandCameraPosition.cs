@@ -14,7 +14,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
 
         public override string UniqueIdentifier
         {
-            get { return Interfaces.Names.Commands.CommandCameraPosition; }
+            get { return Names.Commands.CommandCameraPosition; }
         }
 
         protected override void OnExecute()

@@ -29,7 +29,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
         {
             get
             {
-                return Commands.CommandOrientSouthEast;
+                return Names.Commands.CommandOrientSouthEast;
             }
         }
 

@@ -21,7 +21,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
         {
             get
             {
-                return Commands.CommandViewZoomToolBar;
+                return Names.Commands.CommandViewZoomToolBar;
             }
         }
 

@@ -4,6 +4,7 @@ using Autodesk.Catalyst.Components.Control3d;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 

@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Model.Objects;
 

@@ -299,7 +299,7 @@ namespace Autodesk.Catalyst.UI.Common.Model
                     // create a new document
                     if (mApplication.ServiceManager.ApplicationService.EnableDefaultDocumentOnInvoke())
                     {
-                        string commandName = Commands.CommandFileNew;
+                        string commandName = Names.Commands.CommandFileNew;
                         Command command = null;
                         if (mApplication.CommandManager.Commands.TryGetValue(commandName, out command))
                         {
@@ -321,7 +321,7 @@ namespace Autodesk.Catalyst.UI.Common.Model
                 mApplication.ApplicationEvents.FireClose(new ApplicationEventContext(mApplication, this, Autodesk.Catalyst.Components.Interfaces.Framework.Events.EventContextTiming.Pre));
             }
 
-            string commandName = Commands.CommandCloseAll;
+            string commandName = Names.Commands.CommandCloseAll;
             Command command = null;
             if (mApplication.CommandManager != null && mApplication.CommandManager.Commands.TryGetValue(commandName, out command))
             {
