@@ -28,6 +28,11 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Base
             }
 
         /// <summary>
+        /// Where the mouse was at the last event the interactor tracked, in client coordinates.
+        /// </summary>
+        protected System.Drawing.Point LastCursorPosition { get; set; }
+
+        /// <summary>
         /// Set to record history? Override in subclass as needed.
         /// </summary>
         /// <returns>whether or not to record history</returns>

@@ -14,6 +14,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Edit
   using Autodesk.Catalyst.Components.Framework.Objects;
   using Autodesk.Catalyst.Components.Interfaces.Storage;
   using Autodesk.Catalyst.Components.Model.Objects;
+  using Autodesk.Catalyst.Components.Body.Selections;
   using Autodesk.Catalyst.Components.OverlayControls.Utils;
 
   /// <summary>
