@@ -1,7 +1,7 @@
 namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
 {
     using Autodesk.Catalyst.Components.Display.Scene;
-    using Autodesk.Catalyst.Components.Display.Scene.AttributeGroup;
+    using static Autodesk.Catalyst.Components.Display.Scene.AttributeGroup;
     using Autodesk.Catalyst.Components.Framework.Components;
 
     /// <summary>

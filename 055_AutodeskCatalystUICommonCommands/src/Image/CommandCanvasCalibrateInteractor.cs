@@ -11,7 +11,7 @@ using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Selections;
-using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
+using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -216,7 +216,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
                 return;
             }
             Size imageSizeInWindow = Document.DefaultWindow.Size;
-            CameraView view = (Document.ActiveSheet as ModelSheet3D).Scene.View;
+            Autodesk.Catalyst.Components.Display.Common.View view = (Document.ActiveSheet as ModelSheet3D).Scene.View;
             double dScale = view.Width / imageSizeInWindow.Width;
             double currentScale = mEditImage.Location.directionU.length() / mEditImage.Resource.Image.Width;
             if (Utility.IsEqual(dScale, currentScale))

@@ -1,7 +1,7 @@
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Objects.Interactor;
+using static Autodesk.Catalyst.Components.Framework.Objects.Interactor;
 using Autodesk.Catalyst.UI.Common.Properties;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.View
