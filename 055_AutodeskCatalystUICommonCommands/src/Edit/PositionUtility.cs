@@ -348,7 +348,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Edit
 
             SnapGeomType snapGeomType = SnapGeomType.Undefined;
 
-            ModelDocument modelDocument = selection.ModelDocument;
+            ModelDocument modelDocument = selection.ModelDocument as ModelDocument;
             // Tolerance snapping needs a document to measure pixel size, and a pixel length above
             // the point-equality tolerance.
             bool bUseTol = modelDocument != null && pixelLengthTol > Tol.defaultTol.equalPoint;

@@ -21,7 +21,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
     using Image = System.Drawing.Image;
     using ModelImage = Components.Model.Objects.Image;
     using Path = System.IO.Path;
-    using IProps = Utility.EditCanvasTransaction.ImageProperties;
+    using IProps = EditCanvasTransaction.ImageProperties;
     using Rectangle = System.Drawing.Rectangle;
 
     /// <summary>
@@ -70,11 +70,11 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
             {
                 // The old and new bitmaps are both captured so the transaction can restore either
                 // state on undo or redo.
-                IProps oProps = new IProps(ImageFlags.Bitmap, image.Resource.Image);
-                IProps nProps = new IProps(ImageFlags.Bitmap, bmp);
+                IProps oProps = new IProps(ImageFlags.Bitmap, (Bitmap)image.Resource.Image, null, 0);
+                IProps nProps = new IProps(ImageFlags.Bitmap, bmp, null, 0);
 
                 // start transaction
-                var transaction = new Utility.EditCanvasTransaction(
+                var transaction = new EditCanvasTransaction(
                     Application.TransactionManager, image.Document, image, oProps, nProps);
 
                 // Start transaction for times when bmp is changed.

@@ -55,7 +55,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
 
         public override string UniqueIdentifier
         {
-            get { return Interfaces.Names.Commands.CommandZoomPanCMB; }
+            get { return Names.Commands.CommandZoomPanCMB; }
         }
 
         #endregion // IObject Members

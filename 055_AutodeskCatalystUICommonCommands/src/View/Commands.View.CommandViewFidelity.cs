@@ -1,5 +1,6 @@
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces;
+using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Display.PlugIn;
 using PluginSettings = Autodesk.Catalyst.Components.Display.PlugIn.Settings;
 using Autodesk.Catalyst.UI.Common.Commands.Base;

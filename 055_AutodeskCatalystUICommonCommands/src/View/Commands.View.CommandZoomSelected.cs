@@ -20,6 +20,7 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Adorners.Adorners;
 using Autodesk.Catalyst.Components.Framework.Extensions;
+using TreeNode = Autodesk.Catalyst.Components.Display.Scene.Resolve.TreeNode;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.View
 {
