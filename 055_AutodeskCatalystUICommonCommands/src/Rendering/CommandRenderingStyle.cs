@@ -156,6 +156,14 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
         }
 
         /// <summary>
+        /// Begins an edit that changes traits only: no rendering style adorner is removed or added.
+        /// </summary>
+        public void BeginTransaction(Command command)
+        {
+            BeginTransaction(command, new LinkedList<Adorner>(), null);
+        }
+
+        /// <summary>
         /// Called when a scope edit event begins - we'll record the existing states of traits affected by the scope edit command.
         /// </summary>
         public void BeginTransaction(Command command, LinkedList<Adorner> existingRenderingStyles, Adorner newAdorner)
@@ -172,7 +180,8 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
                 transactionManager.StartMultiTransaction(ModelDocument, (string)UserName, (TransactionManager.TransactionUndoRedoEventHandler)null);
 
                 LinkedList<Adorner> addedRenderingStyles = new LinkedList<Adorner>();
-                addedRenderingStyles.AddLast(newAdorner);
+                if (newAdorner != null)
+                    addedRenderingStyles.AddLast(newAdorner);
 
                 // create an adorner transaction
                 mTransactionForAdorner = new TransactionForAdorner(transactionManager, existingRenderingStyles, addedRenderingStyles, ModelDocument);
