@@ -2,16 +2,13 @@
 
 
 using Autodesk.Catalyst.Components.Body.Objects;
-using Autodesk.Catalyst.Components.Core.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Framework.Components;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
-using Autodesk.Catalyst.UI.Controls.Manager;
 
 #endregion
 

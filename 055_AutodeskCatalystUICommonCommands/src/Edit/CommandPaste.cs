@@ -1,4 +1,3 @@
-using Autodesk.Catalyst.Components.Controls.Tools;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Renderer;

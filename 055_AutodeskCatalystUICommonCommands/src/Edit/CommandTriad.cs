@@ -1,9 +1,7 @@
-using Autodesk.Catalyst.Components.Framework.Global;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
-using Event = Autodesk.Catalyst.UI.Common.Global.Events;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.Edit

@@ -11,13 +11,11 @@ using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Modifiers.Triad.Objects;
-using Autodesk.Catalyst.Components.Modifiers.Triad.Support;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Adorners.Adorners;
 using Autodesk.Catalyst.Components.Dimensions.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Properties;
-using Autodesk.Catalyst.UI.Common.UI.Modeling;
 using Autodesk.Catalyst.Components.Display.Common;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.Edit

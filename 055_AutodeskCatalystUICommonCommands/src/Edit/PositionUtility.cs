@@ -12,7 +12,6 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Modifiers.Triad.Objects;
 using Autodesk.Catalyst.Components.Modifiers.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
-using Autodesk.Catalyst.Components.Core.Polyline;
 using Vector3d = Autodesk.Catalyst.Components.Core.Math.Vector3d;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.Edit

@@ -1,5 +1,4 @@
 using System;
-using FrameworkService = Autodesk.Catalyst.Components.Framework.Services.FrameworkService;
 using DocumentService = Autodesk.Catalyst.Components.Framework.Services.DocumentService;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Command = Autodesk.Catalyst.Components.Framework.Objects.Command;

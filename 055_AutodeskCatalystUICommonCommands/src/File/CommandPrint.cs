@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
-using Autodesk.Catalyst.Components.Interfaces.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.UI.Common.Properties;
 using Autodesk.Catalyst.Components.Framework;

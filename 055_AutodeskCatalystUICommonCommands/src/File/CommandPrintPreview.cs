@@ -1,7 +1,6 @@
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
-using RibbonControlNames = Autodesk.Catalyst.Components.Controls.RibbonControlNames;
 using TaskDialog = Autodesk.Catalyst.Components.Controls.Objects.TaskDialog;
 using Resources = Autodesk.Catalyst.UI.Common.Properties.Resources;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;

@@ -3,12 +3,9 @@ using System.Windows.Forms;
 
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Plugins;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Support;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Model.Printing.Core;
 using Autodesk.Catalyst.UI.Common.Properties;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 

@@ -1,12 +1,9 @@
-using Autodesk.Catalyst.Components.Core.Diagnostics;
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.UI.Common;
 using Autodesk.Catalyst.UI.Common.PlugIn;
 using Autodesk.Catalyst.UI.Controls;
-using Autodesk.Catalyst.UI.Controls.Utilities;
-using Autodesk.Catalyst.UI.Controls.Windows.Forms;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.Help
 {

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Core.Gs;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;

@@ -19,7 +19,6 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
     using Autodesk.Catalyst.Components.Body.Objects;
     using Autodesk.Catalyst.Components.Body.Selections;
     using Autodesk.Catalyst.Components.Model.Selections;
-    using CommandInfos = Autodesk.Catalyst.Components.Framework.Objects.CommandInfos;
     using Events = Autodesk.Catalyst.Components.Framework.Events;
     using IconInfo = Autodesk.Catalyst.Components.Core.Win32.IconInfo;
     using Selection = Autodesk.Catalyst.Components.Framework.Objects.Selection;

@@ -5,7 +5,6 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.UI.Common.PlugIn;
-using Autodesk.Catalyst.Components.Model.Core;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.Image
 {

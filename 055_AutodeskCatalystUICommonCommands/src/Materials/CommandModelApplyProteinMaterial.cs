@@ -4,12 +4,9 @@ using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
-using Autodesk.Catalyst.Components.Interfaces.Core.ProteinMaterialUI;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.ProteinMaterialUI;
-using Autodesk.Catalyst.Components.ProteinMaterialUI.Objects;
-using Autodesk.Catalyst.Components.ProteinMaterialUI.UI;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Properties;
 

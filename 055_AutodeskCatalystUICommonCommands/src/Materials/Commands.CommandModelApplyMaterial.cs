@@ -5,16 +5,13 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials {
     using Autodesk.Catalyst.Components.Interfaces.Core;
     using Autodesk.Catalyst.Components.Body.Objects;
     using Autodesk.Catalyst.Components.Core.Utility;
-    using Autodesk.Catalyst.Components.Interfaces.Utility;
     using Autodesk.Catalyst.Components.Interfaces.Names;
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Model.Utility;
     using Autodesk.Catalyst.UI.Common.Commands.Base;
     using Autodesk.Catalyst.Components.Core;
 	using Autodesk.Catalyst.Components.Model;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Components.Materials.Objects;
-    using Autodesk.Catalyst.Components.Infrastructure.Utility;
     using Autodesk.Catalyst.UI.Common.Properties;
     using System.Collections.Generic;
 

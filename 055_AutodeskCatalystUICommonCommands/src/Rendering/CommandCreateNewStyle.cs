@@ -1,9 +1,6 @@
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Style;
 using Autodesk.Catalyst.Components.Interfaces;
-using Autodesk.Catalyst.Components.Model.Definition.Enums;
-using Autodesk.Catalyst.Components.Model.Definition.Utils;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Controls.Utility;

@@ -4,17 +4,13 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
   using System.Collections.Generic;
   using System.Linq;
   using System.Windows.Forms;
-  using Autodesk.Catalyst.Components.Body.Geometry;
-  using Autodesk.Catalyst.Components.Body.Utility;
   using Autodesk.Catalyst.Components.Controls.Objects;
   using Autodesk.Catalyst.Components.Core.Utility;
   using Autodesk.Catalyst.Components.Framework.Objects;
   using Autodesk.Catalyst.Components.Model.Objects;
   using Autodesk.Catalyst.Components.Model.Settings;
-  using Autodesk.Catalyst.Components.Styles.Utility;
   using Autodesk.Catalyst.UI.Common.Commands.Base;
   using Autodesk.Catalyst.UI.Controls.Dialog;
-  using Autodesk.Catalyst.UI.Controls.ShareableControls.ImageTools;
   using Autodesk.Catalyst.UI.Controls.Utility;
 
   /// <summary>

@@ -1,21 +1,14 @@
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Renderer;
-using Autodesk.Catalyst.Components.Framework.Behaviors;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Interactors.Interactors;
 using Autodesk.Catalyst.Components.Interfaces.Environments;
-using Autodesk.Catalyst.Components.Interfaces.Framework.Behaviors;
-using Autodesk.Catalyst.Components.Interfaces.Interactors.Interactors;
 using Autodesk.Catalyst.Components.Interfaces.Names;
-using Autodesk.Catalyst.Components.Math;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Visuals.Visuals;
 using Autodesk.Catalyst.UI.Common.Commands.View;
 using Autodesk.Catalyst.UI.Common.PlugIn;
 using Autodesk.Catalyst.UI.Common.Properties;
 using Autodesk.Catalyst.UI.Controls.Dialog;
-using Autodesk.Catalyst.UI.Controls.Content;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
     {

@@ -1,5 +1,3 @@
-using Autodesk.Catalyst.Components.Controls.Floating;
-using Autodesk.Catalyst.Components.Framework.Extensions;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Services;
 using Autodesk.Catalyst.Components.Interfaces;

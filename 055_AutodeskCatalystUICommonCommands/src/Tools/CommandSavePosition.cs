@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Core.Math.Utility;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;

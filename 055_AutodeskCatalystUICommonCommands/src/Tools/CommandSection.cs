@@ -2,15 +2,12 @@
 using System.Windows.Forms;
 
 using Autodesk.Catalyst.Components.Framework;
-using Autodesk.Catalyst.Components.Framework.Components;
-using Autodesk.Catalyst.Components.Framework.Enums;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.UI.Common.Properties;
 using Autodesk.Catalyst.UI.Controls.Dialog;
-using Autodesk.Catalyst.Components.Framework.Compatibility;
 using Autodesk.Catalyst.Components.Framework.Services;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 

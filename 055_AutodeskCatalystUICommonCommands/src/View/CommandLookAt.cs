@@ -8,19 +8,10 @@ using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Core.LinearAlgebra;
-using Autodesk.Catalyst.Components.Infrastructure.Storage;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
-using Logger = Autodesk.Catalyst.Components.Infrastructure.Diagnostics.Logging.StandardLogger;
-using Autodesk.Catalyst.Components.Math;
-using Autodesk.Catalyst.Components.Core.LinearAlgebra.Unmanaged;
-using Autodesk.Catalyst.Components.Display.Attributes.AttributeValues;
-using Autodesk.Catalyst.Components.OverlayControls.Camera;
 using Autodesk.Catalyst.UI.Common.Properties;
-using Autodesk.Catalyst.Components.OverlayControls.Cursors;
-using Autodesk.Catalyst.Components.Adorners.Behavior;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.View
 {

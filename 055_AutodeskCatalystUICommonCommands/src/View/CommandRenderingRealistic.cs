@@ -13,7 +13,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
         public override string UniqueIdentifier { get { return Names.Commands.CommandRenderingRealistic; } }
         protected override void OnExecute()
         {
-            SetDisplay(Model.Objects.ModelSheet3D.DisplayOptions.Realistic);
+            SetDisplay(Components.Model.Objects.ModelSheet3D.DisplayOptions.Realistic);
         }
     }
 
@@ -28,7 +28,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
 
         protected override void OnExecute()
         {
-            SetDisplay(Model.Objects.ModelSheet3D.DisplayOptions.HiddenLine);
+            SetDisplay(Components.Model.Objects.ModelSheet3D.DisplayOptions.HiddenLine);
         }
     }
 }

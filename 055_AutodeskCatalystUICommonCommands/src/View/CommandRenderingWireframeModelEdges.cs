@@ -1,4 +1,3 @@
-using Autodesk.Catalyst.Components.Framework.Global;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Framework.Objects;

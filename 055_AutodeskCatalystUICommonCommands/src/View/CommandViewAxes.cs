@@ -1,8 +1,6 @@
-using Autodesk.Catalyst.Components.Framework.Global;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Event = Autodesk.Catalyst.UI.Common.Global.Events;
 using Autodesk.Catalyst.UI.Common.Properties;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application; 
 

@@ -9,7 +9,6 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
 
     using Names = Autodesk.Catalyst.Components.Interfaces.Names;
     using Autodesk.Catalyst.Components.Display;
-    using ModelUnit = Autodesk.Catalyst.Components.Interfaces.Units.ModelUnit;
     using Autodesk.Catalyst.Components.Controls;
 
     /// <summary>

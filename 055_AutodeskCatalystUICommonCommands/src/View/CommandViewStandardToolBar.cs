@@ -1,6 +1,5 @@
 #region Using directives
 
-using Autodesk.Catalyst.Components.Framework.Components;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.UI.Common.Commands.Base;

@@ -5,7 +5,6 @@ using Autodesk.Catalyst.Components.Framework.Messages;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Settings;
-using Autodesk.Catalyst.Components.Model.Settings.Enumerations;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Properties;
 using Autodesk.Catalyst.UI.Controls;

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Adorners.Objects;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Environments;

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Control3d;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;

@@ -8,7 +8,6 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Properties;
-using Autodesk.Catalyst.Components.Controls.Text.Editor;
 using Rectangle = System.Drawing.Rectangle;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 

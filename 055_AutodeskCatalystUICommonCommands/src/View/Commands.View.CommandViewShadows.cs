@@ -1,8 +1,5 @@
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Display.Interfaces;
-using Autodesk.Catalyst.Components.Model.Environments;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Display.ViewEnvironments;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.UI.Common.Properties;

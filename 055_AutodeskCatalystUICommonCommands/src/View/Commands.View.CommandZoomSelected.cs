@@ -11,7 +11,6 @@ using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Properties;
 using SceneUtil = Autodesk.Catalyst.Components.Display.Scene.Scene;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
-using Autodesk.Catalyst.Components.Model.Objects.Body;
 using System.Linq;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Display.Scene.Resolve;
@@ -19,7 +18,6 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Adorners.Adorners;
-using Autodesk.Catalyst.Components.Framework.Extensions;
 using TreeNode = Autodesk.Catalyst.Components.Display.Scene.Resolve.TreeNode;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.View

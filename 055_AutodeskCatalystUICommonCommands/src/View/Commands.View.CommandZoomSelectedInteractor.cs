@@ -7,7 +7,6 @@ using Autodesk.Catalyst.Components.Model.Selections;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.UI.Common.Properties;
 using Autodesk.Catalyst.Components.Interfaces;
-using Autodesk.Catalyst.Components.Framework.Extensions;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.View
 {

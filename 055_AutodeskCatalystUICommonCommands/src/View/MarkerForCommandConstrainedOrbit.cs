@@ -3,7 +3,6 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
-using Autodesk.Catalyst.Components.Math;
 using Autodesk.Catalyst.Components.OverlayControls.Utils;
 using Autodesk.Catalyst.Components.Display.Renderer;
 using Autodesk.Catalyst.Components.Framework.Objects;
@@ -11,9 +10,6 @@ using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.UI.Common.Properties;
 using System.Drawing;
-using Autodesk.Catalyst.Components.OverlayControls.Cursors;
-using Autodesk.Catalyst.Components.Adorners.Behavior;
-using Autodesk.Catalyst.Components.Framework.Commands;
 using Autodesk.Catalyst.Components.Core.Math;
 
 

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Framework.Global;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Model.Objects;

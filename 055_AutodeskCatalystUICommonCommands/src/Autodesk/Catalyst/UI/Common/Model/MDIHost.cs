@@ -7,7 +7,6 @@ namespace Autodesk.Catalyst.UI.Common.Model
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Framework.Events;
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Interfaces.CommandsParameters;
     using Autodesk.Catalyst.Components.Interfaces.Names;
     using Autodesk.Catalyst.Components.Interfaces.Outcomes;
     using Autodesk.Catalyst.Components.Interfaces.UI;

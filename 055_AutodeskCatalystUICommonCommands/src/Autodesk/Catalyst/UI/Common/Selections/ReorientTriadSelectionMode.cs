@@ -3,23 +3,9 @@ namespace Autodesk.Catalyst.UI.Common.Selections
     using System.Collections.Generic;
     using System.Drawing;
     using Autodesk.Catalyst.Components.Core.Utility;
-    using Autodesk.Catalyst.Components.Display.Selections;
-    using Autodesk.Catalyst.Components.Framework.Annotations.Selections;
-    using Autodesk.Catalyst.Components.Framework.Annotations.Views;
-    using Autodesk.Catalyst.Components.Framework.Dimensions.Selections;
-    using Autodesk.Catalyst.Components.Framework.Dimensions.Views;
     using Autodesk.Catalyst.Components.Framework.Events;
-    using Autodesk.Catalyst.Components.Framework.Events.Dialogs;
-    using Autodesk.Catalyst.Components.Framework.Materials.Objects;
-    using Autodesk.Catalyst.Components.Framework.Render.Objects;
-    using Autodesk.Catalyst.Components.Framework.Materials.Selections;
     using Autodesk.Catalyst.Components.Framework.Objects;
     using Autodesk.Catalyst.Components.Framework.Selections;
-    using Autodesk.Catalyst.Components.Framework.UI.Dialogs.Redline;
-    using Autodesk.Catalyst.Components.Framework.Views;
-    using Autodesk.Catalyst.Components.Infrastructure.Modal;
-    using Autodesk.Catalyst.Components.Model.Types;
-    using Autodesk.Catalyst.Components.Styles.Types;
 
     /// <summary>
     /// Selection mode to mimic sub-object behavior in CADA

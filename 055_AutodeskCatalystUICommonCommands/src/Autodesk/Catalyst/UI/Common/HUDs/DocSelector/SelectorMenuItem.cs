@@ -1,6 +1,5 @@
 using System.Drawing;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.OverlayControls.Flags;
 using Autodesk.Catalyst.Components.OverlayControls.Menus;
 
 namespace Autodesk.Catalyst.UI.Common.HUDs.DocSelector

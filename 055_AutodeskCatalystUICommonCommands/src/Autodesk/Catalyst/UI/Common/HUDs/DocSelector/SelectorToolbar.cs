@@ -4,7 +4,6 @@ using Autodesk.Catalyst.UI.Common.PlugIn;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Menus;
-using Autodesk.Catalyst.Components.OverlayControls.Flags;
 
 namespace Autodesk.Catalyst.UI.Common.HUDs.DocSelector
     {
