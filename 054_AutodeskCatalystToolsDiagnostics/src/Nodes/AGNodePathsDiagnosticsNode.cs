@@ -2,7 +2,6 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
 {
     using Autodesk.Catalyst.Components.Display.Scene;
     using static Autodesk.Catalyst.Components.Display.Scene.AttributeGroup;
-    using Autodesk.Catalyst.Components.Framework.Components;
 
     /// <summary>
     /// Lists the node paths attached to an AttributeGroup.

@@ -6,7 +6,6 @@ using Autodesk.Catalyst.Components.Shapes;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Profiles;
-using Autodesk.Catalyst.Components.Profiles.Primitives;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Shapes.Objects;

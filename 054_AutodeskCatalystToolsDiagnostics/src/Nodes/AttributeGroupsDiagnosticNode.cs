@@ -3,11 +3,8 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
     using System;
 
     using Autodesk.Catalyst.Components.Display.Scene;
-    using Autodesk.Catalyst.Components.Framework.Components;
     using Autodesk.Catalyst.Components.Interfaces.Display;
-    using Autodesk.Catalyst.Components.Interfaces.Document;
     using Autodesk.Catalyst.Components.Interfaces.Names;
-    using Autodesk.Catalyst.Components.Interfaces.Public.Realistic;
 
     internal class AttributeGroupsDiagnosticNode : DiagnosticsNode
     {

@@ -12,7 +12,6 @@ using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Tools.Diagnostics.Objects;
 using System.Drawing.Drawing2D;
 using Autodesk.Catalyst.Components.Environments;
-using Autodesk.Catalyst.Components.Body.Tools;
 using Autodesk.Catalyst.Components.Display;
 
 

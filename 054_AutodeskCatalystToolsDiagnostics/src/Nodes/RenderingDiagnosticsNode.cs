@@ -8,7 +8,6 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
     using Autodesk.Catalyst.Components.Interfaces.Framework;
     using Autodesk.Catalyst.Components.Interfaces.Names;
 
-    using Autodesk.Catalyst.Tools.Diagnostics.Specialized;
     using Autodesk.Catalyst.Tools.Diagnostics.UI;
 
     public class RenderingDiagnosticsNode : DiagnosticsNode

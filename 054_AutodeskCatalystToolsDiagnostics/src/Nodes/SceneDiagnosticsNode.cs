@@ -10,9 +10,7 @@ using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Adorners.Adorners;
-using Autodesk.Catalyst.Components.Adorners.Events;
-using Autodesk.Catalyst.Components.Adorners.Adorners.Handles;
-using Autodesk.Catalyst.Components.Framework.Adorners;
+using Autodesk.Catalyst.Components.Interfaces.Display;
 using System.Windows.Forms;
 using Attribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
 

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Catalyst.Components.Display.Attributes;
-using Autodesk.Catalyst.Components.Core.Attributes.HelpFile;
 
 namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Core.Attributes.HelpFile;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Core.Math;
@@ -13,7 +12,6 @@ using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Framework.DocumentObjects;
 
 using Autodesk.Catalyst.Components.Core.Utility;
 

@@ -4,7 +4,6 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
 
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Display.Scene;
-    using Autodesk.Catalyst.Components.Framework.Components;
     using Autodesk.Catalyst.Components.Interfaces.Core;
     using Autodesk.Catalyst.Components.Interfaces.Display;
 

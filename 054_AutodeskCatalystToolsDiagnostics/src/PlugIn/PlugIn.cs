@@ -7,7 +7,6 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.PlugIn
     using Components.Controls.Objects;
     using Components.Display;
     using Components.Framework.Objects;
-    using Components.Framework.Persistence;
     using Components.Interfaces.Framework;
     using Components.Interfaces.Types;
     using Tools.Diagnostics.UI;
