@@ -97,6 +97,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             set { mStorage = value; }
         }
 
+        /// <summary>
+        /// The icon the document shows with (in the window's title and the document lists).
+        /// </summary>
+        public virtual System.Drawing.Icon Icon
+        {
+            get { return null; }
+        }
+
         public string DisplayName
         {
             get { return mDisplayName; }
@@ -137,10 +145,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <summary>
         /// Changed since it was last saved.
         /// </summary>
-        public bool IsDirty
+        public bool IsDirty()
         {
-            get { return mIsDirty; }
-            set { mIsDirty = value; }
+            return mIsDirty;
         }
 
         /// <summary>
@@ -431,15 +438,15 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 
         /// <summary>
         /// Ends one suspension; with the last one a draw that was asked for meanwhile is made,
-        /// or one is made anyway when drawNow is set.
+        /// or the whole scene is drawn anyway when drawBackToFront is set (the default).
         /// </summary>
-        public void DrawResume(bool drawNow)
+        public void DrawResume(bool drawBackToFront = true)
         {
             if (mDrawSuspensions > 0)
             {
                 mDrawSuspensions--;
             }
-            if (mDrawSuspensions == 0 && (drawNow || mDrawPending))
+            if (mDrawSuspensions == 0 && (drawBackToFront || mDrawPending))
             {
                 Draw();
             }
@@ -472,12 +479,41 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         #region Life
 
         /// <summary>
+        /// Keeps the other document inside this one: it is saved as an embedded child storage of
+        /// this document's file.
+        /// </summary>
+        public void Embed(Document child)
+        {
+            IStorageProviderImports imports = _StorageProvider as IStorageProviderImports;
+            if (imports != null && child != null)
+            {
+                imports.EmbedChildImport(child._StorageProvider, EmbeddedStorageType.ComponentDefinition);
+            }
+        }
+
+        /// <summary>
+        /// No longer keeps the other document inside this one.
+        /// </summary>
+        public void UnEmbed(Document child)
+        {
+            IStorageProviderImports imports = _StorageProvider as IStorageProviderImports;
+            if (imports != null && child != null)
+            {
+                imports.UnEmbedChildImport(child._StorageProvider);
+            }
+        }
+
+        /// <summary>
         /// Sets up a new document: its sheets and whatever the kind of document needs.
         /// </summary>
         public void InitializeNew(bool visible)
         {
             mVisible = visible;
             SetDisplayNameFromFileName(string.Format("Document{0}", mApplication.Documents.GetNextNewDocumentIndex()));
+            // New snapshots and transitions take their properties from these, which the user can
+            // set from an existing snapshot or transition.
+            Settings.Add(new Autodesk.Catalyst.Components.Framework.Settings.SnapshotDefaultSettings(this));
+            Settings.Add(new Autodesk.Catalyst.Components.Framework.Settings.TransitionDefaultSettings(this));
             OnInitializeNew();
             foreach (Sheet sheet in Sheets)
             {

@@ -126,9 +126,13 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             get { return mOperations > 0; }
         }
 
+        /// <summary>
+        /// The cursor shown while no other is asked for.
+        /// </summary>
         public Cursor DefaultCursor
         {
             get { return mDefaultCursor; }
+            set { SetDefaultCursor(value); }
         }
 
         public Cursor ActiveCursor
@@ -150,6 +154,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
+        /// Makes the cursor of a cursor file's contents (a resource) the default cursor.
+        /// </summary>
+        public void SetDefaultCursor(byte[] cursorFile)
+        {
+            SetDefaultCursor(cursorFile == null ? null : Autodesk.Catalyst.Components.Core.Utility.ResourceUtilities.LoadCursor(cursorFile));
+        }
+
+        /// <summary>
         /// The buttons the interactor offers; none by default.
         /// </summary>
         public virtual SupportUIInteract UIInteract
@@ -168,6 +180,15 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             get { return true; }
         }
 
+        /// <summary>
+        /// Whether the ribbon's context categories may change (with the selection) while the
+        /// interactor runs.
+        /// </summary>
+        public virtual bool AllowRibbonCategoryExchange
+        {
+            get { return true; }
+        }
+
         #endregion
 
         #region Life
@@ -181,7 +202,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 return;
             }
-            if (mCommand != null && mCommand.IsExclusive() && !mCommand.IsInterrupting() && mDocument.Interactors.ActiveInteractor != null)
+            if (mCommand != null && mDocument.Interactors.ActiveInteractor != null && !mCommand.CanCoExist(mDocument.Interactors.ActiveInteractor))
             {
                 // An exclusive command ends what runs before it begins.
                 mDocument.Interactors.EndAll(ReasonsForEnding.BeginRootCommand);
@@ -195,7 +216,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             mApplication.EventManager.KeyboardEvents.OnKeyboardEventKeyDown += keyboardEvents_OnKeyboardEventKeyDown;
             if (mCommand != null)
             {
-                mCommand.Pressed = mCommand.PressControls;
+                mCommand.PressControls(true);
             }
             OnPrepareUIOptions();
             OnBegin();
