@@ -67,6 +67,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Edit
             selectionEvents.OnSelectionEventSelectAreaEnd += new SelectAreaEventContextHandler( selectionEvents_OnSelectionEventSelectAreaEnd );
             selectionEvents.OnSelectionEventSelectAreaMove += new SelectAreaEventContextHandler( selectionEvents_OnSelectionEventSelectAreaMove );
             selectionEvents.OnSelectionEventSelectAreaPermitted += new SelectAreaEventQueryContextHandler(selectionEvents_OnSelectionEventSelectAreaPermitted);
+            Application.EventManager.KeyboardEvents.OnKeyboardEventKeyUp += KeyboardEvents_OnKeyboardEventKeyUp;
 
         }
         /// <summary>
@@ -81,6 +82,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Edit
             selectionEvents.OnSelectionEventSelectAreaEnd -= new SelectAreaEventContextHandler( selectionEvents_OnSelectionEventSelectAreaEnd );
             selectionEvents.OnSelectionEventSelectAreaMove -= new SelectAreaEventContextHandler( selectionEvents_OnSelectionEventSelectAreaMove );
             selectionEvents.OnSelectionEventSelectAreaPermitted -= new SelectAreaEventQueryContextHandler(selectionEvents_OnSelectionEventSelectAreaPermitted);
+            Application.EventManager.KeyboardEvents.OnKeyboardEventKeyUp -= KeyboardEvents_OnKeyboardEventKeyUp;
             mMarkerForSelectArea.Hide();
         }
 
@@ -160,6 +162,14 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Edit
         /// implementation does nothing.
         /// </summary>
         protected virtual void OnSelectionEventSelectAreaEnd( SelectAreaEventContext context )
+        {
+        }
+
+        /// <summary>
+        /// A key was released while the interactor listens. The default implementation does
+        /// nothing.
+        /// </summary>
+        protected virtual void KeyboardEvents_OnKeyboardEventKeyUp( KeyboardEventContext context )
         {
         }
     }
