@@ -99,7 +99,6 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.PlugIn
                 pane.Icon = Properties.Resources.ToolboxPaneIcon;
                 this.mApplication.MDIParent.ControlSupport.SupportForToolboxPanels.Visible = true;
             }
-            this.mApplication.MDIParent.ControlSupport.SupportForToolboxPanels.Visible = true;
         }
 
         void IPlugIn.OnDestroyUI()
