@@ -1,0 +1,113 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Headless;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.UI.Common.Model;
+using Xunit;
+using Names = Autodesk.Catalyst.Components.Interfaces.Names;
+using NovastarApplication = Autodesk.Catalyst.Novastar.Components.Application.Objects.Application;
+
+namespace Tests.CommonCommands
+{
+    /// <summary>
+    /// The common commands as the program runs them: its application begun as the start begins it
+    /// once a licence is checked out (every plug-in of the program's folder activated, commands and
+    /// user interface made, a new document opened), on the headless client. Each command runs by
+    /// its identifier on the active document and what it changed is read back.
+    /// </summary>
+    [Collection("Framework")]
+    public class CommonCommandsTests : IDisposable
+    {
+        readonly NovastarApplication mApplication;
+        readonly MDIHost mHost;
+
+        public CommonCommandsTests()
+        {
+            mApplication = new NovastarApplication();
+            ApplicationInformation.Instance = mApplication.ApplicationInformation;
+            // The plug-ins are those of the folder the program was built to (the test runner may
+            // run copies of the assemblies elsewhere).
+            ((ApplicationSettings)mApplication.Settings[Names.Settings.ApplicationSettings.UniqueIdentifier]).PlugInLocation =
+                System.IO.Path.GetDirectoryName(new Uri(typeof(MDIHost).Assembly.CodeBase).LocalPath);
+            mHost = new MDIHost(new ClientApplication());
+            Assert.True(mHost.Run(mApplication));
+        }
+
+        public void Dispose()
+        {
+            mHost.OnExit();
+        }
+
+        ModelDocument Document
+        {
+            get { return (ModelDocument)mApplication.ActiveDocument; }
+        }
+
+        Camera Camera
+        {
+            get { return Document.ActiveModelSheet.ActiveCamera; }
+        }
+
+        void Run(string command)
+        {
+            Command registered = mApplication.CommandManager.Commands[command];
+            Assert.NotNull(registered);
+            registered.Execute();
+        }
+
+        /// <summary>
+        /// Drags the mouse over the document's window, as its client hands the mouse on.
+        /// </summary>
+        void Drag(Point from, Point to)
+        {
+            MouseEvents mouse = mApplication.EventManager.MouseEvents;
+            Window window = Document.DefaultWindow;
+            mouse.FireMouseDown(new MouseEventContext(mApplication, window, new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0)));
+            mouse.FireMouseMove(new MouseEventContext(mApplication, window, new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0)));
+            mouse.FireMouseUp(new MouseEventContext(mApplication, window, new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0)));
+        }
+
+        [Fact]
+        public void TheStartOpensANewDocumentAndFileNewAddsAnother()
+        {
+            Document first = mApplication.ActiveDocument;
+            Assert.IsAssignableFrom<ModelDocument>(first);
+            Assert.Equal(1, mApplication.Documents.Count);
+
+            Run(Names.Commands.CommandFileNew);
+            Assert.Equal(2, mApplication.Documents.Count);
+            Assert.NotSame(first, mApplication.ActiveDocument);
+            Assert.IsType(first.GetType(), mApplication.ActiveDocument);
+        }
+
+        [Fact]
+        public void OrientingTheViewTurnsTheCameraToLookAlongTheChosenAxis()
+        {
+            Run(Names.Commands.CommandOrientTop);
+            Vector3d toEye = (Camera.Position - Camera.Target).normal();
+            Assert.True(toEye.isEqualTo(Vector3d.kAxisZ, Tol.defaultTol), toEye.ToString());
+
+            Run(Names.Commands.CommandOrientBottom);
+            toEye = (Camera.Position - Camera.Target).normal();
+            Assert.True(toEye.isEqualTo(Vector3d.kAxisMZ, Tol.defaultTol), toEye.ToString());
+        }
+
+        [Fact]
+        public void ZoomingDragsTheViewLargerUpwardsAndSmallerDownwards()
+        {
+            Run(Names.Commands.CommandZoom);
+            Drag(new Point(100, 200), new Point(100, 175));
+            double zoomedOut = Camera.Width;
+            Drag(new Point(100, 175), new Point(100, 200));
+            Assert.True(Camera.Width < zoomedOut, Camera.Width + " after " + zoomedOut);
+            double zoomedIn = Camera.Width;
+            Drag(new Point(100, 200), new Point(100, 175));
+            Assert.True(Camera.Width > zoomedIn, Camera.Width + " after " + zoomedIn);
+        }
+    }
+}
