@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Math;
@@ -6,10 +7,12 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Headless;
+using Autodesk.Catalyst.Components.Adorners.Adorners;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.UI.Common.Model;
 using Xunit;
 using Names = Autodesk.Catalyst.Components.Interfaces.Names;
+using CommonGlobals = Autodesk.Catalyst.UI.Common.PlugIn.Globals;
 using NovastarApplication = Autodesk.Catalyst.Novastar.Components.Application.Objects.Application;
 
 namespace Tests.CommonCommands
@@ -72,6 +75,23 @@ namespace Tests.CommonCommands
             mouse.FireMouseUp(new MouseEventContext(mApplication, window, new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0)));
         }
 
+        /// <summary>
+        /// A model of one part on the document's 3D sheet, as a loaded model is held: the top
+        /// instance of the sheet's model holding the part. Gives the path a pick gives to the part.
+        /// </summary>
+        PathedObject PlacePart()
+        {
+            ModelSheet3D sheet = (ModelSheet3D)Document.ActiveModelSheet;
+            ComponentInstance top = sheet.Model.ComponentDefinition.ReferencedComponentInstances.Add();
+            ComponentInstance part = top.Child.ReferencedComponentInstances.Add(Document.CreateComponentDefinition());
+            PathedObject path = new PathedObject();
+            path.Push(sheet.Scene.TopNode);
+            path.Push(sheet);
+            path.Push(top);
+            path.Push(part);
+            return path;
+        }
+
         [Fact]
         public void TheStartOpensANewDocumentAndFileNewAddsAnother()
         {
@@ -108,6 +128,38 @@ namespace Tests.CommonCommands
             double zoomedIn = Camera.Width;
             Drag(new Point(100, 200), new Point(100, 175));
             Assert.True(Camera.Width > zoomedIn, Camera.Width + " after " + zoomedIn);
+        }
+
+        [Fact]
+        public void ARenderingStyleReplacesTheStyleOfTheModelAndIsUndoneAndRedoneAsOneStep()
+        {
+            Func<int> styles = () => Document.Adorners.Cast<object>().Count(adorner => adorner is RenderingStyleAdornerTechnicalIllustration);
+            PlacePart();
+            Run(CommonGlobals.CommandRenderingStyleTechnicalIllustration);
+            Assert.Equal(1, styles());
+            Assert.True(mApplication.CommandManager.Commands[Names.Commands.CommandUndo].Enabled);
+
+            Run(Names.Commands.CommandUndo);
+            Assert.Equal(0, styles());
+            Run(Names.Commands.CommandRedo);
+            Assert.Equal(1, styles());
+
+            // The default style takes the model's style away again.
+            Run(CommonGlobals.CommandRenderingStyleDefault);
+            Assert.Equal(0, styles());
+        }
+
+        [Fact]
+        public void SelectingIsTheDefaultCommandAndEscapeClearsTheSelection()
+        {
+            PathedObject part = PlacePart();
+            Document.SelectionSet.Add(part);
+            Run(Names.Commands.CommandSelect);
+            Assert.IsType<Autodesk.Catalyst.UI.Common.Commands.Edit.CommandSelectInteractor>(Document.Interactors.ActiveInteractor);
+            Assert.Equal(1, Document.SelectionSet.Count);
+
+            mApplication.EventManager.KeyboardEvents.FireKeyDown(new KeyboardEventContext(mApplication, Document.DefaultWindow, new KeyEventArgs(Keys.Escape)));
+            Assert.Equal(0, Document.SelectionSet.Count);
         }
     }
 }

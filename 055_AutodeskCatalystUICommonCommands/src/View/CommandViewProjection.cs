@@ -126,7 +126,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
                 this.ProjectionSplitButton.Enabled = this.Enabled;
             }
 
-            if (this.ModelDocument == null || this.ModelDocument.ActiveModelSheet == null)
+            if (this.ModelDocument == null || this.ModelDocument.ActiveModelSheet == null || this.ProjectionSplitButton == null)
             {
                 return;
             }
