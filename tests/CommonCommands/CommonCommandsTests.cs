@@ -8,6 +8,7 @@ using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Headless;
 using Autodesk.Catalyst.Components.Adorners.Adorners;
+using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.UI.Common.Model;
 using Xunit;
@@ -160,6 +161,31 @@ namespace Tests.CommonCommands
 
             mApplication.EventManager.KeyboardEvents.FireKeyDown(new KeyboardEventContext(mApplication, Document.DefaultWindow, new KeyEventArgs(Keys.Escape)));
             Assert.Equal(0, Document.SelectionSet.Count);
+        }
+
+        [Fact]
+        public void AMaterialOfTheLibraryIsAppliedToTheSelectedBodyAndUndone()
+        {
+            PathedObject part = PlacePart();
+            ComponentDefinition definition = ((ComponentInstance)part.Object).Child;
+            Bodies bodies = new Bodies(Document._StorageProvider);
+            definition.Bodies = bodies;
+            Body body = new Body(bodies);
+            bodies.Add(body);
+            PathedObject path = new PathedObject(part);
+            path.Push(body);
+            Document.SelectionSet.Add(path);
+
+            var apply = (Autodesk.Catalyst.UI.Common.Commands.Materials.CommandModelApplyMaterial)mApplication.CommandManager.Commands[Names.Commands.CommandModelApplyMaterial];
+            apply.MaterialInternalName = "Steel";
+            apply.Execute();
+            Assert.Equal("Steel", body.Material.InternalName);
+            Assert.Equal(Autodesk.Catalyst.Components.Materials.Objects.MaterialLibrary.Instance.MaterialDefinitions.Find("Steel").DiffuseColor, body.Material.DiffuseColor);
+
+            Run(Names.Commands.CommandUndo);
+            Assert.Null(body.Material);
+            Run(Names.Commands.CommandRedo);
+            Assert.Equal("Steel", body.Material.InternalName);
         }
     }
 }
