@@ -187,5 +187,18 @@ namespace Tests.CommonCommands
             Run(Names.Commands.CommandRedo);
             Assert.Equal("Steel", body.Material.InternalName);
         }
+
+        [Fact]
+        public void APresetColourOfTheColourMenuOverridesTheStyleOfTheSelectedPart()
+        {
+            PathedObject part = PlacePart();
+            Document.SelectionSet.Add(part);
+            var red = new Autodesk.Catalyst.Components.Controls.Objects.RibbonControlMenuItem("Red") { Text = "Red", Tag = Color.Red };
+
+            mApplication.CommandManager.Commands[Names.Commands.CommandModelEditColor].Execute(red);
+            var style = ComponentInstance.GetStyleFromPathedObject(part);
+            Assert.Equal(Color.Red.ToArgb(), ((ISupportOverrideColor)style.Style).Color.ToArgb());
+            Assert.Equal(StyleClassification.StandardOverride, style.Classification);
+        }
     }
 }
