@@ -10,36 +10,25 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
     using Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes;
     using Autodesk.Catalyst.Components.Interfaces;
     using Autodesk.Catalyst.Components.Annotations.Interface;
-    using Autodesk.Catalyst.Components.Annotations.Content;
     using Autodesk.Catalyst.Components.Annotations.Utility;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Components.Interfaces.Display;
-    using Autodesk.Catalyst.Components.Interfaces.Profile;
     using Autodesk.Catalyst.Components.Interfaces.Traits;
     using Autodesk.Catalyst.Components.Interfaces.States;
     using Autodesk.Catalyst.Components.Interfaces.Storage;
     using Autodesk.Catalyst.Components.Interfaces.Style;
-    using Autodesk.Catalyst.Components.Core.TypeConverters;
-    using Autodesk.Catalyst.Components.Annotations.Profiles;
     using Autodesk.Catalyst.Components.Annotations.Events;
     using Autodesk.Catalyst.Components.Core.Math;
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Model.Utils;
-    using Autodesk.Catalyst.Components.Framework.Models;
     using Autodesk.Catalyst.Components.Annotations.Traits;
     using Autodesk.Catalyst.Components.Interfaces.Events;
-    using Autodesk.Catalyst.Components.Interfaces.Actions.Core;
     using Autodesk.Catalyst.Components.Annotations.Actions;
-    using Autodesk.Catalyst.Components.Annotations.Display;
     using Autodesk.Catalyst.Components.Annotations.Properties;
-    using Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
+    using static Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
     using Autodesk.Catalyst.Components.Interfaces.Actions;
-    using Autodesk.Catalyst.Components.Interfaces.PartFeature;
     using Autodesk.Catalyst.Components.Shapes;
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Annotations.Display.Callout;
-    using Autodesk.Catalyst.Components.Shapes.Objects.LeaderShape;
-    using Autodesk.Catalyst.Components.Core.Math.Geometries.GeometryTypes;
     using Autodesk.Catalyst.Components.Annotations;
     using Autodesk.Catalyst.Components.Interfaces.Core;
 
@@ -629,7 +618,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                 AnnotationUtility.PushLocalTraitSystemMode(context.Document as ModelDocument);
             }
 
-            Rectangle lastestClientWindowRectangle = Document.MDIChild.ClientWindowRectangle;
+            System.Drawing.Rectangle lastestClientWindowRectangle = Document.MDIChild.ClientWindowRectangle;
             // Resize handling runs only for a visible callout, or for one whose document is not
             // active.
             if (Visibility || Application.ActiveDocument != Document)

@@ -8,20 +8,16 @@ using Autodesk.Catalyst.Components.Annotations.Interface;
 using Autodesk.Catalyst.Components.Annotations.Messages;
 using Autodesk.Catalyst.Components.Annotations.Migrators;
 using Autodesk.Catalyst.Components.Annotations.PlugIn;
-using Autodesk.Catalyst.Components.Annotations.Interfaces;
 using Autodesk.Catalyst.Components.Annotations.Properties;
-using Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
+using static Autodesk.Catalyst.Components.Annotations.Traits.CalloutTraits;
 using Autodesk.Catalyst.Components.Annotations.Traits.DetailViewTraits;
 using Autodesk.Catalyst.Components.Annotations.Transactions;
 using Autodesk.Catalyst.Components.Annotations.Utility;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
-using Autodesk.Catalyst.Components.Display.Utility;
-using Autodesk.Catalyst.Components.Framework.Actions;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Messages;
-using Autodesk.Catalyst.Components.Framework.Migrators;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Transactions;
 using Autodesk.Catalyst.Components.Interfaces;
@@ -31,7 +27,6 @@ using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Migrators;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Traits.AnnotationTraits;
 using Autodesk.Catalyst.Components.Shapes.Objects;
@@ -39,6 +34,7 @@ using Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes;
 using InterfaceEvents = Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Storyboard = Autodesk.Catalyst.Components.Framework.Objects.Storyboard;
 using TransactionManager = Autodesk.Catalyst.Components.Framework.Objects.TransactionManager;
+using Resources = Autodesk.Catalyst.Components.Annotations.Properties.Resources;
 
 namespace Autodesk.Catalyst.Components.Annotations.Objects
 {

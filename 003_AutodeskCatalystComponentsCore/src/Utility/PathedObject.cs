@@ -149,6 +149,11 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 			return mPath.Exists(o => t.IsInstanceOfType(o));
 		}
 
+		public bool Contains(object obj)
+		{
+			return mPath.Contains(obj);
+		}
+
 		/// <summary>
 		/// True when the other path's elements start this one.
 		/// </summary>
@@ -229,6 +234,23 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 				if (!object.Equals(mPath[i], other.mPath[i]))
 					return false;
 			return true;
+		}
+
+		/// <summary>
+		/// Two paths are equal when they hold the same objects in the same order.
+		/// </summary>
+		public static bool operator ==(PathedObject first, PathedObject second)
+		{
+			if (object.ReferenceEquals(first, second))
+				return true;
+			if (object.ReferenceEquals(first, null) || object.ReferenceEquals(second, null))
+				return false;
+			return first.Equals(second);
+		}
+
+		public static bool operator !=(PathedObject first, PathedObject second)
+		{
+			return !(first == second);
 		}
 
 		public override int GetHashCode()

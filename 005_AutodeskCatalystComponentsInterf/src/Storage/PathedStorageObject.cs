@@ -64,6 +64,14 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 		/// The storage path of a display path that starts below start: start, then each object of
 		/// the path that is an identified storage object (start itself is not repeated).
 		/// </summary>
+		/// <summary>
+		/// The storage path of the path's identified objects, with no start object.
+		/// </summary>
+		public static PathedStorageObject FromPathedObject(PathedObject pathedObject)
+		{
+			return FromPathedObject(null, pathedObject);
+		}
+
 		public static PathedStorageObject FromPathedObject(IStorageObjectIdentified start, PathedObject pathedObject)
 		{
 			TypedPathedStorageObject<IStorageObjectIdentified> ret = new TypedPathedStorageObject<IStorageObjectIdentified>((start == null) ? null : start.StorageProvider);
@@ -105,6 +113,20 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 		public TypedPathedStorageObject(PathedStorageObject other)
 			: base(other)
 		{
+		}
+		/// <summary>
+		/// A storage path of the provider holding the objects of a path.
+		/// </summary>
+		public TypedPathedStorageObject(IStorageProvider storageProvider, Autodesk.Catalyst.Components.Core.Utility.PathedObject pathedObject)
+			: base(storageProvider)
+		{
+			if (pathedObject != null)
+			{
+				foreach (object item in pathedObject.ToArray())
+				{
+					Push(item);
+				}
+			}
 		}
 
 		/// <summary>
