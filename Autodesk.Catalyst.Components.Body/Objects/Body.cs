@@ -438,14 +438,30 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     }
 
     /// <summary>
+    /// The geometry of a body that can be picked: its meshes, faces, lines and edges.
+    /// </summary>
+    public abstract class Entity : StorageObjectIdentified
+    {
+        protected Entity(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+
+        protected Entity(IStorageProvider provider)
+            : base(provider)
+        {
+        }
+    }
+
+    /// <summary>
     /// Triangles over the points of a payload: every three indices make one.
     /// </summary>
-    public class Mesh : StorageObjectIdentified, IDisplayNode
+    public class Mesh : Entity, IDisplayNode
     {
         private Payload mPayload;
         private List<int> mIndices = new List<int>();
         private bool mTwoSided;
-        private double mOpacity = 1.0;
+        private float mOpacity = 1.0f;
         private StorageObjectHandle<Material> mMaterial;
         private StorageObjectHandle<ProteinMaterial> mProteinMaterial;
         private MaterialResolution mMaterialResolution;
@@ -487,7 +503,7 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             set { mTwoSided = value; }
         }
 
-        public double Opacity
+        public float Opacity
         {
             get { return mOpacity; }
             set { mOpacity = value; }
@@ -568,7 +584,9 @@ namespace Autodesk.Catalyst.Components.Body.Objects
                 context.CurrentStream.LoadStorageObject("Payload", out mPayload);
                 context.CurrentStream.LoadList("Indices", out mIndices);
                 context.CurrentStream.LoadBoolean("TwoSided", out mTwoSided);
-                context.CurrentStream.LoadDouble("Opacity", out mOpacity);
+                double opacity;
+                context.CurrentStream.LoadDouble("Opacity", out opacity);
+                mOpacity = (float)opacity;
                 int materialResolution;
                 context.CurrentStream.LoadHandle("Material", out mMaterial);
                 context.CurrentStream.LoadHandle("ProteinMaterial", out mProteinMaterial);
@@ -660,7 +678,7 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     /// <summary>
     /// A line of a body that bounds no face, such as a sketch line or a wire.
     /// </summary>
-    public class Line : StorageObjectIdentified, IDisplayNode
+    public class Line : Entity, IDisplayNode
     {
         private Curve3d mCurve;
         private IStorageObject mGraphicsCache;

@@ -20,6 +20,14 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			get { return m_point + m_vector; }
 		}
 
+		/// <summary>
+		/// The distance from start to end.
+		/// </summary>
+		public double length()
+		{
+			return m_vector.length();
+		}
+
 		public Point3d midPoint
 		{
 			get { return m_point + m_vector * 0.5; }

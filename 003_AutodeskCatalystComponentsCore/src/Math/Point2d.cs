@@ -18,6 +18,16 @@ namespace Autodesk.Catalyst.Components.Core.Math
 
 		public static Point2d kOrigin { get { return new Point2d(0, 0); } }
 
+		public Point2d(System.Drawing.Point point)
+			: this(point.X, point.Y)
+		{
+		}
+
+		public Point2d(Point2d point)
+			: this(point.x, point.y)
+		{
+		}
+
 		public Point2d(double px, double py)
 		{
 			x = px; y = py;

@@ -135,6 +135,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
 
 				return mImage;
 			}
+			set { mImage = value; }
 		}
 
 		public override void Save(IStorageContext context)

@@ -374,6 +374,13 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         Input = Geometry,
         DirtyPosition = Transform,
         DirtyDependentData = Dependent,
+
+        /// <summary>
+        /// Names the canvases use: a canvas drawn behind or see-through changes its appearance,
+        /// a new picture its content.
+        /// </summary>
+        UpdateRenderPass = Appearance,
+        Image = Content,
     }
 
     /// <summary>

@@ -57,7 +57,8 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework
         public enum ProgressType
         {
             InteractiveProgress,
-            SnapShotProgress
+            SnapShotProgress,
+            kSnapShotPass = SnapShotProgress
         };
         #endregion
 

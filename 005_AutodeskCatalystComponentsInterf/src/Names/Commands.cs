@@ -22,6 +22,8 @@ namespace Autodesk.Catalyst.Components.Interfaces.Names
         public static readonly string CommandAnimate = PlugIn.Globals.UniqueIdentifier + ".CommandAnimate";
         public static readonly string CommandApplicationOptions = PlugIn.Globals.UniqueIdentifier + ".CommandApplicationOptions";
         public static readonly string CommandArrangeIcons = PlugIn.Globals.UniqueIdentifier + ".CommandArrangeIcons";
+        public static readonly string CommandCanvasBackGround = PlugIn.Globals.UniqueIdentifier + ".CommandCanvasBackGround";
+        public static readonly string CommandCanvasTransparency = PlugIn.Globals.UniqueIdentifier + ".CommandCanvasTransparency";
         public static readonly string CommandCIP = PlugIn.Globals.UniqueIdentifier + ".CommandCIP";
         public static readonly string CommandCameraNew = PlugIn.Globals.UniqueIdentifier + ".CommandCameraNew";
         public static readonly string CommandCameraPosition = PlugIn.Globals.UniqueIdentifier + ".CommandCameraPosition";
@@ -51,6 +53,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Names
         public static readonly string CommandFileExport = PlugIn.Globals.UniqueIdentifier + ".CommandFileExport";
         public static readonly string CommandFileImport = PlugIn.Globals.UniqueIdentifier + ".CommandFileImport";
         public static readonly string CommandFileNew = PlugIn.Globals.UniqueIdentifier + ".CommandFileNew";
+        public static readonly string CommandFileOpen = PlugIn.Globals.UniqueIdentifier + ".CommandFileOpen";
         public static readonly string CommandFileSave = PlugIn.Globals.UniqueIdentifier + ".CommandFileSave";
         public static readonly string CommandFileSaveAs = PlugIn.Globals.UniqueIdentifier + ".CommandFileSaveAs";
         public static readonly string CommandFilterProperties = PlugIn.Globals.UniqueIdentifier + ".CommandFilterProperties";
@@ -85,6 +88,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Names
         public static readonly string CommandOrientTop = PlugIn.Globals.UniqueIdentifier + ".CommandOrientTop";
         public static readonly string CommandOrientWest = PlugIn.Globals.UniqueIdentifier + ".CommandOrientWest";
         public static readonly string CommandPaste = PlugIn.Globals.UniqueIdentifier + ".CommandPaste";
+        public static readonly string CommandPlaceCanvas = PlugIn.Globals.UniqueIdentifier + ".CommandPlaceCanvas";
         public static readonly string CommandPreviousWindow = PlugIn.Globals.UniqueIdentifier + ".CommandPreviousWindow";
         public static readonly string CommandPrint = PlugIn.Globals.UniqueIdentifier + ".CommandPrint";
         public static readonly string CommandPrintPreview = PlugIn.Globals.UniqueIdentifier + ".CommandPrintPreview";
@@ -120,6 +124,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Names
         public static readonly string CommandTileHorizontally = PlugIn.Globals.UniqueIdentifier + ".CommandTileHorizontally";
         public static readonly string CommandTileVertically = PlugIn.Globals.UniqueIdentifier + ".CommandTileVertically";
         public static readonly string CommandToolsSavePosition = PlugIn.Globals.UniqueIdentifier + ".CommandToolsSavePosition";
+        public static readonly string CommandTriad = PlugIn.Globals.UniqueIdentifier + ".CommandTriad";
         public static readonly string CommandTutorials = PlugIn.Globals.UniqueIdentifier + ".CommandTutorials";
         public static readonly string CommandUndo = PlugIn.Globals.UniqueIdentifier + ".CommandUndo";
         public static readonly string CommandUpdateCanvas = PlugIn.Globals.UniqueIdentifier + ".CommandUpdateCanvas";

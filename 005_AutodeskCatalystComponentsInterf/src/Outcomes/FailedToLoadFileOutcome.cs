@@ -11,5 +11,14 @@ namespace Autodesk.Catalyst.Components.Interfaces.Outcomes
 			: base(Resource.FailedToLoadFileErrorText, OutcomeSeverity.Error)
 		{
 		}
+
+		/// <summary>
+		/// Names the file that failed to load.
+		/// </summary>
+		public FailedToLoadFileOutcome(string fileName)
+			: base(string.Empty, OutcomeSeverity.Error)
+		{
+			Description = string.Format(Resource.FailedToLoadNamedFileErrorText, fileName);
+		}
 	}
 }

@@ -349,6 +349,15 @@ namespace Autodesk.Catalyst.Components.Interfaces.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The file {0} failed to load.
+        /// </summary>
+        internal static string FailedToLoadNamedFileErrorText {
+            get {
+                return ResourceManager.GetString("FailedToLoadNamedFileErrorText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Failed to publish.
         /// </summary>
         internal static string FailedToPublishErrorText {

@@ -495,7 +495,15 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             Scene scene = Scene;
             if (scene == null)
                 return;
-            Bounds bounds = scene.ComputeBounds(true, true);
+            Fit(scene.ComputeBounds(true, true));
+        }
+
+        /// <summary>
+        /// Shows the bounds: the target moves to their centre and the view becomes large enough
+        /// to show their sphere.
+        /// </summary>
+        public void Fit(Bounds bounds)
+        {
             if (bounds == null || bounds.IsEmpty)
                 return;
             double radius = bounds.Radius;

@@ -36,4 +36,34 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             get { return null; }
         }
     }
+
+    /// <summary>
+    /// The group that places a viewport and its outline in the scene; the scene keeps the group
+    /// node as its graphics.
+    /// </summary>
+    public class ViewportGroup : StorageObject, IDisplayNode
+    {
+        private IStorageObject mGraphicsCache;
+
+        public ViewportGroup(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+
+        public ViewportGroup(IStorageProvider provider)
+            : base(provider)
+        {
+        }
+
+        public IStorageObject GraphicsCache
+        {
+            get { return mGraphicsCache; }
+            set { mGraphicsCache = value; }
+        }
+
+        public IDisplayNodeGraphicsFactory GraphicsFactory
+        {
+            get { return null; }
+        }
+    }
 }

@@ -25,7 +25,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
             ComponentDefinition compDef = modelSheet3D.Model.ComponentDefinition;
 
             // create image object and add to image db
-            ResourceImage resImage = doc.Resources.AddImage(bitmap);
+            ResourceImage resImage = modelDoc.Resources.AddImage(bitmap);
             Autodesk.Catalyst.Components.Model.Objects.Image imageObj = new Autodesk.Catalyst.Components.Model.Objects.Image(compDef, resImage);
             imageObj.IsScaled = !bTemporary;
             if (bTemporary)

@@ -216,6 +216,23 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         }
     }
 
+    /// <summary>
+    /// A group the renderer may draw as one image of its children (an imposter) while they
+    /// stay still; it holds them as any group does.
+    /// </summary>
+    public class ImposterGroup : Group
+    {
+        public ImposterGroup(IStorageProvider provider)
+            : base(provider)
+        {
+        }
+
+        public ImposterGroup(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+    }
+
     public class Instance : Node
     {
         private DisplayGeometry mGeometry;

@@ -226,10 +226,10 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         }
 
         /// <summary>
-        /// The bounds of the given tree nodes (all of the scene when none), in a frame whose third
-        /// axis is the direction; added to the given bounds when there are some.
+        /// The bounds of the given tree nodes (all of the scene when none), in the frame of the
+        /// three directions; added to the given bounds when there are some.
         /// </summary>
-        public Bounds ComputeOrientedBounds(Vector3d direction, bool visibleOnly, bool includeOverlays, Bounds bounds, List<TreeNode> nodes, bool useTransforms, bool fast)
+        public Bounds ComputeOrientedBounds(Vector3d[] directions, bool visibleOnly, bool includeOverlays, Bounds bounds, List<TreeNode> nodes, bool useTransforms, bool fast)
         {
             Bounds result = bounds == null ? new Bounds(_StorageProvider) : new Bounds(bounds);
             if (nodes == null || nodes.Count == 0)
@@ -243,9 +243,7 @@ namespace Autodesk.Catalyst.Components.Display.Scene
                     result.Add(node.WorldBounds);
                 }
             }
-            Vector3d z = direction.normal();
-            Vector3d x = z.crossProduct(z.isParallelTo(Vector3d.kAxisZ) ? Vector3d.kAxisX : Vector3d.kAxisZ).normal();
-            result.SetDirections(x, z.crossProduct(x).normal(), z);
+            result.SetDirections(directions[0].normal(), directions[1].normal(), directions[2].normal());
             return result;
         }
 
@@ -262,7 +260,7 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         /// <summary>
         /// The world point of a point given in the space of the last node of the path.
         /// </summary>
-        public Point3d TransformViewportPointToWorld(object[] path, Point3d point)
+        public static Point3d TransformViewportPointToWorld(object[] path, Point3d point)
         {
             Matrix3d toWorld = Matrix3d.Identity;
             if (path != null)

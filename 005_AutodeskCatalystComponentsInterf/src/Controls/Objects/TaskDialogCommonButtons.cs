@@ -15,6 +15,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Controls.Objects
 		/// </summary>
 		None	= 0x00000000,
 		Ok		= 0x00000001,
+		OK		= Ok,
 		Yes		= 0x00000002,
 		No		= 0x00000004,
 		Cancel	= 0x00000008,

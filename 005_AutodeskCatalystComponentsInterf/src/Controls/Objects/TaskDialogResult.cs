@@ -10,6 +10,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Controls.Objects
 		/// </summary>
 		None		= 0,
 		Ok			= 1,
+		OK			= Ok,
 		Cancel		= 2,
 		Abort		= 3,
 		Retry		= 4,
