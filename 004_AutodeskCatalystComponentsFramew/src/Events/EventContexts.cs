@@ -268,10 +268,10 @@ namespace Autodesk.Catalyst.Components.Framework.Events
     public class ActionEventContext : EventContext
     {
         private SnapshotSequenceEntry mSnapshotSequenceEntry;
-        private Action mInitialAction;
-        private Action mFinalAction;
+        private Autodesk.Catalyst.Components.Interfaces.Actions.Action mInitialAction;
+        private Autodesk.Catalyst.Components.Interfaces.Actions.Action mFinalAction;
 
-        public ActionEventContext(Document document, object sender, SnapshotSequenceEntry entry, Action initialAction, Action finalAction, EventContextTiming timing)
+        public ActionEventContext(Document document, object sender, SnapshotSequenceEntry entry, Autodesk.Catalyst.Components.Interfaces.Actions.Action initialAction, Autodesk.Catalyst.Components.Interfaces.Actions.Action finalAction, EventContextTiming timing)
             : base(document.Application, sender, timing, document)
         {
             mSnapshotSequenceEntry = entry;
@@ -284,12 +284,12 @@ namespace Autodesk.Catalyst.Components.Framework.Events
             get { return mSnapshotSequenceEntry; }
         }
 
-        public Action InitialAction
+        public Autodesk.Catalyst.Components.Interfaces.Actions.Action InitialAction
         {
             get { return mInitialAction; }
         }
 
-        public Action FinalAction
+        public Autodesk.Catalyst.Components.Interfaces.Actions.Action FinalAction
         {
             get { return mFinalAction; }
         }

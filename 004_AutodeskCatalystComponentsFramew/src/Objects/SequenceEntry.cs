@@ -165,11 +165,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
-        /// Whether the storyboard is this one or nested in it.
+        /// Whether the storyboard entry is this one or nested in it.
         /// </summary>
-        public bool ContainStoryboard(Storyboard storyboard)
+        public bool ContainStoryboard(StoryboardSequenceEntry storyboard)
         {
-            if (Storyboard == storyboard)
+            if (this == storyboard)
             {
                 return true;
             }
@@ -299,13 +299,13 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
-        /// Moves an action of this entry to another place in its list.
+        /// Moves an action of this entry to the end of another entry's actions.
         /// </summary>
-        public void MoveActionTo(Autodesk.Catalyst.Components.Interfaces.Actions.Action action, int index)
+        public void MoveActionTo(SnapshotSequenceEntry target, Autodesk.Catalyst.Components.Interfaces.Actions.Action action)
         {
-            if (mActions.Remove(action))
+            if (target != this && mActions.Remove(action))
             {
-                mActions.Insert(System.Math.Max(0, System.Math.Min(index, mActions.Count)), action);
+                target.mActions.Add(action);
             }
         }
 

@@ -151,6 +151,62 @@ namespace Autodesk.Catalyst.Components.Framework.Transactions
     }
 
     /// <summary>
+    /// Changes to a snapshot entry of a sequence: whether it shows, and its title. Make it before
+    /// the changes and commit it after them.
+    /// </summary>
+    public class TransactionForSnapshotSequenceEntry : Transaction
+    {
+        private SnapshotSequenceEntry mEntry;
+        private bool mInitialVisible;
+        private string mInitialTitle;
+        private bool mFinalVisible;
+        private string mFinalTitle;
+
+        public TransactionForSnapshotSequenceEntry(TransactionManager transactionManager, SnapshotSequenceEntry snapshotSequenceEntry)
+            : base(transactionManager, snapshotSequenceEntry.Document)
+        {
+            mEntry = snapshotSequenceEntry;
+            mInitialVisible = snapshotSequenceEntry.Visible;
+            mInitialTitle = snapshotSequenceEntry.Title;
+        }
+
+        public override void Undo()
+        {
+            mEntry.Title = mInitialTitle;
+            mEntry.Visible = mInitialVisible;
+        }
+
+        public override void UndoForDiscard()
+        {
+            Undo();
+        }
+
+        public override void Redo()
+        {
+            mEntry.Title = mFinalTitle;
+            mEntry.Visible = mFinalVisible;
+        }
+
+        public override uint Size
+        {
+            get { return 0; }
+        }
+
+        public override void Commit()
+        {
+            mFinalVisible = mEntry.Visible;
+            mFinalTitle = mEntry.Title;
+            TransactionManager.CommitTransaction(this);
+        }
+
+        public override void Abort()
+        {
+            Undo();
+            TransactionManager.AbortTransaction(this);
+        }
+    }
+
+    /// <summary>
     /// A snapshot entry and the transition after it, added to a sequence together: undo takes
     /// them out, redo puts them back where they were. Make it after adding them.
     /// </summary>

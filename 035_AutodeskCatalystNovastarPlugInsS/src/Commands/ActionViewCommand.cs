@@ -4,6 +4,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Commands
 
     using Autodesk.Catalyst.Components.Controls.Objects;
     using Autodesk.Catalyst.Components.Framework.Objects;
+    using PlugIn = Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn;
     using CommandNames = Autodesk.Catalyst.Components.Interfaces.Names.Commands;
     using Novastar.PlugIns.StoryboardEditor.HUDs;
     using Novastar.PlugIns.StoryboardEditor.PlugIn;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Transactions;
-using Autodesk.Catalyst.Components.Model.CommandBaseClasses;
 using Autodesk.Catalyst.Novastar.Components.Documents;
 using Autodesk.Catalyst.Novastar.Components.Documents.Transactions;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot.SnapshotDetail;
@@ -63,7 +62,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Commands
 				Point cursorPosition = Cursor.Position;
 				Point cursorPointInMDIChild = this.IllustrationDocument.DefaultWindow.MDIChild.PointToClientWindow(cursorPosition);
 				Point occupyPnt = Point.Empty;
-				storyboardEditor.Occupies(cursorPointInMDIChild, ref occupyPnt);
+				storyboardEditor.Occupies(cursorPointInMDIChild, out occupyPnt);
 				// The hit test uses the point filled in by Occupies, not the raw client point.
 				HeadsUpDisplayItem hitItem = storyboardEditor.GetHitItem(occupyPnt);
 

@@ -80,7 +80,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Commands
             Point pt = Point.Empty;
             // The return value of Occupies is ignored; GetHitItem uses whatever pt holds after the
             // call.
-            sbEditor.Occupies(clientPoint, ref pt);
+            sbEditor.Occupies(clientPoint, out pt);
             Autodesk.Catalyst.Components.Framework.Objects.HeadsUpDisplayItem clickedItem = sbEditor.GetHitItem(pt);
 
             if (clickedItem == null)

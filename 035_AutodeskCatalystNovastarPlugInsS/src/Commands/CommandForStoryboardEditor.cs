@@ -1,17 +1,11 @@
 using Autodesk.Catalyst.Components.Core;
-using Autodesk.Catalyst.Components.Framework.Fields.DataTransfer;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Objects.DefaultNotification;
-using Autodesk.Catalyst.Components.Framework.Objects.Settings;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Novastar.Components.Documents.Data;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn;
-using Autodesk.Catalyst.Components.Interfaces.Models;
 using Autodesk.Catalyst.Novastar.Components.Documents;
-using Autodesk.Catalyst.Components.Framework.Attributes;
 using Autodesk.Catalyst.Components.Framework.Settings;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Commands

@@ -1,14 +1,10 @@
-using Autodesk.Catalyst.Components.Framework.Interfaces;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Transactions;
 using Autodesk.Catalyst.Components.Framework.Utilities;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Interfaces.UIComponents;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
-using Autodesk.Catalyst.Components.OverlayControls.Layouts;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Annotations.Objects;
-using Autodesk.Catalyst.Components.Display.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Transactions;
 using Document = Autodesk.Catalyst.Components.Framework.Objects.Document;
 

@@ -1,11 +1,6 @@
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Framework.Commands;
 using Autodesk.Catalyst.Components.Framework.Contexts;
-using Autodesk.Catalyst.Components.Framework.Exceptions;
-using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Events;
-using Autodesk.Catalyst.Components.Framework.Actions;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Novastar.PlugIns.Ribbon.TabAndPanel;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager;

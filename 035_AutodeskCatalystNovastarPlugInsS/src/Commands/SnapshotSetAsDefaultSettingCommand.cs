@@ -1,7 +1,6 @@
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Framework.Settings;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Models;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 

@@ -9,6 +9,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Commands
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Framework.Events;
     using Autodesk.Catalyst.Components.Framework.Objects;
+    using PlugIn = Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn;
     using Autodesk.Catalyst.Components.Interfaces.Traits;
     using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties;
 

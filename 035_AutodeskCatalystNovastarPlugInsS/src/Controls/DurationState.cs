@@ -7,9 +7,7 @@ using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents;
 using Autodesk.Catalyst.Components.Controls;
 using Autodesk.Catalyst.Components.Annotations;
-using Autodesk.Catalyst.UI.Common;
 
-using Autodesk.Catalyst.Novastar.Components.Objects.StoryboardObjects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions;
 
 

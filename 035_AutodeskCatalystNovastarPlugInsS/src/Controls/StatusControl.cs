@@ -7,7 +7,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls
     using Autodesk.Catalyst.Components.Display.Geometry;
     using Autodesk.Catalyst.Components.Framework.Events;
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Interfaces.Framework.Objects;
     using Autodesk.Catalyst.Components.Interfaces.Storage;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Components.OverlayControls.Controls;

@@ -16,6 +16,11 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.HUDs
     /// </summary>
     public class StoryboardEditor : Autodesk.Catalyst.Components.OverlayControls.Windows.Window
     {
+        /// <summary>
+        /// The name of the document's selection set that holds the selected sequence entries.
+        /// </summary>
+        public const string STORYBOARD_SELECTION_SET_NAME = "Catalyst-SelectionSet-Storyboard";
+
         private Frame mFrame;
         private bool mbIsShowing;
         private StoryboardViewFactory mStoryboardViewFactory;

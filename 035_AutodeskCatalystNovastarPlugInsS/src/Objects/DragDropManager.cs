@@ -96,7 +96,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
             Point location = Point.Empty;
             // Occupies converts the window client point into HUD coordinates and returns them
             // through location. Hit tests need that form.
-            activeHeadsUpDisplay.Occupies(client, ref location);
+            activeHeadsUpDisplay.Occupies(client, out location);
             SequenceEntryControl sequenceControl = this.HitTestSequenceControl(activeHeadsUpDisplay, location);
             // Needs both a sequence control under the cursor and the view's approval for this
             // selection.
@@ -322,7 +322,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
             {
                 Point client = this.mApplication.ActiveDocument.MDIChild.PointToClientWindow(cursorPosition);
                 Point location = Point.Empty;
-                storyboardEditor.Occupies(client, ref location);
+                storyboardEditor.Occupies(client, out location);
                 // dropPosition is passed by ref, so the view can still refine it. Drop uses this
                 // final value.
                 storyboardEditor.ActiveView.OnDragOver(client, location, control, dragdropEffects, ref dropPosition);
@@ -345,7 +345,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
                 }
             }
             Point location = Point.Empty;
-            storyboardEditor.Occupies(client, ref location);
+            storyboardEditor.Occupies(client, out location);
             HeadsUpDisplayItem hitItem = storyboardEditor.GetHitItem(location);
             IllustrationDocument illustrationDocument = this.mApplication.ActiveDocument as IllustrationDocument;
             bool sequenceField = false;

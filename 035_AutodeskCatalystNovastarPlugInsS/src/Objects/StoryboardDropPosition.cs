@@ -8,14 +8,12 @@ using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Controls;
 using Autodesk.Catalyst.Components.Annotations;
 
-using Autodesk.Catalyst.UI.Common;
 
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager;
 using Autodesk.Catalyst.Novastar.Components.Documents;
 
-using Autodesk.Catalyst.Novastar.Components.Objects.StoryboardObjects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects

@@ -4,9 +4,7 @@ using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects;
-using Autodesk.Catalyst.UI.Common;
 
-using Autodesk.Catalyst.Novastar.Components.Objects.StoryboardObjects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager

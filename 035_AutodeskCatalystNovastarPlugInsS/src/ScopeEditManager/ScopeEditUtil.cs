@@ -14,7 +14,6 @@ using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Contexts;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using DrawingImaging = System.Drawing.Imaging;
 using Autodesk.Catalyst.Components.Display.Attributes;
-using Autodesk.Catalyst.Components.Core.Objects;
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager
 {
     /// <summary>

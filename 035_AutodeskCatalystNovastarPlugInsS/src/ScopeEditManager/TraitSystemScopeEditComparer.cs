@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Autodesk.Catalyst.Components.Interfaces.Documents;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Documents;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
-using Autodesk.Catalyst.Components.Framework.Objects.TraitSystemScopeEditing;
 using Autodesk.Catalyst.Components.Framework.Traits;
 using Autodesk.Catalyst.Components.Model.Objects;
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager

@@ -9,9 +9,8 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Actions;
-using Autodesk.Catalyst.Components.Interfaces.Actions.Factories;
+using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
-using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls;
@@ -22,22 +21,13 @@ using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Components.Display.Attributes;
 
 using CCFrameworkEvents = Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Core.Singletons;
-using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Messages;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard.StoryboardAction;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Transition;
-using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot.EditActionSnapshotEntryCommand;
-using Autodesk.Catalyst.UI.Common.Modeless;
 using AE=Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Transactions;
 using Autodesk.Catalyst.Novastar.Components.Dimensions;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
-using Autodesk.Catalyst.Novastar.Components.Display.Attributes;
-using Autodesk.Catalyst.Novastar.UI.Commands.Content.Sequence.Participant.Orientation.Rotation;
-using Autodesk.Catalyst.UI.Common.States;
-using Autodesk.Catalyst.Novastar.UI.Commands.Content.Sequence;
-using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Factories;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Views
 {
@@ -850,7 +840,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Views
                 return;
             }
 
-            PathedObject roundPath = context.Selection.PathedObject.EnsurePathForModel();
+            PathedObject roundPath = PathedObjectUtility.EnsurePathForModel(context.Selection.PathedObject);
 
             // Only selections that resolve to a ComponentInstance in the model affect action
             // selection.
@@ -1152,7 +1142,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Views
                 return;
             }
 
-            PathedObject path = context.Selection.PathedObject.EnsurePathForModel();
+            PathedObject path = PathedObjectUtility.EnsurePathForModel(context.Selection.PathedObject);
 
             /// If path is null, so select this path is not for a ComponentInstance.
             /// Then the snapshot action highlight state will not changed.
@@ -1193,7 +1183,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Views
                 return;
             }
 
-            PathedObject path = context.Selection.PathedObject.EnsurePathForModel();
+            PathedObject path = PathedObjectUtility.EnsurePathForModel(context.Selection.PathedObject);
 
             /// If path is null, so select this path is not for a ComponentInstance.
             /// Then the snapshot action highlight state will not changed.
@@ -1227,7 +1217,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Views
                 return;
             }
 
-            PathedObject path = context.Selection.PathedObject.EnsurePathForModel();
+            PathedObject path = PathedObjectUtility.EnsurePathForModel(context.Selection.PathedObject);
 
             /// If path is null, so select this path is not for a ComponentInstance.
             /// Then the snapshot action highlight state will not changed.

@@ -9,18 +9,14 @@ using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Service;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot.SnapshotThumbnail;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard.StoryboardThumbnail;
-using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard.StoryboardTimeline;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.HUDs;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager;
-using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Views.StoryboardThumbnail;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
-using Autodesk.Catalyst.Novastar.Components.Documents.Sheet;
 using Autodesk.Catalyst.Components.Framework.Transactions;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Views

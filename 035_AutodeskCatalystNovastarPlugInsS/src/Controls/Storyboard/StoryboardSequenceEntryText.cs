@@ -8,11 +8,12 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Transactions;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Display.Geometry.Text;
+using static Autodesk.Catalyst.Components.Display.Geometry.Text;
 using StoryboardEditor = Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard
 {
+    using Components = Autodesk.Catalyst.Components;
 	/// <summary>
 	/// The text showing within in-place edit control.
 	/// It handles the text change event and does the transaction for each selected entry

@@ -7,6 +7,7 @@ using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn;
 using Autodesk.Catalyst.Components.Core.Utility;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Interfaces.Actions;
+using Action = Autodesk.Catalyst.Components.Interfaces.Actions.Action;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Display.Attributes;
@@ -81,7 +82,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot.
 
             // Both icons use the attribute on top of the context's stack, so attributes pushed by
             // enclosing controls apply to them too.
-            Attributes.Attributes attrs = drawContext.PeekAttribute;
+            Autodesk.Catalyst.Components.Display.Attributes.Attributes attrs = drawContext.PeekAttribute;
 
             // Icons are inset SPACING (4) from the top-left and placed side by side at bitmap
             // size, without scaling. For example, with a 16-wide action icon, the owner icon

@@ -10,13 +10,13 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn;
-using Autodesk.Catalyst.Components.OverlayControls.ControlFactories;
 using Autodesk.Catalyst.Components.Core.Localization;
-using Autodesk.Catalyst.Novastar.Components.Presenters;
-using Autodesk.Catalyst.Novastar.Components.Enumerators;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot.SnapShotAction
 {
+    using Components = Autodesk.Catalyst.Components;
+    using Interfaces = Autodesk.Catalyst.Components.Interfaces;
+    using Display = Autodesk.Catalyst.Components.Display;
     /// <summary>
     /// Card for one snapshot sequence entry. It stacks an optional timing row (status, duration
     /// text, duration control), the actions container and the name, with an active marker and a

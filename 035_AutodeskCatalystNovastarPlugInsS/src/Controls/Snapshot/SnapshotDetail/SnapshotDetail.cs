@@ -7,6 +7,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot.
     using Autodesk.Catalyst.Components.Framework.Contexts;
     using Autodesk.Catalyst.Components.Framework.Events;
     using Autodesk.Catalyst.Components.Framework.Objects;
+    using PlugIn = Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn;
     using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Components.OverlayControls.Controls;

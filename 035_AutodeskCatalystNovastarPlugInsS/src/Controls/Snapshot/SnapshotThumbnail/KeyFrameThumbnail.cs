@@ -1,5 +1,4 @@
 using System.Drawing;
-using Autodesk.Catalyst.Components.Core.Imaging.Objects;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Storage;

@@ -6,34 +6,19 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Geometry;
-using Autodesk.Catalyst.Components.Display.Geometry.Animations;
-using Autodesk.Catalyst.Components.Display.Geometry.Animations.States;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.OverlayControls.Objects.Fonts;
-using Autodesk.Catalyst.Components.OverlayControls.Style;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
-using Autodesk.Catalyst.Components.OverlayControls.Animations.States;
-using Autodesk.Catalyst.Components.OverlayControls.Objects;
-using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Adorners;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Commands;
-using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard.Renamers;
 using Autodesk.Catalyst.Components.Model;
-using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.MiscObject;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard;
-using Autodesk.Catalyst.Novastar.UI.Commands.Extensions;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Core.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Storage.Objects;
 using Color = System.Drawing.Color;
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot.SnapshotThumbnail;
-using Autodesk.Catalyst.Novastar.Components.Documents.Views;
-using Autodesk.Catalyst.Novastar.Components.Documents.Viewpoints;
-using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.WhatIf;
 
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot.SnapshotThumbnail

@@ -1,8 +1,6 @@
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Components.Model;
-using Autodesk.Catalyst.Components.OverlayControls.Layouts;
-using Autodesk.Catalyst.Components.OverlayControls.Primitives;
 using Autodesk.Catalyst.Components.Model.Objects;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard.StoryboardAction

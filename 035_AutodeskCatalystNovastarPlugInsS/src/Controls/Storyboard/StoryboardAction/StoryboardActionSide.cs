@@ -6,7 +6,6 @@ using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Framework.Events;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Display;
-using Autodesk.Catalyst.Components.Display.Randomizers;
 using Autodesk.Catalyst.Components.Model.Objects;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard.StoryboardAction

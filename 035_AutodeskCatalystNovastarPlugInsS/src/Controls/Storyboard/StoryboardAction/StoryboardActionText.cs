@@ -1,17 +1,13 @@
 using System;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core;
-using Autodesk.Catalyst.Components.Display.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Components.OverlayControls.Events;
-using Autodesk.Catalyst.Components.OverlayControls.Layouts;
 using Autodesk.Catalyst.Novastar.Components.Documents;
-using Autodesk.Catalyst.Novastar.Components.Documents.Interfaces;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
-using Autodesk.Catalyst.Novastar.UI.Commands;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Transactions;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard.StoryboardAction

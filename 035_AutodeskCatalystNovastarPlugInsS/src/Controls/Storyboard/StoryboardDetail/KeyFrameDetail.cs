@@ -1,14 +1,10 @@
-using Autodesk.Catalyst.Components.Display.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Model.Utilities;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
-using Autodesk.Catalyst.Components.OverlayControls.Layout;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn;
-using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.UndoRedoable;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard.StoryboardDetail
 {

@@ -8,7 +8,7 @@ using Autodesk.Catalyst.Components.Core.Localization;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Display.Attributes;
-using Autodesk.Catalyst.Components.Display.Geometry.Text;
+using static Autodesk.Catalyst.Components.Display.Geometry.Text;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot.SnapshotDetail;
@@ -16,6 +16,7 @@ using StoryboardEditor = Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard.StoryboardDetail
 {
+    using Components = Autodesk.Catalyst.Components;
 	/// <summary>
 	/// Detail tile for one storyboard entry. It combines the left, image and right background
 	/// pieces with the status, name, duration field and keyframe marker, and lays them out again on

@@ -2,22 +2,9 @@ using Autodesk.Catalyst.Components.Model;
 
 using Autodesk.Catalyst.Components.Controls;
 using Autodesk.Catalyst.Components.Framework;
-using Autodesk.Catalyst.Components.Framework.CanvasStatic;
-using Autodesk.Catalyst.Components.Framework.Collections;
-using Autodesk.Catalyst.Components.Framework.Controller;
-using Autodesk.Catalyst.Components.Framework.EventHandling;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Resources;
 using Autodesk.Catalyst.Components.Framework.Transactions;
-using Autodesk.Catalyst.Components.Framework.Utility;
-using Autodesk.Catalyst.Components.Framework.Utility.Highlighting;
 using Autodesk.Catalyst.Novastar.Components.Documents;
-using Autodesk.Catalyst.Novastar.UI.Commands.MoveCopyPaste;
-using Autodesk.Catalyst.Novastar.UI.Commands.UISelectionCommands;
-using Autodesk.Catalyst.Components.Resources;
-using Autodesk.Catalyst.Components.Framework.Utility.Undo;
-using Autodesk.Catalyst.Components.Framework.CanvasStatic.TransientRendering;
-using Autodesk.Catalyst.Components.Framework.Interfaces;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard.StoryboardDetail
 {

@@ -3,13 +3,10 @@ using DrawingImaging = System.Drawing.Imaging;
 using System;
 using System.Windows.Forms;
 
-using Autodesk.Catalyst.Components.Core.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Geometry;
-using Autodesk.Catalyst.Components.Display.Geometry.Animations;
-using Autodesk.Catalyst.Components.Display.Geometry.Animations.States;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
@@ -17,8 +14,6 @@ using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Novastar.UI.Commands.Extensions;
-using Autodesk.Catalyst.UI.Common;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard.StoryboardThumbnail
 {

@@ -11,7 +11,6 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
-using Autodesk.Catalyst.Components.OverlayControls.Manipulators;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn;
 

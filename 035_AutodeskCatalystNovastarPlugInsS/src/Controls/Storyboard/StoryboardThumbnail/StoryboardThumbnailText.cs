@@ -1,9 +1,7 @@
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Properties;
 using Autodesk.Catalyst.Components.Framework;
-using Autodesk.Catalyst.Components.Display.ColorConverter;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboard.StoryboardThumbnail
 {

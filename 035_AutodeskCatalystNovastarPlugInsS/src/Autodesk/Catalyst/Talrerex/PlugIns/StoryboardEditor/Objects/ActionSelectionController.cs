@@ -5,10 +5,12 @@ using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Display.Scene.Resolve;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Actions;
-using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
+using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
+using Action = Autodesk.Catalyst.Components.Interfaces.Actions.Action;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Model.Objects;
 
-namespace Autodesk.Catalyst.Talrerex.PlugIns.StoryboardEditor.Objects
+namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
 {
     /// <summary>
     /// 当通过Storyboard选中一个Action时（可能通过范围来选择）：

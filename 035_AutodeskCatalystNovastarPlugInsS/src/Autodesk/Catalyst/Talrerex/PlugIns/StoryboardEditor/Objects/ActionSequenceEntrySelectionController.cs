@@ -1,7 +1,7 @@
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 
-namespace Autodesk.Catalyst.Talrerex.PlugIns.StoryboardEditor.Objects
+namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
 {
     class ActionSequenceEntrySelectionController : SequenceEntrySelectionController
     {

@@ -2,7 +2,7 @@ using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 
-namespace Autodesk.Catalyst.Talrerex.PlugIns.StoryboardEditor.Objects
+namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
 {
     /// <summary>
     /// Adds the storyboard drop position to the base drag-and-drop context.
