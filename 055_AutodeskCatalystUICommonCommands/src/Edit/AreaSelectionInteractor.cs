@@ -1,41 +1,18 @@
 using System.Drawing.Drawing2D;
-using Autodesk.Catalyst.Components.Framework.Commands;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Framework.Environments;
-using Autodesk.Catalyst.Components.Framework.Filtering;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Properties;
-using Autodesk.Catalyst.Components.Framework.Queries;
-using Autodesk.Catalyst.Components.Framework.Tags;
-using Autodesk.Catalyst.Components.Framework.Utility;
-using Autodesk.Catalyst.Components.Framework.Types;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Interfaces.Framework.Selections;
-using Autodesk.Catalyst.Components.Interfaces.Positioning;
-using Autodesk.Catalyst.Components.Model.Commands;
-using Autodesk.Catalyst.Components.Model.Documents;
-using Autodesk.Catalyst.Components.Model.Definitions;
-using Autodesk.Catalyst.Components.Model.FilterSet;
-using Autodesk.Catalyst.Components.Model.Hidden;
-using Autodesk.Catalyst.Components.Model.Hierarchies;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Properties;
-using Autodesk.Catalyst.Components.Model.Queries;
 using Autodesk.Catalyst.Components.Model.Selections;
-using Autodesk.Catalyst.Components.Model.Support;
-using Autodesk.Catalyst.Components.Model.Tags;
-using Autodesk.Catalyst.Components.Model.Types;
 using Autodesk.Catalyst.Components.Body.Objects;
-using Autodesk.Catalyst.Components.Positioning.Positions;
-using Autodesk.Catalyst.Components.Support;
 using Autodesk.Catalyst.Components.Dimensions.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
-using Autodesk.Catalyst.UI.Common.Support;
 using Autodesk.Catalyst.UI.Common.Properties;
-using Autodesk.Catalyst.UI.Common.Windows;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.Edit
 {
@@ -90,6 +67,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Edit
             selectionEvents.OnSelectionEventSelectAreaEnd += new SelectAreaEventContextHandler( selectionEvents_OnSelectionEventSelectAreaEnd );
             selectionEvents.OnSelectionEventSelectAreaMove += new SelectAreaEventContextHandler( selectionEvents_OnSelectionEventSelectAreaMove );
             selectionEvents.OnSelectionEventSelectAreaPermitted += new SelectAreaEventQueryContextHandler(selectionEvents_OnSelectionEventSelectAreaPermitted);
+            Application.EventManager.KeyboardEvents.OnKeyboardEventKeyUp += KeyboardEvents_OnKeyboardEventKeyUp;
 
         }
         /// <summary>
@@ -104,6 +82,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Edit
             selectionEvents.OnSelectionEventSelectAreaEnd -= new SelectAreaEventContextHandler( selectionEvents_OnSelectionEventSelectAreaEnd );
             selectionEvents.OnSelectionEventSelectAreaMove -= new SelectAreaEventContextHandler( selectionEvents_OnSelectionEventSelectAreaMove );
             selectionEvents.OnSelectionEventSelectAreaPermitted -= new SelectAreaEventQueryContextHandler(selectionEvents_OnSelectionEventSelectAreaPermitted);
+            Application.EventManager.KeyboardEvents.OnKeyboardEventKeyUp -= KeyboardEvents_OnKeyboardEventKeyUp;
             mMarkerForSelectArea.Hide();
         }
 
@@ -183,6 +162,14 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Edit
         /// implementation does nothing.
         /// </summary>
         protected virtual void OnSelectionEventSelectAreaEnd( SelectAreaEventContext context )
+        {
+        }
+
+        /// <summary>
+        /// A key was released while the interactor listens. The default implementation does
+        /// nothing.
+        /// </summary>
+        protected virtual void KeyboardEvents_OnKeyboardEventKeyUp( KeyboardEventContext context )
         {
         }
     }

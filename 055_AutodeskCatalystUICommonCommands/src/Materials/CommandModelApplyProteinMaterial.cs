@@ -4,12 +4,9 @@ using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
-using Autodesk.Catalyst.Components.Interfaces.Core.ProteinMaterialUI;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.ProteinMaterialUI;
-using Autodesk.Catalyst.Components.ProteinMaterialUI.Objects;
-using Autodesk.Catalyst.Components.ProteinMaterialUI.UI;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Properties;
 
@@ -124,7 +121,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials
           // Commits the preview material already shown on the objects.
           CreateTransaction(pathedObjs, oldMaterials, m_previewMaterial);
 
-          mTransaction.UserName = Resources.IDS_APPLY_PROTEIN_MATERIAL;
+          mTransaction.UserName = Properties.Resources.IDS_APPLY_PROTEIN_MATERIAL;
 
           Application.TransactionManager.StartTransaction(ModelDocument, mTransaction);
 
@@ -148,7 +145,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials
           {
             CreateTransaction(pathedObjs, oldMaterials, m_appliedMaterial);
 
-            mTransaction.UserName = Resources.IDS_APPLY_PROTEIN_MATERIAL;
+            mTransaction.UserName = Properties.Resources.IDS_APPLY_PROTEIN_MATERIAL;
 
             Application.TransactionManager.StartTransaction(ModelDocument, mTransaction);
 

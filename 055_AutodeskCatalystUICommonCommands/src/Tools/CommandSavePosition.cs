@@ -1,9 +1,9 @@
 using System;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Core.Math.Utility;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.UI.Common.Properties;
@@ -41,7 +41,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Tools
 
         public override string UniqueIdentifier
         {
-            get { return Interfaces.Names.Commands.CommandToolsSavePosition; }
+            get { return Names.Commands.CommandToolsSavePosition; }
         }
 
         protected override void OnExecute()
