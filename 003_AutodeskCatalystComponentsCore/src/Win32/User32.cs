@@ -55,8 +55,31 @@ namespace Autodesk.Catalyst.Components.Core.Win32
 		[DllImport("user32.dll")]
 		public static extern nint WindowFromPoint(Point point);
 
-		[DllImport("user32.dll")]
-		public static extern bool SetWindowPos(nint hWnd, nint hWndInsertAfter, int x, int y, int cx, int cy, uint flags);
+		/// <summary>
+		/// Places and sizes a window (flags of SWProperty). Under Mono, whose user32 has no
+		/// SetWindowPos, the window's control is placed and, with SWP_SHOWWINDOW, shown.
+		/// </summary>
+		public static bool SetWindowPos(nint hWnd, nint hWndInsertAfter, int x, int y, int cx, int cy, int flags)
+		{
+			if (Type.GetType("Mono.Runtime") == null)
+			{
+				return SetWindowPosNative(hWnd, hWndInsertAfter, x, y, cx, cy, (uint)flags);
+			}
+			System.Windows.Forms.Control control = System.Windows.Forms.Control.FromHandle((IntPtr)hWnd);
+			if (control == null)
+			{
+				return false;
+			}
+			control.SetBounds(x, y, cx, cy);
+			if ((flags & SWProperty.SWP_SHOWWINDOW) != 0)
+			{
+				control.Visible = true;
+			}
+			return true;
+		}
+
+		[DllImport("user32.dll", EntryPoint = "SetWindowPos")]
+		private static extern bool SetWindowPosNative(nint hWnd, nint hWndInsertAfter, int x, int y, int cx, int cy, uint flags);
 
 		[DllImport("user32.dll")]
 		public static extern nint GetParent(nint hWnd);
