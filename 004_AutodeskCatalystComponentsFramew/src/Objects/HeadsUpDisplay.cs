@@ -23,7 +23,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private PathedObject mActiveItemPath;
         private HeadsUpDisplayState mState = HeadsUpDisplayState.Normal;
         private Rectangle mBounds;
-        private Point mCenter;
+        protected Point mCenterPosition;
         private float mOpacity = 1.0f;
         private bool mVisible = true;
         private string mUniqueIdentifier;
@@ -121,8 +121,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// </summary>
         public virtual Point Center
         {
-            get { return mCenter; }
-            set { mCenter = value; }
+            get { return mCenterPosition; }
+            set { mCenterPosition = value; }
         }
 
         /// <summary>
