@@ -1,4 +1,4 @@
-using Autodesk.Catalyst.Components.IO;
+using Autodesk.Catalyst.UI.Controls.Utility;
 
 
 namespace Autodesk.Catalyst.UI.Controls

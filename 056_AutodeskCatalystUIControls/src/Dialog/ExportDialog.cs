@@ -5,7 +5,6 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Support = Autodesk.Catalyst.UI.Controls.Support;
 using Objects = Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Interfaces.Model;
 using Autodesk.Catalyst.UI.Controls.Utility;
 namespace Autodesk.Catalyst.UI.Controls.Dialog
 {

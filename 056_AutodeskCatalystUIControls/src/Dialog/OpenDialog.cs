@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.UI.Controls.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Environments;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 namespace Autodesk.Catalyst.UI.Controls.Dialog

@@ -1,9 +1,9 @@
 using System;
 using Autodesk.Catalyst.Components.Display.PlugIn;
+using Settings = Autodesk.Catalyst.Components.Display.PlugIn.Settings;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Environments;
 
 namespace Autodesk.Catalyst.UI.Controls.Dialog
 {

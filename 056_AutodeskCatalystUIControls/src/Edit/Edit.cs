@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Interfaces.Controls.Model;
 using Autodesk.Catalyst.Components.Controls.Objects;
 
 namespace Autodesk.Catalyst.UI.Controls.Edit

@@ -2,6 +2,7 @@ using System.Diagnostics;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
 using Autodesk.Catalyst.UI.Controls.Dialog;
+using CommonDialog = Autodesk.Catalyst.UI.Controls.Dialog.CommonDialog;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.UI.Controls;
 
 namespace Autodesk.Catalyst.UI.Controls.Utility.AboutDlg

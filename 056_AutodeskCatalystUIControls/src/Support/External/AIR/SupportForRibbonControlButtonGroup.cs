@@ -49,6 +49,31 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
             {
             }
         }
+
+        /// <summary>
+        /// Like the enabled state, the rest is neither reported nor changed.
+        /// </summary>
+        public bool GetVisible(Interfaces.IControl control)
+        {
+            return false;
+        }
+
+        public void SetVisible(Interfaces.IControl control, bool bVisibled)
+        {
+        }
+
+        public string GetText(Interfaces.IControl control)
+        {
+            return string.Empty;
+        }
+
+        public void SetText(Interfaces.IControl control, string text)
+        {
+        }
+
+        public void SetIcon(Interfaces.IControl control, System.Drawing.Icon icon)
+        {
+        }
         #endregion
     }
 }

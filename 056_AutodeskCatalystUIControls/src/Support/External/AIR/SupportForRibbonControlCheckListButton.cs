@@ -230,6 +230,16 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
 
         #region Support Implementation
 
+        public int GetCurrentIndex(IRibbonControlListButton list)
+        {
+            return SupportForRibbon.GetCurrentIndex(list);
+        }
+
+        public void SetCurrentValue(IRibbonControlListButton list, int index)
+        {
+            SupportForRibbon.SetCurrentIndex(list, index);
+        }
+
 
         /// <summary>
         /// Gets the flag indicating the default status

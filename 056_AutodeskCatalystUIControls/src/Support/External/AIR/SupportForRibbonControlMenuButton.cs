@@ -95,7 +95,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
 
             //work with the items within the list
 
-            foreach (RibbonControl childItem in logicalButton.Items)
+            foreach (Catalyst.Components.Controls.Objects.RibbonControl childItem in logicalButton.Items)
             {
                 // Only separators and menu items become children, and any other kind of logical
                 // child is skipped. Menu items go through the shared menu item support, which also
@@ -253,6 +253,16 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
         #endregion
 
 		#region ISupportForRibbonControlListButton Members
+
+        public int GetCurrentIndex(IRibbonControlListButton list)
+        {
+            return SupportForRibbon.GetCurrentIndex(list);
+        }
+
+        public void SetCurrentValue(IRibbonControlListButton list, int index)
+        {
+            SupportForRibbon.SetCurrentIndex(list, index);
+        }
 
         /// <summary>
         /// Nothing happens unless control is a RibbonControlMenuButton. Each of its actual buttons

@@ -4,7 +4,6 @@ using Autodesk.Windows;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using System.Windows.Input;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Support;
-using Autodesk.Catalyst.Components.Core.Events;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 using System.Windows.Media;
 using System.Drawing;
@@ -214,7 +213,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
             if (logicalMenuItem.Items != null)
             {
                 //work with the items within the list
-                foreach (RibbonControl childItem in logicalMenuItem.Items)
+                foreach (Catalyst.Components.Controls.Objects.RibbonControl childItem in logicalMenuItem.Items)
                 {
                     if (childItem is RibbonControlSeperator)
                     {

@@ -3,28 +3,14 @@ using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Windows;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Support;
-using Autodesk.Catalyst.Components.Interfaces.Sound;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using System.Drawing;
-using Autodesk.Catalyst.Commands;
 using Autodesk.Catalyst.Components.Controls;
-using Autodesk.Catalyst.Utility;
 using Autodesk.Catalyst.Components.Controls.Events;
-using Autodesk.Catalyst.UI.Dialog;
-using Autodesk.Catalyst.AddIn;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Display;
 using System.Windows;
-using Autodesk.Catalyst.Components.Core.Path;
-using Autodesk.Catalyst.Application;
-using Autodesk.Catalyst.Support;
-using Autodesk.Catalyst.Components.Core.Config;
-using Autodesk.Catalyst.Components.Core.Diagnostics;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Controls;
-using Autodesk.Catalyst.Components.Core.IO;
-using Autodesk.Windows.Extensions.Controls.Controls;
-using Autodesk.Catalyst.Components.Core.Exceptions;
 
 
 namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
@@ -250,6 +236,11 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
         /// <summary>
         /// A negative index or an empty set leaves the selection unchanged.
         /// </summary>
+        public int GetCurrentIndex(IRibbonControlListButton list)
+        {
+            return SupportForRibbon.GetCurrentIndex(list);
+        }
+
         public void SetCurrentValue(IRibbonControlListButton list, int index)
         {
             if (index < 0)

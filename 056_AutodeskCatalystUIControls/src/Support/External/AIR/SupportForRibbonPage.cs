@@ -1,7 +1,6 @@
 using System.Drawing;
 using Autodesk.Catalyst.Components.Controls;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Controls.Support;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Support;
 using Autodesk.Windows;

@@ -55,7 +55,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
 		/// Create a Drawing/native ribbon-control from a specified Logical/native one. Also
 		/// creates and links all the objects that make up the Logical model as well.
 		/// </summary>
-		internal void CreateActualFromLogical(RibbonControl ribbon, RibbonPageCategory logicalCategory)
+		internal void CreateActualFromLogical(Autodesk.Windows.RibbonControl ribbon, RibbonPageCategory logicalCategory)
 		{
 			// Fetched once and reused for every page in the category.
 			SupportForRibbonPage supportForRibbonPage = SupportForRibbon.Support.RawSupportForRibbonPage;

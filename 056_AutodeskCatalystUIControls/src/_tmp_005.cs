@@ -1,0 +1,28 @@
+// TEMPORARY until 005 lands these (requested in /work/coord/requests/005.md); delete then.
+namespace Autodesk.Catalyst.Components.Interfaces.Controls.Support
+{
+    public interface ISupportForRibbonPageSubGroup : ISupportForControl { }
+    public interface ISupportForRibbonPageCategory : ISupportForControl { }
+    public interface ISupportForRibbonControlDropDownButton : ISupportForRibbonControlButton { }
+    public interface ISupportForRibbonControlCheckListButton : ISupportForRibbonControlListButton { }
+    public interface ISupportForRibbonControlButtonGroup : ISupportForControl { }
+    public interface ISupportForApplicationMenuDocumentItem : ISupportForControl { }
+    public interface ISupportForToolboxPane { }
+}
+// TEMPORARY until Controls has it (requested in /work/coord/requests/Autodesk.Catalyst.Components.Controls.md)
+namespace Autodesk.Catalyst.Components.Controls.Objects
+{
+    public class Node { }
+}
+namespace Autodesk.Catalyst.Components.Interfaces.Outcomes
+{
+    public class GraphicsCardErrorOutcome : Outcome { public GraphicsCardErrorOutcome() : base("", OutcomeSeverity.Error) { } }
+}
+namespace Autodesk.Catalyst.Components.Framework.Objects
+{
+    public class DocumentPreviews : Autodesk.Catalyst.Components.Interfaces.Storage.StorageObject
+    {
+        public DocumentPreviews(Autodesk.Catalyst.Components.Interfaces.Storage.IStorageProvider p) : base(p) { }
+        public System.Drawing.Bitmap ThumbnailLarge { get; set; }
+    }
+}
