@@ -24,8 +24,7 @@ namespace Autodesk.Windows
         public double Height { get; set; }
 
         /// <summary>
-        /// Shows a contextual tab, adding it to the tabs first; a merged tab stands among the
-        /// ordinary tabs, the others after them.
+        /// Shows a contextual tab, adding it to the tabs first (merged or not, it is one tab more).
         /// </summary>
         public void ShowContextualTab(RibbonTab tab, bool merged, bool activate)
         {
@@ -33,8 +32,6 @@ namespace Autodesk.Windows
             {
                 mTabs.Add(tab);
             }
-            tab.IsContextualTab = true;
-            tab.IsMergedContextualTab = merged;
             tab.IsVisible = true;
             if (activate)
             {
@@ -95,10 +92,6 @@ namespace Autodesk.Windows
         public bool IsVisible { get; set; }
 
         public bool IsEnabled { get; set; }
-
-        public bool IsContextualTab { get; set; }
-
-        public bool IsMergedContextualTab { get; set; }
 
         public object Tag { get; set; }
 
