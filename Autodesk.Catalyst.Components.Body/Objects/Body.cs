@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
@@ -97,6 +98,64 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     }
 
     /// <summary>
+    /// A list of the parts of a body that is shown as one node of its own.
+    /// </summary>
+    public class BodyPartList<T> : List<T>, IDisplayNode
+    {
+        private IStorageObject mGraphicsCache;
+
+        public IStorageObject GraphicsCache
+        {
+            get { return mGraphicsCache; }
+            set { mGraphicsCache = value; }
+        }
+
+        public IDisplayNodeGraphicsFactory GraphicsFactory
+        {
+            get { return null; }
+        }
+    }
+
+    public class Meshes : BodyPartList<Mesh>
+    {
+    }
+
+    public class Faces : BodyPartList<Face>
+    {
+    }
+
+    public class Edges : BodyPartList<Edge>
+    {
+        private readonly StorageObject mOwner;
+
+        public Edges()
+        {
+        }
+
+        /// <summary>
+        /// The edges of a body, which new edges are stored with.
+        /// </summary>
+        public Edges(StorageObject owner)
+        {
+            mOwner = owner;
+        }
+
+        /// <summary>
+        /// A new edge along the curve, added at the end; it is stored with the owner of the list.
+        /// </summary>
+        public Edge AddFromCurve3d(Curve3d curve)
+        {
+            Edge edge = new Edge(mOwner == null ? null : mOwner._StorageProvider, curve);
+            Add(edge);
+            return edge;
+        }
+    }
+
+    public class Lines : BodyPartList<Line>
+    {
+    }
+
+    /// <summary>
     /// A body: its points and normals (payloads), the triangle meshes drawn from them, the faces
     /// and edges of its boundary, and its lines.
     /// </summary>
@@ -104,14 +163,18 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     {
         private Bodies mOwner;
         private List<Payload> mPayloads = new List<Payload>();
-        private List<Mesh> mMeshes = new List<Mesh>();
-        private List<Face> mFaces = new List<Face>();
-        private List<Edge> mEdges = new List<Edge>();
-        private List<Line> mLines = new List<Line>();
+        private Meshes mMeshes = new Meshes();
+        private Faces mFaces = new Faces();
+        private Edges mEdges;
+        private Lines mLines = new Lines();
+        private StorageObjectHandle<Material> mMaterial;
+        private StorageObjectHandle<ProteinMaterial> mProteinMaterial;
+        private PhysicalProperty mPhysicalProperty = new PhysicalProperty();
 
         public Body(IRegisteredTypeActivationContext context)
             : base(context)
         {
+            mEdges = new Edges(this);
         }
 
         /// <summary>
@@ -121,6 +184,7 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             : base(owner._StorageProvider)
         {
             mOwner = owner;
+            mEdges = new Edges(this);
         }
 
         public Bodies Owner
@@ -134,22 +198,22 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             get { return mPayloads; }
         }
 
-        public List<Mesh> Meshes
+        public Meshes Meshes
         {
             get { return mMeshes; }
         }
 
-        public List<Face> Faces
+        public Faces Faces
         {
             get { return mFaces; }
         }
 
-        public List<Edge> Edges
+        public Edges Edges
         {
             get { return mEdges; }
         }
 
-        public List<Line> Lines
+        public Lines Lines
         {
             get { return mLines; }
         }
@@ -166,6 +230,44 @@ namespace Autodesk.Catalyst.Components.Body.Objects
                 foreach (Face face in mFaces)
                     yield return face;
             }
+        }
+
+        /// <summary>
+        /// The lines and then the edges: every curve of the body.
+        /// </summary>
+        public IEnumerable<Line> LineAndEdgeEnumerator
+        {
+            get
+            {
+                foreach (Line line in mLines)
+                    yield return line;
+                foreach (Edge edge in mEdges)
+                    yield return edge;
+            }
+        }
+
+        /// <summary>
+        /// The material of the body, or null when it shows that of its definition.
+        /// </summary>
+        public Material Material
+        {
+            get { return mMaterial; }
+            set { mMaterial = value; }
+        }
+
+        public ProteinMaterial ProteinMaterial
+        {
+            get { return mProteinMaterial; }
+            set { mProteinMaterial = value; }
+        }
+
+        /// <summary>
+        /// What the body is made of, and the material it shows by default.
+        /// </summary>
+        public PhysicalProperty PhysicalProperty
+        {
+            get { return mPhysicalProperty; }
+            set { mPhysicalProperty = value ?? new PhysicalProperty(); }
         }
 
         /// <summary>
@@ -190,7 +292,7 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         public void Coalesce()
         {
             Dictionary<Payload, Mesh> byPayload = new Dictionary<Payload, Mesh>();
-            List<Mesh> coalesced = new List<Mesh>();
+            Meshes coalesced = new Meshes();
             foreach (Mesh mesh in mMeshes)
             {
                 Mesh target;
@@ -233,10 +335,12 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             context.CurrentStream.PopBase();
 
             context.CurrentStream.SaveList("Payloads", mPayloads);
-            context.CurrentStream.SaveList("Meshes", mMeshes);
-            context.CurrentStream.SaveList("Faces", mFaces);
-            context.CurrentStream.SaveList("Edges", mEdges);
-            context.CurrentStream.SaveList("Lines", mLines);
+            context.CurrentStream.SaveList<Mesh>("Meshes", mMeshes);
+            context.CurrentStream.SaveList<Face>("Faces", mFaces);
+            context.CurrentStream.SaveList<Edge>("Edges", mEdges);
+            context.CurrentStream.SaveList<Line>("Lines", mLines);
+            context.CurrentStream.SaveHandle("Material", mMaterial);
+            context.CurrentStream.SaveHandle("ProteinMaterial", mProteinMaterial);
         }
 
         public override void Load(IStorageContext context)
@@ -249,10 +353,24 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             if (version == 0)
             {
                 context.CurrentStream.LoadList("Payloads", out mPayloads);
-                context.CurrentStream.LoadList("Meshes", out mMeshes);
-                context.CurrentStream.LoadList("Faces", out mFaces);
-                context.CurrentStream.LoadList("Edges", out mEdges);
-                context.CurrentStream.LoadList("Lines", out mLines);
+                List<Mesh> meshes;
+                context.CurrentStream.LoadList("Meshes", out meshes);
+                mMeshes = new Meshes();
+                if (meshes != null) mMeshes.AddRange(meshes);
+                List<Face> faces;
+                context.CurrentStream.LoadList("Faces", out faces);
+                mFaces = new Faces();
+                if (faces != null) mFaces.AddRange(faces);
+                List<Edge> edges;
+                context.CurrentStream.LoadList("Edges", out edges);
+                mEdges = new Edges(this);
+                if (edges != null) mEdges.AddRange(edges);
+                List<Line> lines;
+                context.CurrentStream.LoadList("Lines", out lines);
+                mLines = new Lines();
+                if (lines != null) mLines.AddRange(lines);
+                context.CurrentStream.LoadHandle("Material", out mMaterial);
+                context.CurrentStream.LoadHandle("ProteinMaterial", out mProteinMaterial);
             }
         }
     }
@@ -328,6 +446,9 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         private List<int> mIndices = new List<int>();
         private bool mTwoSided;
         private double mOpacity = 1.0;
+        private StorageObjectHandle<Material> mMaterial;
+        private StorageObjectHandle<ProteinMaterial> mProteinMaterial;
+        private MaterialResolution mMaterialResolution;
         private StorageObjectHandle<IStorageObject> mGraphicsCache;
 
         public Mesh(IRegisteredTypeActivationContext context)
@@ -373,6 +494,35 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         }
 
         /// <summary>
+        /// The material of the mesh, or null when it shows that of its body.
+        /// </summary>
+        public Material Material
+        {
+            get { return mMaterial; }
+            set { mMaterial = value; }
+        }
+
+        public ProteinMaterial ProteinMaterial
+        {
+            get { return mProteinMaterial; }
+            set { mProteinMaterial = value; }
+        }
+
+        public MaterialResolution MaterialResolution
+        {
+            get { return mMaterialResolution; }
+            set { mMaterialResolution = value; }
+        }
+
+        /// <summary>
+        /// Evaluates points and normals of the mesh.
+        /// </summary>
+        public MeshEvaluator Evaluator
+        {
+            get { return new MeshEvaluator(this); }
+        }
+
+        /// <summary>
         /// The surface the mesh approximates, where the source gave one.
         /// </summary>
         public virtual Surface Surface
@@ -401,6 +551,9 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             context.CurrentStream.SaveList("Indices", mIndices);
             context.CurrentStream.SaveBoolean("TwoSided", mTwoSided);
             context.CurrentStream.SaveDouble("Opacity", mOpacity);
+            context.CurrentStream.SaveHandle("Material", mMaterial);
+            context.CurrentStream.SaveHandle("ProteinMaterial", mProteinMaterial);
+            context.CurrentStream.SaveInt32("MaterialResolution", (int)mMaterialResolution);
         }
 
         public override void Load(IStorageContext context)
@@ -416,6 +569,11 @@ namespace Autodesk.Catalyst.Components.Body.Objects
                 context.CurrentStream.LoadList("Indices", out mIndices);
                 context.CurrentStream.LoadBoolean("TwoSided", out mTwoSided);
                 context.CurrentStream.LoadDouble("Opacity", out mOpacity);
+                int materialResolution;
+                context.CurrentStream.LoadHandle("Material", out mMaterial);
+                context.CurrentStream.LoadHandle("ProteinMaterial", out mProteinMaterial);
+                context.CurrentStream.LoadInt32("MaterialResolution", out materialResolution);
+                mMaterialResolution = (MaterialResolution)materialResolution;
             }
         }
     }
@@ -425,11 +583,11 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     /// </summary>
     public class Face : Mesh
     {
-        private static int sNextFaceId = 1;
+        private static uint sNextFaceId = 1;
 
         private Surface mSurface;
-        private List<Edge> mEdges = new List<Edge>();
-        private int mFaceId;
+        private Edges mEdges = new Edges();
+        private uint mFaceId;
 
         public Face(IRegisteredTypeActivationContext context)
             : base(context)
@@ -451,12 +609,12 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         /// <summary>
         /// The number that tells the face apart in the picks of its body.
         /// </summary>
-        public int FaceId
+        public uint FaceId
         {
             get { return mFaceId; }
         }
 
-        public List<Edge> Edges
+        public Edges Edges
         {
             get { return mEdges; }
         }
@@ -484,7 +642,7 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             base.Save(context);
             context.CurrentStream.PopBase();
             context.CurrentStream.SaveEntity3d("Surface", mSurface);
-            context.CurrentStream.SaveInt32("FaceId", mFaceId);
+            context.CurrentStream.SaveUInt32("FaceId", mFaceId);
         }
 
         public override void Load(IStorageContext context)
@@ -495,70 +653,28 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             Entity3d surface;
             context.CurrentStream.LoadEntity3d("Surface", out surface);
             mSurface = surface as Surface;
-            context.CurrentStream.LoadInt32("FaceId", out mFaceId);
-        }
-    }
-
-    /// <summary>
-    /// An edge of a body's boundary: a curve between the faces it bounds.
-    /// </summary>
-    public class Edge : StorageObjectIdentified
-    {
-        private Curve3d mCurve;
-        private List<Face> mFaces = new List<Face>();
-
-        public Edge(IRegisteredTypeActivationContext context)
-            : base(context)
-        {
-        }
-
-        public Edge(IStorageProvider provider, Curve3d curve)
-            : base(provider)
-        {
-            mCurve = curve;
-        }
-
-        public Curve3d Curve
-        {
-            get { return mCurve; }
-        }
-
-        public IEnumerable<Face> FaceEnumerator
-        {
-            get { return mFaces; }
-        }
-
-        internal void AddFace(Face face)
-        {
-            if (!mFaces.Contains(face))
-                mFaces.Add(face);
-        }
-
-        public override void Save(IStorageContext context)
-        {
-            context.CurrentStream.PushBase("StorageObjectIdentified");
-            base.Save(context);
-            context.CurrentStream.PopBase();
-            context.CurrentStream.SaveEntity3d("Curve", mCurve);
-        }
-
-        public override void Load(IStorageContext context)
-        {
-            context.CurrentStream.PushBase("StorageObjectIdentified");
-            base.Load(context);
-            context.CurrentStream.PopBase();
-            Entity3d curve;
-            context.CurrentStream.LoadEntity3d("Curve", out curve);
-            mCurve = curve as Curve3d;
+            context.CurrentStream.LoadUInt32("FaceId", out mFaceId);
         }
     }
 
     /// <summary>
     /// A line of a body that bounds no face, such as a sketch line or a wire.
     /// </summary>
-    public class Line : StorageObjectIdentified
+    public class Line : StorageObjectIdentified, IDisplayNode
     {
         private Curve3d mCurve;
+        private IStorageObject mGraphicsCache;
+
+        public IStorageObject GraphicsCache
+        {
+            get { return mGraphicsCache; }
+            set { mGraphicsCache = value; }
+        }
+
+        public IDisplayNodeGraphicsFactory GraphicsFactory
+        {
+            get { return null; }
+        }
 
         public Line(IRegisteredTypeActivationContext context)
             : base(context)
@@ -592,6 +708,35 @@ namespace Autodesk.Catalyst.Components.Body.Objects
             Entity3d curve;
             context.CurrentStream.LoadEntity3d("Curve", out curve);
             mCurve = curve as Curve3d;
+        }
+    }
+
+    /// <summary>
+    /// An edge of a body's boundary: a line between the faces it bounds.
+    /// </summary>
+    public class Edge : Line
+    {
+        private List<Face> mFaces = new List<Face>();
+
+        public Edge(IRegisteredTypeActivationContext context)
+            : base(context)
+        {
+        }
+
+        public Edge(IStorageProvider provider, Curve3d curve)
+            : base(provider, curve)
+        {
+        }
+
+        public IEnumerable<Face> FaceEnumerator
+        {
+            get { return mFaces; }
+        }
+
+        internal void AddFace(Face face)
+        {
+            if (!mFaces.Contains(face))
+                mFaces.Add(face);
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Cloning;
 using Autodesk.Catalyst.Components.Interfaces.Display;
-using Autodesk.Catalyst.Components.Interfaces.Diagnostics;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
@@ -248,6 +247,21 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                                                                                 ComponentDefinition.Document,
                                                                                 dimension);
             PlugIn.gDimensionEvents.FireAnnotationAdded(dimensionContex);
+        }
+
+        /// <summary>
+        /// True when the dimension is in this collection.
+        /// </summary>
+        public bool Contains(Dimension dimension)
+        {
+            foreach (Dimension item in this)
+            {
+                if (item == dimension)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Framework;
 
 namespace Autodesk.Catalyst.Components.Model.Objects
 {
@@ -18,6 +19,11 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         #region Fields
 
         private StorageObjectHandle<TableViews> mTableViews;
+        private StorageObjectHandle<Materials> mMaterials;
+        private StorageObjectHandle<ProteinMaterials> mProteinMaterials;
+        private StorageObjectHandle<Resources> mResources;
+        private readonly SelectionSet mSelectionSet;
+        private readonly HighlightSet mHighlightSet;
         private bool mIsOpening;
         private bool mWorldOriginVisible = true;
 
@@ -31,6 +37,24 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public ModelDocument(IRegisteredTypeActivationContext context)
             : base(context)
         {
+            mSelectionSet = new ModelSelectionSet(Application, this);
+            mHighlightSet = new ModelHighlightSet(Application, this);
+        }
+
+        /// <summary>
+        /// What the user selected in the document.
+        /// </summary>
+        public override SelectionSet SelectionSet
+        {
+            get { return mSelectionSet; }
+        }
+
+        /// <summary>
+        /// What is highlighted in the document's windows.
+        /// </summary>
+        public override HighlightSet HighlightSet
+        {
+            get { return mHighlightSet; }
         }
 
         #endregion
@@ -79,11 +103,28 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
-        /// A new document shows its model on a 3D sheet.
+        /// The sheet a new document shows its model on: a 3D sheet. Documents of a kind that shows
+        /// more make their own kind.
         /// </summary>
-        public override Sheet CreateSheet()
+        public virtual Sheet CreateSheet()
         {
             return new ModelSheet3D(this);
+        }
+
+        /// <summary>
+        /// A new document gets one sheet, which becomes the active one.
+        /// </summary>
+        protected override void OnInitializeNew()
+        {
+            AddSheet(CreateSheet());
+        }
+
+        /// <summary>
+        /// The model is shown in a model window.
+        /// </summary>
+        protected override Window CreateWindow(bool visible)
+        {
+            return new ModelWindow(Application, this, visible);
         }
 
         /// <summary>
@@ -93,6 +134,55 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public virtual ComponentDefinition CreateComponentDefinition()
         {
             return new ComponentDefinition(this);
+        }
+
+        #endregion
+
+        #region Materials and resources
+
+        /// <summary>
+        /// The materials of the document's objects; alike materials are shared (UseSimilar).
+        /// </summary>
+        public Materials Materials
+        {
+            get
+            {
+                if (mMaterials == null || mMaterials.Target == null)
+                    mMaterials = new Materials(this);
+                return mMaterials;
+            }
+        }
+
+        public ProteinMaterials ProteinMaterials
+        {
+            get
+            {
+                if (mProteinMaterials == null || mProteinMaterials.Target == null)
+                    mProteinMaterials = new ProteinMaterials(this);
+                return mProteinMaterials;
+            }
+        }
+
+        /// <summary>
+        /// The images the document keeps, such as textures and canvases.
+        /// </summary>
+        public Resources Resources
+        {
+            get
+            {
+                if (mResources == null || mResources.Target == null)
+                    mResources = new Resources(this);
+                return mResources;
+            }
+        }
+
+        /// <summary>
+        /// A new instance placing the child definition in the parent, not yet added to the
+        /// parent's instances.
+        /// </summary>
+        public ComponentInstance CreateComponentInstance(ComponentDefinition parent, ComponentDefinition child)
+        {
+            return new ComponentInstance(parent, child, Autodesk.Catalyst.Components.Core.Math.Matrix3d.Identity);
         }
 
         #endregion
@@ -185,30 +275,68 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         #region Storage
 
-        protected override void OnPreLoad()
+        /// <summary>
+        /// Called before the document is read; the document is opening until OnPostLoad.
+        /// </summary>
+        protected virtual void OnPreLoad()
         {
             mIsOpening = true;
-            base.OnPreLoad();
         }
 
-        protected override void OnPostLoad()
+        /// <summary>
+        /// Called once the document has been read.
+        /// </summary>
+        protected virtual void OnPostLoad()
         {
-            base.OnPostLoad();
             mIsOpening = false;
+        }
+
+        protected virtual void OnPreSave()
+        {
+        }
+
+        protected virtual void OnPostSave()
+        {
+        }
+
+        /// <summary>
+        /// Called around a translation into the document, and around an update of it from its
+        /// sources; kinds of documents set their trait systems up for it.
+        /// </summary>
+        protected virtual void OnBeginTranslation(TranslatorOptions translationOptions)
+        {
+        }
+
+        protected virtual void OnEndTranslation(TranslatorOptions translationOptions)
+        {
+        }
+
+        protected virtual void OnBeginUpdate()
+        {
+        }
+
+        protected virtual void OnEndUpdate()
+        {
         }
 
         public override void Save(IStorageContext context)
         {
+            OnPreSave();
             context.CurrentStream.PushBase("Document");
             base.Save(context);
             context.CurrentStream.PopBase();
 
             context.CurrentStream.SaveHandle("TableViews", mTableViews);
+            context.CurrentStream.SaveHandle("Materials", mMaterials);
+            context.CurrentStream.SaveHandle("ProteinMaterials", mProteinMaterials);
+            context.CurrentStream.SaveHandle("Resources", mResources);
+            OnPostSave();
         }
 
         public override void Load(IStorageContext context)
         {
             ulong version = context.CurrentObject.StorageObjectVersion;
+            OnPreLoad();
             context.CurrentStream.PushBase("Document");
             base.Load(context);
             context.CurrentStream.PopBase();
@@ -216,9 +344,45 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             if (version == 0)
             {
                 context.CurrentStream.LoadHandle("TableViews", out mTableViews);
+                context.CurrentStream.LoadHandle("Materials", out mMaterials);
+                context.CurrentStream.LoadHandle("ProteinMaterials", out mProteinMaterials);
+                context.CurrentStream.LoadHandle("Resources", out mResources);
             }
+            OnPostLoad();
         }
 
         #endregion
+    }
+
+    /// <summary>
+    /// The selection of a model document.
+    /// </summary>
+    public class ModelSelectionSet : SelectionSet
+    {
+        public ModelSelectionSet(Application application, Document document)
+            : base(application, document)
+        {
+        }
+
+        public override string UniqueIdentifier
+        {
+            get { return "Catalyst-SelectionSet-Model"; }
+        }
+    }
+
+    /// <summary>
+    /// The highlights of a model document.
+    /// </summary>
+    public class ModelHighlightSet : HighlightSet
+    {
+        public ModelHighlightSet(Application application, Document document)
+            : base(application, document)
+        {
+        }
+
+        public override string UniqueIdentifier
+        {
+            get { return "Catalyst-HighlightSet-Model"; }
+        }
     }
 }
