@@ -18,11 +18,3 @@ namespace Autodesk.Catalyst.Components.Interfaces.Outcomes
 {
     public class GraphicsCardErrorOutcome : Outcome { public GraphicsCardErrorOutcome() : base("", OutcomeSeverity.Error) { } }
 }
-namespace Autodesk.Catalyst.Components.Framework.Objects
-{
-    public class DocumentPreviews : Autodesk.Catalyst.Components.Interfaces.Storage.StorageObject
-    {
-        public DocumentPreviews(Autodesk.Catalyst.Components.Interfaces.Storage.IStorageProvider p) : base(p) { }
-        public System.Drawing.Bitmap ThumbnailLarge { get; set; }
-    }
-}
