@@ -2,7 +2,7 @@ using System;
 using System.Windows.Input;
 
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
 using Autodesk.Windows;
 
 namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
@@ -49,8 +49,8 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
     }
 
     /// <summary>
-    /// The command of a ribbon gallery: a click on an item runs the command that handles the
-    /// logical gallery, with the logical item as its execute context.
+    /// The command of a ribbon gallery: a click on an item commits it to the handler of the
+    /// logical gallery.
     /// </summary>
     internal class SupportForRibbonControlGalleryCommand : ICommand
     {
@@ -90,13 +90,16 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
         public void Execute(object parameter)
         {
             RibbonControlGalleryItem logicalItem = GetLogicalItemFromParameter(parameter);
-            Command command = mLogicalGallery.Handler as Command;
-            if (logicalItem == null || command == null)
+            IRibbonControlGalleryHandler handler = mLogicalGallery.Handler;
+            if (logicalItem == null || handler == null)
             {
                 return;
             }
 
-            command.Execute(logicalItem);
+            // The item is previewed first, so the handler commits this item even when the mouse
+            // never rested on it.
+            handler.OnPreview(logicalItem);
+            handler.OnPreviewCommit();
         }
 
         #endregion
