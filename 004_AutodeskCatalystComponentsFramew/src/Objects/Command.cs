@@ -9,7 +9,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     /// A command of the application, found by its unique identifier. Execute runs it when it is
     /// enabled and not suspended; an interactive command begins an Interactor from OnExecute.
     /// </summary>
-    public abstract class Command : IRibbonControlButtonHandler, IRibbonControlMenuItemHandler
+    public abstract class Command : IRibbonControlButtonHandler, IRibbonControlMenuItemHandler, IRibbonControlGalleryHandler,
+        IRibbonControlComboBoxHandler, IRibbonControlSliderHandler, IRibbonControlSpinnerHandler, IRibbonControlRadioButtonGroupHandler
     {
         #region Members
 
@@ -17,6 +18,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private bool mSuspended;
         private bool mPressed;
         private object mExecuteContext;
+        private InteractorForPreviewing mPreviewInteractor;
         private string mInvocationMethod = string.Empty;
         private string mUserName;
         private List<IControl> mUnderlyingControls = new List<IControl>();
@@ -44,6 +46,22 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         {
             get { return mUserName ?? UniqueIdentifier; }
             set { mUserName = value; }
+        }
+
+        /// <summary>
+        /// What the command is called where it is shown to the user; by default its UserName.
+        /// </summary>
+        public virtual string Description
+        {
+            get { return UserName; }
+        }
+
+        /// <summary>
+        /// Whether the select-other glyph may be offered while the command runs.
+        /// </summary>
+        public virtual bool IsSelectOtherGlyphAllowed
+        {
+            get { return true; }
         }
 
         public virtual bool Enabled
@@ -74,15 +92,23 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public bool Pressed
         {
             get { return mPressed; }
-            set { mPressed = value; }
+            set
+            {
+                mPressed = value;
+                // The buttons that run the command show it.
+                foreach (Autodesk.Catalyst.Components.Controls.Objects.RibbonControlButton button in GetUnderlyingControls<Autodesk.Catalyst.Components.Controls.Objects.RibbonControlButton>())
+                {
+                    button.Pressed = value;
+                }
+            }
         }
 
         /// <summary>
-        /// Whether the controls of the command show it pressed while it runs.
+        /// Shows the command's controls pressed (or not), without running it.
         /// </summary>
-        public virtual bool PressControls
+        public void PressControls(bool press)
         {
-            get { return true; }
+            Pressed = press;
         }
 
         /// <summary>
@@ -124,6 +150,16 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
+        /// Whether the command's interactor may begin on top of the active one (which is then
+        /// suspended) rather than ending it: by default when the command is not exclusive or
+        /// interrupts.
+        /// </summary>
+        public virtual bool CanCoExist(Interactor activeInteractor)
+        {
+            return !IsExclusive() || IsInterrupting();
+        }
+
+        /// <summary>
         /// Whether the command works on the selection.
         /// </summary>
         public virtual bool IsSelectionUsed()
@@ -150,7 +186,12 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             Execute();
         }
 
-        protected abstract void OnExecute();
+        /// <summary>
+        /// What the command does; nothing unless a command says.
+        /// </summary>
+        protected virtual void OnExecute()
+        {
+        }
 
         /// <summary>
         /// Brings the command's controls up to date (enabled, pressed).
@@ -222,6 +263,101 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public virtual void OnClick(IRibbonControlMenuItem menuItem)
         {
             Execute(menuItem);
+        }
+
+        /// <summary>
+        /// A combo box, radio button group, slider or spinner of the command changed: the command
+        /// runs with the control as its context.
+        /// </summary>
+        public virtual void OnSelectedValueChanged(object sender, EventArgs e)
+        {
+            Execute(sender);
+        }
+
+        public virtual void OnCurrentChanged(object sender, EventArgs e)
+        {
+            Execute(sender);
+        }
+
+        public virtual void OnValueChanged(IRibbonControlSlider slider)
+        {
+            Execute(slider);
+        }
+
+        public virtual void OnValueChanged(IRibbonControlSpinner spinner)
+        {
+            Execute(spinner);
+        }
+
+        #endregion
+
+        #region Gallery previews
+
+        /// <summary>
+        /// The interactor that previews the items of the command's gallery; none by default (the
+        /// command then just runs when an item is chosen).
+        /// </summary>
+        public virtual InteractorForPreviewing CreateInteractorForPreviewing()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The mouse is over an item of the command's gallery.
+        /// </summary>
+        public void OnPreview(IRibbonControlGalleryItem galleryItem)
+        {
+            mExecuteContext = galleryItem;
+            if (mPreviewInteractor == null)
+            {
+                mPreviewInteractor = CreateInteractorForPreviewing();
+            }
+            if (mPreviewInteractor != null)
+            {
+                mPreviewInteractor.OnPreviewBegin();
+            }
+        }
+
+        /// <summary>
+        /// The item previewed last was chosen: the preview interactor runs with it, or else the
+        /// command does.
+        /// </summary>
+        public void OnPreviewCommit()
+        {
+            InteractorForPreviewing interactor = mPreviewInteractor ?? CreateInteractorForPreviewing();
+            mPreviewInteractor = null;
+            if (interactor == null)
+            {
+                Execute(mExecuteContext);
+                return;
+            }
+            interactor.OnPreviewCommit();
+            if (mSuspended || !Enabled)
+            {
+                return;
+            }
+            interactor.Begin();
+            if (interactor.IsInteracting)
+            {
+                interactor.End(Interactor.ReasonsForEnding.Completed);
+            }
+            if (mApplication != null && mApplication.CommandManager != null)
+            {
+                mApplication.CommandManager.OnCommandExecuted(this);
+            }
+        }
+
+        /// <summary>
+        /// The mouse left the gallery without a choice.
+        /// </summary>
+        public void OnPreviewAbort(IRibbonControlGalleryItem galleryItemPeek)
+        {
+            if (mPreviewInteractor != null)
+            {
+                mPreviewInteractor.OnPreviewAbort(galleryItemPeek);
+                mPreviewInteractor = null;
+            }
+            mExecuteContext = null;
         }
 
         #endregion
