@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Model.Controllers;
 using Autodesk.Catalyst.Components.Model.Objects;
 using System.IO;
 using Autodesk.Catalyst.UI.Controls.Utility;
