@@ -9,11 +9,6 @@ namespace Autodesk.Catalyst.Components.Interfaces.Controls.Support
     public interface ISupportForApplicationMenuDocumentItem : ISupportForControl { }
     public interface ISupportForToolboxPane { }
 }
-// TEMPORARY until Controls has it (requested in /work/coord/requests/Autodesk.Catalyst.Components.Controls.md)
-namespace Autodesk.Catalyst.Components.Controls.Objects
-{
-    public class Node { }
-}
 namespace Autodesk.Catalyst.Components.Interfaces.Outcomes
 {
     public class GraphicsCardErrorOutcome : Outcome { public GraphicsCardErrorOutcome() : base("", OutcomeSeverity.Error) { } }
