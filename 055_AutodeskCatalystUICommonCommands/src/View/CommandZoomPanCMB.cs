@@ -1,9 +1,9 @@
 using System.Drawing;
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Control3d;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 
@@ -54,7 +54,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
 
         public override string UniqueIdentifier
         {
-            get { return Interfaces.Names.Commands.CommandZoomPanCMB; }
+            get { return Names.Commands.CommandZoomPanCMB; }
         }
 
         #endregion // IObject Members
