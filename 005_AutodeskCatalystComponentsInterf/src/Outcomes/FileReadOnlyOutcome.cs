@@ -14,5 +14,14 @@ namespace Autodesk.Catalyst.Components.Interfaces.Outcomes
 			: base(Resource.FileReadOnlyErrorText, OutcomeSeverity.Error)
 		{
 		}
+
+		/// <summary>
+		/// The outcome for the named file, in the style of FileInUsedOutcome.
+		/// </summary>
+		public FileReadOnlyOutcome(string fileName)
+			: base(string.Empty, OutcomeSeverity.Error)
+		{
+			Description = string.Format(Resource.FileReadOnlyErrorText, fileName);
+		}
 	}
 }

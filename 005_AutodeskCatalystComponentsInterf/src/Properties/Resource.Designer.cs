@@ -423,6 +423,12 @@ namespace Autodesk.Catalyst.Components.Interfaces.Properties {
         /// <summary>
         ///   Looks up a localized string similar to File is read only and cannot be overwritten.
         /// </summary>
+        internal static string GraphicsCardErrorText {
+            get {
+                return ResourceManager.GetString("GraphicsCardErrorText", resourceCulture);
+            }
+        }
+        
         internal static string FileReadOnlyErrorText {
             get {
                 return ResourceManager.GetString("FileReadOnlyErrorText", resourceCulture);

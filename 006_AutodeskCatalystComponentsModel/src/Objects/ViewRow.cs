@@ -19,7 +19,11 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public enum ViewRowType
         {
             Parts,
-            UserCreated
+            UserCreated,
+            /// <summary>
+            /// 056's name of the rows the user made.
+            /// </summary>
+            Manual = UserCreated
         }
 
         private int mRowID;
@@ -257,7 +261,11 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         {
             Parts,
             UserCreated,
-            TemporaryForUI
+            TemporaryForUI,
+            /// <summary>
+            /// 056's name of the columns the user made.
+            /// </summary>
+            Manual = UserCreated
         }
 
         private int mColumnID;

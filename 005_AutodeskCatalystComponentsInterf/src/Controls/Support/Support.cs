@@ -267,6 +267,40 @@ namespace Autodesk.Catalyst.Components.Interfaces.Controls.Support
     }
 
     /// <summary>
+    /// The supports of the other kinds of controls need nothing beyond their base interface.
+    /// </summary>
+    public interface ISupportForRibbonPageSubGroup : ISupportForControl
+    {
+    }
+
+    public interface ISupportForRibbonPageCategory : ISupportForControl
+    {
+    }
+
+    public interface ISupportForRibbonControlDropDownButton : ISupportForRibbonControlButton
+    {
+    }
+
+    public interface ISupportForRibbonControlCheckListButton : ISupportForRibbonControlListButton
+    {
+    }
+
+    public interface ISupportForRibbonControlButtonGroup : ISupportForControl
+    {
+    }
+
+    public interface ISupportForApplicationMenuDocumentItem : ISupportForControl
+    {
+    }
+
+    /// <summary>
+    /// A toolbox pane is shown by its panel, so its support has no control operations.
+    /// </summary>
+    public interface ISupportForToolboxPane
+    {
+    }
+
+    /// <summary>
     /// Specific interface defines interface for calling into support
     /// implementation for Ribbon control.
     /// </summary>
