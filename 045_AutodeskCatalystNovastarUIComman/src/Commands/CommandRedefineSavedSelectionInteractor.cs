@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Framework.Events.ArgTypes;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Core.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 using Autodesk.Catalyst.Novastar.UI.Commands.Properties;
@@ -145,6 +143,21 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
             {
                 End();
             }
+        }
+
+        private string mStatusBackup = string.Empty;
+
+        /// <summary>
+        /// Keeps the status bar text, to put it back when the interactor stops listening.
+        /// </summary>
+        private void SaveStatus()
+        {
+            mStatusBackup = Application.StatusBarText;
+        }
+
+        private void RestoreStatus()
+        {
+            Application.StatusBarText = mStatusBackup;
         }
 
         private void Advise()
