@@ -7,7 +7,6 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.PlugIn
     using Components.Controls.Objects;
     using Components.Display;
     using Components.Framework.Objects;
-    using Components.Framework.Persistence;
     using Components.Interfaces.Framework;
     using Components.Interfaces.Types;
     using Tools.Diagnostics.UI;
@@ -100,7 +99,6 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.PlugIn
                 pane.Icon = Properties.Resources.ToolboxPaneIcon;
                 this.mApplication.MDIParent.ControlSupport.SupportForToolboxPanels.Visible = true;
             }
-            this.mApplication.MDIParent.ControlSupport.SupportForToolboxPanels.Visible = true;
         }
 
         void IPlugIn.OnDestroyUI()

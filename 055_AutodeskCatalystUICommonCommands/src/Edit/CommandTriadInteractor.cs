@@ -7,16 +7,15 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Modifiers.Triad.Objects;
-using Autodesk.Catalyst.Components.Modifiers.Triad.Support;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Adorners.Adorners;
 using Autodesk.Catalyst.Components.Dimensions.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Properties;
-using Autodesk.Catalyst.UI.Common.UI.Modeling;
 using Autodesk.Catalyst.Components.Display.Common;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.Edit

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Body.Selections;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
@@ -11,7 +12,6 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Modifiers.Triad.Objects;
 using Autodesk.Catalyst.Components.Modifiers.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
-using Autodesk.Catalyst.Components.Core.Polyline;
 using Vector3d = Autodesk.Catalyst.Components.Core.Math.Vector3d;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.Edit
@@ -347,7 +347,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Edit
 
             SnapGeomType snapGeomType = SnapGeomType.Undefined;
 
-            ModelDocument modelDocument = selection.ModelDocument;
+            ModelDocument modelDocument = selection.ModelDocument as ModelDocument;
             // Tolerance snapping needs a document to measure pixel size, and a pixel length above
             // the point-equality tolerance.
             bool bUseTol = modelDocument != null && pixelLengthTol > Tol.defaultTol.equalPoint;

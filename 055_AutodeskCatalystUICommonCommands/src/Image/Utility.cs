@@ -5,7 +5,6 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.UI.Common.PlugIn;
-using Autodesk.Catalyst.Components.Model.Core;
 
 namespace Autodesk.Catalyst.UI.Common.Commands.Image
 {
@@ -26,7 +25,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
             ComponentDefinition compDef = modelSheet3D.Model.ComponentDefinition;
 
             // create image object and add to image db
-            ResourceImage resImage = doc.Resources.AddImage(bitmap);
+            ResourceImage resImage = modelDoc.Resources.AddImage(bitmap);
             Autodesk.Catalyst.Components.Model.Objects.Image imageObj = new Autodesk.Catalyst.Components.Model.Objects.Image(compDef, resImage);
             imageObj.IsScaled = !bTemporary;
             if (bTemporary)

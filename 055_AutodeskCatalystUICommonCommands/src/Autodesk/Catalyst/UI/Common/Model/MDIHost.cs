@@ -7,7 +7,6 @@ namespace Autodesk.Catalyst.UI.Common.Model
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Framework.Events;
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Interfaces.CommandsParameters;
     using Autodesk.Catalyst.Components.Interfaces.Names;
     using Autodesk.Catalyst.Components.Interfaces.Outcomes;
     using Autodesk.Catalyst.Components.Interfaces.UI;
@@ -80,6 +79,12 @@ namespace Autodesk.Catalyst.UI.Common.Model
                 System.Windows.Forms.Application.EnableVisualStyles();
 
                 form = mMDIApplication.CreateMDIParent();
+                Form parentForm = form.Window as Form;
+                if (parentForm != null)
+                {
+                    parentForm.MdiChildActivate += mdiParentForm_MdiChildActivate;
+                    parentForm.Load += mdiParentForm_Load;
+                }
                 form.SuspendLayout();
 
                 Modules modules = new Modules();
@@ -293,7 +298,7 @@ namespace Autodesk.Catalyst.UI.Common.Model
                     // create a new document
                     if (mApplication.ServiceManager.ApplicationService.EnableDefaultDocumentOnInvoke())
                     {
-                        string commandName = Commands.CommandFileNew;
+                        string commandName = Names.Commands.CommandFileNew;
                         Command command = null;
                         if (mApplication.CommandManager.Commands.TryGetValue(commandName, out command))
                         {
@@ -315,7 +320,7 @@ namespace Autodesk.Catalyst.UI.Common.Model
                 mApplication.ApplicationEvents.FireClose(new ApplicationEventContext(mApplication, this, Autodesk.Catalyst.Components.Interfaces.Framework.Events.EventContextTiming.Pre));
             }
 
-            string commandName = Commands.CommandCloseAll;
+            string commandName = Names.Commands.CommandCloseAll;
             Command command = null;
             if (mApplication.CommandManager != null && mApplication.CommandManager.Commands.TryGetValue(commandName, out command))
             {
