@@ -17,6 +17,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private Application mApplication;
         private bool mSuspended;
         private bool mPressed;
+        private bool? mChecked = false;
         private object mExecuteContext;
         private InteractorForPreviewing mPreviewInteractor;
         private string mInvocationMethod = string.Empty;
@@ -99,6 +100,23 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 foreach (Autodesk.Catalyst.Components.Controls.Objects.RibbonControlButton button in GetUnderlyingControls<Autodesk.Catalyst.Components.Controls.Objects.RibbonControlButton>())
                 {
                     button.Pressed = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The checked state the check boxes of a command that sets something on or off show:
+        /// null when the objects it acts on differ.
+        /// </summary>
+        public bool? Checked
+        {
+            get { return mChecked; }
+            set
+            {
+                mChecked = value;
+                foreach (Autodesk.Catalyst.Components.Controls.Objects.RibbonControlCheckBox checkBox in GetUnderlyingControls<Autodesk.Catalyst.Components.Controls.Objects.RibbonControlCheckBox>())
+                {
+                    checkBox.CheckState = value;
                 }
             }
         }

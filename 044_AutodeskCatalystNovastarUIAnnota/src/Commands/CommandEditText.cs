@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
 using Autodesk.Catalyst.UI.Common.Commands.Base;

@@ -5,6 +5,7 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 
 using Autodesk.Catalyst.Novastar.Components.Documents;
+using Autodesk.Catalyst.Novastar.UI.Commands.Commands.AnnotationStyleManager;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 {

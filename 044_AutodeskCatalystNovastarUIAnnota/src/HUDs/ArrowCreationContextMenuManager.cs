@@ -1,5 +1,5 @@
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Contexts;
 using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
