@@ -65,6 +65,17 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
 		}
 
 		/// <summary>
+		/// Puts the property under its key; one already there stays unless overwrite is true.
+		/// </summary>
+		public void Add(Property property, bool overwrite)
+		{
+			if (overwrite || !mProperties.ContainsKey(property.Key))
+			{
+				mProperties[property.Key] = property;
+			}
+		}
+
+		/// <summary>
 		/// The property under the key, created when it is missing.
 		/// </summary>
 		public Property Obtain(string key)

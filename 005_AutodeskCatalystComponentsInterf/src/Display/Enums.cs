@@ -294,6 +294,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         Pick = Pickability,
         Content = Geometry,
         Refresh = All,
+        RebuildGraphics = All,
         HidesStatusChanged = Visibility,
         Child = 0x800,
         ChildCollection = 0x1000,

@@ -11,5 +11,14 @@ namespace Autodesk.Catalyst.Components.Interfaces.Outcomes
 			: base(Resource.FileNotFoundErrorText, OutcomeSeverity.Error)
 		{
 		}
+
+		/// <summary>
+		/// Names the file that is not found.
+		/// </summary>
+		public FileNotFoundOutcome(string fileName)
+			: base(string.Empty, OutcomeSeverity.Error)
+		{
+			Description = string.Format(Resource.FileNotFoundNamedErrorText, fileName);
+		}
 	}
 }

@@ -401,6 +401,12 @@ namespace Autodesk.Catalyst.Components.Interfaces.Properties {
                 return ResourceManager.GetString("FileNotFoundErrorText", resourceCulture);
             }
         }
+
+        internal static string FileNotFoundNamedErrorText {
+            get {
+                return ResourceManager.GetString("FileNotFoundNamedErrorText", resourceCulture);
+            }
+        }
         
         /// <summary>
         ///   Looks up a localized string similar to File not recognized..

@@ -31,6 +31,11 @@ namespace Autodesk.Catalyst.Components.Interfaces.Style
 		/// Called by the style handle when its style changed.
 		/// </summary>
 		void StyleUpdated();
+
+		/// <summary>
+		/// A style holding the owner's look: its style with the overrides applied.
+		/// </summary>
+		Autodesk.Catalyst.Components.Interfaces.Core.Style GenerateFlattenedStyle();
 	}
 
 	/// <summary>

@@ -267,6 +267,35 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects
             Update();
         }
 
+        /// <summary>
+        /// A copy of the dimension's style with the dimension's own values (its overrides) in it.
+        /// </summary>
+        public virtual Style GenerateFlattenedStyle()
+        {
+            DimensionStyle source = mStyleHandle == null ? null : mStyleHandle.Style as DimensionStyle;
+            IStyleAssetProvider assetProvider = Document as IStyleAssetProvider;
+            if (source == null || assetProvider == null)
+                return null;
+            DimensionStyle style = (DimensionStyle)source.Clone(assetProvider.GetActiveStyleAsset());
+            DimensionProperties properties = mDimensionProperties;
+            style.TextRTFString = properties.TextRTFString;
+            style.DimensionLineColor = properties.DimensionLineColor;
+            style.ArrowHeadStyle = properties.ArrowHeadStyle;
+            style.ArrowHeadColor = properties.ArrowHeadColor;
+            if (UnitType == Autodesk.Catalyst.Components.Framework.Objects.UnitType.Angle)
+                style.AngleUnitType = properties.UnitType;
+            else
+                style.LinearUnitType = properties.UnitType;
+            style.UnitDisplayed = properties.UnitDisplayed;
+            style.UnitPrecision = properties.UnitPrecision;
+            style.KeepOnTop = properties.KeepOnTop;
+            style.LineThickness = properties.LineThickness;
+            style.Halo = properties.Halo;
+            style.HaloGap = properties.HaloGap;
+            style.UpdateDescription();
+            return style;
+        }
+
         public bool IsNonTraitPropertyOverridden(string propertyName)
         {
             bool overridden;
