@@ -4,6 +4,7 @@ using Autodesk.Catalyst.Novastar.PlugIns.StoryboardPresenter.HUDs;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardPresenter.Controls
 {
+    using StoryboardPresenter = Autodesk.Catalyst.Novastar.PlugIns.StoryboardPresenter.HUDs.StoryboardPresenter;
     public class PresenterVerticalScrollBar : VerticalScrollBar
     {
         public PresenterVerticalScrollBar(HeadsUpDisplay headsUpDisplay)
