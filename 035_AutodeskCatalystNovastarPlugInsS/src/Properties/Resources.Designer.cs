@@ -46,6 +46,15 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Accelerate.
+        /// </summary>
+        internal static string AccelerationAccelerationButtonText {
+            get {
+                return ResourceManager.GetString("AccelerationAccelerationButtonText", resourceCulture);
+            }
+        }
+        
         internal static System.Drawing.Bitmap Acceleration_Accelerating {
             get {
                 object obj = ResourceManager.GetObject("Acceleration_Accelerating", resourceCulture);
@@ -137,6 +146,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties {
             }
         }
         
+        internal static System.Drawing.Bitmap ActionView {
+            get {
+                object obj = ResourceManager.GetObject("ActionView", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to Activate Snapshot.
         /// </summary>
@@ -164,6 +180,29 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties {
             get {
                 object obj = ResourceManager.GetObject("BubbleSelected", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap CreateSnapshot {
+            get {
+                object obj = ResourceManager.GetObject("CreateSnapshot", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap CreateStoryboard {
+            get {
+                object obj = ResourceManager.GetObject("CreateStoryboard", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Decelerate.
+        /// </summary>
+        internal static string DecelerationAccelerationButtonText {
+            get {
+                return ResourceManager.GetString("DecelerationAccelerationButtonText", resourceCulture);
             }
         }
         
@@ -313,6 +352,69 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to 5 s.
+        /// </summary>
+        internal static string DurationFiveButtonText {
+            get {
+                return ResourceManager.GetString("DurationFiveButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 1 s.
+        /// </summary>
+        internal static string DurationOneButtonText {
+            get {
+                return ResourceManager.GetString("DurationOneButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 10 s.
+        /// </summary>
+        internal static string DurationTenButtonText {
+            get {
+                return ResourceManager.GetString("DurationTenButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 2 s.
+        /// </summary>
+        internal static string DurationTwoButtonText {
+            get {
+                return ResourceManager.GetString("DurationTwoButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 0.5 s.
+        /// </summary>
+        internal static string DurationZeroPointFiveButtonText {
+            get {
+                return ResourceManager.GetString("DurationZeroPointFiveButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 0.1 s.
+        /// </summary>
+        internal static string DurationZeroPointOneButtonText {
+            get {
+                return ResourceManager.GetString("DurationZeroPointOneButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 0.2 s.
+        /// </summary>
+        internal static string DurationZeroPointTwoButtonText {
+            get {
+                return ResourceManager.GetString("DurationZeroPointTwoButtonText", resourceCulture);
+            }
+        }
+        
         internal static System.Drawing.Bitmap Duration_Normal {
             get {
                 object obj = ResourceManager.GetObject("Duration_Normal", resourceCulture);
@@ -374,6 +476,78 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Linear.
+        /// </summary>
+        internal static string LinearAccelerationButtonText {
+            get {
+                return ResourceManager.GetString("LinearAccelerationButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Activate Snapshot.
+        /// </summary>
+        internal static string MenuActivateSnapshot {
+            get {
+                return ResourceManager.GetString("MenuActivateSnapshot", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Open Storyboard.
+        /// </summary>
+        internal static string MenuActivateStoryboard {
+            get {
+                return ResourceManager.GetString("MenuActivateStoryboard", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Apply Duration.
+        /// </summary>
+        internal static string MenuApplyDurationOverride {
+            get {
+                return ResourceManager.GetString("MenuApplyDurationOverride", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Extract Camera.
+        /// </summary>
+        internal static string MenuExtractCamera {
+            get {
+                return ResourceManager.GetString("MenuExtractCamera", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Remove Duration Override.
+        /// </summary>
+        internal static string MenuRemoveDurationOverride {
+            get {
+                return ResourceManager.GetString("MenuRemoveDurationOverride", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reverse.
+        /// </summary>
+        internal static string MenuReverse {
+            get {
+                return ResourceManager.GetString("MenuReverse", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Set as Default.
+        /// </summary>
+        internal static string MenuSetAsDefault {
+            get {
+                return ResourceManager.GetString("MenuSetAsDefault", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Some of the selected entries are hidden. Modify their durations too, or make them visible?.
         /// </summary>
         internal static string ModifyDurationPromptMessageMainInstruction {
@@ -414,12 +588,98 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties {
             }
         }
         
+        internal static System.Drawing.Bitmap Play {
+            get {
+                object obj = ResourceManager.GetObject("Play", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to Modify the durations.
         /// </summary>
         internal static string ProcesModifyOption {
             get {
                 return ResourceManager.GetString("ProcesModifyOption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Timeline View.
+        /// </summary>
+        internal static string RibbonButtonActionView {
+            get {
+                return ResourceManager.GetString("RibbonButtonActionView", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to New Snapshot.
+        /// </summary>
+        internal static string RibbonButtonCreateSnapshot {
+            get {
+                return ResourceManager.GetString("RibbonButtonCreateSnapshot", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to New Storyboard.
+        /// </summary>
+        internal static string RibbonButtonCreateStoryboard {
+            get {
+                return ResourceManager.GetString("RibbonButtonCreateStoryboard", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Play.
+        /// </summary>
+        internal static string RibbonButtonPlay {
+            get {
+                return ResourceManager.GetString("RibbonButtonPlay", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Scope of Edits.
+        /// </summary>
+        internal static string RibbonButtonScopeEdit {
+            get {
+                return ResourceManager.GetString("RibbonButtonScopeEdit", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Thumbnail View.
+        /// </summary>
+        internal static string RibbonButtonThumbnailView {
+            get {
+                return ResourceManager.GetString("RibbonButtonThumbnailView", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to View.
+        /// </summary>
+        internal static string RibbonButtonViewMode {
+            get {
+                return ResourceManager.GetString("RibbonButtonViewMode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Storyboard.
+        /// </summary>
+        internal static string RibbonGroupStoryboard {
+            get {
+                return ResourceManager.GetString("RibbonGroupStoryboard", resourceCulture);
+            }
+        }
+        
+        internal static System.Drawing.Bitmap ScopeEdit {
+            get {
+                object obj = ResourceManager.GetObject("ScopeEdit", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -437,6 +697,24 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Selected snapshots.
+        /// </summary>
+        internal static string ScopeEditSelected {
+            get {
+                return ResourceManager.GetString("ScopeEditSelected", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to This snapshot only.
+        /// </summary>
+        internal static string ScopeEditSnapshotOnly {
+            get {
+                return ResourceManager.GetString("ScopeEditSnapshotOnly", resourceCulture);
+            }
+        }
+        
         internal static System.Drawing.Bitmap ScopeEditStoryboardKeyframeForDetailView {
             get {
                 object obj = ResourceManager.GetObject("ScopeEditStoryboardKeyframeForDetailView", resourceCulture);
@@ -448,6 +726,69 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties {
             get {
                 object obj = ResourceManager.GetObject("ScopeEditStoryboardKeyframeForThumbnailView", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to All snapshots in the document.
+        /// </summary>
+        internal static string ScopeEditWithinDocumentAll {
+            get {
+                return ResourceManager.GetString("ScopeEditWithinDocumentAll", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Following snapshots in the document.
+        /// </summary>
+        internal static string ScopeEditWithinDocumentFollowing {
+            get {
+                return ResourceManager.GetString("ScopeEditWithinDocumentFollowing", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Preceding snapshots in the document.
+        /// </summary>
+        internal static string ScopeEditWithinDocumentPreceding {
+            get {
+                return ResourceManager.GetString("ScopeEditWithinDocumentPreceding", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to All snapshots in the storyboard.
+        /// </summary>
+        internal static string ScopeEditWithinStoryboardAll {
+            get {
+                return ResourceManager.GetString("ScopeEditWithinStoryboardAll", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Following snapshots in the storyboard.
+        /// </summary>
+        internal static string ScopeEditWithinStoryboardFollowing {
+            get {
+                return ResourceManager.GetString("ScopeEditWithinStoryboardFollowing", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Preceding snapshots in the storyboard.
+        /// </summary>
+        internal static string ScopeEditWithinStoryboardPreceding {
+            get {
+                return ResourceManager.GetString("ScopeEditWithinStoryboardPreceding", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Smooth.
+        /// </summary>
+        internal static string SmoothAccelerationButtonText {
+            get {
+                return ResourceManager.GetString("SmoothAccelerationButtonText", resourceCulture);
             }
         }
         
@@ -1379,6 +1720,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties {
             }
         }
         
+        internal static System.Drawing.Bitmap ThumbnailView {
+            get {
+                object obj = ResourceManager.GetObject("ThumbnailView", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         internal static System.Drawing.Bitmap ThumbnailViewDropIndicator {
             get {
                 object obj = ResourceManager.GetObject("ThumbnailViewDropIndicator", resourceCulture);
@@ -1546,6 +1894,24 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties {
         internal static string TxnModifyStoryboardName {
             get {
                 return ResourceManager.GetString("TxnModifyStoryboardName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Show Caption.
+        /// </summary>
+        internal static string ViewOptionShowCaption {
+            get {
+                return ResourceManager.GetString("ViewOptionShowCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Show Timing.
+        /// </summary>
+        internal static string ViewOptionShowTiming {
+            get {
+                return ResourceManager.GetString("ViewOptionShowTiming", resourceCulture);
             }
         }
         
