@@ -1,8 +1,7 @@
 namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
 {
     using Autodesk.Catalyst.Components.Display.Scene;
-    using Autodesk.Catalyst.Components.Display.Scene.AttributeGroup;
-    using Autodesk.Catalyst.Components.Framework.Components;
+    using static Autodesk.Catalyst.Components.Display.Scene.AttributeGroup;
 
     /// <summary>
     /// Lists the node paths attached to an AttributeGroup.
