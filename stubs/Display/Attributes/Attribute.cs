@@ -64,7 +64,8 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
             Switching = 32,
             WireframeWeighted = 33,
             ReflectionAttribute = 34,
-            Shaded = 35
+            Shaded = 35,
+            KnockOut = 36
         }
 
         private byte mClientId;

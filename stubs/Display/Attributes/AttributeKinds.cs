@@ -195,6 +195,17 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
         }
     }
 
+    /// <summary>
+    /// What is drawn under it clears what lies beneath it first (the knockout of a bubble drawn
+    /// over other overlays).
+    /// </summary>
+    public class KnockOutAttribute : Attribute
+    {
+        public static KnockOutAttribute Default { get { return new KnockOutAttribute(); } }
+
+        public override AttributeTypes AttributeType { get { return AttributeTypes.KnockOut; } }
+    }
+
     public class OpacityAttribute : Attribute
     {
         public static readonly OpacityBlendingMode CUT_TEXTURE_MODE = OpacityBlendingMode.Override | OpacityBlendingMode.Pattern;
