@@ -14,7 +14,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     /// A document that holds a 3D model: its sheets show the model through cameras, its component
     /// definitions and instances make up the assembly tree, and its table views list the parts.
     /// </summary>
-    public class ModelDocument : Document
+    public class ModelDocument : Document, ITranslationSupport
     {
         #region Fields
 
@@ -26,6 +26,8 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         private readonly HighlightSet mHighlightSet;
         private bool mIsOpening;
         private bool mWorldOriginVisible = true;
+        private TranslatorOptions mTranslatorOptions;
+        private bool mUpdating;
 
         #endregion
 
@@ -306,6 +308,45 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         protected virtual void OnBeginTranslation(TranslatorOptions translationOptions)
         {
         }
+
+        #region ITranslationSupport
+
+        public void BeginTranslation(TranslatorOptions translatorOptions)
+        {
+            mTranslatorOptions = translatorOptions;
+            OnBeginTranslation(translatorOptions);
+        }
+
+        public bool Translating
+        {
+            get { return mTranslatorOptions != null; }
+        }
+
+        public void EndTranslation()
+        {
+            TranslatorOptions translatorOptions = mTranslatorOptions;
+            mTranslatorOptions = null;
+            OnEndTranslation(translatorOptions);
+        }
+
+        public void BeginUpdate()
+        {
+            mUpdating = true;
+            OnBeginUpdate();
+        }
+
+        public bool Updating
+        {
+            get { return mUpdating; }
+        }
+
+        public void EndUpdate()
+        {
+            mUpdating = false;
+            OnEndUpdate();
+        }
+
+        #endregion
 
         protected virtual void OnEndTranslation(TranslatorOptions translationOptions)
         {

@@ -42,6 +42,10 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Properties {
             get { return ResourceManager.GetString("ImageAssetDefaultName", resourceCulture); }
         }
         
+        internal static string NoGeometryErrorText {
+            get { return ResourceManager.GetString("NoGeometryErrorText", resourceCulture); }
+        }
+        
         internal static System.Drawing.Bitmap No_Preview {
             get { return ((System.Drawing.Bitmap)(ResourceManager.GetObject("No_Preview", resourceCulture))); }
         }
