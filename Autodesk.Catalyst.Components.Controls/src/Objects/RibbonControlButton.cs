@@ -130,6 +130,7 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
         public RibbonControls Items
         {
             get { return mItems; }
+            set { mItems = value ?? new RibbonControls(); }
         }
 
         public int CurrentIndex
