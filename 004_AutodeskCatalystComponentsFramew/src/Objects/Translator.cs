@@ -74,7 +74,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
-        /// The extensions of the filter ("*.abc;*.def"), lower case with their dot.
+        /// The extensions of the filter ("*.abc;*.def" gives "abc" and "def"), lower case, without
+        /// their dot, as the file dialogs and commands compare them.
         /// </summary>
         public List<string> SupportedExtensions
         {
@@ -84,7 +85,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 string filter = FileFilterExtensions ?? string.Empty;
                 foreach (string part in filter.Split(new char[] { ';', ',', '|', ' ' }, StringSplitOptions.RemoveEmptyEntries))
                 {
-                    string extension = part.Trim().TrimStart('*').ToLowerInvariant();
+                    string extension = part.Trim().TrimStart('*').TrimStart('.').ToLowerInvariant();
                     if (extension.Length > 0 && !extensions.Contains(extension))
                     {
                         extensions.Add(extension);
@@ -191,7 +192,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// </summary>
         public Translator GetTranslatorForFilename(string filename)
         {
-            string extension = Path.GetExtension(filename).ToLowerInvariant();
+            string extension = Path.GetExtension(filename).TrimStart('.').ToLowerInvariant();
             foreach (Translator translator in Values)
             {
                 if ((translator.Capabilities & (TranslatorCapabilities.FileOpen3D | TranslatorCapabilities.FileOpen2D)) != 0
