@@ -97,7 +97,9 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.PlugIn
                 var pane = leftPanel.Panes.Add(splittContainer, "Catalyst-ToolboxPane-Diagnostics", 65536);
                 pane.DisplayName = Properties.Resources.ToolboxPaneName;
                 pane.Icon = Properties.Resources.ToolboxPaneIcon;
-                this.mApplication.MDIParent.ControlSupport.SupportForToolboxPanels.Visible = true;
+                // A headless client has no control support to show the panels with.
+                if (this.mApplication.MDIParent.ControlSupport != null)
+                    this.mApplication.MDIParent.ControlSupport.SupportForToolboxPanels.Visible = true;
             }
         }
 
