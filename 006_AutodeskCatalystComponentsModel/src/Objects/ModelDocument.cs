@@ -19,7 +19,6 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         #region Fields
 
         private StorageObjectHandle<TableViews> mTableViews;
-        private StorageObjectHandle<Materials> mMaterials;
         private StorageObjectHandle<ProteinMaterials> mProteinMaterials;
         private StorageObjectHandle<Resources> mResources;
         private readonly SelectionSet mSelectionSet;
@@ -141,19 +140,6 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         #endregion
 
         #region Materials and resources
-
-        /// <summary>
-        /// The materials of the document's objects; alike materials are shared (UseSimilar).
-        /// </summary>
-        public Materials Materials
-        {
-            get
-            {
-                if (mMaterials == null || mMaterials.Target == null)
-                    mMaterials = new Materials(this);
-                return mMaterials;
-            }
-        }
 
         public ProteinMaterials ProteinMaterials
         {
@@ -368,7 +354,6 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             context.CurrentStream.PopBase();
 
             context.CurrentStream.SaveHandle("TableViews", mTableViews);
-            context.CurrentStream.SaveHandle("Materials", mMaterials);
             context.CurrentStream.SaveHandle("ProteinMaterials", mProteinMaterials);
             context.CurrentStream.SaveHandle("Resources", mResources);
             OnPostSave();
@@ -385,7 +370,6 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             if (version == 0)
             {
                 context.CurrentStream.LoadHandle("TableViews", out mTableViews);
-                context.CurrentStream.LoadHandle("Materials", out mMaterials);
                 context.CurrentStream.LoadHandle("ProteinMaterials", out mProteinMaterials);
                 context.CurrentStream.LoadHandle("Resources", out mResources);
             }
