@@ -21,6 +21,14 @@ namespace Autodesk.Catalyst.Components.Interfaces.Actions
 			get { return mOwner; }
 		}
 
+		/// <summary>
+		/// The name of the owner, the text the action shows.
+		/// </summary>
+		public string OwnerName
+		{
+			get { return (mOwner == null) ? null : mOwner.DisplayName; }
+		}
+
 		public abstract ActionType Type
 		{
 			get;

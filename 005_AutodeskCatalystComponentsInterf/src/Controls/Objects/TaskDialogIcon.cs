@@ -13,5 +13,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Controls.Objects
 		Error				= 0xFFFE,
 		Information			= 0xFFFD,
 		Shield				= 0xFFFC,
+		/// <summary>The dialog's CustomMainIcon.</summary>
+		Custom				= 0x10000,
 	}
 }

@@ -13,6 +13,16 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework.Events
 	}
 
 	/// <summary>
+	/// The priorities by rank, above Normal: AboveNormal comes before the handlers of Normal
+	/// priority, Highest before all.
+	/// </summary>
+	public static class EventHandlerPriorities
+	{
+		public const byte AboveNormal = 160;
+		public const byte Highest = byte.MaxValue;
+	}
+
+	/// <summary>
 	/// Sets the priority of an event handler method: Events calls the handlers of one event in
 	/// order of decreasing priority, and handlers of equal priority in the order they subscribed.
 	/// </summary>
