@@ -72,6 +72,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             mInteractors = new Interactors(this);
             mManipulators = new Manipulators(mApplication, this);
             mAdorners = new Adorners(mApplication, this);
+            // The storyboard editor's selection, kept apart from the selection of the model.
+            mSelectionSets.Add(new StoryboardSelectionSet(mApplication, this));
         }
 
         #endregion

@@ -421,6 +421,18 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             // A Close called again while one is already in progress does nothing.
             if (mCanClose.IsOpen)
             {
+                // Closing the last window of a document closes the document: the plug-ins are
+                // asked first, and any may refuse (while a storyboard is presented, say).
+                if (mDocument != null && !mDocument.IsClosing && mApplication.Windows.GetWindowsForDocument(mDocument).Count == 1)
+                {
+                    DocumentEventQueryCloseContext query = new DocumentEventQueryCloseContext(mApplication, this, mDocument);
+                    mApplication.EventManager.DocumentEvents.FireDocumentQueryClose(query);
+                    if (!query.CanClose)
+                    {
+                        return;
+                    }
+                }
+
                 WindowEventContext eventContext = new WindowEventContext(this);
                 mApplication.EventManager.WindowEvents.FireClosed(eventContext);
 

@@ -148,6 +148,24 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         /// <summary>
         /// Draws the scene as the window shows it into an image of the given size.
         /// </summary>
+        /// <summary>
+        /// An image of the given size of what the window shows of its sheet, with the given items
+        /// of its heads-up displays drawn over it (the picture a drag of those items carries).
+        /// </summary>
+        public Bitmap DrawImage(Autodesk.Catalyst.Components.Interfaces.Display.IView view, Sheet sheet, System.Collections.Generic.List<HeadsUpDisplayItem> items, int width, int height)
+        {
+            if (width <= 0 || height <= 0)
+                return null;
+            ModelHeadsUpDisplayDrawContext context = new ModelHeadsUpDisplayDrawContext(this);
+            foreach (HeadsUpDisplayItem item in items)
+            {
+                item.Draw(context);
+            }
+            new WindowRenderRequest(this, false, false, false).Submit();
+            mRenderer.Render(context.DisplayList);
+            return mRenderer.CreateRenderImage(width, height).ConvertToBitmap();
+        }
+
         public Bitmap DrawImage(Size size)
         {
             return DrawImage(size.Width, size.Height, DrawImageFlags.None);
