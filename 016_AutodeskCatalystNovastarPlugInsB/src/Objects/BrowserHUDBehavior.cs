@@ -1414,7 +1414,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
                 }
                 UpdateAllSubNodesState(currentNode, state);
             }
-            else if (TranslatorUpdateResults.UpdateState.Modified == state)
+            else if (TranslatorUpdateResults.UpdateState.Changed == state)
             {
                 // The part or assembly kind is read again from the definition, since the update
                 // can change it and the icon chosen below depends on it.
@@ -1471,7 +1471,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
                 }
             }
             else if (TranslatorUpdateResults.UpdateState.Removed == state
-                        || TranslatorUpdateResults.UpdateState.Cancelled == state
+                        || TranslatorUpdateResults.UpdateState.Deleted == state
                         )
             {
                 if (currentNode.IsPart)
@@ -1517,7 +1517,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
             }
             if (parentUpdateState != TranslatorUpdateResults.UpdateState.Added &&
                 parentUpdateState != TranslatorUpdateResults.UpdateState.Removed &&
-                parentUpdateState != TranslatorUpdateResults.UpdateState.Cancelled)
+                parentUpdateState != TranslatorUpdateResults.UpdateState.Deleted)
             {
                 return;
             }
@@ -1532,7 +1532,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
                 if (node.IsPart)
                 {
                     if (TranslatorUpdateResults.UpdateState.Removed == parentUpdateState ||
-                        TranslatorUpdateResults.UpdateState.Cancelled == parentUpdateState)
+                        TranslatorUpdateResults.UpdateState.Deleted == parentUpdateState)
                     {
                         node.Icon = Properties.Resource.IconPartRemoved;
                     }
@@ -1544,7 +1544,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
                 else
                 {
                     if (TranslatorUpdateResults.UpdateState.Removed == parentUpdateState ||
-                        TranslatorUpdateResults.UpdateState.Cancelled == parentUpdateState)
+                        TranslatorUpdateResults.UpdateState.Deleted == parentUpdateState)
                     {
                         node.Icon = Properties.Resource.IconAssemblyRemoved;
                     }
@@ -1558,7 +1558,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
                 // deeper node with its old icon.
                 UpdateAllSubNodesState(node, parentUpdateState);
                 if (TranslatorUpdateResults.UpdateState.Removed == parentUpdateState ||
-                    TranslatorUpdateResults.UpdateState.Cancelled == parentUpdateState)
+                    TranslatorUpdateResults.UpdateState.Deleted == parentUpdateState)
                 {
                     node.ComponentInstance = null;
                 }

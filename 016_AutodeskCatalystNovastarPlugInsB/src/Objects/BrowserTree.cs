@@ -10,11 +10,9 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
-using Autodesk.Catalyst.Components.OverlayControls.Controls.TreeViewEventManager;
 
 using Autodesk.Catalyst.Novastar.PlugIns.Browser.Commands;
 using Autodesk.Catalyst.Novastar.PlugIns.Browser.Utility;
-using Autodesk.Catalyst.Novastar.UI.Commands.Command.Enums;
 using Autodesk.Catalyst.UI.Common;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects

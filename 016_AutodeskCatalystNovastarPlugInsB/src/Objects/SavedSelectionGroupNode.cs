@@ -1,11 +1,7 @@
 using Autodesk.Catalyst.Components.Annotations.Objects;
-using Autodesk.Catalyst.Components.Core.Objects;
-using Autodesk.Catalyst.Components.Display.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
-using Autodesk.Catalyst.UI.Common.Command;
 using Autodesk.Catalyst.Novastar.UI.Commands.PlugIn;
 using Autodesk.Catalyst.Novastar.PlugIns.Browser.Interface;
 

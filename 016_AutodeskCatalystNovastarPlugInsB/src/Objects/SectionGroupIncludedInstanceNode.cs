@@ -3,7 +3,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
     #region Using Directives
 
     using Autodesk.Catalyst.Components.Interfaces.Storage;
-    using Autodesk.Catalyst.Novastar.Components.Documents.Model;
     using Autodesk.Catalyst.Novastar.PlugIns.Browser.Properties;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Components.Framework.Objects;

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using Autodesk.Catalyst.Components.Annotations.Traits;
-using Autodesk.Catalyst.Components.Core.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Model;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Traits;

@@ -1,12 +1,9 @@
 namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
 {
-    using Autodesk.Catalyst.Components.Core.Objects;
     using Autodesk.Catalyst.Components.Framework.Objects;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Components.Model.Transactions;
     using Autodesk.Catalyst.Components.OverlayControls.Controls;
-    using Autodesk.Catalyst.Novastar.Components.Display;
-    using Autodesk.Catalyst.Novastar.Components.Display.Behaviors.OverlayControls.Controls;
     using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
     using Autodesk.Catalyst.Novastar.PlugIns.Browser;
     using Autodesk.Catalyst.Novastar.PlugIns.Browser.Transactions;
@@ -259,7 +256,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
         protected override void Rename(string newName)
         {
             TransactionForSectionGroup transaction = new TransactionForSectionGroup(HeadsUpDisplay.Application.TransactionManager, this, HeadsUpDisplay.Document);
-            transaction.UserName = PlugIn.Statics.SectionGroupTransactionName;
+            transaction.UserName = Autodesk.Catalyst.Novastar.PlugIns.Browser.PlugIn.Statics.SectionGroupTransactionName;
             // The transaction is started before the name changes so the rename is recorded and can
             // be undone.
             HeadsUpDisplay.Application.TransactionManager.StartTransaction(HeadsUpDisplay.Document, transaction);
