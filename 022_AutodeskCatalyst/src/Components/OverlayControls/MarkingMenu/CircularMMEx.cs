@@ -4,19 +4,16 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Framework.Interfaces;
 using Autodesk.Catalyst.Components.Framework.Objects;
 
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Controls.Overrides.Events;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Interfaces.Events;
-using Autodesk.Catalyst.Components.Interfaces.Views;
 using Autodesk.Catalyst.Components.MarkingMenuLink;
 using Autodesk.Catalyst.Components.OverlayControls.Events;
-using Autodesk.Catalyst.Components.OverlayControls.Objects;
 
 using Autodesk.Catalyst.Components.Interfaces.Names;
+using Commands = Autodesk.Catalyst.Components.Interfaces.Names.Commands;
 
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 
@@ -130,7 +127,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.MarkingMenu
 
             CommandForModelInteractor lCommandWithModalInteractions = base.Application.ActiveDocument.Interactors.ActiveInteractor as CommandForModelInteractor;
 
-            if (lCommandWithModalInteractions != null && (lCommandWithModalInteractions.UIInteract & UIInteraction.ModalCommand) != 0)
+            if (lCommandWithModalInteractions != null && (lCommandWithModalInteractions.UIInteract & Interactor.SupportUIInteract.CancelAndDone) != 0)
             {
                 // Note, if we are in an active modal command, override the MM Done and Cancel buttons.
                 UpdateItemWithCommand(mMarkingMenu.Item(MarkingMenuLink.Position.EAST), Commands.CommandDone);
@@ -272,7 +269,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.MarkingMenu
 
                     // During a modal command, Done and Cancel go to the interactor and are not run
                     // as ordinary commands. Any other item falls through and executes normally.
-                    if (lCommandWithModalInteractions != null && (lCommandWithModalInteractions.UIInteract & UIInteraction.ModalCommand) != 0)
+                    if (lCommandWithModalInteractions != null && (lCommandWithModalInteractions.UIInteract & Interactor.SupportUIInteract.CancelAndDone) != 0)
                     {
                         if (item.Value() == Commands.CommandDone)
                         {

@@ -79,8 +79,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Manager.PlugIn
                 // fallback. For culture "fr-FR" the path is
                 // <ApplicationLocation>\fr-FR\Configuration\MarkingMenu\MarkingMenuStructConfig.xml;
                 // if it is absent, no marking menu is set up.
-                var configurationPath = Components.Core.Utility.Configuration.ApplicationLocation.FullName;
-                var lang = Components.Core.Localization.LocalizationUtils.CurrentUICulture.Name;
+                var configurationPath = Autodesk.Catalyst.Components.Core.Utility.Configuration.ApplicationLocation.FullName;
+                var lang = Autodesk.Catalyst.Components.Core.Localization.LocalizationUtils.CurrentUICulture.Name;
                 configurationPath = configurationPath + @"\" + lang + @"\Configuration\MarkingMenu\MarkingMenuStructConfig.xml";
                 var file = new FileInfo(configurationPath);
                 if (file.Exists)
