@@ -1,27 +1,14 @@
 using System.Drawing;
 using Autodesk.Catalyst.Components.Adorners.Adorners;
-using Autodesk.Catalyst.Components.Body.UI;
-using Autodesk.Catalyst.Components.Core.Collections;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Attributes;
-using Autodesk.Catalyst.Components.Display.Filters;
-using Autodesk.Catalyst.Components.Display.Renderables;
 using Autodesk.Catalyst.Components.Framework.Services;
 using Autodesk.Catalyst.Novastar.UI.SectionPlanes.Modifiers;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Model.Objects.Components;
 using Autodesk.Catalyst.UI.Common;
 using System.Collections.Generic;
-using Material = Autodesk.Catalyst.Components.Body.UI.Material;
-using Autodesk.Catalyst.Components.Core.Dispatching.Tasks;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Display.Filters.Sections;
-using Autodesk.Catalyst.Components.Model.Queries.Modifiers;
-using Autodesk.Catalyst.Components.Model.Queries;
 using Autodesk.Catalyst.Novastar.UI.SectionPlanes.Commands;
-using Autodesk.Catalyst.Novastar.UI.SectionPlanes.SectionControl;
-using Autodesk.Catalyst.Components.Model.Queries.Bodies;
-using Autodesk.Catalyst.Components.Framework.Commands;
 
 namespace Autodesk.Catalyst.Novastar.UI.SectionPlanes.Adorners
 {

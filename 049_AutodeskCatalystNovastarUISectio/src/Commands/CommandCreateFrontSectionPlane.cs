@@ -1,6 +1,5 @@
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Runtime;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Utils;
@@ -8,6 +7,7 @@ using Autodesk.Catalyst.Novastar.UI.SectionPlanes.PlugIn;
 
 namespace Autodesk.Catalyst.Novastar.UI.SectionPlanes.Commands
 {
+  using Components = Autodesk.Catalyst.Components;
   /// <summary>
   /// Creates a section plane facing the scene's front orientation, placed at the centre of the
   /// scene's bounds, with a default cap material and a unique default name.

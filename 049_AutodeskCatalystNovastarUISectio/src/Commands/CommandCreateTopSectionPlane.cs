@@ -1,5 +1,7 @@
 namespace Autodesk.Catalyst.Novastar.UI.SectionPlanes.Commands
 {
+    using PlugIn = Autodesk.Catalyst.Novastar.UI.SectionPlanes.PlugIn;
+    using Components = Autodesk.Catalyst.Components;
     using Autodesk.Catalyst.Components.Framework.Objects;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Components.Model.Utils;

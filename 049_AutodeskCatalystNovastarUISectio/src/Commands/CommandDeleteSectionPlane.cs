@@ -1,5 +1,6 @@
 namespace Autodesk.Catalyst.Novastar.UI.SectionPlanes.Commands
 {
+    using Components = Autodesk.Catalyst.Components;
     using Autodesk.Catalyst.Components.Framework.Objects;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Components.Model.Transactions;

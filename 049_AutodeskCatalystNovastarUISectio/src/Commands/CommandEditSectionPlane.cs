@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Catalyst.Components.Framework.Managers;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Model.Objects;

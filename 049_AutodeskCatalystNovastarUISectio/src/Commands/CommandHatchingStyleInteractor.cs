@@ -18,6 +18,8 @@ namespace Autodesk.Catalyst.Novastar.UI.SectionPlanes.Commands
     using System.Drawing;
     using System.Windows.Forms;
     using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+    using PlugIn = Autodesk.Catalyst.Novastar.UI.SectionPlanes.PlugIn;
+    using SectionPlanes = Autodesk.Catalyst.Components.Model.Objects.SectionPlanes;
 
 	//Interactor subclasses provide interactivity (input from events) for commands at runtime.
 	//Exactly one Interactor instance will be constructed by the Command at run-time,

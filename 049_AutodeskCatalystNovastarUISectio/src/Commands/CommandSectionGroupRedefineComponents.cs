@@ -36,7 +36,7 @@ namespace Autodesk.Catalyst.Novastar.UI.SectionPlanes.Commands
 
                 if (null != ModelDocument && null != ModelDocument.SelectionSet)
                 {
-                    (ModelDocument.SelectionSet as TypedPathedObjectSet<ModelObject>).Clear();
+                    ModelDocument.SelectionSet.Clear();
                 }
 
                 // Create an interactor to redefine the components of the section group.

@@ -4,7 +4,6 @@ using Autodesk.Catalyst.Components.Adorners;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.MaterialSelector;
 using Autodesk.Catalyst.Components.Model.Transactions;
 using Autodesk.Catalyst.Components.Body;
 

@@ -1,5 +1,6 @@
 namespace Autodesk.Catalyst.Novastar.UI.SectionPlanes.HUDs
 {
+    using PlugIn = Autodesk.Catalyst.Novastar.UI.SectionPlanes.PlugIn;
     using System.Drawing;
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Display.Geometry;

@@ -7,7 +7,6 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Utility;
 using Autodesk.Catalyst.Components.Modifiers.Triad.Objects;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Events;
@@ -16,6 +15,7 @@ using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Components.OverlayControls.Windows;
 using Autodesk.Catalyst.Novastar.UI.SectionPlanes.Modifiers;
 using Autodesk.Catalyst.UI.Common;
+using Window = Autodesk.Catalyst.Components.OverlayControls.Windows.Window;
 
 namespace Autodesk.Catalyst.Novastar.UI.SectionPlanes.HUDs
 {

@@ -7,6 +7,7 @@ using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Body.Selections;
 
 using Autodesk.Catalyst.Novastar.UI.SectionPlanes.Modifiers.Data;
 

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using Autodesk.Catalyst.Components.Adorners.Adorners;
-using Autodesk.Catalyst.Components.Controls.Handlers;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Contexts;
@@ -27,6 +26,7 @@ using Autodesk.Catalyst.Novastar.UI.Commands;
 
 namespace Autodesk.Catalyst.Novastar.UI.SectionPlanes.PlugIn
 {
+  using Components = Autodesk.Catalyst.Components;
   class PlugIn : IPlugIn
   {
     #region Member Data
