@@ -294,6 +294,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         Pick = Pickability,
         Content = Geometry,
         Refresh = All,
+        RebuildGraphics = All,
         HidesStatusChanged = Visibility,
         Child = 0x800,
         ChildCollection = 0x1000,
@@ -374,6 +375,13 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         Input = Geometry,
         DirtyPosition = Transform,
         DirtyDependentData = Dependent,
+
+        /// <summary>
+        /// Names the canvases use: a canvas drawn behind or see-through changes its appearance,
+        /// a new picture its content.
+        /// </summary>
+        UpdateRenderPass = Appearance,
+        Image = Content,
     }
 
     /// <summary>

@@ -1,40 +1,28 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Adorners.Graphics;
-using Autodesk.Catalyst.Components.Adorners.Objects;
 using Autodesk.Catalyst.Components.Annotations;
-using Autodesk.Catalyst.Components.Annotations.Adorners;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Body;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Body.Selections;
-using Autodesk.Catalyst.Components.Body.Services;
-using Autodesk.Catalyst.Components.Body.Tools;
-using Autodesk.Catalyst.Components.Body.Tools.Object;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Selections;
-using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.Components.Modifiers.Objects;
 using Autodesk.Catalyst.Components.Modifiers.Triad.Objects;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.ProteinMaterialUtility;
-using Autodesk.Catalyst.Components.ProteinMaterialUtility.Materials;
-using Autodesk.Catalyst.Components.Storage.Objects;
+using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.UI.Common;
-using Autodesk.Catalyst.UI.Common.Commands.Annotations;
-using Autodesk.Catalyst.UI.Common.Commands.Body;
 using Autodesk.Catalyst.UI.Common.Commands.Edit;
 using Autodesk.Catalyst.UI.Common.Commands.Materials;
-using Autodesk.Catalyst.UI.Common.Commands.Modeling;
 using Autodesk.Catalyst.UI.Controls;
-using Autodesk.Catalyst.UI.Controls.Adorners.Pickers;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Commands.Tools;
 using Autodesk.Catalyst.UI.Common.Properties;
@@ -60,6 +48,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Objects
             /// Unknown.
             /// </summary>
             Unknown = 0,
+
+            /// <summary>
+            /// No field: a label that stands for no value (the fields call it so).
+            /// </summary>
+            None = Unknown,
 
             /// <summary>
             /// Origin control.
@@ -100,6 +93,15 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Objects
             /// All controls.
             /// </summary>
             All = 65535
+        }
+
+        /// <summary>
+        /// The frames the fields can measure in. Viewport is the triad's own frame as it stands in the
+        /// view, where the rotation fields apply: that is the Here measure.
+        /// </summary>
+        public static class TriadLocalCoordinatesMode
+        {
+            public const MeasureFromType Viewport = MeasureFromType.Here;
         }
 
         /// <summary>

@@ -1,25 +1,18 @@
 #region Available Namespaces
-using Autodesk.Catalyst.Animators.Objects;
-using Autodesk.Catalyst.Components.Adorners.Objects;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Body.Selections;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Core.Geometry.Enumerations;
-using Autodesk.Catalyst.Components.Core.IO;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
-using Autodesk.Catalyst.Components.Display.Common.LineAppearance;
-using Autodesk.Catalyst.Components.Display.Utility.Uris;
+using static Autodesk.Catalyst.Components.Display.Common.LineAppearance;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Selections;
-using Autodesk.Catalyst.Components.Framework.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Materials;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.ModelEvaluation.Control;
 using Autodesk.Catalyst.Components.Modifiers.Objects;
 using Autodesk.Catalyst.Components.Modifiers.Triad.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
@@ -27,26 +20,18 @@ using Autodesk.Catalyst.Components.OverlayControls.Messages;
 using Autodesk.Catalyst.Components.OverlayControls.Windows;
 using Autodesk.Catalyst.Components.ProteinMaterialUtility;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
-using Autodesk.Catalyst.Novastar.UI.Commands.Animator;
-using Autodesk.Catalyst.Novastar.UI.Commands.Caches;
 using Autodesk.Catalyst.Novastar.UI.Commands.Commands;
-using Autodesk.Catalyst.Novastar.UI.Commands.Contexts.Command;
 using Autodesk.Catalyst.Novastar.UI.Commands.Controls;
 using Autodesk.Catalyst.Novastar.UI.Commands.HUDs;
-using Autodesk.Catalyst.Novastar.UI.Commands.Measuring;
 using Autodesk.Catalyst.Novastar.UI.Commands.Objects;
 using Autodesk.Catalyst.Novastar.UI.Commands.PlugIn;
 using Autodesk.Catalyst.Novastar.UI.Commands.Ribbons;
-using Autodesk.Catalyst.Novastar.UI.Commands.Ribbons.Controls;
-using Autodesk.Catalyst.Novastar.UI.Commands.View;
 using Autodesk.Catalyst.UI.Common;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Commands.Edit;
 using Autodesk.Catalyst.UI.Common.Commands.Rendering;
 using Autodesk.Catalyst.UI.Common.Commands.View;
 using Autodesk.Catalyst.UI.Common.HUDs;
-using Autodesk.Catalyst.UI.Common.Objects.Bar;
-using Autodesk.Catalyst.UI.Common.Resources;
 using Autodesk.Catalyst.UI.Common.Utility;
 using System;
 using System.Collections.Generic;
@@ -118,7 +103,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
         private static Autodesk.Catalyst.Components.Controls.Objects.RibbonControlMenuButton mMeasurePrecisionButton;
         private static Autodesk.Catalyst.Components.Controls.Objects.RibbonControlMenuButton mMeasureUnitButton;
 
-        private static Autodesk.Catalyst.Components.Framework.Objects.Application mApplication = null;
         private static Autodesk.Catalyst.Components.Controls.Objects.ControlContext mControlContext = null;
         private static Autodesk.Catalyst.Components.Controls.Objects.RibbonPage mPageHome = null;
         private static Autodesk.Catalyst.Components.Controls.Objects.RibbonPage mPageView = null;
@@ -197,7 +181,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
 		/// component. Returns an empty list, never null, when nothing is selected or the model has
 		/// no trail annotations.
 		/// </summary>
-		private static List<TrailAnnotation> CollectRelatedTrailAnnotations(ModelDocument activeDocument)
+		internal static List<TrailAnnotation> CollectRelatedTrailAnnotations(ModelDocument activeDocument)
 		{
 			var selectedComponents = CollectSelectedComponents(activeDocument);
 			if (selectedComponents == null || selectedComponents.Count == 0)

@@ -5,11 +5,8 @@ using System.IO;
 using System.Windows.Forms;
 
 using Autodesk.Catalyst.Components.Framework;
-using Autodesk.Catalyst.Components.Framework.Components;
-using Autodesk.Catalyst.Components.Framework.Enums;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Compatibility;
 using Autodesk.Catalyst.Components.Framework.Services;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
@@ -43,7 +40,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.File
         {
             get
             {
-                return Commands.CommandFileOpen;
+                return Names.Commands.CommandFileOpen;
             }
         }
 
@@ -64,7 +61,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.File
             dlg.Title = Resources.Open;
             // DWF is only the preselected translator. The user can still pick another one in the
             // dialog.
-            dlg.DefaultTranslator = Translators.DWF.UniqueIdentifier;
+            dlg.DefaultTranslator = Names.Translators.DWF.UniqueIdentifier;
             if (DialogResult.OK == dlg.ShowDialog())
             {
                 // The result is not checked here, so the environment-change event fires even if

@@ -9,7 +9,6 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
 
     using Names = Autodesk.Catalyst.Components.Interfaces.Names;
     using Autodesk.Catalyst.Components.Display;
-    using ModelUnit = Autodesk.Catalyst.Components.Interfaces.Units.ModelUnit;
     using Autodesk.Catalyst.Components.Controls;
 
     /// <summary>
@@ -127,7 +126,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
                 this.ProjectionSplitButton.Enabled = this.Enabled;
             }
 
-            if (this.ModelDocument == null || this.ModelDocument.ActiveModelSheet == null)
+            if (this.ModelDocument == null || this.ModelDocument.ActiveModelSheet == null || this.ProjectionSplitButton == null)
             {
                 return;
             }
