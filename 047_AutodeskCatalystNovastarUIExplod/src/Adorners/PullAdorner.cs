@@ -1,5 +1,4 @@
 using Autodesk.Catalyst.Components.Adorners.Adorners;
-using Autodesk.Catalyst.Components.Core.Graphics;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Scene;

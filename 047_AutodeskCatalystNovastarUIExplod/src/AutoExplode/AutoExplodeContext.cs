@@ -5,9 +5,7 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Catalyst.Components.Model.Utility;
 using Autodesk.Catalyst.Components.Model.Attributes;
-using Autodesk.Catalyst.Components.Interfaces.Names.AttributeValues;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 
 namespace Autodesk.Catalyst.Novastar.UI.Explode.AutoExplode

@@ -2,17 +2,15 @@ using System;
 using System.Collections.Generic;
 
 using Autodesk.Catalyst.Components.Body.Objects;
-using Autodesk.Catalyst.Components.Body.Utilities;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Interfaces;
-using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
+using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Model.Utility.DirectModification;
-using Autodesk.Catalyst.Components.Model.Utility.Extensions;
 using Autodesk.Catalyst.Novastar.UI.Explode.Strategies;
+using Autodesk.Catalyst.Novastar.Components.Documents.ObjectTypes;
 
 namespace Autodesk.Catalyst.Novastar.UI.Explode.AutoExplode
 {

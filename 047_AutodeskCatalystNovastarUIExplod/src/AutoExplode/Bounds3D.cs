@@ -6,13 +6,11 @@ using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Core.Types;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
 
-using Autodesk.Catalyst.Novastar.Components.Documents.Modifiers;
 using Autodesk.Catalyst.Novastar.Components.Documents.ObjectTypes;
 using Autodesk.Catalyst.Novastar.UI.Explode.Strategies;
 using Autodesk.Catalyst.UI.Common;

@@ -7,9 +7,12 @@ using Autodesk.Catalyst.Components.Display.Scene.Resolve;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.UI.Explode.Strategies;
+using Autodesk.Catalyst.Novastar.Components.Documents.ObjectTypes;
 
 namespace Autodesk.Catalyst.Novastar.UI.Explode.AutoExplode
 {
+    using Components = Autodesk.Catalyst.Components;
+
     /// <summary>
     /// Finds one way out for a single part: the least occluded of its six local axis directions,
     /// and a distance that clears the occluders.

@@ -1,16 +1,12 @@
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core;
-using Autodesk.Catalyst.Components.Core.Graphics;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Attributes;
-using Autodesk.Catalyst.Components.Display.Attributes.MaterialAttributes;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model;
-using Autodesk.Catalyst.UI.Common.Style;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Novastar.UI.Explode.Visulization;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Novastar.UI.Explode.Properties;
 namespace Autodesk.Catalyst.Novastar.UI.Explode.AutoExplode

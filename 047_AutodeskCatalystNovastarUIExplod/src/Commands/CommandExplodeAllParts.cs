@@ -1,7 +1,6 @@
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Attributes;
-using Autodesk.Catalyst.Components.Model.Utility;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Edit;
 using System;
@@ -11,6 +10,8 @@ using Autodesk.Catalyst.Novastar.UI.Explode.PlugIn;
 
 namespace Autodesk.Catalyst.Novastar.UI.Explode.Commands
 {
+    using Components = Autodesk.Catalyst.Components;
+
     [Command(Globals.CommandExplodeAllParts)]
     [IsContextComponentCommand]
     [OrderedContext(Globals.CommandContextExplodeName, Globals.CommandContextOrdinal, true)]

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Catalyst.Components.Annotations.Interface;
-using Autodesk.Catalyst.Components.Core.Interfaces;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;

@@ -1,7 +1,10 @@
+using Autodesk.Catalyst.Components.Model.Attributes;
 using Autodesk.Catalyst.Novastar.UI.Explode.PlugIn;
 
 namespace Autodesk.Catalyst.Novastar.UI.Explode.Commands
 {
+    using Components = Autodesk.Catalyst.Components;
+
     [Command(Globals.CommandPullDefault, Category = "Explode Commands")]
     [IsContextComponentCommand]
     [OrderedContext(Globals.CommandContextExplodeName, Globals.CommandContextOrdinal, true)]

@@ -7,14 +7,12 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Modifiers.Adorners;
 using Autodesk.Catalyst.Components.Modifiers.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.UI.Explode.Adorners;
 using Autodesk.Catalyst.Novastar.UI.Explode.Modifiers;
 using Autodesk.Catalyst.Novastar.UI.Explode.Properties;
 using Autodesk.Catalyst.Novastar.UI.Explode.Strategies;
-using Autodesk.Catalyst.UI.Common.Application;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 
 namespace Autodesk.Catalyst.Novastar.UI.Explode.Commands

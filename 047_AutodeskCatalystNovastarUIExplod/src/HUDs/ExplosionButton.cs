@@ -7,6 +7,7 @@ using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using Button = Autodesk.Catalyst.Components.OverlayControls.Controls.Button;
 
 namespace Autodesk.Catalyst.Novastar.UI.Explode.HUDs
 {

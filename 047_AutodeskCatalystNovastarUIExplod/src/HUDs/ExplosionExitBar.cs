@@ -1,7 +1,4 @@
 using System.Drawing;
-using Autodesk.Catalyst.Components.Annotations.HUDElements;
-using Autodesk.Catalyst.Components.Body.Utility;
-using Autodesk.Catalyst.Components.Core.Traits.Objects;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Framework.Objects;
@@ -9,7 +6,6 @@ using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
-using Autodesk.Catalyst.Components.OverlayControls.ExperimentalControls;
 using Autodesk.Catalyst.Novastar.UI.Explode.PlugIn;
 using Autodesk.Catalyst.Novastar.UI.Explode.Properties;
  

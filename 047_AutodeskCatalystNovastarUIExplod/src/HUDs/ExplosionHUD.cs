@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Autodesk.Catalyst.Components.Annotations.HUDElements;
-using Autodesk.Catalyst.Components.Core.Traits.Objects;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -12,6 +10,7 @@ using Autodesk.Catalyst.Components.OverlayControls.Windows;
 using Autodesk.Catalyst.Novastar.UI.Explode.PlugIn;
 using Autodesk.Catalyst.Novastar.UI.Explode.Properties;
 using System.Linq;
+using Window = Autodesk.Catalyst.Components.OverlayControls.Windows.Window;
 
 namespace Autodesk.Catalyst.Novastar.UI.Explode.HUDs
 {

@@ -6,15 +6,11 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Novastar.UI.Explode.PlugIn;
-using Autodesk.Catalyst.Components.Body.Events;
 using Autodesk.Catalyst.Components.Modifiers.Objects;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Display.Attributes.MaterialAttributes;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Framework.Helpers;
-using Autodesk.Catalyst.Components.Core.Graphics;
 using Autodesk.Catalyst.Components.Controls;
 
 

@@ -1,7 +1,4 @@
 using System.Drawing;
-using Autodesk.Catalyst.Components.Model.Document;
-using Autodesk.Catalyst.Components.Model.Document.Modifiers;
-using Autodesk.Catalyst.Components.Model.Document.Objects.Features;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Geometry;

@@ -5,7 +5,6 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Body.Utility;
 using Autodesk.Catalyst.UI.Common.Commands.Edit;
 
 namespace Autodesk.Catalyst.Novastar.UI.Explode.Strategies

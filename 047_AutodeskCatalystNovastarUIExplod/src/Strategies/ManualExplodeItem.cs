@@ -4,7 +4,6 @@ using System.Linq;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Core.Traits.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Edit;
 
 namespace Autodesk.Catalyst.Novastar.UI.Explode.Strategies

@@ -4,9 +4,7 @@ using System.Linq;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Body.Utility;
 using Autodesk.Catalyst.UI.Common.Commands.Edit;
-using Autodesk.Catalyst.Components.Body.Events;
 
 namespace Autodesk.Catalyst.Novastar.UI.Explode.Strategies
 {
