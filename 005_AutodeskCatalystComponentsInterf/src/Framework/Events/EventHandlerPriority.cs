@@ -10,6 +10,8 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework.Events
 		/// <summary>The priority of a handler that states none.</summary>
 		public const byte Normal = 128;
 		public const byte High = 192;
+		/// <summary>An application's handler that runs before the windows' handlers of the same event.</summary>
+		public const byte ApplicationHigherThanWindow = 160;
 	}
 
 	/// <summary>
