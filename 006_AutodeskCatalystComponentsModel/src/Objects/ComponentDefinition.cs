@@ -73,6 +73,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         {
             mDocument = document;
             mReferencedComponentInstances = new ComponentInstances(this);
+            mBodies = new Bodies(document._StorageProvider);
             mAnnotations = new Annotations(this);
             mDimensions = new Dimensions(this);
             mImages = new Images(this);

@@ -499,7 +499,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
             AssetsEventContext beginEventContext = new AssetsEventContext(this, this, EventContextTiming.BeginEvent);
             mAssetEvents.FireImportedAssets(beginEventContext);
             DocumentAsset asset = new DocumentAsset(this, doc.DisplayName, "", doc);
-            mAssets.Target.Add(asset);
+            Assets.Add(asset);
 
             AssetsEventContext endEventContext = new AssetsEventContext(this, this, EventContextTiming.EndEvent);
             mAssetEvents.FireImportedAssets(endEventContext);

@@ -18,8 +18,8 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Utilities
     /// new illustration document (the embedded document), shown when the file is opened visibly;
     /// opened hidden into the active illustration (an insert), it becomes that illustration's
     /// asset, whose model the insert then places. The file's objects are built under a stack of
-    /// component instances that starts at the embedded document's model, and each is mapped to
-    /// what was made of it, so that it is made once.
+    /// component instances that starts at the top instance of the embedded document's model, and
+    /// each is mapped to what was made of it, so that it is made once.
     /// </summary>
     public class TranslatorContext : IDisposable
     {
@@ -105,12 +105,18 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Utilities
             return mEmbedDoc;
         }
 
+        /// <summary>
+        /// Begins the translation under a new top instance of the document's model, named after
+        /// the file.
+        /// </summary>
         public void BeginTranslation()
         {
             IllustrationDocument document = GetEmbedDoc();
             document.BeginTranslation(mOpenOptions);
+            ComponentInstance top = document.GetTopLevelComponentDefinition().ReferencedComponentInstances.Add();
+            top.Name = document.DisplayName;
             mComponentInstances.Clear();
-            mComponentInstances.Push(((ModelSheet3D)document.ActiveModelSheet).Model.ComponentInstance);
+            mComponentInstances.Push(top);
         }
 
         /// <summary>
