@@ -19,7 +19,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Modifiers
             SnapPointModifier modifier = request.DisplayNode.Object as SnapPointModifier;
             if (modifier == null)
                 return;
-            Group group = new Group(Autodesk.Catalyst.Components.Storage.GlobalStorageProvider.Instance);
+            Group group = new Group(Autodesk.Catalyst.Components.Interfaces.Storage.GlobalStorageProvider.Instance);
             group.UserData = modifier;
             group.Attributes.SetTransform(new Matrix3d(modifier.Position), Clients.Catalyst, false);
             foreach (Geometry geometry in modifier.SnapPointModifierGraphics.GeometryList)

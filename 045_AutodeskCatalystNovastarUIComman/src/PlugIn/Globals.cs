@@ -1,3 +1,4 @@
+global using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using System;
 using System.Reflection;
 using System.IO;
