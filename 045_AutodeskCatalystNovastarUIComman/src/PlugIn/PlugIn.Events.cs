@@ -96,10 +96,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
             {
                 return;
             }
-            RibbonPages pages = mApplication.ControlManager.Ribbon.Pages;
-            pages.Remove(mPageHome);
-            pages.Remove(mPageView);
-            pages.Remove(mPageModel);
+            foreach (RibbonPage page in new[] { mPageHome, mPageView, mPageModel })
+            {
+                if (page != null)
+                    mApplication.ControlManager.Ribbon.Pages.Remove(page);
+            }
             mRibbonPagesLoaded = false;
         }
 
@@ -109,10 +110,12 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
             {
                 return;
             }
-            RibbonPages pages = mApplication.ControlManager.Ribbon.Pages;
-            pages.Add(mPageHome);
-            pages.Add(mPageView);
-            pages.Add(mPageModel);
+            // The model page is made by no one (Ribbons.Model.Create gives none).
+            foreach (RibbonPage page in new[] { mPageHome, mPageView, mPageModel })
+            {
+                if (page != null)
+                    mApplication.ControlManager.Ribbon.Pages.Add(page);
+            }
             mRibbonPagesLoaded = true;
         }
 

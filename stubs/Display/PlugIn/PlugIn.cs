@@ -58,6 +58,11 @@ namespace Autodesk.Catalyst.Components.Display.PlugIn
             Singletons.RendererFactory = Factory.Instance;
             mViewEvents = Register(application, new ViewEvents(application));
             mViewFidelityEvents = Register(application, new ViewFidelityEvents(application));
+            // The display settings (rendering quality...) are found as this plug-in's settings.
+            if (application != null && application.Settings != null)
+            {
+                application.Settings.Map(mSettings.UniqueIdentifier, Globals.UniqueIdentifier);
+            }
         }
 
         /// <summary>
