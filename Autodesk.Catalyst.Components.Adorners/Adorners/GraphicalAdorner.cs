@@ -46,6 +46,15 @@ namespace Autodesk.Catalyst.Components.Adorners.Adorners
         }
 
         /// <summary>
+        /// The scene node of the adorned object and the path of nodes down to it (null when it has
+        /// none).
+        /// </summary>
+        protected Node GetNodeAndPathForAdornedObject(out NodePath path)
+        {
+            return Scene.GetNodeAndPathForPathedObject(AdornedObject, out path);
+        }
+
+        /// <summary>
         /// Puts an attribute on the node of the adorned object.
         /// </summary>
         protected void AddAttribute(Attribute attribute)

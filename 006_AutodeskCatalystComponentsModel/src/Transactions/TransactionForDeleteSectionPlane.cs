@@ -84,6 +84,7 @@ namespace Autodesk.Catalyst.Components.Model.Transactions
         /// </summary>
         public override void Commit()
         {
+            Redo();
             TransactionManager.CommitTransaction(this);
         }
         /// <summary>
