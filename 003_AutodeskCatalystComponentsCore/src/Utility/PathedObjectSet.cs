@@ -5,6 +5,13 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 	/// </summary>
 	public class PathedObjectSet : Set<PathedObject>
 	{
+		/// <summary>
+		/// Paths are kept as typed paths of objects, so that the set can be read as either.
+		/// </summary>
+		public override bool Add(PathedObject item)
+		{
+			return base.Add(item as TypedPathedObject<object, object> ?? new TypedPathedObject<object, object>(item));
+		}
 	}
 
 	/// <summary>

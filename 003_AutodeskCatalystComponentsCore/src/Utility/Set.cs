@@ -33,7 +33,7 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 		/// <summary>
 		/// True when the item was not in the set before.
 		/// </summary>
-		public bool Add(T item)
+		public virtual bool Add(T item)
 		{
 			if (!mLookup.Add(item))
 				return false;
