@@ -18,5 +18,18 @@ namespace Autodesk.Catalyst.Components.Core.Math
 		}
 
 		public abstract Point3d closestPointTo(Point3d pnt, Tol tol);
+
+		/// <summary>
+		/// Whether the point lies on the curve; if so, param is set to its parameter.
+		/// </summary>
+		public bool isOn(Point3d pnt, ref double param, Tol tol)
+		{
+			if (!isOn(pnt, tol))
+			{
+				return false;
+			}
+			param = paramOf(pnt, tol);
+			return true;
+		}
 	}
 }

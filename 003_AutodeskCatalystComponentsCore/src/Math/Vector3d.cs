@@ -91,6 +91,11 @@ namespace Autodesk.Catalyst.Components.Core.Math
 			return length() <= tol.equalVector;
 		}
 
+		public bool isZero()
+		{
+			return isZero(Tol.defaultTol);
+		}
+
 		public bool isZeroLength(Tol tol)
 		{
 			return isZero(tol);
