@@ -10,6 +10,7 @@ using System;
 using Autodesk.Catalyst.Novastar.PlugIns.Providers.FusionDWG;
 using System.IO;
 using System.Drawing;
+using PlugIn = Autodesk.Catalyst.Novastar.UI.Update.Plugin.PlugIn;
 
 namespace Autodesk.Catalyst.Novastar.UI.Update.Commands
 {
@@ -172,7 +173,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Update.Commands
                 }
                 // The dialog is shown only for a vault path, with a vault service present and not
                 // signed in, and only when the caller asked for it.
-                if (Objects.PathType.VaultPath != parser.PathType)
+                if (UpdatePathType.PathOfVault != parser.PathType)
                 {
                     return;
                 }

@@ -1,10 +1,8 @@
 #region Using Directives
 
-using Autodesk.Catalyst.Components.Core.Geometry;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Model.ParameterIds;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.UI.Update.Objects;
 using Autodesk.Catalyst.Novastar.UI.Update.Plugin;
@@ -13,6 +11,7 @@ using Autodesk.Catalyst.Novastar.UI.Update.Transactions;
 using System.IO;
 using System.Windows.Forms;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+using PlugIn = Autodesk.Catalyst.Novastar.UI.Update.Plugin.PlugIn;
 
 #endregion
 

@@ -26,7 +26,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Update.Commands
     using Autodesk.Catalyst.Novastar.UI.Update.Properties;
     using Autodesk.Catalyst.UI.Controls.Dialog;
     using System.Drawing;
-    using Directory = Autodesk.Catalyst.Components.Framework.Objects.Directory;
     using DisplayNodeGraphicsFactoryDetachRequest = Autodesk.Catalyst.Components.Interfaces.Display.DisplayNodeGraphicsFactoryDetachRequest;
     using EventContextTiming = Autodesk.Catalyst.Components.Interfaces.Framework.Events.EventContextTiming;
     using IDisplayNode = Autodesk.Catalyst.Components.Interfaces.Display.IDisplayNode;
@@ -260,7 +259,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Update.Commands
                 return;
             }
 
-            Model model = sheet3D.Model;
+            ModelBlock model = sheet3D.Model;
             if (model == null)
             {
                 return;
@@ -663,7 +662,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Update.Commands
                 ComponentInstance deleteFromCI = mReplacedInstancesDic[fileName];
                 if (deleteFromCI != null)
                 {
-                    Command cmdDel = Application.CommandManager.Commands[UI.Commands.PlugIn.Globals.CommandDeleteComponent];
+                    Command cmdDel = Application.CommandManager.Commands[Novastar.UI.Commands.PlugIn.Globals.CommandDeleteComponent];
                     if (cmdDel == null)
                     {
                         return;

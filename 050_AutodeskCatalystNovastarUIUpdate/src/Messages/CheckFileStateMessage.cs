@@ -1,16 +1,12 @@
 using System.Diagnostics;
 using System.IO.Packaging;
-using Autodesk.Catalyst.Components.Core.Geometry;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Model.ParameterIds;
 using Autodesk.Catalyst.Components.Display;
-using Autodesk.Catalyst.Components.Framework.Objects.State;
 using Autodesk.Catalyst.Components.Framework.Messages;
 using Autodesk.Catalyst.Novastar.UI.Update.Plugin;
 using Autodesk.Catalyst.Novastar.UI.Update.Commands;
-using Autodesk.Catalyst.Components.Framework.Commands;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 
 namespace Autodesk.Catalyst.Novastar.UI.Update.Messages

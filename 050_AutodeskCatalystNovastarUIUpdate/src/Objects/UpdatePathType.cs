@@ -12,6 +12,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Update.Objects
         /// <summary>
         /// in the vault file path
         /// </summary>
-        PathOfVault
+        PathOfVault,
+        LOCALPATH = PathOfLocalFile
     }
 }

@@ -108,6 +108,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Update.Plugin
             commands.Add(new CommandReplaceFromLocal(mApplication));
             commands.Add(new CommandReplaceFromVault(mApplication));
             commands.Add(new CommandCheckFileStatus(mApplication));
+            commands.Add(new CommandSetUpdatePaths(mApplication));
         }
         #endregion
 
@@ -460,7 +461,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Update.Plugin
                 return false;
             }
 
-            Model dboModel = activeModelSheet.Model;
+            ModelBlock dboModel = activeModelSheet.Model;
             if (dboModel == null)
             {
                 return false;
