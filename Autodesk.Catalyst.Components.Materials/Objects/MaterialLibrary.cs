@@ -24,15 +24,7 @@ namespace Autodesk.Catalyst.Components.Materials.Objects
         /// </summary>
         public Image Thumbnail
         {
-            get
-            {
-                Bitmap swatch = new Bitmap(16, 16);
-                using (Graphics graphics = Graphics.FromImage(swatch))
-                {
-                    graphics.Clear(DiffuseColor);
-                }
-                return swatch;
-            }
+            get { return MaterialPreview.Get(this); }
         }
 
         /// <summary>
@@ -49,6 +41,38 @@ namespace Autodesk.Catalyst.Components.Materials.Objects
             material.Glossiness = Glossiness;
             material.Opacity = Opacity;
             return document.Materials.UseSimilar(material);
+        }
+    }
+
+    /// <summary>
+    /// The swatches shown for material definitions, each made once.
+    /// </summary>
+    public static class MaterialPreview
+    {
+        private static Dictionary<MaterialDefinition, Image> sPreviews = new Dictionary<MaterialDefinition, Image>();
+
+        public static Image Get(MaterialDefinition definition)
+        {
+            Image preview;
+            if (!sPreviews.TryGetValue(definition, out preview))
+            {
+                Bitmap swatch = new Bitmap(16, 16);
+                using (Graphics graphics = Graphics.FromImage(swatch))
+                {
+                    graphics.Clear(definition.DiffuseColor);
+                }
+                preview = swatch;
+                sPreviews.Add(definition, preview);
+            }
+            return preview;
+        }
+
+        /// <summary>
+        /// Drops the swatches, as the definitions they were made for are read anew.
+        /// </summary>
+        public static void Clear()
+        {
+            sPreviews.Clear();
         }
     }
 
