@@ -1,0 +1,150 @@
+using System;
+using System.Linq;
+using System.Drawing;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Adorners.Adorners;
+using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Xunit;
+using Names = Autodesk.Catalyst.Components.Interfaces.Names;
+using CommonGlobals = Autodesk.Catalyst.UI.Common.PlugIn.Globals;
+
+namespace Tests.CommonCommands
+{
+    /// <summary>
+    /// The common commands as the program runs them: each runs by its identifier on the active
+    /// document of the started program and what it changed is read back.
+    /// </summary>
+    [Collection("Framework")]
+    public class CommonCommandsTests : RunningProgram
+    {
+        Camera Camera
+        {
+            get { return Document.ActiveModelSheet.ActiveCamera; }
+        }
+
+        /// <summary>
+        /// Drags the mouse over the document's window, as its client hands the mouse on.
+        /// </summary>
+        void Drag(Point from, Point to)
+        {
+            MouseEvents mouse = mApplication.EventManager.MouseEvents;
+            Window window = Document.DefaultWindow;
+            mouse.FireMouseDown(new MouseEventContext(mApplication, window, new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0)));
+            mouse.FireMouseMove(new MouseEventContext(mApplication, window, new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0)));
+            mouse.FireMouseUp(new MouseEventContext(mApplication, window, new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0)));
+        }
+
+        [Fact]
+        public void TheStartOpensANewDocumentAndFileNewAddsAnother()
+        {
+            Document first = mApplication.ActiveDocument;
+            Assert.IsAssignableFrom<ModelDocument>(first);
+            Assert.Equal(1, mApplication.Documents.Count);
+
+            Run(Names.Commands.CommandFileNew);
+            Assert.Equal(2, mApplication.Documents.Count);
+            Assert.NotSame(first, mApplication.ActiveDocument);
+            Assert.IsType(first.GetType(), mApplication.ActiveDocument);
+        }
+
+        [Fact]
+        public void OrientingTheViewTurnsTheCameraToLookAlongTheChosenAxis()
+        {
+            Run(Names.Commands.CommandOrientTop);
+            Vector3d toEye = (Camera.Position - Camera.Target).normal();
+            Assert.True(toEye.isEqualTo(Vector3d.kAxisZ, Tol.defaultTol), toEye.ToString());
+
+            Run(Names.Commands.CommandOrientBottom);
+            toEye = (Camera.Position - Camera.Target).normal();
+            Assert.True(toEye.isEqualTo(Vector3d.kAxisMZ, Tol.defaultTol), toEye.ToString());
+        }
+
+        [Fact]
+        public void ZoomingDragsTheViewLargerUpwardsAndSmallerDownwards()
+        {
+            Run(Names.Commands.CommandZoom);
+            Drag(new Point(100, 200), new Point(100, 175));
+            double zoomedOut = Camera.Width;
+            Drag(new Point(100, 175), new Point(100, 200));
+            Assert.True(Camera.Width < zoomedOut, Camera.Width + " after " + zoomedOut);
+            double zoomedIn = Camera.Width;
+            Drag(new Point(100, 200), new Point(100, 175));
+            Assert.True(Camera.Width > zoomedIn, Camera.Width + " after " + zoomedIn);
+        }
+
+        [Fact]
+        public void ARenderingStyleReplacesTheStyleOfTheModelAndIsUndoneAndRedoneAsOneStep()
+        {
+            Func<int> styles = () => Document.Adorners.Cast<object>().Count(adorner => adorner is RenderingStyleAdornerTechnicalIllustration);
+            PlacePart();
+            Run(CommonGlobals.CommandRenderingStyleTechnicalIllustration);
+            Assert.Equal(1, styles());
+            Assert.True(mApplication.CommandManager.Commands[Names.Commands.CommandUndo].Enabled);
+
+            Run(Names.Commands.CommandUndo);
+            Assert.Equal(0, styles());
+            Run(Names.Commands.CommandRedo);
+            Assert.Equal(1, styles());
+
+            // The default style takes the model's style away again.
+            Run(CommonGlobals.CommandRenderingStyleDefault);
+            Assert.Equal(0, styles());
+        }
+
+        [Fact]
+        public void SelectingIsTheDefaultCommandAndEscapeClearsTheSelection()
+        {
+            PathedObject part = PlacePart();
+            Document.SelectionSet.Add(part);
+            Run(Names.Commands.CommandSelect);
+            Assert.IsType<Autodesk.Catalyst.UI.Common.Commands.Edit.CommandSelectInteractor>(Document.Interactors.ActiveInteractor);
+            Assert.Equal(1, Document.SelectionSet.Count);
+
+            mApplication.EventManager.KeyboardEvents.FireKeyDown(new KeyboardEventContext(mApplication, Document.DefaultWindow, new KeyEventArgs(Keys.Escape)));
+            Assert.Equal(0, Document.SelectionSet.Count);
+        }
+
+        [Fact]
+        public void AMaterialOfTheLibraryIsAppliedToTheSelectedBodyAndUndone()
+        {
+            PathedObject part = PlacePart();
+            ComponentDefinition definition = ((ComponentInstance)part.Object).Child;
+            Bodies bodies = new Bodies(Document._StorageProvider);
+            definition.Bodies = bodies;
+            Body body = new Body(bodies);
+            bodies.Add(body);
+            PathedObject path = new PathedObject(part);
+            path.Push(body);
+            Document.SelectionSet.Add(path);
+
+            var apply = (Autodesk.Catalyst.UI.Common.Commands.Materials.CommandModelApplyMaterial)mApplication.CommandManager.Commands[Names.Commands.CommandModelApplyMaterial];
+            apply.MaterialInternalName = "Steel";
+            apply.Execute();
+            Assert.Equal("Steel", body.Material.InternalName);
+            Assert.Equal(Autodesk.Catalyst.Components.Materials.Objects.MaterialLibrary.Instance.MaterialDefinitions.Find("Steel").DiffuseColor, body.Material.DiffuseColor);
+
+            Run(Names.Commands.CommandUndo);
+            Assert.Null(body.Material);
+            Run(Names.Commands.CommandRedo);
+            Assert.Equal("Steel", body.Material.InternalName);
+        }
+
+        [Fact]
+        public void APresetColourOfTheColourMenuOverridesTheStyleOfTheSelectedPart()
+        {
+            PathedObject part = PlacePart();
+            Document.SelectionSet.Add(part);
+            var red = new Autodesk.Catalyst.Components.Controls.Objects.RibbonControlMenuItem("Red") { Text = "Red", Tag = Color.Red };
+
+            mApplication.CommandManager.Commands[Names.Commands.CommandModelEditColor].Execute(red);
+            var style = ComponentInstance.GetStyleFromPathedObject(part);
+            Assert.Equal(Color.Red.ToArgb(), ((ISupportOverrideColor)style.Style).Color.ToArgb());
+            Assert.Equal(StyleClassification.StandardOverride, style.Classification);
+        }
+    }
+}
