@@ -195,7 +195,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             string extension = Path.GetExtension(filename).TrimStart('.').ToLowerInvariant();
             foreach (Translator translator in Values)
             {
-                if ((translator.Capabilities & (TranslatorCapabilities.FileOpen3D | TranslatorCapabilities.FileOpen2D)) != 0
+                if ((translator.Capabilities & TranslatorCapabilities.FileOpenAny) != 0
                     && translator.SupportedExtensions.Contains(extension))
                 {
                     return translator;
