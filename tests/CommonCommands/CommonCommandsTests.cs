@@ -53,6 +53,35 @@ namespace Tests.CommonCommands
         }
 
         [Fact]
+        public void TheStartOpensTheFileItIsGivenAndFileSaveWritesTheChangesBack()
+        {
+            PlacePart();
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".nov");
+            Document.Storage.SaveNative(file);
+            try
+            {
+                Start(file);
+                Assert.Equal(1, mApplication.Documents.Count);
+                Assert.Equal(file, Document.Storage.Filename);
+                ComponentDefinition model = ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition;
+                Assert.Equal(1, model.ReferencedComponentInstances.Count);
+
+                PlacePart();
+                long before = new System.IO.FileInfo(file).Length;
+                Run(Names.Commands.CommandFileSave);
+                Assert.True(new System.IO.FileInfo(file).Length > before);
+
+                Start(file);
+                model = ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition;
+                Assert.Equal(2, model.ReferencedComponentInstances.Count);
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void OrientingTheViewTurnsTheCameraToLookAlongTheChosenAxis()
         {
             Run(Names.Commands.CommandOrientTop);

@@ -17,17 +17,30 @@ namespace Tests.CommonCommands
     /// </summary>
     public abstract class RunningProgram : IDisposable
     {
-        protected readonly NovastarApplication mApplication;
-        readonly MDIHost mHost;
+        protected NovastarApplication mApplication;
+        MDIHost mHost;
 
         protected RunningProgram()
         {
+            Start(null);
+        }
+
+        /// <summary>
+        /// Starts the program anew, given the file to open as the start hands on its command line
+        /// (none: a new document).
+        /// </summary>
+        protected void Start(string file)
+        {
+            if (mHost != null)
+                mHost.OnExit();
             mApplication = new NovastarApplication();
             ApplicationInformation.Instance = mApplication.ApplicationInformation;
             // The plug-ins are those of the folder the program was built to (the test runner may
             // run copies of the assemblies elsewhere).
             ((ApplicationSettings)mApplication.Settings[Names.Settings.ApplicationSettings.UniqueIdentifier]).PlugInLocation =
                 System.IO.Path.GetDirectoryName(new Uri(typeof(MDIHost).Assembly.CodeBase).LocalPath);
+            if (file != null)
+                mApplication.CommandLineManager.ReInitializeWithNewCommandLine(new[] { "Novastar.exe", file });
             mHost = new MDIHost(new ClientApplication());
             Assert.True(mHost.Run(mApplication));
         }
