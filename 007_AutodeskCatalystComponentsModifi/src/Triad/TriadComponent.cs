@@ -84,6 +84,37 @@ namespace Autodesk.Catalyst.Components.Modifiers.Triad.Objects
             mGrabPoint = null;
         }
 
+        /// <summary>
+        /// Turns the frame so that the handle's own axis points along the direction given; the
+        /// origin and the rings have none to turn.
+        /// </summary>
+        public virtual void Reorient(Vector3d direction)
+        {
+        }
+
+        /// <summary>
+        /// Turns the frame about its origin so that the axis points along the direction given.
+        /// </summary>
+        protected void TurnAxisTo(Dir axisOfFrame, Vector3d direction)
+        {
+            Vector3d current = TriadModifier.CurrentDirection((int)axisOfFrame);
+            Vector3d target = direction;
+            target.normalize();
+            Vector3d axis = current.crossProduct(target);
+            double angle = Math.Atan2(axis.length(), current.dotProduct(target));
+            if (axis.isZeroLength())
+            {
+                if (angle < Math.PI / 2)
+                {
+                    return;
+                }
+                axis = current.perpVector();
+            }
+            Matrix3d rotation = Matrix3d.Identity;
+            rotation.setRotation(TriadModifier.CurrentPosition, axis.normalize(), angle);
+            TriadModifier.CurrentTransformation = rotation * TriadModifier.CurrentTransformation;
+        }
+
         private Ray3d PickRay(DragEventContext context)
         {
             ModelWindow window = TriadModifier.ModelDocument.DefaultModelWindow;
@@ -117,24 +148,9 @@ namespace Autodesk.Catalyst.Components.Modifiers.Triad.Objects
         /// <summary>
         /// Turns the frame about its origin so that this axis points along the direction given.
         /// </summary>
-        public void Reorient(Vector3d direction)
+        public override void Reorient(Vector3d direction)
         {
-            Vector3d current = TriadModifier.CurrentDirection((int)mAxis);
-            Vector3d target = direction;
-            target.normalize();
-            Vector3d axis = current.crossProduct(target);
-            double angle = Math.Atan2(axis.length(), current.dotProduct(target));
-            if (axis.isZeroLength())
-            {
-                if (angle < Math.PI / 2)
-                {
-                    return;
-                }
-                axis = current.perpVector();
-            }
-            Matrix3d rotation = Matrix3d.Identity;
-            rotation.setRotation(TriadModifier.CurrentPosition, axis.normalize(), angle);
-            TriadModifier.CurrentTransformation = rotation * TriadModifier.CurrentTransformation;
+            TurnAxisTo(mAxis, direction);
         }
 
         protected override void Constrain(InferenceEvaluator evaluator, Ray3d pickRay)
@@ -169,6 +185,15 @@ namespace Autodesk.Catalyst.Components.Modifiers.Triad.Objects
         public Dir Normal
         {
             get { return mNormal; }
+        }
+
+        /// <summary>
+        /// Turns the frame about its origin so that the plane's normal points along the direction
+        /// given.
+        /// </summary>
+        public override void Reorient(Vector3d direction)
+        {
+            TurnAxisTo(mNormal, direction);
         }
 
         protected override void Constrain(InferenceEvaluator evaluator, Ray3d pickRay)

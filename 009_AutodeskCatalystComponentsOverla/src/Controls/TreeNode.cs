@@ -839,4 +839,15 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             }
         }
     }
+
+    /// <summary>
+    /// A node of a tree that stands for a component of the model.
+    /// </summary>
+    public class TreeNodeComponent : TreeNode
+    {
+        public TreeNodeComponent(HeadsUpDisplay headsUpDisplay)
+            : base(headsUpDisplay)
+        {
+        }
+    }
 }

@@ -145,7 +145,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Utils
 		/// otherwise on the axes (a +). Centre (50,50) with length 10 puts the first arm end at
 		/// (60,60) or (60,50).
 		/// </summary>
-		protected Lines CreateCrossHair(Point center, float length, Color[] colors, bool round)
+		protected Lines CreateCrossHair(Point center, float length, Color[] colors, bool round = false)
 		{
 			Lines mesh = new Lines(this.Window.Document._StorageProvider, LineFormat.Lines);
 			if (round)
