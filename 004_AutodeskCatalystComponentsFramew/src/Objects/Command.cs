@@ -122,6 +122,12 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
+        /// Whether the keyboard focus goes back to the document's window once the command has run
+        /// from a control.
+        /// </summary>
+        public bool FocusReset { get; set; }
+
+        /// <summary>
         /// Shows the command's controls pressed (or not), without running it.
         /// </summary>
         public void PressControls(bool press)

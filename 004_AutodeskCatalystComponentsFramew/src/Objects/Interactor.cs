@@ -66,6 +66,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private bool mInteracting;
         private bool mSuspended;
         private bool mPermanent;
+        private bool mKeepSelectionOnEnd;
         private int mOperations;
         private Cursor mDefaultCursor;
         private Cursor mActiveCursor;
@@ -230,6 +231,17 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <summary>
         /// Ends the interactor; the one it interrupted, if any, resumes.
         /// </summary>
+        /// <summary>
+        /// Ends the interactor as completed; when keepSelection is true the selection stays, so that
+        /// what runs next acts on it.
+        /// </summary>
+        public void End(bool keepSelection)
+        {
+            mKeepSelectionOnEnd = keepSelection;
+            End(ReasonsForEnding.Completed);
+            mKeepSelectionOnEnd = false;
+        }
+
         public void End(ReasonsForEnding reason)
         {
             if (!mInteracting)
@@ -244,7 +256,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 mCommand.Pressed = false;
             }
-            if (ClearSelectionOnEnd() && mDocument.SelectionSet != null)
+            if (!mKeepSelectionOnEnd && ClearSelectionOnEnd() && mDocument.SelectionSet != null)
             {
                 mDocument.SelectionSet.Clear();
             }

@@ -1,7 +1,5 @@
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
-using Autodesk.Catalyst.UI.Common.Commands.Base.CatCommands;
-using Autodesk.Catalyst.UI.Common.Commands.Base.CatCommands.Objects;
 
 namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
 {

@@ -10,7 +10,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
     using Autodesk.Catalyst.Components.Display.Common;
     using Autodesk.Catalyst.Components.Framework.Events;
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Framework.Objects.Interactor;
     using Autodesk.Catalyst.Components.Interfaces.Display;
     using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
     using Autodesk.Catalyst.Components.Model.Objects;

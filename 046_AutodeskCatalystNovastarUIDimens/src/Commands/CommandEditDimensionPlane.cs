@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Autodesk.Catalyst.Components.Display.Visual;
-using Autodesk.Catalyst.Components.Display.Visual.Framework;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 using Autodesk.Catalyst.Novastar.UI.Dimensions.PlugIn;

@@ -5,7 +5,6 @@ using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 
-using Autodesk.Catalyst.Novastar.Components.Annotative.Objects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 using Autodesk.Catalyst.Novastar.UI.Dimensions.PlugIn;
 using Autodesk.Catalyst.Novastar.UI.Dimensions.Properties;

@@ -6,7 +6,6 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 
-using Autodesk.Catalyst.Novastar.Components.Annotative.Objects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;

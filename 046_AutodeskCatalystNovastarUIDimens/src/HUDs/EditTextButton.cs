@@ -1,15 +1,12 @@
 using System.Drawing;
-using Autodesk.Catalyst.Components.Body.Rendering;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Structs;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
-using Autodesk.Catalyst.Components.OverlayControls.Interfaces;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Contexts;
 using Autodesk.Catalyst.Novastar.UI.Dimensions.PlugIn;
 

@@ -6,12 +6,7 @@ using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.OverlayControls;
 using Autodesk.Catalyst.Components.OverlayControls.Events;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
-using Autodesk.Catalyst.Components.OverlayControls.Templates;
-using Autodesk.Catalyst.Components.OverlayControls.TreeNodes;
 using Autodesk.Catalyst.Components.OverlayControls.Windows;
-using Autodesk.Catalyst.Components.OverlayControls.Helpers;
-using Autodesk.Catalyst.Components.OverlayControls.Objects;
-using Autodesk.Catalyst.Components.OverlayControls.Transactables;
 
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;

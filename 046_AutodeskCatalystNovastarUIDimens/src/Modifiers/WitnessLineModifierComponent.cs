@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Core.Common;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Geometry;

@@ -1,21 +1,18 @@
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
-using Autodesk.Catalyst.Components.Model.QueryObjects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Model.Adorners;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Novastar.UI.Dimensions.Adorners;
 using Autodesk.Catalyst.UI.Common.Commands.Edit;
-using Autodesk.Catalyst.UI.Common.Adorners;
-using Autodesk.Catalyst.UI.Common.Commands.Annotate;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.PlugIn;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Catalyst.Components.Body.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
+using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using System;
 namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Utility
 {

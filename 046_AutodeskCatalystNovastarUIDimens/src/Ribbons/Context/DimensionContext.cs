@@ -4,7 +4,6 @@ using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context;
 using Autodesk.Catalyst.Novastar.UI.Commands.Ribbons;
-using Autodesk.Catalyst.UI.Common.Ribbons.ControlProvider;
 using Resources = Autodesk.Catalyst.Novastar.UI.Dimensions.Properties.Resources;
 using AnnotationGlobals = Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn.Globals;
 using System.Linq;

@@ -7,10 +7,10 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Contexts;
-using Autodesk.Catalyst.Talrerex.UI.Dimensions.PlugIn;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Contexts;
+using Autodesk.Catalyst.Novastar.UI.Dimensions.PlugIn;
 
-namespace Autodesk.Catalyst.Talrerex.UI.Dimensions.HUDs
+namespace Autodesk.Catalyst.Novastar.UI.Dimensions.HUDs
 {
     /// <summary>
     /// 尺寸精度设置面板的打开关闭

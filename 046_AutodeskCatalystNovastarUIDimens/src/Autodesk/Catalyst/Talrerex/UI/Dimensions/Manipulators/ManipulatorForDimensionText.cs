@@ -1,27 +1,22 @@
 using System.Collections.Generic;
-using Autodesk.Catalyst.Components.Core.Contexts;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Framework.Events.TransactionManagerParameters;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Objects;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Operations;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Transactions;
-using Autodesk.Catalyst.Talrerex.UI.Commands.Dimensions;
-using Autodesk.Catalyst.Talrerex.UI.Dimensions.HUDs;
-using Autodesk.Catalyst.Talrerex.UI.Dimensions.Modifiers;
-using Autodesk.Catalyst.Talrerex.UI.Dimensions.PlugIn;
-using Autodesk.Catalyst.UI.Common.Events.CursorEvents;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions;
+using Autodesk.Catalyst.Novastar.UI.Dimensions.HUDs;
+using Autodesk.Catalyst.Novastar.UI.Dimensions.Modifiers;
+using Autodesk.Catalyst.Novastar.UI.Dimensions.PlugIn;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace Autodesk.Catalyst.Talrerex.UI.Dimensions.Manipulators
+namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Manipulators
 {
     /// <summary>
     /// 标注文字位置操纵器

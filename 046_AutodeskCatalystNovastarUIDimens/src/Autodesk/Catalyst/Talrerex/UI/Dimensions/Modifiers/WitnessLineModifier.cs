@@ -1,20 +1,17 @@
-using Autodesk.Catalyst.Components.Core.Contexts;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Objects;
-using Autodesk.Catalyst.Talrerex.Components.Dimensions.Operations;
-using Autodesk.Catalyst.Talrerex.UI.Annotations.Contexts;
-using Autodesk.Catalyst.Talrerex.UI.Commands.Dimensions;
-using Autodesk.Catalyst.Talrerex.UI.Dimensions.Graphics;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
+using Autodesk.Catalyst.Novastar.UI.Annotations.Contexts;
+using Autodesk.Catalyst.Novastar.UI.Dimensions.Graphics;
 using System;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace Autodesk.Catalyst.Talrerex.UI.Dimensions.Modifiers
+namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Modifiers
 {
     /// <summary>
     /// 标注界线Modifier
