@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Contexts;
@@ -7,22 +8,38 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.PlugIn
     public partial class PlugIn
     {
         /// <summary>
-        /// The source of the menu of the one section plane selected; null (the source stays) for
-        /// none or several.
+        /// The source of the menu of the section planes selected: one plane's, or that of several.
         /// </summary>
         private ContextMenuSource CreateSectionPlaneSource(ContextMenuEventQuerySourceContext context)
         {
-            var planes = context.Window.Document.SelectionSet.OfType<TypedPathedObject<object, object>>().Where(IsSectionPlaneObject).ToList();
-            return planes.Count == 1 ? new ContextMenuSectionPlaneSource(planes[0]) : null;
+            List<TypedPathedObject<object, object>> planes = Selected(context).Where(IsSectionPlaneObject).ToList();
+            if (planes.Count == 1)
+                return new ContextMenuSectionPlaneSource(planes[0]);
+            return planes.Count > 1 ? new ContextMenuSectionPlanesSource(ToSet(planes)) : null;
         }
 
         /// <summary>
-        /// The source of the menu of the one section group selected; null for none or several.
+        /// The source of the menu of the section groups selected: one group's, or that of several.
         /// </summary>
         private ContextMenuSource CreateSectionGroupSource(ContextMenuEventQuerySourceContext context)
         {
-            var groups = context.Window.Document.SelectionSet.OfType<TypedPathedObject<object, object>>().Where(IsSectionGroupObject).ToList();
-            return groups.Count == 1 ? new ContextMenuSectionGroupSource(groups[0]) : null;
+            List<TypedPathedObject<object, object>> groups = Selected(context).Where(IsSectionGroupObject).ToList();
+            if (groups.Count == 1)
+                return new ContextMenuSectionGroupSource(groups[0]);
+            return groups.Count > 1 ? new ContextMenuSectionGroupsSource(ToSet(groups)) : null;
+        }
+
+        private static IEnumerable<TypedPathedObject<object, object>> Selected(ContextMenuEventQuerySourceContext context)
+        {
+            return context.Window.Document.SelectionSet.OfType<TypedPathedObject<object, object>>();
+        }
+
+        private static PathedObjectSet ToSet(IEnumerable<TypedPathedObject<object, object>> paths)
+        {
+            PathedObjectSet set = new PathedObjectSet();
+            foreach (PathedObject path in paths)
+                set.Add(path);
+            return set;
         }
     }
 }
