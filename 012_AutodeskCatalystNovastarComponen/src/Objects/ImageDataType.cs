@@ -20,6 +20,10 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
         /// <summary>
         /// None
         /// </summary>
-        None = 3
+        None = 3,
+        /// <summary>
+        /// The edit data is the picture as a PNG byte array
+        /// </summary>
+        PngArray = 4
     };
 }

@@ -218,24 +218,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
             }
         }
 
-        /// <summary>
-        /// The point moved in the view's plane by an offset in pixels (x to the left, y upward on
-        /// the screen), at its own depth.
-        /// </summary>
-        private static Point3d OffsetPoint3d(Point3d position, Point2d offset)
-        {
-            ModelDocument document = mApplication.ActiveDocument as ModelDocument;
-            Matrix3d viewToWorld = document.ActiveModelSheet.Scene.View.ViewToWorld;
-            double worldPerPixel = 1.0;
-            ModelWindow window = document.DefaultModelWindow;
-            if (window != null)
-            {
-                Ray3d ray = window.GetRayFromWorld(position, 1);
-                worldPerPixel = window.GetDeviceSizeForWorldSize(1, position.distanceTo(ray.pointOnLine));
-            }
-            return position + viewToWorld.getAxis(0) * (-offset.x * worldPerPixel) + viewToWorld.getAxis(1) * (offset.y * worldPerPixel);
-        }
-
         #endregion
     }
 }
