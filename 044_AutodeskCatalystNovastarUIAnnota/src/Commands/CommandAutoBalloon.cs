@@ -19,6 +19,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
     using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
     using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;
     using Autodesk.Catalyst.UI.Controls.Dialog;
+    using Resources = Autodesk.Catalyst.Novastar.UI.Annotations.Properties.Resources;
+    using BaseShapes = Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes;
 
     /// <summary>
     /// Automatic callout annotations to parts list
@@ -416,7 +418,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 return null;
             }
 
-            Catalyst.Components.Model.Objects.Model rootModel = modelSheet3D.Model;
+            Catalyst.Components.Model.Objects.ModelBlock rootModel = modelSheet3D.Model;
             Catalyst.Components.Model.Objects.ComponentDefinition topDefine = rootModel.ComponentDefinition;
 
             if (topDefine == null)

@@ -11,6 +11,7 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
+using Globals = Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn.Globals;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 {

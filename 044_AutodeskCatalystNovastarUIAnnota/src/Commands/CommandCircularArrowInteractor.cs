@@ -1,4 +1,5 @@
 using System;
+using Autodesk.Catalyst.Components.Body.Selections;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Annotations.Utility;
 using Autodesk.Catalyst.Components.Body.Objects;
@@ -15,6 +16,7 @@ using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Utility;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Commands.Edit;
+using CircularArrow = Autodesk.Catalyst.Components.Annotations.Objects.CircularArrow;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 {

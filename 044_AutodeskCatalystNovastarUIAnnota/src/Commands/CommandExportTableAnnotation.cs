@@ -10,6 +10,7 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.UI.Controls.Dialog;
 using Autodesk.Catalyst.UI.Controls.Utility;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+using OutcomeDialog = Autodesk.Catalyst.UI.Controls.Dialog.OutcomeDialog;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 {

@@ -16,6 +16,7 @@ using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Utility;
 using Autodesk.Catalyst.UI.Controls;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;
+using Resources = Autodesk.Catalyst.Novastar.UI.Annotations.Properties.Resources;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 {

@@ -14,6 +14,7 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Commands.Edit;
 using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Body.Selections;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 {

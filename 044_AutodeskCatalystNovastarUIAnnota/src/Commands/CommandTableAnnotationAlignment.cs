@@ -10,6 +10,7 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;
+using Autodesk.Catalyst.Novastar.UI.Annotations.Constants;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 

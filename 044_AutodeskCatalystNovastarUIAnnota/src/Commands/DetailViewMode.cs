@@ -353,7 +353,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 
          // Before a visible document is saved or exported through this translator, the mode is
          // exited so the main snapshot is what gets written.
-         if (translatorId == Translators.C4X.UniqueIdentifier)
+         if (translatorId == Autodesk.Catalyst.Components.Interfaces.Names.Translators.C4X.UniqueIdentifier)
          {
             if (context.Options is TranslatorSaveOptions || context.Options is TranslatorExportOptions)
             {

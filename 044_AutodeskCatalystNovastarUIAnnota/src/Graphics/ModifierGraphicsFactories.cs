@@ -20,7 +20,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Graphics
     /// </summary>
     public abstract class ModifierHandlesGraphicsFactory : BaseGraphicsFactory
     {
-        protected const byte ApplicationPriority = 193;
+        internal const byte ApplicationPriority = 193;
 
         protected abstract IEnumerable<ModifierComponent> Handles(ModelModifier modifier);
 

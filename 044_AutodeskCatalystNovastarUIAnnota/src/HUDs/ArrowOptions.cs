@@ -1,4 +1,5 @@
 using System;
+using Autodesk.Catalyst.Components.Core.Utility;
 using System.Drawing;
 using System.Linq;
 using Autodesk.Catalyst.Components.Annotations.Events;

@@ -1,6 +1,7 @@
 using System.Drawing;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Model.Objects;
 using Window = Autodesk.Catalyst.Components.OverlayControls.Windows.Window;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.HUDs

@@ -23,6 +23,8 @@ using Autodesk.Catalyst.Novastar.UI.Annotations.Interfaces;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;
 using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
 using Autodesk.Catalyst.Novastar.UI.Commands;
+using Resources = Autodesk.Catalyst.Novastar.UI.Annotations.Properties.Resources;
+using BaseShapes = Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
 {
@@ -1004,7 +1006,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
                 // shape has no text block.
                 if (mCallout.EnableAssociateProperty || mCallout.Shape == null || mCallout.Shape.TextBlock == null)
                     return false;
-                if ((mCallout.Shape.ShapeType & ShapeTypes.TextEnabled) == ShapeTypes.TextEnabled)
+                if ((mCallout.Shape.ShapeType & ShapeType.kUseTextBlock) == ShapeType.kUseTextBlock)
                     return true;
                 return false;
             }

@@ -16,6 +16,7 @@ using Autodesk.Catalyst.Components.Model.Objects ;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects ;
 using Ann =  Autodesk.Catalyst.Novastar.UI.Annotations;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers;
+using View = Autodesk.Catalyst.Components.Display.Common.View;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
 {
@@ -747,11 +748,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
             {
                 if (commandName == UNDOFORPOSITION)
                 {
-					doc.BeginTransaction(mArrow.Application.CommandManager.Commands[UI.Annotations.PlugIn.Globals.CommandArrowPosition], true);
+					doc.BeginTransaction(mArrow.Application.CommandManager.Commands[Novastar.UI.Annotations.PlugIn.Globals.CommandArrowPosition], true);
                 }
                 else if (commandName == UNDOFORSIZE)
                 {
-					doc.BeginTransaction(mArrow.Application.CommandManager.Commands[UI.Annotations.PlugIn.Globals.CommandReSize], true);
+					doc.BeginTransaction(mArrow.Application.CommandManager.Commands[Novastar.UI.Annotations.PlugIn.Globals.CommandReSize], true);
 				}
 				else
 				{

@@ -15,6 +15,7 @@ using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;
 using Autodesk.Catalyst.Components.Annotations.Events;
 using Autodesk.Catalyst.Components.Annotations.Utility;
 using static Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers.SizeModifierComponent;
+using static Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
 {

@@ -821,7 +821,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
                 if (mLabel.Shape == null || mLabel.Shape.TextBlock == null) { return false; }
                 //ignore the ImageLabelWithText
                 
-                if ((mLabel.Shape.ShapeType & Autodesk.Catalyst.Components.Shapes.Objects.TextShape.eType.eTextType) == Autodesk.Catalyst.Components.Shapes.Objects.TextShape.eType.eTextType)
+                if ((mLabel.Shape.ShapeType & ShapeType.kUseTextBlock) == ShapeType.kUseTextBlock)
                     return true;
                 
                 return false;

@@ -512,7 +512,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
             BeginTransaction();
 
             this.mIsDraging = true;
-            SheetView currentView = (this.Document.ActiveSheet as ModelSheet).Scene.View;
+            var currentView = (this.Document.ActiveSheet as ModelSheet).Scene.View;
             // The transform at drag begin is kept so that every move measures the mouse in the
             // same local frame, even while Position changes.
             this.mTransform = mArrow.Transform;
@@ -548,7 +548,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
         }
         internal void PositionDragMove(ModifierEventDragContext context)
         {
-            SheetView currentView = (this.Document.ActiveSheet as ModelSheet).Scene.View;
+            var currentView = (this.Document.ActiveSheet as ModelSheet).Scene.View;
 
             ModelWindow modelWindow = this.Document.DefaultWindow as ModelWindow;
             Ray3d ray = modelWindow.GetRayFromDevice(new Point2d(context.DragEventContext.MouseEventContext.MouseEventArgs.Location), 0);

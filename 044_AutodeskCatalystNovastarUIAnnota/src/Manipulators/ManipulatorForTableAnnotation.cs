@@ -34,6 +34,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
     #region
 
     using IAnnotationManipulator=Autodesk.Catalyst.Novastar.UI.Annotations.Interfaces.IAnnotationManipulator;
+    using Node = Autodesk.Catalyst.Components.Display.Scene.Node;
+using Autodesk.Catalyst.Components.Adorners.Adorners;
 
     #endregion
 

@@ -1,6 +1,7 @@
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
 {
 	using Autodesk.Catalyst.Components.Annotations;
+	using Autodesk.Catalyst.Components.Body.Selections;
 	using Autodesk.Catalyst.Components.Annotations.Objects;
 	using Autodesk.Catalyst.Components.Controls.Objects;
 	using Autodesk.Catalyst.Components.Core.Math;
@@ -77,7 +78,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
 				RibbonPage homeTab = createTabContext.ControlDefinitions.RibbonPages[homeTabID];
 				if(homeTab != null) {
 					//Create Annotation Systheses ribbon page and category and add to tab
-					RibbonPageGroup annotationGroup = Annotations.CreateAnnotationGroup(mControlContext.ControlDefinitions, mApplication);
+					RibbonPageGroup annotationGroup = Ribbons.Annotations.CreateAnnotationGroup(mControlContext.ControlDefinitions, mApplication);
 					homeTab.Groups.Add(annotationGroup);
 				}
 			}

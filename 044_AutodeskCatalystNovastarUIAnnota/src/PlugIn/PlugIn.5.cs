@@ -460,7 +460,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
 
         private void AddContentsForSickCallout(RibbonControls container, bool bSingleObj)
         {
-            var cmd = mApplication.CommandManager.Commands[UI.Commands.PlugIn.Globals.CommandIgnoreSickObjects];
+            var cmd = mApplication.CommandManager.Commands[Novastar.UI.Commands.PlugIn.Globals.CommandIgnoreSickObjects];
 
             var ignoreButton = mApplication.ControlManager.LookUpRibbonControlByCommand(cmd) as RibbonControlButton;
 
@@ -480,7 +480,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
                 return;
 
 
-            cmd = mApplication.CommandManager.Commands[UI.Commands.PlugIn.Globals.CommandDeleteSickObjects];
+            cmd = mApplication.CommandManager.Commands[Novastar.UI.Commands.PlugIn.Globals.CommandDeleteSickObjects];
 
             var deleteButton = mApplication.ControlManager.LookUpRibbonControlByCommand(cmd) as RibbonControlButton;
 
@@ -493,7 +493,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
 
         private void AddContentsForSickDetailView(RibbonControls container)
         {
-            var cmd = mApplication.CommandManager.Commands[UI.Commands.PlugIn.Globals.CommandIgnoreSickObjects];
+            var cmd = mApplication.CommandManager.Commands[Novastar.UI.Commands.PlugIn.Globals.CommandIgnoreSickObjects];
 
             var ignoreButton = mApplication.ControlManager.LookUpRibbonControlByCommand(cmd) as RibbonControlButton;
 

@@ -22,6 +22,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
     {
         #region Data members
 
+        /// <summary>
+        /// How far, in pixels of the view, each pasted copy is moved from the one before.
+        /// </summary>
+        private static readonly Point2d OFFSET_FOR_ANNOTION = new Point2d(20, 20);
+
         private static Application mApplication;
         private ControlContext mControlContext;
 

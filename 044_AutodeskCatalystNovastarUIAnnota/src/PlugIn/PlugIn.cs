@@ -136,7 +136,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
             ComponentInstanceEvents componentInstanceEvents = Application.ApplicationInstance.EventManager["Catalyst-Events-ComponentInstance"] as ComponentInstanceEvents;
             // The handler type is fully qualified here but not in OnActivate. Both name the same
             // delegate type, so the removal matches the addition.
-            componentInstanceEvents.OnComponentInstanceEventRemoved -= new Components.Model.Events.ComponentInstanceEventContextHandler(componentInstanceEvents_OnComponentInstanceEventRemoved);
+            componentInstanceEvents.OnComponentInstanceEventRemoved -= new Catalyst.Components.Model.Events.ComponentInstanceEventContextHandler(componentInstanceEvents_OnComponentInstanceEventRemoved);
 
 
             EventManager em = mApplication.EventManager;

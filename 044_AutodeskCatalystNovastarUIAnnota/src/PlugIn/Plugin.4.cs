@@ -143,7 +143,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
             {
                 return;
             }
-            Model model = activeModelSheet3d.Model;
+            ModelBlock model = activeModelSheet3d.Model;
             if (model == null)
             {
                 return;

@@ -3,10 +3,10 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
 using AnnotationPlugIn = Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
 using CommandPlugIn = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn;
-using Interfaces = Autodesk.Catalyst.Components.Interfaces;
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons
 {
+    using Interfaces = Autodesk.Catalyst.Components.Interfaces;
     internal class Annotations
     {
         /// <summary>

@@ -6,12 +6,12 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Novastar.UI.Commands.Ribbons;
 using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
 using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;
-using Interfaces = Autodesk.Catalyst.Components.Interfaces;
 
 #endregion
 
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons
 {
+    using Interfaces = Autodesk.Catalyst.Components.Interfaces;
     public class Utility
     {
          #region Static Members

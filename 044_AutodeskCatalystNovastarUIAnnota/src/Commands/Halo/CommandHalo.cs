@@ -18,6 +18,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands.Halo
     using Autodesk.Catalyst.UI.Common.Commands.Base;
     using Autodesk.Catalyst.UI.Common.Utility;
     using System.Linq;
+    using BaseShapes = Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes;
+    using PlugIn = Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
 
     #endregion Imports
 

@@ -18,7 +18,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands.Halo
 
         public override string UniqueIdentifier
         {
-            get { return PlugIn.Globals.CommandHaloGap; }
+            get { return Novastar.UI.Annotations.PlugIn.Globals.CommandHaloGap; }
         }
 
         protected override bool Apply(Annotation annotation, object value)

@@ -375,11 +375,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context
             annotationContextGroup.Controls.Add(arrowheadGrp);
 
             // fill
-            RibbonControlMenuButton fillMenu = Novastar.UI.Commands.Ribbons.Utility.CreateFillMenuBtn(controlDefinitions, application, Globals.CommandFillColor);
+            RibbonControlMenuButton fillMenu = Ribbons.Utility.CreateFillMenuBtn(controlDefinitions, application, Globals.CommandFillColor);
             annotationContextGroup.Controls.Add(fillMenu);
 
             // line style
-            RibbonControlMenuButton lineStyleMenu = Novastar.UI.Commands.Ribbons.Utility.CreateLineMenuBtn(controlDefinitions, application, Globals.LineStyle, true);
+            RibbonControlMenuButton lineStyleMenu = Ribbons.Utility.CreateLineMenuBtn(controlDefinitions, application, Globals.LineStyle, true);
             annotationContextGroup.Controls.Add(lineStyleMenu);
 
             // head shape

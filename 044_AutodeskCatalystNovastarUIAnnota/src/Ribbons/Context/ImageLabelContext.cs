@@ -65,7 +65,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context
             var group = controlDefinitions.CreateRibbonPageGroup(Globals.RibbonGroupAnnotationContext);
             group.Text = P.Resources.RibbonGroupAnnotationStyle;
 
-            var btn = Utility.CreateLineMenuBtn(controlDefinitions, application, Globals.LineStyle, true);
+            var btn = Ribbons.Utility.CreateLineMenuBtn(controlDefinitions, application, Globals.LineStyle, true);
             group.Controls.Add(btn);
 
             group.Controls.Add(AnnotationContext.CreateImageShapeGallery(controlDefinitions, application));

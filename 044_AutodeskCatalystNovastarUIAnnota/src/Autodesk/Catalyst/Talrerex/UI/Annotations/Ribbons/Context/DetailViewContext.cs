@@ -7,6 +7,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context {
     using Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
     using Autodesk.Catalyst.Novastar.UI.Annotations.Properties;
     using Autodesk.Catalyst.Novastar.UI.Commands.Ribbons;
+    using PlugIn = Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn;
 
     #endregion
 
@@ -68,10 +69,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context {
             RibbonControlGallery arrowheadGallery = AnnotationContext.CreateArrowheadGallery(controlDefinitions, application);
             group.Controls.Add(arrowheadGallery);
 
-            RibbonControlMenuButton fillMenuButton = Utility.CreateFillMenuBtn(controlDefinitions, application, PlugIn.Globals.CommandFillColor);
+            RibbonControlMenuButton fillMenuButton = Ribbons.Utility.CreateFillMenuBtn(controlDefinitions, application, PlugIn.Globals.CommandFillColor);
             group.Controls.Add(fillMenuButton);
 
-            RibbonControlMenuButton lineMenuButton = Utility.CreateLineMenuBtn(controlDefinitions, application, PlugIn.Globals.LineStyle, true);
+            RibbonControlMenuButton lineMenuButton = Ribbons.Utility.CreateLineMenuBtn(controlDefinitions, application, PlugIn.Globals.LineStyle, true);
             group.Controls.Add(lineMenuButton);
 
             group.Controls.Add(AnnotationContext.CreateImageShapeGallery(controlDefinitions, application));
@@ -152,16 +153,16 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context {
             RibbonControlGalleryGroup leaderTypeGroup = controlDefinitions.CreateRibbonControlGalleryGroup(Globals.RibbonGroupLeader);
 
             leaderTypeGroup.Items.Add(AnnotationContext.CreateControlForLeaderType(controlDefinitions, Resources.LeaderTypeOfNone,
-                null, Components.Annotations.Objects.LeaderType.LeaderTypeNone));
+                null, Catalyst.Components.Annotations.Objects.LeaderType.LeaderTypeNone));
 
             leaderTypeGroup.Items.Add(AnnotationContext.CreateControlForLeaderType(controlDefinitions, Resources.LeaderTypeOfSimpleLine,
-                PlugIn.Statics.LeaderImageSimple, Components.Annotations.Objects.LeaderType.LeaderTypeSimpleLine));
+                PlugIn.Statics.LeaderImageSimple, Catalyst.Components.Annotations.Objects.LeaderType.LeaderTypeSimpleLine));
 
             leaderTypeGroup.Items.Add(AnnotationContext.CreateControlForLeaderType(controlDefinitions, Resources.LeaderTypeOfElbow,
-                PlugIn.Statics.LeaderImageElbow, Components.Annotations.Objects.LeaderType.LeaderTypeElbowLine));
+                PlugIn.Statics.LeaderImageElbow, Catalyst.Components.Annotations.Objects.LeaderType.LeaderTypeElbowLine));
 
             leaderTypeGroup.Items.Add(AnnotationContext.CreateControlForLeaderType(controlDefinitions, Resources.LeaderTypeOfCone,
-                PlugIn.Statics.LeaderImageComic, Components.Annotations.Objects.LeaderType.LeaderTypeCone));
+                PlugIn.Statics.LeaderImageComic, Catalyst.Components.Annotations.Objects.LeaderType.LeaderTypeCone));
 
             leaderGallery.Groups.Add(leaderTypeGroup);
 

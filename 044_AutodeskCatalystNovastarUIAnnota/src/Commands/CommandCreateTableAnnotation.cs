@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Annotations.Transactions;
@@ -17,12 +18,12 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
     /// step, and selects it. The list shows the table view given as the execute context, or else
     /// the document's first one, made from a new table of the model when the document has none.
     /// </summary>
-    internal abstract class CommandCreatePartsList : CommandForModel
+    internal abstract class CommandCreateTableAnnotation : CommandForModel
     {
         /// <summary>Where the list goes, in pixels from the top left of the view.</summary>
         internal static readonly Point2d DefaultPosition = new Point2d(10, 10);
 
-        protected CommandCreatePartsList(Application application)
+        protected CommandCreateTableAnnotation(Application application)
             : base(application)
         {
             UserName = Resources.CommandCreateTableAnnotationText;
@@ -60,9 +61,36 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
             transaction.Commit();
             document.Draw();
         }
+
+        /// <summary>
+        /// Takes again the pictures of the parts in the thumbnail column of the rows shown: of
+        /// the parts themselves when their pictures or the kind of view changed, fitted again to
+        /// their cells when only the cells' size changed.
+        /// </summary>
+        internal static void BuildPreviewImages(TableAnnotation tableAnnotation, List<int> visibleRows, bool needRegenBodyImage, bool needRegenPreviewImage, bool viewTypeChanged)
+        {
+            ViewColumn thumbnailColumn = tableAnnotation.TableView.ThumbnailColumn;
+            if (thumbnailColumn == null || !(needRegenBodyImage || needRegenPreviewImage || viewTypeChanged))
+            {
+                return;
+            }
+            foreach (CanvasRow row in tableAnnotation.CanvasRows.Children)
+            {
+                if (visibleRows != null && !visibleRows.Contains(row.ViewRow.RowID))
+                {
+                    continue;
+                }
+                CanvasCell cell = row.GetCell(thumbnailColumn.ColumnID);
+                CanvasCellPreviewDetailViewRepresentor representor = cell == null ? null : cell.Representor as CanvasCellPreviewDetailViewRepresentor;
+                if (representor != null)
+                {
+                    representor.UpdatePreviewImage(needRegenBodyImage || viewTypeChanged, true, true);
+                }
+            }
+        }
     }
 
-    internal class CommandCreatePartsListForRibbon : CommandCreatePartsList
+    internal class CommandCreatePartsListForRibbon : CommandCreateTableAnnotation
     {
         public CommandCreatePartsListForRibbon(Application application)
             : base(application)
@@ -75,7 +103,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
         }
     }
 
-    internal class CommandCreatePartsListForContextMenu : CommandCreatePartsList
+    internal class CommandCreatePartsListForContextMenu : CommandCreateTableAnnotation
     {
         public CommandCreatePartsListForContextMenu(Application application)
             : base(application)
