@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Geometry;
+using Autodesk.Catalyst.Components.Display.Renderer;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using static Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
@@ -147,6 +148,11 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             Extents = new Rectangle(Extents.Location, new Size(width, Extents.Height));
         }
 
+        public void SetHeight(int height)
+        {
+            Extents = new Rectangle(Extents.Location, new Size(Extents.Width, height));
+        }
+
         public void SetSize(Size size)
         {
             Extents = new Rectangle(Extents.Location, size);
@@ -171,15 +177,27 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
         }
 
         /// <summary>
-        /// Draws the image of the control's state over its extents.
+        /// Draws what GetDrawDisplayList gives.
         /// </summary>
         public override void Draw(HeadsUpDisplayDrawContext context)
         {
             ModelHeadsUpDisplayDrawContext modelContext = context as ModelHeadsUpDisplayDrawContext;
-            Bitmap image = (mHighlighted && ImageForHighlight != null) ? ImageForHighlight : ImageDefault;
-            if (modelContext == null || image == null)
+            if (modelContext != null)
             {
-                return;
+                modelContext.Draw(GetDrawDisplayList(modelContext));
+            }
+        }
+
+        /// <summary>
+        /// What the control draws: the image of its state over its extents (none without an
+        /// image). Controls that draw more add to it.
+        /// </summary>
+        public virtual DisplayList GetDrawDisplayList(ModelHeadsUpDisplayDrawContext drawContext)
+        {
+            Bitmap image = (mHighlighted && ImageForHighlight != null) ? ImageForHighlight : ImageDefault;
+            if (image == null)
+            {
+                return null;
             }
             if (mStretchImages && image.Size != Extents.Size && Extents.Width > 0 && Extents.Height > 0)
             {
@@ -187,7 +205,9 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             }
             ImageSprite sprite = new ImageSprite(GlobalStorageProvider.Instance, image);
             sprite.Extents = Extents;
-            modelContext.Draw(sprite);
+            DisplayList displayList = new DisplayList(drawContext.ModelWindow.ModelDocument.ActiveModelSheet.Scene);
+            displayList.Add(new DisplayListItem(sprite));
+            return displayList;
         }
 
         public override void OnHighlightBegin(PathedObject pathToObject)

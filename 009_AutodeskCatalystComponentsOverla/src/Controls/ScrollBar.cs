@@ -227,6 +227,19 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             }
         }
 
+        /// <summary>
+        /// Drops what the scroll bar listens to (the mouse of a drag under way), when its display
+        /// goes away.
+        /// </summary>
+        public void UnAdvise()
+        {
+            if (IsDragging)
+            {
+                IsDragging = false;
+                HeadsUpDisplay.Application.EventManager.SelectionEvents.OnSelectionEventDragMove -= OnSelectionEventDragMove;
+            }
+        }
+
         public override void Draw(HeadsUpDisplayDrawContext context)
         {
             ModelHeadsUpDisplayDrawContext modelContext = context as ModelHeadsUpDisplayDrawContext;
@@ -294,7 +307,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
         /// <summary>
         /// The height of the whole content.
         /// </summary>
-        public int ContentHeight
+        public int ScrollContentHeight
         {
             get { return mContentHeight; }
             set { mContentHeight = value; }

@@ -796,7 +796,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
                 total += row.Key.Extents.Height;
             }
             int height = mMaximumBounds.Height > 0 ? Math.Min(total, mMaximumBounds.Height) : total;
-            mVerticalScrollBar.ContentHeight = total;
+            mVerticalScrollBar.ScrollContentHeight = total;
             mVerticalScrollBar.ControlExtents = new Rectangle(Extents.X, Extents.Y, Math.Max(Extents.Width, BannerTitleWidth), height);
 
             Rectangle room = new Rectangle(Extents.X, Extents.Y, Math.Max(Extents.Width, BannerTitleWidth), height);

@@ -21,6 +21,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn
     {
         static Application mApplication = null;
         static ControlContext mControlContext = null;
+        static RibbonPageGroup mStoryboardGroup = null;
 
         string IPlugIn.UniqueIdentifier => Globals.UniqueIdentifier;
 
@@ -30,11 +31,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn
         {
             mApplication = application as Application;
             mApplication.EventManager.ContextMenuEvents.OnContextMenuEventShow += contextMenuEvents_OnContextMenuEventShow;
+            mApplication.ApplicationEvents.OnApplicationEventReady += applicationEvents_OnApplicationEventReady;
         }
 
         void IPlugIn.OnDeactivate()
         {
             mApplication.EventManager.ContextMenuEvents.OnContextMenuEventShow -= contextMenuEvents_OnContextMenuEventShow;
+            mApplication.ApplicationEvents.OnApplicationEventReady -= applicationEvents_OnApplicationEventReady;
         }
 
         void IPlugIn.OnCreateCommands()
@@ -71,7 +74,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn
         void IPlugIn.OnCreateUI()
         {
             mControlContext = mApplication.ControlManager.ControlContexts.Create(Globals.UniqueIdentifier);
-            Ribbons.Storyboard.CreateRibbonGroup(mControlContext, mApplication);
+            mStoryboardGroup = Ribbons.Storyboard.CreateRibbonGroup(mControlContext, mApplication);
             Ribbons.Storyboard.CreateContextMenuControls(mControlContext, mApplication);
         }
 
@@ -86,6 +89,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn
         }
 
         IFrameworkSettings IPlugIn.Settings => null;
+
+        private void applicationEvents_OnApplicationEventReady(ApplicationEventContext context)
+        {
+            if (mStoryboardGroup != null)
+            {
+                Ribbons.Storyboard.AddToHomePage(mStoryboardGroup, mApplication);
+            }
+        }
 
         /// <summary>
         /// Shows the menu of what the editor's item was clicked on, with its entries.

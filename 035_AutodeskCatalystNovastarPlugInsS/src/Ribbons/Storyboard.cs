@@ -14,11 +14,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Ribbons
     internal static class Storyboard
     {
         /// <summary>
-        /// The Storyboard group, added to the Home page of the model commands when that page is
-        /// there: new snapshot, new storyboard, play, the view mode, the scope of edits and the
-        /// view options.
+        /// The Storyboard group: new snapshot, new storyboard, play, the view mode, the scope of
+        /// edits and the view options.
         /// </summary>
-        internal static void CreateRibbonGroup(ControlContext context, Application application)
+        internal static RibbonPageGroup CreateRibbonGroup(ControlContext context, Application application)
         {
             ControlDefinitions definitions = context.ControlDefinitions;
             RibbonPageGroup group = definitions.CreateRibbonPageGroup(Globals.RibbonGroupStoryboard);
@@ -57,12 +56,20 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Ribbons
             group.Controls.Add(CreateButton(definitions, application, Globals.UniqueIdViewOptionShowTiming, Globals.SetViewOptionCommand, Resources.ViewOptionShowTiming, null, RibbonControlSize.Small));
             group.Controls.Add(CreateButton(definitions, application, Globals.UniqueIdViewOptionShowCaption, Globals.SetViewOptionCommand, Resources.ViewOptionShowCaption, null, RibbonControlSize.Small));
 
-            // The Home page is the model commands' own; the group joins it when it is there.
-            string modelCommands = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals.UniqueIdentifier;
+            return group;
+        }
+
+        /// <summary>
+        /// The group joins the Home page of the model commands, once every plug-in has made its
+        /// user interface, when that page is there.
+        /// </summary>
+        internal static void AddToHomePage(RibbonPageGroup group, Application application)
+        {
+            const string modelCommands = "Autodesk.Catalyst.Novastar.UI.Commands";
             if (application.ControlManager.ControlContexts.Contains(modelCommands))
             {
                 RibbonPage home = application.ControlManager.ControlContexts[modelCommands].ControlDefinitions.RibbonPages["Catalyst-Page-Model-Home"];
-                if (home != null)
+                if (home != null && !home.Groups.Contains(group))
                 {
                     home.Groups.Add(group);
                 }
