@@ -19,6 +19,22 @@ namespace Autodesk.Catalyst.Components.Annotations.Contexts
         {
             get { return mAnnotations; }
         }
+
+        /// <summary>
+        /// The kinds of the annotations, each once.
+        /// </summary>
+        public Set<System.Type> Types
+        {
+            get
+            {
+                Set<System.Type> types = new Set<System.Type>();
+                foreach (PathedObject annotation in mAnnotations)
+                {
+                    types.Add(annotation.Object.GetType());
+                }
+                return types;
+            }
+        }
     }
 
     /// <summary>

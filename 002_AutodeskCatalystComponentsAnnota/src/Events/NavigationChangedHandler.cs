@@ -12,6 +12,16 @@ namespace Autodesk.Catalyst.Components.Annotations.Events
         Last,
         Next,
         Previous,
-        SetValue
+        SetValue,
+
+        // The names the table's navigation bar and manipulator give the same changes.
+        Home = First,
+        End = Last,
+        SpecificValue = SetValue,
+        NavigationChangedState_FirstPage = First,
+        NavigationChangedState_LastPage = Last,
+        NavigationChangedState_NextPage = Next,
+        NavigationChangedState_PreviousPage = Previous,
+        NavigationChangedState_Current = SetValue
     }
 }

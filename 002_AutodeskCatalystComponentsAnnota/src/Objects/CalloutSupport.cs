@@ -22,9 +22,29 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
     {
 
         private static readonly string DEFAULT_TEXT = Resources.DefaultText;
-        private static readonly string DEFAULT_NAME = Resources.CalloutDefaultName;
+        public static readonly string DEFAULT_NAME = Resources.CalloutDefaultName;
 
         private readonly System.Guid mHaloOcclusionGroupID = System.Guid.NewGuid();
+
+        /// <summary>
+        /// A leader was taken off the definition (its part is gone from the model): the text taken
+        /// from the parts' properties and the sick state are worked out again from the leaders.
+        /// </summary>
+        public void RemoveAssociatedObject(ComponentDefinition definition)
+        {
+            UpdateAssociateProperty();
+            CheckSickState();
+        }
+
+        /// <summary>
+        /// A part the leaders point at now stands for another definition: the text taken from the
+        /// parts' properties is worked out again.
+        /// </summary>
+        public void UpdateWithInstanceCDChanged()
+        {
+            UpdateAssociateProperty();
+            CheckSickState();
+        }
 
         /// <summary>
         /// The occlusion group the halo of the leaders and the shape is drawn in.

@@ -5,6 +5,7 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Interfaces.Display;
+using Autodesk.Catalyst.Components.Interfaces.PartsList;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
@@ -17,11 +18,12 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
     /// The settings of the pictures of a visual parts list: their size, and the view they are
     /// drawn from.
     /// </summary>
-    public class TableAnnotationThumbnailProperties
+    public class TableAnnotationThumbnailProperties : StorageObject, Autodesk.Catalyst.Components.Interfaces.PartsList.IThumbnailProperties
     {
         public const int DEFAULT_SIZE = 64;
 
-        public TableAnnotationThumbnailProperties()
+        public TableAnnotationThumbnailProperties(IStorageProvider provider)
+            : base(provider)
         {
             Width = DEFAULT_SIZE;
             Height = DEFAULT_SIZE;
@@ -31,11 +33,23 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
 
         public int Height { get; set; }
 
-        public int ViewType { get; set; }
+        public ScreenUnit WidthScreenUnit { get; set; }
+
+        public ScreenUnit HeightScreenUnit { get; set; }
+
+        public ViewType ViewType { get; set; }
+
+        public IBackground Background { get; set; }
+
+        public object RenderingStyleHandle { get; set; }
 
         public TableAnnotationThumbnailProperties Clone()
         {
-            return (TableAnnotationThumbnailProperties)MemberwiseClone();
+            return new TableAnnotationThumbnailProperties(_StorageProvider)
+            {
+                Width = Width, Height = Height, WidthScreenUnit = WidthScreenUnit, HeightScreenUnit = HeightScreenUnit,
+                ViewType = ViewType, Background = Background, RenderingStyleHandle = RenderingStyleHandle
+            };
         }
 
         public override bool Equals(object obj)
@@ -46,7 +60,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
 
         public override int GetHashCode()
         {
-            return Width ^ (Height << 8) ^ (ViewType << 16);
+            return Width ^ (Height << 8) ^ ((int)ViewType << 16);
         }
     }
 

@@ -1237,7 +1237,13 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                 /// <summary>
                 /// all point.
                 /// </summary>
-                All
+                All,
+
+                kTail = Tail,
+                kHead = Head,
+                kMid = Mid,
+                kTip = Tip,
+                kHeadExtent = HeadExtent
             }
            
         }

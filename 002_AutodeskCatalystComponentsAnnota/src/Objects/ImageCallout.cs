@@ -57,6 +57,18 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             set { if (mLockAspectRatioTrait.ActiveValue != value) mLockAspectRatioTrait.ActiveValue = value; }
         }
 
+        /// <summary>
+        /// The width of the picture over its height.
+        /// </summary>
+        public float AspectRatio
+        {
+            get
+            {
+                Texture texture = GetTexture();
+                return texture == null || texture.Bitmap == null ? 1f : (float)texture.Bitmap.Width / texture.Bitmap.Height;
+            }
+        }
+
         #region IRasterAnnotation
 
         public void SetImage(Texture texture)

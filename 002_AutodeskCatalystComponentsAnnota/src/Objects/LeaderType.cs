@@ -11,6 +11,19 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         Cone = 3,
 
         // The type that older files gave callouts before each leader's own type was migrated.
-        Bent = Elbow
+        Bent = Elbow,
+
+        // The names the leader gallery and the commands give the same types.
+        NoLeader = None,
+        Linear = SimpleLine,
+        LeaderTypeNone = None,
+        LeaderTypeSimpleLine = SimpleLine,
+        LeaderTypeElbowLine = Elbow,
+        LeaderTypeCone = Cone,
+        // The cone of a detail view, from the area shown to the view.
+        Detail = Cone,
+        // A straight leader through three points, which draws no arrowhead; no callout is made
+        // with it.
+        Linear3Point = 4
     }
 }

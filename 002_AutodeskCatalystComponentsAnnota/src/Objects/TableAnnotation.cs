@@ -27,7 +27,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
     /// given by their visibility index; a page holds DisplayRowCount rows (all of them when it is
     /// zero). The table is laid out in window pixels from its window position, sized by its scale.
     /// </summary>
-    public partial class TableAnnotation : Annotation, IActionOwner, IDisplayNode, IStyleOwner
+    public partial class TableAnnotation : Annotation, IActionOwner, IDisplayNode, IStyleOwner, Interface.INavigatableObject, Autodesk.Catalyst.Components.Interfaces.PartsList.IPreviewImageProvider
     {
         /// <summary>
         /// The least distance kept between the table and the edges of the window.
@@ -95,7 +95,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             mPositionTrait = new TableAnnotationPositionTrait(this, windowPosition);
             mHeaderHeightTrait = new TableAnnotationColumnHeightTrait(this, 0f);
             mSizeScaleTrait = new TableAnnotationSizeScaleTrait(this, new SizeF(1f, 1f));
-            mThumbnailPropertiesTrait = new TableAnnotationThumbnailPropertiesTrait(this, new TableAnnotationThumbnailProperties());
+            mThumbnailPropertiesTrait = new TableAnnotationThumbnailPropertiesTrait(this, new TableAnnotationThumbnailProperties(_StorageProvider));
             mPageIndexTrait = new TableAnnotationPageIndexTrait(this, 1);
             mDisplayRowCountTrait = new TableAnnotationDisplayRowCountTrait(this, 0);
             mHaloGapTrait = new HaloGapTrait(this, 2.0f);
@@ -239,16 +239,18 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         /// <summary>
         /// The rows of the current page in display order; all visible rows when not only the page.
         /// </summary>
-        public IEnumerable<CanvasRow> SortedVisibleCanvasRows(bool currentPageOnly)
+        public List<CanvasRow> SortedVisibleCanvasRows(bool currentPageOnly)
         {
+            List<CanvasRow> rows = new List<CanvasRow>();
             foreach (var pair in RowsVisibilityIndex.OrderBy(p => p.Value))
             {
                 if (currentPageOnly && !IsContainedInCurrentPage(pair.Value))
                     continue;
                 CanvasRow row = mCanvasRows[pair.Key];
                 if (row != null)
-                    yield return row;
+                    rows.Add(row);
             }
+            return rows;
         }
 
         public CanvasCell GetCell(int rowID, int columnID)
@@ -613,6 +615,71 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                 if (PlugIn.PlugIn.gTableAnnotationEvents != null)
                     PlugIn.PlugIn.gTableAnnotationEvents.FireTableAnnotationPublishOffCanvas(new AnnotationEventContexts(Application, this, Document, this));
             }
+        }
+
+        /// <summary>
+        /// The rich text whose font, size, colour and style the text of the table takes.
+        /// </summary>
+        public string RTFString
+        {
+            get { return Layout.RTFString; }
+            set
+            {
+                if (Layout.RTFString == value)
+                    return;
+                mLayoutTrait.ActiveValue = new TableAnnotationLayout(Layout) { RTFString = value };
+                RepositionCells(true, true);
+            }
+        }
+
+        /// <summary>
+        /// Where the text stands in its cells, one of nine from 0 (top left) to 8 (bottom right).
+        /// </summary>
+        public int TextAlignment
+        {
+            get { return Layout.TextAlignment; }
+            set
+            {
+                if (Layout.TextAlignment == value)
+                    return;
+                mLayoutTrait.ActiveValue = new TableAnnotationLayout(Layout) { TextAlignment = value };
+                RepositionCells(true, true);
+            }
+        }
+
+        #region INavigatableObject
+
+        public Point2d ShowPosition
+        {
+            get { return WindowPosition; }
+        }
+
+        public float CurrentWidth
+        {
+            get { return ScaledWidth; }
+        }
+
+        public float CurrentHeight
+        {
+            get { return ScaledHeight; }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// The picture of the component of a row: the one its cell shows, or else a new one.
+        /// </summary>
+        public Bitmap GetPreviewImage(int viewRowID)
+        {
+            CanvasRow row = mCanvasRows[viewRowID];
+            if (row != null && TableView.ThumbnailColumn != null)
+            {
+                CanvasCellPreviewDetailViewRepresentor representor = row.GetCell(TableView.ThumbnailColumn.ColumnID)?.Representor as CanvasCellPreviewDetailViewRepresentor;
+                if (representor != null && representor.PreviewImage != null)
+                    return representor.PreviewImage;
+            }
+            ViewRow viewRow = TableView.GetRow(viewRowID, true);
+            return viewRow == null ? null : viewRow.GetThumbnail();
         }
 
         public TableAnnotationThumbnailProperties ThumbnailProperties
