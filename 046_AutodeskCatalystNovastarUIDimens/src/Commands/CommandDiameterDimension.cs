@@ -11,7 +11,7 @@ using Autodesk.Catalyst.UI.Common.Commands.Base;
 
 namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
 {
-    using Application = Components.Framework.Objects.Application;
+    using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
     /// <summary>
     /// Toggles every selected radius dimension between radius and diameter display as one undoable

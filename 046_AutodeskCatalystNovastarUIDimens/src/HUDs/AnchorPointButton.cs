@@ -10,7 +10,6 @@ using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions;
 using Autodesk.Catalyst.Novastar.UI.Commands.Dimensions;
-using DistanceOffset = Autodesk.Catalyst.Novastar.Components.Dimensions.DistanceOffset;
 
 
 namespace Autodesk.Catalyst.Novastar.UI.Dimensions.HUDs

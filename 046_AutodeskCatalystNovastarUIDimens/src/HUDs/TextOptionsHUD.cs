@@ -7,14 +7,12 @@ using Autodesk.Catalyst.Components.OverlayControls;
 using Autodesk.Catalyst.Components.OverlayControls.Events;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Components.OverlayControls.Windows;
+using Window = Autodesk.Catalyst.Components.OverlayControls.Windows.Window;
 
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 
-using Autodesk.Catalyst.Novastar.UI.Dimensions.Collections;
-using Autodesk.Catalyst.Novastar.UI.Dimensions.Controls;
-using Autodesk.Catalyst.Novastar.UI.Dimensions.Controls.Buttons;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Novastar.UI.Dimensions.Objects;

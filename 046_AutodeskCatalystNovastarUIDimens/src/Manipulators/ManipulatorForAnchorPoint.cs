@@ -70,7 +70,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Manipulators
         /// <summary>
         ///     The not selectable adorner
         /// </summary>
-        private Adorners.NotSelectableAdorner mNotSelectableAdorner;
+        private NotSelectableAdorner mNotSelectableAdorner;
 
         /// <summary>
         /// The m show snap view.

@@ -4,8 +4,8 @@ using Globals = Autodesk.Catalyst.Novastar.UI.Dimensions.PlugIn.Globals;
 
 namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Ribbons.Categories
 {
-    using ControlContext = Components.Controls.Objects.ControlContext;
-    using Application = Components.Framework.Objects.Application;
+    using ControlContext = Autodesk.Catalyst.Components.Controls.Objects.ControlContext;
+    using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
     internal class DimensionSelection
     {

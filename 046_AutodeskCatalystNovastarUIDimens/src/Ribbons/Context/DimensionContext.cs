@@ -13,8 +13,8 @@ using Autodesk.Catalyst.Novastar.UI.Dimensions.PlugIn;
 
 namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Ribbons.Context
 {
-    using ControlContext = Components.Controls.Objects.ControlContext;
-    using Application = Components.Framework.Objects.Application;
+    using ControlContext = Autodesk.Catalyst.Components.Controls.Objects.ControlContext;
+    using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
     internal class DimensionContext
     {
@@ -190,7 +190,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Ribbons.Context
         /// </summary>
         internal static RibbonControlGallery CreateArrowheadGallery(ControlDefinitions controlDefinitions, Application application)
         {
-            string cmd = Globals.CommandEditArrowhead;
+            string cmd = AnnotationGlobals.CommandEditArrowhead;
             RibbonControlGallery gallery = controlDefinitions.CreateRibbonControlGallery(cmd);
             gallery.Text = Resources.ArrowHeadNameGlb;
             gallery.KeyTip = "AH";
