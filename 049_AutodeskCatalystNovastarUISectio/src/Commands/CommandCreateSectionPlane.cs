@@ -69,6 +69,8 @@ namespace Autodesk.Catalyst.Novastar.UI.SectionPlanes.Commands
                 group = new SectionGroup(owner) { DisplayName = sectionPlane.DisplayName };
 
             ModelDocument.DrawSuspend();
+            // The new plane becomes the selection.
+            ModelDocument.SelectionSet.Clear();
             TransactionManager manager = Application.TransactionManager;
             Transaction transaction = new TransactionForCreateSectionPlane(manager, owner.SectionPlanes, group, sectionPlane, newGroup);
             transaction.UserName = UserName;
