@@ -111,9 +111,61 @@ namespace Autodesk.Catalyst.Components.Core.Win32
 	/// </summary>
 	public static class Kernel32
 	{
-		[DllImport("kernel32.dll", SetLastError = true)]
+		/// <summary>
+		/// The memory status of the system and of the process's address space. Under Mono, whose
+		/// kernel32 has none, it is read from /proc/meminfo (physical memory and swap) and the
+		/// address space of a 64-bit process (128 TB, less what the process has mapped).
+		/// </summary>
+		public static bool GlobalMemoryStatusEx(MEMORYSTATUSEX buffer)
+		{
+			if (Type.GetType("Mono.Runtime") == null)
+			{
+				return GlobalMemoryStatusExNative(buffer);
+			}
+			ulong total = 0, available = 0, swapTotal = 0, swapFree = 0;
+			try
+			{
+				foreach (string line in System.IO.File.ReadAllLines("/proc/meminfo"))
+				{
+					string[] parts = line.Split(new[] { ':', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+					if (parts.Length < 2)
+						continue;
+					ulong kb;
+					if (!ulong.TryParse(parts[1], out kb))
+						continue;
+					switch (parts[0])
+					{
+						case "MemTotal": total = kb * 1024; break;
+						case "MemAvailable": available = kb * 1024; break;
+						case "SwapTotal": swapTotal = kb * 1024; break;
+						case "SwapFree": swapFree = kb * 1024; break;
+					}
+				}
+			}
+			catch (System.IO.IOException)
+			{
+				return false;
+			}
+			catch (UnauthorizedAccessException)
+			{
+				return false;
+			}
+			buffer.ullTotalPhys = total;
+			buffer.ullAvailPhys = available;
+			buffer.dwMemoryLoad = total == 0 ? 0u : (uint)(100 - available * 100 / total);
+			buffer.ullTotalPageFile = total + swapTotal;
+			buffer.ullAvailPageFile = available + swapFree;
+			ulong addressSpace = IntPtr.Size == 8 ? 128UL << 40 : 2UL << 30;
+			ulong mapped = (ulong)System.Diagnostics.Process.GetCurrentProcess().VirtualMemorySize64;
+			buffer.ullTotalVirtual = addressSpace;
+			buffer.ullAvailVirtual = mapped < addressSpace ? addressSpace - mapped : 0;
+			buffer.ullAvailExtendedVirtual = 0;
+			return true;
+		}
+
+		[DllImport("kernel32.dll", SetLastError = true, EntryPoint = "GlobalMemoryStatusEx")]
 		[return: MarshalAs(UnmanagedType.Bool)]
-		public static extern bool GlobalMemoryStatusEx([In, Out] MEMORYSTATUSEX buffer);
+		private static extern bool GlobalMemoryStatusExNative([In, Out] MEMORYSTATUSEX buffer);
 	}
 
 	/// <summary>

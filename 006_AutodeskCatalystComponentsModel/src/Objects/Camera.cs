@@ -680,6 +680,23 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             mSavedStates.Push(new Camera(this));
         }
 
+        /// <summary>
+        /// Makes the values the camera shows now its own stored values (those beneath any layer of
+        /// the trait system), so that they are the ones recalled later; the program does it once the
+        /// first model is inserted into an illustration.
+        /// </summary>
+        public void SaveCameraTraitValues()
+        {
+            mTarget.Value = mTarget.ActiveValue;
+            mPosition.Value = mPosition.ActiveValue;
+            mUp.Value = mUp.ActiveValue;
+            mWidth.Value = mWidth.ActiveValue;
+            mHeight.Value = mHeight.ActiveValue;
+            mNear.Value = mNear.ActiveValue;
+            mFar.Value = mFar.ActiveValue;
+            mProjection.Value = mProjection.ActiveValue;
+        }
+
         public void RestoreState()
         {
             if (mSavedStates.Count == 0)

@@ -379,12 +379,16 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     }
 
     /// <summary>
-    /// The model a 3D sheet shows: a definition that holds the top instance of the assembly.
+    /// The model a 3D sheet shows: the top instance of the model and its definition, which holds
+    /// the model's instances (the inserted models of an illustration, the file's top instance of a
+    /// translated document). The top instance is held by a definition of its own, which nothing
+    /// else holds, so that the paths of the model start at it.
     /// </summary>
     public class ModelBlock : StorageObject
     {
         private StorageObjectHandle<ModelSheet> mSheet;
         private StorageObjectHandle<ComponentDefinition> mComponentDefinition;
+        private StorageObjectHandle<ComponentDefinition> mRootDefinition;
 
         public ModelBlock(IRegisteredTypeActivationContext context)
             : base(context)
@@ -396,6 +400,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         {
             mSheet = sheet;
             mComponentDefinition = sheet.ModelDocument.CreateComponentDefinition();
+            ComponentDefinition root = sheet.ModelDocument.CreateComponentDefinition();
+            mRootDefinition = root;
+            root.ReferencedComponentInstances.Add(mComponentDefinition);
         }
 
         public ModelSheet Sheet
@@ -404,7 +411,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
-        /// The definition that holds the model.
+        /// The definition that holds the model: the top instance's definition.
         /// </summary>
         public ComponentDefinition ComponentDefinition
         {
@@ -412,17 +419,17 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
-        /// The top instance of the model: the first instance of the block's definition, or null
-        /// while the model is empty.
+        /// The top instance of the model, whose definition is the block's; the paths of the model's
+        /// occurrences start at it.
         /// </summary>
         public ComponentInstance ComponentInstance
         {
             get
             {
-                ComponentDefinition definition = ComponentDefinition;
-                if (definition == null)
+                ComponentDefinition root = mRootDefinition;
+                if (root == null)
                     return null;
-                foreach (ComponentInstance instance in definition.ReferencedComponentInstances)
+                foreach (ComponentInstance instance in root.ReferencedComponentInstances)
                 {
                     return instance;
                 }
@@ -434,6 +441,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         {
             context.CurrentStream.SaveHandle("Sheet", mSheet);
             context.CurrentStream.SaveHandle("ComponentDefinition", mComponentDefinition);
+            context.CurrentStream.SaveHandle("RootDefinition", mRootDefinition);
         }
 
         public override void Load(IStorageContext context)
@@ -442,6 +450,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             {
                 context.CurrentStream.LoadHandle("Sheet", out mSheet);
                 context.CurrentStream.LoadHandle("ComponentDefinition", out mComponentDefinition);
+                context.CurrentStream.LoadHandle("RootDefinition", out mRootDefinition);
             }
         }
     }

@@ -37,6 +37,9 @@ namespace Autodesk.Catalyst.Components.Model
         {
             mActiveApplication = application;
             Instance = this;
+            // The model's paths and their transforms, for the commands that move or measure what is picked.
+            if (Autodesk.Catalyst.Components.Interfaces.Core.Singletons.PathedObjectUtility == null)
+                Autodesk.Catalyst.Components.Interfaces.Core.Singletons.PathedObjectUtility = new Utils.PathedObjectUtility();
         }
 
         /// <summary>
