@@ -27,8 +27,12 @@ namespace Autodesk.Catalyst.Components.RemotingSupport
         public int OpenPort(string userSettingFolder, Type remoteObjectType, string objectUri)
         {
             int port = Process.GetCurrentProcess().Id;
-            ChannelServices.RegisterChannel(new IpcChannel("localhost_" + port), false);
-            RemotingConfiguration.RegisterWellKnownServiceType(remoteObjectType, objectUri, WellKnownObjectMode.Singleton);
+            // The process serves its object once, however often its port is kept.
+            if (ChannelServices.GetChannel("ipc") == null)
+            {
+                ChannelServices.RegisterChannel(new IpcChannel("localhost_" + port), false);
+                RemotingConfiguration.RegisterWellKnownServiceType(remoteObjectType, objectUri, WellKnownObjectMode.Singleton);
+            }
             Directory.CreateDirectory(userSettingFolder);
             File.WriteAllText(Path.Combine(userSettingFolder, PortFileName), port.ToString());
             return port;

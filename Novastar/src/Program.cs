@@ -2,6 +2,7 @@ using System;
 using AdlmModule;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
+using Autodesk.Catalyst.Novastar.Components.NovastarRemoteControl;
 using Autodesk.Catalyst.UI.Controls.Dialog;
 using Application = Autodesk.Catalyst.Novastar.Components.Application.Objects.Application;
 
@@ -32,9 +33,26 @@ namespace Novastar
                 return 1;
             }
 
-            // With a licence, 055's MDIHost runs the application in the Forms client (ClientApplication), once 055 builds.
-            license.UndoCheckout();
-            return 0;
+            try
+            {
+                application.CommandLineManager.ReInitializeWithNewCommandLine(Environment.GetCommandLineArgs());
+                ClientApplication client = new ClientApplication();
+                if (!client.Host.Run(application))
+                {
+                    return 1;
+                }
+
+                // The launcher connects to "NovastarRemoting" on the port kept in the user settings.
+                new NovastarRemoteObject().SetApplication(application);
+                new NovastarRemoteConnector().OpenPort(Configuration.UserSettingsLocation.FullName, typeof(NovastarRemoteObject), "NovastarRemoting");
+
+                System.Windows.Forms.Application.Run(client.MainForm);
+                return 0;
+            }
+            finally
+            {
+                license.UndoCheckout();
+            }
         }
     }
 }

@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Tests.RemoteControl
 {
+    [Collection("Framework")]
     public class RemoteControlTests
     {
         [Fact]

@@ -32,7 +32,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Application.Translators
 
         public string FileFilterDescription
         {
-            get { return mApplication.ApplicationInformation.Name + " (*.nov)"; }
+            get { return Autodesk.Catalyst.Components.Core.Utility.ApplicationInformation.Instance.Name + " (*.nov)"; }
         }
 
         public string FileFilterExtensions

@@ -1,0 +1,117 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Interfaces.Headless;
+using Autodesk.Catalyst.Novastar.Components.NovastarRemoteControl;
+using Autodesk.Catalyst.UI.Common.Model;
+using Xunit;
+using Application = Autodesk.Catalyst.Novastar.Components.Application.Objects.Application;
+
+namespace Tests.Start
+{
+    [Collection("Framework")]
+    public class StartTests
+    {
+        /// <summary>
+        /// The program's application, noting what there is once every plug-in has made its commands.
+        /// </summary>
+        private class RecordingApplication : Application
+        {
+            public int CommandsWhenReady = -1;
+            public int PagesWhenReady = -1;
+
+            public override void OnApplicationCommandsReady()
+            {
+                base.OnApplicationCommandsReady();
+                CommandsWhenReady = CommandManager.Commands.Count;
+                PagesWhenReady = ControlManager.Ribbon.Pages.Count;
+            }
+        }
+
+        private static Process StartLauncher(string arguments, string configuration)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NovastarLauncher.exe") + "\" " + arguments);
+            info.UseShellExecute = false;
+            info.EnvironmentVariables["XDG_CONFIG_HOME"] = configuration;
+            return Process.Start(info);
+        }
+
+        [Fact]
+        public void BehindTheCheckEveryPlugInActivatesAndMakesItsCommandsBeforeTheRibbon()
+        {
+            RecordingApplication application = new RecordingApplication();
+            ApplicationInformation.Instance = application.ApplicationInformation;
+            MDIHost host = new MDIHost(new ClientApplication());
+
+            Assert.True(host.Run(application));
+            try
+            {
+                Assert.Contains(application.PlugIns.Values, plugIn => plugIn.UniqueIdentifier == "Autodesk.Catalyst.UI.Common.Commands");
+                Assert.All(application.PlugIns.Values, plugIn => Assert.True(plugIn.IsActive, plugIn.UniqueIdentifier));
+                Assert.True(application.CommandsWhenReady > 0);
+                Assert.Equal(0, application.PagesWhenReady);
+                Assert.Equal(application.CommandsWhenReady, application.CommandManager.Commands.Count);
+                Assert.NotEmpty(application.ControlManager.Ribbon.Pages);
+                Assert.NotNull(application.ApplicationMenu.GetApplicationMenuItemById("ApplicationMenu-Publish"));
+                Assert.Single(application.Documents);
+            }
+            finally
+            {
+                host.OnExit();
+            }
+        }
+
+        [Fact]
+        public void ASecondStartHandsItsFileToTheRunningCopy()
+        {
+            string configuration = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+            using (Process launcher = StartLauncher(string.Empty, configuration))
+            {
+                Assert.True(launcher.WaitForExit(60000));
+                Assert.Equal(-1, (sbyte)launcher.ExitCode);
+            }
+
+            // The running copy, as the start makes it once a licence is checked out, with its port
+            // in the user settings of a configuration folder of its own.
+            Application application = new Application();
+            ApplicationInformation.Instance = application.ApplicationInformation;
+            Novastar.ClientApplication client = new Novastar.ClientApplication();
+            Assert.True(client.Host.Run(application));
+            try
+            {
+                string opened = null;
+                application.ApplicationEvents.OnApplicationEventProcessCommandLine += context =>
+                {
+                    opened = context.CommandLineArgs;
+                    context.Handled = true;
+                };
+                new NovastarRemoteObject().SetApplication(application);
+                new NovastarRemoteConnector().OpenPort(Path.Combine(configuration, application.ApplicationInformation.Name),
+                    typeof(NovastarRemoteObject), "NovastarRemoting");
+                string file = Path.Combine(configuration, "handed over.nov");
+                File.WriteAllText(file, string.Empty);
+
+                using (Process launcher = StartLauncher("\"" + file + "\"", configuration))
+                {
+                    DateTime end = DateTime.Now.AddSeconds(60);
+                    while ((!launcher.HasExited || opened == null) && DateTime.Now < end)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        Thread.Sleep(10);
+                    }
+                    Assert.True(launcher.HasExited);
+                    Assert.Equal(-1, (sbyte)launcher.ExitCode);
+                }
+                // WM_LAUNCH reached the window, which opened the file as one given at the start.
+                Assert.Equal(file, opened);
+            }
+            finally
+            {
+                client.Exit();
+                Directory.Delete(configuration, true);
+            }
+        }
+    }
+}
