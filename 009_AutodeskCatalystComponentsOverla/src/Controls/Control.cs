@@ -118,6 +118,14 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
         /// <summary>
         /// Sets the highlight and the default image; the control takes the default image's size.
         /// </summary>
+        /// <summary>
+        /// Whether the point of the window falls on the control.
+        /// </summary>
+        public bool ItemHitTest(Point point)
+        {
+            return Extents.Contains(point);
+        }
+
         public void SetImages(Bitmap highlightImage, Bitmap defaultImage)
         {
             SetImages(highlightImage, defaultImage, false);

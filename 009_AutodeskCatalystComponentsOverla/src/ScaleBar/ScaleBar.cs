@@ -16,5 +16,21 @@ namespace Autodesk.Catalyst.Components.OverlayControls.ScaleBar
         }
 
         public Interval PixelInterval { get; protected set; }
+
+        /// <summary>
+        /// The units a scale bar shows lengths in; each but Microns has the value of its
+        /// LengthUnit.
+        /// </summary>
+        public enum DisplayLengthUnit
+        {
+            Centimeters = LengthUnit.CentimeterLengthUnit,
+            Millimeters = LengthUnit.MillimeterLengthUnit,
+            Meters = LengthUnit.MeterLengthUnit,
+            Inches = LengthUnit.InchLengthUnit,
+            Feet = LengthUnit.FootLengthUnit,
+            Yards = LengthUnit.YardLengthUnit,
+            Mils = LengthUnit.MilLengthUnit,
+            Microns = LengthUnit.LastValue
+        }
     }
 }

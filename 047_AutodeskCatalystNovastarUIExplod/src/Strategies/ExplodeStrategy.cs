@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces;
+using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Model.Objects;
 
 namespace Autodesk.Catalyst.Novastar.UI.Explode.Strategies
