@@ -452,6 +452,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 document.Activate();
                 mEventManager.DocumentEvents.FireDocumentActivated(new DocumentEventContext(this, this, document, EventContextTiming.After));
+                // A document without a running interactor starts its default command (selecting).
+                if (document.Interactors.Count == 0)
+                {
+                    mEventManager.DocumentEvents.FireDocumentStartDefaultCommand(new DocumentEventContext(this, this, document));
+                }
             }
         }
 

@@ -266,6 +266,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 below.Resume();
             }
+            else if (below == null && reason != ReasonsForEnding.BeginRootCommand && !mDocument.IsClosing)
+            {
+                // The last interactor gone, the document's default command (selecting) starts again.
+                mApplication.EventManager.DocumentEvents.FireDocumentStartDefaultCommand(new DocumentEventContext(mApplication, this, mDocument));
+            }
         }
 
         public void Suspend()
