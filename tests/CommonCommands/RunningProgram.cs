@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Headless;
@@ -60,6 +63,36 @@ namespace Tests.CommonCommands
             Command registered = mApplication.CommandManager.Commands[command];
             Assert.NotNull(registered);
             registered.Execute();
+        }
+
+        /// <summary>
+        /// Answers the next file dialog the program shows with the file, as the user types its name
+        /// and accepts it.
+        /// </summary>
+        protected static void AnswerFileDialog(string file)
+        {
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
+                {
+                    ComboBox name = Within(form).OfType<ComboBox>().FirstOrDefault(box => box.DropDownStyle == ComboBoxStyle.DropDown);
+                    Button accept = Within(form).OfType<Button>().FirstOrDefault(button => button.Text.Replace("&", "") == "Open" || button.Text.Replace("&", "") == "Save");
+                    if (name != null && accept != null)
+                    {
+                        timer.Dispose();
+                        name.Text = file;
+                        accept.PerformClick();
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+        }
+
+        protected static IEnumerable<Control> Within(Control control)
+        {
+            return new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Within));
         }
 
         /// <summary>

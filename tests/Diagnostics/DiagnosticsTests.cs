@@ -24,11 +24,6 @@ namespace Tests.Diagnostics
             return Within(pane).OfType<TreeView>().Single();
         }
 
-        static IEnumerable<Control> Within(Control control)
-        {
-            return new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Within));
-        }
-
         static TreeNode Child(TreeNode parent, string text)
         {
             TreeNode child = parent.Nodes.Cast<TreeNode>().FirstOrDefault(node => node.Text == text);
