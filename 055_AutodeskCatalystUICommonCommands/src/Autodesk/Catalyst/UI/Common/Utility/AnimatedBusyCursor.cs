@@ -140,15 +140,24 @@ namespace Autodesk.Catalyst.UI.Common.Utility
     private static extern IntPtr LoadCursorFromFile(string str);
 
     /// <summary>
-    /// The handle is loaded once and shared by every instance; a failed load stays zero and is
-    /// retried on the next call.
+    /// The handle is loaded once and shared by every instance; a failed load, or a system that
+    /// cannot load cursor files, leaves it zero, and it is retried on the next call.
     /// </summary>
     private static IntPtr GetCursorHandle()
     {
       if (IntPtr.Zero == mCurorHandler)
       {
         string cursorPath = Path.Combine(Configuration.ApplicationLocation.FullName, "BusyLoader.ani");
-        mCurorHandler = LoadCursorFromFile(cursorPath);
+        try
+        {
+          mCurorHandler = LoadCursorFromFile(cursorPath);
+        }
+        catch (DllNotFoundException)
+        {
+        }
+        catch (EntryPointNotFoundException)
+        {
+        }
       }
       return mCurorHandler;
     }
