@@ -454,6 +454,20 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     }
 
     /// <summary>
+    /// A corner of a body's boundary, where its edges meet.
+    /// </summary>
+    public class Vertex : Entity
+    {
+        public Vertex(IStorageProvider provider, Point3d position)
+            : base(provider)
+        {
+            Position = position;
+        }
+
+        public Point3d Position { get; private set; }
+    }
+
+    /// <summary>
     /// Triangles over the points of a payload: every three indices make one.
     /// </summary>
     public class Mesh : Entity, IDisplayNode

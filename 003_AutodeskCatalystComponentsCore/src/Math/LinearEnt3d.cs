@@ -64,6 +64,11 @@ namespace Autodesk.Catalyst.Components.Core.Math
 		/// The point where this meets the plane of a planar entity; false when parallel to it or
 		/// when the hit lies outside the entity's range.
 		/// </summary>
+		public bool intersectWith(PlanarEnt plane, ref Point3d intPnt)
+		{
+			return intersectWith(plane, ref intPnt, Tol.defaultTol);
+		}
+
 		public bool intersectWith(PlanarEnt plane, ref Point3d intPnt, Tol tol)
 		{
 			Vector3d n = plane.normal;

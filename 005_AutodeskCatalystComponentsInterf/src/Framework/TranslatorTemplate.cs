@@ -473,6 +473,10 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework
             Changed = 0x02,         ///<the instance has been changed in the update document
             Added = 0x04,           ///<the instance has been added to the update document
             Deleted = 0x08,    ///<the instance has been deleted from the document
+            NoChange = None,
+            HasChange = Changed,
+            Gone = Removed,
+            DanglingReference = Deleted,
         }
 
         private List<IDocument> mDocumentList = null;

@@ -23,7 +23,15 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             /// <summary>
             /// 056's name of the rows the user made.
             /// </summary>
-            Manual = UserCreated
+            Manual = UserCreated,
+            /// <summary>
+            /// A row standing for a whole document, with no part of the model to show.
+            /// </summary>
+            Document,
+            /// <summary>
+            /// A heading row, holding no part.
+            /// </summary>
+            Header
         }
 
         private int mRowID;

@@ -52,6 +52,7 @@ namespace Autodesk.Catalyst.Components.Modifiers.Objects
         public Point3d OriginalPosition
         {
             get { return mOriginalTransformation.getTranslation(); }
+            set { mOriginalTransformation.setTranslation(value); }
         }
 
         public Point3d LastPosition

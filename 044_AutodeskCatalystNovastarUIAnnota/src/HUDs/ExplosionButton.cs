@@ -10,8 +10,8 @@ using Button = Autodesk.Catalyst.Components.OverlayControls.Controls.Button;
 namespace Autodesk.Catalyst.Novastar.UI.Annotations.HUDs
 {
     /// <summary>
-    /// A button of a heads-up display that raises OnButtonClick for left clicks, drawn fully
-    /// opaque while the mouse is over it, with a tooltip made on first use.
+    /// A button of a heads-up display that raises OnButtonClick for left clicks while it is
+    /// enabled, drawn fully opaque while the mouse is over it, with a tooltip made on first use.
     /// </summary>
     internal class ExplosionButton : Button
     {
@@ -31,6 +31,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.HUDs
             remove { mClickEvent -= value; }
         }
 
+        public bool Enabled { get; set; } = true;
+
         public FullToolTip ToolTip
         {
             get
@@ -47,7 +49,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.HUDs
         public override void OnMouseEventClick(MouseEventContext context)
         {
             base.OnMouseEventClick(context);
-            if (context.MouseEventArgs.Button == MouseButtons.Left && mClickEvent != null)
+            if (Enabled && context.MouseEventArgs.Button == MouseButtons.Left && mClickEvent != null)
             {
                 mClickEvent(this, new EventArgs());
             }

@@ -299,7 +299,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
 					// place, because the selection itself does not change.
 					foreach (Adorner adorner in mApplication.ActiveDocument.Adorners)
 					{
-						if (adorner.AdornedObject.Object == selectionObj)
+						if ((adorner.AdornedObject as PathedObject)?.Object == selectionObj)
 						{
 							adorner.End(mApplication.ActiveDocument.Adorners);
 							adorner.Begin(mApplication.ActiveDocument.Adorners);

@@ -16,6 +16,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Controls.Objects
 		None	= 0x00000000,
 		Ok		= 0x00000001,
 		OK		= Ok,
+		OKButton	= Ok,
 		Yes		= 0x00000002,
 		No		= 0x00000004,
 		Cancel	= 0x00000008,

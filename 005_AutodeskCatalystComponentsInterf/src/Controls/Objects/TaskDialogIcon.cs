@@ -11,6 +11,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Controls.Objects
 		None				= 0x00000,
 		Warning				= 0xFFFF,
 		Error				= 0xFFFE,
+		ErrorIcon			= Error,
 		Information			= 0xFFFD,
 		Shield				= 0xFFFC,
 		/// <summary>The dialog's CustomMainIcon.</summary>
