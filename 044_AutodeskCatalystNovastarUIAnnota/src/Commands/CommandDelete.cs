@@ -132,7 +132,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands {
 
 			// Queried with the storage path, so a null path means the object is not in any saved
 			// selection.
-			List<SavedSelection> savedSelections = ModelDocument.SavedSelectionSet.Query(new PathedObject[] { pso });
+			List<SavedSelection> savedSelections = ModelDocument.SavedSelectionSet.Query(new List<PathedObject> { pso });
 			if (savedSelections != null && savedSelections.Count > 0) {
 				TransactionManager manager = ModelDocument.Application.TransactionManager;
 				foreach (SavedSelection savedSelection in savedSelections) {

@@ -93,14 +93,14 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 int tablePlacementType = selAnnotaion.TextAlignment;
 
                 //To get the Button TablePlacement from underlyingcontrols
-                RibbonControlMenuButton buttonTableAlign = this.UnderlyingControls.GetAt(TableConstants.ZERO) as RibbonControlMenuButton;
+                RibbonControlMenuButton buttonTableAlign = this.UnderlyingControls.ElementAtOrDefault(TableConstants.ZERO) as RibbonControlMenuButton;
                 if (buttonTableAlign == null)
                 {
                     return;
                 }
 
                 //To get the MenuItem with same TablePlacement and custom icons  and assigned to the Button as Icon Property from the underlyingcontrols
-                RibbonControlMenuItem menuTableAlign = this.UnderlyingControls.GetAt(tablePlacementType + TableConstants.ONE) as RibbonControlMenuItem;
+                RibbonControlMenuItem menuTableAlign = this.UnderlyingControls.ElementAtOrDefault(tablePlacementType + TableConstants.ONE) as RibbonControlMenuItem;
                 // An alignment value with no matching menu item leaves the icon unchanged.
                 if (menuTableAlign == null)
                 {
@@ -142,7 +142,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 // If atleast one non TableAnnotation found then use default icon Chng for TableAlignment button in RibbonControl
                 if (!isAllTableSelected || !isAllSameAlignment)
                 {
-                    RibbonControlMenuButton buttonTableAlign = this.UnderlyingControls.GetAt(TableConstants.ZERO) as RibbonControlMenuButton;
+                    RibbonControlMenuButton buttonTableAlign = this.UnderlyingControls.ElementAtOrDefault(TableConstants.ZERO) as RibbonControlMenuButton;
                     if (buttonTableAlign == null)
                     {
                         return;
@@ -153,14 +153,14 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                     return;
                 }
                 // All TableAnnotation found then Replace the TableAlignment button icon in RibbonControl for MenuItem
-                RibbonControlMenuButton buttonTable = this.UnderlyingControls.GetAt(TableConstants.ZERO) as RibbonControlMenuButton;
+                RibbonControlMenuButton buttonTable = this.UnderlyingControls.ElementAtOrDefault(TableConstants.ZERO) as RibbonControlMenuButton;
                 if (buttonTable == null)
                 {
                     return;
                 }
                 // Same index rule as the single selection: the item for the shared alignment is at
                 // alignment + 1.
-                RibbonControlMenuItem menuTable = this.UnderlyingControls.GetAt(tablePlacementType + TableConstants.ONE) as RibbonControlMenuItem;
+                RibbonControlMenuItem menuTable = this.UnderlyingControls.ElementAtOrDefault(tablePlacementType + TableConstants.ONE) as RibbonControlMenuItem;
                 if (menuTable == null)
                 {
                     return;

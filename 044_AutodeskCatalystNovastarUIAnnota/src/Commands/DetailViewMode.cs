@@ -162,7 +162,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 
          // Synchronous redraw so the detail view is on screen before the hotkey and tooltip are
          // set up.
-         Document.Draw(bSync: true);
+         Document.Draw(true);
 
          // The exit hotkey is registered by key combination; exit removes it by the same
          // combination, so both must stay in step.

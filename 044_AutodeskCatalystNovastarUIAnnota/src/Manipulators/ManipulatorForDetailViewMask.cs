@@ -586,7 +586,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
             {
                 return;
             }
-            Document.Application.TransactionManager.EndMultiTransaction(overrideUndoRedoEventHandler: null);
+            Document.Application.TransactionManager.EndMultiTransaction(null);
             mTransactionStarted = false;
         }
         #endregion
