@@ -46,16 +46,15 @@ namespace Novastar
         }
 
         /// <summary>
-        /// A document window the user closes closes its window of the document (and the document
-        /// with its last window).
+        /// A closed child closes its window of the document (and the document with its last
+        /// window), whether the user closed it or DestroyMDIChild did; a window already closing
+        /// ignores the call.
         /// </summary>
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             base.OnFormClosed(e);
-            if (mMDIParent.RemoveMDIChild(mWindow))
-            {
-                ((Window)mWindow).Close();
-            }
+            mMDIParent.RemoveMDIChild(mWindow);
+            ((Window)mWindow).Close();
         }
 
         public IWin32Window ClientWindow

@@ -64,19 +64,16 @@ namespace Novastar
         public void DestroyMDIChild(IWindow window)
         {
             ClientMDIChild child;
-            if (mChildren.TryGetValue(window, out child) && mChildren.Remove(window))
+            if (mChildren.TryGetValue(window, out child))
             {
+                mChildren.Remove(window);
                 child.Close();
             }
         }
 
-        /// <summary>
-        /// True when the child was still listed: its form was closed by the user, not by
-        /// DestroyMDIChild.
-        /// </summary>
-        internal bool RemoveMDIChild(IWindow window)
+        internal void RemoveMDIChild(IWindow window)
         {
-            return mChildren.Remove(window);
+            mChildren.Remove(window);
         }
 
         public void ArrangeChildren(MdiLayout layout)
