@@ -82,6 +82,27 @@ namespace Tests.CommonCommands
         }
 
         [Fact]
+        public void FileOpenOpensTheFileChosenInItsDialog()
+        {
+            PlacePart();
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".nov");
+            Document.Storage.SaveNative(file);
+            try
+            {
+                Start(null);
+                AnswerFileDialog(file);
+                Run(Names.Commands.CommandFileOpen);
+                Assert.Equal(2, mApplication.Documents.Count);
+                Assert.Equal(file, Document.Storage.Filename);
+                Assert.Equal(1, ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition.ReferencedComponentInstances.Count);
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void OrientingTheViewTurnsTheCameraToLookAlongTheChosenAxis()
         {
             Run(Names.Commands.CommandOrientTop);

@@ -105,11 +105,11 @@ namespace Autodesk.Catalyst.UI.Controls.Dialog
         {
             string path = "";
 
-            // The remembered folder changes only when a translator exists. It is everything before
-            // the last backslash, e.g. "C:\Work\part.dwg" gives "C:\Work".
+            // The remembered folder changes only when a translator exists. It is the folder of the
+            // file, e.g. "C:\Work\part.dwg" gives "C:\Work".
             if (this.TranslatorOptions != null)
             {
-                path = this.TranslatorOptions.FileName.Substring(0, this.TranslatorOptions.FileName.LastIndexOf("\\"));
+                path = System.IO.Path.GetDirectoryName(this.TranslatorOptions.FileName);
                 Application.GeneralAppSettings.mFileSaveDialogState.strLastUsedFolder = path;
             }
         }

@@ -115,11 +115,11 @@ namespace Autodesk.Catalyst.UI.Controls.Dialog
         {
             String sLastUsedFolder = "";
             // FileOk fires when the user confirms a file, before the dialog closes. The folder is
-            // saved only when a translator matched the file. It is the text before the last
-            // backslash, e.g. C:\work\a.dwg gives C:\work.
+            // saved only when a translator matched the file. It is the folder of the file, e.g.
+            // C:\work\a.dwg gives C:\work.
             if (TranslatorOptions != null)
             {
-                sLastUsedFolder = TranslatorOptions.FileName.Substring(0, TranslatorOptions.FileName.LastIndexOf("\\"));
+                sLastUsedFolder = System.IO.Path.GetDirectoryName(TranslatorOptions.FileName);
                 Application.GeneralAppSettings.mFileOpenDialogState.strLastUsedFolder = sLastUsedFolder;
             }
         } //void mDialog_FileOk(object sender, CancelEventArgs e)  
