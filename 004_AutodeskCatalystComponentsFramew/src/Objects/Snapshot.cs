@@ -211,7 +211,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         #region Operations
 
         /// <summary>
-        /// Takes the current state of the document's active sheet into the snapshot.
+        /// Takes the current state of the document's active sheet into the snapshot, with the
+        /// thumbnail of what the window shows.
         /// </summary>
         public void PrepareSavedSnapshot()
         {
@@ -222,6 +223,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 Clear();
                 sheet.TraitSystem.ActiveTraitLayer.CopyTo(this);
             }
+            ThumbnailUpdate();
             mDirty = false;
         }
 
