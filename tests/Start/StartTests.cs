@@ -1,9 +1,12 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Headless;
+using Autodesk.Catalyst.Components.Interfaces.Outcomes;
 using Autodesk.Catalyst.Novastar.Components.NovastarRemoteControl;
 using Autodesk.Catalyst.UI.Common.Model;
 using Xunit;
@@ -36,6 +39,34 @@ namespace Tests.Start
             info.UseShellExecute = false;
             info.EnvironmentVariables["XDG_CONFIG_HOME"] = configuration;
             return Process.Start(info);
+        }
+
+        [Fact]
+        public void StartEndsWithTheNoLicenceOutcomeShown()
+        {
+            string shownDialog = null;
+            int result;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer())
+            {
+                timer.Interval = 200;
+                timer.Tick += (sender, e) =>
+                {
+                    Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal && form.Visible);
+                    if (dialog != null)
+                    {
+                        shownDialog = dialog.GetType().FullName;
+                        dialog.Close();
+                    }
+                };
+                timer.Start();
+                result = Novastar.Program.Main(new string[0]);
+            }
+
+            Assert.Equal(1, result);
+            Assert.Equal("Autodesk.Catalyst.UI.Controls.Utility.OutcomeDialog", shownDialog);
+            Assert.IsType<NoLicenseAvailableoutcome>(OutcomeManager.Instance.GetLastOutcome());
+            // The program has ended; the process goes on with the other tests.
+            OutcomeManager.Instance.ClearOutcomes();
         }
 
         [Fact]

@@ -289,7 +289,8 @@ namespace Autodesk.Catalyst.UI.Controls.Utility
             FixupTreeviewItemHeight();
 
             // Wrapped text never needs horizontal scrolling.
-            ShowScrollBar(treeViewOutcomes.Handle, SB_HORZ, false);
+            if (OnWindows)
+                ShowScrollBar(treeViewOutcomes.Handle, SB_HORZ, false);
 
             try
             {
@@ -342,8 +343,11 @@ namespace Autodesk.Catalyst.UI.Controls.Utility
 
         private void treeViewOutcomes_Resize(object sender, EventArgs e)
         {
-            ShowScrollBar(treeViewOutcomes.Handle, SB_HORZ, false);
-            HideAutoTooltips();
+            if (OnWindows)
+            {
+                ShowScrollBar(treeViewOutcomes.Handle, SB_HORZ, false);
+                HideAutoTooltips();
+            }
         }
 
         private void buttonHelp_Click(object sender, EventArgs e)
@@ -528,6 +532,12 @@ namespace Autodesk.Catalyst.UI.Controls.Utility
         private static readonly int TVS_NOTOOLTIPS = 0x80;   // disable auto tooltip from the TreeView
 
         private static readonly int SB_HORZ = 0x0;           // horizontal bar for the ShowScrollBar
+
+        /// <summary>
+        /// The scroll bar and tooltip calls go to user32, which Mono lacks: under Mono the tree keeps
+        /// its own.
+        /// </summary>
+        private static readonly bool OnWindows = Type.GetType("Mono.Runtime") == null;
 
         /// <summary>
         /// Lower bound for rows when the measured text is short or empty, as with an empty tree.
