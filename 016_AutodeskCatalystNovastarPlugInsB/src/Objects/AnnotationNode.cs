@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using System.Linq;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Annotations.Transactions;
-using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.Browser.Transactions;
@@ -11,7 +9,7 @@ using CheckBoxState = Autodesk.Catalyst.Components.OverlayControls.Controls.Chec
 namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
 {
     /// <summary>
-    /// Browser node of an annotation: renamed, hidden (checked) or shown, deleted, copied and cut
+    /// Browser node of an annotation: renamed, shown (checked) or hidden, deleted, copied and cut
     /// through the node.
     /// </summary>
     public class AnnotationNode : ModelNode
@@ -58,16 +56,16 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
 
         protected override CheckBoxState InitializeCheckState()
         {
-            return Annotation.Visibility ? CheckBoxState.Unchecked : CheckBoxState.Checked;
+            return Annotation.Visibility ? CheckBoxState.Checked : CheckBoxState.Unchecked;
         }
 
         /// <summary>
-        /// Checked hides the annotation, unchecked shows it.
+        /// Checked shows the annotation, unchecked hides it.
         /// </summary>
         protected override void OnCheckStateChange()
         {
             if (mCheckState != CheckBoxState.Indeterminate)
-                Annotation.Visibility = mCheckState != CheckBoxState.Checked;
+                Annotation.Visibility = mCheckState == CheckBoxState.Checked;
         }
 
         protected override void Rename(string name)
@@ -106,34 +104,24 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
         }
 
         /// <summary>
-        /// Puts a copy of the annotation on the clipboard, after those of the selected nodes
-        /// before it (the first selected node starts the clipboard anew).
+        /// Adds a copy of the annotation to the clipboard (the copy command emptied it first).
         /// </summary>
         public override void CopyToClipboard()
         {
             Annotation copy = Annotation.CloneForCopy(true);
             copy.DisplayName = Annotation.DisplayName;
-            Set<object> contents = ClipboardContents();
-            contents.Add(copy);
-            HeadsUpDisplay.Application.Clipboard.Copy(contents);
+            HeadsUpDisplay.Application.Clipboard.Contents.Add(copy);
         }
 
         /// <summary>
-        /// Puts the annotation itself on the clipboard, to be moved by the next paste, and hides
+        /// Adds the annotation itself to the clipboard, to be moved by the next paste, and hides
         /// it until then.
         /// </summary>
         public override void CutToClipboard()
         {
-            Set<object> contents = ClipboardContents();
-            contents.Add(Annotation);
-            HeadsUpDisplay.Application.Clipboard.Cut(contents);
-            CheckState = CheckBoxState.Checked;
-        }
-
-        private Set<object> ClipboardContents()
-        {
-            bool first = Tree.SelectedNodes.FirstOrDefault(node => node.SupportClipboard) == this;
-            return first ? new Set<object>() : HeadsUpDisplay.Application.Clipboard.Contents;
+            HeadsUpDisplay.Application.Clipboard.Contents.Add(Annotation);
+            HeadsUpDisplay.Application.Clipboard.IsCut = true;
+            CheckState = CheckBoxState.Unchecked;
         }
 
         private static System.Drawing.Bitmap IconOf(Annotation annotation)

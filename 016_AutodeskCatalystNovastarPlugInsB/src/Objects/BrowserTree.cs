@@ -238,12 +238,12 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
                 return;
             }
 
-            mPopulating = true;
-
             if (mBrowserHUD == null || mBrowserHUD.Document == null)
             {
                 return;
             }
+
+            mPopulating = true;
 
             if (mForceToReBuild)
             {
@@ -252,7 +252,11 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
                 ModelNode modelRootNode = new ModelNode(mBrowserHUD);
                 ModelSheet3D modelsheet = Document.ActiveModelSheet as ModelSheet3D;
                 if (modelsheet == null || modelsheet.Model.ComponentInstance == null)
+                {
+                    // Until the sheet holds a model, the next draw tries again.
+                    mPopulating = false;
                     return;
+                }
 
                 ComponentInstance rootInstance = modelsheet.Model.ComponentInstance;
                 ComponentDefinition rootDefinition = rootInstance.Child;

@@ -11,7 +11,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
 {
     /// <summary>
     /// Browser node of one occurrence of a component: an instance reached through the instances
-    /// of its ancestors' nodes. Its check box hides the occurrence (checked) or shows it.
+    /// of its ancestors' nodes. Its check box shows the occurrence (checked) or hides it.
     /// </summary>
     public class ComponentNode : ModelNode
     {
@@ -170,7 +170,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
         }
 
         /// <summary>
-        /// The occurrence's own visibility: hidden is checked. An assembly shown takes the state
+        /// The occurrence's own visibility: shown is checked. An assembly shown takes the state
         /// of its children.
         /// </summary>
         protected override CheckBoxState InitializeCheckState()
@@ -180,13 +180,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
                 return base.InitializeCheckState();
 
             if (!(bool)ComponentInstance.GetTraitValue(ComponentInstanceTraitName.Visibility, occurrence))
-                return CheckBoxState.Checked;
+                return CheckBoxState.Unchecked;
 
-            return IsPart ? CheckBoxState.Unchecked : GetCheckStateByChildren(this);
+            return IsPart ? CheckBoxState.Checked : GetCheckStateByChildren(this);
         }
 
         /// <summary>
-        /// Checked hides the occurrence, unchecked shows it.
+        /// Checked shows the occurrence, unchecked hides it.
         /// </summary>
         protected override void OnCheckStateChange()
         {
@@ -194,7 +194,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
             if (occurrence == null || mCheckState == CheckBoxState.Indeterminate)
                 return;
 
-            ComponentInstance.SetTraitValue(ComponentInstanceTraitName.Visibility, occurrence, mCheckState != CheckBoxState.Checked);
+            ComponentInstance.SetTraitValue(ComponentInstanceTraitName.Visibility, occurrence, mCheckState == CheckBoxState.Checked);
         }
 
         protected override void OnDelete()
