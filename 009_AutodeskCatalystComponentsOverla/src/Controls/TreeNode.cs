@@ -21,7 +21,9 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
         {
             Unchecked,
             Checked,
-            Indeterminate
+            Indeterminate,
+            Intermediate = Indeterminate,
+            Gray = Indeterminate
         }
 
         private CheckState mCheckState = CheckState.Unchecked;
@@ -98,9 +100,9 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
         public override void OnClick(PathedObject pathToObject)
         {
             CheckBox.CheckState next = mCheckState == CheckBox.CheckState.Checked ? CheckBox.CheckState.Unchecked : CheckBox.CheckState.Checked;
-            if (mTreeNode.TreeView != null)
+            if (mTreeNode.Tree != null)
             {
-                mTreeNode.TreeView.ChangeNodesCheckState(mTreeNode, next);
+                mTreeNode.Tree.ChangeNodesCheckState(mTreeNode, next);
             }
             else
             {
@@ -250,9 +252,9 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
         public override void OnMouseEventClick(MouseEventContext context)
         {
             base.OnMouseEventClick(context);
-            if (mTreeNode.TreeView != null)
+            if (mTreeNode.Tree != null)
             {
-                mTreeNode.TreeView.SelectNode(mTreeNode);
+                mTreeNode.Tree.SelectNode(mTreeNode);
             }
         }
 
@@ -290,7 +292,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
 
         private TreeNode mParent;
         private TreeView mTreeView;
-        private List<TreeNode> mChildren = new List<TreeNode>();
+        private LinkedList<TreeNode> mChildren = new LinkedList<TreeNode>();
         private TreeNodeHeader mTreeNodeHeader;
         private TreeNodeExpander mExpander;
         private TreeNodeText mTreeNodeText;
@@ -318,15 +320,15 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
         }
 
         /// <summary>
-        /// The tree the node is in (through its topmost parent).
+        /// The tree the node is in: the one it was added to, else its parent's.
         /// </summary>
-        public TreeView TreeView
+        public TreeView Tree
         {
-            get { return mParent != null ? mParent.TreeView : mTreeView; }
+            get { return mTreeView ?? (mParent != null ? mParent.Tree : null); }
             internal set { mTreeView = value; }
         }
 
-        public List<TreeNode> Children
+        public LinkedList<TreeNode> Children
         {
             get { return mChildren; }
         }
@@ -334,7 +336,17 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
         public void AddChild(TreeNode child)
         {
             child.mParent = this;
-            mChildren.Add(child);
+            mChildren.AddLast(child);
+            mExpander.Update();
+        }
+
+        /// <summary>
+        /// Adds the child before the others.
+        /// </summary>
+        public void AddFirst(TreeNode child)
+        {
+            child.mParent = this;
+            mChildren.AddFirst(child);
             mExpander.Update();
         }
 
@@ -343,9 +355,9 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             if (mChildren.Remove(child))
             {
                 child.mParent = null;
-                if (TreeView != null)
+                if (Tree != null)
                 {
-                    TreeView.SelectedNodes.Remove(child);
+                    Tree.SelectedNodes.Remove(child);
                 }
             }
         }
@@ -439,15 +451,15 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
                     return;
                 }
                 mSelected = value;
-                if (TreeView != null)
+                if (Tree != null)
                 {
-                    if (value && !TreeView.SelectedNodes.Contains(this))
+                    if (value && !Tree.SelectedNodes.Contains(this))
                     {
-                        TreeView.SelectedNodes.Add(this);
+                        Tree.SelectedNodes.Add(this);
                     }
                     else if (!value)
                     {
-                        TreeView.SelectedNodes.Remove(this);
+                        Tree.SelectedNodes.Remove(this);
                     }
                 }
                 HeadsUpDisplay.Invalidate();
@@ -740,9 +752,38 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
         /// </summary>
         public int BannerTitleWidth { get; set; }
 
+        /// <summary>
+        /// The tree is shown: a drag of its scroll bar starts what the bar listens to.
+        /// </summary>
+        public void Begin()
+        {
+        }
+
+        /// <summary>
+        /// The tree is hidden: its scroll bar drops a drag under way.
+        /// </summary>
+        public void End()
+        {
+            mVerticalScrollBar.UnAdvise();
+        }
+
+        /// <summary>
+        /// The node is sick while one of its children is, and so on up its parents.
+        /// </summary>
+        public void MaskSickForParentNode(TreeNode node)
+        {
+            for (; node != null; node = node.Parent)
+            {
+                bool sick = false;
+                foreach (TreeNode child in node.Children)
+                    sick |= child.Sick;
+                node.Sick = sick;
+            }
+        }
+
         public void Add(TreeNode node)
         {
-            node.TreeView = this;
+            node.Tree = this;
             mNodes.Add(node);
         }
 
