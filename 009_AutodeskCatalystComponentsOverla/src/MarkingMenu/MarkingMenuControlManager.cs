@@ -212,12 +212,13 @@ namespace Autodesk.Catalyst.Components.OverlayControls.MarkingMenu
 		public virtual void Advise()
 		{
 			// Creates and registers the air-menu event group if no other component has done so
-			// yet.
+			// yet; from then on right clicks reach it.
 			AirMenuEvents airMenuEvents = mApplication.EventManager["Catalyst-Events-AirMenu"] as AirMenuEvents;
 			if (null == airMenuEvents)
 			{
 				airMenuEvents = new AirMenuEvents(mApplication);
 				mApplication.EventManager.Add(airMenuEvents);
+				airMenuEvents.Advise();
 			}
 
 			if (null != airMenuEvents)
