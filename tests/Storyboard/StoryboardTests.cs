@@ -8,7 +8,9 @@ using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Settings;
 using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
+using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot.SnapshotThumbnail;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Views;
 using Autodesk.Catalyst.UI.Common.Model;
@@ -57,7 +59,7 @@ namespace Tests.Storyboards
     /// its identifier on a new document, and the document read back.
     /// </summary>
     [Collection("Framework")]
-    public class StoryboardTests : IClassFixture<StoryboardProgram>
+    public class StoryboardTests : IClassFixture<StoryboardProgram>, IDisposable
     {
         readonly NovastarApplication mApplication;
         readonly StoryboardEditorHUD mEditor;
@@ -68,6 +70,14 @@ namespace Tests.Storyboards
             mApplication.CommandManager.Commands[Names.Commands.CommandFileNew].Execute();
             mEditor = new StoryboardEditorHUD(mApplication, Document);
             mEditor.Show();
+        }
+
+        /// <summary>
+        /// The panel is hidden when its document is left, as the panel manager hides it.
+        /// </summary>
+        public void Dispose()
+        {
+            mEditor.Hide();
         }
 
         IllustrationDocument Document
@@ -129,6 +139,40 @@ namespace Tests.Storyboards
                 Sheet.ActiveCamera.Position = new Point3d(x, 0, 10);
             }
             return storyboard;
+        }
+
+        /// <summary>
+        /// Where in the document's window the editor draws a control of the kind that matches,
+        /// found as the mouse finds it.
+        /// </summary>
+        System.Drawing.Point Find<T>(Func<T, bool> match) where T : HeadsUpDisplayItem
+        {
+            Document.Draw();
+            System.Drawing.Size size = Document.DefaultWindow.ClientWindowSize;
+            for (int y = 0; y < size.Height; y += 3)
+                for (int x = 0; x < size.Width; x += 3)
+                {
+                    System.Drawing.Point point = new System.Drawing.Point(x, y), relative;
+                    T item = mEditor.Occupies(point, out relative) ? mEditor.GetHitItem(relative) as T : null;
+                    if (item != null && match(item))
+                        return point;
+                }
+            throw new Xunit.Sdk.XunitException("not drawn: " + typeof(T).Name);
+        }
+
+        /// <summary>
+        /// Clicks the left mouse button at the point of the document's window, which is drawn
+        /// again then.
+        /// </summary>
+        void Click(System.Drawing.Point point)
+        {
+            MouseEvents mouse = mApplication.EventManager.MouseEvents;
+            Window window = Document.DefaultWindow;
+            System.Windows.Forms.MouseEventArgs args = new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, point.X, point.Y, 0);
+            mouse.FireMouseDown(new MouseEventContext(mApplication, window, args));
+            mouse.FireMouseUp(new MouseEventContext(mApplication, window, args));
+            mouse.FireMouseClick(new MouseEventContext(mApplication, window, args));
+            Document.Draw();
         }
 
         static SnapshotSequenceEntry[] Snapshots(StoryboardSequenceEntry storyboard)
@@ -295,6 +339,51 @@ namespace Tests.Storyboards
             Run(EditorGlobals.CreateSnapshotCommand);
             Assert.Equal(3.0, Sheet.ActiveSnapshotSequenceEntry.Snapshot.Duration);
             Assert.Equal(4.0, storyboard.Storyboard.Sequence.OfType<TransitionSequenceEntry>().Last().Transition.Duration);
+        }
+
+        /// <summary>
+        /// The selected snapshot dragged over the left of the first one's image and dropped there,
+        /// as the window hands on the system's drag and drop.
+        /// </summary>
+        [Fact]
+        public void ASnapshotDraggedBeforeAnotherMovesWithItsTransition()
+        {
+            StoryboardSequenceEntry storyboard = Storyboard(1, 2, 3);
+            SnapshotSequenceEntry[] snapshots = Snapshots(storyboard);
+            Select(snapshots[2]);
+            System.Drawing.Point first = Find<SnapshotThumbnailImage>(image => image.SnapshotSequenceEntryControl.SequenceEntry == snapshots[0]);
+            System.Windows.Forms.Cursor.Position = ((System.Windows.Forms.Control)Document.DefaultWindow.ClientWindow).PointToScreen(first);
+            NativeDragAndDropArgs args = new NativeDragAndDropArgs(Document.DefaultWindow,
+                new System.Windows.Forms.DataObject(new FormsDataObject(new System.Windows.Forms.DataObject(Selection))));
+            DragAndDropEvents drag = mApplication.EventManager.DragAndDropEvents;
+            drag.ProcessDragEnter(args);
+            drag.ProcessDragOver(args);
+            drag.ProcessDragDrop(args);
+            Assert.Equal(new[] { snapshots[2], snapshots[0], snapshots[1] }, Snapshots(storyboard));
+            Assert.IsType<TransitionSequenceEntry>(storyboard.Storyboard.Sequence.ElementAt(1));
+
+            mApplication.TransactionManager.Undo();
+            Assert.Equal(snapshots, Snapshots(storyboard));
+        }
+
+        [Fact]
+        public void ASnapshotIsRenamedInPlaceInTheEditor()
+        {
+            StoryboardSequenceEntry storyboard = Storyboard(1);
+            SnapshotSequenceEntry snapshot = Snapshots(storyboard)[0];
+            string name = snapshot.Snapshot.DisplayName;
+            System.Drawing.Point text = Find<InPlaceEditControl>(control => control.Text == name);
+            // A click selects the snapshot; a click on the selected one edits its name.
+            Click(text);
+            Assert.Equal(snapshot, Selection.Single().Object);
+            Click(text);
+            InPlaceEditClosedEventContext closed = new InPlaceEditClosedEventContext(mApplication, Document, "Exploded");
+            closed.Permited = true;
+            mApplication.EventManager.InPlaceEditEvents.FireInPlaceEditClosed(closed);
+            Assert.Equal("Exploded", snapshot.Snapshot.DisplayName);
+
+            mApplication.TransactionManager.Undo();
+            Assert.Equal(name, snapshot.Snapshot.DisplayName);
         }
 
         /// <summary>

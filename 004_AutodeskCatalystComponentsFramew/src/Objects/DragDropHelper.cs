@@ -5,12 +5,24 @@ using System.Runtime.InteropServices.ComTypes;
 namespace Autodesk.Catalyst.Components.Framework.Objects
 {
     /// <summary>
-    /// The shell's drag image helper (a Windows COM object): it draws the image of the data
-    /// under the cursor while dragging.
+    /// Stand-in for the shell's drag image helper (a Windows COM object that draws the image of
+    /// the dragged data under the cursor), which cannot be made here: it draws no drag image.
     /// </summary>
-    [ComImport, Guid("4657278A-411B-11D2-839A-00C04FD918D0")]
-    public class DragDropHelper
+    public class DragDropHelper : IDragSourceHelper, IDropTargetHelper
     {
+        void IDragSourceHelper.InitializeFromBitmap(ref ShDragImage dragImage, IDataObject dataObject) { }
+
+        void IDragSourceHelper.InitializeFromWindow(IntPtr hwnd, ref Win32Point pt, IDataObject dataObject) { }
+
+        void IDropTargetHelper.DragEnter(IntPtr hwndTarget, IDataObject dataObject, ref Win32Point pt, int effect) { }
+
+        void IDropTargetHelper.DragLeave() { }
+
+        void IDropTargetHelper.DragOver(ref Win32Point pt, int effect) { }
+
+        void IDropTargetHelper.Drop(IDataObject dataObject, ref Win32Point pt, int effect) { }
+
+        void IDropTargetHelper.Show(bool show) { }
     }
 
     [ComVisible(true), ComImport, Guid("DE5BF786-477A-11D2-839D-00C04FD918D0"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]

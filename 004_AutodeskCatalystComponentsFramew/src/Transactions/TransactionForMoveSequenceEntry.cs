@@ -26,9 +26,10 @@ namespace Autodesk.Catalyst.Components.Framework.Transactions
 
         public override void Undo()
         {
-            // Undo removes the new entry and reinserts the original at its old parent and index.
-            // Redo does the reverse. The two entries may be different objects.
-            mNewParent.Storyboard.Sequence.Remove(mSequenceEntryNew);
+            // Undo removes the new entry and reinserts the original at its old parent and index;
+            // Redo does the reverse. The two entries may be different objects; a moved entry is
+            // not deleted, so neither is marked so.
+            mNewParent.Storyboard.Sequence.Remove(mSequenceEntryNew, false);
             mSequenceEntryOriginal.Parent = mOriginalParent;
             // The parent link is restored before the entry is inserted.
             mOriginalParent.Storyboard.Sequence.Insert(mSequenceEntryOriginal, mOriginalIndex);
@@ -37,7 +38,7 @@ namespace Autodesk.Catalyst.Components.Framework.Transactions
 
         public override void Redo()
         {
-            mOriginalParent.Storyboard.Sequence.Remove(mSequenceEntryOriginal);
+            mOriginalParent.Storyboard.Sequence.Remove(mSequenceEntryOriginal, false);
             mSequenceEntryNew.Parent = mNewParent;
             mNewParent.Storyboard.Sequence.Insert(mSequenceEntryNew, mNewIndex);
         }

@@ -6,6 +6,8 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
 
+using Autodesk.Catalyst.Components.Display.Geometry;
+
 namespace Autodesk.Catalyst.Components.OverlayControls.Windows
 {
     /// <summary>
@@ -88,8 +90,12 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Windows
             List<DisplayListItem> drawn = mLastDrawContext.DisplayList.Items;
             for (int i = drawn.Count - 1; i >= 0; i--)
             {
+                // An image counts only where it is drawn; what else a control draws counts over
+                // the control's extents.
                 Control control = mLastDrawContext.GetHitTestItem(drawn[i]) as Control;
-                if (control != null && control.HeadsUpDisplay == this && control.Extents.Contains(location))
+                ImageSprite sprite = drawn[i].Geometry as ImageSprite;
+                Rectangle where = sprite != null ? sprite.Extents : (control != null ? control.Extents : Rectangle.Empty);
+                if (control != null && control.HeadsUpDisplay == this && where.Contains(location))
                 {
                     return control;
                 }
