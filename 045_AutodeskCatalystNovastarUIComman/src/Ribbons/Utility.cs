@@ -30,6 +30,12 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Ribbons
             TwoPT = 1 << 2,
             FourPT = 1 << 3,
             SixPT = 1 << 4,
+            /// <summary>The weights of the line menus of annotations: 1, 2 and 4 points.</summary>
+            Width_3 = OnePT | TwoPT | FourPT,
+            /// <summary>The widths of a halo's gap: half a point to 4 points.</summary>
+            LINEWEIGHT_TYPE_GAP = HalfPT | OnePT | TwoPT | FourPT,
+            /// <summary>The weights of dimension lines: half a point to 2 points.</summary>
+            Dimension = HalfPT | OnePT | TwoPT,
             All = 65535
         }
         /// <summary>

@@ -53,6 +53,14 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands.AnnotationStyleManager
         /// The field is never assigned here, so every read rebuilds the list from the selection;
         /// loops that index this property repeat that work on each access.
         /// </summary>
+        /// <summary>
+        /// The active document as an illustration (null for other documents).
+        /// </summary>
+        public IllustrationDocument IllustrationDocument
+        {
+            get { return Application.ActiveDocument as IllustrationDocument; }
+        }
+
         public List<IStyleOwner> SelectedStyleOwners
         {
             get
