@@ -121,8 +121,9 @@ namespace Tests.Start
                 new NovastarRemoteObject().SetApplication(application);
                 new NovastarRemoteConnector().OpenPort(Path.Combine(configuration, application.ApplicationInformation.Name),
                     typeof(NovastarRemoteObject), "NovastarRemoting");
+                // An illustration of the running copy's own format, which its open command takes.
                 string file = Path.Combine(configuration, "handed over.nov");
-                File.WriteAllText(file, string.Empty);
+                application.ActiveDocument.Storage.SaveNative(file);
 
                 using (Process launcher = StartLauncher("\"" + file + "\"", configuration))
                 {
@@ -137,6 +138,7 @@ namespace Tests.Start
                 }
                 // WM_LAUNCH reached the window, which opened the file as one given at the start.
                 Assert.Equal(file, opened);
+                Assert.Equal(file, application.ActiveDocument.Storage.Filename);
             }
             finally
             {

@@ -104,11 +104,21 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         /// <summary>
         /// Whether the definition is a part or an assembly, one of the names of
-        /// Interfaces.Names.ComponentDefinitions.
+        /// Interfaces.Names.ComponentDefinitions. A definition that holds instances is an assembly
+        /// whatever was set (the translators make parts and fill some of them).
         /// </summary>
         public Guid Type
         {
-            get { return mType; }
+            get
+            {
+                if (mType == ComponentDefinitionNames.Part)
+                {
+                    ComponentInstances instances = mReferencedComponentInstances;
+                    if (instances != null && instances.Count > 0)
+                        return ComponentDefinitionNames.Assembly;
+                }
+                return mType;
+            }
             set { mType = value; }
         }
 

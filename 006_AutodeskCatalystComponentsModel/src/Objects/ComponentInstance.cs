@@ -84,7 +84,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     /// an occurrence may carry its own values (visibility, transform, material...) that snapshots
     /// change without touching the instance itself.
     /// </summary>
-    public class ComponentInstance : StorageObjectIdentified, IDisplayNode, ITraitOwner, IComponentInstance, Interfaces.Actions.IActionOwner
+    public class ComponentInstance : StorageObjectIdentified, IDisplayNode, ITraitOwner, IComponentInstance, Interfaces.Actions.IActionOwner, IPositioningSupport
     {
         /// <summary>
         /// The name of the transform of an occurrence to world space.
@@ -656,12 +656,90 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         #endregion
+
+        #region IPositioningSupport
+
+        private Matrix3d mDefaultReferenceDelta = Matrix3d.Identity;
+        private Dictionary<string, Matrix3d> mTriadReorientTransforms;
+
+        /// <summary>
+        /// The frame the move triad takes for the instance, in its parent's space: the instance's
+        /// own placement.
+        /// </summary>
+        public Matrix3d DefaultReference
+        {
+            get { return mChildToParentTransform; }
+        }
+
+        /// <summary>
+        /// The change of the triad's frame the user made (for instance by reorienting it).
+        /// </summary>
+        public Matrix3d DefaultReferenceDelta
+        {
+            get { return mDefaultReferenceDelta; }
+            set { mDefaultReferenceDelta = value; }
+        }
+
+        /// <summary>
+        /// Moves the instance by the given change, in its parent's space. The triad moves instances
+        /// through their occurrence transforms; this is for callers without a path.
+        /// </summary>
+        public void MoveTo(Matrix3d destination)
+        {
+            ChildToParentTransform = destination * mChildToParentTransform;
+        }
+
+        /// <summary>
+        /// The frame the triad was reoriented to at the occurrence of the path, or null when it
+        /// keeps the default one.
+        /// </summary>
+        public Matrix3d? GetTriadReorientTransform(PathedObject pathedObj)
+        {
+            Matrix3d transform;
+            if (mTriadReorientTransforms != null && mTriadReorientTransforms.TryGetValue(OccurrenceKey(pathedObj), out transform))
+                return transform;
+            return null;
+        }
+
+        public void SetTriadReorientTransform(PathedObject pathedObj, Matrix3d? transform)
+        {
+            string key = OccurrenceKey(pathedObj);
+            if (transform.HasValue)
+            {
+                if (mTriadReorientTransforms == null)
+                    mTriadReorientTransforms = new Dictionary<string, Matrix3d>();
+                mTriadReorientTransforms[key] = transform.Value;
+            }
+            else if (mTriadReorientTransforms != null)
+            {
+                mTriadReorientTransforms.Remove(key);
+            }
+        }
+
+        /// <summary>
+        /// The occurrence a path reaches, as the instances along it.
+        /// </summary>
+        private static string OccurrenceKey(PathedObject pathedObj)
+        {
+            System.Text.StringBuilder key = new System.Text.StringBuilder();
+            if (pathedObj != null)
+            {
+                foreach (object item in pathedObj)
+                {
+                    if (item is ComponentInstance)
+                        key.Append(System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(item)).Append('/');
+                }
+            }
+            return key.ToString();
+        }
+
+        #endregion
     }
 
     /// <summary>
     /// The instances a component definition holds, in the order they were added.
     /// </summary>
-    public class ComponentInstances : StorageObject, IEnumerable<ComponentInstance>, IDisplayNode
+    public class ComponentInstances : StorageObjectIdentified, IEnumerable<ComponentInstance>, IDisplayNode
     {
         private StorageObjectHandle<ComponentDefinition> mOwner;
         private List<StorageObjectHandle<ComponentInstance>> mInstances = new List<StorageObjectHandle<ComponentInstance>>();
@@ -817,12 +895,18 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         public override void Save(IStorageContext context)
         {
+            context.CurrentStream.PushBase("StorageObjectIdentified");
+            base.Save(context);
+            context.CurrentStream.PopBase();
             context.CurrentStream.SaveHandle("Owner", mOwner);
             context.CurrentStream.SaveListHandles("Instances", mInstances);
         }
 
         public override void Load(IStorageContext context)
         {
+            context.CurrentStream.PushBase("StorageObjectIdentified");
+            base.Load(context);
+            context.CurrentStream.PopBase();
             if (context.CurrentObject.StorageObjectVersion == 0)
             {
                 context.CurrentStream.LoadHandle("Owner", out mOwner);

@@ -1,0 +1,391 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Controls.Objects;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Contexts;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Core;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
+using Autodesk.Catalyst.Components.Model.Events;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
+using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
+using Autodesk.Catalyst.Novastar.UI.Commands.Commands;
+using Autodesk.Catalyst.Novastar.UI.Commands.Dialog;
+using Xunit;
+using Globals = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals;
+using Names = Autodesk.Catalyst.Components.Interfaces.Names;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+using Control = System.Windows.Forms.Control;
+
+namespace Tests.UICommands
+{
+    /// <summary>
+    /// The program's own commands (045), each run by its identifier on the illustration of the
+    /// started program, and what it changed read back. The CAD model is an OBJ file the test
+    /// writes, inserted through its translator.
+    /// </summary>
+    [Collection("Framework")]
+    public class UICommandsTests : Tests.CommonCommands.RunningProgram, IDisposable
+    {
+        readonly string mFolder = Path.Combine(Path.GetTempPath(), "nova-" + Guid.NewGuid().ToString("N"));
+
+        public UICommandsTests()
+        {
+            Directory.CreateDirectory(mFolder);
+        }
+
+        void IDisposable.Dispose()
+        {
+            Dispose();
+            Directory.Delete(mFolder, true);
+        }
+
+        IllustrationDocument Illustration
+        {
+            get { return (IllustrationDocument)mApplication.ActiveDocument; }
+        }
+
+        ModelSheet3D Sheet
+        {
+            get { return (ModelSheet3D)Illustration.ActiveModelSheet; }
+        }
+
+        ComponentInstance[] Models
+        {
+            get { return Sheet.Model.ComponentInstance.Child.ReferencedComponentInstances.Cast<ComponentInstance>().ToArray(); }
+        }
+
+        void Run(string command, object context)
+        {
+            Command registered = mApplication.CommandManager.Commands[command];
+            Assert.NotNull(registered);
+            registered.Execute(context);
+        }
+
+        /// <summary>
+        /// Inserts a CAD model of two parts ("Side" and "Lid") written as an OBJ file.
+        /// </summary>
+        ComponentInstance InsertModel(string name)
+        {
+            string file = Path.Combine(mFolder, name + ".obj");
+            File.WriteAllText(file, "v 0 0 0\nv 2 0 0\nv 2 2 0\nv 0 2 0\nv 0 0 2\ng Side\nf 1 2 3 4\ng Lid\nf 1 2 5\n");
+            Run(Globals.CommandFileInsert, file);
+            return Models.Last();
+        }
+
+        /// <summary>
+        /// The top instance of an inserted model's file.
+        /// </summary>
+        static ComponentInstance Top(ComponentInstance model)
+        {
+            return model.Child.ReferencedComponentInstances.Cast<ComponentInstance>().Single();
+        }
+
+        /// <summary>
+        /// The parts of an inserted model: below its own top instance.
+        /// </summary>
+        static ComponentInstance Part(ComponentInstance model, string name)
+        {
+            return Top(model).Child.ReferencedComponentInstances.Cast<ComponentInstance>().Single(part => part.Child.Name == name);
+        }
+
+        /// <summary>
+        /// The path a pick gives to an instance reached through the given instances.
+        /// </summary>
+        TypedPathedObject<object, object> PathTo(params ComponentInstance[] instances)
+        {
+            PathedObject occurrence = new PathedObject();
+            occurrence.Push(Sheet.Model.ComponentInstance);
+            foreach (ComponentInstance instance in instances)
+                occurrence.Push(instance);
+            TypedPathedObject<object, object> path = new TypedPathedObject<object, object>();
+            path.Push(Sheet.Scene.TopNode);
+            path.Push(Sheet);
+            foreach (object item in ComponentInstanceOccurrence.ConvertOccurrenceToComponentScenePath(occurrence))
+                path.Push(item);
+            return path;
+        }
+
+        TypedPathedObject<object, object> Select(PathedObject path)
+        {
+            TypedPathedObject<object, object> selected = new TypedPathedObject<object, object>();
+            foreach (object item in path)
+                selected.Push(item);
+            Illustration.SelectionSet.Add(selected);
+            return selected;
+        }
+
+        static Matrix3d Transform(ComponentInstance instance, PathedObject path)
+        {
+            return (Matrix3d)instance.GetTraitValue(ComponentInstanceTraitName.Transform, path);
+        }
+
+        /// <summary>
+        /// The items of the context menu a right click on the canvas shows: over a selection its
+        /// source is the model's selection set, unless a plug-in answers the query with its own.
+        /// </summary>
+        List<RibbonControl> ContextMenu()
+        {
+            ContextMenuEventQuerySourceContext query = new ContextMenuEventQuerySourceContext(ContextMenuCanvasTrigger.Instance, Illustration.DefaultWindow);
+            mApplication.EventManager.ContextMenuEvents.FireQuerySource(query);
+            ContextMenuSource source = query.Source;
+            if (source is ContextMenuEmptySource && Illustration.SelectionSet.Count > 0)
+                source = new ContextMenuMultiSelectionSource(Illustration.SelectionSet);
+            RibbonControls controls = new RibbonControls();
+            mApplication.EventManager.ContextMenuEvents.FireQueryContents(
+                new ContextMenuEventQueryContentsContext(controls, source, ContextMenuCanvasTrigger.Instance, Illustration.DefaultWindow));
+            return controls.Cast<RibbonControl>().ToList();
+        }
+
+        /// <summary>
+        /// Answers the next dialog of the type as the user would, once it is shown.
+        /// </summary>
+        static void Answer<T>(Action<T> answer) where T : Form
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                T form = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(open => open.Visible);
+                if (form == null)
+                    return;
+                timer.Stop();
+                timer.Dispose();
+                answer(form);
+            };
+            timer.Start();
+        }
+
+        static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in AllControls(child))
+                    yield return grandChild;
+            }
+        }
+
+        static void Rename(DlgRenameCustomStyle dialog, string name)
+        {
+            AllControls(dialog).OfType<TextBox>().Single().Text = name;
+            ((Button)dialog.AcceptButton).PerformClick();
+        }
+
+        [Fact]
+        public void InsertPutsTheModelIntoTheIllustrationAsOneUndoStep()
+        {
+            ComponentInstance model = InsertModel("box");
+            Assert.Equal("box:1", model.Name);
+            Assert.Equal(new[] { "Side", "Lid" }, Top(model).Child.ReferencedComponentInstances.Cast<ComponentInstance>().Select(part => part.Child.Name).ToArray());
+            Assert.Single(Illustration.Assets.OfType<DocumentAsset>());
+
+            Run(Names.Commands.CommandUndo);
+            Assert.Empty(Models);
+            Assert.Empty(Illustration.Assets.OfType<DocumentAsset>());
+        }
+
+        [Fact]
+        public void SaveAsAndOpenWriteAndReadTheNativeFormatAndTheRecentFilesOpenItAgain()
+        {
+            InsertModel("box");
+            string file = Path.Combine(mFolder, "illustration.nov");
+            Run(Globals.CommandFileSaveAs, file);
+            Assert.NotNull(mApplication.ApplicationMenu.MostRecentlyUsed.ReadMRUList()[file]);
+
+            Run(Globals.CommandFileOpen, file);
+            Assert.Equal(file, Illustration.Storage.Filename);
+            Assert.Equal("box:1", Models.Single().Name);
+
+            Illustration.Close();
+            Run(Globals.CommandFileOpenFromMRU, new ApplicationMenuDocuemntItem(file));
+            Assert.Equal(file, Illustration.Storage.Filename);
+            Assert.Equal("box:1", Models.Single().Name);
+        }
+
+        [Fact]
+        public void DeleteComponentRemovesTheInsertedModel()
+        {
+            InsertModel("box");
+            ComponentInstance second = InsertModel("crate");
+            Select(PathTo(second));
+            Run(Globals.CommandDeleteComponent);
+            Assert.Equal(new[] { "box:1" }, Models.Select(model => model.Name).ToArray());
+            Assert.Empty(Illustration.SelectionSet);
+        }
+
+        [Fact]
+        public void TheVisibilityCheckBoxOfTheContextMenuHidesTheSelectedPart()
+        {
+            ComponentInstance model = InsertModel("box");
+            ComponentInstance side = Part(model, "Side");
+            PathedObject path = PathTo(model, Top(model), side);
+            Select(path);
+            RibbonControlCheckBox visibility = ContextMenu().OfType<RibbonControlCheckBox>().Single(control => control.UniqueIdentifier == Globals.CommandToggleVisibility);
+            Assert.True(visibility.IsChecked);
+
+            Run(Globals.CommandToggleVisibility, visibility);
+            Assert.False((bool)side.GetTraitValue(ComponentInstanceTraitName.Visibility, path));
+            Assert.True((bool)Part(model, "Lid").GetTraitValue(ComponentInstanceTraitName.Visibility, PathTo(model, Top(model), Part(model, "Lid"))));
+        }
+
+        [Fact]
+        public void IsolateLeavesOnlyTheSelectedPartIn()
+        {
+            ComponentInstance model = InsertModel("box");
+            ComponentInstance side = Part(model, "Side"), lid = Part(model, "Lid");
+            Select(PathTo(model, Top(model), side));
+            Run(Globals.CommandIsolate);
+            Assert.True((bool)side.GetTraitValue(ComponentInstanceTraitName.InclusionTrait, PathTo(model, Top(model), side)));
+            Assert.False((bool)lid.GetTraitValue(ComponentInstanceTraitName.InclusionTrait, PathTo(model, Top(model), lid)));
+        }
+
+        [Fact]
+        public void RestoreHomePutsAMovedPartBack()
+        {
+            ComponentInstance model = InsertModel("box");
+            ComponentInstance side = Part(model, "Side");
+            PathedObject path = PathTo(model, Top(model), side);
+            Matrix3d home = Transform(side, path);
+            Matrix3d moved = new Matrix3d();
+            moved.setTranslation(new Vector3d(5, 0, 0));
+            side.SetTraitValue(ComponentInstanceTraitName.Transform, path, moved);
+            Select(path);
+            Assert.True(mApplication.CommandManager.Commands[Globals.CommandRestoreHome].Enabled);
+
+            Run(Globals.CommandRestoreHome);
+            Assert.Equal(home, Transform(side, path));
+        }
+
+        [Fact]
+        public void TheMoveTriadsPrecisionFieldMovesTheSelectedModel()
+        {
+            ComponentInstance model = InsertModel("box");
+            PathedObject path = PathTo(model);
+            Select(path);
+            Run(Globals.CommandMove);
+            CommandMoveInteractor move = Assert.IsType<CommandMoveInteractor>(Illustration.Interactors.ActiveInteractor);
+            Run(Globals.CommandToggleMoveEditor);
+            Assert.True(move.EnablePrecisionPosition);
+
+            // Typed into the X field and entered.
+            var fields = move.TriadHUDsDecorator.EditorsForm;
+            // Docked beside the triad (they otherwise show while the cursor is over the canvas).
+            fields.DockStyle = Autodesk.Catalyst.Novastar.UI.Commands.Controls.FieldEditorsForm.FormDockStyle.Locked;
+            fields.Resume();
+            fields.AxisX.StartEditor("7");
+            fields.CloseEditor(false);
+            // Typed in millimetres, the document's length unit being centimetres.
+            Assert.Equal(0.7, Transform(model, path).getTranslation().x, 9);
+        }
+
+        [Fact]
+        public void ThePropertiesFilterPublishesThePropertiesChecked()
+        {
+            ComponentInstance model = InsertModel("box");
+            ComponentInstance side = Part(model, "Side");
+            Property material = side.Child.PropertySets.AddProperty("Design", "Material", "Steel", "Material");
+            Property note = side.Child.PropertySets.AddProperty("Design", "Note", "", "Note");
+            Select(PathTo(model));
+
+            Answer<PropertyFilterDialog>(dialog =>
+            {
+                AllControls(dialog).OfType<Button>().Single(button => button.Name == "btnSelectAll").PerformClick();
+                AllControls(dialog).OfType<Button>().Single(button => button.Name == "btnOK").PerformClick();
+            });
+            Run(Names.Commands.CommandFilterProperties);
+            Assert.True(material.AllowPublish);
+            Assert.True(note.AllowPublish);
+        }
+
+        [Fact]
+        public void TrailElbowsAreAddedAtTheCurrentPlaceAndRemoved()
+        {
+            ComponentInstance model = InsertModel("box");
+            PathedObject path = PathTo(model);
+            // The model's trail, made when its occurrence is first given one (the path from the sheet).
+            ComponentInstanceEvents events = (ComponentInstanceEvents)mApplication.EventManager["Catalyst-Events-ComponentInstance"];
+            events.FireComponentInstanceTrailVisibilityInitialValue(new PathedComponentInstanceEventContext(mApplication, this, Illustration,
+                path.ConvertToType<PathedObject, object, object>(Sheet)));
+            Matrix3d moved = new Matrix3d();
+            moved.setTranslation(new Vector3d(0, 3, 0));
+            model.SetTraitValue(ComponentInstanceTraitName.Transform, path, moved);
+            Select(path);
+
+            Run(Globals.CommandAddTrailElbow);
+            var points = (SequenceList<Matrix3d>)model.GetTraitValue(ComponentInstanceTraitName.TrailPoints, path);
+            Assert.Equal(new[] { moved }, points.ToArray());
+            Run(Globals.CommandRemoveTrailElbow);
+            Assert.Empty((SequenceList<Matrix3d>)model.GetTraitValue(ComponentInstanceTraitName.TrailPoints, path));
+        }
+
+        LinearDimension SelectedDimensionInRed()
+        {
+            ComponentDefinition top = Illustration.GetTopLevelComponentDefinition();
+            LinearDimension dimension = new LinearDimension(top, new AnchorPoint(Illustration, Point3d.kOrigin), new AnchorPoint(Illustration, new Point3d(10, 0, 0)),
+                new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ), new Point3d(5, 0, 0));
+            top.Dimensions.Add(dimension);
+            dimension.DimensionProperties.DimensionLineColor = Color.Red;
+            Select(dimension);
+            return dimension;
+        }
+
+        /// <summary>
+        /// Selects a dimension as a pick on it does.
+        /// </summary>
+        void Select(AnnotativeDimension dimension)
+        {
+            TypedPathedObject<object, object> path = new TypedPathedObject<object, object>();
+            path.Push(Sheet.Scene.TopNode);
+            path.Push(Sheet);
+            path.Push(dimension);
+            Illustration.SelectionSet.Add(path);
+        }
+
+        [Fact]
+        public void AStyleSavedAsNewTakesTheDimensionsValuesAndUpdateStyleItsLaterOnes()
+        {
+            LinearDimension dimension = SelectedDimensionInRed();
+            IStyleHandle standard = dimension.GetStyleHandle();
+            Answer<DlgRenameCustomStyle>(dialog => Rename(dialog, "Red lines"));
+            Run(Globals.CommandStyleSaveAsNew);
+            IStyleHandle red = dimension.GetStyleHandle();
+            Assert.NotSame(standard, red);
+            Assert.Equal("Red lines", red.DisplayName);
+            Assert.Equal(Color.Red.ToArgb(), ((DimensionStyle)red.Style).DimensionLineColor.ToArgb());
+
+            // The standard style is read-only; the new one takes the dimension's next values.
+            dimension.DimensionProperties.DimensionLineColor = Color.Blue;
+            Select(dimension);
+            Run(Globals.CommandUpdateStyle);
+            Assert.Equal(Color.Blue.ToArgb(), ((DimensionStyle)red.Style).DimensionLineColor.ToArgb());
+        }
+
+        [Fact]
+        public void ACustomStyleIsRenamedAndDeleted()
+        {
+            LinearDimension dimension = SelectedDimensionInRed();
+            IStyleHandle standard = dimension.GetStyleHandle();
+            Answer<DlgRenameCustomStyle>(dialog => Rename(dialog, "Mine"));
+            Run(Globals.CommandStyleSaveAsNew);
+            IStyleHandle mine = dimension.GetStyleHandle();
+
+            Select(dimension);
+            Answer<DlgRenameCustomStyle>(dialog => Rename(dialog, "Warnings"));
+            Run(Globals.CommandRenameStyle);
+            Assert.Equal("Warnings", mine.DisplayName);
+
+            Select(dimension);
+            Run(Globals.CommandDeleteStyle, mine);
+            Assert.Same(standard, dimension.GetStyleHandle());
+            Assert.DoesNotContain(mine, Illustration.StyleManager.GetStyleHandleCollection(mine.StyleOwnerType).Cast<IStyleHandle>());
+        }
+    }
+}
