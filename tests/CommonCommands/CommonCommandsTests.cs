@@ -103,6 +103,19 @@ namespace Tests.CommonCommands
         }
 
         [Fact]
+        public void FileCloseClosesTheActiveDocumentWithItsWindow()
+        {
+            Start(null, true);
+            Document first = mApplication.ActiveDocument;
+            Run(Names.Commands.CommandFileNew);
+            Document second = mApplication.ActiveDocument;
+
+            Run(Names.Commands.CommandFileClose);
+            Assert.Equal(new[] { first }, mApplication.Documents.Cast<Document>());
+            Assert.Empty(mApplication.Windows.GetWindowsForDocument(second));
+        }
+
+        [Fact]
         public void OrientingTheViewTurnsTheCameraToLookAlongTheChosenAxis()
         {
             Run(Names.Commands.CommandOrientTop);

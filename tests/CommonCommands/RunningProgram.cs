@@ -22,6 +22,7 @@ namespace Tests.CommonCommands
     {
         protected NovastarApplication mApplication;
         MDIHost mHost;
+        Novastar.ClientApplication mMainWindow;
 
         protected RunningProgram()
         {
@@ -30,12 +31,11 @@ namespace Tests.CommonCommands
 
         /// <summary>
         /// Starts the program anew, given the file to open as the start hands on its command line
-        /// (none: a new document).
+        /// (none: a new document); in the program's own main window when asked, else headless.
         /// </summary>
-        protected void Start(string file)
+        protected void Start(string file, bool mainWindow = false)
         {
-            if (mHost != null)
-                mHost.OnExit();
+            End();
             mApplication = new NovastarApplication();
             ApplicationInformation.Instance = mApplication.ApplicationInformation;
             // The plug-ins are those of the folder the program was built to (the test runner may
@@ -44,13 +44,22 @@ namespace Tests.CommonCommands
                 System.IO.Path.GetDirectoryName(new Uri(typeof(MDIHost).Assembly.CodeBase).LocalPath);
             if (file != null)
                 mApplication.CommandLineManager.ReInitializeWithNewCommandLine(new[] { "Novastar.exe", file });
-            mHost = new MDIHost(new ClientApplication());
+            mMainWindow = mainWindow ? new Novastar.ClientApplication() : null;
+            mHost = mainWindow ? mMainWindow.Host : new MDIHost(new ClientApplication());
             Assert.True(mHost.Run(mApplication));
+        }
+
+        void End()
+        {
+            if (mMainWindow != null)
+                mMainWindow.Exit();
+            else if (mHost != null)
+                mHost.OnExit();
         }
 
         public void Dispose()
         {
-            mHost.OnExit();
+            End();
         }
 
         protected ModelDocument Document
