@@ -58,6 +58,7 @@ namespace Novastar
         {
             ClientMDIChild child = new ClientMDIChild(this, window);
             mChildren[window] = child;
+            ((IClientMDIChild)child).Visible = visible;
             return child;
         }
 
