@@ -58,25 +58,23 @@ namespace Novastar
         {
             ClientMDIChild child = new ClientMDIChild(this, window);
             mChildren[window] = child;
+            ((IClientMDIChild)child).Visible = visible;
             return child;
         }
 
         public void DestroyMDIChild(IWindow window)
         {
             ClientMDIChild child;
-            if (mChildren.TryGetValue(window, out child) && mChildren.Remove(window))
+            if (mChildren.TryGetValue(window, out child))
             {
+                mChildren.Remove(window);
                 child.Close();
             }
         }
 
-        /// <summary>
-        /// True when the child was still listed: its form was closed by the user, not by
-        /// DestroyMDIChild.
-        /// </summary>
-        internal bool RemoveMDIChild(IWindow window)
+        internal void RemoveMDIChild(IWindow window)
         {
-            return mChildren.Remove(window);
+            mChildren.Remove(window);
         }
 
         public void ArrangeChildren(MdiLayout layout)
