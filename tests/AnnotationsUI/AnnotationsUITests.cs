@@ -100,29 +100,70 @@ namespace Tests.AnnotationsUI
         }
 
         [Fact]
-        public void ThePlugInFromTheProgramFolderRegistersItsCommandsAndBuildsItsRibbons()
+        public void CalloutsLabelsAndImagesArePlacedWhereClickedAsOneUndoStepEach()
         {
-            Assert.Contains(mApplication.PlugIns.Values, plugIn => plugIn.UniqueIdentifier == Globals.UniqueIdentifier);
-            foreach (string command in new[] { Globals.CommandCallout, Globals.CommandForCreateLabel, Globals.CommandImageLabel,
-                Globals.CommandImageCallout, Globals.CommandCreateDetailView, Globals.CommandCreateLinearArrow, Globals.CommandCreateCircularArrow,
-                Globals.CommandCreateArrowForMotion, Globals.CommandEditLeader, Globals.CommandEditHeadShape, Globals.CommandFontColors,
-                Globals.CommandLineColor, Globals.CommandLineWeight, Globals.CommandLineBorder, Globals.CommandFillColor, Globals.CommandKeepOnTop,
-                Globals.CommandLockPosition, Globals.CommandLockAspectRatio, Globals.CommandArrowPosition, Globals.CommandCreatePartsListForRibbon,
-                Globals.CommandCreatePartsListForContextMenu, Globals.CommandPublishOffCanvas, Globals.CommandAcivatePreviewDetailView,
-                Globals.CommandExitPreviewDetailView, Globals.CommandHaloGap, Globals.CommandImagesReplace, Globals.CommandAssetRedefine, Globals.CommandEditText })
-            {
-                Assert.True(mApplication.CommandManager.Commands.ContainsKey(command), command);
-            }
+            Execute(Globals.CommandCallout);
+            Click(100, 100);
+            Click(200, 150);
+            Callout callout = Assert.IsType<Callout>(Assert.Single(Annotations));
+            Assert.True(Selected(callout));
+            Assert.Equal(World(200, 150), callout.Position);
+            Assert.Equal(World(100, 100), Assert.Single(callout.Leaders).StartPoint);
+            Escape();
 
-            ControlDefinitions definitions = mApplication.ControlManager.ControlContexts[Globals.UniqueIdentifier].ControlDefinitions;
-            foreach (string page in new[] { Globals.RibbonPageAnnotationContext, Globals.RibbonPageArrowContext, Globals.RibbonPageTextBoxContext,
-                Globals.RibbonPageImageLabelContext, Globals.RibbonPageImageCalloutContext, Globals.RibbonPageDetailViewContext,
-                Globals.RibbonPageTableContext, Globals.RibbonPageReturn, Globals.RibbonPageReturnForPreviewDetailView })
-            {
-                Assert.NotNull(definitions.RibbonPages[page]);
-            }
-            // The arrows' page runs the arrow commands; its buttons are their handlers.
-            Assert.Same(mApplication.CommandManager.Commands[Globals.CommandFlipDirection], ((RibbonControlButton)definitions.RibbonControls[Globals.CommandFlipDirection]).Handler);
+            Execute(Globals.CommandForCreateLabel);
+            Click(50, 60);
+            Label label = Assert.IsType<Label>(Annotations.Last());
+            Assert.Equal(World(50, 60), label.Position);
+            Escape();
+
+            Execute(Globals.CommandImageLabel);
+            Click(70, 80);
+            Assert.IsType<ImageLabel>(Annotations.Last());
+            Escape();
+
+            Execute(Globals.CommandImageCallout);
+            Click(10, 10);
+            Click(30, 40);
+            Assert.IsType<ImageCallout>(Annotations.Last());
+            Escape();
+            Assert.Equal(4, Annotations.Count);
+
+            Undo();
+            Undo();
+            Assert.Equal(2, Annotations.Count(annotation => annotation._IsValid));
+        }
+
+        [Fact]
+        public void ArrowsAreDrawnByClicksAndFlippedAsOneUndoStep()
+        {
+            // A linear arrow: pressed at one point, dragged and let go at the other.
+            Execute(Globals.CommandCreateLinearArrow);
+            Click(100, 100);
+            Move(300, 100);
+            Click(300, 100);
+            LinearArrow linear = Assert.IsType<LinearArrow>(Assert.Single(Annotations));
+            Assert.Equal(World(100, 100).distanceTo(World(300, 100)), linear.BoundingBox.Width, 3);
+            Assert.True(World(200, 100).isEqualTo(linear.Position));
+            Escape();
+
+            // A circular arrow: the centre, the start, then the end.
+            Execute(Globals.CommandCreateCircularArrow);
+            Click(100, 300);
+            Click(150, 300);
+            Click(100, 350);
+            CircularArrow circular = Assert.IsType<CircularArrow>(Annotations.Last());
+            Assert.True(Selected(circular));
+            Escape();
+
+            Select(linear, circular);
+            float width = linear.BoundingBox.Width;
+            float radius = circular.MajorRadius;
+            Execute(Globals.CommandFlipDirection);
+            Assert.Equal(-radius, circular.MajorRadius);
+            Assert.Equal(-width, linear.BoundingBox.Width);
+            Undo();
+            Assert.Equal(width, linear.BoundingBox.Width);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Transactions
         private Dictionary<ITrait, object> RecordValues()
         {
             var values = new Dictionary<ITrait, object>();
-            foreach (ITrait trait in mArrow.Traits)
+            foreach (ITrait trait in new List<ITrait>(mArrow.Traits))
                 values[trait] = trait.ActiveValue;
             return values;
         }

@@ -117,6 +117,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             mHeadsUpDisplayInput = new HeadsUpDisplayInput(this);
             mPlugIns = new PlugIns(this);
             mPlugIns.Load();
+            // Clicks select as the application's default mode picks until a command asks for another.
+            mEventManager.SelectionEvents.PushSelectionMode(mServiceManager.ApplicationService.DefaultSelectionMode);
         }
 
         /// <summary>
@@ -135,6 +137,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             foreach (Document document in new List<Document>(mDocuments))
             {
                 document.Close();
+            }
+            while (mEventManager.SelectionEvents.PopSelectionMode() != null)
+            {
             }
             if (mPlugIns != null)
             {

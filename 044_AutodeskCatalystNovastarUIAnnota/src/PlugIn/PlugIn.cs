@@ -169,6 +169,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
             commands.Add(new CommandCreateDetailView(mApplication));
             commands.Add(new CommandCreateLinearArrow(mApplication));
             commands.Add(new CommandCreateCircularArrow(mApplication));
+            commands.Add(new CommandCreateArrowForMotion(mApplication));
             commands.Add(new CommandDelete(mApplication));
             commands.Add(new CommandHorizontalAlignment(mApplication));
             commands.Add(new CommandVerticalAlignment(mApplication));
