@@ -165,5 +165,49 @@ namespace Tests.AnnotationsUI
             Undo();
             Assert.Equal(width, linear.BoundingBox.Width);
         }
+
+        Callout PlaceCallout(int anchorX, int anchorY, int x, int y)
+        {
+            Execute(Globals.CommandCallout);
+            Click(anchorX, anchorY);
+            Click(x, y);
+            Escape();
+            return (Callout)Annotations.Last();
+        }
+
+        Point2d OnScreen(Callout callout)
+        {
+            return Document.ActiveModelSheet.Scene.View.WorldToWindow(callout.Position);
+        }
+
+        [Fact]
+        public void AutoLayoutLinesTheCalloutsUpInARowAColumnOrAroundTheModel()
+        {
+            Size window = Document.DefaultModelWindow.Size;
+            // The frame the publish plug-in gives an opened illustration: the size of its window.
+            ((IllustrationSheet)Document.ActiveSheet).PublishArea = new PublishArea(Document, window, 72);
+            int x = window.Width / 2, y = window.Height / 2;
+            // Two anchors high and left, one low and right, of the middle of the three.
+            Callout first = PlaceCallout(x - 40, 10, x - 10, y);
+            Callout second = PlaceCallout(x - 20, 20, x + 30, y + 40);
+            Callout third = PlaceCallout(x + 200, 400, x + 100, y + 20);
+            Point3d before = first.Position;
+
+            Execute(Globals.CommandAutoLayoutHorizontal);
+            Assert.Equal(OnScreen(first).y, OnScreen(second).y, 3);
+            Assert.True(OnScreen(first).y < OnScreen(third).y);
+            Undo();
+            Assert.True(before.isEqualTo(first.Position));
+
+            Execute(Globals.CommandAutoLayoutVertical);
+            Assert.Equal(OnScreen(first).x, OnScreen(second).x, 3);
+            Assert.True(OnScreen(first).x < OnScreen(third).x);
+            Undo();
+
+            // Around the model: the two high anchors go to the top side, the low one to the bottom.
+            Execute(Globals.CommandAutoLayoutSquare);
+            Assert.Equal(OnScreen(first).y, OnScreen(second).y, 3);
+            Assert.True(OnScreen(first).y < OnScreen(third).y);
+        }
     }
 }
