@@ -135,7 +135,7 @@ namespace Tests.AnnotationsUI
         }
 
         [Fact]
-        public void ArrowsAreDrawnByClicksAndFlippedAsOneUndoStep()
+        public void ArrowsAreDrawnByClicksMadeDoubleHeadedAndFlippedAsOneUndoStep()
         {
             // A linear arrow: pressed at one point, dragged and let go at the other.
             Execute(Globals.CommandCreateLinearArrow);
@@ -155,6 +155,18 @@ namespace Tests.AnnotationsUI
             CircularArrow circular = Assert.IsType<CircularArrow>(Annotations.Last());
             Assert.True(Selected(circular));
             Escape();
+
+            // Double headed: the selection's state read as the program refreshes its controls,
+            // then turned over; the arrow grows by the second head.
+            Select(linear);
+            mApplication.CommandManager.UpdateUI();
+            float single = linear.BoundingBox.Width;
+            Execute(Globals.CommandArrowDoubleHead);
+            Assert.True(linear.DoubleHeaded);
+            Assert.True(linear.BoundingBox.Width > single);
+            Undo();
+            Assert.False(linear.DoubleHeaded);
+            Assert.Equal(single, linear.BoundingBox.Width);
 
             Select(linear, circular);
             float width = linear.BoundingBox.Width;
