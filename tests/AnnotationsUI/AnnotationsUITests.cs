@@ -221,5 +221,48 @@ namespace Tests.AnnotationsUI
             Assert.Equal(OnScreen(first).y, OnScreen(second).y, 3);
             Assert.True(OnScreen(first).y < OnScreen(third).y);
         }
+
+        [Fact]
+        public void DetailViewsAreMadeEnteredLeftAndTheirFocusAssociationAndScaleSetWithUndo()
+        {
+            Execute(Globals.CommandCreateDetailView);
+            Click(100, 100);
+            Click(250, 200);
+            Escape();
+            DetailView view = Assert.IsType<DetailView>(Assert.Single(Annotations));
+            Assert.Equal(LeaderType.Detail, view.LeaderType);
+
+            // Entered, the commands that would change the model outside the view wait; left, they
+            // come back.
+            Command paste = mApplication.CommandManager.Commands[Names.Commands.CommandPaste];
+            Select(view);
+            Execute(Globals.CommandActivateDetailView);
+            Assert.True(paste.Suspended);
+            Assert.Same(view.DetailViewSnapshot, Document.ActiveSheet.TraitSystem.ActiveTraitLayer);
+            Execute(Globals.CommandExitDetailView);
+            Assert.False(paste.Suspended);
+            Assert.NotSame(view.DetailViewSnapshot, Document.ActiveSheet.TraitSystem.ActiveTraitLayer);
+
+            Select(view);
+            mApplication.CommandManager.UpdateUI();
+            bool locked = view.FocalLocked, associated = view.Associated;
+            Execute(Globals.CommandLockDetailViewFocalPoint);
+            Assert.Equal(!locked, view.FocalLocked);
+            Execute(Globals.CommandAssociateDetailView);
+            Assert.Equal(!associated, view.Associated);
+
+            // The scale menu's items carry their factor.
+            RibbonControlMenuButton scales = (RibbonControlMenuButton)mApplication.ControlManager.ControlContexts[Globals.UniqueIdentifier]
+                .ControlDefinitions.RibbonControls[Globals.CommandScaleDetailView];
+            Execute(Globals.CommandScaleDetailView, scales.Items[2]);
+            Assert.Equal(3f, view.Scale);
+
+            Undo();
+            Assert.NotEqual(3f, view.Scale);
+            Undo();
+            Assert.Equal(associated, view.Associated);
+            Undo();
+            Assert.Equal(locked, view.FocalLocked);
+        }
     }
 }

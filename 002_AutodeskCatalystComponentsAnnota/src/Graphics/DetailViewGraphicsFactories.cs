@@ -1,5 +1,6 @@
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Model.Graphics;
@@ -27,8 +28,12 @@ namespace Autodesk.Catalyst.Components.Annotations.Graphics
         protected override void OnUpdate(DisplayNodeGraphicsFactoryUpdateRequest request)
         {
             DetailViewMask mask = request.DisplayNode.Object as DetailViewMask;
+            // The window's graphics are redrawn with the mask (its Update redraws the mask in turn).
             if (mask != null && mask.DetailViewVisibleWindow != null)
-                mask.DetailViewVisibleWindow.Update();
+            {
+                TypedPathedObject<IDisplayNode, IDisplayNode> window = new TypedPathedObject<IDisplayNode, IDisplayNode>(mask.DetailViewVisibleWindow);
+                window.Object.GraphicsFactory.Update(new DisplayNodeGraphicsFactoryUpdateRequest(window));
+            }
             base.OnUpdate(request);
         }
     }
