@@ -264,5 +264,72 @@ namespace Tests.AnnotationsUI
             Undo();
             Assert.Equal(locked, view.FocalLocked);
         }
+
+        T Control<T>(string identifier) where T : RibbonControl
+        {
+            return (T)mApplication.ControlManager.ControlContexts[Globals.UniqueIdentifier].ControlDefinitions.RibbonControls[identifier];
+        }
+
+        [Fact]
+        public void TextStyleAutoFitHaloArrowheadAndPropertyAreSetOnTheSelectionAsOneUndoStepEach()
+        {
+            Callout callout = PlaceCallout(100, 100, 200, 150);
+            Execute(Globals.CommandForCreateLabel);
+            Click(300, 300);
+            Escape();
+            Label label = (Label)Annotations.Last();
+            Select(callout, label);
+            mApplication.CommandManager.UpdateUI();
+
+            Execute(Globals.CommandFontBold);
+            Assert.True((RTFConvertor.GetFontStyle(callout.RTFString) & FontStyle.Bold) != 0);
+            Assert.True((RTFConvertor.GetFontStyle(label.RTFString) & FontStyle.Bold) != 0);
+            Undo();
+            Assert.True((RTFConvertor.GetFontStyle(callout.RTFString) & FontStyle.Bold) == 0);
+            Select(callout, label);
+
+            // The size chosen in the font size box.
+            RibbonControlComboBoxItem size = Control<RibbonControlComboBox>(Globals.CommandFontSizes).Items
+                .Cast<RibbonControlComboBoxItem>().First(item => 24.Equals(item.Tag));
+            Execute(Globals.CommandFontSizes, size);
+            Assert.Equal(24f, RTFConvertor.GetFontSize(label.RTFString));
+
+            bool autoFit = callout.AutoFit;
+            Execute(Globals.CommandAutoFit);
+            Assert.Equal(!autoFit, callout.AutoFit);
+            Assert.Equal(!autoFit, label.AutoFit);
+
+            // A halo shows on a plain background (as the background dialog sets it), round shapes:
+            // the callout alone.
+            ModelSheet3D sheet = (ModelSheet3D)Document.ActiveModelSheet;
+            sheet.Background.ActiveValue = new SolidBackground(sheet._StorageProvider, Color.White);
+            Select(callout);
+            mApplication.CommandManager.UpdateUI();
+            bool halo = callout.Halo;
+            Execute(Globals.CommandHalo);
+            Assert.Equal(!halo, callout.Halo);
+            Undo();
+            Assert.Equal(halo, callout.Halo);
+            Select(callout);
+
+            // Another arrowhead from the gallery of the program's shapes.
+            RibbonControlGalleryItem head = Control<RibbonControlGallery>(Globals.CommandEditArrowhead).Groups.First().Items
+                .First(item => !callout.ArrowHeadGuid.Equals(item.Tag));
+            Execute(Globals.CommandEditArrowhead, head);
+            Assert.Equal(head.Tag, callout.ArrowHeadGuid);
+
+            // A property of the part chosen in the property box (its item carries the key).
+            Select(callout);
+            const string key = "_User Defined_Weight";
+            var settings = Autodesk.Catalyst.Components.Annotations.PlugIn.CalloutStyleSettings.Instance;
+            bool associate = settings.AssociateProperty;
+            string property = settings.AssociatedPropertyString;
+            Execute(Globals.CommandForAssociateProperty, new RibbonControlComboBoxItem(key) { Tag = key });
+            Assert.Equal(key, callout.AssociateProperty);
+            // New callouts show it too.
+            Assert.Equal(key, settings.AssociatedPropertyString);
+            settings.AssociateProperty = associate;
+            settings.AssociatedPropertyString = property;
+        }
     }
 }
