@@ -331,5 +331,39 @@ namespace Tests.AnnotationsUI
             settings.AssociateProperty = associate;
             settings.AssociatedPropertyString = property;
         }
+
+
+        [Fact]
+        public void AnnotationsAreCopiedPastedBesideThemAndDeletedWithUndo()
+        {
+            Callout callout = PlaceCallout(100, 100, 200, 150);
+            Execute(Globals.CommandForCreateLabel);
+            Click(300, 300);
+            Escape();
+            Label label = (Label)Annotations.Last();
+
+            // Pasted copies land beside their originals, selected in their stead.
+            Select(callout, label);
+            Run(Names.Commands.CommandCopy);
+            Run(Names.Commands.CommandPaste);
+            Assert.Equal(4, Annotations.Count(annotation => annotation._IsValid));
+            Callout copy = Annotations.OfType<Callout>().Single(other => other != callout);
+            Assert.True(Selected(copy));
+            Assert.False(Selected(callout));
+            Assert.False(copy.Position.isEqualTo(callout.Position));
+            Undo();
+            Assert.Equal(2, Annotations.Count(annotation => annotation._IsValid));
+
+            Select(callout, label);
+            Execute(Globals.CommandDelete);
+            Assert.False(callout._IsValid);
+            Assert.False(label._IsValid);
+            Assert.Empty(Document.SelectionSet);
+            // Each deletion is a step of its own.
+            Undo();
+            Undo();
+            Assert.True(callout._IsValid);
+            Assert.True(label._IsValid);
+        }
     }
 }
