@@ -365,5 +365,29 @@ namespace Tests.AnnotationsUI
             Assert.True(callout._IsValid);
             Assert.True(label._IsValid);
         }
+
+        [Fact]
+        public void APartsListIsMadeExportedAsCsvAndAligned()
+        {
+            PlacePart();
+            Execute(Globals.CommandCreatePartsListForRibbon);
+            TableAnnotation table = Assert.IsType<TableAnnotation>(Assert.Single(Annotations));
+            Assert.True(Selected(table));
+
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "parts-list.csv");
+            System.IO.File.Delete(file);
+            AnswerFileDialog(file);
+            Execute(Globals.CommandExportTableAnnotation, table);
+            string[] lines = System.IO.File.ReadAllLines(file);
+            System.IO.File.Delete(file);
+            Assert.Equal(table.RowsVisibilityIndex.Count + 1, lines.Length);
+
+            // The alignment chosen in the table's alignment menu.
+            Select(table);
+            RibbonControlMenuItem right = mApplication.CommandManager.Commands[Globals.CommandTableAnnotationAlignment].UnderlyingControls
+                .OfType<RibbonControlMenuItem>().First(item => !item.Tag.Equals(table.TextAlignment));
+            Execute(Globals.CommandTableAnnotationAlignment, right);
+            Assert.Equal(right.Tag, table.TextAlignment);
+        }
     }
 }
