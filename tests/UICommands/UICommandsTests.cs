@@ -265,6 +265,38 @@ namespace Tests.UICommands
         }
 
         [Fact]
+        public void SavedSelectionsAreAddedActivatedRedefinedEmptiedAndDeleted()
+        {
+            ComponentInstance model = InsertModel("box");
+            ComponentInstance side = Part(model, "Side"), lid = Part(model, "Lid");
+            Select(PathTo(model, Top(model), side));
+            Run(Globals.CommandAddSavedSelection);
+            SavedSelection saved = Illustration.SavedSelectionSet.Cast<SavedSelection>().Single();
+            Assert.Single(saved);
+
+            // The context menu of a selection offers the saved selections holding it; their item activates one.
+            RibbonControl item = ContextMenu().Single(control => control.Tag == saved);
+            SavedSelection activated = null;
+            mApplication.EventManager.SavedSelectionEvents.OnSavedSelectionActivated += context => activated = context.SavedSelection;
+            Run(Globals.CommandActiveSavedSelection, item);
+            Assert.Same(saved, activated);
+
+            // Redefined by the next pick: the lid instead of the side.
+            Run(Globals.CommandRedefineSavedSelection, new RibbonControlButton("Redefine") { Tag = new List<SavedSelection> { saved } });
+            TypedPathedObject<object, object> lidPath = Select(PathTo(model, Top(model), lid));
+            SelectionEventContext pick = new SelectionEventContext(mApplication, Illustration.DefaultWindow, new Selection(null, lidPath));
+            pick.SelectionSet = Illustration.SelectionSet;
+            mApplication.EventManager.SelectionEvents.FireSelect(pick);
+            PathedStorageObject only = saved.Cast<PathedStorageObject>().Single();
+            Assert.Same(lid, only.Object);
+
+            Run(Globals.CommandRemoveSavedSelectionItem, new RemoveSavedSelectionItemCommandContext { SavedSelection = saved, Item = only });
+            Assert.Empty(saved);
+            Run(Globals.CommandDeleteSavedSelection, saved);
+            Assert.Empty(Illustration.SavedSelectionSet);
+        }
+
+        [Fact]
         public void TheMoveTriadsPrecisionFieldMovesTheSelectedModel()
         {
             ComponentInstance model = InsertModel("box");

@@ -91,9 +91,16 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             return true;
         }
 
+        /// <summary>
+        /// Whether the selection holds the item: a saved path, or a path of the scene (a pick) whose
+        /// stored objects are those of a saved path.
+        /// </summary>
         public bool Contains(PathedObject item)
         {
-            return mItems.Exists(existing => existing.Equals(item));
+            if (item == null)
+                return false;
+            PathedObject stored = item is PathedStorageObject ? item : PathedStorageObject.FromPathedObject(item);
+            return mItems.Exists(existing => existing.Equals(item) || existing.Equals(stored));
         }
 
         public IEnumerator<PathedStorageObject> GetEnumerator()
