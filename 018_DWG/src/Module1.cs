@@ -14,6 +14,7 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Utils;
 using Autodesk.Catalyst.Novastar.PlugIns.DWG;
 using Autodesk.Catalyst.Novastar.PlugIns.Providers.Views;
+using PropertySets = Autodesk.Catalyst.Components.Interfaces.Names.PropertySets;
 
 internal partial class Module1
 {
@@ -21,7 +22,7 @@ internal partial class Module1
     private const int HResultInvalidArg = unchecked((int)0x80070057);
     private const int HResultOutOfMemory = unchecked((int)0x8007000E);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("msvcr100", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void delete(void* pointer);

@@ -55,6 +55,13 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework
             set { mProgressAndAbort = value; }
         }
         #endregion
+
+        /// <summary>
+        /// Options that hold resources release them here; these hold none.
+        /// </summary>
+        public virtual void Dispose()
+        {
+        }
     }
 
     /// <summary>
