@@ -116,13 +116,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.DWG
 
                 context.BeginTranslation();
                 CDwgImporter importer = new CDwgImporter(context, database, dwgOptions.UseBlocks);
-                if (!importer.Import(block, context.GetCurrentComponentDefinition()))
+                bool imported = importer.Import(block, context.GetCurrentComponentDefinition());
+                if (!imported)
                 {
                     context.ReportNoGeometryError();
                 }
                 context.EndTranslation();
                 context.GetEmbedDoc().ProcessOverrides();
-                results.Succeeded = !OutcomeManager.Instance.HasErrorOutcomes();
+                results.Succeeded = imported;
             }
             catch (Exception ex)
             {
