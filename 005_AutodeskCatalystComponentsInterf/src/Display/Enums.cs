@@ -403,6 +403,15 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         /// </summary>
         UpdateRenderPass = Appearance,
         Image = Content,
+        kUpdateGraphics = All,
+        kUpdateTransform = Transform,
+        ForceFull = All,
+        DepthLayer = 0x20000000,
+        EnableOrder = 0x22000000,
+        Order = 0x24000000,
+        IsSwap = 0x26000000,
+        PostModificationRequested = 0x28000000,
+        NoCategory = 0x2A000000,
     }
 
     /// <summary>

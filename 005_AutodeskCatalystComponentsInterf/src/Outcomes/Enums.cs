@@ -16,7 +16,22 @@ namespace Autodesk.Catalyst.Components.Interfaces.Outcomes
         /// <summary>
         /// Catch-all when a failure fits none of the above.
         /// </summary>
-        UnknownError
+        UnknownError,
+
+        /// <summary>
+        /// A parameter, or the state a command needs, is missing or wrong.
+        /// </summary>
+        PARAM_CHECK,
+
+        /// <summary>
+        /// An object that another refers to is missing or of another kind.
+        /// </summary>
+        RDI_REFERENCE_CHECK,
+
+        /// <summary>
+        /// The operation is not done for this input.
+        /// </summary>
+        NON_IMPLEMENTED
     }
 
     /// <summary>

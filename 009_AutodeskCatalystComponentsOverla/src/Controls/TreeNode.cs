@@ -23,6 +23,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             Checked,
             Indeterminate,
             Intermediate = Indeterminate,
+            Inderminate = Indeterminate,
             Gray = Indeterminate
         }
 

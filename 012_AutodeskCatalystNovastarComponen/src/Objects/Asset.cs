@@ -133,13 +133,13 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
             mKey = key;
         }
 
-        public string Key
+        public virtual string Key
         {
             get { return mKey; }
             set { mKey = value; }
         }
 
-        public int InstanceCount
+        public virtual int InstanceCount
         {
             get { return mInstanceCount; }
         }
@@ -153,14 +153,14 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
             set { mLibrary = value; }
         }
 
-        public void AddInstance(StorageObject dependant)
+        public virtual void AddInstance(StorageObject dependant)
         {
             mInstanceCount++;
             if (dependant != null)
                 mDependants.Add(dependant);
         }
 
-        public void RemoveInstance(StorageObject dependant)
+        public virtual void RemoveInstance(StorageObject dependant)
         {
             if (mInstanceCount > 0)
                 mInstanceCount--;

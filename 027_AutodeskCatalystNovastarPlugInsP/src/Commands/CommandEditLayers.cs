@@ -39,7 +39,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Commands
                 TwoDViewInstance view = null;
                 // Every selected object is cast to a 2D view; a non-view entry yields null and
                 // disables the command.
-                foreach (TwoDViewInstance currentView in this.ModelDocument.SelectionSet.Select<TypedPathedObject, TwoDViewInstance>
+                foreach (TwoDViewInstance currentView in this.ModelDocument.SelectionSet.Cast<TypedPathedObject>().Select<TypedPathedObject, TwoDViewInstance>
                 (typedPathedObject => { return typedPathedObject.Object as TwoDViewInstance; })) {
                     if (null == currentView) return false;
                     // Several paths to the same view instance still count as one view; only a

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Objects.Enums;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects;
@@ -13,7 +12,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Commands
 {
   internal class CommandForPadding : CommandForModel
   {
-    public CommandForPadding(Components.Framework.Objects.Application application) : base(application)
+    public CommandForPadding(Autodesk.Catalyst.Components.Framework.Objects.Application application) : base(application)
     {
       UserName = Properties.Resources.CommandForScaling;
     }

@@ -8,7 +8,6 @@ using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Shapes.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.UI.Commands.Dialog;
-using Autodesk.Catalyst.Novastar.UI.Commands.Viewer;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Commands
@@ -70,7 +69,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Commands
           _insertDialog = null;
 
           var acceptableSourceTypes = new Set<string>();
-          acceptableSourceTypes.Add(Translators.DWG.UniqueIdentifier);
+          acceptableSourceTypes.Add(Autodesk.Catalyst.Components.Interfaces.Names.Translators.DWG.UniqueIdentifier);
         }
 
         return _insertDialog;

@@ -230,7 +230,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Commands
 
             // Records data.LineStyle, not the Tag. The recent list is skipped when no
             // DashesSettings instance exists.
-            UI.Commands.PlugIn.DashesSettings.Instance?.AddRecentlyUsedItem(data.LineStyle);
+            Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.DashesSettings.Instance?.AddRecentlyUsedItem(data.LineStyle);
         }
     }
 

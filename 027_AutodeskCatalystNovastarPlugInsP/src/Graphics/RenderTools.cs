@@ -5,7 +5,6 @@ using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.Providers.Views;
-using Autodesk.Catalyst.Novastar.UI.Annotations.Helpers;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Graphics
 {

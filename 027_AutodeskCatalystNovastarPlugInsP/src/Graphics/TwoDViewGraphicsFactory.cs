@@ -7,7 +7,6 @@ using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Framework.Common;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Model.Graphics;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -16,6 +15,7 @@ using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.Providers.Views;
 using Attribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
+using BaseShapes = Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Graphics
 {

@@ -508,7 +508,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Manipulators
                 {
                     // Counts only selected objects that are annotations, so other kinds of
                     // selected objects do not stop it from counting as a single annotation.
-                    return SL.Enumerable.Count<ACCCore.Utility.TypedPathedObject<object, object>>(selectionSet, pathedObj => pathedObj.Object is ACCModel.Objects.Annotation) == 1;
+                    return SL.Enumerable.Count<ACCCore.Utility.TypedPathedObject<object, object>>(SL.Enumerable.Cast<ACCCore.Utility.TypedPathedObject<object, object>>(selectionSet), pathedObj => pathedObj.Object is ACCModel.Objects.Annotation) == 1;
                 }
                 return false;
             }

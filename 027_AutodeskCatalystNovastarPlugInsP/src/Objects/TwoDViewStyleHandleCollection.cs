@@ -5,8 +5,6 @@ using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.PlugIn;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Interfaces.Utility;
-using Autodesk.Catalyst.Components.Model.Factories;
 using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Properties;
 using DocumentStyleManager = Autodesk.Catalyst.Novastar.Components.Documents.Objects.StyleManager;
 
@@ -24,7 +22,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects
 		{
 		}
 
-		public TwoDViewStyleHandleCollection( IStorageObject owner ) : base( owner, Resources.DefaultAcadBlockName )
+		public TwoDViewStyleHandleCollection( IStorageObject owner ) : base( owner, Properties.Resources.DefaultAcadBlockName )
 		{
 		}
 

@@ -95,7 +95,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects
 
 				return mKey;
 			}
-			protected set
+			set
 			{
 				mKey = value;
 			}

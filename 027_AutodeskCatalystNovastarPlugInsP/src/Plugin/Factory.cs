@@ -3,8 +3,8 @@ using System;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Graphics;
 using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects;
-using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Traits.EntityStyleTraits;
-using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Traits.TwoDTraits;
+using static Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Traits.EntityStyleTraits;
+using static Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Traits.TwoDTraits;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Plugin
 {
@@ -176,116 +176,116 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Plugin
             // //Custom Group
             // Create the registered type that describes the custom group and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(CustomGroup), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.CustomGroup, KCustomGroup);
+                Globals.RegisteredTypes.CustomGroup, KCustomGroup);
     
             // //Text Group
             // Create the registered type that describes the text group and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(TextGroup), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.TextGrouip, KTextGroup);
+                Globals.RegisteredTypes.TextGrouip, KTextGroup);
 
             // // Traits
 
             // Create the registered type that describes the 2d position trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(TwoDPositionTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.TwoDPositionTrait, KTwoDPosistionTrait);
+                Globals.RegisteredTypes.TwoDPositionTrait, KTwoDPosistionTrait);
 
             // Create the registered type that describes the 2d view instance and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(TwoDViewInstance), (ulong)DieComponentsChangedTypes.Standard,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.TwoDViewInstance, KTwoDViewInstance);
+                Globals.RegisteredTypes.TwoDViewInstance, KTwoDViewInstance);
 
             // Create the registered type that describes the 2d always on top trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(TwoDAlwaysOnTopTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.TwoDAlwaysOnTopTrait, KTwoDAlwaysOnTopTrait);
+                Globals.RegisteredTypes.TwoDAlwaysOnTopTrait, KTwoDAlwaysOnTopTrait);
 
             // Create the registered type that describes the 2d bounding box trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(TwoDBoundingBoxTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.TwoDBoundingBoxTrait, KTwoDBoundingBoxTrait);
+                Globals.RegisteredTypes.TwoDBoundingBoxTrait, KTwoDBoundingBoxTrait);
 
             // Create the registered type that describes the 2d fill color trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(TwoDFillColorTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.TwoDFillColorTrait, KTwoDFillColorTrait);
+                Globals.RegisteredTypes.TwoDFillColorTrait, KTwoDFillColorTrait);
 
             // Create the registered type that describes the 2d no border trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(TwoDNoBorderTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.TwoDNoBorderTrait, KTwoDNoBorderTrait);
+                Globals.RegisteredTypes.TwoDNoBorderTrait, KTwoDNoBorderTrait);
 
             // Create the registered type that describes the 2d constant size trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(TwoDConstantSizeTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.TwoDConstantSizeTrait, KTwoDConstantSizeTrait);
+                Globals.RegisteredTypes.TwoDConstantSizeTrait, KTwoDConstantSizeTrait);
 
             // Create the registered type that describes the 2d padding trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(TwoDPaddingTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.TwoDPaddingTrait, KTwoDPaddingTrait);
+                Globals.RegisteredTypes.TwoDPaddingTrait, KTwoDPaddingTrait);
 
             // Create the registered type that describes the 2d view 2d asset and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(View2DAsset), (ulong)DieComponentsChangedTypes.Standard,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.View2DAsset, KView2DAsset);
+                Globals.RegisteredTypes.View2DAsset, KView2DAsset);
             //Style Traits
 
             // Create the registered type that describes the style color trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(StyleColorTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.StyleColorTrait, KStyleColorTrait);
+                Globals.RegisteredTypes.StyleColorTrait, KStyleColorTrait);
 
             // Create the registered type that describes the style line weight trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(StyleLineWeightTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.StyleLineWeightTrait, KStyleLineWeightTrait);
+                Globals.RegisteredTypes.StyleLineWeightTrait, KStyleLineWeightTrait);
 
             // Create the registered type that describes the style visible trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(StyleVisibleTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.StyleVisibleTrait, KStyleVisibleTrait);
+                Globals.RegisteredTypes.StyleVisibleTrait, KStyleVisibleTrait);
 
             // Create the registered type that describes the style line scale trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(StyleLineScaleTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.StyleLineScaleTrait, KStyleLineScaleTrait);
+                Globals.RegisteredTypes.StyleLineScaleTrait, KStyleLineScaleTrait);
 
             // Create the registered type that describes the style line type trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(StyleLineTypeTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.StyleLineTypeTrait, KStyleLineTypeTrait);
+                Globals.RegisteredTypes.StyleLineTypeTrait, KStyleLineTypeTrait);
 
             // Objects
 
             // Create the registered type that describes the style instance and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(TwoDStyleInstance), (ulong)DieComponentsChangedTypes.Style,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.StyleInstance, KStyleInstance);
+                Globals.RegisteredTypes.StyleInstance, KStyleInstance);
 
             // Create the registered type that describes the 2d line weight trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(TwoDLineWeightTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.TwoDLineWeightTrait, KTwoDLineWeightTrait);
+                Globals.RegisteredTypes.TwoDLineWeightTrait, KTwoDLineWeightTrait);
 
             // Create the registered type that describes the 2d line color trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(TwoDLineColorTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.TwoDLineColorTrait, KTwoDLineColorTrait);
+                Globals.RegisteredTypes.TwoDLineColorTrait, KTwoDLineColorTrait);
 
             // Create the registered type that describes the 2d shape GU uid trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(TwoDShapeGuidTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.TwoDShapeGuidTrait, KTwoDShapeGuidTrait);
+                Globals.RegisteredTypes.TwoDShapeGuidTrait, KTwoDShapeGuidTrait);
 
             // Create the registered type that describes the 2d inscribed bounding box trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(TwoDInscribedBoundingBoxTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.TwoDInscribedBoundingBoxTrait, KTwoDInscribedBoundingBoxTrait);
+                Globals.RegisteredTypes.TwoDInscribedBoundingBoxTrait, KTwoDInscribedBoundingBoxTrait);
 
             // Create the registered type that describes the 2d halo gap trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(HaloGapTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.HaloGapTrait, KHaloGapTrait);
+                Globals.RegisteredTypes.HaloGapTrait, KHaloGapTrait);
 
             // Create the registered type that describes the style opacity trait and its factory type identifier.
             mRegisteredTypes.Register(this, typeof(StyleOpacityTrait), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.StyleOpacityTrait, KStyleOpacityTrait);
+                Globals.RegisteredTypes.StyleOpacityTrait, KStyleOpacityTrait);
 
             // Styles
             mRegisteredTypes.Register(this, typeof(TwoDViewStyle), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.View2DStyle,
+                Globals.RegisteredTypes.View2DStyle,
                 KView2DStyle);
             // The style handle and handle collection are registered the same way as the view
             // style. Each needs its own constant, and the three constants (24, 25, 26) must differ
             // from every other constant in this class.
             mRegisteredTypes.Register(this, typeof(TwoDViewStyleHandle), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.View2DStyleHandle,
+                Globals.RegisteredTypes.View2DStyleHandle,
                 KView2DStyleHandle);
             // The last registration. Its constant, 26, is the highest identifier in use; a new
             // type should take an unused value.
             mRegisteredTypes.Register(this, typeof(TwoDViewStyleHandleCollection), (ulong)DieComponentsChangedTypes.None,
-                Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypes.View2DStyleHandleCollection,
+                Globals.RegisteredTypes.View2DStyleHandleCollection,
                 KView2DStyleHandleCollection);
         }
 #endregion
@@ -301,7 +301,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Plugin
             // The same Guid is returned on every call. It is the scope in which the uint
             // identifiers are unique, so the pair (this Guid, identifier) names a type across all
             // factories.
-            get { return Autodesk.Catalyst.Novastar.PlugIns.Browser.Globals.RegisteredTypeFactories.Default; }
+            get { return Globals.RegisteredTypeFactories.Default; }
         }
 
         /// <summary>

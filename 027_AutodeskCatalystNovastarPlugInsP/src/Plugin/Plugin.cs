@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Core.Patterns;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Interfaces.Framework.Attributes;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Events;
@@ -14,11 +12,6 @@ using Autodesk.Catalyst.Components.Shapes.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Windows;
 using Autodesk.Catalyst.Novastar.Components.Documents.Events;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
-using Autodesk.Catalyst.Novastar.PlugIns.DWG.Managers.Collections;
-using Autodesk.Catalyst.Novastar.PlugIns.DWG.Managers.Layouts;
-using Autodesk.Catalyst.Novastar.PlugIns.DWG.Objects.Viewers;
-using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Backend;
-using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Collections;
 using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Commands;
 using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Events;
 using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Menus;
@@ -31,12 +24,9 @@ using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Profiles.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Interfaces.Convert;
 
-using Autodesk.Catalyst.Components.Core.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
-using Autodesk.Catalyst.Components.Interfaces.Model;
 using Autodesk.Catalyst.Components.Core.Utility;
 
 

@@ -146,7 +146,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.UI
 		private void InitializeWeightGui()
 		{
 			MnuWeight.Items.Clear();
-			foreach (var wmd in Utilities.WeightMenuList)
+			foreach (var wmd in Ribbon.Context.Utilities.WeightMenuList)
 			{
 				var mi = MnuWeight.Items.Add(wmd.Display, wmd.Icon.ToBitmap(), OnWeightMenuClick);
 				mi.Tag = wmd.Weight;
@@ -156,7 +156,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.UI
 		private void InitializeOpacity()
 		{
 			MnuOpacity.Items.Clear();
-			foreach (var omd in Utilities.OpacityMenuList)
+			foreach (var omd in Ribbon.Context.Utilities.OpacityMenuList)
 			{
 				var mi = MnuOpacity.Items.Add(omd.Display);
 				mi.Image = omd.Icon.ToBitmap();
@@ -169,7 +169,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.UI
 		{
 			if (useCboForTypes)
 			{
-				var data = from typeDataItem in Utilities.TypeMenuList
+				var data = from typeDataItem in Ribbon.Context.Utilities.TypeMenuList
 					orderby typeDataItem.Value.Display
 					select typeDataItem.Value;
 				mTypes = data.ToList();
@@ -177,7 +177,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.UI
 				return;
 			}
 			MnuType.Items.Clear();
-			var dataItems = from typeDataItem in Utilities.TypeMenuList
+			var dataItems = from typeDataItem in Ribbon.Context.Utilities.TypeMenuList
 				orderby typeDataItem.Value.Display
 				select typeDataItem;
 			foreach (var kvp in dataItems)

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Catalyst.UI.Common.Utility;
-using Autodesk.Catalyst.Components.Display.Common.LineAppearance;
+using static Autodesk.Catalyst.Components.Display.Common.LineAppearance;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Ribbon.Context

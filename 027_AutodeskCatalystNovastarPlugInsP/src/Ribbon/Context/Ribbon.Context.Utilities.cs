@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Autodesk.Catalyst.Components.Display.Common.LineAppearance;
+using static Autodesk.Catalyst.Components.Display.Common.LineAppearance;
 using Autodesk.Catalyst.Components.Annotations.Utility;
 using System;
 

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Display.Common.LineAppearance;
+using static Autodesk.Catalyst.Components.Display.Common.LineAppearance;
 using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Ribbon.Context

@@ -123,7 +123,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Ribbon.Context
             manualsplit.ShowImage = true;
             manualsplit.RibbonControlSize = RibbonControlSize.Large;
             manualsplit.Orientation = RibbonControlButton.LayOutOrientation.Vertical;
-            manualsplit.Icon = UI.Annotations.PlugIn.Statics.ScaleDetailView;
+            manualsplit.Icon = Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn.Statics.ScaleDetailView;
             manualsplit.Text = Autodesk.Catalyst.Novastar.UI.Annotations.Properties.Resources.ScaleDwg;
 
             // Preset scale percentages; each becomes one menu item whose Tag carries the integer,

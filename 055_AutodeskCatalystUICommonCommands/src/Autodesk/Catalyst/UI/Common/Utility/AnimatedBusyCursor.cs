@@ -11,7 +11,7 @@ namespace Autodesk.Catalyst.UI.Common.Utility
   /// Swaps in an animated busy cursor and restores the previous one; Start and Stop are idempotent,
   /// and repeated Starts do not nest.
   /// </summary>
-  public class AnimatedBusyCursor
+  public class AnimatedBusyCursor : IDisposable
   {
     #region Public Method
     public AnimatedBusyCursor(Document contextDoc)
@@ -104,6 +104,11 @@ namespace Autodesk.Catalyst.UI.Common.Utility
     /// Stop cursor animation
     /// Restore the cursor to mContextDocument.MDIChild.Cursor to indicate the busy process is done
     /// </summary>
+    public void Dispose()
+    {
+      Stop();
+    }
+
     public bool Stop()
     {
       //if it is not stared, just return
