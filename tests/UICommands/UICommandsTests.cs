@@ -211,6 +211,30 @@ namespace Tests.UICommands
         }
 
         [Fact]
+        public void AFileTheOpenCannotReadShowsItsFailureAndStaysOutOfTheRecentFiles()
+        {
+            string file = Path.Combine(mFolder, "broken.nov");
+            File.WriteAllText(file, "not an illustration");
+            Document before = mApplication.ActiveDocument;
+            string shown = null;
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal && form.Visible);
+                if (dialog == null)
+                    return;
+                timer.Dispose();
+                shown = dialog.Text;
+                dialog.Close();
+            };
+            timer.Start();
+            Run(Globals.CommandFileOpen, file);
+            Assert.NotNull(shown);
+            Assert.Same(before, mApplication.ActiveDocument);
+            Assert.Null(mApplication.ApplicationMenu.MostRecentlyUsed.ReadMRUList()[file]);
+        }
+
+        [Fact]
         public void DeleteComponentRemovesTheInsertedModel()
         {
             InsertModel("box");
