@@ -229,6 +229,8 @@ namespace Tests.UICommands
             };
             timer.Start();
             Run(Globals.CommandFileOpen, file);
+            // The failure stays with the process's outcomes, which the next start would show.
+            Autodesk.Catalyst.Components.Interfaces.Outcomes.OutcomeManager.Instance.ClearOutcomes();
             Assert.NotNull(shown);
             Assert.Same(before, mApplication.ActiveDocument);
             Assert.Null(mApplication.ApplicationMenu.MostRecentlyUsed.ReadMRUList()[file]);
