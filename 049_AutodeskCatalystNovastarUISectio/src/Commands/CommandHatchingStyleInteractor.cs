@@ -552,7 +552,9 @@ namespace Autodesk.Catalyst.Novastar.UI.SectionPlanes.Commands
         private void UpdateContextPageCategoryDisplay()
         {
             // Update/Hide related Contextual Tabs
-            Application.ActiveDocument.ActiveSheet.EditContext.UpdateActiveSelectionPageCategories();
+            // A model sheet has no edit context (006 ModelSheet.EditContext is null), as UpdateUIMessage allows.
+            if (null != Application.ActiveDocument.ActiveSheet.EditContext)
+                Application.ActiveDocument.ActiveSheet.EditContext.UpdateActiveSelectionPageCategories();
 
             // Update selections in hatching style ribbon selector
             UpdateRibbonSelector();
