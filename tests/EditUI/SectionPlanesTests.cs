@@ -125,11 +125,12 @@ namespace Tests.EditUI
             mApplication.CommandManager.Commands[CommandsGlobals.CommandSectionGroupIncludeAll].Execute(group);
             Assert.Null(group.IncludedInstances);
 
-            // Redefining picks the instances anew; Done keeps those picked.
+            // Redefining picks the instances anew: an area dragged over them ends it with those picked.
             RibbonControlButton button = new RibbonControlButton(CommandsGlobals.CommandSectionGroupRedefineComponents) { Tag = group };
             mApplication.CommandManager.Commands[CommandsGlobals.CommandSectionGroupRedefineComponents].Execute(button);
             Document.SelectionSet.Add(part);
-            Run(Names.Commands.CommandDone);
+            mApplication.EventManager.SelectionEvents.FireSelectAreaEnd(new SelectAreaEventContext(mApplication, Document.DefaultWindow, null));
+            Assert.NotEqual("CommandSectionGroupRedefineComponentsInteractor", Document.Interactors.ActiveInteractor.GetType().Name);
             Assert.True(SectionPlaneUtility.IsClippedBySectionPlane(Model.SectionPlanes, part));
             Assert.False(SectionPlaneUtility.IsClippedBySectionPlane(Model.SectionPlanes, other));
         }
