@@ -112,8 +112,9 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 		}
 
 		/// <summary>
-		/// Pops the elements below the deepest element that is a t, and that element too when
-		/// inclusive. False, with the path left as it is, when no element is a t.
+		/// Pops the elements below the deepest element that is a t; inclusive keeps that element as
+		/// the path's object (as the callers read it: `path.PopToLast(typeof(X), true) ? path.Object as X`),
+		/// otherwise it goes too. False, with the path left as it is, when no element is a t.
 		/// </summary>
 		public bool PopToLast(Type t, bool inclusive)
 		{
@@ -139,7 +140,7 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 		{
 			if (index < 0)
 				return false;
-			int keep = inclusive ? index : index + 1;
+			int keep = inclusive ? index + 1 : index;
 			mPath.RemoveRange(keep, mPath.Count - keep);
 			return true;
 		}

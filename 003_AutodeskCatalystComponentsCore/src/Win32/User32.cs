@@ -43,11 +43,38 @@ namespace Autodesk.Catalyst.Components.Core.Win32
 		[DllImport("user32.dll", CharSet = CharSet.Auto, EntryPoint = "PostMessage")]
 		private static extern bool PostMessageNative(nint hWnd, uint msg, nint wParam, nint lParam);
 
-		[DllImport("user32.dll", CharSet = CharSet.Auto)]
-		public static extern bool PeekMessage(ref MSG msg, nint hWnd, uint filterMin, uint filterMax, uint removeMessage);
+		/// <summary>
+		/// Under Mono, whose user32 has no PeekMessage, no message is reported waiting (Mono's Windows
+		/// Forms keeps its queue to itself); callers polling for a key (e.g. Escape to abort a long
+		/// task) then see none.
+		/// </summary>
+		public static bool PeekMessage(ref MSG msg, nint hWnd, uint filterMin, uint filterMax, uint removeMessage)
+		{
+			if (Type.GetType("Mono.Runtime") != null)
+			{
+				return false;
+			}
+			return PeekMessageNative(ref msg, hWnd, filterMin, filterMax, removeMessage);
+		}
 
-		[DllImport("user32.dll")]
-		public static extern nint GetActiveWindow();
+		[DllImport("user32.dll", CharSet = CharSet.Auto, EntryPoint = "PeekMessage")]
+		private static extern bool PeekMessageNative(ref MSG msg, nint hWnd, uint filterMin, uint filterMax, uint removeMessage);
+
+		/// <summary>
+		/// Under Mono, whose user32 has no GetActiveWindow, the active form of Windows Forms (none: 0).
+		/// </summary>
+		public static nint GetActiveWindow()
+		{
+			if (Type.GetType("Mono.Runtime") != null)
+			{
+				System.Windows.Forms.Form active = System.Windows.Forms.Form.ActiveForm;
+				return active != null ? (nint)active.Handle : 0;
+			}
+			return GetActiveWindowNative();
+		}
+
+		[DllImport("user32.dll", EntryPoint = "GetActiveWindow")]
+		private static extern nint GetActiveWindowNative();
 
 		[DllImport("user32.dll")]
 		public static extern bool SetForegroundWindow(nint hWnd);

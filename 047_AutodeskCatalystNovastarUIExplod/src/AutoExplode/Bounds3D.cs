@@ -332,6 +332,13 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.AutoExplode
                 case Bounds3DType.SystemBoundBlock3d:
                     mBoundBlock3d = ProcessSystemBoundBlock3d(pathedObject);
                     break;
+                // The world bounds of the object at the path (what the explode items, the
+                // occlusion and the moving distances ask for): its box in its own space, through
+                // the path's transform to the world.
+                case Bounds3DType.ObjectPathToWorldBoundingBox:
+                case Bounds3DType.Both:
+                    mBoundBlock3d = ProcessBoundBlock3d(pathedObject, Bounds3DType.BoundBlock3d);
+                    break;
                 default:
                     mBoundBlock3d = new BoundBlock3d();
                     break;

@@ -1,0 +1,172 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
+using Autodesk.Catalyst.Novastar.UI.Explode;
+using Autodesk.Catalyst.Novastar.UI.Explode.HUDs;
+using Tests.CommonCommands;
+using Xunit;
+using Names = Autodesk.Catalyst.Components.Interfaces.Names;
+using EditorGlobals = Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn.Globals;
+using ExplodeGlobals = Autodesk.Catalyst.Novastar.UI.Explode.PlugIn.Globals;
+using StoryboardEditorHUD = Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.HUDs.StoryboardEditor;
+
+namespace Tests.EditUI
+{
+    /// <summary>
+    /// The explode commands as the program runs them on an assembly of three boxes stacked in z.
+    /// </summary>
+    [Collection("Framework")]
+    public class ExplodeTests : RunningProgram
+    {
+        readonly PathedObject mAssembly;
+        readonly List<PathedObject> mParts = new List<PathedObject>();
+
+        public ExplodeTests()
+        {
+            ModelSheet3D sheet = (ModelSheet3D)Document.ActiveModelSheet;
+            ComponentInstance assembly = sheet.Model.ComponentDefinition.ReferencedComponentInstances.Add();
+            assembly.Child.Type = Names.ComponentDefinitions.Assembly;
+            mAssembly = new PathedObject();
+            mAssembly.Push(sheet.Scene.TopNode);
+            mAssembly.Push(sheet);
+            mAssembly.Push(assembly);
+            for (int i = 0; i < 3; i++)
+            {
+                PathedObject part = new PathedObject(mAssembly);
+                part.Push(assembly.Child);
+                part.Push(assembly.Child.ReferencedComponentInstances);
+                part.Push(assembly.Child.ReferencedComponentInstances.Add(Box(i * 2f)));
+                mParts.Add(part);
+            }
+            // The illustration holds the model's file as an asset, as an inserted model does.
+            Illustration.Assets.Add(new DocumentAsset(Document, "assembly", "", Document));
+        }
+
+        IllustrationDocument Illustration
+        {
+            get { return (IllustrationDocument)Document; }
+        }
+
+        /// <summary>
+        /// A part whose one mesh spans the 10 unit cube lifted by z (each corner ten times: the
+        /// explode bounds sample every tenth coordinate).
+        /// </summary>
+        ComponentDefinition Box(float z)
+        {
+            ComponentDefinition definition = Document.CreateComponentDefinition();
+            Bodies bodies = new Bodies(Document._StorageProvider);
+            definition.Bodies = bodies;
+            Body body = new Body(bodies);
+            bodies.Add(body);
+            Payload payload = new Payload(body);
+            for (int k = 0; k < 80; k++)
+            {
+                int corner = k / 10;
+                payload.Coordinates.Add(new Point3f((corner & 1) * 10f, ((corner >> 1) & 1) * 10f, ((corner >> 2) & 1) * 10f + z));
+            }
+            body.Meshes.Add(new Mesh(payload, new List<int> { 0, 10, 20 }));
+            return definition;
+        }
+
+        Vector3d Offset(int part)
+        {
+            ComponentInstance instance = (ComponentInstance)mParts[part].Object;
+            return ((Matrix3d)instance.GetTraitValue(ComponentInstanceTraitName.Transform, mParts[part])).getTranslation() - new Point3d(0, 0, 0);
+        }
+
+        void Select(params PathedObject[] paths)
+        {
+            Document.SelectionSet.Clear();
+            foreach (PathedObject path in paths)
+                Document.SelectionSet.Add(path);
+        }
+
+        ExplosionHUD Hud
+        {
+            get { return Document.DefaultWindow.HeadsUpDisplays.OfType<ExplosionHUD>().Single(); }
+        }
+
+        /// <summary>
+        /// Drags the step bar to the step, through each step between as the bar reports them.
+        /// </summary>
+        void Step(int from, int to)
+        {
+            for (int step = from; step != to; )
+            {
+                step += to > step ? 1 : -1;
+                Hud.ExplosionEvents.FireExplosionStepChanged(Hud, new ValueChangedEventsAgrs(to > from ? ChangedState.Increase : ChangedState.Decrease, step));
+            }
+        }
+
+        [Fact]
+        public void PullMovesTheSelectedPartAlongItsDirection()
+        {
+            Select(mParts[2]);
+            Run(ExplodeGlobals.CommandPull);
+            Modifier pull = Document.Modifiers.OfType<Modifier>().Single(modifier => modifier.GetType().Name == "PullModifier");
+            Point3d start = (Point3d)pull.GetType().GetProperty("StartPosition").GetValue(pull);
+
+            pull.ModifierEvents.FireDragBegin(new ModifierEventDragContext(mApplication, pull, null, pull));
+            pull.GetType().GetProperty("CurrentPosition").SetValue(pull, start + new Vector3d(0, 0, 5));
+            pull.ModifierEvents.FireDragMove(new ModifierEventDragContext(mApplication, pull, null, pull));
+            pull.ModifierEvents.FireDragEnd(new ModifierEventDragContext(mApplication, pull, null, pull));
+
+            Assert.True(new Vector3d(0, 0, 5).isEqualTo(Offset(2)));
+            Assert.True(Offset(0).isZeroLength());
+            Assert.True(Offset(1).isZeroLength());
+        }
+
+        [Fact]
+        public void AllPartsSeparateInStepsAndDoneKeepsTheExplosion()
+        {
+            Select(mAssembly);
+            Run(ExplodeGlobals.CommandExplodeAllParts);
+            int steps = (int)Hud.ExplosionStepBar.MaxValue;
+            Assert.Equal(3, steps);
+            Assert.Equal(3, Enumerable.Range(0, 3).Select(part => Offset(part).ToString()).Distinct().Count());
+
+            Step(steps, 0);
+            Assert.True(Enumerable.Range(0, 3).All(part => Offset(part).isZeroLength()));
+            Step(0, steps);
+            Assert.Equal(3, Enumerable.Range(0, 3).Select(part => Offset(part).ToString()).Distinct().Count());
+
+            Hud.ExplosionEvents.FireExplosionExit(Hud, new ExitEventArgs(ExitState.Ok, false));
+            Assert.Empty(Document.DefaultWindow.HeadsUpDisplays.OfType<ExplosionHUD>());
+            Assert.Equal(3, Enumerable.Range(0, 3).Select(part => Offset(part).ToString()).Distinct().Count());
+        }
+
+        [Fact]
+        public void DirectChildrenOfTwoPartsSeparateTheOneFromTheOther()
+        {
+            Select(mParts[0], mParts[2]);
+            Run(ExplodeGlobals.CommandExplodeDirectChildren);
+            Assert.Equal(2, (int)Hud.ExplosionStepBar.MaxValue);
+            Assert.True(Offset(1).isZeroLength());
+            Assert.False(Offset(0).isEqualTo(Offset(2)));
+        }
+
+        [Fact]
+        public void ApplyAndSaveAddsAViewOfEachStepToTheStoryboard()
+        {
+            // A storyboard of one view, made and opened in the storyboard editor.
+            IllustrationSheet sheet = (IllustrationSheet)Document.ActiveSheet;
+            new StoryboardEditorHUD(mApplication, Document).Show();
+            Run(EditorGlobals.CreateStoryboardCommand);
+            StoryboardSequenceEntry storyboard = sheet.StoryboardSequenceEntry.Storyboard.Sequence.OfType<StoryboardSequenceEntry>().Last();
+            mApplication.CommandManager.Commands[EditorGlobals.NaviageToStoryboardCommand].Execute(storyboard);
+            Run(EditorGlobals.CreateSnapshotCommand);
+
+            Select(mAssembly);
+            Run(ExplodeGlobals.CommandExplodeAllParts);
+            Hud.ExplosionEvents.FireExplosionExit(Hud, new ExitEventArgs(ExitState.Ok, true));
+            // A view of each step, 0 to 3, put before the active view, which takes the last.
+            Assert.Equal(4, storyboard.Storyboard.Sequence.OfType<SnapshotSequenceEntry>().Count());
+        }
+    }
+}
