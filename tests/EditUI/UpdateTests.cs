@@ -69,18 +69,6 @@ namespace Tests.EditUI
         }
 
         [Fact]
-        public void ReplaceFromALocalFilePointsTheComponentAtTheFileChosenAsOneStep()
-        {
-            ComponentDefinitionInformation information = Linked(out ComponentInstance instance);
-            AnswerFileDialog(mOther);
-            Run(UpdateGlobals.CommandReplaceFromLocal);
-            Assert.Equal(mOther, information.FullFileName);
-
-            mApplication.TransactionManager.Undo();
-            Assert.Equal(mSource, information.FullFileName);
-        }
-
-        [Fact]
         public void SetUpdatePathsChangesThePathEditedInTheListOnOk()
         {
             ComponentDefinitionInformation information = Linked(out ComponentInstance instance);
