@@ -1,17 +1,12 @@
 using System.Windows;
 using Autodesk.Catalyst.Components.OverlayControls.Windows;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
-using ControlsWPF = Autodesk.Catalyst.Components.Controls.WPF;
-using Autodesk.Catalyst.Components.Interfaces.Windows;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using System.Drawing;
-using Autodesk.Catalyst.Components.Interfaces.Overlays;
-using Autodesk.Catalyst.Components.Interfaces.Contexts;
 using Autodesk.Catalyst.Components.OverlayControls.Messages;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Interfaces.Contexts.Ribbon;
 using Autodesk.Catalyst.Components.Controls.Objects;
 
 namespace Autodesk.Catalyst.Novastar.UI.Publish.Menus

@@ -11,7 +11,7 @@ using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.UI.Publish.Properties;
 using Autodesk.Catalyst.Novastar.UI.Publish.Commands;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Objects.Application;
+using CommonDialog = Autodesk.Catalyst.UI.Controls.Dialog.CommonDialog;
 using Autodesk.Catalyst.Components.Core.Localization;
 
 namespace Autodesk.Catalyst.Novastar.UI.Publish.UI
