@@ -232,10 +232,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.Commands
       if (LocationType.Local == options.LocationType) { return; }
 
       //Get the directory of the temporary file
-      string temporaryFilename = TemporaryFile.Acquire() as string; 
+      string temporaryFilename = TemporaryFile.Acquire();
       // Only the directory of the acquired temporary name is used; the user's or default file name
       // is placed inside it.
-      string directory = temporaryFilename.Substring(0, temporaryFilename.LastIndexOf(@"\"));
+      string directory = Path.GetDirectoryName(temporaryFilename);
       if (string.IsNullOrEmpty(options.FileName)) { options.FileName = ConfigFileName(options.VideoType, GetDefaultFilename(options)); }
       options.FileName = Path.Combine(directory, options.FileName);
 

@@ -143,5 +143,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Publish.Properties {
                 return ResourceManager.GetString("Help", resourceCulture);
             }
         }
+
+        internal static string FailedToPublish {
+            get {
+                return ResourceManager.GetString("FailedToPublish", resourceCulture);
+            }
+        }
     }
 }

@@ -1,0 +1,151 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.Objects;
+using Autodesk.Catalyst.Novastar.UI.Publish.Commands;
+using Autodesk.Catalyst.Novastar.UI.Publish.Objects;
+using Autodesk.Catalyst.Novastar.UI.Publish.UI;
+using Autodesk.Catalyst.PlugIns.YouTubeWebServices.Services;
+using Xunit;
+using VideoGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.PlugIn.Globals;
+
+namespace Tests.Publish
+{
+    /// <summary>
+    /// The video publisher (026) as the program runs it, on an illustration with two storyboards of
+    /// snapshots: a file of the chosen type, size and quality, read back; an upload to the video site
+    /// through the publish command and its dialog.
+    /// </summary>
+    [Collection("Framework")]
+    public class PublishVideoTests : IClassFixture<PublishProgram>
+    {
+        readonly PublishProgram mProgram;
+        readonly CommandPublish mCommand;
+
+        public PublishVideoTests(PublishProgram program)
+        {
+            mProgram = program;
+            mProgram.NewIllustration();
+            mProgram.Storyboard(0, 5);
+            mProgram.Storyboard(10);
+            mCommand = (CommandPublish)mProgram.Application.CommandManager.Commands[VideoGlobals.CommandPublishAVI];
+        }
+
+        /// <summary>
+        /// The frames of a storyboard at 15 a second: each snapshot for its duration (one at least),
+        /// each transition into the snapshot after it for its duration, its last frame the snapshot's.
+        /// </summary>
+        static int Frames(Storyboard storyboard)
+        {
+            int frames = 0;
+            TransitionSequenceEntry transition = null;
+            foreach (SequenceEntry entry in Entries(storyboard))
+            {
+                if (entry is TransitionSequenceEntry)
+                {
+                    transition = (TransitionSequenceEntry)entry;
+                    continue;
+                }
+                if (transition != null)
+                    frames += Math.Max(0, (int)Math.Round(transition.Transition.Duration * 15) - 1);
+                transition = null;
+                frames += Math.Max(1, (int)Math.Round(((SnapshotSequenceEntry)entry).Snapshot.Duration * 15));
+            }
+            return frames;
+        }
+
+        static System.Collections.Generic.IEnumerable<SequenceEntry> Entries(Storyboard storyboard)
+        {
+            return storyboard.Sequence.SelectMany(entry => entry is StoryboardSequenceEntry
+                ? Entries(((StoryboardSequenceEntry)entry).Storyboard) : new[] { entry });
+        }
+
+        [Fact]
+        public void AnAVIOfTheDocumentHasItsSnapshotsFramesAtTheChosenSize()
+        {
+            string file = TemporaryFile.AcquireByExtension(".avi");
+            mCommand.Publisher.DoPublish(new VideoPublishOptions { FileName = file, VideoType = VideoType.AVI, VideoWidth = 160, VideoHeight = 120 });
+
+            byte[] avi = File.ReadAllBytes(file);
+            Assert.Equal("RIFF", Encoding.ASCII.GetString(avi, 0, 4));
+            Assert.Equal(Frames(mProgram.Sheet.StoryboardSequenceEntry.Storyboard), BitConverter.ToInt32(avi, 48));
+            Assert.Equal(160, BitConverter.ToInt32(avi, 64));
+            Assert.Equal(120, BitConverter.ToInt32(avi, 68));
+        }
+
+        [Fact]
+        public void AnMP4OfTheCurrentStoryboardIsEncodedAtTheChosenSizeAndQuality()
+        {
+            string file = TemporaryFile.AcquireByExtension(".mp4");
+            mCommand.Publisher.DoPublish(new VideoPublishOptions
+            {
+                FileName = file, VideoType = VideoType.MP4, VideoWidth = 64, VideoHeight = 48,
+                VideoQuality = VideoQuality.High, PublishContent = ContentType.Storyboard
+            });
+
+            using (BinaryReader reader = new BinaryReader(File.OpenRead(file)))
+            {
+                Assert.Equal("H264", new string(reader.ReadChars(4)));
+                Assert.Equal(64, reader.ReadInt32());
+                Assert.Equal(48, reader.ReadInt32());
+                Assert.Equal(15f, reader.ReadSingle());
+                // The high quality is the slowest profile in two passes.
+                Assert.Equal(2, reader.ReadInt32());
+                Assert.Equal(1, reader.ReadInt32());
+                long frames = (reader.BaseStream.Length - reader.BaseStream.Position) / (64 * 48 * 4);
+                Assert.Equal(Frames(mProgram.Sheet.ActiveStoryboardSequenceEntry.Storyboard), frames);
+                Assert.NotEqual(0, frames);
+            }
+        }
+
+        [Fact]
+        public void TheCommandUploadsTheVideoToTheSignedInAccount()
+        {
+            YouTubeWebServices youTube = (YouTubeWebServices)mProgram.Application.ServiceManager.GetService(YouTubeWebServices.YouTubeWebServiceType);
+            youTube.SignIn("publisher");
+            string uploaded = Path.Combine(youTube.UploadFolder, mProgram.Application.ActiveDocument.DisplayName + ".avi");
+            File.Delete(uploaded);
+
+            // The publish dialog is answered as the user does: to YouTube, not opened afterwards.
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (sender, e) =>
+            {
+                CommonPublishDialog dialog = System.Windows.Forms.Application.OpenForms.OfType<CommonPublishDialog>().FirstOrDefault();
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                Control[] controls = Within(dialog).ToArray();
+                controls.OfType<RadioButton>().Single(button => button.Text == "YouTube").Checked = true;
+                controls.OfType<CheckBox>().Single(box => box.Text == "Open the video when done").Checked = false;
+                controls.OfType<Button>().Single(button => button.Text == "OK").PerformClick();
+            };
+            timer.Start();
+            try
+            {
+                mCommand.Execute();
+            }
+            finally
+            {
+                youTube.Logout();
+            }
+
+            byte[] avi = File.ReadAllBytes(uploaded);
+            Assert.Equal("AVI ", Encoding.ASCII.GetString(avi, 8, 4));
+            Assert.Equal(Frames(mProgram.Sheet.StoryboardSequenceEntry.Storyboard), BitConverter.ToInt32(avi, 48));
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> Within(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control inner in Within(child))
+                    yield return inner;
+            }
+        }
+    }
+}
