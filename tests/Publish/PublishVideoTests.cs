@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.Objects;
@@ -11,6 +12,9 @@ using Autodesk.Catalyst.Novastar.UI.Publish.Objects;
 using Autodesk.Catalyst.Novastar.UI.Publish.UI;
 using Autodesk.Catalyst.PlugIns.YouTubeWebServices.Services;
 using Xunit;
+using RibbonControlSplitButton = Autodesk.Catalyst.Components.Controls.Objects.RibbonControlSplitButton;
+using CommandsGlobals = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals;
+using PublishGlobals = Autodesk.Catalyst.Novastar.UI.Publish.PlugIn.Globals;
 using VideoGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.PlugIn.Globals;
 
 namespace Tests.Publish
@@ -62,6 +66,16 @@ namespace Tests.Publish
         {
             return storyboard.Sequence.SelectMany(entry => entry is StoryboardSequenceEntry
                 ? Entries(((StoryboardSequenceEntry)entry).Storyboard) : new[] { entry });
+        }
+
+        [Fact]
+        public void TheCommandIsUnderTheApplicationMenusPublishItemAndInThePublishSplitButton()
+        {
+            Application application = mProgram.Application;
+            Assert.NotNull(application.ApplicationMenu.GetApplicationMenuItemById(VideoGlobals.AppMenuItemPublishAVI));
+            RibbonControlSplitButton split = (RibbonControlSplitButton)application.ControlManager.ControlContexts[CommandsGlobals.UniqueIdentifier].ControlDefinitions
+                .RibbonPages["Catalyst-Page-Model-Home"].Groups["Catalyst-Group-Model-Publish"].Controls[PublishGlobals.CommandPublish];
+            Assert.NotNull(split.Items[VideoGlobals.AVIPublisher]);
         }
 
         [Fact]
