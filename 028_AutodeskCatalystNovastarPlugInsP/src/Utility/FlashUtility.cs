@@ -1,15 +1,11 @@
 using System;
 using System.IO;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Core.Utility.Configuration;
-using Autodesk.Catalyst.Components.Core.Utility.Localization;
+using static Autodesk.Catalyst.Components.Core.Utility.Configuration;
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Video;
 using Autodesk.Catalyst.Novastar.Components.Documents;
-using Autodesk.Catalyst.Novastar.Components.Publish;
-using Autodesk.Catalyst.Novastar.Components.Publish.Templates;
-using Autodesk.Catalyst.Novastar.PlugIns.F4V.Utility;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublishFlash.Utility
 {

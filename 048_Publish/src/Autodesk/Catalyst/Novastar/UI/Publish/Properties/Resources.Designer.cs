@@ -149,5 +149,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Publish.Properties {
                 return ResourceManager.GetString("FailedToPublish", resourceCulture);
             }
         }
+
+        internal static string DeviceLost {
+            get {
+                return ResourceManager.GetString("DeviceLost", resourceCulture);
+            }
+        }
     }
 }
