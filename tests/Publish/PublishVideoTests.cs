@@ -92,6 +92,22 @@ namespace Tests.Publish
         }
 
         [Fact]
+        public void AWMVOfTheDocumentIsWrittenAtTheChosenSize()
+        {
+            string file = TemporaryFile.AcquireByExtension(".wmv");
+            mCommand.Publisher.DoPublish(new VideoPublishOptions { FileName = file, VideoType = VideoType.WMV, VideoWidth = 32, VideoHeight = 24 });
+
+            using (BinaryReader reader = new BinaryReader(File.OpenRead(file)))
+            {
+                Assert.Equal("WMV1", new string(reader.ReadChars(4)));
+                Assert.Equal(32, reader.ReadInt32());
+                Assert.Equal(24, reader.ReadInt32());
+                Assert.Equal(15f, reader.ReadSingle());
+                Assert.Equal(Frames(mProgram.Sheet.StoryboardSequenceEntry.Storyboard), (reader.BaseStream.Length - reader.BaseStream.Position) / (32 * 24 * 4));
+            }
+        }
+
+        [Fact]
         public void AnMP4OfTheCurrentStoryboardIsEncodedAtTheChosenSizeAndQuality()
         {
             string file = TemporaryFile.AcquireByExtension(".mp4");
