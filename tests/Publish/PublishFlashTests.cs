@@ -27,23 +27,10 @@ namespace Tests.Publish
             mProgram.Storyboard(0, 5);
         }
 
-        /// <summary>
-        /// Installs the templates shipped beside the program where the publisher reads them.
-        /// </summary>
-        static void InstallTemplates(DirectoryInfo source, string destination)
-        {
-            Directory.CreateDirectory(destination);
-            foreach (FileInfo file in source.GetFiles())
-                file.CopyTo(Path.Combine(destination, file.Name), true);
-            foreach (DirectoryInfo folder in source.GetDirectories())
-                InstallTemplates(folder, Path.Combine(destination, folder.Name));
-        }
-
         [Fact]
         public void TheSiteFolderHasEachStoryboardsVideoAndPreviewTheirListAndThePage()
         {
-            InstallTemplates(new DirectoryInfo(Path.Combine(Configuration.ApplicationLocation.FullName, "Templates")),
-                Path.Combine(Configuration.GlobalSettingsLocation.FullName, "Templates"));
+            PublishProgram.InstallTemplates();
             string folder = TemporaryFile.Acquire();
             Directory.CreateDirectory(folder);
             CommandPublish command = (CommandPublish)mProgram.Application.CommandManager.Commands[FlashGlobals.CommandPublishFlash];

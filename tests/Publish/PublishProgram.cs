@@ -73,6 +73,62 @@ namespace Tests.Publish
             return storyboard;
         }
 
+        /// <summary>
+        /// Installs the templates shipped beside the program in the global settings folder, where
+        /// the publishers read them.
+        /// </summary>
+        public static void InstallTemplates()
+        {
+            Install(new System.IO.DirectoryInfo(System.IO.Path.Combine(Configuration.ApplicationLocation.FullName, "Templates")),
+                System.IO.Path.Combine(Configuration.GlobalSettingsLocation.FullName, "Templates"));
+        }
+
+        static void Install(System.IO.DirectoryInfo source, string destination)
+        {
+            System.IO.Directory.CreateDirectory(destination);
+            foreach (System.IO.FileInfo file in source.GetFiles())
+                file.CopyTo(System.IO.Path.Combine(destination, file.Name), true);
+            foreach (System.IO.DirectoryInfo folder in source.GetDirectories())
+                Install(folder, System.IO.Path.Combine(destination, folder.Name));
+        }
+
+        /// <summary>
+        /// Answers the dialogs the program shows next, as the user does: each answer is given the
+        /// first open form it is for and says whether it answered it.
+        /// </summary>
+        public static void Answer(params Func<System.Windows.Forms.Form, bool>[] answers)
+        {
+            System.Collections.Generic.Queue<Func<System.Windows.Forms.Form, bool>> pending = new System.Collections.Generic.Queue<Func<System.Windows.Forms.Form, bool>>(answers);
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (sender, e) =>
+            {
+                if (pending.Count == 0)
+                {
+                    timer.Stop();
+                    return;
+                }
+                foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+                {
+                    if (form.Visible && pending.Peek()(form))
+                    {
+                        pending.Dequeue();
+                        break;
+                    }
+                }
+            };
+            timer.Start();
+        }
+
+        public static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> Within(System.Windows.Forms.Control control)
+        {
+            foreach (System.Windows.Forms.Control child in control.Controls)
+            {
+                yield return child;
+                foreach (System.Windows.Forms.Control inner in Within(child))
+                    yield return inner;
+            }
+        }
+
         public void Dispose()
         {
             mClient.Host.OnExit();

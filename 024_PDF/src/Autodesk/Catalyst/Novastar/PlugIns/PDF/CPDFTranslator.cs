@@ -40,6 +40,16 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PDF
         {
         }
 
+        public virtual string FileFilterDescription
+        {
+            get { return "PDF (*.pdf)"; }
+        }
+
+        public virtual string FileFilterExtensions
+        {
+            get { return "*.pdf"; }
+        }
+
         public virtual TranslatorCapabilities Capabilities
         {
             get

@@ -5,7 +5,6 @@ using Autodesk.Catalyst.Novastar.PlugIns.U3D;
 
 using pdftron;
 using pdftron.PDF;
-using pdftron.Filters;
 
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PDF.Common
@@ -28,6 +27,12 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PDF.Common
         /// </summary>
         private double m_dCurrentProgress = 0.0;    // 0-100
         private double m_dProgressRate = 100.0;	    // corresponds to the maximum progress % a task is allocated
+
+        public C3DPDFExporter(Autodesk.Catalyst.Components.Framework.Objects.Application application, TranslatorExportOptions options)
+            : base(application, options)
+        {
+        }
+
         protected override bool IsValidTag(string tagStr)
         {
             return TemplateUtility.IsValid3DTag(tagStr);

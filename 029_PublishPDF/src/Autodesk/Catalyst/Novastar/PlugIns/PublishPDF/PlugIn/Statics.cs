@@ -1,5 +1,5 @@
 using System.IO;
-using Autodesk.Catalyst.Components.Core.Utility.Configuration;
+using static Autodesk.Catalyst.Components.Core.Utility.Configuration;
 using Autodesk.Catalyst.Novastar.PlugIns.PublishPDF.Properties;
 using System.Drawing;
 
