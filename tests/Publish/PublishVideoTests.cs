@@ -141,19 +141,16 @@ namespace Tests.Publish
             File.Delete(uploaded);
 
             // The publish dialog is answered as the user does: to YouTube, not opened afterwards.
-            Timer timer = new Timer { Interval = 200 };
-            timer.Tick += (sender, e) =>
+            PublishProgram.Answer(form =>
             {
-                CommonPublishDialog dialog = System.Windows.Forms.Application.OpenForms.OfType<CommonPublishDialog>().FirstOrDefault();
-                if (dialog == null)
-                    return;
-                timer.Stop();
-                Control[] controls = Within(dialog).ToArray();
+                if (!(form is CommonPublishDialog))
+                    return false;
+                Control[] controls = PublishProgram.Within(form).ToArray();
                 controls.OfType<RadioButton>().Single(button => button.Text == "YouTube").Checked = true;
                 controls.OfType<CheckBox>().Single(box => box.Text == "Open the video when done").Checked = false;
                 controls.OfType<Button>().Single(button => button.Text == "OK").PerformClick();
-            };
-            timer.Start();
+                return true;
+            });
             try
             {
                 mCommand.Execute();
@@ -166,16 +163,6 @@ namespace Tests.Publish
             byte[] avi = File.ReadAllBytes(uploaded);
             Assert.Equal("AVI ", Encoding.ASCII.GetString(avi, 8, 4));
             Assert.Equal(Frames(mProgram.Sheet.StoryboardSequenceEntry.Storyboard), BitConverter.ToInt32(avi, 48));
-        }
-
-        static System.Collections.Generic.IEnumerable<Control> Within(Control control)
-        {
-            foreach (Control child in control.Controls)
-            {
-                yield return child;
-                foreach (Control inner in Within(child))
-                    yield return inner;
-            }
         }
     }
 }
