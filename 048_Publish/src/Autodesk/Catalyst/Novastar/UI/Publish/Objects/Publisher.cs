@@ -27,6 +27,30 @@ namespace Autodesk.Catalyst.Novastar.UI.Publish.Objects
             get { return mApplication.ActiveDocument; }
         }
 
+        /// <summary>
+        /// The active sheet's current storyboard; null when there is none.
+        /// </summary>
+        public Storyboard ActiveStoryboard
+        {
+            get
+            {
+                IllustrationSheet sheet = ActiveDocument == null ? null : ActiveDocument.ActiveSheet as IllustrationSheet;
+                return sheet == null || sheet.ActiveStoryboardSequenceEntry == null ? null : sheet.ActiveStoryboardSequenceEntry.Storyboard;
+            }
+        }
+
+        /// <summary>
+        /// The active sheet's current snapshot; null when there is none.
+        /// </summary>
+        public Snapshot ActiveSnapshot
+        {
+            get
+            {
+                IllustrationSheet sheet = ActiveDocument == null ? null : ActiveDocument.ActiveSheet as IllustrationSheet;
+                return sheet == null || sheet.ActiveSnapshotSequenceEntry == null ? null : sheet.ActiveSnapshotSequenceEntry.Snapshot;
+            }
+        }
+
         public abstract string UniqueIdentifier { get; }
 
         public void DoPublish(PublishOptions options)
