@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Autodesk.Catalyst.UI.Common;
 using System;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 
@@ -12,6 +11,28 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.DWF
     class ArrowItem : System.IDisposable
     {
 		public ArrowItem() { }
+
+        /// <summary>
+        /// Takes the arrow as the trait system shows it: its placement, colours and border, and
+        /// its shape's outline in the arrow's plane as points, the triangles that fill it and the
+        /// point indices of each border line.
+        /// </summary>
+        public void Initialize(Autodesk.Catalyst.Components.Interfaces.Traits.TraitLayer traitLayer, Arrow arrow)
+        {
+            List<Autodesk.Catalyst.Components.Core.Math.Point2d> outline;
+            List<List<int>> borders;
+            List<int> triangles;
+            arrow.Shape.Profile.GetDiscretization(out outline, out borders, out triangles, 32);
+
+            setArrowObject(arrow);
+            setMatrix(arrow.Transform);
+            setColor(arrow.FillColor);
+            setLineColor(arrow.LineColor);
+            setHasBorder(!arrow.NoBorder);
+            setPoints(outline.ConvertAll(point => new Autodesk.Catalyst.Components.Core.Math.Point3d(point.x, point.y, 0)));
+            setIndeces(triangles);
+            setLinePointIndices(borders);
+        }
 
     private Autodesk.Catalyst.Components.Core.Math.Matrix3d mMatrix;
     

@@ -6,6 +6,7 @@ using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.ProteinMaterialUtility;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.DWF
 {
@@ -19,7 +20,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.DWF
         #region ITranslator
         public virtual string UniqueIdentifier
         {
-            get { return Translators.DWF.UniqueIdentifier; }
+            get { return Autodesk.Catalyst.Components.Interfaces.Names.Translators.DWF.UniqueIdentifier; }
         }
         public virtual void OnActivate(IApplication application)
         {
@@ -38,6 +39,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.DWF
                     TranslatorCapabilities.Export |
                     TranslatorCapabilities.RetrieveThumbnail;
             }
+        }
+        public virtual string FileFilterDescription
+        {
+            get { return "DWF Files (*.dwf;*.dwfx)"; }
+        }
+        public virtual string FileFilterExtensions
+        {
+            get { return "*.dwf;*.dwfx"; }
         }
         public virtual ITranslatorOpen TranslatorForOpen
         {
@@ -268,6 +277,31 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.DWF
         }
 
         #endregion ***************** Export ******************/
+
+        #region ***************** Thumbnail ******************/
+
+        /// <summary>
+        /// The first view picture the package holds; null when it holds none or is no package.
+        /// </summary>
+        public virtual System.Drawing.Image RetrieveThumbnail(string fullPathName)
+        {
+            try
+            {
+                foreach (DWFToolkit.DWFSection section in new DWFToolkit.DWFPackageReader(fullPathName).GetSections())
+                {
+                    foreach (DWFToolkit.DWFResource resource in section.FindResourcesByRole(DWFToolkit.DWFResource.RoleThumbnail))
+                    {
+                        return System.Drawing.Image.FromStream(new MemoryStream(System.Convert.FromBase64String(resource.Content)));
+                    }
+                }
+            }
+            catch (DWFToolkit.DWFException)
+            {
+            }
+            return null;
+        }
+
+        #endregion ***************** Thumbnail ******************/
 
         Application m_application;
    }
