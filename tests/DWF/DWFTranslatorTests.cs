@@ -9,6 +9,7 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
+using Autodesk.Catalyst.Components.Interfaces.Outcomes;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using DWFToolkit;
@@ -140,7 +141,10 @@ namespace Tests.DWF
             string other = Path.Combine(mFolder, "other.dwf");
             File.WriteAllText(other, "<Drawing/>");
             options.FileName = other;
+            OutcomeManager.Instance.ClearOutcomes();
             Assert.False(mTranslator.Import(options).Succeeded);
+            Assert.Single(OutcomeManager.Instance.GetOutcomes());
+            OutcomeManager.Instance.ClearOutcomes();
         }
     }
 }
