@@ -20,6 +20,19 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.U3D
 	}
 
 	/// <summary>
+	/// The SDK's component system is initialized once the translator is activated; a failed
+	/// initialization leaves it not activated.
+	/// </summary>
+	public virtual void OnActivate(IApplication application)
+    {
+        mApp = application as Application;
+        if (!m_bActivated && Module1.IFXCOMInitialize() == 0)
+        {
+            m_bActivated = true;
+        }
+    }
+
+	/// <summary>
 	/// IFXCOMUninitialize runs only while activated, and the flag is cleared afterwards. Repeated
 	/// deactivation calls it only once.
 	/// </summary>
@@ -36,7 +49,23 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.U3D
     {
         get
         {
-            return Translators.U3D.UniqueIdentifier;
+            return Autodesk.Catalyst.Components.Interfaces.Names.Translators.U3D.UniqueIdentifier;
+        }
+    }
+
+	public virtual String FileFilterDescription
+    {
+        get
+        {
+            return "U3D Files (*.u3d)";
+        }
+    }
+
+	public virtual String FileFilterExtensions
+    {
+        get
+        {
+            return "*.u3d";
         }
     }
 
@@ -129,6 +158,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.U3D
     {
     }
 
+	/// <summary>
+	/// Open is not offered (TranslatorForOpen is null): it always fails.
+	/// </summary>
+	public virtual TranslatorOpenResults Open(TranslatorOpenOptions options )
+    {
+        return new TranslatorOpenResults(false);
+    }
+
 	public virtual TranslatorSaveOptions CreateSaveOptions() 
     {
         return new TranslatorSaveOptions();
@@ -144,6 +181,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.U3D
 
 	public virtual void DisplaySaveOptions(TranslatorSaveOptions options )
     {
+    }
+
+	/// <summary>
+	/// Save is not offered (TranslatorForSave is null): it always fails.
+	/// </summary>
+	public virtual TranslatorSaveResults Save(TranslatorSaveOptions options )
+    {
+        return new TranslatorSaveResults(false);
     }
 
 	public virtual TranslatorImportOptions CreateImportOptions()
@@ -163,6 +208,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.U3D
     {
     }
 
+	public virtual TranslatorImportResults Import(TranslatorImportOptions options )
+    {
+        TranslatorImportResults results = new TranslatorImportResults(false);
+        new CU3DImporter(mApp, options, results).Import();
+        return results;
+    }
+
 	public virtual TranslatorExportOptions CreateExportOptions()
     {
         return new TranslatorExportOptions();
@@ -178,6 +230,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.U3D
 
 	public virtual void DisplayExportOptions(TranslatorExportOptions options )
     {
+    }
+
+	public virtual TranslatorExportResults Export(TranslatorExportOptions options )
+    {
+        U3DTranslatorExportResults results = new U3DTranslatorExportResults(false);
+        results.Succeeded = new CU3DExporter(mApp, options).Export();
+        return results;
     }
     }
 }
