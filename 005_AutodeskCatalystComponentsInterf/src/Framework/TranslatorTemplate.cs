@@ -81,6 +81,13 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework
             get { return mSucceeded; }
             set { mSucceeded = value; }
         }
+
+        /// <summary>
+        /// Results that hold resources release them here; these hold none.
+        /// </summary>
+        public virtual void Dispose()
+        {
+        }
     }
 
     #region Translator Open Options and Results
