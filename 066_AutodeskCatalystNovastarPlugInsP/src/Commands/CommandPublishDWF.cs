@@ -3,11 +3,11 @@ using System.IO;
 using System.Windows.Forms;
 using System.Diagnostics;
 using Microsoft.Win32;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Names;
-using Autodesk.Catalyst.Components.Controls.Customization.GUI;
 using Autodesk.Catalyst.UI.Controls.Dialog;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;

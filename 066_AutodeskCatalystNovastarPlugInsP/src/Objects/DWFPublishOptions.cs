@@ -1,17 +1,9 @@
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Novastar.UI.Publish.Codes;
 using Autodesk.Catalyst.Novastar.UI.Publish.Objects;
-using Autodesk.Catalyst.Novastar.UI.Publish.Managers;
 
-using UIPublishResources=Autodesk.Catalyst.Novastar.UI.Publish.Resources;
 using Autodesk.Catalyst.Novastar.Components.Documents;
 using Autodesk.Catalyst.Components.Model;
-using Autodesk.Catalyst.Components.Interfaces.Graphics.ComGraphics;
-using Autodesk.Catalyst.Components.Interfaces.Runtime.ComRuntime;
-using Autodesk.Catalyst.Components.Interfaces.Geometry;
-using Autodesk.Catalyst.Novastar.PlugIns.DWF.Managers;
-using Autodesk.Catalyst.Novastar.PlugIns.DWF.Codes;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublishDWF.Objects
 {

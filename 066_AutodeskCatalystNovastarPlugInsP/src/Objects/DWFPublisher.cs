@@ -4,7 +4,6 @@ using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Controls.Customization.GUI;
 using Autodesk.Catalyst.Novastar.UI.Publish.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.PublishDWF.Properties;
 using Autodesk.Catalyst.Novastar.PlugIns.PublishDWF.PlugIn;
@@ -53,7 +52,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishDWF.Objects
 
 			// The cast result is used unchecked, so the DWF translator must return
 			// CDWFTranslatorExportOptions.
-			var transtor = this.Application.Translators[Translators.DWF.UniqueIdentifier];
+			var transtor = this.Application.Translators[Autodesk.Catalyst.Components.Interfaces.Names.Translators.DWF.UniqueIdentifier];
 			var exportOptions = transtor.CreateExportOptions() as CDWFTranslatorExportOptions;
 			exportOptions.Application = this.Application;
 			exportOptions.Document = this.ActiveDocument;

@@ -164,7 +164,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishDWF.UI
 			CommonPublishDialog parent = this.ParentForm as CommonPublishDialog;
 			if (parent != null)
 			{
-				parent.OnContentTypeChanged += new ContentTypeChangedHandler(CommonPublishDialog_OnContentTypeChanged);
+				parent.OnContentTypeChanged += new ContentTypeChangedEventHandler(CommonPublishDialog_OnContentTypeChanged);
 			}
 		}
 	}

@@ -1,0 +1,85 @@
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Autodesk.Catalyst.Novastar.PlugIns.PublishDWF.Objects;
+using Autodesk.Catalyst.Novastar.UI.Publish.Commands;
+using Autodesk.Catalyst.Novastar.UI.Publish.Objects;
+using DWFToolkit;
+using Xunit;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+using CommandsGlobals = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals;
+using DWFGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishDWF.PlugIn.Globals;
+using PublishGlobals = Autodesk.Catalyst.Novastar.UI.Publish.PlugIn.Globals;
+using RibbonControlSplitButton = Autodesk.Catalyst.Components.Controls.Objects.RibbonControlSplitButton;
+
+namespace Tests.DWF
+{
+    /// <summary>
+    /// The DWF publisher (066) as the program runs it, on an illustration with a storyboard of two
+    /// snapshots: a DWF or DWFx package of all storyboards, the current storyboard or the current
+    /// snapshot through the DWF translator, read back.
+    /// </summary>
+    [Collection("Framework")]
+    public class PublishDWFTests : IClassFixture<Tests.Publish.PublishProgram>
+    {
+        readonly Tests.Publish.PublishProgram mProgram;
+        readonly CommandPublish mCommand;
+        readonly string mFolder = Path.GetTempPath();
+
+        public PublishDWFTests(Tests.Publish.PublishProgram program)
+        {
+            mProgram = program;
+            mProgram.NewIllustration();
+            mProgram.Storyboard(0, 5);
+            mCommand = (CommandPublish)mProgram.Application.CommandManager.Commands[DWFGlobals.CommandPublishDWF];
+        }
+
+        [Fact]
+        public void TheCommandIsUnderTheApplicationMenusPublishItemAndInThePublishSplitButton()
+        {
+            Application application = mProgram.Application;
+            Assert.NotNull(application.ApplicationMenu.GetApplicationMenuItemById(DWFGlobals.AppMenuItemPublishDWF));
+            RibbonControlSplitButton split = (RibbonControlSplitButton)application.ControlManager.ControlContexts[CommandsGlobals.UniqueIdentifier].ControlDefinitions
+                .RibbonPages["Catalyst-Page-Model-Home"].Groups["Catalyst-Group-Model-Publish"].Controls[PublishGlobals.CommandPublish];
+            Assert.NotNull(split.Items[DWFGlobals.DWFPublisher]);
+        }
+
+        DWFSection Publish(string name, ContentType content)
+        {
+            string file = Path.Combine(mFolder, System.Guid.NewGuid().ToString("N") + name);
+            mCommand.Publisher.DoPublish(new DWFPublishOptions { FileName = file, PublishContent = content });
+            Assert.Equal(name.EndsWith(".dwfx") ? "DWFx" : "DWF", new DWFPackageReader(file).Format);
+            DWFSection section = new DWFPackageReader(file).GetSections().Single();
+            File.Delete(file);
+            return section;
+        }
+
+        static string[] Storyboards(DWFSection section)
+        {
+            return section.FindResourcesByRole(DWFResource.RoleAnimation)
+                .SelectMany(animation => XElement.Parse(animation.Content).Elements("Storyboard"))
+                .Select(storyboard => (string)storyboard.Attribute("name")).ToArray();
+        }
+
+        [Fact]
+        public void AllStoryboardsTheCurrentStoryboardOrTheCurrentSnapshotArePublished()
+        {
+            string storyboard = mCommand.Publisher.ActiveStoryboard.Name;
+
+            // All: every storyboard of the sheet, each snapshot of it a view.
+            DWFSection all = Publish("all.dwf", ContentType.ALL);
+            Assert.Equal(new[] { storyboard }, Storyboards(all));
+            Assert.Equal(2, all.FindResourcesByRole(DWFResource.RoleMarkup).Count());
+
+            // The current storyboard, as DWFx.
+            DWFSection current = Publish("current.dwfx", ContentType.MODEL_CURRENT_STORYBOARD);
+            Assert.Equal(new[] { storyboard }, Storyboards(current));
+            Assert.Equal(2, current.FindResourcesByRole(DWFResource.RoleMarkup).Count());
+
+            // The current snapshot only: its view, no animation.
+            DWFSection snapshot = Publish("snapshot.dwf", ContentType.MODEL_CURRENT_SNAPSHOT);
+            Assert.Empty(Storyboards(snapshot));
+            Assert.Equal(mCommand.Publisher.ActiveSnapshot.DisplayName, snapshot.FindResourcesByRole(DWFResource.RoleMarkup).Single().Title);
+        }
+    }
+}
