@@ -20,7 +20,7 @@ namespace Tests.DWF
     /// snapshot through the DWF translator, read back.
     /// </summary>
     [Collection("Framework")]
-    public class PublishDWFTests : IClassFixture<Tests.Publish.PublishProgram>
+    public class PublishDWFTests : IClassFixture<Tests.Publish.PublishProgram>, System.IDisposable
     {
         readonly Tests.Publish.PublishProgram mProgram;
         readonly CommandPublish mCommand;
@@ -32,6 +32,16 @@ namespace Tests.DWF
             mProgram.NewIllustration();
             mProgram.Storyboard(0, 5);
             mCommand = (CommandPublish)mProgram.Application.CommandManager.Commands[DWFGlobals.CommandPublishDWF];
+        }
+
+        /// <summary>
+        /// The storyboard editor's scope manager is the program's single one: the next program
+        /// makes its own.
+        /// </summary>
+        public void Dispose()
+        {
+            typeof(Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager.ScopeEditManager)
+                .GetField("mSingletonInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
 
         [Fact]
