@@ -411,9 +411,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 return;
             }
             mDrawPending = false;
+            // A window being closed is not drawn: its client and renderer are going away.
             foreach (Window window in Windows)
             {
-                window.Draw();
+                if (!window.IsClosing)
+                    window.Draw();
             }
         }
 
