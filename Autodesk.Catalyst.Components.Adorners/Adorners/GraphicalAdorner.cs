@@ -15,18 +15,22 @@ namespace Autodesk.Catalyst.Components.Adorners.Adorners
     public class GraphicalAdorner : Adorner
     {
         private readonly List<KeyValuePair<Node, Attribute>> mAdded = new List<KeyValuePair<Node, Attribute>>();
+        private PathedObject mAdornedObject;
 
         public GraphicalAdorner(PathedObject adornedObject)
             : base(adornedObject)
         {
+            mAdornedObject = adornedObject;
         }
 
         /// <summary>
-        /// The path to the adorned object.
+        /// The path to the adorned object; an adorner may move it to the object that owns the part
+        /// that was hit.
         /// </summary>
         public new PathedObject AdornedObject
         {
-            get { return base.AdornedObject as PathedObject; }
+            get { return mAdornedObject; }
+            protected set { mAdornedObject = value; }
         }
 
         protected override void OnBegin(Framework.Objects.Adorners adorners)

@@ -78,6 +78,24 @@ namespace Autodesk.Catalyst.Components.Body.Selections
     }
 
     /// <summary>
+    /// Lets only vertices of a body be picked.
+    /// </summary>
+    public class VertexSelectionMode : FilterSelectionMode
+    {
+        public static VertexSelectionMode Instance = new VertexSelectionMode();
+
+        public override bool IsAllowed(object pathEntry)
+        {
+            return pathEntry is Vertex;
+        }
+
+        public override List<Type> GetSupportedTypes(SelectionFilter contextSelFilter)
+        {
+            return new List<Type> { typeof(Vertex) };
+        }
+    }
+
+    /// <summary>
     /// Lets only edges of a body be picked.
     /// </summary>
     public class EdgeSelectionMode : FilterSelectionMode

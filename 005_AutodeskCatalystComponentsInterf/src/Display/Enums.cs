@@ -398,6 +398,16 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         DirtyDependentData = Dependent,
 
         /// <summary>
+        /// Names the dimension handles use.
+        /// </summary>
+        UpdateDisplay = All,
+        UpdateModelCommand = All,
+        Body = Bodies,
+        Xform = Transform,
+        kGraphicsDataFlag = Geometry,
+        kCacheFlag = KeyCache,
+
+        /// <summary>
         /// Names the canvases use: a canvas drawn behind or see-through changes its appearance,
         /// a new picture its content.
         /// </summary>

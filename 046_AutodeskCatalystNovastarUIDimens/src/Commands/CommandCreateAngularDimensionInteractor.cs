@@ -1,4 +1,5 @@
 using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Body.Selections;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;

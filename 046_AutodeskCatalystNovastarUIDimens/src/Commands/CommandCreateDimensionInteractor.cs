@@ -202,7 +202,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
         /// </summary>
         protected bool GetProjectionPoint(Plane plane, Point3d point, out Point3d projectedPoint)
         {
-            Vector3d sight = ModelDocument.ActiveModelSheet.Scene.Camera.ViewDirection;
+            Vector3d sight = ModelDocument.ActiveModelSheet.ActiveCamera.Direction;
             double along = sight.dotProduct(plane.normal);
             if (System.Math.Abs(along) < Tol.defaultTol.equalVector)
             {

@@ -5,6 +5,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
     using System.Linq;
 
     using Autodesk.Catalyst.Components.Body.Objects;
+    using Autodesk.Catalyst.Components.Body.Selections;
     using Autodesk.Catalyst.Components.Core.Math;
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Display.Common;
@@ -468,7 +469,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
 
             BoundedPlane defaultPlane = AnnotativeDimensionUtility.GetDefaultDimensionPlane(ModelDocument);
 
-            if (defaultPlane != null && firstOperation.Type == CommandCreateDimensionInteractor.OperationType.Point)
+            if (defaultPlane != null && firstOperation.Type == OperationType.Point)
             {
                 // Only bare points (no picked object) are projected onto the default plane.
                 // Snapped points keep their true 3D position.
@@ -479,7 +480,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
             // projection above checks for null.
             BoundedPlane dimensionPlane = new BoundedPlane(firstPoint, defaultPlane.normal);
 
-            if (secondOperation.Type == CommandCreateDimensionInteractor.OperationType.Point)
+            if (secondOperation.Type == OperationType.Point)
             {
                 // projection second operation point to plane
                 this.GetProjectionPoint(dimensionPlane, secondPoint, out secondPoint);
@@ -831,7 +832,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
             Point3d secondPosition = operation.PickPoint;
 
             //In analysis mode, center point is not the part of the roi, and snap preview should be projected to roi so that it could show curectly.
-            if (operation.Type == CommandCreateDimensionInteractor.OperationType.Point)
+            if (operation.Type == OperationType.Point)
             {
                 this.GetProjectionPoint(this.Dimension.DimensionPlane.Location, operation.PickPoint, out secondPosition);
             }

@@ -12,6 +12,7 @@ using Autodesk.Catalyst.UI.Common.Commands.Base;
 namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
 {
     using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+    using Globals = Autodesk.Catalyst.Novastar.UI.Dimensions.PlugIn.Globals;
 
     /// <summary>
     /// Toggles every selected radius dimension between radius and diameter display as one undoable

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Point = System.Drawing.Point;
 using System.Collections.Generic;
 
 using Autodesk.Catalyst.Components.Core.Math;

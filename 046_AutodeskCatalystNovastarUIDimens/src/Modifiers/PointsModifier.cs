@@ -50,6 +50,17 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Modifiers
         }
 
         /// <summary>
+        /// Redraws every handle with the given flags.
+        /// </summary>
+        public void Update(UpdateFlags flags)
+        {
+            foreach (PointsModifierComponent component in mModifierComponents)
+            {
+                component.Update(flags);
+            }
+        }
+
+        /// <summary>
         /// The component the drag is on becomes the active one; the modifier's listeners hear of
         /// the drag.
         /// </summary>

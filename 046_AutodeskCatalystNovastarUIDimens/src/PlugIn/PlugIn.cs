@@ -82,7 +82,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.PlugIn
 
         void IPlugIn.OnCreateCommands()
         {
-            Components.Framework.Objects.Commands commands = mApplication.CommandManager.Commands;
+            Autodesk.Catalyst.Components.Framework.Objects.Commands commands = mApplication.CommandManager.Commands;
             commands.Add(new CommandCreateLinearDimension(mApplication));
             commands.Add(new CommandCreateAngularDimension(mApplication));
             commands.Add(new CommandCreateRadiusDimension(mApplication));
