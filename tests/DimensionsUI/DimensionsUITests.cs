@@ -1,0 +1,167 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Controls.Objects;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Utility;
+using Xunit;
+using Point = Autodesk.Catalyst.Components.Core.Math.Point3d;
+using ModelDimensions = Autodesk.Catalyst.Components.Model.Objects.Dimensions;
+
+namespace Tests.DimensionsUI
+{
+    /// <summary>
+    /// The dimension tools as the program runs them: the program started as its start starts it
+    /// (the plug-ins of its folder activated, a new illustration opened), each command run by its
+    /// identifier on the document, the user's clicks given to the document's window, and the
+    /// document read back.
+    /// </summary>
+    [Collection("Framework")]
+    public class DimensionsUITests : Tests.CommonCommands.RunningProgram
+    {
+        ModelDimensions Dimensions
+        {
+            get { return ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition.Dimensions; }
+        }
+
+        void Execute(string command, object context = null)
+        {
+            Command registered = mApplication.CommandManager.Commands[command];
+            Assert.NotNull(registered);
+            Assert.True(registered.Enabled, command);
+            registered.Execute(context);
+        }
+
+        MouseEventContext At(int x, int y, int clicks = 1)
+        {
+            return new MouseEventContext(mApplication, Document.DefaultWindow, new MouseEventArgs(MouseButtons.Left, clicks, x, y, 0));
+        }
+
+        /// <summary>
+        /// A click in the document's window: pressed, released and clicked.
+        /// </summary>
+        void Click(int x, int y)
+        {
+            MouseEvents mouse = mApplication.EventManager.MouseEvents;
+            mouse.FireMouseDown(At(x, y));
+            mouse.FireMouseUp(At(x, y));
+            mouse.FireMouseClick(At(x, y));
+        }
+
+        void Move(int x, int y)
+        {
+            mApplication.EventManager.MouseEvents.FireMouseMove(At(x, y, 0));
+        }
+
+        Point3d World(int x, int y)
+        {
+            return Document.ActiveModelSheet.Scene.View.WindowToWorld(new Point2d(x, y));
+        }
+
+        ComponentDefinition Model
+        {
+            get { return ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition; }
+        }
+
+        AnchorPoint Anchor(double x, double y)
+        {
+            return new AnchorPoint(Document, new Point3d(x, y, 0));
+        }
+
+        /// <summary>
+        /// A dimension of the model from (0, 0) to (10, 0), as the create command leaves it.
+        /// </summary>
+        LinearDimension Linear()
+        {
+            LinearDimension dimension = new LinearDimension(Model, Anchor(0, 0), Anchor(10, 0), new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ), new Point3d(5, 0, 0));
+            Model.Dimensions.Add(dimension);
+            return dimension;
+        }
+
+        void Select(params AnnotativeDimension[] dimensions)
+        {
+            Document.SelectionSet.Clear();
+            foreach (AnnotativeDimension dimension in dimensions)
+                Document.SelectionSet.Add(DimensionUtility.BuildPathedObject(dimension));
+            mApplication.CommandManager.UpdateUI();
+        }
+
+        void Undo()
+        {
+            mApplication.TransactionManager.Undo();
+        }
+
+        [Fact]
+        public void RadiusDimensionTurnsIntoADiameterAndBackAsOneStepEach()
+        {
+            RadiusDimension radius = new RadiusDimension(Model, Anchor(5, 0), new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ), new Point3d(12, 0, 0), 5);
+            Model.Dimensions.Add(radius);
+            Select(radius);
+            Execute("CommandDiameterDimension");
+            Assert.Equal(RadiusDimension.RadiusDimensionType.Diameter, radius.Type);
+            Assert.Equal(10.0, radius.Value, 9);
+            mApplication.CommandManager.UpdateUI();
+            Execute("CommandDiameterDimension");
+            Assert.Equal(RadiusDimension.RadiusDimensionType.Radius, radius.Type);
+            Undo();
+            Assert.Equal(RadiusDimension.RadiusDimensionType.Diameter, radius.Type);
+            Undo();
+            Assert.Equal(RadiusDimension.RadiusDimensionType.Radius, radius.Type);
+        }
+
+        [Fact]
+        public void UnitChosenFromTheMenuIsShownInTheTextAndUndone()
+        {
+            LinearDimension dimension = Linear();
+            string shown = dimension.DimensionProperties.TextRTFString;
+            Select(dimension);
+            Execute("CommandChangeUnit", new RibbonControlMenuItem("Unit") { Tag = LengthUnit.MillimeterLengthUnit });
+            Assert.Equal((byte)LengthUnit.MillimeterLengthUnit, dimension.DimensionProperties.UnitType);
+            Assert.NotEqual(shown, dimension.DimensionProperties.TextRTFString);
+            Assert.Contains(" mm", RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString));
+            Undo();
+            Assert.Equal(shown, dimension.DimensionProperties.TextRTFString);
+        }
+
+        [Fact]
+        public void DeleteTakesTheSelectedDimensionAwayAndUndoBringsItBack()
+        {
+            LinearDimension dimension = Linear();
+            LinearDimension other = Linear();
+            Select(dimension);
+            Execute("CommandDeleteDimension");
+            Assert.False(dimension._IsValid);
+            Assert.True(other._IsValid);
+            Undo();
+            Assert.True(dimension._IsValid);
+        }
+
+        [Fact]
+        public void FontLineColourAndWeightChangeTheSelectedDimensionsAsOneStepEach()
+        {
+            LinearDimension dimension = Linear();
+            LinearDimension other = Linear();
+            Select(dimension, other);
+            Execute("CommandDimensionFontBold");
+            Assert.True(RTFConvertor.GetFontStyle(dimension.DimensionProperties.TextRTFString).HasFlag(FontStyle.Bold));
+            Assert.True(RTFConvertor.GetFontStyle(other.DimensionProperties.TextRTFString).HasFlag(FontStyle.Bold));
+
+            Execute("CommandDimensionLineColor", new RibbonControlMenuItem("Color") { Tag = Color.Red });
+            Assert.Equal(Color.Red.ToArgb(), dimension.DimensionProperties.DimensionLineColor.ToArgb());
+            Execute("CommandDimensionLineWeight", new RibbonControlMenuItem("Weight") { Tag = 2.0f });
+            Assert.Equal(2.0f, dimension.DimensionProperties.LineThickness);
+
+            Undo();
+            Assert.NotEqual(2.0f, dimension.DimensionProperties.LineThickness);
+            Undo();
+            Assert.NotEqual(Color.Red.ToArgb(), other.DimensionProperties.DimensionLineColor.ToArgb());
+            Undo();
+            Assert.False(RTFConvertor.GetFontStyle(dimension.DimensionProperties.TextRTFString).HasFlag(FontStyle.Bold));
+        }
+    }
+}
