@@ -163,5 +163,42 @@ namespace Tests.DimensionsUI
             Undo();
             Assert.False(RTFConvertor.GetFontStyle(dimension.DimensionProperties.TextRTFString).HasFlag(FontStyle.Bold));
         }
+    
+        [Fact]
+        public void TextEditedInPlaceIsKeptAndResetToTheMeasureAsOneStepEach()
+        {
+            LinearDimension dimension = Linear();
+            string measured = RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString);
+            Select(dimension);
+            Execute("CommandEditDimensionText");
+            // The edit box closes with what the user typed.
+            mApplication.EventManager.InPlaceEditEvents.FireInPlaceEditClosed(new InPlaceEditClosedEventContext(mApplication, Document, "About ten") { Permited = true });
+            Assert.Equal("About ten", RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString).Trim());
+            Assert.True(dimension.TextUserOverrided);
+
+            Select(dimension);
+            Execute("CommandResetDimensionText");
+            Assert.Equal(measured, RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString));
+            Assert.False(dimension.TextUserOverrided);
+            Undo();
+            Assert.Equal("About ten", RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString).Trim());
+        }
+
+        [Fact]
+        public void PlaneTurnsAboutTheMeasuredLineWithThePointerAndIsKeptOnClick()
+        {
+            LinearDimension dimension = Linear();
+            Select(dimension);
+            Execute("CommandEditDimensionPlane");
+            Move(300, 50);
+            Vector3d normal = dimension.DimensionPlane.Location.normal;
+            Assert.False(normal.isParallelTo(Vector3d.kAxisZ), normal.ToString());
+            Assert.True(normal.isPerpendicularTo(Vector3d.kAxisX));
+            Assert.True(dimension.StartPoint.Position.isEqualTo(Point3d.kOrigin));
+            Click(300, 50);
+            Assert.True(normal.isParallelTo(dimension.DimensionPlane.Location.normal));
+            Undo();
+            Assert.True(dimension.DimensionPlane.Location.normal.isParallelTo(Vector3d.kAxisZ));
+        }
     }
 }
