@@ -6,7 +6,10 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Body.Selections;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Utility;
 using Xunit;
@@ -94,6 +97,64 @@ namespace Tests.DimensionsUI
         void Undo()
         {
             mApplication.TransactionManager.Undo();
+        }
+
+        /// <summary>
+        /// The paths a pick gives to the curves, as lines of one body of a part of the model.
+        /// </summary>
+        PathedObject[] Curves(params Curve3d[] curves)
+        {
+            PathedObject part = PlacePart();
+            Bodies bodies = new Bodies(Document._StorageProvider);
+            ((ComponentInstance)part.Object).Child.Bodies = bodies;
+            Body body = new Body(bodies);
+            bodies.Add(body);
+            return curves.Select(curve =>
+            {
+                Line line = new Line(Document._StorageProvider, curve);
+                body.Lines.Add(line);
+                PathedObject path = new PathedObject(part);
+                path.Push(body);
+                path.Push(line);
+                return path;
+            }).ToArray();
+        }
+
+        /// <summary>
+        /// The user picks the object at the point of the model.
+        /// </summary>
+        void Pick(PathedObject path, Point3d point)
+        {
+            PickItem item = new PickItem(path, null, point, point, Vector3d.kAxisZ, Vector3d.kAxisZ);
+            mApplication.EventManager.SelectionEvents.FireSelect(new SelectionEventContext(mApplication, Document.DefaultWindow, new ModelSelection(null, Document, item, null)));
+        }
+
+        [Fact]
+        public void AngularDimensionIsMadeByTwoLinesAndTheTextPositionAsOneUndoStep()
+        {
+            PathedObject[] lines = Curves(new LineSeg3d(Point3d.kOrigin, new Point3d(10, 0, 0)), new LineSeg3d(Point3d.kOrigin, new Point3d(0, 10, 0)));
+            Execute("CommandCreateAngularDimension");
+            Pick(lines[0], new Point3d(8, 0, 0));
+            Pick(lines[1], new Point3d(0, 8, 0));
+            mApplication.EventManager.MouseEvents.FireMouseDown(At(150, 150));
+            AngularDimension dimension = Assert.IsType<AngularDimension>(Assert.Single(Dimensions));
+            Assert.Equal(System.Math.PI / 2, dimension.Value, 6);
+            Assert.Same(lines[0].Object, dimension.StartPoint.AssociatedObject.Object);
+            Undo();
+            Assert.False(dimension._IsValid);
+        }
+
+        [Fact]
+        public void RadiusDimensionIsMadeOnAnArcAndPlacedByAClick()
+        {
+            PathedObject[] arc = Curves(new CircArc3d(Point3d.kOrigin, Vector3d.kAxisZ, Vector3d.kAxisX, 5, 0, System.Math.PI));
+            Execute("CommandCreateRadiusDimension");
+            Pick(arc[0], new Point3d(0, 5, 0));
+            mApplication.EventManager.MouseEvents.FireMouseDown(At(150, 150));
+            RadiusDimension dimension = Assert.IsType<RadiusDimension>(Assert.Single(Dimensions));
+            Assert.Equal(5.0, dimension.Value, 6);
+            Undo();
+            Assert.False(dimension._IsValid);
         }
 
         [Fact]
