@@ -2,9 +2,9 @@ using Microsoft.Office.Interop.Word;
 using System.Windows.Forms;
 
 using MSO = Microsoft.Office.Core;
-using Objects = Autodesk.Catalyst.Novastar.PlugIns.WordAddin.Objects;
+using Objects = Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Objects;
 
-namespace Autodesk.Catalyst.Novastar.PlugIns.WordAddin.Commands
+namespace Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Commands
 {
     /// <summary>
     /// Closes every document listed in the context by running the close-file command once for each.

@@ -1,6 +1,5 @@
-using CAPI = Autodesk.Catalyst.Novastar.PlugIns.WordAddin.ClientSideInterop;
 
-namespace Autodesk.Catalyst.Novastar.PlugIns.WordAddin.Commands
+namespace Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Commands
 {
     /// <summary>
     /// Settings for updating an image in a content control. The numeric settings default to 0 and

@@ -3,7 +3,7 @@ using System.IO;
 using Microsoft.Office.Interop.Word;
 using System.Reflection;
 
-namespace Autodesk.Catalyst.Novastar.PlugIns.WordAddin.Commands
+namespace Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Commands
 {
     /// <summary>
     /// Rebuilds a parts-list table inside a content control from the snapshot's table annotation,

@@ -1,6 +1,6 @@
 using System;
 
-namespace Autodesk.Catalyst.Novastar.PlugIns.WordAddin.Messages
+namespace Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Messages
 {
     /// <summary>
     /// Event data telling listeners whether the browser panel should be shown; the value is fixed

@@ -1,5 +1,5 @@
 using System;
-namespace Autodesk.Catalyst.Novastar.PlugIns.WordAddin.Messages
+namespace Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Messages
 {
 	/// <summary>
 	/// Relays notices between parts of the add-in; each Fire or Message method raises its event

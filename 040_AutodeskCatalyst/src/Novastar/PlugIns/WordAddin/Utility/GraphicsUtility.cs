@@ -2,7 +2,7 @@ using System.CodeDom.Compiler;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Runtime.CompilerServices;
-namespace Autodesk.Catalyst.Novastar.PlugIns.WordAddin.Utility
+namespace Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Utility
 {
 	public class GraphicsUtility
 	{

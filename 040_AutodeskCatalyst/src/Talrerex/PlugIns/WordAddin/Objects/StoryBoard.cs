@@ -26,7 +26,7 @@ namespace Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Objects
         {
             // The COM type is resolved from the fixed CLSID so InvokeMember can be called on the
             // raw object passed in.
-            mPubStoryboardType = Type.GetTypeFromCLSID(mPubStoryboardCLSID);
+            mPubStoryboardType = ComActivation.ClassRegistry.GetTypeFromCLSID(mPubStoryboardCLSID);
             mDocument = document;
             mPubStoryboardObj = pubStoryboardObj;
         }
