@@ -474,7 +474,8 @@ namespace Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects
 	public enum VaultFileAssociationType
 	{
 		Dependency = 0,
-		Attachment = 1
+		Attachment = 1,
+		None = 2
 	}
 
 	/// <summary>
