@@ -45,11 +45,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.PlugIn
         #region Identifiers
 
         /// <summary>
-        /// GetCallingAssembly is evaluated once, when this static field is first initialized, so
-        /// the name is that of whichever assembly triggered the initialization, not necessarily
-        /// this plug-in's.
+        /// The plug-in's name: that of this assembly.
         /// </summary>
-        internal static readonly string UniqueIdentifier = System.Reflection.Assembly.GetCallingAssembly().GetName().Name;
+        internal static readonly string UniqueIdentifier = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
 
         #endregion
     }
