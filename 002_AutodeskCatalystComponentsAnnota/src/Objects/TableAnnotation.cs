@@ -226,14 +226,16 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             UpdatePageRows();
         }
 
-        public IEnumerable<CanvasColumn> SortedVisibleCanvasColumns()
+        public List<CanvasColumn> SortedVisibleCanvasColumns()
         {
+            List<CanvasColumn> columns = new List<CanvasColumn>();
             foreach (var pair in ColumnsVisibilityIndex.OrderBy(p => p.Value))
             {
                 CanvasColumn column = mCanvasColumns[pair.Key];
                 if (column != null)
-                    yield return column;
+                    columns.Add(column);
             }
+            return columns;
         }
 
         /// <summary>

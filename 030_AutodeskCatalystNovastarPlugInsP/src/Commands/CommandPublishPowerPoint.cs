@@ -9,10 +9,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Commands
     using Autodesk.Catalyst.Components.Core.Localization;
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Interfaces.Objects;
     using Autodesk.Catalyst.Components.Interfaces.Outcomes;
     using Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Objects;
     using Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.PlugIn;
+    using PlugIn = Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.PlugIn;
     using Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Properties;
     using Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.UI;
     using Autodesk.Catalyst.Novastar.UI.Publish.Commands;

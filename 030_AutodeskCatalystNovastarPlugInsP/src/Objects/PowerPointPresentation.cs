@@ -1,5 +1,4 @@
 using Autodesk.Catalyst.Components.Annotations.Objects;
-using Autodesk.Catalyst.Components.Core.Errors;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
@@ -249,7 +248,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Objects
         {
             // Saving is separate; Close without Save discards the new slides' list entries and
             // leaves the templates in place.
-            mPresentationDocument.Close();
+            mPresentationDocument.Dispose();
         } // End of Function Close
 
         //>_______________________________________________________________________

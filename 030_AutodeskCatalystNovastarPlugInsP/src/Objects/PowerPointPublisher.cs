@@ -14,6 +14,7 @@ using Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.PlugIn;
 using Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Utility;
 using Autodesk.Catalyst.Novastar.UI.Publish.Objects;
 using DocumentFormat.OpenXml.Packaging;
+using Image = System.Drawing.Image;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Objects
 {

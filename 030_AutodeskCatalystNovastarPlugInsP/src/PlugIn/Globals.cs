@@ -1,5 +1,3 @@
-using Autodesk.Catalyst.Components.Framework.PlugIns;
-using Autodesk.Catalyst.Components.Interfaces.Commands;
 using Autodesk.Catalyst.Novastar.UI.Commands;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.PlugIn

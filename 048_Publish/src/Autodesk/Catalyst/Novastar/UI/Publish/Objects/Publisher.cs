@@ -22,9 +22,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Publish.Objects
             get { return mApplication; }
         }
 
-        public Document ActiveDocument
+        public IllustrationDocument ActiveDocument
         {
-            get { return mApplication.ActiveDocument; }
+            get { return mApplication.ActiveDocument as IllustrationDocument; }
         }
 
         /// <summary>
@@ -64,10 +64,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Publish.Objects
         /// Draws the active document's window; with usePublishArea, only what its publish area frames,
         /// at width by height.
         /// </summary>
-        protected Bitmap DrawImage(int width, int height, int dpi, DrawImageFlags flags, bool usePublishArea)
+        protected static Bitmap DrawImage(int width, int height, int dpi, DrawImageFlags flags, bool usePublishArea)
         {
-            Window window = ActiveDocument.DefaultWindow;
-            IllustrationSheet sheet = ActiveDocument.ActiveSheet as IllustrationSheet;
+            Document document = Application.ApplicationInstance.ActiveDocument;
+            Window window = document.DefaultWindow;
+            IllustrationSheet sheet = document.ActiveSheet as IllustrationSheet;
             if (!usePublishArea || sheet == null || sheet.PublishArea == null)
             {
                 return window.DrawImage(width, height, dpi, flags);

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Events;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
+using Autodesk.Catalyst.Components.Model.Events;
+using Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Objects;
+using Autodesk.Catalyst.Novastar.UI.Publish.Commands;
+using DocumentFormat.OpenXml.Packaging;
+using Tests.Publish;
+using Xunit;
+using A = DocumentFormat.OpenXml.Drawing;
+using PowerPointGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.PlugIn.Globals;
+
+namespace Tests.PublishOffice
+{
+    /// <summary>
+    /// The PowerPoint publisher (030) as the program runs it, on an illustration with a storyboard of
+    /// two snapshots, from the template installed in the global settings folder: the presentation
+    /// read back.
+    /// </summary>
+    [Collection("Framework")]
+    public class PublishPowerPointTests : IClassFixture<PublishProgram>
+    {
+        readonly PublishProgram mProgram;
+        readonly StoryboardSequenceEntry mStoryboard;
+
+        public PublishPowerPointTests(PublishProgram program)
+        {
+            mProgram = program;
+            mProgram.NewIllustration();
+            mStoryboard = mProgram.Storyboard(0, 5);
+        }
+
+        [Fact]
+        public void TheTemplateSlidesAreClonedFilledWithImagesByTheZoomAndEasingRulesAndRemoved()
+        {
+            PublishProgram.InstallTemplates();
+            string filename = TemporaryFile.Acquire() + ".pptx";
+            Transition transition = mStoryboard.Storyboard.Sequence.OfType<TransitionSequenceEntry>().First().Transition;
+            transition.Acceleration = TransitionAcceleration.ExpoToOne;
+            transition.Description = "Turn to the side";
+            List<Tuple<int, int>> draws = new List<Tuple<int, int>>();
+            DrawImageEventContextHandler drawn = context =>
+            {
+                if (context.Timing == EventContextTiming.Before)
+                {
+                    draws.Add(Tuple.Create(context.DrawSize.Width, context.DPI));
+                }
+            };
+            List<double> parameters = new List<double>();
+            TraitSystemInterpolatedEventHandler interpolated = context =>
+            {
+                if (context.Timing == EventContextTiming.Before)
+                {
+                    parameters.Add(context.InterpolationContext.Parameter);
+                }
+            };
+            ModelWindowEvents events = (ModelWindowEvents)mProgram.Application.EventManager["Catalyst-Events-ModelWindow"];
+            TraitSystemEvents traitEvents = (TraitSystemEvents)mProgram.Application.EventManager["Catalyst-Events-TraitSystem"];
+            events.OnDrawImage += drawn;
+            traitEvents.OnTraitLayerInterpolated += interpolated;
+            CommandPublish command = (CommandPublish)mProgram.Application.CommandManager.Commands[PowerPointGlobals.CommandPublishPowerPoint];
+            try
+            {
+                command.Publisher.DoPublish(new PowerPointPublishOptions
+                {
+                    Filename = filename,
+                    TemplateFilename = Path.Combine(Configuration.GlobalSettingsLocation.FullName, "Templates", "PowerPoint", "en-US", "Storyboards.pptx"),
+                    CurrentLanguage = "en-US",
+                });
+            }
+            finally
+            {
+                events.OnDrawImage -= drawn;
+                traitEvents.OnTraitLayerInterpolated -= interpolated;
+            }
+
+            // The zoom rule: the window's width over the image's gives the dpi, 72 at zoom 1.
+            int windowWidth = mProgram.Application.ActiveDocument.DefaultWindow.Size.Width;
+            Assert.Equal(new[] { 640, 320, 640 }, draws.Select(draw => draw.Item1));
+            Assert.Equal((int)Math.Round(72d / (windowWidth / 640d)), draws[0].Item2);
+            Assert.Equal((int)Math.Round(72d / (windowWidth / 320d)), draws[1].Item2);
+            // The easing rule: the transition image at t = 0.5 of an accelerating transition is
+            // drawn a quarter of the way from the first snapshot to the second.
+            Assert.Equal(new[] { 0.25 }, parameters);
+
+            using (PresentationDocument presentation = PresentationDocument.Open(filename, false))
+            {
+                List<SlidePart> slides = presentation.PresentationPart.Presentation.SlideIdList.Elements<DocumentFormat.OpenXml.Presentation.SlideId>()
+                    .Select(id => (SlidePart)presentation.PresentationPart.GetPartById(id.RelationshipId)).ToList();
+                Assert.Equal(3, slides.Count);
+                Assert.Equal(3, presentation.PresentationPart.SlideParts.Count());
+                Func<SlidePart, string[]> texts = slide => slide.Slide.Descendants<A.Text>().Select(text => text.Text).ToArray();
+                Snapshot[] snapshots = mStoryboard.Storyboard.Sequence.OfType<SnapshotSequenceEntry>().Select(entry => entry.Snapshot).ToArray();
+                Assert.Contains(mStoryboard.Storyboard.Name, texts(slides[0]));
+                Assert.Contains(snapshots[0].DisplayName, texts(slides[0]));
+                Assert.Contains(snapshots[1].DisplayName, texts(slides[2]));
+                Assert.Contains(transition.Description, texts(slides[1]));
+                Assert.DoesNotContain(slides.SelectMany(texts), text => text.Contains("\\"));
+                int[] widths = { 640, 320, 640 };
+                for (int i = 0; i < 3; i++)
+                {
+                    ImagePart image = slides[i].ImageParts.Single();
+                    string id = slides[i].GetIdOfPart(image);
+                    Assert.Equal(id, slides[i].Slide.Descendants<A.Blip>().Single().Embed.Value);
+                    using (System.Drawing.Image bitmap = System.Drawing.Image.FromStream(image.GetStream()))
+                    {
+                        Assert.Equal(widths[i], bitmap.Width);
+                    }
+                }
+            }
+        }
+    }
+}
