@@ -1,0 +1,130 @@
+using System.Linq;
+using Autodesk.Catalyst.Components.Annotations.Objects;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Components.OverlayControls.Controls;
+using Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects;
+using Xunit;
+using Names = Autodesk.Catalyst.Components.Interfaces.Names;
+using BrowserGlobals = Autodesk.Catalyst.Novastar.PlugIns.Browser.PlugIn.Globals;
+using NovastarGlobals = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals;
+
+namespace Tests.Browser
+{
+    /// <summary>
+    /// The model tree as the started program shows it beside each document, and the commands run
+    /// through it.
+    /// </summary>
+    [Collection("Framework")]
+    public class BrowserTests : Tests.CommonCommands.RunningProgram
+    {
+        BrowserHUD Browser
+        {
+            get { return Document.DefaultWindow.HeadsUpDisplays.OfType<BrowserHUD>().Single(); }
+        }
+
+        BrowserTree Tree
+        {
+            get { return Browser.BrowserTree; }
+        }
+
+        ComponentDefinition Model
+        {
+            get { return ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition; }
+        }
+
+        /// <summary>
+        /// Draws the browser as the document's window does (the tree follows the model then).
+        /// </summary>
+        void Draw()
+        {
+            Browser.Draw(new ModelHeadsUpDisplayDrawContext((ModelWindow)Document.DefaultWindow));
+        }
+
+        ComponentNode NodeOf(PathedObject path)
+        {
+            return (ComponentNode)Tree.FindNodeByGivenPath(path);
+        }
+
+        Label AddLabel()
+        {
+            Label label = new Label(Model, new Point3d(1, 2, 0));
+            Model.Annotations.Add(label);
+            return label;
+        }
+
+        /// <summary>
+        /// The mouse over the browser makes it the window's active display (it then owns the
+        /// clipboard and delete keys).
+        /// </summary>
+        void Activate()
+        {
+            Document.DefaultWindow.HeadsUpDisplays.ActiveHeadsUpDisplay = Browser;
+        }
+
+        [Fact]
+        public void UncheckingANodeHidesWhatItStandsForAndUndoShowsItAgain()
+        {
+            PathedObject part = PlacePart();
+            Label label = AddLabel();
+            Draw();
+            ComponentNode partNode = NodeOf(part);
+            Tree.SelectNode(partNode);
+            PathedObject occurrence = Document.SelectionSet.Cast<PathedObject>().Single();
+
+            // A click on a node's check box changes it through the browser's command; the
+            // assembly of a part hidden alone shows none.
+            Assert.Equal(CheckBox.CheckState.Checked, partNode.CheckState);
+            Tree.ChangeNodesCheckState(partNode, CheckBox.CheckState.Unchecked);
+            Assert.False((bool)partNode.ComponentInstance.GetTraitValue(ComponentInstanceTraitName.Visibility, occurrence));
+            Assert.Equal(CheckBox.CheckState.Unchecked, partNode.Parent.CheckState);
+
+            // Unchecking a group hides all it holds.
+            Tree.ChangeNodesCheckState(Tree.AnnotationRootNode.FindAnnotationGroup(typeof(Label)), CheckBox.CheckState.Unchecked);
+            Assert.False(label.Visibility);
+
+            Run(Names.Commands.CommandUndo);
+            Assert.True(label.Visibility);
+        }
+
+        [Fact]
+        public void FindInBrowserOpensTheParentsOfTheSelectedNode()
+        {
+            PathedObject part = PlacePart();
+            Draw();
+            ComponentNode partNode = NodeOf(part);
+            Tree.SelectNode(partNode);
+            Tree.ModelRootNode.Expanded = false;
+            partNode.Parent.Expanded = false;
+
+            Run(BrowserGlobals.CommandFindInBrowser);
+            Assert.True(partNode.Parent.Expanded);
+            Assert.True(Tree.ModelRootNode.Expanded);
+        }
+
+        [Fact]
+        public void AnnotationsAreCopiedAndCutFromTheBrowser()
+        {
+            PlacePart();
+            Label label = AddLabel();
+            Draw();
+            Tree.SelectNode(Tree.AnnotationRootNode.FindAnnotationGroup(typeof(Label)).Children.Single());
+            Activate();
+
+            // A copy is a new annotation of the same name; the original stays.
+            Run(Names.Commands.CommandCopy);
+            Label copy = (Label)mApplication.Clipboard.Contents.Single();
+            Assert.NotSame(label, copy);
+            Assert.Equal(label.DisplayName, copy.DisplayName);
+            Assert.False(mApplication.Clipboard.IsCut);
+
+            // A cut holds the annotation itself, hidden until it is pasted.
+            Run(Names.Commands.CommandCut);
+            Assert.Same(label, mApplication.Clipboard.Contents.Single());
+            Assert.True(mApplication.Clipboard.IsCut);
+            Assert.False(label.Visibility);
+        }
+    }
+}
