@@ -65,6 +65,30 @@ namespace Tests.Browser
         }
 
         [Fact]
+        public void TheTreeShowsTheComponentsAnnotationsSavedSelectionsAndSectionGroups()
+        {
+            PathedObject part = PlacePart();
+            Label label = AddLabel();
+            SectionGroup group = new SectionGroup(Model);
+            Model.SectionPlanes.Add(group);
+            Document.SelectionSet.Add(part);
+            Run(NovastarGlobals.CommandAddSavedSelection);
+            Draw();
+
+            ComponentNode top = (ComponentNode)Tree.ModelRootNode.Children.Single();
+            ComponentNode partNode = (ComponentNode)top.Children.Single();
+            Assert.Same(part.Object, partNode.ComponentInstance);
+            Assert.Same(partNode, NodeOf(part));
+
+            AnnotationNode labelNode = (AnnotationNode)Tree.AnnotationRootNode.FindAnnotationGroup(typeof(Label)).Children.Single();
+            Assert.Same(label, labelNode.Annotation);
+            Assert.NotNull(Tree.SectionPlaneRootNode.GetSectionGroupNode(group, false));
+
+            SavedSelectionNode saved = (SavedSelectionNode)Tree.SavedSelectionGroupNode.Children.Single();
+            Assert.Same(partNode, ((SavedSelectionItemNode)saved.Children.Single()).RealNode);
+        }
+
+        [Fact]
         public void UncheckingANodeHidesWhatItStandsForAndUndoShowsItAgain()
         {
             PathedObject part = PlacePart();
@@ -102,6 +126,38 @@ namespace Tests.Browser
             Run(BrowserGlobals.CommandFindInBrowser);
             Assert.True(partNode.Parent.Expanded);
             Assert.True(Tree.ModelRootNode.Expanded);
+        }
+
+        [Fact]
+        public void DeleteTakesTheSelectedNodesOutWithTheirSavedSelectionItemsAsOneStep()
+        {
+            PathedObject part = PlacePart();
+            PathedObject model = new PathedObject();
+            for (int i = 0; i < part.Length - 1; i++)
+                model.Push(part[i]);
+            Label label = AddLabel();
+            Document.SelectionSet.Add(model);
+            Run(NovastarGlobals.CommandAddSavedSelection);
+            SavedSelection saved = Document.SavedSelectionSet.Single();
+            Document.SelectionSet.Clear();
+            Draw();
+
+            // The label and the inserted model are selected; the saved selection's item of the
+            // model goes first, then the label, then the model.
+            Tree.SelectController.SelectNode(Tree.AnnotationRootNode.FindAnnotationGroup(typeof(Label)).Children.Single());
+            Tree.SelectController.SelectNode(NodeOf(model));
+            Activate();
+            Run(Names.Commands.CommandDelete);
+
+            Assert.Empty(Model.Annotations);
+            Assert.Empty(Model.ReferencedComponentInstances);
+            Assert.Equal(0, saved.Count);
+            Assert.Empty(Tree.AnnotationRootNode.FindAnnotationGroup(typeof(Label)).Children);
+
+            Run(Names.Commands.CommandUndo);
+            Assert.Same(label, Model.Annotations.Single());
+            Assert.Same(model.Object, Model.ReferencedComponentInstances.Single());
+            Assert.Equal(1, saved.Count);
         }
 
         [Fact]

@@ -29,6 +29,29 @@ namespace Tests.PanelManager
         }
 
         [Fact]
+        public void TheBrowserAndTheStoryboardEditorAreHiddenAndShownInEveryDocument()
+        {
+            Document first = Document;
+            Assert.NotNull(Panel<BrowserHUD>());
+            Assert.NotNull(Panel<StoryboardEditor>());
+            Run(Names.Commands.CommandFileNew);
+
+            Run(ManagerGlobals.CommandBrowserVisibility);
+            Run(ManagerGlobals.CommandStoryboardEditorVisibility);
+            Assert.Null(Panel<BrowserHUD>());
+            Assert.Null(Panel<StoryboardEditor>());
+            Assert.False(mApplication.CommandManager.Commands[ManagerGlobals.CommandBrowserVisibility].Pressed);
+
+            // The other document follows when it is active again.
+            mApplication.SetActiveDocument(first);
+            Assert.Null(Panel<BrowserHUD>());
+            Assert.Null(Panel<StoryboardEditor>());
+            Run(ManagerGlobals.CommandBrowserVisibility);
+            Assert.NotNull(Panel<BrowserHUD>());
+            Assert.Null(Panel<StoryboardEditor>());
+        }
+
+        [Fact]
         public void ThePanelsAreDockedLeftAndAtTheBottomOfTheWindow()
         {
             Rectangle browser = Panel<BrowserHUD>().Bounds, editor = Panel<StoryboardEditor>().Bounds;
@@ -50,6 +73,23 @@ namespace Tests.PanelManager
 
             Run(ManagerGlobals.CommandClosePartsList);
             Assert.Null(Panel<PartsListHUD>());
+        }
+
+        [Fact]
+        public void TheMarkingMenuRepeatsTheLastCommand()
+        {
+            CircularMarkingMenu shown = null;
+            ((AirMenuEvents)mApplication.EventManager["Catalyst-Events-AirMenu"]).OnShowMarkingMenu += sender => shown = (CircularMarkingMenu)sender;
+            Run(ManagerGlobals.CommandBrowserVisibility);
+            Assert.Null(Panel<BrowserHUD>());
+
+            // A right click on the document's window shows the menu; the stroke to its repeat
+            // item runs the browser's command again.
+            mApplication.EventManager.MouseEvents.FireMouseDown(new MouseEventContext(mApplication, Document.DefaultWindow, new MouseEventArgs(MouseButtons.Right, 1, 50, 50, 0)));
+            MarkingMenuItemMgd repeat = shown.GetItem("Autodesk.Catalyst.Novastar.RepeatLast");
+            Assert.True(repeat.IsEnabled());
+            shown.itemChosen(repeat);
+            Assert.NotNull(Panel<BrowserHUD>());
         }
     }
 }

@@ -59,7 +59,7 @@ namespace Tests.Storyboards
     /// its identifier on a new document, and the document read back.
     /// </summary>
     [Collection("Framework")]
-    public class StoryboardTests : IClassFixture<StoryboardProgram>, IDisposable
+    public class StoryboardTests : IClassFixture<StoryboardProgram>
     {
         readonly NovastarApplication mApplication;
         readonly StoryboardEditorHUD mEditor;
@@ -68,16 +68,8 @@ namespace Tests.Storyboards
         {
             mApplication = program.Application;
             mApplication.CommandManager.Commands[Names.Commands.CommandFileNew].Execute();
-            mEditor = new StoryboardEditorHUD(mApplication, Document);
-            mEditor.Show();
-        }
-
-        /// <summary>
-        /// The panel is hidden when its document is left, as the panel manager hides it.
-        /// </summary>
-        public void Dispose()
-        {
-            mEditor.Hide();
+            // The panel manager shows the editor in the new document's window.
+            mEditor = Document.DefaultWindow.HeadsUpDisplays.OfType<StoryboardEditorHUD>().Single();
         }
 
         IllustrationDocument Document

@@ -81,7 +81,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Manager.PlugIn
                 // if it is absent, no marking menu is set up.
                 var configurationPath = Autodesk.Catalyst.Components.Core.Utility.Configuration.ApplicationLocation.FullName;
                 var lang = Autodesk.Catalyst.Components.Core.Localization.LocalizationUtils.CurrentUICulture.Name;
-                configurationPath = configurationPath + @"\" + lang + @"\Configuration\MarkingMenu\MarkingMenuStructConfig.xml";
+                configurationPath = Path.Combine(configurationPath, lang, "Configuration", "MarkingMenu", "MarkingMenuStructConfig.xml");
                 var file = new FileInfo(configurationPath);
                 if (file.Exists)
                 {
