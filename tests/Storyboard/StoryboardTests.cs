@@ -412,6 +412,8 @@ namespace Tests.Storyboards
             Assert.True(presenter.PresenterPlayManager.IsPaused);
             presenter.PresenterPlayManager.JumpTo(2);
             Assert.Same(snapshots[2].Snapshot, Sheet.TraitSystem.ActiveTraitLayer);
+            Run(PresenterGlobals.ResumeCommand);
+            Assert.False(presenter.PresenterPlayManager.IsPaused);
             Run(PresenterGlobals.PlayFromBeginingCommand);
             Assert.False(presenter.PresenterPlayManager.IsPaused);
             Assert.Equal(0, presenter.PresenterPlayManager.ActivePresenterSnapshot.Index);
