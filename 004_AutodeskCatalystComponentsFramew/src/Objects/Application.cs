@@ -433,8 +433,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
-        /// Makes the document the active one: the old one is told it is deactivated, the new one
-        /// that it is activated.
+        /// Makes the document the active one: the old one is told it is being deactivated and that
+        /// it is, the new one that it is activated.
         /// </summary>
         public void SetActiveDocument(Document document)
         {
@@ -445,6 +445,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             Document oldDocument = mActiveDocument;
             if (oldDocument != null)
             {
+                mEventManager.DocumentEvents.FireDocumentDeactivated(new DocumentEventContext(this, this, oldDocument, EventContextTiming.Before));
                 mEventManager.DocumentEvents.FireDocumentDeactivated(new DocumentEventContext(this, this, oldDocument, EventContextTiming.After));
             }
             mActiveDocument = document;

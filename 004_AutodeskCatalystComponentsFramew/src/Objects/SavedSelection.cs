@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 
@@ -177,14 +179,20 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             get { return mSavedSelections.Count; }
         }
 
+        /// <summary>
+        /// Adds the saved selection; what shows the document's saved selections (the browser) is
+        /// told by the saved selection events, as by Remove.
+        /// </summary>
         public void Add(SavedSelection savedSelection)
         {
             mSavedSelections.Add((StorageObjectHandle<SavedSelection>)savedSelection);
+            Document.Application.EventManager.SavedSelectionEvents.FireSavedSelectionAdded(new SavedSelectionSetEventContext(Document, this, savedSelection, EventContextTiming.After));
         }
 
         public void Remove(SavedSelection savedSelection)
         {
             mSavedSelections.RemoveAll(handle => handle.Target == savedSelection);
+            Document.Application.EventManager.SavedSelectionEvents.FireSavedSelectionRemoved(new SavedSelectionSetEventContext(Document, this, savedSelection, EventContextTiming.After));
         }
 
         /// <summary>

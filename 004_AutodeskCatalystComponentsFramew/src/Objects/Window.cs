@@ -359,8 +359,15 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <summary>
         /// Draw method
         /// </summary>
+        /// <summary>
+        /// Draws the window; a window being closed (its renderer let go) draws no more.
+        /// </summary>
         public void Draw()
         {
+            if (IsClosing)
+            {
+                return;
+            }
             this.OnDraw(EventTiming.During);
         }
 
