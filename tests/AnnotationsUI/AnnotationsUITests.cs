@@ -30,6 +30,15 @@ namespace Tests.AnnotationsUI
     [Collection("Framework")]
     public class AnnotationsUITests : Tests.CommonCommands.RunningProgram
     {
+        /// <summary>
+        /// The browser docked at the window's left is hidden, as the user hides it, so that the
+        /// clicks below reach the model.
+        /// </summary>
+        public AnnotationsUITests()
+        {
+            Run(Autodesk.Catalyst.Novastar.PlugIns.Manager.PlugIn.Globals.CommandBrowserVisibility);
+        }
+
         IllustrationDocument Illustration
         {
             get { return (IllustrationDocument)mApplication.ActiveDocument; }

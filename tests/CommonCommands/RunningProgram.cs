@@ -49,12 +49,18 @@ namespace Tests.CommonCommands
             Assert.True(mHost.Run(mApplication));
         }
 
+        /// <summary>
+        /// Ends the program; the storyboard editor's scope manager, one a process, goes with it so
+        /// that the next program (or an earlier one's editor) makes its own.
+        /// </summary>
         void End()
         {
             if (mMainWindow != null)
                 mMainWindow.Exit();
             else if (mHost != null)
                 mHost.OnExit();
+            typeof(Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager.ScopeEditManager)
+                .GetField("mSingletonInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
 
         public void Dispose()

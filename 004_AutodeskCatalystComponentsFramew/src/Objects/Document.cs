@@ -411,11 +411,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 return;
             }
             mDrawPending = false;
-            // A window being closed is not drawn: its client and renderer are going away.
             foreach (Window window in Windows)
             {
-                if (!window.IsClosing)
-                    window.Draw();
+                window.Draw();
             }
         }
 

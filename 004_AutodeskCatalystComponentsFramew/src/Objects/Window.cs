@@ -359,11 +359,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <summary>
         /// Draw method
         /// </summary>
-        /// <summary>
-        /// Draws the window; a window being closed (its renderer let go) draws no more.
-        /// </summary>
         public void Draw()
         {
+            // A window being closed (its renderer let go) draws no more.
             if (IsClosing)
             {
                 return;

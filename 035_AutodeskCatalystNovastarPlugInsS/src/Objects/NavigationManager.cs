@@ -301,15 +301,15 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
         }
 
         /// <summary>
-        /// Walks Parent links from the given entry up to, but excluding, the sheet's root entry,
-        /// then reverses so the outermost comes first. Returns an empty list when the given entry
+        /// Walks Parent links from the given entry up to, but excluding, the sheet's root entry
+        /// (or the top of a tree outside it, a detail view's), then reverses so the outermost comes first. Returns an empty list when the given entry
         /// is the root.
         /// </summary>
         private List<StoryboardSequenceEntry> GetStoryboardEntryPath(StoryboardSequenceEntry storyboardEntry)
         {
             List<StoryboardSequenceEntry> breadScrumbStoryboardEntries = new List<StoryboardSequenceEntry>();
             for (StoryboardSequenceEntry sbse = storyboardEntry;
-                 sbse != mStoryboardEditor.Document.ActiveSheet.StoryboardSequenceEntry;
+                 sbse != null && sbse != mStoryboardEditor.Document.ActiveSheet.StoryboardSequenceEntry;
                  sbse = sbse.Parent)
             {
                 breadScrumbStoryboardEntries.Add(sbse);
