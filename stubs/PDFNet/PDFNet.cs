@@ -1,7 +1,8 @@
 // Stand-in for the PDFNet library (pdftron), which the PDF translator (024) holds through native
 // pointers. It reads and writes PDFs of a plain subset: uncompressed objects, pages with a media box,
 // one content stream and annotations with a rectangle and contents (the tags of a template).
-// Written pages keep their template's content, and add text in Helvetica and RGB images (Flate).
+// Written pages keep their template's content, and add text in Helvetica, RGB images (Flate) and
+// 3D annotations of a U3D stream with its script; documents add scripts and bookmarks that run one.
 // Encryption, fonts other than Helvetica, object streams and incremental updates are not read.
 using System;
 using System.Collections.Generic;
@@ -79,6 +80,11 @@ namespace pdftron.PDF
         public Rect Rect;
         public string Contents;
         public IntPtr Block;
+        /// <summary>
+        /// A 3D annotation's U3D data and the script run when it is activated; null for a text one.
+        /// </summary>
+        public byte[] U3D;
+        public string JavaScript;
     }
 
     internal class PageData
@@ -93,6 +99,8 @@ namespace pdftron.PDF
     internal class DocData
     {
         public List<PageData> Pages = new List<PageData>();
+        public List<KeyValuePair<string, string>> JavaScripts = new List<KeyValuePair<string, string>>();
+        public List<KeyValuePair<string, string>> Bookmarks = new List<KeyValuePair<string, string>>();
     }
 
     [StructLayout(LayoutKind.Sequential)]
@@ -166,7 +174,15 @@ namespace pdftron.PDF
             data.Content.AppendFormat(CultureInfo.InvariantCulture, "q {0} 0 0 {1} {2} {3} cm /Im{4} Do Q\n", rect.Width, rect.Height, rect.x1, rect.y1, data.Images.Count);
         }
 
-        private static string Escape(string text)
+        /// <summary>
+        /// Adds a 3D annotation in the rectangle that shows the U3D data and runs the script.
+        /// </summary>
+        public static void Add3DAnnot(Page* page, Rect rect, byte[] u3d, string javaScript)
+        {
+            Handles.Get<PageData>(page).Annots.Add(new AnnotData { Rect = rect, Contents = string.Empty, U3D = u3d, JavaScript = javaScript });
+        }
+
+        internal static string Escape(string text)
         {
             return text.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)");
         }
@@ -221,12 +237,28 @@ namespace pdftron.PDF
             PageData copy = new PageData { MediaBox = source.MediaBox };
             copy.Content.Append(source.Content.ToString());
             foreach (AnnotData annot in source.Annots)
-                copy.Annots.Add(new AnnotData { Rect = annot.Rect, Contents = annot.Contents });
+                copy.Annots.Add(new AnnotData { Rect = annot.Rect, Contents = annot.Contents, U3D = annot.U3D, JavaScript = annot.JavaScript });
             foreach (Bitmap image in source.Images)
                 copy.Images.Add(new Bitmap(image));
             DocData data = Handles.Get<DocData>(doc);
             data.Pages.Add(copy);
             return GetPage(doc, data.Pages.Count - 1);
+        }
+
+        /// <summary>
+        /// A document script of the name, run when the document opens.
+        /// </summary>
+        public static void AddJavaScript(PDFDoc* doc, string name, string javaScript)
+        {
+            Handles.Get<DocData>(doc).JavaScripts.Add(new KeyValuePair<string, string>(name, javaScript));
+        }
+
+        /// <summary>
+        /// A bookmark of the title at the end of the outline that runs the script.
+        /// </summary>
+        public static void AddBookmark(PDFDoc* doc, string title, string javaScript)
+        {
+            Handles.Get<DocData>(doc).Bookmarks.Add(new KeyValuePair<string, string>(title, javaScript));
         }
 
         public static void Save(PDFDoc* doc, string fileName)
@@ -325,6 +357,12 @@ namespace pdftron.PDF
                 List<long> offsets = new List<long>();
                 Action<string> write = s => { byte[] bytes = Encoding.GetEncoding(28591).GetBytes(s); file.Write(bytes, 0, bytes.Length); };
                 Action<int, string> begin = (number, body) => { while (offsets.Count < number) offsets.Add(0); offsets[number - 1] = file.Position; write(number + " 0 obj\n" + body); };
+                Action<int, string, byte[]> stream = (number, keys, data) =>
+                {
+                    begin(number, "<< " + keys + "/Length " + data.Length + " >>\nstream\n");
+                    file.Write(data, 0, data.Length);
+                    write("\nendstream\nendobj\n");
+                };
 
                 write("%PDF-1.4\n");
                 // 1: catalog, 2: page tree, 3: font; then each page, its content and its images.
@@ -339,6 +377,9 @@ namespace pdftron.PDF
                     next += page.Images.Count;
                     int firstAnnot = next;
                     next += page.Annots.Count;
+                    // A 3D annotation's U3D stream and script follow the page's annotations.
+                    int first3D = next;
+                    next += 2 * page.Annots.FindAll(annot => annot.U3D != null).Count;
                     pageNumbers.Add(pageNumber);
                     PageData current = page;
                     pageWriters.Add(() =>
@@ -363,16 +404,58 @@ namespace pdftron.PDF
                             file.Write(data, 0, data.Length);
                             write("\nendstream\nendobj\n");
                         }
+                        int number3D = first3D;
                         for (int i = 0; i < current.Annots.Count; i++)
                         {
                             AnnotData annot = current.Annots[i];
+                            if (annot.U3D != null)
+                            {
+                                begin(firstAnnot + i, string.Format(CultureInfo.InvariantCulture, "<< /Type /Annot /Subtype /3D /Rect [{0} {1} {2} {3}] /3DD {4} 0 R /3DA << /A /PO /DIS /I >> >>\nendobj\n",
+                                    annot.Rect.x1, annot.Rect.y1, annot.Rect.x2, annot.Rect.y2, number3D));
+                                stream(number3D, "/Type /3D /Subtype /U3D /OnInstantiate " + (number3D + 1) + " 0 R ", annot.U3D);
+                                stream(number3D + 1, string.Empty, Encoding.GetEncoding(28591).GetBytes(annot.JavaScript ?? string.Empty));
+                                number3D += 2;
+                                continue;
+                            }
                             begin(firstAnnot + i, string.Format(CultureInfo.InvariantCulture, "<< /Type /Annot /Subtype /FreeText /Rect [{0} {1} {2} {3}] /Contents ({4}) /DA (/Helv 10 Tf 0 g) >>\nendobj\n",
-                                annot.Rect.x1, annot.Rect.y1, annot.Rect.x2, annot.Rect.y2, annot.Contents.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)")));
+                                annot.Rect.x1, annot.Rect.y1, annot.Rect.x2, annot.Rect.y2, Page.Escape(annot.Contents)));
                         }
                     });
                 }
 
-                begin(1, "<< /Type /Catalog /Pages 2 0 R >>\nendobj\n");
+                // The document's scripts in its name tree, its bookmarks in its outline: each with
+                // its action and the action's script.
+                int names = next;
+                next += doc.JavaScripts.Count == 0 ? 0 : 1 + 2 * doc.JavaScripts.Count;
+                int outlines = next;
+                next += doc.Bookmarks.Count == 0 ? 0 : 1 + 2 * doc.Bookmarks.Count;
+                begin(1, "<< /Type /Catalog /Pages 2 0 R " + (doc.JavaScripts.Count == 0 ? "" : "/Names << /JavaScript " + names + " 0 R >> ")
+                    + (doc.Bookmarks.Count == 0 ? "" : "/Outlines " + outlines + " 0 R ") + ">>\nendobj\n");
+                if (doc.JavaScripts.Count > 0)
+                {
+                    StringBuilder tree = new StringBuilder();
+                    for (int i = 0; i < doc.JavaScripts.Count; i++)
+                    {
+                        int action = names + 1 + 2 * i;
+                        tree.AppendFormat("({0}) {1} 0 R ", Page.Escape(doc.JavaScripts[i].Key), action);
+                        begin(action, "<< /S /JavaScript /JS " + (action + 1) + " 0 R >>\nendobj\n");
+                        stream(action + 1, string.Empty, Encoding.GetEncoding(28591).GetBytes(doc.JavaScripts[i].Value));
+                    }
+                    begin(names, "<< /Names [" + tree + "] >>\nendobj\n");
+                }
+                if (doc.Bookmarks.Count > 0)
+                {
+                    int count = doc.Bookmarks.Count;
+                    begin(outlines, "<< /Type /Outlines /First " + (outlines + 1) + " 0 R /Last " + (outlines + 2 * count - 1) + " 0 R /Count " + count + " >>\nendobj\n");
+                    for (int i = 0; i < count; i++)
+                    {
+                        int item = outlines + 1 + 2 * i;
+                        begin(item, "<< /Title (" + Page.Escape(doc.Bookmarks[i].Key) + ") /Parent " + outlines + " 0 R "
+                            + (i > 0 ? "/Prev " + (item - 2) + " 0 R " : "") + (i + 1 < count ? "/Next " + (item + 2) + " 0 R " : "")
+                            + "/A << /S /JavaScript /JS " + (item + 1) + " 0 R >> >>\nendobj\n");
+                        stream(item + 1, string.Empty, Encoding.GetEncoding(28591).GetBytes(doc.Bookmarks[i].Value));
+                    }
+                }
                 StringBuilder kids = new StringBuilder();
                 foreach (int number in pageNumbers)
                     kids.Append(number).Append(" 0 R ");

@@ -61,12 +61,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PDF.Common
                 ReadTemplate(template);
                 foreach (TemplatePage page in m_templatePages.Where(p => p.Kind == TemplatePage.PageKind.Document))
                 {
-                    PDFDoc.PagePushBack(output, page.PDFPage);
+                    AddDocumentPage(output, page);
                 }
                 foreach (StoryboardSequenceEntry storyboard in Storyboards())
                 {
                     AddStoryboard(output, storyboard);
                 }
+                AddDocumentContent(output);
                 PDFDoc.Save(output, m_options.FileName);
                 return true;
             }
@@ -116,9 +117,24 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PDF.Common
         }
 
         /// <summary>
+        /// Adds a copy of a page that is not repeated; the copy is returned.
+        /// </summary>
+        protected virtual Page* AddDocumentPage(PDFDoc* output, TemplatePage page)
+        {
+            return PDFDoc.PagePushBack(output, page.PDFPage);
+        }
+
+        /// <summary>
+        /// Adds what belongs to the whole document once its pages are written.
+        /// </summary>
+        protected virtual void AddDocumentContent(PDFDoc* output)
+        {
+        }
+
+        /// <summary>
         /// The storyboards of the publish: the sheet's, or the current one.
         /// </summary>
-        private IEnumerable<StoryboardSequenceEntry> Storyboards()
+        protected IEnumerable<StoryboardSequenceEntry> Storyboards()
         {
             if (m_options.PublishObject == PublishContent.Storyboard || m_options.PublishObject == PublishContent.Snapshot)
             {
@@ -204,7 +220,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PDF.Common
             }
         }
 
-        private static int IndexOfAnnot(Page* page, Annot* annot)
+        protected static int IndexOfAnnot(Page* page, Annot* annot)
         {
             for (int i = 0; i < Page.GetNumAnnots(page); i++)
             {
