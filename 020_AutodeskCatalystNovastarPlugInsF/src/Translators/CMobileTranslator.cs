@@ -1,3 +1,5 @@
+using System.IO;
+using System.IO.Compression;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
@@ -155,6 +157,25 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 			// An exception thrown by the publisher is not caught here and reaches the caller in
 			// place of a result.
 			return translatorExportResults;
+		}
+
+		/// <summary>
+		/// Packs the scene, its thumbnail and its description (meta.xml) into the .ipm, a zip; the
+		/// package's name is taken in the working folder when it is not a full path.
+		/// </summary>
+		public virtual bool CreateIPM(string dir, string ipmFileName, string fyscFileName, string thumbnailFileName, string metaXML)
+		{
+			string ipm = Path.Combine(dir, ipmFileName);
+			File.Delete(ipm);
+			using (ZipArchive archive = ZipFile.Open(ipm, ZipArchiveMode.Create))
+			{
+				foreach (string file in new[] { fyscFileName, thumbnailFileName, metaXML })
+				{
+					if (!string.IsNullOrEmpty(file) && File.Exists(file))
+						archive.CreateEntryFromFile(file, Path.GetFileName(file));
+				}
+			}
+			return true;
 		}
 	}
 }

@@ -1,0 +1,96 @@
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Xml.Linq;
+using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Framework;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
+using Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators;
+using Tests.Publish;
+using Xunit;
+using Names = Autodesk.Catalyst.Components.Interfaces.Names;
+
+namespace Tests.Firefly
+{
+    /// <summary>
+    /// The mobile and web translators (020) as the program registers them, on an illustration with a
+    /// part and a storyboard of two snapshots: the mobile scene packed
+    /// into an .ipm, and the web's O3D package, read back.
+    /// </summary>
+    [Collection("Framework")]
+    public class FireflyTranslatorTests : IClassFixture<PublishProgram>
+    {
+        readonly PublishProgram mProgram;
+
+        public FireflyTranslatorTests(PublishProgram program)
+        {
+            mProgram = program;
+            IllustrationDocument illustration = mProgram.NewIllustration();
+            ComponentDefinition plate = illustration.CreateComponentDefinition();
+            plate.Name = "Plate";
+            Body body = new Body(plate.Bodies);
+            plate.Bodies.Add(body);
+            Payload payload = new Payload(body);
+            payload.Coordinates.AddRange(new[] { new Point3f(0, 0, 0), new Point3f(1, 0, 0), new Point3f(0, 1, 0) });
+            body.Payloads.Add(payload);
+            body.Meshes.Add(new Mesh(payload, new[] { 0, 1, 2 }.ToList()));
+            ComponentInstance instance = illustration.GetTopLevelComponentDefinition().ReferencedComponentInstances.Add(plate, new Matrix3d(new Vector3d(5, 0, 0)));
+            instance.Name = "Plate:1";
+            mProgram.Storyboard(0, 5);
+        }
+
+        [Fact]
+        public void TheMobileSceneHasThePartAndAFramePerSnapshotAndIsPackedWithItsThumbnailAndDescription()
+        {
+            Translator translator = mProgram.Application.Translators[Names.Translators.Mobile.UniqueIdentifier];
+            CMobileTranslatorExportOptions options = (CMobileTranslatorExportOptions)translator.CreateExportOptions();
+            options.Document = mProgram.Application.ActiveDocument;
+            options.TemporaryFile = TemporaryFile.AcquireByExtension(".fysc");
+            options.Title = "Plate";
+            Assert.True(translator.Export(options).Succeeded);
+
+            XElement scene = XElement.Load(options.TemporaryFile);
+            Assert.Equal("Plate", (string)scene.Attribute("title"));
+            XElement node = scene.Elements("Node").Single();
+            Assert.Equal("Plate:1", (string)node.Attribute("name"));
+            Assert.Equal("0 1 2", (string)node.Element("Mesh").Element("Indices"));
+            Assert.Equal(1, options.NumberOfTriangles);
+            Assert.Equal(36, options.SizeRawVertexData);
+            // The second snapshot is reached once the first is held and the transition to it has run.
+            SnapshotSequenceEntry[] snapshots = mProgram.Sheet.ActiveStoryboardSequenceEntry.Storyboard.Sequence.OfType<SnapshotSequenceEntry>().ToArray();
+            TransitionSequenceEntry transition = (TransitionSequenceEntry)mProgram.Sheet.ActiveStoryboardSequenceEntry.Storyboard.Sequence.ElementAt(1);
+            Assert.Equal(snapshots.Select(snapshot => snapshot.Snapshot.DisplayName), scene.Elements("Frame").Select(frame => (string)frame.Attribute("name")));
+            Assert.Equal(new[] { 0.0, snapshots[0].Snapshot.Duration + transition.Transition.Duration }, scene.Elements("Frame").Select(frame => (double)frame.Attribute("time")));
+
+            // Packed by the firefly service, as the mobile publisher and the migration of online files do.
+            string thumbnail = TemporaryFile.AcquireByExtension(".png");
+            File.WriteAllBytes(thumbnail, new byte[] { 137, 80, 78, 71 });
+            string meta = TemporaryFile.AcquireByName("meta.xml");
+            File.WriteAllText(meta, "<ipm/>");
+            string ipm = TemporaryFile.AcquireByExtension(".ipm");
+            Assert.True(((IFireflyService)translator.ITranslator.TranslatorForExport).CreateIPM(Path.GetDirectoryName(meta), ipm, options.TemporaryFile, thumbnail, meta));
+            using (ZipArchive archive = ZipFile.OpenRead(ipm))
+                Assert.Equal(new[] { Path.GetFileName((string)options.TemporaryFile), Path.GetFileName(thumbnail), "meta.xml" }, archive.Entries.Select(entry => entry.FullName).ToArray());
+        }
+
+        [Fact]
+        public void TheWebPackageHoldsTheO3DSceneAndItsPage()
+        {
+            Translator translator = mProgram.Application.Translators[Names.Translators.WebO3D.UniqueIdentifier];
+            CWebO3DTranslatorExportOptions options = (CWebO3DTranslatorExportOptions)translator.CreateExportOptions();
+            options.Document = mProgram.Application.ActiveDocument;
+            options.OutputDirectory = TemporaryFile.Acquire();
+            Assert.True(translator.Export(options).Succeeded);
+
+            string scene = File.ReadAllText(Path.Combine(options.OutputDirectory, "scene.json"));
+            Assert.Contains("\"name\":\"Plate:1\",\"parent\":null,\"transform\":[1,0,0,5,", scene);
+            Assert.Contains("\"positions\":[0,0,0,1,0,0,0,1,0],\"indices\":[0,1,2]", scene);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(scene, "\"time\":").Count);
+            Assert.Contains("data-scene=\"scene.json\"", File.ReadAllText(Path.Combine(options.OutputDirectory, "index.html")));
+        }
+    }
+}
