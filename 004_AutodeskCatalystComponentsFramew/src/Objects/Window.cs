@@ -361,6 +361,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// </summary>
         public void Draw()
         {
+            // A window being closed (its renderer let go) draws no more.
+            if (IsClosing)
+            {
+                return;
+            }
             this.OnDraw(EventTiming.During);
         }
 
