@@ -12,6 +12,9 @@ using Autodesk.Catalyst.Novastar.UI.Publish.Commands;
 using DocumentFormat.OpenXml.Packaging;
 using Tests.Publish;
 using Xunit;
+using CommandsGlobals = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals;
+using PublishGlobals = Autodesk.Catalyst.Novastar.UI.Publish.PlugIn.Globals;
+using RibbonControlSplitButton = Autodesk.Catalyst.Components.Controls.Objects.RibbonControlSplitButton;
 using A = DocumentFormat.OpenXml.Drawing;
 using PowerPointGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.PlugIn.Globals;
 
@@ -38,6 +41,11 @@ namespace Tests.PublishOffice
         [Fact]
         public void TheTemplateSlidesAreClonedFilledWithImagesByTheZoomAndEasingRulesAndRemoved()
         {
+            // The command is under the application menu's Publish item and in the publish split button.
+            Assert.NotNull(mProgram.Application.ApplicationMenu.GetApplicationMenuItemById(PowerPointGlobals.AppMenuItemPublishPowerPoint));
+            RibbonControlSplitButton split = (RibbonControlSplitButton)mProgram.Application.ControlManager.ControlContexts[CommandsGlobals.UniqueIdentifier].ControlDefinitions
+                .RibbonPages["Catalyst-Page-Model-Home"].Groups["Catalyst-Group-Model-Publish"].Controls[PublishGlobals.CommandPublish];
+            Assert.NotNull(split.Items[PowerPointGlobals.PowerPointPublisher]);
             PublishProgram.InstallTemplates();
             string filename = TemporaryFile.Acquire() + ".pptx";
             Transition transition = mStoryboard.Storyboard.Sequence.OfType<TransitionSequenceEntry>().First().Transition;

@@ -226,6 +226,14 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             UpdatePageRows();
         }
 
+        /// <summary>
+        /// The table's identifier in its document's storage, by which a published file names it.
+        /// </summary>
+        public uint UniqueID
+        {
+            get { return Identification.UniqueIdentifier; }
+        }
+
         public List<CanvasColumn> SortedVisibleCanvasColumns()
         {
             List<CanvasColumn> columns = new List<CanvasColumn>();

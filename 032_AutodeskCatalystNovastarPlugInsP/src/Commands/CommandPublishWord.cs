@@ -17,6 +17,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWord.Commands
     using Autodesk.Catalyst.Novastar.UI.Publish.Objects;
     using Autodesk.Catalyst.Novastar.UI.Publish.UI;
     using Autodesk.Catalyst.UI.Controls.Dialog;
+    using PlugIn = Autodesk.Catalyst.Novastar.PlugIns.PublishWord.PlugIn;
 
     public class CommandPublishWord : CommandPublish
     {

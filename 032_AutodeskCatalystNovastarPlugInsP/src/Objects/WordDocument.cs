@@ -11,7 +11,7 @@ using CTSC = Autodesk.Catalyst.Components;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Framework;
-using Autodesk.Catalyst.Components.Framework.Objects.Application;
+using static Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Novastar.PlugIns.PublishWord.PlugIn;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWord.Objects
@@ -215,7 +215,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWord.Objects
 		//*****************************************************************************************
 		public void Close()
 		{
-			mWordProcessingDoc.Close();
+			mWordProcessingDoc.Dispose();
 		}
 
 		//*****************************************************************************************

@@ -14,6 +14,7 @@ using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.UI.Publish.Objects;
 using System.Drawing;
 using System.Threading;
+using Image = System.Drawing.Image;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWord.Objects
 {
