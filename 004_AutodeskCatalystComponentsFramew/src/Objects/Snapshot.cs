@@ -29,7 +29,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private bool mHidden;
         private bool mDirty;
         private Bitmap mThumbnail;
-        private object mTag;
+        private string mTag;
         private bool mPin;
         private bool mShowOnControl;
 
@@ -200,7 +200,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <summary>
         /// What a publisher keeps with the snapshot (its place in a published file).
         /// </summary>
-        public object Tag
+        public string Tag
         {
             get { return mTag; }
             set { mTag = value; }
