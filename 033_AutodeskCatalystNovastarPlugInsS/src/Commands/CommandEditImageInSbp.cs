@@ -4,9 +4,9 @@ using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.UI.Controls;
-using Autodesk.Catalyst.Components.Model.Interface;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.Components.Annotations.Interface;
+using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.SketchBook.UI;
 using Autodesk.Catalyst.Components.Display.Common;
@@ -17,6 +17,7 @@ using System.Diagnostics;
 using System.IO;
 using Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Properties;
 using Microsoft.Win32;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Commands
 {
@@ -216,12 +217,12 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Commands
 
                 // There is associated SB data - use that
 
-                if (imageEditData != null && imageEditData.Length > 0 && source.ImageDocument.SaveType == ImageDataType.SB)
+                if (imageEditData != null && imageEditData.Length > 0 && source.ImageDocument.SaveType == ImageDataType.SketchBookPro)
                     tempFile = CmdUtility.CreateTempDataFile( "SBP", ".tiff", imageEditData);
 
                 // Edit data saved in a different format would be lost by editing in SketchBook
                 // Pro, so the user must confirm with Yes before continuing.
-                if (imageEditData != null && imageEditData.Length > 0 && source.ImageDocument.SaveType != ImageDataType.SB)
+                if (imageEditData != null && imageEditData.Length > 0 && source.ImageDocument.SaveType != ImageDataType.SketchBookPro)
                 {
                     if (MessageBox.Show(Application.MDIParent.Window, Resources.SBPFileInOtherFormat, Resources.OtherFormatTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
                         return; // make sure this is what the user wants to do
@@ -260,7 +261,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Commands
             {
                 RasterUpdater raster_updater = new RasterUpdater(IllustrationDocument, this, new FileInfo(tempFile), rasterAnnotation);
 
-                raster_updater.UpdateRaster(UserName, assetName, ImageDataType.SB);
+                raster_updater.UpdateRaster(UserName, assetName, ImageDataType.SketchBookPro);
             }
 
             // Runs on both OK and cancel, but any early return after the temp file is created
@@ -346,7 +347,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Commands
                             // Trailing separators are stripped so that exactly one separator comes
                             // before the exe name, e.g. "C:\SBP\" becomes
                             // "C:\SBP\SketchBookPro.exe".
-                            path = path.Trim(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + sb_pro_exe;
+                            path = path.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + sb_pro_exe;
 
                             FileInfo fileInfo = new FileInfo(path);
 

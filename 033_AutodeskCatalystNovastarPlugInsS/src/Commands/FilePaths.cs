@@ -253,7 +253,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Commands
         /// bytes of the file as read from disk.
         /// </summary>
         public void UpdateRaster(string commandName, string imageName, 
-            ImageDataType blobSaveType= ImageDataType.All)
+            ImageDataType blobSaveType= ImageDataType.PngArray)
         {            
             Bitmap bitmap;
             byte[] tifBuffer;

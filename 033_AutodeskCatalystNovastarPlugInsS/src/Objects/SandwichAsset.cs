@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Catalyst.Components.Model.Interface;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Interactors;
-using Autodesk.Catalyst.Components.OverlayControls.Interactors;
-using Autodesk.Catalyst.Components.Framework.Interactor;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Display.Common;
-using Autodesk.Catalyst.Tools.Storage;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Objects

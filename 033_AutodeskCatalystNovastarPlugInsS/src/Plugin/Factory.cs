@@ -1,6 +1,6 @@
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Objects;
-using Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Traits.SandwichTraits;
+using static Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Traits.SandwichTraits;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Plugin
 {

@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Catalyst.Components.Annotations.Contexts;
 using Autodesk.Catalyst.Components.Annotations.Interface;
-using Autodesk.Catalyst.Components.Controls.Contracts;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Objects;
