@@ -334,7 +334,7 @@ namespace Tests.AnnotationsUI
 
 
         [Fact]
-        public void AnnotationsAreCopiedPastedBesideThemAndDeletedWithUndo()
+        public void AnnotationsAreCopiedPastedBesideThemAndDeletedALoneLeaderWithItsCallout()
         {
             Callout callout = PlaceCallout(100, 100, 200, 150);
             Execute(Globals.CommandForCreateLabel);
@@ -363,6 +363,15 @@ namespace Tests.AnnotationsUI
             Undo();
             Undo();
             Assert.True(callout._IsValid);
+            Assert.True(label._IsValid);
+
+            // The only leader of a callout goes with its callout.
+            PathedObject leader = AnnotationUtility.BuildPathedObject(callout);
+            leader.Push(callout.Leaders.PrimaryLeader);
+            Document.SelectionSet.Clear();
+            Document.SelectionSet.Add(leader);
+            Execute(Globals.CommandDelete);
+            Assert.False(callout._IsValid);
             Assert.True(label._IsValid);
         }
 
