@@ -398,5 +398,28 @@ namespace Tests.AnnotationsUI
             Execute(Globals.CommandTableAnnotationAlignment, right);
             Assert.Equal(right.Tag, table.TextAlignment);
         }
-    }
+    
+        [Fact]
+        public void TheImageOfAnImageLabelIsChangedToThePictureChosenAndBack()
+        {
+            Execute(Globals.CommandImageLabel);
+            Click(70, 80);
+            Escape();
+            ImageLabel label = (ImageLabel)Annotations.Last();
+            string before = ImageAsset.GetHash(label.GetTexture());
+
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "change-image.png");
+            using (Bitmap picture = new Bitmap(3, 2))
+            {
+                picture.SetPixel(1, 1, Color.Red);
+                picture.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            AnswerFileDialog(file);
+            Execute(Globals.CommandChangeImage, label);
+            System.IO.File.Delete(file);
+            Assert.NotEqual(before, ImageAsset.GetHash(label.GetTexture()));
+            Undo();
+            Assert.Equal(before, ImageAsset.GetHash(label.GetTexture()));
+        }
+}
 }

@@ -60,6 +60,10 @@ namespace Tests.CommonCommands
         public void Dispose()
         {
             End();
+            // A dialog answer still waiting would answer the next test's dialog.
+            if (sAnswer != null)
+                sAnswer.Dispose();
+            sAnswer = null;
         }
 
         protected ModelDocument Document
@@ -74,20 +78,30 @@ namespace Tests.CommonCommands
             registered.Execute();
         }
 
+        static Timer sAnswer;
+
         /// <summary>
         /// Answers the next file dialog the program shows with the file, as the user types its name
         /// and accepts it.
         /// </summary>
         protected static void AnswerFileDialog(string file)
         {
-            Timer timer = new Timer { Interval = 200 };
+            Timer timer = sAnswer = new Timer { Interval = 200 };
+            int listed = -1;
             timer.Tick += (sender, e) =>
             {
                 foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
                 {
                     ComboBox name = Within(form).OfType<ComboBox>().FirstOrDefault(box => box.DropDownStyle == ComboBoxStyle.DropDown);
                     Button accept = Within(form).OfType<Button>().FirstOrDefault(button => button.Text.Replace("&", "") == "Open" || button.Text.Replace("&", "") == "Save");
-                    if (name != null && accept != null)
+                    if (name == null || accept == null || !accept.CanSelect)
+                        continue;
+                    // Once the folder's files are listed (the same count twice): closed earlier, the
+                    // dialog's listing would end on a window no longer there.
+                    int count = Within(form).OfType<ListView>().Sum(files => files.Items.Count);
+                    bool settled = count > 0 && count == listed;
+                    listed = count;
+                    if (settled)
                     {
                         timer.Dispose();
                         name.Text = file;
