@@ -103,6 +103,34 @@ namespace Tests.CommonCommands
         }
 
         [Fact]
+        public void SaveAsExportAndImportGoThroughTheFilesChosenInTheirDialogs()
+        {
+            PlacePart();
+            string name = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString());
+            try
+            {
+                // Both written by the translator of the file's kind.
+                AnswerFileDialog(name + ".dwf");
+                Run(Names.Commands.CommandFileSaveAs);
+                Assert.True(System.IO.File.Exists(name + ".dwf"));
+                AnswerFileDialog(name + ".dwfx");
+                Run(Names.Commands.CommandFileExport);
+                Assert.True(System.IO.File.Exists(name + ".dwfx"));
+
+                Run(Names.Commands.CommandFileNew);
+                AnswerFileDialog(name + ".dwf");
+                Run(Names.Commands.CommandFileImport);
+                Assert.Single(((Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationDocument)Document).Assets
+                    .OfType<Autodesk.Catalyst.Novastar.Components.Documents.Objects.DocumentAsset>());
+            }
+            finally
+            {
+                System.IO.File.Delete(name + ".dwf");
+                System.IO.File.Delete(name + ".dwfx");
+            }
+        }
+
+        [Fact]
         public void FileCloseClosesTheActiveDocumentWithItsWindow()
         {
             Start(null, true);
