@@ -421,5 +421,39 @@ namespace Tests.AnnotationsUI
             Undo();
             Assert.Equal(before, ImageAsset.GetHash(label.GetTexture()));
         }
+
+        [Fact]
+        public void SelectedArrowsAreAlignedToTheFacePickedNextAsOneUndoStep()
+        {
+            Execute(Globals.CommandCreateLinearArrow);
+            Click(100, 100);
+            Move(300, 100);
+            Click(300, 100);
+            Escape();
+            LinearArrow arrow = (LinearArrow)Annotations.Single();
+            Matrix3d before = arrow.Transform;
+            double width = arrow.BoundingBox.Width;
+
+            Select(arrow);
+            Execute(Globals.CommandArrowAlign);
+            // The user picks a face of a part: the mesh the renderer hit, where and facing where.
+            PathedObject face = PlacePart();
+            ComponentDefinition part = ((ComponentInstance)face.Object).Child;
+            Autodesk.Catalyst.Components.Body.Objects.Body body = new Autodesk.Catalyst.Components.Body.Objects.Body(part.Bodies);
+            part.Bodies.Add(body);
+            Autodesk.Catalyst.Components.Body.Objects.Payload payload = new Autodesk.Catalyst.Components.Body.Objects.Payload(body);
+            face.Push(new Autodesk.Catalyst.Components.Body.Objects.Mesh(payload, new List<int> { 0, 1, 2 }));
+            Point3d hit = new Point3d(1, 2, 3);
+            PickItem pick = new PickItem(face, null, hit, hit, new Vector3d(0, 0, 1), new Vector3d(0, 0, 1));
+            mApplication.EventManager.SelectionEvents.FireSelect(new SelectionEventContext(mApplication, this,
+                new Autodesk.Catalyst.Components.Body.Selections.ModelSelection(new DefaultSelectionContext(), Document, pick, null)));
+
+            // Along the face's normal, its tail half its length off the face, still selected.
+            Assert.True(new Point3d(1, 2, 3 + width / 2).isEqualTo(arrow.Transform.getTranslation()));
+            Assert.True(Selected(arrow));
+            Escape();
+            Undo();
+            Assert.True(before.isEqual(arrow.Transform));
+        }
 }
 }
