@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
@@ -72,6 +73,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public IEnumerable<AssemblyName> GetAssembliesIndirectlyReferenced(Modules modules)
         {
             List<AssemblyName> result = new List<AssemblyName>();
+            // The modules by assembly name, read once: a module's name is read from its assembly.
+            ILookup<string, Module> byName = modules.ToLookup(module => module.AssemblyName.Name);
             Queue<Module> toVisit = new Queue<Module>();
             HashSet<string> visited = new HashSet<string>();
             toVisit.Enqueue(this);
@@ -90,12 +93,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                         continue;
                     }
                     result.Add(referenced);
-                    foreach (Module other in modules)
+                    foreach (Module other in byName[referenced.Name])
                     {
-                        if (other.AssemblyName.Name == referenced.Name)
-                        {
-                            toVisit.Enqueue(other);
-                        }
+                        toVisit.Enqueue(other);
                     }
                 }
             }
