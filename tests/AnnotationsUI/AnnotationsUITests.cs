@@ -343,7 +343,7 @@ namespace Tests.AnnotationsUI
 
 
         [Fact]
-        public void AnnotationsAreCopiedPastedBesideThemAndDeletedWithUndo()
+        public void AnnotationsAreCopiedPastedBesideThemAndDeletedALoneLeaderWithItsCallout()
         {
             Callout callout = PlaceCallout(100, 100, 200, 150);
             Execute(Globals.CommandForCreateLabel);
@@ -373,6 +373,15 @@ namespace Tests.AnnotationsUI
             Undo();
             Assert.True(callout._IsValid);
             Assert.True(label._IsValid);
+
+            // The only leader of a callout goes with its callout.
+            PathedObject leader = AnnotationUtility.BuildPathedObject(callout);
+            leader.Push(callout.Leaders.PrimaryLeader);
+            Document.SelectionSet.Clear();
+            Document.SelectionSet.Add(leader);
+            Execute(Globals.CommandDelete);
+            Assert.False(callout._IsValid);
+            Assert.True(label._IsValid);
         }
 
         [Fact]
@@ -398,5 +407,62 @@ namespace Tests.AnnotationsUI
             Execute(Globals.CommandTableAnnotationAlignment, right);
             Assert.Equal(right.Tag, table.TextAlignment);
         }
-    }
+    
+        [Fact]
+        public void TheImageOfAnImageLabelIsChangedToThePictureChosenAndBack()
+        {
+            Execute(Globals.CommandImageLabel);
+            Click(70, 80);
+            Escape();
+            ImageLabel label = (ImageLabel)Annotations.Last();
+            string before = ImageAsset.GetHash(label.GetTexture());
+
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "change-image.png");
+            using (Bitmap picture = new Bitmap(3, 2))
+            {
+                picture.SetPixel(1, 1, Color.Red);
+                picture.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            AnswerFileDialog(file);
+            Execute(Globals.CommandChangeImage, label);
+            System.IO.File.Delete(file);
+            Assert.NotEqual(before, ImageAsset.GetHash(label.GetTexture()));
+            Undo();
+            Assert.Equal(before, ImageAsset.GetHash(label.GetTexture()));
+        }
+
+        [Fact]
+        public void SelectedArrowsAreAlignedToTheFacePickedNextAsOneUndoStep()
+        {
+            Execute(Globals.CommandCreateLinearArrow);
+            Click(100, 100);
+            Move(300, 100);
+            Click(300, 100);
+            Escape();
+            LinearArrow arrow = (LinearArrow)Annotations.Single();
+            Matrix3d before = arrow.Transform;
+            double width = arrow.BoundingBox.Width;
+
+            Select(arrow);
+            Execute(Globals.CommandArrowAlign);
+            // The user picks a face of a part: the mesh the renderer hit, where and facing where.
+            PathedObject face = PlacePart();
+            ComponentDefinition part = ((ComponentInstance)face.Object).Child;
+            Autodesk.Catalyst.Components.Body.Objects.Body body = new Autodesk.Catalyst.Components.Body.Objects.Body(part.Bodies);
+            part.Bodies.Add(body);
+            Autodesk.Catalyst.Components.Body.Objects.Payload payload = new Autodesk.Catalyst.Components.Body.Objects.Payload(body);
+            face.Push(new Autodesk.Catalyst.Components.Body.Objects.Mesh(payload, new List<int> { 0, 1, 2 }));
+            Point3d hit = new Point3d(1, 2, 3);
+            PickItem pick = new PickItem(face, null, hit, hit, new Vector3d(0, 0, 1), new Vector3d(0, 0, 1));
+            mApplication.EventManager.SelectionEvents.FireSelect(new SelectionEventContext(mApplication, this,
+                new Autodesk.Catalyst.Components.Body.Selections.ModelSelection(new DefaultSelectionContext(), Document, pick, null)));
+
+            // Along the face's normal, its tail half its length off the face, still selected.
+            Assert.True(new Point3d(1, 2, 3 + width / 2).isEqualTo(arrow.Transform.getTranslation()));
+            Assert.True(Selected(arrow));
+            Escape();
+            Undo();
+            Assert.True(before.isEqual(arrow.Transform));
+        }
+}
 }
