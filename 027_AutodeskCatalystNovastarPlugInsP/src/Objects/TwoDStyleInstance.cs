@@ -39,11 +39,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects
             mLineTypeTrait = new StyleLineTypeTrait(this, layer.LineType);
             mVisibleTrait = new StyleVisibleTrait(this, layer.Visible);
             mOpacityTrait = new StyleOpacityTrait(this, layer.Opacity);
-            mTraits.Add(mColorTrait);
-            mTraits.Add(mLineWeightTrait);
-            mTraits.Add(mLineTypeTrait);
-            mTraits.Add(mVisibleTrait);
-            mTraits.Add(mOpacityTrait);
         }
 
         /// <summary>
@@ -127,7 +122,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects
 
         public TraitDictionary Traits
         {
-            get { return mTraits; }
+            get { return mTraits ?? (mTraits = new TraitDictionary(this)); }
         }
 
         public TraitSystem TraitSystem

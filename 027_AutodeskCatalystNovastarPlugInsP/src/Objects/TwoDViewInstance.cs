@@ -40,7 +40,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects
 
         private StorageObjectHandle<View2DAsset> mAsset;
         private Dictionary<string, TwoDStyleInstance> mLayerStyles = new Dictionary<string, TwoDStyleInstance>();
-        private TraitDictionary mTraits;
         private TwoDPositionTrait mPositionTrait;
         private TwoDBoundingBoxTrait mBoundingBoxTrait;
         private TwoDInscribedBoundingBoxTrait mInscribedBoundingBoxTrait;
@@ -75,7 +74,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects
             : base(owner)
         {
             mAsset = new StorageObjectHandle<View2DAsset>(asset);
-            mTraits = new TraitDictionary(this);
             Size frame = FrameOf(asset.Model.Block);
             mPositionTrait = new TwoDPositionTrait(this, position);
             mBoundingBoxTrait = new TwoDBoundingBoxTrait(this, frame);
@@ -89,11 +87,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects
             mNoBorderTrait = new TwoDNoBorderTrait(this, true);
             mShapeGuidTrait = new TwoDShapeGuidTrait(this, Guid.Empty);
             mHaloGapTrait = new HaloGapTrait(this, 0.0f);
-            foreach (ITrait trait in new ITrait[] { mPositionTrait, mBoundingBoxTrait, mInscribedBoundingBoxTrait, mPaddingTrait, mConstantSizeTrait, mAlwaysOnTopTrait,
-                mFillColorTrait, mLineColorTrait, mLineWeightTrait, mNoBorderTrait, mShapeGuidTrait, mHaloGapTrait })
-            {
-                mTraits.Add(trait);
-            }
             mLabelEvents = new LabelEvents(Application);
             ResetLayerStyles(asset.Model.Layers);
         }
@@ -345,12 +338,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects
 
         #endregion
 
-        #region Traits
-
-        public override TraitDictionary Traits
-        {
-            get { return mTraits; }
-        }
+        #region Copy
 
         public override Annotation CloneForCopy(bool isTransient)
         {
