@@ -93,8 +93,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager
             sequencEvents.OnSequenceEntryAdded += sequenceEvents_OnSequenceEntryAdded;
 
             var scopeEvents = Application.EventManager.ScopeEditEvents;
-            scopeEvents.OnScopeEditEventEnd += scopeEvents_OnBeginScopeEdit;
-            scopeEvents.OnScopeEditEventBegin += scopeEvents_OnEndScopeEdit;
+            scopeEvents.OnScopeEditEventBegin += scopeEvents_OnBeginScopeEdit;
+            scopeEvents.OnScopeEditEventEnd += scopeEvents_OnEndScopeEdit;
             scopeEvents.OnScopeEditEventAbort += scopeEvents_OnScopeEditEventAbort;
         }
 
@@ -105,8 +105,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager
             sequencEvents.OnSequenceEntryAdded -= sequenceEvents_OnSequenceEntryAdded;
 
             var scopeEvents = Application.EventManager.ScopeEditEvents;
-            scopeEvents.OnScopeEditEventEnd -= scopeEvents_OnBeginScopeEdit;
-            scopeEvents.OnScopeEditEventBegin -= scopeEvents_OnEndScopeEdit;
+            scopeEvents.OnScopeEditEventBegin -= scopeEvents_OnBeginScopeEdit;
+            scopeEvents.OnScopeEditEventEnd -= scopeEvents_OnEndScopeEdit;
             scopeEvents.OnScopeEditEventAbort -= scopeEvents_OnScopeEditEventAbort;
         }
 
