@@ -60,132 +60,132 @@ internal partial class ModuleGlobals
 	internal extern static System.UInt32 wWinMainCRTStartup ();
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="DeleteCriticalSection", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void DeleteCriticalSection (_RTL_CRITICAL_SECTION* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="InitializeCriticalSectionAndSpinCount", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 InitializeCriticalSectionAndSpinCount (_RTL_CRITICAL_SECTION* p0, System.UInt32 p1);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="GetLastError", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal extern static System.UInt32 GetLastError ();
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="new", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void* @new (System.UInt64 p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="lstrlenW", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 lstrlenW (System.Char* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="_CxxThrowException", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void _CxxThrowException (void* p0, _s__ThrowInfo* p1);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="LeaveCriticalSection", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void LeaveCriticalSection (_RTL_CRITICAL_SECTION* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="EnterCriticalSection", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void EnterCriticalSection (_RTL_CRITICAL_SECTION* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="GetModuleFileNameW", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.UInt32 GetModuleFileNameW (HINSTANCE__* p0, System.Char* p1, System.UInt32 p2);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="free", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void free (void* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("oleaut32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="LoadTypeLib", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 LoadTypeLib (System.Char* p0, ITypeLib** p1);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("oleaut32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="LoadRegTypeLib", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 LoadRegTypeLib (_GUID* p0, System.UInt16 p1, System.UInt16 p2, System.UInt32 p3, ITypeLib** p4);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("atl100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="AtlComQIPtrAssign", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static IUnknown* AtlComQIPtrAssign (IUnknown** p0, IUnknown* p1, _GUID* p2);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="delete", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void delete (void* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="NewArray", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void* NewArray (System.UInt64 p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="DeleteArray", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void DeleteArray (void* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("oleaut32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="SysFreeString", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void SysFreeString (System.Char* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("oleaut32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="SysStringLen", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.UInt32 SysStringLen (System.Char* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="__RTDynamicCast", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void* __RTDynamicCast (void* p0, System.Int32 p1, void* p2, void* p3, System.Int32 p4);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("oleaut32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="CreateErrorInfo", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 CreateErrorInfo (ICreateErrorInfo** p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("oleaut32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="SetErrorInfo", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 SetErrorInfo (System.UInt32 p0, IErrorInfo* p1);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="__CxxUnregisterExceptionObject", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void __CxxUnregisterExceptionObject (void* p0, System.Int32 p1);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="__CxxQueryExceptionSize", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal extern static System.Int32 __CxxQueryExceptionSize ();
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="__CxxDetectRethrow", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 __CxxDetectRethrow (void* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="__CxxRegisterExceptionObject", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 __CxxRegisterExceptionObject (void* p0, void* p1);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="__CxxExceptionFilter", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 __CxxExceptionFilter (void* p0, void* p1, System.Int32 p2, void* p3);
 	
@@ -194,182 +194,182 @@ internal partial class ModuleGlobals
 	internal extern static void SetProcessExiting ([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("atl100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="AtlInternalQueryInterface", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 AtlInternalQueryInterface (void* p0, ATL._ATL_INTMAP_ENTRY* p1, _GUID* p2, void** p3);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("atl100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="AtlCreateRegistrar", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 AtlCreateRegistrar (IRegistrar** p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("atl100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="AtlUpdateRegistryFromResourceD", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 AtlUpdateRegistryFromResourceD (HINSTANCE__* p0, System.Char* p1, System.Int32 p2, ATL._ATL_REGMAP_ENTRY* p3, IRegistrar* p4);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("ole32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="CoCreateInstance", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 CoCreateInstance (_GUID* p0, IUnknown* p1, System.UInt32 p2, _GUID* p3, void** p4);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="WaitForSingleObject", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.UInt32 WaitForSingleObject (void* p0, System.UInt32 p1);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("atl100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="AtlComModuleRevokeClassObjects", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 AtlComModuleRevokeClassObjects (ATL._ATL_COM_MODULE70* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="CloseHandle", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 CloseHandle (void* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="CreateEventW", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void* CreateEventW (_SECURITY_ATTRIBUTES* p0, System.Int32 p1, System.Int32 p2, System.Char* p3);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("atl100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="AtlRegisterClassCategoriesHelper", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 AtlRegisterClassCategoriesHelper (_GUID* p0, ATL._ATL_CATMAP_ENTRY* p1, System.Int32 p2);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("atl100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="AtlLoadTypeLib", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 AtlLoadTypeLib (HINSTANCE__* p0, System.Char* p1, System.Char** p2, ITypeLib** p3);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="wcsncpy_s", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 wcsncpy_s (System.Char* p0, System.UInt64 p1, System.Char* p2, System.UInt64 p3);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("atl100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="AtlGetPerUserRegistration", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 AtlGetPerUserRegistration (System.Boolean* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("user32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="DispatchMessageW", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int64 DispatchMessageW (tagMSG* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("user32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="TranslateMessage", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 TranslateMessage (tagMSG* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("user32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="GetMessageW", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 GetMessageW (tagMSG* p0, HWND__* p1, System.UInt32 p2, System.UInt32 p3);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="Sleep", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal extern static void Sleep (System.UInt32 p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("atl100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="AtlSetPerUserRegistration", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal extern static System.Int32 AtlSetPerUserRegistration ([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("user32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="CharUpperW", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Char* CharUpperW (System.Char* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("user32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="CharNextW", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Char* CharNextW (System.Char* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("ole32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="CoUninitialize", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal extern static void CoUninitialize ();
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("ole32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="CoInitialize", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 CoInitialize (void* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("atl100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="AtlComModuleRegisterClassObjects", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 AtlComModuleRegisterClassObjects (ATL._ATL_COM_MODULE70* p0, System.UInt32 p1, System.UInt32 p2);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="GetCommandLineW", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Char* GetCommandLineW ();
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="GetModuleHandleW", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static HINSTANCE__* GetModuleHandleW (System.Char* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("user32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="PostThreadMessageW", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal extern static System.Int32 PostThreadMessageW (System.UInt32 p0, System.UInt32 p1, System.UInt64 p2, System.Int64 p3);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="SetEvent", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 SetEvent (void* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("ole32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="CoReleaseServerProcess", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal extern static System.UInt32 CoReleaseServerProcess ();
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("ole32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="CoAddRefServerProcess", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal extern static System.UInt32 CoAddRefServerProcess ();
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("atl100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="AtlCallTermFunc", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void AtlCallTermFunc (ATL._ATL_MODULE70* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="GetCurrentThreadId", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal extern static System.UInt32 GetCurrentThreadId ();
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("oleaut32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="SafeArrayGetVartype", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 SafeArrayGetVartype (tagSAFEARRAY* p0, System.UInt16* p1);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("oleaut32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="VariantInit", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void VariantInit (tagVARIANT* p0);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("oleaut32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="SafeArrayPutElement", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 SafeArrayPutElement (tagSAFEARRAY* p0, System.Int32* p1, void* p2);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("oleaut32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="SafeArrayCreate", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static tagSAFEARRAY* SafeArrayCreate (System.UInt16 p0, System.UInt32 p1, tagSAFEARRAYBOUND* p2);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("ole32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="CreateStreamOnHGlobal", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 CreateStreamOnHGlobal (void* p0, System.Int32 p1, IStream** p2);
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("kernel32", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="GlobalAlloc", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static void* GlobalAlloc (System.UInt32 p0, System.UInt64 p1);
 	
@@ -378,7 +378,7 @@ internal partial class ModuleGlobals
 	internal unsafe extern static void* _getFiberPtrId ();
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="_amsg_exit", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal extern static void _amsg_exit (System.Int32 p0);
 	
@@ -387,17 +387,17 @@ internal partial class ModuleGlobals
 	internal extern static void __security_init_cookie ();
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="_cexit", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal extern static void _cexit ();
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="terminate", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal extern static void terminate ();
 	
 	[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-	[System.Runtime.InteropServices.DllImportAttribute("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="", ExactSpelling=false, SetLastError=true)]
+	[System.Runtime.InteropServices.DllImportAttribute("msvcr100", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="__FrameUnwindFilter", ExactSpelling=false, SetLastError=true)]
 	[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 	internal unsafe extern static System.Int32 __FrameUnwindFilter (_EXCEPTION_POINTERS* p0);
 	
