@@ -1,8 +1,8 @@
 // The parts of the automation server's module (069) that ModuleGlobals.cs calls and does not hold: the state
-// the C++ runtime kept for the module, the lock object behind its handle, the document of a snapshot object
-// and ATL's throw. The ATL object creators, the registry update and the C++ runtime's native start and end
-// were native code that no file holds and no library serves: they stay declared only, and nothing here runs
-// them (the objects are created as the classes of Objects/, see README, Left out).
+// the C++ runtime kept for the module, the lock object behind its handle, the document of a snapshot object,
+// the transition a transition object keeps, and ATL's throw. The ATL object creators, the registry update and
+// the C++ runtime's native start and end were native code that no file holds and no library serves: they stay
+// declared only, and nothing runs them (the objects are the classes of Objects/, see README, Left out).
 internal partial class ModuleGlobals
 {
 	internal static unsafe ATL.CAtlModule* atlModule;
@@ -61,6 +61,14 @@ internal partial class ModuleGlobals
 		if (null == (object)snapshot)
 			return null;
 		return snapshot.Document as Autodesk.Catalyst.Components.Model.Objects.ModelDocument;
+	}
+
+	internal unsafe static TransitionRoot* SetTransitionRoot (TransitionRoot* t, Autodesk.Catalyst.Components.Framework.Objects.Transition value)
+	{
+		System.IntPtr handlePointer = new System.IntPtr(*(void**)t);
+		System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+		handle.Target = value;
+		return t;
 	}
 
 	/// <summary>

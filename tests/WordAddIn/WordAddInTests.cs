@@ -3,11 +3,19 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Talrerex.PlugIns.WordAddin;
 using Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Commands;
+using Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Messages;
 using Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Objects;
+using Tests.Documents;
 using Xunit;
 using Word = Microsoft.Office.Interop.Word;
+using Objects = Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Objects;
+using ProgramTableAnnotation = Autodesk.Catalyst.Components.Annotations.Objects.TableAnnotation;
 
 namespace Tests.WordAddIn
 {
@@ -74,6 +82,147 @@ namespace Tests.WordAddIn
             finally
             {
                 System.IO.File.Delete(moved);
+            }
+        }
+
+        /// <summary>
+        /// Saves an illustration with a storyboard (two snapshots and the transition between them)
+        /// and a parts list of two parts, closed again, in the program.
+        /// </summary>
+        static string SaveIllustration(IllustrationApplication program)
+        {
+            IllustrationDocument document = program.NewDocument();
+            IllustrationSheet sheet = (IllustrationSheet)((ModelDocument)document).ActiveModelSheet;
+            StoryboardSequenceEntry storyboard = sheet.StoryboardSequenceEntry.Storyboard.Sequence.AddStoryboardSequenceEntry("Assembly", sheet.StoryboardSequenceEntry);
+            storyboard.Storyboard.Sequence.AddSnapshotSequenceEntry("Start", storyboard);
+            storyboard.Storyboard.Sequence.AddTransitionSequenceEntry(2.0, storyboard);
+            storyboard.Storyboard.Sequence.AddSnapshotSequenceEntry("End", storyboard);
+
+            TableMaster master = new TableMaster(document, 1, TableType.Illustration);
+            master.AddColumn("ITEM", "Item");
+            master.AddColumn("PART", "Part Number");
+            string[][] parts = { new[] { "1", "Bolt" }, new[] { "2", "Nut" } };
+            foreach (string[] part in parts)
+            {
+                Autodesk.Catalyst.Components.Model.Objects.DataRow row = master.AddRow(null);
+                row.SetOriginalValue("ITEM", part[0]);
+                row.SetOriginalValue("PART", part[1]);
+            }
+            TableView view = new TableView(document, 1, master);
+            ((ModelDocument)document).TableViews.Add(view);
+            ComponentDefinition model = ((ModelSheet3D)sheet).Model.ComponentDefinition;
+            model.Annotations.Add(new ProgramTableAnnotation(model, view, new Point2d(10, 10)));
+
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "word-" + Guid.NewGuid().ToString("N") + ".nov");
+            document.Storage.SaveNative(file);
+            document.Close();
+            return file;
+        }
+
+        [Fact]
+        public void TheProgramsStoryboardsSnapshotsAndTablesAreReadThroughItsAutomationServer()
+        {
+            using (IllustrationApplication program = new IllustrationApplication())
+            {
+                string file = SaveIllustration(program);
+                try
+                {
+                    Objects.Document document = Objects.Document.Open(file);
+                    Assert.Equal(file, document.FileName);
+                    Assert.Equal(1, program.Application.Documents.Count);
+                    Objects.Storyboard storyboard = document.Storyboards.Single();
+                    Assert.Equal("Assembly", storyboard.Name);
+                    Assert.Equal(new ushort[] { 1, 2, 1 }, storyboard.SequenceEntries.Select(entry => entry.SequenceEntryType));
+                    Objects.Snapshot end = (Objects.Snapshot)storyboard.SequenceEntries[2];
+                    Assert.Equal("End", end.Name);
+                    Assert.Same(end, document.FindSnapshot(end.UniqueID));
+
+                    Objects.TableAnnotation table = end.TableAnnotations.Single();
+                    Assert.Equal(new[] { "Item", "Preview", "Part Number" }, table.SortedVisibleCanvasColumns);
+                    Assert.Equal(new[] { "1", "Bolt", "2", "Nut" }, table.SortedVisibleCanvasRows.SelectMany(row => new[] { row[0].StringValue, row[2].StringValue }));
+                    Assert.Same(table, end.FindTableAnnotationByUniqueId(table.UniqueId));
+
+                    // Opening the file again finds the document open.
+                    Objects.Document.Open(file);
+                    Assert.Equal(1, program.Application.Documents.Count);
+                }
+                finally
+                {
+                    System.IO.File.Delete(file);
+                }
+            }
+        }
+
+        [Fact]
+        public void APartsListIsUpdatedFromTheSnapshotsTableKeepingTheWidthsOfItsColumnsByHeading()
+        {
+            using (IllustrationApplication program = new IllustrationApplication())
+            {
+                string file = SaveIllustration(program);
+                try
+                {
+                    Objects.Snapshot end = (Objects.Snapshot)Objects.Document.Open(file).Storyboards.Single().SequenceEntries[2];
+                    int publishArea = BackendContext.AddTableAnnotation(mWordDocument, end.TableAnnotations.Single().UniqueId);
+                    object missing = Missing.Value;
+                    Word.ContentControl control = mWordDocument.ContentControls.Add(Word.WdContentControlType.wdContentControlRichText, ref missing);
+                    control.Tag = Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Utility.StringUtility.AssemblingPartsListTagString(end, publishArea);
+
+                    // The list as it was placed, its columns then sized by the user, and a table
+                    // of another list left in the control.
+                    Word.Table placed = control.Range.Tables.Add(control.Range, 2, 3, ref missing, ref missing);
+                    string[] headings = { "Item", "Description", "Part Number" };
+                    float[] widths = { 40f, 100f, 200f };
+                    for (int c = 1; c <= 3; ++c)
+                    {
+                        placed.Cell(1, c).Range.Text = headings[c - 1];
+                        placed.Columns[c].Width = widths[c - 1];
+                    }
+                    control.Range.Tables.Add(control.Range, 1, 1, ref missing, ref missing);
+
+                    CommandUpdatePartslistContext context = new CommandUpdatePartslistContext { ContentControl = control, SnapshotObj = end };
+                    mAddIn.CommandManager.ExecuteCommand("Command_Update_Partslist", context);
+                    Assert.True(context.UpdatedFlag);
+                    Assert.Equal(1, control.Range.Tables.Count);
+                    Word.Table table = control.Range.Tables[1];
+                    Assert.Equal(new[] { "Item\r\a", "Preview\r\a", "Part Number\r\a" }, Enumerable.Range(1, table.Columns.Count).Select(c => table.Cell(1, c).Range.Text));
+                    Assert.Equal(new[] { "1\r\a", "Bolt\r\a", "2\r\a", "Nut\r\a" }, new[] { table.Cell(2, 1), table.Cell(2, 3), table.Cell(3, 1), table.Cell(3, 3) }.Select(cell => cell.Range.Text));
+                    Assert.Equal(3, table.Rows.Count);
+                    Assert.Equal(40f, table.Columns[1].Width);
+                    Assert.Equal(200f, table.Columns[3].Width);
+                }
+                finally
+                {
+                    System.IO.File.Delete(file);
+                }
+            }
+        }
+
+        [Fact]
+        public void TheUnusedLinkedFilesAreClosedInTheProgram()
+        {
+            using (IllustrationApplication program = new IllustrationApplication())
+            {
+                string used = SaveIllustration(program);
+                string unused = SaveIllustration(program);
+                try
+                {
+                    Objects.Document.Open(used);
+                    Objects.Document unusedDocument = Objects.Document.Open(unused);
+                    Assert.Equal(2, program.Application.Documents.Count);
+                    List<Objects.Document> closed = new List<Objects.Document>();
+                    mAddIn.MessageManager.FileClosed += (sender, e) => closed.Add(e.Document);
+
+                    CommandCloseUnusedFilesContext context = new CommandCloseUnusedFilesContext();
+                    context.UnusedDocuments.Add(unusedDocument);
+                    mAddIn.CommandManager.ExecuteCommand(CommandCloseUnusedFiles.UniqueIdentifier, context);
+                    Assert.Equal(new[] { unusedDocument }, closed);
+                    Assert.Equal(used, program.Application.Documents.Cast<Autodesk.Catalyst.Components.Framework.Objects.Document>().Single().Storage.Filename);
+                }
+                finally
+                {
+                    System.IO.File.Delete(used);
+                    System.IO.File.Delete(unused);
+                }
             }
         }
 
