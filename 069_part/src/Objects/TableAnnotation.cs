@@ -37,7 +37,7 @@ namespace Autodesk.Catalyst.Novastar.Automation
         /// </summary>
         public string UniqueId
         {
-            get { return ModuleGlobals.GetTableAnnotationRoot(mRoot).Identification.UniqueIdentifier.ToString(); }
+            get { return ModuleGlobals.GetTableAnnotationRoot(mRoot).UniqueID.ToString(); }
         }
 
         public object[] SortedVisibleCanvasColumns
