@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Talrerex.Toolkits.CommonModule;
 using Inventor;
 
 internal partial class Module1

@@ -44,7 +44,7 @@ internal unsafe partial class Module1
                     // The check is made against the parent gcInstance, not against ci, and it runs
                     // again on every iteration. That is because the list grows as earlier children
                     // are added.
-                    if (bAdded && IsComponentInstanceDeletable(gcInstance, instanceList))
+                    if (bAdded && Autodesk.Catalyst.Novastar.Toolkits.CommonModule.Module1.IsComponentInstanceDeletable(gcInstance, instanceList))
                     {
                         // The same translator and list are passed down, so the whole subtree adds
                         // into one shared list.

@@ -3,23 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Autodesk.Catalyst.UI.Controls;
-using Autodesk.Catalyst.Components.Binding;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Framework;
-using Autodesk.Catalyst.Components.Framework.Host;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents;
-using Autodesk.Catalyst.Novastar.Toolkits.BOMViewToolkitModule;
-using Autodesk.Catalyst.Novastar.Toolkits.BOMFilterCommonModule;
 
-using View = Autodesk.Catalyst.Components.Framework.Objects.View;
 using Inventor;
-using ProteinMaterialLibrary;
 using Autodesk.Catalyst.Components.ProteinMaterialUtility;
 using Autodesk.Catalyst.Components.Body.Objects;
 
@@ -53,7 +47,7 @@ namespace Autodesk.Catalyst.Novastar.Toolkits.CommonModule
             bool foundOverride = false;
             for (int index = 0; index < absolutePath.Length; index++)
             {
-                IStorageObjectIdentified gcItem = absolutePath[index];
+                IStorageObjectIdentified gcItem = (IStorageObjectIdentified)absolutePath[index];
                 // Items before the first reference match to the override are skipped; after the
                 // match every remaining item is copied in order.
                 if (false == foundOverride)
