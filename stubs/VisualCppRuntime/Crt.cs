@@ -44,18 +44,20 @@ public static unsafe class Crt
     }
 
     /// <summary>
-    /// Reads the property with the given DISPID of a COM object through its IDispatch and writes it
-    /// into result as the variant type asks: 3 int, 5 double, 8 string (BSTR), 9 interface pointer,
-    /// 11 VARIANT_BOOL. Returns the HRESULT of the call.
+    /// Calls the member with the given DISPID of a COM object through its IDispatch (flags 1 a
+    /// method, 2 a property read) and writes its value into result as the variant type asks: 0
+    /// nothing, 3 int, 5 double, 8 string (BSTR), 9 interface pointer, 11 VARIANT_BOOL. Returns the
+    /// HRESULT of the call.
     /// </summary>
-    public static int DispatchPropertyGet(void* dispatch, int dispid, int variantType, void* result)
+    public static int DispatchInvoke(void* dispatch, int dispid, int flags, int variantType, void* result)
     {
         try
         {
             object target = Marshal.GetObjectForIUnknown((IntPtr)dispatch);
-            object value = target.GetType().InvokeMember("[DISPID=" + dispid + "]", BindingFlags.GetProperty, null, target, null);
+            object value = target.GetType().InvokeMember("[DISPID=" + dispid + "]", flags == 1 ? BindingFlags.InvokeMethod : BindingFlags.GetProperty, null, target, null);
             switch (variantType)
             {
+                case 0: break;
                 case 3: *(int*)result = Convert.ToInt32(value); break;
                 case 5: *(double*)result = Convert.ToDouble(value); break;
                 case 8: *(IntPtr*)result = Marshal.StringToBSTR((string)value); break;

@@ -1,17 +1,12 @@
 using System;
-using System.Windows;
 using System.Data.SqlClient;
 using System.Runtime.CompilerServices;
 using System.Resources;
 
 using System.Runtime.InteropServices;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Materials.Services;
-using Autodesk.Catalyst.Components.Materials;
 using Autodesk.Catalyst.Components.Framework.Services;
-using Autodesk.Catalyst.Components.Materials.Management;
 using Autodesk.Catalyst.Components.Model.Services;
-using Autodesk.Catalyst.Components.Model.Collections;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.ProteinMaterialUtility;
 using Autodesk.Catalyst.Components.Interfaces;
