@@ -80,7 +80,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Inventor
         {
             get
             {
-                return Components.Interfaces.Names.Translators.Inventor.UniqueIdentifier;
+                return Autodesk.Catalyst.Components.Interfaces.Names.Translators.Inventor.UniqueIdentifier;
             }
         }
 

@@ -24,6 +24,17 @@ public class InventorServerAuthor : IDisposable
 	
 	private unsafe HINSTANCE__ * m_resInstance;
 	
+	/// <summary>
+	/// Starts the host program's conversion server, once per process: a later call finds it running.
+	/// </summary>
+	public static void StartInventorServer()
+	{
+		if (!Inventor.InventorServer.IsStarted)
+		{
+			Inventor.InventorServer.Start();
+		}
+	}
+
 	void ReleaseResources() { m_app = null; }
 	void ReleaseNativeResources() { }
 	[HandleProcessCorruptedStateExceptions]
