@@ -163,10 +163,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Inventor
             ComponentInstance instance = parent.ReferencedComponentInstances.Add(child);
             instance.Name = occurrence.Name;
             instance.ChildToParentTransform = Transform(occurrence);
-            if (!occurrence.Visible)
-            {
-                document.SaveVisibilityOverride(new PathedStorageObject(instance), false);
-            }
             return instance;
         }
 

@@ -5,7 +5,7 @@ using ATL;
 
 internal unsafe partial class Module1
 {
-    internal static int _com_dispatch_raw_method(IDispatch* dispatch, int dispid, int flags, int variantType, void* result, long arguments) => Crt.DispatchPropertyGet(dispatch, dispid, variantType, result);
+    internal static int _com_dispatch_raw_method(IDispatch* dispatch, int dispid, int flags, int variantType, void* result, long arguments) => Crt.DispatchInvoke(dispatch, dispid, flags, variantType, result);
     internal static void _com_issue_error(int hr) => Crt.IssueError(hr);
     internal static void fbd(int hr) => Crt.IssueError(hr);
     internal static void ThrowHResult(int hr) => Crt.IssueError(hr);

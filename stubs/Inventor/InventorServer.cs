@@ -25,7 +25,6 @@ namespace Inventor
                 throw new COMException("The server is not started.", -2147221008); // CO_E_NOTINITIALIZED
             if (fullFileName == null || !Documents.TryGetValue(fullFileName, out document))
                 throw new COMException("The file cannot be opened: " + fullFileName, -2147287038); // STG_E_FILENOTFOUND
-            document.FullFileName = fullFileName;
             return document;
         }
     }
@@ -48,7 +47,6 @@ namespace Inventor
     {
         public string Name;
         public ServerDocument Definition;
-        public bool Visible = true;
 
         /// <summary>The placement in the parent, a row-major 4x4 matrix.</summary>
         public double[] Transformation = { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 };
