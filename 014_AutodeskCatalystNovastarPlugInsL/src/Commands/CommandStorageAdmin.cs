@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
-using Autodesk.Catalyst.Components.Interfaces.Controls.Properties;
 
-using Autodesk.Catalyst.Components.Framework.Commands;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Services;
 using Autodesk.Catalyst.Novastar.PlugIns.LandeLia.PlugIn;

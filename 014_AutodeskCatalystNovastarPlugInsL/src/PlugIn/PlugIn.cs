@@ -5,24 +5,19 @@ using System.Configuration;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Services;
-using Autodesk.Catalyst.Components.Interfaces.Controls.Framework;
-using Autodesk.Catalyst.Components.Interfaces.Controls.Properties;
 
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
-using Autodesk.Catalyst.Components.Interfaces.Content;
 
 using Autodesk.Catalyst.Components.Framework.Services;
-using Autodesk.Catalyst.Components.Framework.Commands;
 using Autodesk.Catalyst.Components.Framework.Objects;
 
-using Autodesk.Catalyst.Components.Controls.Framework;
-using Autodesk.Catalyst.Components.Controls.Properties;
 using Autodesk.Catalyst.Components.Controls.Objects;
 
 using Autodesk.Catalyst.Components.Framework.Events;
 
 using Autodesk.Catalyst.PlugIns.LandeLia.Services;
+using CommandCollection = Autodesk.Catalyst.Components.Framework.Objects.Commands;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.LandeLia.PlugIn
 {

@@ -1,5 +1,6 @@
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces;
+using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.PlugIns.LandeLia.Services;
 
 namespace Autodesk.Catalyst.PlugIns.LandeLia.Objects

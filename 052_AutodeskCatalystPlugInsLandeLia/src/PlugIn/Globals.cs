@@ -1,7 +1,5 @@
 using System.Reflection;
 using Autodesk.Catalyst.Components.Interfaces.PlugIn;
-using Autodesk.Catalyst.Components.Interfaces.Logging;
-using Autodesk.Catalyst.Components.Interfaces.Objects;
 using Autodesk.Catalyst.Components.Framework.PlugIn;
 
 namespace Autodesk.Catalyst.PlugIns.LandeLia.PlugIn
