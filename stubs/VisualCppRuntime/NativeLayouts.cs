@@ -132,11 +132,6 @@ namespace std
         [StructLayout(LayoutKind.Sequential, Size = 8)] public struct failure { }
     }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct kw { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)]
-    public struct locale
-    {
-        [StructLayout(LayoutKind.Sequential, Size = 8)] public struct facet { }
-    }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct runtime_error { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct system_error { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct un { }
@@ -170,7 +165,6 @@ namespace ATL
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct MuHandle { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct NativeHandle { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct NativeSlot { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct NativeString { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct NativeStringBuffer { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct NeHandle { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct NgHandle { }
