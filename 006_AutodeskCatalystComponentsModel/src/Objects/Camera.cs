@@ -416,6 +416,18 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
+        /// Makes a view of the renderer show what this camera shows.
+        /// </summary>
+        public void ToView(View view)
+        {
+            view.Position = Position;
+            view.Target = Target;
+            view.Up = Up;
+            view.Width = Width;
+            view.Height = Height;
+        }
+
+        /// <summary>
         /// Makes this camera show what the other camera shows.
         /// </summary>
         public void ToView(Camera camera)

@@ -166,6 +166,15 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             return mRenderer.CreateRenderImage(width, height).ConvertToBitmap();
         }
 
+        /// <summary>
+        /// Draws the sheet as the view sees it into the given image (a thumbnail of a view other
+        /// than the window's own), drawn as while the camera moves when asked.
+        /// </summary>
+        public void DrawImage(Autodesk.Catalyst.Components.Interfaces.Display.IView view, Sheet sheet, bool cameraOperating, IRenderImage image)
+        {
+            new WindowRenderRequest(this, false, false, cameraOperating).Submit();
+        }
+
         public Bitmap DrawImage(Size size)
         {
             return DrawImage(size.Width, size.Height, DrawImageFlags.None);

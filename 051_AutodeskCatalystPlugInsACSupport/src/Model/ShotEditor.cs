@@ -6,6 +6,7 @@ using Autodesk.Catalyst.Components.Interfaces.Autocam;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
+using Sequence = Autodesk.Catalyst.Components.AutoCamLink.Sequence;
 using Autodesk.Catalyst.PlugIns.ACSupport.UI;
 using Rectangle = System.Drawing.Rectangle;
 

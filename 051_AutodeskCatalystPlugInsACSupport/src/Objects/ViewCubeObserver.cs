@@ -1,7 +1,5 @@
 using System;
 using Autodesk.Catalyst.Components.AutoCamLink;
-using Autodesk.Catalyst.Components.Core.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.PlugIns.ACSupport.Commands.View;
 

@@ -7,6 +7,8 @@ using Autodesk.Catalyst.PlugIns.ACSupport.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.AutoCamLink;
 using Autodesk.Catalyst.UI.Controls.Dialog;
+using ApplicationSettings = Autodesk.Catalyst.PlugIns.ACSupport.Objects.ApplicationSettings;
+using CommonDialog = Autodesk.Catalyst.UI.Controls.Dialog.CommonDialog;
 
 namespace Autodesk.Catalyst.PlugIns.ACSupport.UI
 {

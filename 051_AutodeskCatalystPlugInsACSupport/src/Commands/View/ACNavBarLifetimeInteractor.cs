@@ -2,7 +2,6 @@ using Autodesk.Catalyst.Components.AutoCamLink;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.UI.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 
 namespace Autodesk.Catalyst.PlugIns.ACSupport.Commands.View

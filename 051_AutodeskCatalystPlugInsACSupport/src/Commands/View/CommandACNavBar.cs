@@ -1,6 +1,5 @@
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.UI.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common;
 using Autodesk.Catalyst.Components.AutoCamLink;

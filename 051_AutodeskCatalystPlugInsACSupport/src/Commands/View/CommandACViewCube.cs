@@ -1,17 +1,12 @@
 using Autodesk.Catalyst.Components.AutoCamLink;
 using Autodesk.Catalyst.Components.Core.Framework;
-using Autodesk.Catalyst.Components.Core.Model.Commands;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Windows;
 using Autodesk.Catalyst.Components.Interfaces.Names;
-using Autodesk.Catalyst.Components.Interfaces.Names.Tools.ViewCube;
-using Autodesk.Catalyst.Components.Interfaces.Windows.Objects;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.PlugIns.ACSupport.Properties;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
-using Autodesk.Catalyst.UI.Common.Icons;
 
 namespace Autodesk.Catalyst.PlugIns.ACSupport.Commands.View
 {
