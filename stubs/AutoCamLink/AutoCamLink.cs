@@ -162,6 +162,9 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
 
         public NavigationBar.eNavBarItems_t ActiveTool { get; private set; }
 
+        /// <summary>The editor the application gives for the shots of this window.</summary>
+        public ShotEditor ShotEditor { get; set; }
+
         public void SetActiveTool(NavigationBar.eNavBarItems_t tool)
         {
             ActiveTool = tool;

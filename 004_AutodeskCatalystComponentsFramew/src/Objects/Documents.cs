@@ -108,6 +108,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             //----- put document into collection
             mDocuments.Add(document);
             Application.Windows.Add(document, bVisible);
+            FireSetupPermanentCommands(document, bVisible);
             // Drawing stays suspended until the document is in the collection, has its window and,
             // when visible, is active, so it is not drawn half set up.
             document.DrawSuspend();
@@ -140,6 +141,18 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             return document;
         }
         /// <summary>
+        /// A shown document, once it has its window, gets the commands that stay with it for as
+        /// long as it is open.
+        /// </summary>
+        private void FireSetupPermanentCommands(Document document, bool bVisible)
+        {
+            if (bVisible)
+            {
+                Application.EventManager.DocumentEvents.FireDocumentSetupPermanentCommands(new DocumentEventContext(Application, this, document, EventContextTiming.After));
+            }
+        }
+
+        /// <summary>
         /// Adds a document from possible Storage
         /// </summary>
         /// <param name="document">Should be an already existing document, if the document does not exist it will be treated as a new document to be added.
@@ -155,6 +168,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             mDocuments.Add(document);
             document.DrawSuspend();
             Application.Windows.Add(document, bVisible);
+            FireSetupPermanentCommands(document, bVisible);
             Application.EventManager.DocumentEvents.FireDocumentOpened(new DocumentOpenEventContext(Application, Application, document, "", bVisible, EventContextTiming.After));
             if (bVisible)
             {

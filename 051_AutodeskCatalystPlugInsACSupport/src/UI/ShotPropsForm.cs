@@ -58,7 +58,7 @@ namespace Autodesk.Catalyst.PlugIns.ACSupport.UI
                 number.DecimalPlaces = 2;
                 number.Maximum = 100000;
             }
-            mShotType.SelectedIndexChanged += (sender, e) => mEditor.OnShotTypeChanged();
+            mShotType.SelectionChangeCommitted += (sender, e) => mEditor.OnShotTypeChanged();
             mPreviewButton.Text = "Preview";
             mPreviewButton.Click += (sender, e) => mEditor.OnPreview();
             mRecordButton.Text = "Record";

@@ -55,6 +55,7 @@ namespace Autodesk.Catalyst.PlugIns.ACSupport.Commands.View
             : base(application, parent, command)
         {
             Permanent = true;
+            mViewManager.ShotEditor = new Model.ShotEditor(parent, new AcRenderer());
             mNavBarObserver = new Objects.NavigationBarObserver(this);
             mCubeObserver = new Objects.ViewCubeObserver(this);
         }
@@ -88,7 +89,10 @@ namespace Autodesk.Catalyst.PlugIns.ACSupport.Commands.View
         public override void OnBegin()
         {
             mWindow = ModelDocument.ActiveModelSheet.ActiveCamera.Window;
-            SetViewManager(mWindow, this);
+            if (mWindow != null)
+            {
+                SetViewManager(mWindow, this);
+            }
             Objects.Settings settings = AutoCamAppSettings;
             if (settings != null)
             {
