@@ -5,6 +5,7 @@ using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
+using Autodesk.Catalyst.Components.Interfaces.Outcomes;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Services;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
@@ -67,6 +68,7 @@ namespace Tests.Translators
         {
             TranslatorOpenOptions options = mTranslator.CreateOpenOptions();
             options.FileName = fileName;
+            OutcomeManager.Instance.ClearOutcomes();
             return mTranslator.Open(options);
         }
 
@@ -93,6 +95,8 @@ namespace Tests.Translators
             // A file the server holds nothing for is not opened; saving, exporting and thumbnails
             // are not offered.
             Assert.False(Open(@"C:\parts\missing.iam").Succeeded);
+            Assert.Equal(OutcomeSeverity.Error, OutcomeManager.Instance.GetOutcomes().Single().Severity);
+            OutcomeManager.Instance.ClearOutcomes();
             Assert.Null(mTranslator.ITranslator.TranslatorForSave);
             Assert.Null(mTranslator.ITranslator.TranslatorForExport);
             Assert.Null(((ITranslatorRetrieveThumbnail)mTranslator.ITranslator).RetrieveThumbnail(AssemblyFile));
