@@ -1,0 +1,393 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Annotations.Objects;
+using Autodesk.Catalyst.Components.Annotations.Utility;
+using Autodesk.Catalyst.Components.Controls.Objects;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Common;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
+using Xunit;
+using Globals = Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn.Globals;
+using Label = Autodesk.Catalyst.Components.Annotations.Objects.Label;
+using ModelAnnotations = Autodesk.Catalyst.Components.Model.Objects.Annotations;
+using Names = Autodesk.Catalyst.Components.Interfaces.Names;
+
+namespace Tests.AnnotationsUI
+{
+    /// <summary>
+    /// The annotation tools as the program runs them: the program started as its start starts it
+    /// (the plug-ins of its folder activated, a new illustration opened), each command run by its
+    /// identifier on the document, the user's clicks given to the document's window, and the
+    /// document read back.
+    /// </summary>
+    [Collection("Framework")]
+    public class AnnotationsUITests : Tests.CommonCommands.RunningProgram
+    {
+        IllustrationDocument Illustration
+        {
+            get { return (IllustrationDocument)mApplication.ActiveDocument; }
+        }
+
+        ModelAnnotations Annotations
+        {
+            get { return ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition.Annotations; }
+        }
+
+        void Execute(string command, object context = null)
+        {
+            Command registered = mApplication.CommandManager.Commands[command];
+            Assert.NotNull(registered);
+            Assert.True(registered.Enabled, command);
+            registered.Execute(context);
+        }
+
+        MouseEventContext At(int x, int y, int clicks = 1)
+        {
+            return new MouseEventContext(mApplication, Document.DefaultWindow, new MouseEventArgs(MouseButtons.Left, clicks, x, y, 0));
+        }
+
+        /// <summary>
+        /// A click in the document's window: pressed, released and clicked.
+        /// </summary>
+        void Click(int x, int y)
+        {
+            MouseEvents mouse = mApplication.EventManager.MouseEvents;
+            mouse.FireMouseDown(At(x, y));
+            mouse.FireMouseUp(At(x, y));
+            mouse.FireMouseClick(At(x, y));
+        }
+
+        void Move(int x, int y)
+        {
+            mApplication.EventManager.MouseEvents.FireMouseMove(At(x, y, 0));
+        }
+
+        /// <summary>
+        /// Escape ends the command under way.
+        /// </summary>
+        void Escape()
+        {
+            mApplication.EventManager.KeyboardEvents.FireKeyDown(new KeyboardEventContext(mApplication, Document.DefaultWindow, new KeyEventArgs(Keys.Escape)));
+        }
+
+        Point3d World(int x, int y)
+        {
+            return Document.ActiveModelSheet.Scene.View.WindowToWorld(new Point2d(x, y));
+        }
+
+        void Select(params Annotation[] annotations)
+        {
+            Document.SelectionSet.Clear();
+            foreach (Annotation annotation in annotations)
+                Document.SelectionSet.Add(AnnotationUtility.BuildPathedObject(annotation));
+        }
+
+        bool Selected(Annotation annotation)
+        {
+            return Document.SelectionSet.Contains(AnnotationUtility.BuildPathedObject(annotation));
+        }
+
+        void Undo()
+        {
+            mApplication.TransactionManager.Undo();
+        }
+
+        [Fact]
+        public void CalloutsLabelsAndImagesArePlacedWhereClickedAsOneUndoStepEach()
+        {
+            Execute(Globals.CommandCallout);
+            Click(100, 100);
+            Click(200, 150);
+            Callout callout = Assert.IsType<Callout>(Assert.Single(Annotations));
+            Assert.True(Selected(callout));
+            Assert.Equal(World(200, 150), callout.Position);
+            Assert.Equal(World(100, 100), Assert.Single(callout.Leaders).StartPoint);
+            Escape();
+
+            Execute(Globals.CommandForCreateLabel);
+            Click(50, 60);
+            Label label = Assert.IsType<Label>(Annotations.Last());
+            Assert.Equal(World(50, 60), label.Position);
+            Escape();
+
+            Execute(Globals.CommandImageLabel);
+            Click(70, 80);
+            Assert.IsType<ImageLabel>(Annotations.Last());
+            Escape();
+
+            Execute(Globals.CommandImageCallout);
+            Click(10, 10);
+            Click(30, 40);
+            Assert.IsType<ImageCallout>(Annotations.Last());
+            Escape();
+            Assert.Equal(4, Annotations.Count);
+
+            Undo();
+            Undo();
+            Assert.Equal(2, Annotations.Count(annotation => annotation._IsValid));
+        }
+
+        [Fact]
+        public void ArrowsAreDrawnByClicksMadeDoubleHeadedAndFlippedAsOneUndoStep()
+        {
+            // A linear arrow: pressed at one point, dragged and let go at the other.
+            Execute(Globals.CommandCreateLinearArrow);
+            Click(100, 100);
+            Move(300, 100);
+            Click(300, 100);
+            LinearArrow linear = Assert.IsType<LinearArrow>(Assert.Single(Annotations));
+            Assert.Equal(World(100, 100).distanceTo(World(300, 100)), linear.BoundingBox.Width, 3);
+            Assert.True(World(200, 100).isEqualTo(linear.Position));
+            Escape();
+
+            // A circular arrow: the centre, the start, then the end.
+            Execute(Globals.CommandCreateCircularArrow);
+            Click(100, 300);
+            Click(150, 300);
+            Click(100, 350);
+            CircularArrow circular = Assert.IsType<CircularArrow>(Annotations.Last());
+            Assert.True(Selected(circular));
+            Escape();
+
+            // Double headed: the selection's state read as the program refreshes its controls,
+            // then turned over; the arrow grows by the second head.
+            Select(linear);
+            mApplication.CommandManager.UpdateUI();
+            float single = linear.BoundingBox.Width;
+            Execute(Globals.CommandArrowDoubleHead);
+            Assert.True(linear.DoubleHeaded);
+            Assert.True(linear.BoundingBox.Width > single);
+            Undo();
+            Assert.False(linear.DoubleHeaded);
+            Assert.Equal(single, linear.BoundingBox.Width);
+
+            Select(linear, circular);
+            float width = linear.BoundingBox.Width;
+            float radius = circular.MajorRadius;
+            Execute(Globals.CommandFlipDirection);
+            Assert.Equal(-radius, circular.MajorRadius);
+            Assert.Equal(-width, linear.BoundingBox.Width);
+            Undo();
+            Assert.Equal(width, linear.BoundingBox.Width);
+        }
+
+        Callout PlaceCallout(int anchorX, int anchorY, int x, int y)
+        {
+            Execute(Globals.CommandCallout);
+            Click(anchorX, anchorY);
+            Click(x, y);
+            Escape();
+            return (Callout)Annotations.Last();
+        }
+
+        Point2d OnScreen(Callout callout)
+        {
+            return Document.ActiveModelSheet.Scene.View.WorldToWindow(callout.Position);
+        }
+
+        [Fact]
+        public void AutoLayoutLinesTheCalloutsUpInARowAColumnOrAroundTheModel()
+        {
+            Size window = Document.DefaultModelWindow.Size;
+            // The frame the publish plug-in gives an opened illustration: the size of its window.
+            ((IllustrationSheet)Document.ActiveSheet).PublishArea = new PublishArea(Document, window, 72);
+            int x = window.Width / 2, y = window.Height / 2;
+            // Two anchors high and left, one low and right, of the middle of the three.
+            Callout first = PlaceCallout(x - 40, 10, x - 10, y);
+            Callout second = PlaceCallout(x - 20, 20, x + 30, y + 40);
+            Callout third = PlaceCallout(x + 200, 400, x + 100, y + 20);
+            Point3d before = first.Position;
+
+            Execute(Globals.CommandAutoLayoutHorizontal);
+            Assert.Equal(OnScreen(first).y, OnScreen(second).y, 3);
+            Assert.True(OnScreen(first).y < OnScreen(third).y);
+            Undo();
+            Assert.True(before.isEqualTo(first.Position));
+
+            Execute(Globals.CommandAutoLayoutVertical);
+            Assert.Equal(OnScreen(first).x, OnScreen(second).x, 3);
+            Assert.True(OnScreen(first).x < OnScreen(third).x);
+            Undo();
+
+            // Around the model: the two high anchors go to the top side, the low one to the bottom.
+            Execute(Globals.CommandAutoLayoutSquare);
+            Assert.Equal(OnScreen(first).y, OnScreen(second).y, 3);
+            Assert.True(OnScreen(first).y < OnScreen(third).y);
+        }
+
+        [Fact]
+        public void DetailViewsAreMadeEnteredLeftAndTheirFocusAssociationAndScaleSetWithUndo()
+        {
+            Execute(Globals.CommandCreateDetailView);
+            Click(100, 100);
+            Click(250, 200);
+            Escape();
+            DetailView view = Assert.IsType<DetailView>(Assert.Single(Annotations));
+            Assert.Equal(LeaderType.Detail, view.LeaderType);
+
+            // Entered, the commands that would change the model outside the view wait; left, they
+            // come back.
+            Command paste = mApplication.CommandManager.Commands[Names.Commands.CommandPaste];
+            Select(view);
+            Execute(Globals.CommandActivateDetailView);
+            Assert.True(paste.Suspended);
+            Assert.Same(view.DetailViewSnapshot, Document.ActiveSheet.TraitSystem.ActiveTraitLayer);
+            Execute(Globals.CommandExitDetailView);
+            Assert.False(paste.Suspended);
+            Assert.NotSame(view.DetailViewSnapshot, Document.ActiveSheet.TraitSystem.ActiveTraitLayer);
+
+            Select(view);
+            mApplication.CommandManager.UpdateUI();
+            bool locked = view.FocalLocked, associated = view.Associated;
+            Execute(Globals.CommandLockDetailViewFocalPoint);
+            Assert.Equal(!locked, view.FocalLocked);
+            Execute(Globals.CommandAssociateDetailView);
+            Assert.Equal(!associated, view.Associated);
+
+            // The scale menu's items carry their factor.
+            RibbonControlMenuButton scales = (RibbonControlMenuButton)mApplication.ControlManager.ControlContexts[Globals.UniqueIdentifier]
+                .ControlDefinitions.RibbonControls[Globals.CommandScaleDetailView];
+            Execute(Globals.CommandScaleDetailView, scales.Items[2]);
+            Assert.Equal(3f, view.Scale);
+
+            Undo();
+            Assert.NotEqual(3f, view.Scale);
+            Undo();
+            Assert.Equal(associated, view.Associated);
+            Undo();
+            Assert.Equal(locked, view.FocalLocked);
+        }
+
+        T Control<T>(string identifier) where T : RibbonControl
+        {
+            return (T)mApplication.ControlManager.ControlContexts[Globals.UniqueIdentifier].ControlDefinitions.RibbonControls[identifier];
+        }
+
+        [Fact]
+        public void TextStyleAutoFitHaloArrowheadAndPropertyAreSetOnTheSelectionAsOneUndoStepEach()
+        {
+            Callout callout = PlaceCallout(100, 100, 200, 150);
+            Execute(Globals.CommandForCreateLabel);
+            Click(300, 300);
+            Escape();
+            Label label = (Label)Annotations.Last();
+            Select(callout, label);
+            mApplication.CommandManager.UpdateUI();
+
+            Execute(Globals.CommandFontBold);
+            Assert.True((RTFConvertor.GetFontStyle(callout.RTFString) & FontStyle.Bold) != 0);
+            Assert.True((RTFConvertor.GetFontStyle(label.RTFString) & FontStyle.Bold) != 0);
+            Undo();
+            Assert.True((RTFConvertor.GetFontStyle(callout.RTFString) & FontStyle.Bold) == 0);
+            Select(callout, label);
+
+            // The size chosen in the font size box.
+            RibbonControlComboBoxItem size = Control<RibbonControlComboBox>(Globals.CommandFontSizes).Items
+                .Cast<RibbonControlComboBoxItem>().First(item => 24.Equals(item.Tag));
+            Execute(Globals.CommandFontSizes, size);
+            Assert.Equal(24f, RTFConvertor.GetFontSize(label.RTFString));
+
+            bool autoFit = callout.AutoFit;
+            Execute(Globals.CommandAutoFit);
+            Assert.Equal(!autoFit, callout.AutoFit);
+            Assert.Equal(!autoFit, label.AutoFit);
+
+            // A halo shows on a plain background (as the background dialog sets it), round shapes:
+            // the callout alone.
+            ModelSheet3D sheet = (ModelSheet3D)Document.ActiveModelSheet;
+            sheet.Background.ActiveValue = new SolidBackground(sheet._StorageProvider, Color.White);
+            Select(callout);
+            mApplication.CommandManager.UpdateUI();
+            bool halo = callout.Halo;
+            Execute(Globals.CommandHalo);
+            Assert.Equal(!halo, callout.Halo);
+            Undo();
+            Assert.Equal(halo, callout.Halo);
+            Select(callout);
+
+            // Another arrowhead from the gallery of the program's shapes.
+            RibbonControlGalleryItem head = Control<RibbonControlGallery>(Globals.CommandEditArrowhead).Groups.First().Items
+                .First(item => !callout.ArrowHeadGuid.Equals(item.Tag));
+            Execute(Globals.CommandEditArrowhead, head);
+            Assert.Equal(head.Tag, callout.ArrowHeadGuid);
+
+            // A property of the part chosen in the property box (its item carries the key).
+            Select(callout);
+            const string key = "_User Defined_Weight";
+            var settings = Autodesk.Catalyst.Components.Annotations.PlugIn.CalloutStyleSettings.Instance;
+            bool associate = settings.AssociateProperty;
+            string property = settings.AssociatedPropertyString;
+            Execute(Globals.CommandForAssociateProperty, new RibbonControlComboBoxItem(key) { Tag = key });
+            Assert.Equal(key, callout.AssociateProperty);
+            // New callouts show it too.
+            Assert.Equal(key, settings.AssociatedPropertyString);
+            settings.AssociateProperty = associate;
+            settings.AssociatedPropertyString = property;
+        }
+
+
+        [Fact]
+        public void AnnotationsAreCopiedPastedBesideThemAndDeletedWithUndo()
+        {
+            Callout callout = PlaceCallout(100, 100, 200, 150);
+            Execute(Globals.CommandForCreateLabel);
+            Click(300, 300);
+            Escape();
+            Label label = (Label)Annotations.Last();
+
+            // Pasted copies land beside their originals, selected in their stead.
+            Select(callout, label);
+            Run(Names.Commands.CommandCopy);
+            Run(Names.Commands.CommandPaste);
+            Assert.Equal(4, Annotations.Count(annotation => annotation._IsValid));
+            Callout copy = Annotations.OfType<Callout>().Single(other => other != callout);
+            Assert.True(Selected(copy));
+            Assert.False(Selected(callout));
+            Assert.False(copy.Position.isEqualTo(callout.Position));
+            Undo();
+            Assert.Equal(2, Annotations.Count(annotation => annotation._IsValid));
+
+            Select(callout, label);
+            Execute(Globals.CommandDelete);
+            Assert.False(callout._IsValid);
+            Assert.False(label._IsValid);
+            Assert.Empty(Document.SelectionSet);
+            // Each deletion is a step of its own.
+            Undo();
+            Undo();
+            Assert.True(callout._IsValid);
+            Assert.True(label._IsValid);
+        }
+
+        [Fact]
+        public void APartsListIsMadeExportedAsCsvAndAligned()
+        {
+            PlacePart();
+            Execute(Globals.CommandCreatePartsListForRibbon);
+            TableAnnotation table = Assert.IsType<TableAnnotation>(Assert.Single(Annotations));
+            Assert.True(Selected(table));
+
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "parts-list.csv");
+            System.IO.File.Delete(file);
+            AnswerFileDialog(file);
+            Execute(Globals.CommandExportTableAnnotation, table);
+            string[] lines = System.IO.File.ReadAllLines(file);
+            System.IO.File.Delete(file);
+            Assert.Equal(table.RowsVisibilityIndex.Count + 1, lines.Length);
+
+            // The alignment chosen in the table's alignment menu.
+            Select(table);
+            RibbonControlMenuItem right = mApplication.CommandManager.Commands[Globals.CommandTableAnnotationAlignment].UnderlyingControls
+                .OfType<RibbonControlMenuItem>().First(item => !item.Tag.Equals(table.TextAlignment));
+            Execute(Globals.CommandTableAnnotationAlignment, right);
+            Assert.Equal(right.Tag, table.TextAlignment);
+        }
+    }
+}
