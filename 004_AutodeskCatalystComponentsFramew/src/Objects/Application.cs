@@ -457,8 +457,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 document.Activate();
                 mEventManager.DocumentEvents.FireDocumentActivated(new DocumentEventContext(this, this, document, EventContextTiming.After));
-                // A document without a running interactor starts its default command (selecting).
-                if (document.Interactors.Count == 0)
+                // A document without a running interactor (but permanent ones) starts its default command (selecting).
+                if (document.Interactors.ActiveInteractor == null || document.Interactors.ActiveInteractor.RequestPermanent())
                 {
                     mEventManager.DocumentEvents.FireDocumentStartDefaultCommand(new DocumentEventContext(this, this, document));
                 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Framework.Events;
 
@@ -208,7 +209,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 // An exclusive command ends what runs before it begins.
                 mDocument.Interactors.EndAll(ReasonsForEnding.BeginRootCommand);
             }
-            else if (mDocument.Interactors.ActiveInteractor != null)
+            else if (mDocument.Interactors.ActiveInteractor != null && !mDocument.Interactors.ActiveInteractor.RequestPermanent())
             {
                 mDocument.Interactors.ActiveInteractor.Suspend();
             }
@@ -266,9 +267,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 below.Resume();
             }
-            else if (below == null && reason != ReasonsForEnding.BeginRootCommand && !mDocument.IsClosing)
+            else if ((below == null || below.RequestPermanent()) && reason != ReasonsForEnding.BeginRootCommand && !mDocument.IsClosing)
             {
-                // The last interactor gone, the document's default command (selecting) starts again.
+                // The last interactor gone (but permanent ones), the document's default command (selecting) starts again.
                 mApplication.EventManager.DocumentEvents.FireDocumentStartDefaultCommand(new DocumentEventContext(mApplication, this, mDocument));
             }
         }
@@ -527,13 +528,17 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
-        /// Ends every running interactor, the active one first.
+        /// Ends every running interactor, the active one first; a root command that begins leaves
+        /// the permanent ones running (they end with their document).
         /// </summary>
         public void EndAll(Interactor.ReasonsForEnding reason)
         {
-            while (ActiveInteractor != null)
+            foreach (Interactor active in Enumerable.Reverse(mInteractors.ToArray()))
             {
-                Interactor active = ActiveInteractor;
+                if (reason == Interactor.ReasonsForEnding.BeginRootCommand && active.RequestPermanent())
+                {
+                    continue;
+                }
                 active.End(reason);
                 // An interactor that did not leave the stack (never begun) is taken off.
                 mInteractors.Remove(active);
