@@ -163,6 +163,11 @@ namespace Autodesk.Catalyst.PlugIns.LandeLia.Services
         {
             mItems[Key(serviceId, file.Id)] = file;
             mContents[Key(serviceId, file.Id)] = contents;
+            if (file is StorageFile)
+            {
+                using (System.Security.Cryptography.SHA1 sha = System.Security.Cryptography.SHA1.Create())
+                    ((StorageFile)file).Hash = BitConverter.ToString(sha.ComputeHash(contents)).Replace("-", "").ToLowerInvariant();
+            }
             if (metaData != null)
             {
                 foreach (KeyValuePair<string, string> entry in metaData)

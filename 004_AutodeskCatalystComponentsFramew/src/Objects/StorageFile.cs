@@ -12,5 +12,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             : base(id, name, parentId)
         {
         }
+
+        /// <summary>The hash of the file's contents, by which a link to the shared file names it.</summary>
+        [DataMember]
+        public string Hash { get; set; }
     }
 }
