@@ -1,5 +1,5 @@
 // Stand-in for the vault web services library (Autodesk.Connectivity.WebServices): the entities
-// and enums that the vault toolkits read, in the 2012 form.
+// and enums that the vault toolkits read, in the 2012 form and the 2013 form (contents as a ByteArray).
 using System;
 
 namespace Autodesk.Connectivity.WebServices
@@ -60,6 +60,19 @@ namespace Autodesk.Connectivity.WebServices
 	public class BOM
 	{
 	}
+
+	public class ByteArray
+	{
+		public byte[] Bytes { get; set; }
+
+		// The 2012 form hands the contents on as plain bytes.
+		public static implicit operator byte[](ByteArray array)
+		{
+			return array == null ? null : array.Bytes;
+		}
+	}
+
+	public enum DownloadOptions { NoDownload, DownloadFile }
 
 	public class KnowledgeVault
 	{

@@ -175,13 +175,21 @@ namespace Autodesk.Connectivity.WebServices
 			return version.Master.Name;
 		}
 
-		public byte[] DownloadFilePart(long fileId, long firstByte, long lastByte, bool allowSync)
+		public string DownloadFile(long fileId, bool allowSync, out ByteArray fileContents)
+		{
+			byte[] bytes;
+			var name = DownloadFile(fileId, allowSync, out bytes);
+			fileContents = new ByteArray { Bytes = bytes };
+			return name;
+		}
+
+		public ByteArray DownloadFilePart(long fileId, long firstByte, long lastByte, bool allowSync)
 		{
 			var contents = Store.GetVersion(fileId).Contents;
 			lastByte = Math.Min(lastByte, contents.Length - 1);
 			var part = new byte[Math.Max(0, lastByte - firstByte + 1)];
 			Array.Copy(contents, firstByte, part, 0, part.Length);
-			return part;
+			return new ByteArray { Bytes = part };
 		}
 
 		public FileAssocArray[] GetFileAssociationsByIds(long[] fileIds, FileAssociationTypeEnum parentAssociationType,
@@ -314,6 +322,43 @@ namespace Autodesk.Connectivity.WebServices
 			var latest = master.Versions.Last();
 			fileContents = downloadFile ? latest.Contents : null;
 			return store.ToFile(latest);
+		}
+
+		// The 2013 forms: contents as a ByteArray, downloads chosen by DownloadOptions.
+		public File AddFile(long folderId, string fileName, string comment, DateTime lastWrite, FileAssocParam[] associations,
+			BOM bom, FileClassification fileClassification, bool hidden, ByteArray fileContents)
+		{
+			return AddFile(folderId, fileName, comment, lastWrite, associations, bom, fileClassification, hidden, fileContents.Bytes);
+		}
+
+		public Guid UploadFilePart(Guid uploadIdentifier, ByteArray filePart)
+		{
+			return UploadFilePart(uploadIdentifier, filePart.Bytes);
+		}
+
+		public File CheckinFile(long fileMasterId, string comment, bool keepCheckedOut, DateTime lastWrite, FileAssocParam[] associations,
+			BOM bom, bool copyBom, string newFileName, FileClassification fileClassification, bool hidden, ByteArray fileContents)
+		{
+			return CheckinFile(fileMasterId, comment, keepCheckedOut, lastWrite, associations, bom, copyBom, newFileName, fileClassification,
+				hidden, fileContents.Bytes);
+		}
+
+		public File CheckoutFile(long folderId, long fileId, CheckoutFileOptions option, string machine, string localPath, string comment,
+			DownloadOptions downloadOption, bool allowSync, out ByteArray fileContents)
+		{
+			byte[] bytes;
+			var file = CheckoutFile(folderId, fileId, option, machine, localPath, comment, downloadOption == DownloadOptions.DownloadFile,
+				allowSync, out bytes);
+			fileContents = bytes == null ? null : new ByteArray { Bytes = bytes };
+			return file;
+		}
+
+		public File UndoCheckoutFile(long fileMasterId, DownloadOptions downloadOption, out ByteArray fileContents)
+		{
+			byte[] bytes;
+			var file = UndoCheckoutFile(fileMasterId, downloadOption == DownloadOptions.DownloadFile, out bytes);
+			fileContents = bytes == null ? null : new ByteArray { Bytes = bytes };
+			return file;
 		}
 	}
 }

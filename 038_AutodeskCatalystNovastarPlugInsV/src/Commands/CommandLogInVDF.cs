@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.IO;
 using Microsoft.Web.Services3;
 using Autodesk.Catalyst.Components.Core.Localization;
-using VaultSrv3 = Autodesk.Catalyst.Novastar.Toolkits.VaultSrvBase.Objects;
+using VaultSrv3 = Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
 using VaultSrvMgr = Autodesk.Catalyst.Novastar.Toolkits.VaultSrv2013.Objects.VaultSrvMgr;
 using Globals = Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn.Globals;
 

@@ -4,7 +4,7 @@ using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
 using Autodesk.Catalyst.UI.Controls.Dialog;
-using Autodesk.Catalyst.Novastar.Toolkits.VaultSrvBase.Objects;
+using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
 {

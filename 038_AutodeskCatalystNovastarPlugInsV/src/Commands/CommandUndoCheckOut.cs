@@ -9,8 +9,8 @@ using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility;
-using Autodesk.Catalyst.Novastar.Toolkits.VaultSrvBase.Objects;
-using Autodesk.Catalyst.Novastar.Toolkits.VaultSrvBase.Wrappers.Exceptions;
+using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
+using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Wrappers.Exceptions;
 using Outcome = Autodesk.Catalyst.Components.Interfaces.Outcomes.Outcome;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands

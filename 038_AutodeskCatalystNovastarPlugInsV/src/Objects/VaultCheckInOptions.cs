@@ -1,5 +1,5 @@
 using vltsrv_Source = Autodesk.Catalyst.Novastar.Toolkits.VaultSrv2013.Source;
-using Autodesk.Catalyst.Novastar.Toolkits.VaultSrvBase.Objects;
+using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
 using Autodesk.Catalyst.Components.Controls;
 using Autodesk.Catalyst.Novastar.Toolkits.Providers;
 

@@ -1,4 +1,4 @@
-using VaultSrvBase = Autodesk.Catalyst.Novastar.Toolkits.VaultSrvBase;
+using VaultSrvBase = Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase;
 using Interfaces = Autodesk.Catalyst.Components.Interfaces;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Objects

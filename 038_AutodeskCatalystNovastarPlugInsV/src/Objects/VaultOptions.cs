@@ -1,4 +1,4 @@
-using Autodesk.Catalyst.Novastar.Toolkits.VaultSrvBase.Objects;
+using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Objects
 {

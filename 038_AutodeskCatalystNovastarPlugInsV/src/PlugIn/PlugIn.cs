@@ -19,7 +19,7 @@ using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Messages;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Service;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Settings;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility;
-using Autodesk.Catalyst.Novastar.Toolkits.VaultSrvBase.Objects;
+using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
 using Autodesk.Catalyst.UI.Controls.Dialog;
 using Microsoft.Web.Services3;
 using CoreSettings = Autodesk.Catalyst.Components.Core.Utility.Settings;

@@ -4,7 +4,7 @@ using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility;
-using Autodesk.Catalyst.Novastar.Toolkits.VaultSrvBase.Objects;
+using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Service
 {

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility;
-using Autodesk.Catalyst.Novastar.Toolkits.VaultSrvBase.Wrappers.Exceptions;
+using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Wrappers.Exceptions;
 using Autodesk.Catalyst.UI.Controls.Dialog;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility;
-using Autodesk.Catalyst.Novastar.Toolkits.VaultSrvBase.Objects;
+using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
 using Autodesk.Catalyst.UI.Controls.Dialog;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI

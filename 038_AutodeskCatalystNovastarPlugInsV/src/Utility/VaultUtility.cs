@@ -14,7 +14,7 @@ using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Settings;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI;
 using PlugInCore = Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn.PlugIn;
-using VaultSrvBase = Autodesk.Catalyst.Novastar.Toolkits.VaultSrvBase;
+using VaultSrvBase = Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase;
 using Interfaces = Autodesk.Catalyst.Components.Interfaces;
 using Model = Autodesk.Catalyst.Components.Model;
 using FusionDWG = Autodesk.Catalyst.Novastar.PlugIns.Providers.FusionDWG;
