@@ -224,9 +224,15 @@ namespace Autodesk.Connectivity.WebServices
 		internal File ToFile(Version version)
 		{
 			var master = version.Master;
-			var sum = 0;
+			// The checksum of the contents is their CRC-32.
+			var crc = 0xFFFFFFFFu;
 			foreach (var b in version.Contents)
-				sum = unchecked(sum * 31 + b);
+			{
+				crc ^= b;
+				for (var bit = 0; bit < 8; bit++)
+					crc = (crc >> 1) ^ (0xEDB88320u & (uint)-(int)(crc & 1));
+			}
+			var sum = unchecked((int)~crc);
 			return new File
 			{
 				MasterId = master.Id, Id = version.Id, Name = master.Name, Comm = version.Comment, Cksum = sum,

@@ -1,5 +1,5 @@
 // Stand-in for the WSE3 web services library (Microsoft.Web.Services3): only the messaging
-// configuration that 062 reads. No SOAP messaging is done here.
+// configuration that 062 reads and the response exception that 038 parses. No SOAP messaging is done here.
 namespace Microsoft.Web.Services3.Configuration
 {
     public static class WebServicesConfiguration
@@ -21,5 +21,16 @@ namespace Microsoft.Web.Services3.Configuration
         {
             get { return 4096L * 1024; }
         }
+    }
+}
+
+namespace Microsoft.Web.Services3
+{
+    /// <summary>
+    /// Thrown by the library when a response can't be processed; 038 hands it to its web exception parser.
+    /// </summary>
+    public class ResponseProcessingException : System.Net.WebException
+    {
+        public ResponseProcessingException(string message) : base(message) { }
     }
 }

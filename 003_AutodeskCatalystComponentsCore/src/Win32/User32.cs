@@ -76,8 +76,24 @@ namespace Autodesk.Catalyst.Components.Core.Win32
 		[DllImport("user32.dll", EntryPoint = "GetActiveWindow")]
 		private static extern nint GetActiveWindowNative();
 
-		[DllImport("user32.dll")]
-		public static extern bool SetForegroundWindow(nint hWnd);
+		/// <summary>
+		/// Under Mono, whose user32 has no SetForegroundWindow, activates the form of the handle.
+		/// </summary>
+		public static bool SetForegroundWindow(nint hWnd)
+		{
+			if (Type.GetType("Mono.Runtime") != null)
+			{
+				System.Windows.Forms.Form form = System.Windows.Forms.Control.FromHandle((IntPtr)hWnd) as System.Windows.Forms.Form;
+				if (form == null)
+					return false;
+				form.Activate();
+				return true;
+			}
+			return SetForegroundWindowNative(hWnd);
+		}
+
+		[DllImport("user32.dll", EntryPoint = "SetForegroundWindow")]
+		private static extern bool SetForegroundWindowNative(nint hWnd);
 
 		[DllImport("user32.dll")]
 		public static extern nint WindowFromPoint(Point point);

@@ -6,7 +6,6 @@ using Autodesk.Catalyst.Components.Framework.Messages;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
-using Autodesk.Catalyst.Components.Interfaces.Objects;
 using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
 using Autodesk.Catalyst.Novastar.UI.Commands;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Objects;
@@ -102,7 +101,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
         protected override void OnExecute()
         {
             // Check user permission
-            if (!PlugIn.PlugIn.VaultSrvMgrInstance.IsActionPermitted(VaultPermissions.CheckOut))
+            if (!PlugIn.PlugIn.VaultSrvMgrInstance.IsActionPermitted(VaultPermissions.PermissionCheckoutFiles))
             {
                 VaultUtility.PopNoPermissionError();
                 return;

@@ -15,7 +15,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
 		/// <summary>
 		/// The class constructor.
 		/// </summary>
-		public CommandGoToWorkspace(Components.Framework.Objects.Application application)
+		public CommandGoToWorkspace(Autodesk.Catalyst.Components.Framework.Objects.Application application)
 			: base(application) { }
 
 		/// <summary>
@@ -92,7 +92,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
 				//if hasn't open a Vault file yet, open Vault root folder
 				if (!isByCurrentFile)
 				{
-					Toolkits.VaultSrvBase.Objects.VaultFolder vf = PlugIn.PlugIn.VaultSrvMgrInstance.GetRootFolder();
+					Talrerex.Toolkits.VaultSrvBase.Objects.VaultFolder vf = PlugIn.PlugIn.VaultSrvMgrInstance.GetRootFolder();
 					System.IO.DirectoryInfo di = Utility.VaultUtility.GetWorkingFolderByVirtualPath(vf);
 					// If no working folder is found for the root, nothing opens and no error is
 					// reported.

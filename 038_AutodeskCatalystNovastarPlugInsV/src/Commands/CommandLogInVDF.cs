@@ -94,7 +94,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
     {
 		// Novalid means no server version has been chosen yet, so the first login fixes it to
 		// Vault2013.
-		if (PlugIn.PlugIn.CurrentVaultSrvVersion == Globals.VaultServiceVersion.Novalid )
+		if (PlugIn.PlugIn.CurrentVaultSrvVersion == Globals.VaultServiceVersion.None )
 		{
 			//It is the first time to login. 
 			PlugIn.PlugIn.CurrentVaultSrvVersion = Globals.VaultServiceVersion.Vault2013;
@@ -132,7 +132,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
 	static private void ReportRestartWarning()
 	{
 		var dialog = new Autodesk.Catalyst.Components.Controls.Objects.TaskDialog("Prompt Restart for 2013");
-        dialog.CommonButtons = Components.Interfaces.Controls.Objects.TaskDialogCommonButtons.Ok;
+        dialog.CommonButtons = Autodesk.Catalyst.Components.Interfaces.Controls.Objects.TaskDialogCommonButtons.Ok;
         dialog.DefaultButton = 1;
 
         dialog.MainInstruction = string.Format(Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties.Resources.RestartPromptFor2013);

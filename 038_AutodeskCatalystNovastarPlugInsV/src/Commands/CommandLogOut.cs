@@ -4,6 +4,7 @@ using Autodesk.Catalyst.Components.Interfaces.Outcomes;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Objects;
+using Autodesk.Catalyst.UI.Controls.Dialog;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
 {
@@ -15,7 +16,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
 		/// <summary>
 		/// The class constructor.
 		/// </summary>
-		public CommandLogOut(Components.Framework.Objects.Application application)
+		public CommandLogOut(Autodesk.Catalyst.Components.Framework.Objects.Application application)
 			: base(application) { }
 
 		/// <summary>

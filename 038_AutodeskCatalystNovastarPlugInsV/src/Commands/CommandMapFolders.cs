@@ -52,7 +52,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
         {
             // Mapping needs sync permission; without it only the permission error is shown and the
             // outcome list is left alone.
-            if (!PlugIn.PlugIn.VaultSrvMgrInstance.IsActionPermitted(VaultPermissions.VaultPermissions_Sync))
+            if (!PlugIn.PlugIn.VaultSrvMgrInstance.IsActionPermitted(VaultPermissions.PermissionViewFolders))
             {
                 Utility.VaultUtility.PopNoPermissionError();
                 return;

@@ -9,14 +9,12 @@ using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility;
 using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
-using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Exceptions;
 using Autodesk.Catalyst.UI.Controls.Dialog;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Framework.Messages;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Model.PlugIns;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
 {
@@ -88,7 +86,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
 
             // Opening needs read permission; the error is shown directly rather than collected as
             // an outcome.
-            if (!PlugIn.PlugIn.VaultSrvMgrInstance.IsActionPermitted(VaultPermissions.VaultPermissions_Read))
+            if (!PlugIn.PlugIn.VaultSrvMgrInstance.IsActionPermitted(VaultPermissions.PermissionViewFiles))
             {
                 VaultUtility.PopNoPermissionError();
                 return;
@@ -147,7 +145,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
                         OpenFile(chosenFile, filepath);
 
                         Application.ApplicationEvents.FireEnvironmentChange(
-                            new ApplicationEventContext(Application, this, Components.Interfaces.Framework.Events.EventContextTiming.After));
+                            new ApplicationEventContext(Application, this, Autodesk.Catalyst.Components.Interfaces.Framework.Events.EventContextTiming.After));
                         // originCursor stays null when no document was active before the open, and
                         // that null is what gets assigned here.
                         Application.ActiveDocument.MDIChild.Cursor = originCursor; 

@@ -5,7 +5,6 @@ using Autodesk.Catalyst.Components.Interfaces.Outcomes;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility;
 using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
-using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Exceptions;
 using Autodesk.Catalyst.UI.Controls.Dialog;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;

@@ -10,7 +10,6 @@ using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility;
 using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
-using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Wrappers.Exceptions;
 using Outcome = Autodesk.Catalyst.Components.Interfaces.Outcomes.Outcome;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
@@ -77,7 +76,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
         {
             // Undoing a checkout is gated on the file delete permission; without it the user gets
             // the no-permission error and nothing changes.
-            if (!PlugIn.PlugIn.VaultSrvMgrInstance.IsActionPermitted(VaultPermissions.RepoFileDelete))
+            if (!PlugIn.PlugIn.VaultSrvMgrInstance.IsActionPermitted(VaultPermissions.PermissionUndoCheckoutFiles))
             {
                 VaultUtility.PopNoPermissionError();
                 return;
@@ -130,6 +129,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
                             String localDirectory = Path.GetDirectoryName(undoCheckOutOptions.LocalFilename);
                             String filename = Path.GetFileName(undoCheckOutOptions.LocalFilename);
                             DocumentUtility.DownloadFileInParts(vaultFile.Id, new DirectoryInfo(localDirectory), filename);
+                            updatedFileContained = File.ReadAllBytes(undoCheckOutOptions.LocalFilename);
                         }
                     }
 

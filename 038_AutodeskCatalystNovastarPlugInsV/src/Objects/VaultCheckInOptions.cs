@@ -1,4 +1,3 @@
-using vltsrv_Source = Autodesk.Catalyst.Novastar.Toolkits.VaultSrv2013.Source;
 using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
 using Autodesk.Catalyst.Components.Controls;
 using Autodesk.Catalyst.Novastar.Toolkits.Providers;

@@ -5,15 +5,12 @@ using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Messages;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Objects.Resources;
-using Autodesk.Catalyst.Components.Framework.Types;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Interfaces.Framework.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Messages;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Service;
@@ -776,10 +773,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn
 				// With no document in the context, the update concerns a component file of the
 				// active document. When the vault utility supplies a vault file name, it replaces
 				// the requested file name. An empty result keeps the original name.
-				VaultUtility.UpdateVaultComponent(mApplication.ActiveDocument, context.Options.FileName, out vaultFileName);
+				VaultUtility.UpdateVaultComponent(mApplication.ActiveDocument, ((TranslatorUpdateOptions)context.Options).FileName, out vaultFileName);
 				if (!string.IsNullOrEmpty(vaultFileName))
 				{
-					context.Options.FileName = vaultFileName;
+					((TranslatorUpdateOptions)context.Options).FileName = vaultFileName;
 				}
 			}
 		}

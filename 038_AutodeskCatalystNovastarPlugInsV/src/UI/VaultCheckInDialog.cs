@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility;
-using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Wrappers.Exceptions;
 using Autodesk.Catalyst.UI.Controls.Dialog;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI
@@ -101,7 +100,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI
         private System.Windows.Forms.Button buttonCancel;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.GroupBox groupBoxFileView;
-        private UI.FileViewControl fileViewControl;
+        private Autodesk.Catalyst.Talrerex.PlugIns.VaultAddin.UI.FileViewControl fileViewControl;
 
         #endregion private fields
 
@@ -135,7 +134,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI
             this.buttonCancel = new System.Windows.Forms.Button();
             this.label1 = new System.Windows.Forms.Label();
             this.groupBoxFileView = new System.Windows.Forms.GroupBox();
-            this.fileViewControl = new Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI.FileViewControl();
+            this.fileViewControl = new Autodesk.Catalyst.Talrerex.PlugIns.VaultAddin.UI.FileViewControl();
             this.groupBoxFileView.SuspendLayout();
             this.SuspendLayout();
             // 

@@ -11,7 +11,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI
     /// Modal list of vault database names. After OK, SelectedItem holds the chosen name, or null if
     /// none was selected.
     /// </summary>
-    public class VaultDatabaseListDialog : CommonDialog
+    public class VaultDatabaseListDialog : Autodesk.Catalyst.UI.Controls.Dialog.CommonDialog
     {
         private IContainer components;
 

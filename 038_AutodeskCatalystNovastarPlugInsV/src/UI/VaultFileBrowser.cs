@@ -7,13 +7,13 @@ using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.UI.Controls.Dialog;
-using Autodesk.Catalyst.UI.Controls.ListView;
 using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
 using Autodesk.Catalyst.Novastar.Toolkits.Providers;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties;
+using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI
 {

@@ -29,7 +29,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI
             this.buttonOk = new System.Windows.Forms.Button();
             this.buttonCancel = new System.Windows.Forms.Button();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
-            this.fileViewControl = new Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI.FileViewControl();
+            this.fileViewControl = new Autodesk.Catalyst.Talrerex.PlugIns.VaultAddin.UI.FileViewControl();
             this.groupBox1.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -92,7 +92,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI
         private System.Windows.Forms.CheckBox checkBoxReplaceWorkingCopy;
         private System.Windows.Forms.Button buttonOk;
         private System.Windows.Forms.Button buttonCancel;
-        private FileViewControl fileViewControl;
+        private Autodesk.Catalyst.Talrerex.PlugIns.VaultAddin.UI.FileViewControl fileViewControl;
         private System.Windows.Forms.GroupBox groupBox1;
     }
 }

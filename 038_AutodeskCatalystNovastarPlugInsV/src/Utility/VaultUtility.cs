@@ -4,9 +4,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.DocumentSystem;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.CADAdapter;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.UI.Controls.Dialog;
 
@@ -574,7 +572,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility
 
             // Choosing an update path requires CheckIn permission. Without it, the user is warned
             // and nothing is selected.
-            if (!PlugInCore.VaultSrvMgrInstance.IsActionPermitted(VaultSrvBase::Objects.VaultPermissions.CheckIn))
+            if (!PlugInCore.VaultSrvMgrInstance.IsActionPermitted(VaultSrvBase::Objects.VaultPermissions.PermissionCheckinFiles))
             {
                 PopNoPermissionError();
                 return false;
@@ -646,7 +644,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility
             if (activeSheet == null)
                 return;
 
-            Model::Objects.Model model = activeSheet.Model;
+            Model::Objects.ModelBlock model = activeSheet.Model;
             if (model == null)
                 return;
 

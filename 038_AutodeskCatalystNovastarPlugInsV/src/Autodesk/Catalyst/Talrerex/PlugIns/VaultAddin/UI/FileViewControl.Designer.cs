@@ -65,7 +65,7 @@ namespace Autodesk.Catalyst.Talrerex.PlugIns.VaultAddin.UI
             // radioButtonListView
             // 
             resources.ApplyResources(this.radioButtonListView, "radioButtonListView");
-            this.radioButtonListView.Image = global::Autodesk.Catalyst.Talrerex.PlugIns.VaultAddin.Properties.Resources.ListView_16;
+            this.radioButtonListView.Image = global::Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties.Resources.ListView_16;
             this.radioButtonListView.Name = "radioButtonListView";
             this.radioButtonListView.TabStop = true;
             this.toolTip1.SetToolTip(this.radioButtonListView, resources.GetString("radioButtonListView.ToolTip"));
@@ -75,7 +75,7 @@ namespace Autodesk.Catalyst.Talrerex.PlugIns.VaultAddin.UI
             // radioButtonFolderView
             // 
             resources.ApplyResources(this.radioButtonFolderView, "radioButtonFolderView");
-            this.radioButtonFolderView.Image = global::Autodesk.Catalyst.Talrerex.PlugIns.VaultAddin.Properties.Resources.FolderView_16;
+            this.radioButtonFolderView.Image = global::Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties.Resources.FolderView_16;
             this.radioButtonFolderView.Name = "radioButtonFolderView";
             this.radioButtonFolderView.TabStop = true;
             this.toolTip1.SetToolTip(this.radioButtonFolderView, resources.GetString("radioButtonFolderView.ToolTip"));

@@ -1,4 +1,4 @@
-using Autodesk.Catalyst.Talrerex.PlugIns.VaultAddin.Objects;
+using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Objects;
 using System;
 using System.Windows.Forms;
 
