@@ -297,12 +297,14 @@ namespace Autodesk.Connectivity.WebServices
 		public File CheckoutFile(long folderId, long fileId, CheckoutFileOptions option, string machine, string localPath, string comment,
 			bool downloadFile, bool allowSync, out byte[] fileContents)
 		{
-			var store = Store;
+			var session = Session;
+			var store = session.Vault;
 			var master = store.GetVersion(fileId).Master;
 			if (master.CheckedOut)
 				throw VaultStore.Error(1003);
 			master.CheckedOut = true;
 			master.Machine = machine;
+			master.User = session.User;
 			var latest = master.Versions.Last();
 			fileContents = downloadFile ? latest.Contents : null;
 			return store.ToFile(latest);

@@ -20,7 +20,7 @@ namespace Autodesk.Connectivity.WebServices
 			public string Name;
 			public List<Version> Versions = new List<Version>();
 			public bool CheckedOut;
-			public string Machine;
+			public string Machine, User;
 		}
 
 		internal class Version
@@ -236,7 +236,8 @@ namespace Autodesk.Connectivity.WebServices
 			return new File
 			{
 				MasterId = master.Id, Id = version.Id, Name = master.Name, Comm = version.Comment, Cksum = sum,
-				VerNum = version.VerNum, CreateUserName = version.User, ModDate = version.Mod,
+				// A file checked out is reported as the checking-out user's.
+				VerNum = version.VerNum, CreateUserName = master.CheckedOut ? master.User : version.User, ModDate = version.Mod,
 				CheckedOut = master.CheckedOut && version == master.Versions.Last(), CkOutMach = master.Machine
 			};
 		}

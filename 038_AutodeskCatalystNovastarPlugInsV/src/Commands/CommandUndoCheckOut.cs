@@ -138,7 +138,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
                     bool replaceLocalFile = base.Application.ActiveDocument.IsDirty() && vaultUndoCheckOutDialog.UndoCheckOutOptions.ReplaceWorkingCopy;
                     // This rechecks the dirty flag and dialog choice instead of reusing
                     // replaceWorkingCopy, so it stays true after the 1101 retry, and
-                    // updatedFileContained then comes from the non-replacing call.
+                    // updatedFileContained then holds the file downloaded in parts.
                     if (replaceLocalFile)
                     {
                         // Dirty state is cleared before closing so the close does not act on the

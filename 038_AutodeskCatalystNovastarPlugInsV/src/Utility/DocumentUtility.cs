@@ -4,6 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI;
 using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
@@ -18,8 +19,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility
     public static class DocumentUtility
     {
         /// <summary>
-        /// Writes the file's contents from the vault to the local path; a local copy that can't be
-        /// written is left as it was and downloadedSuccessfully is cleared.
+        /// Writes the file's contents from the vault to the local path, keeping a read-only copy
+        /// read-only; a local copy that can't be written is left as it was and
+        /// downloadedSuccessfully is cleared.
         /// </summary>
         public static void DownloadFile(VaultFile file, string localPath, ref bool downloadedSuccessfully)
         {
@@ -28,8 +30,11 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility
             try
             {
                 VaultUtility.EnsurePath(new DirectoryInfo(Path.GetDirectoryName(localPath)));
+                bool readOnly = File.Exists(localPath) && new FileInfo(localPath).IsReadOnly;
                 RemoveFileReadonly(localPath);
                 File.WriteAllBytes(localPath, contents);
+                if (readOnly)
+                    SetFileReadonly(localPath);
             }
             catch (IOException)
             {
@@ -125,9 +130,16 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility
             RemoveFileReadonly(options.LocalFilename);
         }
 
-        public static Document OpenDocument(Application application, string localPath)
+        /// <summary>
+        /// Opens the local file as the program's file open does, through the translator of its
+        /// extension.
+        /// </summary>
+        public static void OpenDocument(Application application, string localPath)
         {
-            return application.Documents.OpenNative(localPath, true);
+            Translator translator = application.Translators.GetTranslatorForFilename(localPath);
+            TranslatorOpenOptions options = translator.CreateOpenOptions();
+            options.FileName = localPath;
+            translator.Open(options);
         }
 
         /// <summary>
@@ -139,7 +151,11 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility
             {
                 if (document != null && string.Compare(document.Storage.Filename, localPath, true) == 0)
                 {
-                    document.Close();
+                    // As the program's file close does: its window is destroyed with it.
+                    if (document.DefaultWindow != null)
+                        application.MDIParent.DestroyMDIChild(document.DefaultWindow);
+                    else
+                        document.Close();
                     return true;
                 }
             }

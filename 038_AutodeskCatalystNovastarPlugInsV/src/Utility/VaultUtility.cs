@@ -105,7 +105,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility
                 // A failed lookup is taken to mean the folder does not exist. The path is split at
                 // its last '/', the parent is ensured first, and the leaf is then added. For
                 // example, "$/A/B" splits into parent "$/A" and name "B".
-                int lastIndex = virtualPath.LastIndexOf(Path.AltDirectorySeparatorChar);
+                int lastIndex = virtualPath.LastIndexOf('/');
                 // When the path holds no '/', LastIndexOf returns -1 and Substring throws here;
                 // that exception is not caught inside this handler.
                 string parentPath = virtualPath.Substring(0, lastIndex);
@@ -156,7 +156,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility
         {
             // Vault paths always use '/', whatever the local separator. For example, "$/Designs"
             // and "Part.ipt" give "$/Designs/Part.ipt".
-            return path1 + Path.AltDirectorySeparatorChar + path2;
+            return path1 + '/' + path2;
         }
 
         /// <summary>
