@@ -63,6 +63,8 @@ namespace Tests.Vault
             Vault2013.Instance.SignOutSilently();
             VdfLibrary.RememberLogin(null, null, null, null);
             OutcomeManager.Instance.ClearOutcomes();
+            File.Delete(Path.Combine(Autodesk.Catalyst.Components.Core.Utility.Configuration.UserSettingsLocation.FullName,
+                Globals.WorkingFolderSettings + "_localhost_" + mVault + ".xml"));
             foreach (string folder in new[] { VaultRoot, mWork })
                 if (Directory.Exists(folder))
                 {
