@@ -1,0 +1,265 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Controls.Objects;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Body.Selections;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Common;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
+using Autodesk.Catalyst.Novastar.Components.Dimensions.Utility;
+using Xunit;
+using Point = Autodesk.Catalyst.Components.Core.Math.Point3d;
+using ModelDimensions = Autodesk.Catalyst.Components.Model.Objects.Dimensions;
+
+namespace Tests.DimensionsUI
+{
+    /// <summary>
+    /// The dimension tools as the program runs them: the program started as its start starts it
+    /// (the plug-ins of its folder activated, a new illustration opened), each command run by its
+    /// identifier on the document, the user's clicks given to the document's window, and the
+    /// document read back.
+    /// </summary>
+    [Collection("Framework")]
+    public class DimensionsUITests : Tests.CommonCommands.RunningProgram
+    {
+        ModelDimensions Dimensions
+        {
+            get { return ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition.Dimensions; }
+        }
+
+        void Execute(string command, object context = null)
+        {
+            Command registered = mApplication.CommandManager.Commands[command];
+            Assert.NotNull(registered);
+            Assert.True(registered.Enabled, command);
+            registered.Execute(context);
+        }
+
+        MouseEventContext At(int x, int y, int clicks = 1)
+        {
+            return new MouseEventContext(mApplication, Document.DefaultWindow, new MouseEventArgs(MouseButtons.Left, clicks, x, y, 0));
+        }
+
+        /// <summary>
+        /// A click in the document's window: pressed, released and clicked.
+        /// </summary>
+        void Click(int x, int y)
+        {
+            MouseEvents mouse = mApplication.EventManager.MouseEvents;
+            mouse.FireMouseDown(At(x, y));
+            mouse.FireMouseUp(At(x, y));
+            mouse.FireMouseClick(At(x, y));
+        }
+
+        void Move(int x, int y)
+        {
+            mApplication.EventManager.MouseEvents.FireMouseMove(At(x, y, 0));
+        }
+
+        Point3d World(int x, int y)
+        {
+            return Document.ActiveModelSheet.Scene.View.WindowToWorld(new Point2d(x, y));
+        }
+
+        ComponentDefinition Model
+        {
+            get { return ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition; }
+        }
+
+        AnchorPoint Anchor(double x, double y)
+        {
+            return new AnchorPoint(Document, new Point3d(x, y, 0));
+        }
+
+        /// <summary>
+        /// A dimension of the model from (0, 0) to (10, 0), as the create command leaves it.
+        /// </summary>
+        LinearDimension Linear()
+        {
+            LinearDimension dimension = new LinearDimension(Model, Anchor(0, 0), Anchor(10, 0), new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ), new Point3d(5, 0, 0));
+            Model.Dimensions.Add(dimension);
+            return dimension;
+        }
+
+        void Select(params AnnotativeDimension[] dimensions)
+        {
+            Document.SelectionSet.Clear();
+            foreach (AnnotativeDimension dimension in dimensions)
+                Document.SelectionSet.Add(DimensionUtility.BuildPathedObject(dimension));
+            mApplication.CommandManager.UpdateUI();
+        }
+
+        void Undo()
+        {
+            mApplication.TransactionManager.Undo();
+        }
+
+        /// <summary>
+        /// The paths a pick gives to the curves, as lines of one body of a part of the model.
+        /// </summary>
+        PathedObject[] Curves(params Curve3d[] curves)
+        {
+            PathedObject part = PlacePart();
+            Bodies bodies = new Bodies(Document._StorageProvider);
+            ((ComponentInstance)part.Object).Child.Bodies = bodies;
+            Body body = new Body(bodies);
+            bodies.Add(body);
+            return curves.Select(curve =>
+            {
+                Line line = new Line(Document._StorageProvider, curve);
+                body.Lines.Add(line);
+                PathedObject path = new PathedObject(part);
+                path.Push(body);
+                path.Push(line);
+                return path;
+            }).ToArray();
+        }
+
+        /// <summary>
+        /// The user picks the object at the point of the model.
+        /// </summary>
+        void Pick(PathedObject path, Point3d point)
+        {
+            PickItem item = new PickItem(path, null, point, point, Vector3d.kAxisZ, Vector3d.kAxisZ);
+            mApplication.EventManager.SelectionEvents.FireSelect(new SelectionEventContext(mApplication, Document.DefaultWindow, new ModelSelection(null, Document, item, null)));
+        }
+
+        [Fact]
+        public void AngularDimensionIsMadeByTwoLinesAndTheTextPositionAsOneUndoStep()
+        {
+            PathedObject[] lines = Curves(new LineSeg3d(Point3d.kOrigin, new Point3d(10, 0, 0)), new LineSeg3d(Point3d.kOrigin, new Point3d(0, 10, 0)));
+            Execute("CommandCreateAngularDimension");
+            Pick(lines[0], new Point3d(8, 0, 0));
+            Pick(lines[1], new Point3d(0, 8, 0));
+            mApplication.EventManager.MouseEvents.FireMouseDown(At(150, 150));
+            AngularDimension dimension = Assert.IsType<AngularDimension>(Assert.Single(Dimensions));
+            Assert.Equal(System.Math.PI / 2, dimension.Value, 6);
+            Assert.Same(lines[0].Object, dimension.StartPoint.AssociatedObject.Object);
+            Undo();
+            Assert.False(dimension._IsValid);
+        }
+
+        [Fact]
+        public void RadiusDimensionIsMadeOnAnArcAndPlacedByAClick()
+        {
+            PathedObject[] arc = Curves(new CircArc3d(Point3d.kOrigin, Vector3d.kAxisZ, Vector3d.kAxisX, 5, 0, System.Math.PI));
+            Execute("CommandCreateRadiusDimension");
+            Pick(arc[0], new Point3d(0, 5, 0));
+            mApplication.EventManager.MouseEvents.FireMouseDown(At(150, 150));
+            RadiusDimension dimension = Assert.IsType<RadiusDimension>(Assert.Single(Dimensions));
+            Assert.Equal(5.0, dimension.Value, 6);
+            Undo();
+            Assert.False(dimension._IsValid);
+        }
+
+        [Fact]
+        public void RadiusDimensionTurnsIntoADiameterAndBackAsOneStepEach()
+        {
+            RadiusDimension radius = new RadiusDimension(Model, Anchor(5, 0), new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ), new Point3d(12, 0, 0), 5);
+            Model.Dimensions.Add(radius);
+            Select(radius);
+            Execute("CommandDiameterDimension");
+            Assert.Equal(RadiusDimension.RadiusDimensionType.Diameter, radius.Type);
+            Assert.Equal(10.0, radius.Value, 9);
+            mApplication.CommandManager.UpdateUI();
+            Execute("CommandDiameterDimension");
+            Assert.Equal(RadiusDimension.RadiusDimensionType.Radius, radius.Type);
+            Undo();
+            Assert.Equal(RadiusDimension.RadiusDimensionType.Diameter, radius.Type);
+            Undo();
+            Assert.Equal(RadiusDimension.RadiusDimensionType.Radius, radius.Type);
+        }
+
+        [Fact]
+        public void UnitChosenFromTheMenuIsShownInTheTextAndUndone()
+        {
+            LinearDimension dimension = Linear();
+            string shown = dimension.DimensionProperties.TextRTFString;
+            Select(dimension);
+            Execute("CommandChangeUnit", new RibbonControlMenuItem("Unit") { Tag = LengthUnit.MillimeterLengthUnit });
+            Assert.Equal((byte)LengthUnit.MillimeterLengthUnit, dimension.DimensionProperties.UnitType);
+            Assert.NotEqual(shown, dimension.DimensionProperties.TextRTFString);
+            Assert.Contains(" mm", RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString));
+            Undo();
+            Assert.Equal(shown, dimension.DimensionProperties.TextRTFString);
+        }
+
+        [Fact]
+        public void DeleteTakesTheSelectedDimensionAwayAndUndoBringsItBack()
+        {
+            LinearDimension dimension = Linear();
+            LinearDimension other = Linear();
+            Select(dimension);
+            Execute("CommandDeleteDimension");
+            Assert.False(dimension._IsValid);
+            Assert.True(other._IsValid);
+            Undo();
+            Assert.True(dimension._IsValid);
+        }
+
+        [Fact]
+        public void FontLineColourAndWeightChangeTheSelectedDimensionsAsOneStepEach()
+        {
+            LinearDimension dimension = Linear();
+            LinearDimension other = Linear();
+            Select(dimension, other);
+            Execute("CommandDimensionFontBold");
+            Assert.True(RTFConvertor.GetFontStyle(dimension.DimensionProperties.TextRTFString).HasFlag(FontStyle.Bold));
+            Assert.True(RTFConvertor.GetFontStyle(other.DimensionProperties.TextRTFString).HasFlag(FontStyle.Bold));
+
+            Execute("CommandDimensionLineColor", new RibbonControlMenuItem("Color") { Tag = Color.Red });
+            Assert.Equal(Color.Red.ToArgb(), dimension.DimensionProperties.DimensionLineColor.ToArgb());
+            Execute("CommandDimensionLineWeight", new RibbonControlMenuItem("Weight") { Tag = 2.0f });
+            Assert.Equal(2.0f, dimension.DimensionProperties.LineThickness);
+
+            Undo();
+            Assert.NotEqual(2.0f, dimension.DimensionProperties.LineThickness);
+            Undo();
+            Assert.NotEqual(Color.Red.ToArgb(), other.DimensionProperties.DimensionLineColor.ToArgb());
+            Undo();
+            Assert.False(RTFConvertor.GetFontStyle(dimension.DimensionProperties.TextRTFString).HasFlag(FontStyle.Bold));
+        }
+    
+        [Fact]
+        public void TextEditedInPlaceIsKeptAndResetToTheMeasureAsOneStepEach()
+        {
+            LinearDimension dimension = Linear();
+            string measured = RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString);
+            Select(dimension);
+            Execute("CommandEditDimensionText");
+            // The edit box closes with what the user typed.
+            mApplication.EventManager.InPlaceEditEvents.FireInPlaceEditClosed(new InPlaceEditClosedEventContext(mApplication, Document, "About ten") { Permited = true });
+            Assert.Equal("About ten", RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString).Trim());
+            Assert.True(dimension.TextUserOverrided);
+
+            Select(dimension);
+            Execute("CommandResetDimensionText");
+            Assert.Equal(measured, RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString));
+            Assert.False(dimension.TextUserOverrided);
+            Undo();
+            Assert.Equal("About ten", RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString).Trim());
+        }
+
+        [Fact]
+        public void PlaneTurnsAboutTheMeasuredLineWithThePointerAndIsKeptOnClick()
+        {
+            LinearDimension dimension = Linear();
+            Select(dimension);
+            Execute("CommandEditDimensionPlane");
+            Move(300, 50);
+            Vector3d normal = dimension.DimensionPlane.Location.normal;
+            Assert.False(normal.isParallelTo(Vector3d.kAxisZ), normal.ToString());
+            Assert.True(normal.isPerpendicularTo(Vector3d.kAxisX));
+            Assert.True(dimension.StartPoint.Position.isEqualTo(Point3d.kOrigin));
+            Click(300, 50);
+            Assert.True(normal.isParallelTo(dimension.DimensionPlane.Location.normal));
+            Undo();
+            Assert.True(dimension.DimensionPlane.Location.normal.isParallelTo(Vector3d.kAxisZ));
+        }
+    }
+}
