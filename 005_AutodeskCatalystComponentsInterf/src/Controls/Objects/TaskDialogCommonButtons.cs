@@ -22,5 +22,6 @@ namespace Autodesk.Catalyst.Components.Interfaces.Controls.Objects
 		Cancel	= 0x00000008,
 		Retry	= 0x00000010,
 		Close	= 0x00000020,
+		YesNo	= Yes | No,
 	}
 }
