@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-using Autodesk.Catalyst.Components.Core.Utility.Configuration;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Services;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -18,14 +17,11 @@ using Autodesk.Catalyst.Novastar.UI.Publish.UI;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Globalization;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Services;
 
 using System.Text;
 using Autodesk.Catalyst.UI.Controls.Dialog;
-using geo = Autodesk.Catalyst.Components.Interfaces.Geometry;
-using Objects = Autodesk.Catalyst.Components.Interfaces.Geometry.Objects;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 #endregion
@@ -189,6 +185,42 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile
             return return_value;
         }
 
+        /// <summary>
+        /// Writes the package to a temporary file and uploads it to the signed-in user's storage
+        /// with its title, description and size, then tells the user (and drafts the mail that
+        /// shares it when asked). An upload the service refuses throws.
+        /// </summary>
+        private void PublishOnline(Autodesk.Catalyst.Components.Framework.Services.IdentityAndStorageService webService, MobilePublishOptions options)
+        {
+            Application.StatusBarText = PlugIn.Resources.GetString("MobilePublishDialogTitle");
+            options.LocalFile = Path.ChangeExtension(options.TemporaryFile, ".ipm");
+            try
+            {
+                base.DoPublish(options);
+                System.Collections.Generic.Dictionary<string, string> metaData = new System.Collections.Generic.Dictionary<string, string>();
+                metaData.Add("Title", options.Title);
+                metaData.Add("Description", options.Description);
+                metaData.Add("NumProtoTriangles", options.AbsoluteNumberOfTriangles.ToString());
+                metaData.Add("NumDrawTriangles", options.NumberOfTriangles.ToString());
+                metaData.Add("SizeRawVertexData", options.SizeRawVertexData.ToString());
+                Autodesk.Catalyst.Components.Framework.Services.StorageResponse response = webService.PutFile(null, options.LocalFile, metaData, null);
+                if (!string.IsNullOrEmpty(response.Error))
+                {
+                    throw new InvalidOperationException(response.Error);
+                }
+                StorageFile file = null;
+                foreach (Autodesk.Catalyst.Components.Framework.Objects.StorageItem item in response.ReturnedItems.Values)
+                {
+                    file = item as StorageFile ?? file;
+                }
+                ShowTaskDialog(options.Share, options.Title, options.Description, file);
+            }
+            finally
+            {
+                File.Delete(options.LocalFile);
+            }
+        }
+
         #endregion Private methods
 
         #region Constructors
@@ -268,7 +300,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile
             mobileOptionPanel.UpdateTitle(dialog.PublishOptions.PublishContent);
 
             // The event Handler that is used when a user clicks on the help button
-            dialog.OnShowHelp += new EventHandler(Module1.mPublishMobile_OnShowHelp);
+            dialog.OnShowHelp += new EventHandler(HelpHandlers.mPublishMobile_OnShowHelp);
 
           
             if (dialog.ShowDialog(Application.MDIParent.Window) == DialogResult.OK)
@@ -332,7 +364,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile
                                 //Check error
                                 if (lOutcomeManager.HasErrorOutcomes())
                                 {
-                                    Autodesk.Catalyst.Components.Interfaces.Outcomes.FailedToPublishOutcome lFTPOutcome = new Autodesk.Catalyst.Components.Interfaces.Outcomes.FailedToPublishOutcome(PlugIn.Resources.GetString("MobilePublisherType"));
+                                    FailedToPublishOutcome lFTPOutcome = new FailedToPublishOutcome(PlugIn.Resources.GetString("MobilePublisherType"));
                                     lOutcomeManager.PushOutcome(lFTPOutcome);
                                     lOutcomeDialog.ShowDialog(lFTPOutcome);
                                 }
@@ -387,7 +419,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile
                                     Application.StatusBarText = lStatus;
                                     // One summary failure outcome is pushed after the collected
                                     // errors and shown in the outcome dialog.
-                                    Autodesk.Catalyst.Components.Interfaces.Outcomes.FailedToPublishOutcome lFTPOutcome = new Autodesk.Catalyst.Components.Interfaces.Outcomes.FailedToPublishOutcome(PlugIn.Resources.GetString("MobilePublisherType"));
+                                    FailedToPublishOutcome lFTPOutcome = new FailedToPublishOutcome(PlugIn.Resources.GetString("MobilePublisherType"));
                                     lOutcomeManager.PushOutcome(lFTPOutcome);
                                     lOutcomeDialog.ShowDialog(lFTPOutcome);
                                 }

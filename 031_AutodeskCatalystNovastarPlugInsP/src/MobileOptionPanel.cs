@@ -15,13 +15,12 @@ using Autodesk.Catalyst.Novastar.UI.Publish.Objects;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Novastar.UI.Publish.UI;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
-using Autodesk.Catalyst.Components.Core.Utility.Configuration;
+using static Autodesk.Catalyst.Components.Core.Utility.Configuration;
 using Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile.Objects;
-using Autodesk.Catalyst.Components.Interfaces.Globalization;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
-using Autodesk.Catalyst.UI.Controls.Controls.Thumbnail;
 using Autodesk.Catalyst.UI.Controls.Dialog;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+using Control = System.Windows.Forms.Control;
 
 #endregion
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile

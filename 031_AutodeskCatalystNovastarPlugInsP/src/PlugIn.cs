@@ -1,23 +1,16 @@
 using System;
 using System.Text;
 using Autodesk.Catalyst.Components.Core;
-using Autodesk.Catalyst.Components.Model.Definition;
-using Autodesk.Catalyst.Components.Attributes;
 using Autodesk.Catalyst.Components.Model;
-using Autodesk.Catalyst.Components.Types.Primitive;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
-using Autodesk.Catalyst.Components.PlugIns;
-using Autodesk.Catalyst.Components.PlugIns.UI;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Framework.Types;
 using Autodesk.Catalyst.Novastar.Components.Documents;
 using System.Drawing;
 using System.Resources;
-using Autodesk.Catalyst.Novastar.PlugIns.FireFly;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile
 {
