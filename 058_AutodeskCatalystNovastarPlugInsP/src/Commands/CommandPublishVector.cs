@@ -17,6 +17,7 @@ using Autodesk.Catalyst.Novastar.UI.Publish.UI;
 using Autodesk.Catalyst.Novastar.UI.Publish.Commands;
 using Autodesk.Catalyst.UI.Controls.Dialog;
 using DialogResult = System.Windows.Forms.DialogResult;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublishVector.Commands
 {

@@ -129,6 +129,15 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishVector.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Status.
+        /// </summary>
+        internal static string ModelReferenceDescription {
+            get {
+                return ResourceManager.GetString("ModelReferenceDescription", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Reference Model.
         /// </summary>
         internal static string ModelReferenceReference {

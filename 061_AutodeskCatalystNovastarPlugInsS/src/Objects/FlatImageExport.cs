@@ -3,7 +3,6 @@ using Autodesk.Catalyst.Components.Display.Renderer;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Model.Geometry.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Novastar.PlugIns.SVG.Utility;
 using System.Linq;
@@ -121,7 +120,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects
                 {
                     if (v_indexCount < 2)
                     {
-                        return AcceptanceResult.Reject;
+                        return AcceptanceResult.Ignored;
                     }
 
                     Point2d v_start = VertexToWindow(mesh, mesh.Indices[0]);
@@ -177,26 +176,26 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects
             {
                 // Formats other than segments and strips are not handled, so they are reported
                 // back to the generator as rejected.
-                return AcceptanceResult.Reject;
+                return AcceptanceResult.Ignored;
             }
 
-            return AcceptanceResult.Accept;
+            return AcceptanceResult.Accepted;
         }
 
         public AcceptanceResult Accept(ITriangleMesh mesh)
         {
             // Filled triangle geometry is not exported; only line meshes reach the SVG.
-            return AcceptanceResult.Reject;
+            return AcceptanceResult.Ignored;
         }
 
         public AcceptanceResult Accept(Matrix3d transform)
         {
-            return AcceptanceResult.Reject;
+            return AcceptanceResult.Ignored;
         }
 
         public AcceptanceResult AcceptSegment(Point3d begin, Point3d end)
         {
-            return AcceptanceResult.Reject;
+            return AcceptanceResult.Ignored;
         }
         #endregion
 

@@ -3,7 +3,6 @@ using Autodesk.Catalyst.Components.Display.Renderer;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Model.Geometry.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using System.Linq;
 
@@ -119,7 +118,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects
                     if (v_primitiveCount < 2)
                     {
                         // Just ignore for SVG
-                        return AcceptanceResult.Reject;
+                        return AcceptanceResult.Ignored;
                     }
                     // Line
                     Point2d v_p1_NDC = new Point2d(mesh.Positions[3 * mesh.Indices[0]], mesh.Positions[3 * mesh.Indices[0] + 1]);
@@ -188,25 +187,25 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects
             }
             else
             {
-                return AcceptanceResult.Reject;
+                return AcceptanceResult.Ignored;
             }
 
-            return AcceptanceResult.Accept;
+            return AcceptanceResult.Accepted;
         }
 
         public AcceptanceResult Accept(ITriangleMesh mesh)
         {
-            return AcceptanceResult.Reject;
+            return AcceptanceResult.Ignored;
         }
 
         public AcceptanceResult Accept(Matrix3d transform)
         {
-            return AcceptanceResult.Reject;
+            return AcceptanceResult.Ignored;
         }
 
         public AcceptanceResult AcceptSegment(Point3d begin, Point3d end)
         {
-            return AcceptanceResult.Reject;
+            return AcceptanceResult.Ignored;
         }
         #endregion
 

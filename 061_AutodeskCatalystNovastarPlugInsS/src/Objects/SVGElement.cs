@@ -6,8 +6,6 @@ using System.Drawing;
 using System.IO;
 using System.Xml;
 using Autodesk.Catalyst.Components.Model;
-using Autodesk.Catalyst.Components.Core.Util;
-using Autodesk.Catalyst.Components.Core.Interop;
 using Autodesk.Catalyst.Components.Profiles;
 using System.Globalization;
 namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects

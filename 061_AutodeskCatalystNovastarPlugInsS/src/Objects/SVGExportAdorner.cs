@@ -1,8 +1,5 @@
 using Autodesk.Catalyst.Components.Adorners;
-using Autodesk.Catalyst.Components.Directors;
 using Autodesk.Catalyst.Components.Display.Attributes;
-using Autodesk.Catalyst.Components.Display.States;
-using Autodesk.Catalyst.Components.Core.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects

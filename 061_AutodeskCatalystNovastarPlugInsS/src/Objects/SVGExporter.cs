@@ -1,4 +1,3 @@
-using Autodesk.Catalyst.Components.Core.Filesystem;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;

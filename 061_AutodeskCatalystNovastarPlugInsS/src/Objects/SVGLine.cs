@@ -1,7 +1,5 @@
 using System.Xml;
 using System.Globalization;
-using Autodesk.Catalyst.Components.Core.MathTypes;
-using Autodesk.Catalyst.Novastar.PlugIns.SVG.Restrictions;
 
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects

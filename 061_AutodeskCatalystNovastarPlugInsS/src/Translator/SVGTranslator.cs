@@ -7,7 +7,7 @@ using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.SVG.Properties;
-using InventorOnlyModule;
+//TMP using InventorOnlyModule;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Translator
 {
@@ -57,7 +57,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Translator
         /// </summary>
         public string UniqueIdentifier
         {
-            get { return Translators.SVG.UniqueIdentifier; }
+            get { return Autodesk.Catalyst.Components.Interfaces.Names.Translators.SVG.UniqueIdentifier; }
         }
 
         /// <summary>

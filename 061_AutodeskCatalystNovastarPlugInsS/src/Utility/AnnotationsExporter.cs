@@ -1,13 +1,8 @@
-using Autodesk.Catalyst.Components.Adorners.Convertor;
-using Autodesk.Catalyst.Components.Adorners.Objects;
 using Autodesk.Catalyst.Components.Annotations.Convertor;
 using Autodesk.Catalyst.Components.Annotations.Objects;
-using Autodesk.Catalyst.Components.Core.MathTypes;
-using Autodesk.Catalyst.Components.Display.Convertor;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Profiles.Objects;
-using Autodesk.Catalyst.Novastar.Components.Documents.Interfaces;
 using Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects;
 using System;
 using System.Collections.Generic;

@@ -1,22 +1,17 @@
 using System.Collections.Generic;
 using Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects;
-using Autodesk.Catalyst.Components.Core.Filesystem;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Core.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
-using Autodesk.Catalyst.Novastar.Components.Documents.Factories;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Model.Factories;
 using Autodesk.Catalyst.Components.Model.Adorners;
 using Autodesk.Catalyst.Novastar.PlugIns.SVG;
 using Autodesk.Catalyst.Novastar.PlugIns.SVG.Utility;
-using Autodesk.Catalyst.Components.Framework.Drawables;
 
-using Autodesk.Catalyst.Novastar.Toolkits.InventorOnlyModule;
+//TMP using Autodesk.Catalyst.Novastar.Toolkits.InventorOnlyModule;
 using Autodesk.Catalyst.Components.Display.Renderer;
 
 using Autodesk.Catalyst.Components.Interfaces.Display;

@@ -1,5 +1,6 @@
-// Stand-in for the renderer: hands the lines and triangles of a scene, in world space, to a
-// two-dimensional target (an exporter), as the renderer's vector output would. Nothing is drawn.
+// Stand-in for the renderer: hands the lines and triangles of a scene, in the normalized device space of
+// the scene's view, to a two-dimensional target (an exporter), as the renderer's vector output would.
+// Nothing is drawn.
 
 using System;
 using Autodesk.Catalyst.Components.Core.Math;
@@ -57,13 +58,15 @@ namespace Autodesk.Catalyst.Components.Display.Renderer
                 return;
             }
             DisplayScene scene = list.Scene ?? mScene;
+            Matrix3d worldToDevice = scene != null && scene.View != null
+                ? scene.View.ViewToNormalizedDevice * scene.View.WorldToView : Matrix3d.Identity;
             if (scene != null)
             {
-                Generate(scene.TopNode, Matrix3d.Identity);
+                Generate(scene.TopNode, worldToDevice);
             }
             foreach (DisplayListItem item in list.Items)
             {
-                Emit(item.Geometry, Matrix3d.Identity);
+                Emit(item.Geometry, worldToDevice);
             }
             foreach (DisplayList inner in list.Lists)
             {
@@ -71,30 +74,30 @@ namespace Autodesk.Catalyst.Components.Display.Renderer
             }
         }
 
-        private void Generate(Node node, Matrix3d parentToWorld)
+        private void Generate(Node node, Matrix3d parentToDevice)
         {
             VisibilityAttribute visibility = node.Attributes.VisibilityAttribute;
             if (visibility != null && !visibility.Visible)
             {
                 return;
             }
-            Matrix3d toWorld = parentToWorld * node.Attributes.Transform;
+            Matrix3d toDevice = parentToDevice * node.Attributes.Transform;
             Instance instance = node as Instance;
             if (instance != null)
             {
-                Emit(instance.Geometry, toWorld);
+                Emit(instance.Geometry, toDevice);
             }
             Group group = node as Group;
             if (group != null)
             {
                 foreach (Node child in group.GetChildrenList())
                 {
-                    Generate(child, toWorld);
+                    Generate(child, toDevice);
                 }
             }
         }
 
-        private void Emit(Geometry.Geometry geometry, Matrix3d toWorld)
+        private void Emit(Geometry.Geometry geometry, Matrix3d toDevice)
         {
             BaseMesh mesh = geometry as BaseMesh;
             if (mesh == null || !mesh.HasPositions)
@@ -104,7 +107,7 @@ namespace Autodesk.Catalyst.Components.Display.Renderer
             float[] positions = new float[mesh.Positions.Length];
             for (int i = 0; i + 2 < positions.Length; i += 3)
             {
-                Point3d p = toWorld.transform(new Point3d(mesh.Positions[i], mesh.Positions[i + 1], mesh.Positions[i + 2]));
+                Point3d p = toDevice.transform(new Point3d(mesh.Positions[i], mesh.Positions[i + 1], mesh.Positions[i + 2]));
                 positions[i] = (float)p.x;
                 positions[i + 1] = (float)p.y;
                 positions[i + 2] = (float)p.z;
