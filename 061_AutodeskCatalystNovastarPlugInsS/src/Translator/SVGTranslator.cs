@@ -7,7 +7,7 @@ using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Names;
 using Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.SVG.Properties;
-//TMP using InventorOnlyModule;
+using InventorOnlyModule;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Translator
 {

@@ -11,7 +11,7 @@ using Autodesk.Catalyst.Components.Model.Adorners;
 using Autodesk.Catalyst.Novastar.PlugIns.SVG;
 using Autodesk.Catalyst.Novastar.PlugIns.SVG.Utility;
 
-//TMP using Autodesk.Catalyst.Novastar.Toolkits.InventorOnlyModule;
+using Autodesk.Catalyst.Novastar.Toolkits.InventorOnlyModule;
 using Autodesk.Catalyst.Components.Display.Renderer;
 
 using Autodesk.Catalyst.Components.Interfaces.Display;
