@@ -12,6 +12,7 @@ using Autodesk.Catalyst.Novastar.PlugIns.SVG;
 using Autodesk.Catalyst.Novastar.PlugIns.SVG.Utility;
 
 using Autodesk.Catalyst.Novastar.Toolkits.InventorOnlyModule;
+using InventorOnlyModule;
 using Autodesk.Catalyst.Components.Display.Renderer;
 
 using Autodesk.Catalyst.Components.Interfaces.Display;
