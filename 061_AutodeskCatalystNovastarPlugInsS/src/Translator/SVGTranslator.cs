@@ -57,7 +57,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Translator
         /// </summary>
         public string UniqueIdentifier
         {
-            get { return Translators.SVG.UniqueIdentifier; }
+            get { return Autodesk.Catalyst.Components.Interfaces.Names.Translators.SVG.UniqueIdentifier; }
         }
 
         /// <summary>
