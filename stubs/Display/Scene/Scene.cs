@@ -326,7 +326,7 @@ namespace Autodesk.Catalyst.Components.Display.Scene
 
         /// <summary>
         /// The graph node of the last object along the path that has one, and the path of graph
-        /// nodes down to it (top first); none when a displayed object after it has no graphics built.
+        /// nodes down to it (top first).
         /// </summary>
         public static Node GetNodeAndPathForPathedObject(PathedObject pathedObject, out NodePath nodePath)
         {
@@ -339,16 +339,10 @@ namespace Autodesk.Catalyst.Components.Display.Scene
             foreach (object element in pathedObject)
             {
                 Node node = element as Node;
-                IDisplayNode displayNode = element as IDisplayNode;
-                if (node == null && displayNode != null)
+                if (node == null)
                 {
-                    node = displayNode.GraphicsCache as Node;
-                    if (node == null)
-                    {
-                        // A displayed object whose graphics are not built: the path reaches no node.
-                        found = null;
-                        continue;
-                    }
+                    IDisplayNode displayNode = element as IDisplayNode;
+                    node = displayNode == null ? null : displayNode.GraphicsCache as Node;
                 }
                 if (node != null)
                 {
