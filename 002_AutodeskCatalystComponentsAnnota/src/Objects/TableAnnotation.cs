@@ -226,14 +226,24 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             UpdatePageRows();
         }
 
-        public IEnumerable<CanvasColumn> SortedVisibleCanvasColumns()
+        /// <summary>
+        /// The table's identifier in its document's storage, by which a published file names it.
+        /// </summary>
+        public uint UniqueID
         {
+            get { return Identification.UniqueIdentifier; }
+        }
+
+        public List<CanvasColumn> SortedVisibleCanvasColumns()
+        {
+            List<CanvasColumn> columns = new List<CanvasColumn>();
             foreach (var pair in ColumnsVisibilityIndex.OrderBy(p => p.Value))
             {
                 CanvasColumn column = mCanvasColumns[pair.Key];
                 if (column != null)
-                    yield return column;
+                    columns.Add(column);
             }
+            return columns;
         }
 
         /// <summary>

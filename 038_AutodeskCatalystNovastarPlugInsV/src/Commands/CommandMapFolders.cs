@@ -4,7 +4,7 @@ using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
 using Autodesk.Catalyst.UI.Controls.Dialog;
-using Autodesk.Catalyst.Novastar.Toolkits.VaultSrvBase.Objects;
+using Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
 {
@@ -52,7 +52,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
         {
             // Mapping needs sync permission; without it only the permission error is shown and the
             // outcome list is left alone.
-            if (!PlugIn.PlugIn.VaultSrvMgrInstance.IsActionPermitted(VaultPermissions.VaultPermissions_Sync))
+            if (!PlugIn.PlugIn.VaultSrvMgrInstance.IsActionPermitted(VaultPermissions.PermissionViewFolders))
             {
                 Utility.VaultUtility.PopNoPermissionError();
                 return;

@@ -4,9 +4,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.DocumentSystem;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.CADAdapter;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.UI.Controls.Dialog;
 
@@ -14,7 +12,7 @@ using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Settings;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI;
 using PlugInCore = Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn.PlugIn;
-using VaultSrvBase = Autodesk.Catalyst.Novastar.Toolkits.VaultSrvBase;
+using VaultSrvBase = Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase;
 using Interfaces = Autodesk.Catalyst.Components.Interfaces;
 using Model = Autodesk.Catalyst.Components.Model;
 using FusionDWG = Autodesk.Catalyst.Novastar.PlugIns.Providers.FusionDWG;
@@ -107,7 +105,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility
                 // A failed lookup is taken to mean the folder does not exist. The path is split at
                 // its last '/', the parent is ensured first, and the leaf is then added. For
                 // example, "$/A/B" splits into parent "$/A" and name "B".
-                int lastIndex = virtualPath.LastIndexOf(Path.AltDirectorySeparatorChar);
+                int lastIndex = virtualPath.LastIndexOf('/');
                 // When the path holds no '/', LastIndexOf returns -1 and Substring throws here;
                 // that exception is not caught inside this handler.
                 string parentPath = virtualPath.Substring(0, lastIndex);
@@ -158,7 +156,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility
         {
             // Vault paths always use '/', whatever the local separator. For example, "$/Designs"
             // and "Part.ipt" give "$/Designs/Part.ipt".
-            return path1 + Path.AltDirectorySeparatorChar + path2;
+            return path1 + '/' + path2;
         }
 
         /// <summary>
@@ -574,7 +572,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility
 
             // Choosing an update path requires CheckIn permission. Without it, the user is warned
             // and nothing is selected.
-            if (!PlugInCore.VaultSrvMgrInstance.IsActionPermitted(VaultSrvBase::Objects.VaultPermissions.CheckIn))
+            if (!PlugInCore.VaultSrvMgrInstance.IsActionPermitted(VaultSrvBase::Objects.VaultPermissions.PermissionCheckinFiles))
             {
                 PopNoPermissionError();
                 return false;
@@ -646,7 +644,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility
             if (activeSheet == null)
                 return;
 
-            Model::Objects.Model model = activeSheet.Model;
+            Model::Objects.ModelBlock model = activeSheet.Model;
             if (model == null)
                 return;
 
