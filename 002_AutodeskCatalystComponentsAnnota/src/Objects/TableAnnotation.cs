@@ -97,7 +97,8 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             mSizeScaleTrait = new TableAnnotationSizeScaleTrait(this, new SizeF(1f, 1f));
             mThumbnailPropertiesTrait = new TableAnnotationThumbnailPropertiesTrait(this, new TableAnnotationThumbnailProperties(_StorageProvider));
             mPageIndexTrait = new TableAnnotationPageIndexTrait(this, 1);
-            mDisplayRowCountTrait = new TableAnnotationDisplayRowCountTrait(this, 0);
+            // A page of as many rows as the table's edit dialog lets a page hold.
+            mDisplayRowCountTrait = new TableAnnotationDisplayRowCountTrait(this, 50);
             mHaloGapTrait = new HaloGapTrait(this, 2.0f);
 
             mCanvasColumns = new CanvasColumns(this);
@@ -491,7 +492,9 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         /// </summary>
         public void RepositionCells(bool forceReposition, bool updateGraphics)
         {
-            if (IsInRepositionCells && !forceReposition)
+            // While the rows are being made their heights change; the constructor places them all
+            // once made.
+            if ((IsInRepositionCells && !forceReposition) || mCanvasRows == null)
                 return;
             bool wasUpdating = IsUpdating;
             IsUpdating = updateGraphics && GraphicsCache != null;

@@ -1451,8 +1451,44 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
                 mTableMasters = new List<TableMaster>();
             
             mTableMasters.Add(tableMaster);
-            
+
+            // The illustration's own table lists its model's parts; the other types are filled by
+            // their translators.
+            if (type == TableType.Illustration)
+                FillTable(tableMaster);
+
             return tableMaster;
+        }
+
+        /// <summary>
+        /// Fills a table with the bill of materials of the model: a row for each part number, with
+        /// its item number, quantity and the summary properties of its part, listing the parts it
+        /// counts.
+        /// </summary>
+        void FillTable(TableMaster tableMaster)
+        {
+            BOM bom = new BOM();
+            bom.Populate(this);
+            tableMaster.AddColumn("Item", "Item");
+            tableMaster.AddColumn("Quantity", "Quantity");
+            tableMaster.AddColumn("Part Number", "Part Number");
+            foreach (BOMItem item in bom.BOMItems)
+            {
+                DataRow row = tableMaster.AddRow(null);
+                row.SetOriginalValue("Item", item.Number);
+                row.SetOriginalValue("Quantity", item.Quantity.ToString());
+                row.SetOriginalValue("Part Number", item.PartNo);
+                foreach (TypedPathedStorageObject<ComponentDefinition> path in item.Paths)
+                    row.AddReference(item.Component, path.ToArray().OfType<ComponentInstance>().LastOrDefault());
+                if (!item.Component.PropertySets.ContainsKey(Autodesk.Catalyst.Components.Interfaces.Names.PropertySets.SummaryInformation))
+                    continue;
+                foreach (KeyValuePair<string, Property> property in item.Component.PropertySets[Autodesk.Catalyst.Components.Interfaces.Names.PropertySets.SummaryInformation].Properties)
+                {
+                    if (!tableMaster.Columns.Exists(column => column.Name == property.Key))
+                        tableMaster.AddColumn(property.Key, property.Value.DisplayName ?? property.Key);
+                    row.SetOriginalValue(property.Key, Autodesk.Catalyst.Components.Model.Utils.PropertyLocalization.GetPropertyDisplayValue(property.Value, true));
+                }
+            }
         }
 
         /// <summary>

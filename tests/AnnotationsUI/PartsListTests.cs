@@ -1,0 +1,87 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Annotations.Objects;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.UI.Controls.Dialog;
+using Xunit;
+using Globals = Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn.Globals;
+
+namespace Tests.AnnotationsUI
+{
+    /// <summary>
+    /// The parts list of an illustration as the program makes and edits it: its rows read from the
+    /// parts of the model, the rows shown chosen in the table's edit dialog.
+    /// </summary>
+    [Collection("Framework")]
+    public class PartsListTests : Tests.CommonCommands.RunningProgram
+    {
+        ComponentDefinition ModelDefinition
+        {
+            get { return ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition; }
+        }
+
+        void Execute(string command, object context = null)
+        {
+            Command registered = mApplication.CommandManager.Commands[command];
+            Assert.True(registered.Enabled, command);
+            registered.Execute(context);
+        }
+
+        /// <summary>
+        /// A model of parts with the given part numbers, as a translator loads it.
+        /// </summary>
+        void PlaceParts(params string[] numbers)
+        {
+            PathedObject part = PlacePart();
+            ((ComponentInstance)part.Object).Number = numbers[0];
+            ComponentInstance top = (ComponentInstance)part.ToArray()[2];
+            foreach (string number in numbers.Skip(1))
+                top.Child.ReferencedComponentInstances.Add(Document.CreateComponentDefinition()).Number = number;
+        }
+
+        /// <summary>
+        /// Answers the next dialog of the type the program shows, as the user does with it.
+        /// </summary>
+        static void AnswerDialog<T>(Action<T> answer) where T : Form
+        {
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (sender, e) =>
+            {
+                T dialog = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault();
+                if (dialog == null || !dialog.Visible)
+                    return;
+                timer.Dispose();
+                answer(dialog);
+            };
+            timer.Start();
+        }
+
+        [Fact]
+        public void APartsListHasARowForEachPartNumberAndShowsTheRowsCheckedInItsEditDialog()
+        {
+            PlaceParts("Bolt", "Nut", "Bolt");
+            Execute(Globals.CommandCreatePartsListForRibbon);
+            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
+            TableView view = table.TableView;
+            Assert.Equal(2, view.Rows.Count);
+            int quantity = view.GetColumn("Quantity").ColumnID;
+            Assert.Equal("2", view.GetCellValue(view.Rows[0].RowID, quantity));
+            Assert.Equal(2, view.Rows[0].DataRow.GetReferencedComponentInstances().Count);
+
+            // The second row unchecked, then OK.
+            AnswerDialog<TableViewEditDialog>(dialog =>
+            {
+                DataGridView grid = Within(dialog).OfType<DataGridView>().Single();
+                grid.Rows[1].Cells["Select"].Value = false;
+                ((Button)dialog.AcceptButton).PerformClick();
+            });
+            Execute(Globals.CommandEditTableAnnotation, table);
+            Assert.Equal(new[] { view.Rows[0].RowID }, table.RowsVisibilityIndex.Keys);
+            mApplication.TransactionManager.Undo();
+            Assert.Equal(2, table.RowsVisibilityIndex.Count);
+        }
+    }
+}
