@@ -6,8 +6,10 @@ using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.Providers.Inventor;
+using Inventor;
 using Tests.CommonCommands;
 using Xunit;
+using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using UpdateGlobals = Autodesk.Catalyst.Novastar.UI.Update.Plugin.Globals;
 
 namespace Tests.EditUI
@@ -32,6 +34,7 @@ namespace Tests.EditUI
             Dispose();
             File.Delete(mSource);
             File.Delete(mOther);
+            InventorServer.Documents.Clear();
         }
 
         /// <summary>
@@ -103,6 +106,44 @@ namespace Tests.EditUI
             timer.Start();
             Run(UpdateGlobals.CommandSetUpdatePaths);
             Assert.Equal(mOther, information.FullFileName);
+        }
+
+        [Fact]
+        public void UpdateReadsTheSelectedComponentAgainFromItsChangedSourceFile()
+        {
+            // An assembly holding the part once, inserted through the conversion server's stand-in.
+            ServerDocument part = new ServerDocument { DisplayName = "Bolt", FullFileName = mSource };
+            ServerDocument assembly = new ServerDocument { DisplayName = "Gear", FullFileName = mOther };
+            assembly.Occurrences.Add(new ServerOccurrence { Name = "Bolt:1", Definition = part });
+            InventorServer.Documents[mSource] = part;
+            InventorServer.Documents[mOther] = assembly;
+            mApplication.CommandManager.Commands[Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals.CommandFileInsert].Execute(mOther);
+            ComponentInstance model = ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition.ReferencedComponentInstances.Cast<ComponentInstance>().Last();
+            ComponentInstance gear = model.Child.ReferencedComponentInstances.Cast<ComponentInstance>().Single();
+
+            assembly.Occurrences.Add(new ServerOccurrence { Name = "Bolt:2", Definition = part });
+            PathedObject path = new PathedObject();
+            path.Push(((ModelSheet3D)Document.ActiveModelSheet).Scene.TopNode);
+            path.Push(Document.ActiveModelSheet);
+            path.Push(model);
+            path.Push(gear);
+            Document.SelectionSet.Clear();
+            Document.SelectionSet.Add(path);
+            Run(UpdateGlobals.CommandUpdateAll);
+
+            Assert.Equal(new[] { "Bolt:1", "Bolt:2" }, gear.Child.ReferencedComponentInstances.Cast<ComponentInstance>().Select(instance => instance.Name).ToArray());
+        }
+
+        [Fact]
+        public void ReplaceFromLocalPointsTheComponentAtTheFileChosenAsOneUndoStep()
+        {
+            ComponentDefinitionInformation information = Linked(out ComponentInstance instance);
+            AnswerFileDialog(mOther);
+            Run(UpdateGlobals.CommandReplaceFromLocal);
+            Assert.Equal(mOther, information.FullFileName);
+
+            Run(Names.Commands.CommandUndo);
+            Assert.Equal(mSource, information.FullFileName);
         }
     }
 }

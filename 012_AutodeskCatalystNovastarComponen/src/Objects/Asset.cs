@@ -40,9 +40,9 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
         }
 
         /// <summary>
-        /// The document the asset belongs to.
+        /// The document the asset belongs to; a document asset's is the inserted document.
         /// </summary>
-        public Document Document
+        public virtual Document Document
         {
             get { return mDocument; }
         }
@@ -236,6 +236,11 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
         /// The inserted document.
         /// </summary>
         public Document Asset
+        {
+            get { return mAsset; }
+        }
+
+        public override Document Document
         {
             get { return mAsset; }
         }
