@@ -130,6 +130,25 @@ namespace Tests.DimensionsUI
         }
 
         [Fact]
+        public void LinearDimensionIsMadeByTwoPicksOnALineAndTheWitnessLengthAsOneUndoStep()
+        {
+            PathedObject[] line = Curves(new LineSeg3d(Point3d.kOrigin, new Point3d(10, 0, 0)));
+            Execute("CommandCreateLinearDimension");
+            Pick(line[0], Point3d.kOrigin);
+            // The pointer moves over nothing while the start point's handle is shown.
+            Move(150, 150);
+            Pick(line[0], new Point3d(10, 0, 0));
+            // The view looks at the line askew: a click keeps the plane, the next the witness length.
+            mApplication.EventManager.MouseEvents.FireMouseDown(At(150, 100));
+            mApplication.EventManager.MouseEvents.FireMouseDown(At(150, 100));
+            LinearDimension dimension = Assert.IsType<LinearDimension>(Assert.Single(Dimensions));
+            Assert.Equal(10.0, dimension.Value, 6);
+            Assert.Same(line[0].Object, dimension.EndPoint.AssociatedObject.Object);
+            Undo();
+            Assert.False(dimension._IsValid);
+        }
+
+        [Fact]
         public void AngularDimensionIsMadeByTwoLinesAndTheTextPositionAsOneUndoStep()
         {
             PathedObject[] lines = Curves(new LineSeg3d(Point3d.kOrigin, new Point3d(10, 0, 0)), new LineSeg3d(Point3d.kOrigin, new Point3d(0, 10, 0)));

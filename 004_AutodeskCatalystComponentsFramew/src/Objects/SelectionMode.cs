@@ -16,6 +16,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private bool mActive;
 
         /// <summary>
+        /// What the pointer last pre-selected, told as unpre-selected when the pointer leaves it.
+        /// </summary>
+        private Selection mPreSelection;
+
+        /// <summary>
         /// Where the button last went down in the window, (-1, -1) when it is up.
         /// </summary>
         protected System.Drawing.Point mMouseDownPosition = new System.Drawing.Point(-1, -1);
@@ -60,6 +65,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 return;
             }
             mActive = false;
+            mPreSelection = null;
             MouseEvents mouseEvents = mApplication.EventManager.MouseEvents;
             mouseEvents.OnMouseEventDown -= OnMouseEventDown;
             mouseEvents.OnMouseEventUp -= OnMouseEventUp;
@@ -113,18 +119,21 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 return;
             }
             Selection selection = OnSelect(window, eventContext);
-            if (selection != null && !selection.Empty)
+            bool empty = selection == null || selection.Empty;
+            if (mPreSelection != null && (empty || !mPreSelection.PathedObject.Equals(selection.PathedObject)))
+            {
+                SelectionEvents.FireUnPreSelect(new SelectionEventContext(Application, window, mPreSelection));
+                mPreSelection = null;
+            }
+            if (!empty)
             {
                 SelectionEventQueryContext query = new SelectionEventQueryContext(Application, window, selection);
                 SelectionEvents.FirePreSelectPermitted(query);
                 if (query.IsPermitted)
                 {
                     SelectionEvents.FirePreSelect(new SelectionEventContext(Application, window, selection));
+                    mPreSelection = selection;
                 }
-            }
-            else
-            {
-                SelectionEvents.FireUnPreSelect(new SelectionEventContext(Application, window, selection));
             }
         }
 
