@@ -161,7 +161,7 @@ namespace Tests.Browser
         }
 
         [Fact]
-        public void AnnotationsAreCopiedAndCutFromTheBrowser()
+        public void AnnotationsAreCopiedCutAndPastedFromTheBrowser()
         {
             PlacePart();
             Label label = AddLabel();
@@ -176,11 +176,22 @@ namespace Tests.Browser
             Assert.Equal(label.DisplayName, copy.DisplayName);
             Assert.False(mApplication.Clipboard.IsCut);
 
+            // Pasting it adds a new label to the model and to the tree.
+            Run(Names.Commands.CommandPaste);
+            Draw();
+            Assert.Equal(2, Model.Annotations.Count);
+            Assert.Equal(2, Tree.AnnotationRootNode.FindAnnotationGroup(typeof(Label)).Children.Count);
+
             // A cut holds the annotation itself, hidden until it is pasted.
+            Tree.SelectNode(Tree.AnnotationRootNode.FindAnnotationGroup(typeof(Label)).Children.First());
             Run(Names.Commands.CommandCut);
             Assert.Same(label, mApplication.Clipboard.Contents.Single());
             Assert.True(mApplication.Clipboard.IsCut);
             Assert.False(label.Visibility);
+            Run(Names.Commands.CommandPaste);
+            Assert.True(label.Visibility);
+            Assert.Equal(CheckBox.CheckState.Checked, Tree.AnnotationRootNode.FindAnnotationGroup(typeof(Label)).Children.First().CheckState);
+            Assert.Equal(2, Model.Annotations.Count);
         }
     }
 }
