@@ -134,7 +134,7 @@ namespace Tests.Vault
 
         void AllAnswered()
         {
-            Assert.Empty(mUnexpected);
+            Assert.True(mUnexpected.Count == 0, string.Join("\n", mUnexpected));
             Assert.Empty(mAnswers);
         }
 
@@ -282,14 +282,20 @@ namespace Tests.Vault
             AllAnswered();
         }
 
-        [Fact]
-        public void UndoCheckOutDropsTheChangesForTheVaultsVersionAndLeavesTheCopyReadOnly()
+        /// <summary>
+        /// A version above the server's largest message (4 MB) can't come with the undo (1101): the
+        /// undo is done again without it and the version is fetched in parts.
+        /// </summary>
+        [Theory]
+        [InlineData(16)]
+        [InlineData(4096 * 1024)]
+        public void UndoCheckOutDropsTheChangesForTheVaultsVersionAndLeavesTheCopyReadOnly(int added)
         {
             SignIn();
             OpenFromVault();
             Answer<VaultCheckOutDialog>(dialog => Click(dialog, "OK"));
             Run(Globals.CommandCheckOut);
-            byte[] inVault = File.ReadAllBytes(LocalCopy).Concat(new byte[16]).ToArray();
+            byte[] inVault = File.ReadAllBytes(LocalCopy).Concat(new byte[added]).ToArray();
             Manager.CheckinFile(InVault.MasterId, "kept checked out", true, DateTime.Now, null, "part.nov", inVault);
             mApplication.ActiveDocument.Dirty();
 

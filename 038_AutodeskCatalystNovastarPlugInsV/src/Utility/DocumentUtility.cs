@@ -48,12 +48,16 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Utility
 
         /// <summary>
         /// Downloads the file in parts of the manager's part size (for files above the largest
-        /// message) into the folder under the name given.
+        /// message) into the folder under the name given; a document open on that file lets go of
+        /// it first (its caller closes the document and opens the new copy).
         /// </summary>
         public static void DownloadFileInParts(long fileId, DirectoryInfo folder, string fileName)
         {
             VaultUtility.EnsurePath(folder);
             string localPath = Path.Combine(folder.FullName, fileName);
+            foreach (Document document in Application.ApplicationInstance.Documents)
+                if (document != null && string.Compare(document.Storage.Filename, localPath, true) == 0)
+                    document.Storage.Detach();
             RemoveFileReadonly(localPath);
             long partSize = PlugInCore.VaultSrvMgrInstance.PartSizeInBytes;
             using (FileStream stream = new FileStream(localPath, FileMode.Create, FileAccess.Write))
