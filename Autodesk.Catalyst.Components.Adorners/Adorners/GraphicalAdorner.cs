@@ -4,6 +4,7 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Display;
 using Attribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
 
 namespace Autodesk.Catalyst.Components.Adorners.Adorners
@@ -59,13 +60,23 @@ namespace Autodesk.Catalyst.Components.Adorners.Adorners
         }
 
         /// <summary>
-        /// Puts an attribute on the node of the adorned object.
+        /// Puts an attribute on the node of the adorned object; none when a displayed object on its
+        /// path below the node found has no graphics built, as that node is then another object's.
         /// </summary>
         protected void AddAttribute(Attribute attribute)
         {
             NodePath path;
             Node node = Scene.GetNodeAndPathForPathedObject(AdornedObject, out path);
             if (node == null || attribute == null)
+                return;
+            Node own = null;
+            foreach (object element in AdornedObject)
+            {
+                IDisplayNode displayNode = element as IDisplayNode;
+                if (element is Node || displayNode != null)
+                    own = element as Node ?? displayNode.GraphicsCache as Node;
+            }
+            if (own != node)
                 return;
             node.Attributes.Add(attribute);
             mAdded.Add(new KeyValuePair<Node, Attribute>(node, attribute));

@@ -1,0 +1,91 @@
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Display.Geometry;
+using Autodesk.Catalyst.Components.Display.Scene;
+using Autodesk.Catalyst.Components.Interfaces.Display;
+using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
+using Autodesk.Catalyst.Novastar.PlugIns.PublishVector.Objects;
+using Autodesk.Catalyst.Novastar.UI.Publish.Commands;
+using Xunit;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+using CommandsGlobals = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals;
+using PublishGlobals = Autodesk.Catalyst.Novastar.UI.Publish.PlugIn.Globals;
+using RibbonControlSplitButton = Autodesk.Catalyst.Components.Controls.Objects.RibbonControlSplitButton;
+using VectorGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishVector.PlugIn.Globals;
+
+namespace Tests.PublishVector
+{
+    /// <summary>
+    /// The vector publisher (058) as the program runs it, through the SVG translator (061), on an
+    /// illustration whose scene holds lines: the SVG file read back.
+    /// </summary>
+    [Collection("Framework")]
+    public class PublishVectorTests : IClassFixture<Tests.Publish.PublishProgram>, System.IDisposable
+    {
+        static readonly XNamespace Svg = "http://www.w3.org/2000/svg";
+        readonly Tests.Publish.PublishProgram mProgram;
+        readonly CommandPublish mCommand;
+
+        public PublishVectorTests(Tests.Publish.PublishProgram program)
+        {
+            mProgram = program;
+            mProgram.NewIllustration();
+            mCommand = (CommandPublish)mProgram.Application.CommandManager.Commands[VectorGlobals.CommandPublishVector];
+        }
+
+        public void Dispose()
+        {
+            typeof(Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager.ScopeEditManager)
+                .GetField("mSingletonInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        }
+
+        [Fact]
+        public void TheSceneIsWrittenAsVectorsByTheOptions()
+        {
+            Application application = mProgram.Application;
+            Assert.NotNull(application.ApplicationMenu.GetApplicationMenuItemById(VectorGlobals.AppMenuItemPublishVector));
+            RibbonControlSplitButton split = (RibbonControlSplitButton)application.ControlManager.ControlContexts[CommandsGlobals.UniqueIdentifier].ControlDefinitions
+                .RibbonPages["Catalyst-Page-Model-Home"].Groups["Catalyst-Group-Model-Publish"].Controls[PublishGlobals.CommandPublish];
+            Assert.NotNull(split.Items[VectorGlobals.VectorPublisher]);
+
+            // A closed outline and two separate edges in the scene, about the view's target.
+            IllustrationDocument illustration = (IllustrationDocument)application.ActiveDocument;
+            Scene scene = mProgram.Sheet.Scene;
+            Point3d target = scene.View.Target;
+            float x = (float)target.x, y = (float)target.y, z = (float)target.z;
+            float[] outline = { x - 1, y - 1, z, x + 1, y - 1, z, x, y + 1, z };
+            scene.TopNode.AddNode(new Instance(new Lines(scene._StorageProvider, LineFormat.Strip, 3, outline, new[] { 0, 1, 2, 0 })));
+            scene.TopNode.AddNode(new Instance(new Lines(scene._StorageProvider, LineFormat.Segments, 2, outline, new[] { 0, 1, 1, 2 })));
+
+            XElement main = Publish(new VectorPublishOptions { SaveWithVectorMode = false }).Descendants(Svg + "g").Single(group => (string)group.Attribute("id") == "main");
+            Assert.False(illustration.SaveWithVectorMode);
+
+            // The outline is a polygon of its three corners, each where the view shows it.
+            Point2d[] corners = { scene.View.WorldToWindow(new Point3d(x - 1, y - 1, z)), scene.View.WorldToWindow(new Point3d(x + 1, y - 1, z)), scene.View.WorldToWindow(new Point3d(x, y + 1, z)) };
+            Point2d[] polygon = ((string)main.Element(Svg + "polygon").Attribute("points")).Replace(", ", ",").Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries)
+                .Select(point => point.Split(',')).Select(xy => new Point2d(double.Parse(xy[0], CultureInfo.InvariantCulture), double.Parse(xy[1], CultureInfo.InvariantCulture))).ToArray();
+            Assert.Equal(3, polygon.Length);
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.Equal(corners[i].x, polygon[i].x, 2);
+                Assert.Equal(corners[i].y, polygon[i].y, 2);
+            }
+            Assert.Equal(2, main.Elements(Svg + "line").Count());
+
+            Publish(new VectorPublishOptions());
+            Assert.True(illustration.SaveWithVectorMode);
+        }
+
+        XDocument Publish(VectorPublishOptions options)
+        {
+            options.FileName = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".svg");
+            mCommand.Publisher.DoPublish(options);
+            XDocument svg = XDocument.Load(options.FileName);
+            File.Delete(options.FileName);
+            return svg;
+        }
+    }
+}
