@@ -1,5 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Catalyst.Components.Display.Geometry;
+using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
@@ -72,11 +75,11 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         }
 
         /// <summary>
-        /// The graphics of bodies are made by the renderer's geometry, not by a factory here.
+        /// Makes the node of the bodies: the triangles of each mesh.
         /// </summary>
         public IDisplayNodeGraphicsFactory GraphicsFactory
         {
-            get { return null; }
+            get { return BodiesGraphicsFactory.Instance; }
         }
 
         public override void Save(IStorageContext context)
@@ -95,6 +98,42 @@ namespace Autodesk.Catalyst.Components.Body.Objects
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// Makes a group of the bodies' meshes, each an instance of its triangles.
+    /// </summary>
+    internal class BodiesGraphicsFactory : IDisplayNodeGraphicsFactory
+    {
+        internal static readonly BodiesGraphicsFactory Instance = new BodiesGraphicsFactory();
+
+        public void Create(DisplayNodeGraphicsFactoryCreateRequest request)
+        {
+            Bodies bodies = request.DisplayNode.Object as Bodies;
+            if (bodies == null)
+                return;
+            Group group = new Group(bodies._StorageProvider) { UserData = bodies };
+            foreach (Body body in bodies)
+            {
+                foreach (Mesh mesh in body.Meshes)
+                {
+                    if (mesh.Payload == null)
+                        continue;
+                    Triangles triangles = new Triangles(bodies._StorageProvider);
+                    triangles.Positions = mesh.Payload.Coordinates.SelectMany(point => new[] { point.x, point.y, point.z }).ToArray();
+                    triangles.Indices = mesh.Indices.ToArray();
+                    triangles.PrimitiveCount = mesh.Indices.Count / 3;
+                    group.AddNode(new Instance(triangles) { UserData = mesh });
+                }
+            }
+            request.Result = group;
+        }
+
+        public void Attach(DisplayNodeGraphicsFactoryAttachRequest request) { }
+        public void Update(DisplayNodeGraphicsFactoryUpdateRequest request) { }
+        public void Delete(DisplayNodeGraphicsFactoryDeleteRequest request) { }
+        public void Detach(DisplayNodeGraphicsFactoryDetachRequest request) { }
+        public void Dirty(DisplayNodeGraphicsFactoryDirtyRequest request) { }
     }
 
     /// <summary>

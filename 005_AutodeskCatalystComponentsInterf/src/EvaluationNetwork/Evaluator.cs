@@ -83,8 +83,10 @@ namespace Autodesk.Catalyst.Components.Interfaces.EvaluationNetwork
             // does any work.
             mbIsBound = false;
             mbIsDirty = false;
-            mEvaluated = (TypedPathedStorageObject<IStorageObjectIdentified>)evaluated;
-            mEvaluatee = (TypedPathedStorageObject<IStorageObjectIdentified>)evaluatee;
+            // Callers hand in plain storage paths (the arrowheads' and anchor points'): they are
+            // taken as paths of identified objects.
+            mEvaluated = evaluated as TypedPathedStorageObject<IStorageObjectIdentified> ?? new TypedPathedStorageObject<IStorageObjectIdentified>(evaluated);
+            mEvaluatee = evaluatee as TypedPathedStorageObject<IStorageObjectIdentified> ?? new TypedPathedStorageObject<IStorageObjectIdentified>(evaluatee);
         }
 
         public virtual bool IsBound

@@ -85,6 +85,8 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
         {
             mAssetEvents = new AssetEvents(this);
             mSickObjectHighlightSet = new SickObjectHighlightSet(Application, this);
+            // Keeps the annotations and dimensions associated with parts on them.
+            EvaluationNetwork = new Autodesk.Catalyst.Components.Interfaces.EvaluationNetwork.EvaluationNetwork(_StorageProvider);
         }
         #endregion
 
@@ -1469,6 +1471,12 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
         {
             BOM bom = new BOM();
             bom.Populate(this);
+            // The assembly listed: the model, below the top instance, whose parts the bill counts.
+            foreach (ComponentInstance top in GetTopLevelComponentDefinition().ReferencedComponentInstances)
+            {
+                tableMaster.AssemblyComponentDefinition = top.Child;
+                break;
+            }
             tableMaster.AddColumn("Item", "Item");
             tableMaster.AddColumn("Quantity", "Quantity");
             tableMaster.AddColumn("Part Number", "Part Number");

@@ -1,6 +1,7 @@
 // Stand-in for the renderer: a scene holds the top group of its graph, its view, lighting, clip planes
 // and options, and answers bounds from the geometry it was given. Nothing is drawn: a compiled
-// display list is empty and a pick finds nothing.
+// display list is empty and a pick finds nothing, but within a scope the window rectangles of the
+// nodes' bounds stand for what would be drawn.
 
 using System;
 using System.Collections.Generic;
@@ -252,9 +253,91 @@ namespace Autodesk.Catalyst.Components.Display.Scene
             return new PickList();
         }
 
+        /// <summary>
+        /// The nodes of the scope (the model objects along the path that their nodes hold) whose
+        /// bounds cover the window point: each gives the point, in the plane through the target.
+        /// </summary>
         public PickList Pick(PathedObject scope, int x, int y, double tolerance)
         {
-            return new PickList();
+            PickList picks = new PickList();
+            object[] scoped = scope == null ? new object[0] : scope.ToArray();
+            foreach (TreeNode node in Leaves(TreeNode.Resolve(mTopNode, null)))
+            {
+                List<object> along = new List<object>();
+                foreach (Node graphNode in node.NodePath.ToArray())
+                {
+                    along.Add(graphNode);
+                    along.Add(graphNode.UserData);
+                }
+                if (Array.TrueForAll(scoped, along.Contains)
+                    && WindowBounds(node).Contains(x, y))
+                {
+                    Point3d world = mView.WindowToWorld(new Point2d(x, y));
+                    picks.AddLast(new PickItem(scope, null, world, world, -mView.Direction, -mView.Direction));
+                }
+            }
+            return picks;
+        }
+
+        /// <summary>
+        /// Runs the analyses asked for on an image of the given size. The identification image
+        /// fills the window rectangle of each drawn node's bounds with a colour of its own, the
+        /// later nodes over the earlier.
+        /// </summary>
+        public void RunAnalyses(int width, int height)
+        {
+            foreach (Analyses.AnalysisRequest request in mAnalyses.Requests)
+            {
+                if (!(request is Analyses.Identification.IdentificationAnalysisRequest))
+                    continue;
+                System.Drawing.Bitmap map = new System.Drawing.Bitmap(Math.Max(width, 1), Math.Max(height, 1));
+                Dictionary<System.Drawing.Color, TreeNode> key = new Dictionary<System.Drawing.Color, TreeNode>();
+                using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(map))
+                {
+                    foreach (TreeNode node in Leaves(TreeNode.Resolve(mTopNode, null)))
+                    {
+                        System.Drawing.Rectangle bounds = WindowBounds(node);
+                        if (bounds.Width <= 0 || bounds.Height <= 0)
+                            continue;
+                        System.Drawing.Color color = System.Drawing.Color.FromArgb(255, (key.Count + 1) >> 16 & 255, (key.Count + 1) >> 8 & 255, (key.Count + 1) & 255);
+                        key.Add(color, node);
+                        using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color))
+                            graphics.FillRectangle(brush, bounds);
+                    }
+                }
+                request.Result = new Analyses.Identification.IdentificationAnalysisResult(map, key);
+            }
+        }
+
+        private static IEnumerable<TreeNode> Leaves(TreeNode node)
+        {
+            TreeGroup group = node as TreeGroup;
+            if (group == null)
+                return new[] { node };
+            List<TreeNode> leaves = new List<TreeNode>();
+            foreach (TreeNode child in group)
+                leaves.AddRange(Leaves(child));
+            return leaves;
+        }
+
+        /// <summary>
+        /// The window rectangle over the node's world bounds; empty for a node with no geometry.
+        /// </summary>
+        private System.Drawing.Rectangle WindowBounds(TreeNode node)
+        {
+            Bounds bounds = node.WorldBounds;
+            if (bounds.IsEmpty)
+                return System.Drawing.Rectangle.Empty;
+            double left = double.MaxValue, top = double.MaxValue, right = double.MinValue, bottom = double.MinValue;
+            foreach (Point3d corner in bounds.GetCorners())
+            {
+                Point2d point = mView.WorldToWindow(corner);
+                left = Math.Min(left, point.x);
+                top = Math.Min(top, point.y);
+                right = Math.Max(right, point.x);
+                bottom = Math.Max(bottom, point.y);
+            }
+            return System.Drawing.Rectangle.FromLTRB((int)left, (int)top, (int)Math.Ceiling(right), (int)Math.Ceiling(bottom));
         }
 
         /// <summary>
