@@ -28,7 +28,7 @@ namespace Tests.AnnotationsUI
     /// document read back.
     /// </summary>
     [Collection("Framework")]
-    public class AnnotationsUITests : Tests.CommonCommands.RunningProgram
+    public partial class AnnotationsUITests : Tests.CommonCommands.RunningProgram
     {
         /// <summary>
         /// The browser docked at the window's left is hidden, as the user hides it, so that the

@@ -328,6 +328,11 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 return !(bool)GetTraitValue(ComponentInstanceTraitName.Visibility, path);
             }
             ComponentInstanceOccurrence occurrence = FindOccurrence(path);
+            ITrait trait = occurrence != null ? occurrence.GetTrait(traitName, false, null) : null;
+            if (trait != null)
+            {
+                return trait.ActiveValue;
+            }
             object value;
             if (occurrence != null && occurrence.TryGetValue(traitName, out value))
             {
@@ -350,8 +355,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
-        /// Gives the occurrence at the path its own value. Setting the instance's own value back
-        /// removes the occurrence's. In translation mode the value becomes the instance's own.
+        /// Gives the occurrence at the path its own value (in the active snapshot for a value that
+        /// snapshots keep). Setting the instance's own value back removes the occurrence's other
+        /// values. In translation mode the value becomes the instance's own.
         /// </summary>
         public void SetTraitValue(string traitName, PathedObject path, object value, TraitSystemModes mode)
         {
@@ -372,16 +378,24 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             }
             else
             {
+                // A value a snapshot keeps goes to the occurrence's trait, and so to the active
+                // snapshot; its trait is made once the occurrence differs from the instance.
                 ComponentInstanceOccurrence occurrence = FindOccurrence(path);
-                if (Equals(GetTraitOriginalValue(traitName, path), value))
+                object original = GetTraitOriginalValue(traitName, path);
+                if (occurrence == null && !Equals(original, value))
+                    occurrence = CreateOccurrence(path);
+                ITrait trait = occurrence != null ? occurrence.GetTrait(traitName, !Equals(original, value), original) : null;
+                if (trait != null)
+                {
+                    trait.ActiveValue = value;
+                }
+                else if (Equals(original, value))
                 {
                     if (occurrence != null)
                         occurrence.RemoveValue(traitName);
                 }
                 else
                 {
-                    if (occurrence == null)
-                        occurrence = CreateOccurrence(path);
                     occurrence.SetValue(traitName, value);
                 }
             }

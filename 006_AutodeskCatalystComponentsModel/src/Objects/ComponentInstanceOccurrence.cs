@@ -9,6 +9,7 @@ using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
+using OccurrenceTraits = Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits;
 
 namespace Autodesk.Catalyst.Components.Model.Objects
 {
@@ -97,6 +98,26 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public void RemoveValue(string traitName)
         {
             mValues.Remove(traitName);
+        }
+
+        /// <summary>
+        /// The occurrence's trait of a value that snapshots keep (the transform, the visibility),
+        /// through which the active snapshot holds the value; null for other values. With create
+        /// set, a missing trait is made, the given value its own.
+        /// </summary>
+        public ITrait GetTrait(string traitName, bool create, object value)
+        {
+            switch (traitName)
+            {
+                case ComponentInstanceTraitName.Transform:
+                    return Traits[OccurrenceTraits.OccurrenceTransformationTraitType.Instance]
+                        ?? (create ? new OccurrenceTraits.OccurrenceTransformationTrait(this, (Core.Math.Matrix3d)value) : null);
+                case ComponentInstanceTraitName.Visibility:
+                    return Traits[OccurrenceTraits.VisibleTraitType.Instance]
+                        ?? (create ? new OccurrenceTraits.VisibleTrait(this, (bool)value) : null);
+                default:
+                    return null;
+            }
         }
 
         #endregion
