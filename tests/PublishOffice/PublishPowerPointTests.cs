@@ -122,5 +122,37 @@ namespace Tests.PublishOffice
                 }
             }
         }
+
+        [Fact]
+        public void AStoryboardSlideOfTheTemplateIsFilledForEachStoryboardNotTakenForTheSnapshotSlide()
+        {
+            PublishProgram.InstallTemplates();
+            string template = TemporaryFile.Acquire() + ".pptx";
+            File.Copy(Path.Combine(Configuration.GlobalSettingsLocation.FullName, "Templates", "PowerPoint", "en-US", "Storyboards.pptx"), template);
+            using (PresentationDocument document = PresentationDocument.Open(template, true))
+            {
+                PresentationPart part = document.PresentationPart;
+                SlidePart storyboardSlide = part.AddNewPart<SlidePart>();
+                using (StreamWriter writer = new StreamWriter(storyboardSlide.GetStream(FileMode.Create)))
+                {
+                    writer.Write("<p:sld xmlns:a=\"http://schemas.openxmlformats.org/drawingml/2006/main\" xmlns:p=\"http://schemas.openxmlformats.org/presentationml/2006/main\"><p:cSld><p:spTree>" +
+                        "<p:sp><p:txBody><a:p><a:r><a:t>Storyboard\\Name</a:t></a:r></a:p></p:txBody></p:sp></p:spTree></p:cSld></p:sld>");
+                }
+                storyboardSlide.AddPart(part.SlideParts.First().SlideLayoutPart);
+                part.Presentation.SlideIdList.Append(new DocumentFormat.OpenXml.Presentation.SlideId { Id = 300, RelationshipId = part.GetIdOfPart(storyboardSlide) });
+            }
+            string filename = TemporaryFile.Acquire() + ".pptx";
+            CommandPublish command = (CommandPublish)mProgram.Application.CommandManager.Commands[PowerPointGlobals.CommandPublishPowerPoint];
+            command.Publisher.DoPublish(new PowerPointPublishOptions { Filename = filename, TemplateFilename = template, CurrentLanguage = "en-US" });
+
+            using (PresentationDocument presentation = PresentationDocument.Open(filename, false))
+            {
+                string[][] texts = presentation.PresentationPart.Presentation.SlideIdList.Elements<DocumentFormat.OpenXml.Presentation.SlideId>()
+                    .Select(id => ((SlidePart)presentation.PresentationPart.GetPartById(id.RelationshipId)).Slide.Descendants<A.Text>().Select(text => text.Text).ToArray()).ToArray();
+                Assert.Equal(4, texts.Length);
+                Assert.Equal(new[] { mStoryboard.Storyboard.Name }, texts[0]);
+                Assert.DoesNotContain(texts.SelectMany(text => text), text => text.Contains("\\"));
+            }
+        }
     }
 }

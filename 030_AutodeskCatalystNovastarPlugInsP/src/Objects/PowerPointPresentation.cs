@@ -301,8 +301,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Objects
             foreach (SlidePart slidePart in mPresentationDocument.PresentationPart.SlideParts)
             {
                 // The order of checks matters: a slide that matches the snapshot test never
-                // reaches the later tests, and the snapshot test also accepts storyboard text, so
-                // storyboard slides are claimed as snapshot templates first.
+                // reaches the later tests, so a snapshot slide may show the storyboard's text too.
                 if (ValidSnapshotSlideTemplate(slidePart))
                 {
                     if (mSnapshotSlideTemplate == null)
@@ -426,8 +425,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Objects
                 // String.Compare without options is case-sensitive and uses the current culture.
                 if (System.String.Compare(innerText, Statics.SnapshotName) == 0 ||
                     System.String.Compare(innerText, Statics.SnapshotDescription) == 0 ||
-                    System.String.Compare(innerText, Statics.StoryboardName) == 0 ||
-                    System.String.Compare(innerText, Statics.StoryboardDescription) == 0 ||
                     regex.IsMatch(innerText) == true)
                 {
                     return true;

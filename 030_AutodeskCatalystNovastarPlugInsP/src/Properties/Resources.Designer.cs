@@ -88,18 +88,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Properties {
             }
         }
 
-        internal static string Template {
-            get {
-                return ResourceManager.GetString("Template", resourceCulture);
-            }
-        }
-
-        internal static string TransparentBackground {
-            get {
-                return ResourceManager.GetString("TransparentBackground", resourceCulture);
-            }
-        }
-
         internal static string ScaleAnnotations {
             get {
                 return ResourceManager.GetString("ScaleAnnotations", resourceCulture);

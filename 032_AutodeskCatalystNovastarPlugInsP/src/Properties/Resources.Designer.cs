@@ -94,21 +94,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWord.Properties {
             }
         }
 
-        internal static string Template {
-            get {
-                return ResourceManager.GetString("Template", resourceCulture);
-            }
-        }
-
         internal static string TemplateCustomTitle {
             get {
                 return ResourceManager.GetString("TemplateCustomTitle", resourceCulture);
-            }
-        }
-
-        internal static string TransparentBackground {
-            get {
-                return ResourceManager.GetString("TransparentBackground", resourceCulture);
             }
         }
 

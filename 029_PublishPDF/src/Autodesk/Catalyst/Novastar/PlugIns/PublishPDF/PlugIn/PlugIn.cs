@@ -1,9 +1,8 @@
-using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Novastar.PlugIns.PublishPDF.Commands;
 using Autodesk.Catalyst.Novastar.PlugIns.PublishPDF.Properties;
+using Autodesk.Catalyst.Novastar.UI.Publish.Objects;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPDF.PlugIn
 {
@@ -11,80 +10,16 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPDF.PlugIn
     /// Adds the PDF publish command under the application menu's Publish item and in the Home
     /// page's publish split button.
     /// </summary>
-    internal class PlugIn : IPlugIn
+    internal class PlugIn : PublisherPlugIn, IPlugIn
     {
-        private static Application mApplication;
-        private static ControlContext mControlContext;
-
-        public static Application Application { get { return mApplication; } }
-
-        public string UniqueIdentifier { get { return Globals.UniqueIdentifier; } }
-
-        public PlugInFlags Flags { get { return PlugInFlags.SupportsUICreation; } }
-
-        public void OnActivate(IApplication application)
-        {
-            mApplication = application as Application;
-        }
-
-        public void OnDeactivate()
+        public PlugIn()
+            : base(Globals.AppMenuItemPublishPDF, Resources.AppMenuItemPublishPDFText, Resources.AppMenuItemPublishPDFDescription, Globals.PDFPublisher, Resources.RibbonItemPublishPDFName, Resources.Publish_PDF, "D")
         {
         }
 
-        public void OnCreateCommands()
+        protected override Command CreateCommand(Application application)
         {
-            mApplication.CommandManager.Commands.Add(new CommandPublishPDF(mApplication));
+            return new CommandPublishPDF(application);
         }
-
-        public void OnDestroyCommands()
-        {
-        }
-
-        public void OnCreateUI()
-        {
-            mControlContext = mApplication.ControlManager.ControlContexts.Create(Globals.UniqueIdentifier);
-            Command command = mApplication.CommandManager.Commands[Globals.CommandPublishPDF];
-
-            ApplicationMenuItem appMenuItemPublish = mApplication.ApplicationMenu.GetApplicationMenuItemById("ApplicationMenu-Publish") as ApplicationMenuItem;
-            if (appMenuItemPublish != null)
-            {
-                ApplicationMenuItem appMenuItemPublishPDF = mControlContext.ControlDefinitions.CreateApplicationMenuItem(Globals.AppMenuItemPublishPDF);
-                appMenuItemPublishPDF.Text = Resources.AppMenuItemPublishPDFText;
-                appMenuItemPublishPDF.Description = Resources.AppMenuItemPublishPDFDescription;
-                appMenuItemPublishPDF.Icon = Resources.Publish_PDF;
-                appMenuItemPublishPDF.Handler = command;
-                appMenuItemPublish.Items.Add(appMenuItemPublishPDF);
-            }
-
-            RibbonControlButton ribbonControlPDFPublisher = mControlContext.ControlDefinitions.CreateRibbonControlButton(Globals.PDFPublisher);
-            ribbonControlPDFPublisher.Text = Resources.RibbonItemPublishPDFName;
-            ribbonControlPDFPublisher.Icon = Resources.Publish_PDF;
-            ribbonControlPDFPublisher.Handler = command;
-            ribbonControlPDFPublisher.KeyTip = "D";
-
-            string uniqueId = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals.UniqueIdentifier;
-            if (mApplication.ControlManager.ControlContexts.Contains(uniqueId))
-            {
-                RibbonPage page = mApplication.ControlManager.ControlContexts[uniqueId].ControlDefinitions.RibbonPages["Catalyst-Page-Model-Home"];
-                RibbonPageGroup publishGroup = page == null ? null : page.Groups["Catalyst-Group-Model-Publish"];
-                RibbonControlSplitButton publishSplitButton = publishGroup == null ? null : publishGroup.Controls[Autodesk.Catalyst.Novastar.UI.Publish.PlugIn.Globals.CommandPublish] as RibbonControlSplitButton;
-                if (publishSplitButton != null)
-                {
-                    publishSplitButton.Items.Add(ribbonControlPDFPublisher);
-                }
-            }
-        }
-
-        public void OnDestroyUI()
-        {
-        }
-
-        public void OnCreatePropertiesUI(IPropertyUI propUI)
-        {
-        }
-
-        public RegisteredTypeFactories RegisteredTypeFactories { get { return null; } }
-
-        public IFrameworkSettings Settings { get { return null; } }
     }
 }

@@ -138,12 +138,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPDF.Properties {
             }
         }
 
-        internal static string Template {
-            get {
-                return ResourceManager.GetString("Template", resourceCulture);
-            }
-        }
-
         internal static string Title {
             get {
                 return ResourceManager.GetString("Title", resourceCulture);
@@ -153,12 +147,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPDF.Properties {
         internal static string Description {
             get {
                 return ResourceManager.GetString("Description", resourceCulture);
-            }
-        }
-
-        internal static string TransparentBackground {
-            get {
-                return ResourceManager.GetString("TransparentBackground", resourceCulture);
             }
         }
 

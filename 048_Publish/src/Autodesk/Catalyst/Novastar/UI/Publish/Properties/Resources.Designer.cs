@@ -155,5 +155,17 @@ namespace Autodesk.Catalyst.Novastar.UI.Publish.Properties {
                 return ResourceManager.GetString("DeviceLost", resourceCulture);
             }
         }
+
+        internal static string Template {
+            get {
+                return ResourceManager.GetString("Template", resourceCulture);
+            }
+        }
+
+        internal static string TransparentBackground {
+            get {
+                return ResourceManager.GetString("TransparentBackground", resourceCulture);
+            }
+        }
     }
 }
