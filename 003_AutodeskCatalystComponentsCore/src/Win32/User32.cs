@@ -133,11 +133,45 @@ namespace Autodesk.Catalyst.Components.Core.Win32
 		[DllImport("user32.dll")]
 		public static extern int ReleaseDC(nint hWnd, nint hDC);
 
-		[DllImport("user32.dll")]
-		public static extern bool GetIconInfo(nint hIcon, ref IconInfo iconInfo);
+		/// <summary>
+		/// Under Mono, whose user32 has no GetIconInfo, the icon's handle (a picture of Mono's
+		/// System.Drawing) stands as its colour bitmap and as its mask.
+		/// </summary>
+		public static bool GetIconInfo(nint hIcon, ref IconInfo iconInfo)
+		{
+			if (Type.GetType("Mono.Runtime") == null)
+			{
+				return GetIconInfoNative(hIcon, ref iconInfo);
+			}
+			iconInfo.hbmColor = iconInfo.hbmMask = hIcon;
+			return true;
+		}
 
-		[DllImport("user32.dll")]
-		public static extern nint CreateIconIndirect(ref IconInfo iconInfo);
+		[DllImport("user32.dll", EntryPoint = "GetIconInfo")]
+		private static extern bool GetIconInfoNative(nint hIcon, ref IconInfo iconInfo);
+
+		/// <summary>
+		/// Under Mono, whose user32 has no CreateIconIndirect, an icon is its colour bitmap's handle
+		/// and a cursor is made by Mono's Windows Forms (its internal XplatUI.DefineCursor) from the
+		/// picture, with the hotspot given.
+		/// </summary>
+		public static nint CreateIconIndirect(ref IconInfo iconInfo)
+		{
+			if (Type.GetType("Mono.Runtime") == null)
+			{
+				return CreateIconIndirectNative(ref iconInfo);
+			}
+			if (iconInfo.fIcon)
+			{
+				return iconInfo.hbmColor;
+			}
+			Bitmap picture = Bitmap.FromHicon((IntPtr)iconInfo.hbmColor);
+			MethodInfo define = typeof(System.Windows.Forms.Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("DefineCursor", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+			return (IntPtr)define.Invoke(null, new object[] { picture, Bitmap.FromHicon((IntPtr)iconInfo.hbmMask), Color.White, Color.White, iconInfo.xHotspot, iconInfo.yHotspot });
+		}
+
+		[DllImport("user32.dll", EntryPoint = "CreateIconIndirect")]
+		private static extern nint CreateIconIndirectNative(ref IconInfo iconInfo);
 	}
 
 	/// <summary>
