@@ -303,7 +303,7 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
             ModelSheet3D sheet3D = sheet as ModelSheet3D;
             if (sheet3D != null && sheet3D.Model != null)
             {
-                AttachChild(top, sheet3D.Model.ComponentDefinition);
+                AttachChild(top, sheet3D.Model.ComponentInstance);
             }
         }
     }

@@ -327,6 +327,11 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             {
                 return !(bool)GetTraitValue(ComponentInstanceTraitName.Visibility, path);
             }
+            // An occurrence shows its graphics where it is visible.
+            if (traitName == ComponentInstanceTraitName.Graphics)
+            {
+                return GetTraitValue(ComponentInstanceTraitName.Visibility, path);
+            }
             ComponentInstanceOccurrence occurrence = FindOccurrence(path);
             ITrait trait = occurrence != null ? occurrence.GetTrait(traitName, false, null) : null;
             if (trait != null)

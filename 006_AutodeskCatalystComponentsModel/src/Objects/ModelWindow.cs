@@ -334,8 +334,19 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             return mRenderer.CreateRenderImage(width, height);
         }
 
+        /// <summary>
+        /// Runs the analyses asked of the scene of the sheet shown, on an image of the given size.
+        /// </summary>
         protected override void OnRunAnalyses(int width, int height, Stack<IImageRenderComplete> restoreObjects)
         {
+            ModelDocument document = ModelDocument;
+            ModelSheet sheet = document != null ? document.ActiveModelSheet : null;
+            if (sheet == null || sheet.Scene == null)
+                return;
+            // The sheet's graph is made the first time it is looked at.
+            if (sheet.GraphicsCache == null)
+                sheet.GraphicsFactory.Create(new DisplayNodeGraphicsFactoryCreateRequest(new TypedPathedObject<IDisplayNode, IDisplayNode>(sheet)));
+            sheet.Scene.RunAnalyses(width, height);
         }
 
         protected override void OnClose(EventTiming timing)

@@ -22,9 +22,12 @@ namespace Autodesk.Catalyst.Components.Model.Utils
             return EnsurePathForScene(CreatePath(path));
         }
 
+        /// <summary>
+        /// The path of the objects that the scene nodes stand for, as a selection holds them.
+        /// </summary>
         public PathedObject CreatePathForModel(object[] path)
         {
-            return EnsurePathForModel(CreatePath(path));
+            return EnsurePathForScene(CreatePath(path));
         }
 
         public PathedObject EnsurePathForScene(PathedObject pathedObject)
@@ -125,6 +128,9 @@ namespace Autodesk.Catalyst.Components.Model.Utils
             {
                 Node node = item as Node;
                 object data = node != null ? node.UserData : item;
+                // The scene's top node stands before its sheet.
+                if (data is ModelSheet && node != null)
+                    result.Push(node);
                 if (data != null)
                     result.Push(data);
             }
