@@ -46,15 +46,40 @@ namespace Novastar
         }
 
         /// <summary>
-        /// A closed child closes its window of the document (and the document with its last
-        /// window), whether the user closed it or DestroyMDIChild did; a window already closing
-        /// ignores the call.
+        /// Closing the child closes its window of the document (and the document with its last
+        /// window), whether the user closed it or DestroyMDIChild did; the child stays open when
+        /// the window does (a plug-in refused, or the user kept the changed document). The main
+        /// window's closing closes the windows through the application's exit.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            base.OnFormClosing(e);
+            Window window = (Window)mWindow;
+            if (e.Cancel || e.CloseReason == CloseReason.MdiFormClosing || window.IsClosing)
+            {
+                return;
+            }
+            mMDIParent.RemoveMDIChild(mWindow);
+            window.Close();
+            if (window.Document != null)
+            {
+                mMDIParent.KeepMDIChild(mWindow, this);
+                e.Cancel = true;
+            }
+        }
+
+        /// <summary>
+        /// A window not closed yet closes with its child; a window already closing ignores the
+        /// call.
         /// </summary>
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             base.OnFormClosed(e);
             mMDIParent.RemoveMDIChild(mWindow);
-            ((Window)mWindow).Close();
+            if (((Window)mWindow).Document != null)
+            {
+                ((Window)mWindow).Close();
+            }
         }
 
         public IWin32Window ClientWindow

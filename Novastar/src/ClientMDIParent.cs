@@ -5,6 +5,8 @@ using Autodesk.Catalyst.Components.Interfaces.Controls.Support;
 using Autodesk.Catalyst.Components.Interfaces.DragDrop;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.UI;
+using Autodesk.Catalyst.UI.Controls.Support;
+using Autodesk.Windows;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 
 namespace Novastar
@@ -17,12 +19,17 @@ namespace Novastar
     {
         private ClientApplication mClientApplication;
         private Dictionary<IWindow, ClientMDIChild> mChildren = new Dictionary<IWindow, ClientMDIChild>();
+        private ISupport mControlSupport;
 
         public ClientMDIParent(ClientApplication clientApplication)
         {
             mClientApplication = clientApplication;
             IsMdiContainer = true;
             Text = Application.ApplicationInstance.ApplicationInformation.Name;
+            // The ribbon's images are WPF images, which Mono has not: there the ribbon model is not
+            // shown.
+            RibbonControl ribbon = (System.Type.GetType("Mono.Runtime") == null) ? new RibbonControl() : null;
+            mControlSupport = new Support(Application.ApplicationInstance, ribbon, this);
         }
 
         public IWin32Window Window
@@ -31,12 +38,12 @@ namespace Novastar
         }
 
         /// <summary>
-        /// The ribbon library is a stand-in that draws nothing, so the controls model is not shown
-        /// in the window.
+        /// The controls model is shown on the ribbon library's control (a stand-in that draws
+        /// nothing), the toolbox panels and the task dialogs on this window.
         /// </summary>
         public ISupport ControlSupport
         {
-            get { return null; }
+            get { return mControlSupport; }
         }
 
         public IDragDropManager DragDropManager
@@ -75,6 +82,11 @@ namespace Novastar
         internal void RemoveMDIChild(IWindow window)
         {
             mChildren.Remove(window);
+        }
+
+        internal void KeepMDIChild(IWindow window, ClientMDIChild child)
+        {
+            mChildren[window] = child;
         }
 
         public void ArrangeChildren(MdiLayout layout)

@@ -56,7 +56,12 @@ namespace Tests.CommonCommands
         void End()
         {
             if (mMainWindow != null)
+            {
+                // The changes are given up, as the user does who answers No to saving them.
+                foreach (Document document in mApplication.Documents)
+                    document.ClearDirty();
                 mMainWindow.Exit();
+            }
             else if (mHost != null)
                 mHost.OnExit();
             typeof(Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager.ScopeEditManager)

@@ -131,6 +131,9 @@ namespace Tests.Publish
 
         public void Dispose()
         {
+            // The changes are given up, as the user does who answers No to saving them.
+            foreach (Autodesk.Catalyst.Components.Framework.Objects.Document document in Application.Documents)
+                document.ClearDirty();
             mClient.Host.OnExit();
         }
     }

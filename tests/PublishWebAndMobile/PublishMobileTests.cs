@@ -90,7 +90,7 @@ namespace Tests.PublishWebAndMobile
 
         /// <summary>
         /// Runs the command with its publish dialog answered as the user does, to the storage; then
-        /// answers the error dialog, if one comes, giving its message.
+        /// answers the error dialog, if one comes, giving its message, or the completion.
         /// </summary>
         string PublishOnline()
         {
@@ -103,9 +103,11 @@ namespace Tests.PublishWebAndMobile
                 return true;
             }, form =>
             {
-                if (!(form is ErrorMessageDialog))
+                // The error, if one comes; else the publish is told complete.
+                if (!form.Modal || form is CommonPublishDialog)
                     return false;
-                error = string.Join("|", PublishProgram.Within(form).OfType<Label>().Select(label => label.Text));
+                if (form is ErrorMessageDialog)
+                    error = string.Join("|", PublishProgram.Within(form).OfType<Label>().Select(label => label.Text));
                 PublishProgram.Within(form).OfType<Button>().Single(button => button.Text == "OK").PerformClick();
                 return true;
             });

@@ -50,6 +50,9 @@ namespace Tests.Storyboards
 
         public void Dispose()
         {
+            // The changes are given up, as the user does who answers No to saving them.
+            foreach (Autodesk.Catalyst.Components.Framework.Objects.Document document in Application.Documents)
+                document.ClearDirty();
             mClient.Host.OnExit();
         }
     }
@@ -401,9 +404,16 @@ namespace Tests.Storyboards
             // Editing is suspended while presenting.
             Assert.True(mApplication.CommandManager.Commands[EditorGlobals.CreateSnapshotCommand].Suspended);
 
-            // The document's window is not closed while presenting.
+            // The document's window is not closed while presenting: the user is told so.
             IllustrationDocument document = Document;
             Window window = document.DefaultWindow;
+            Tests.Publish.PublishProgram.Answer(form =>
+            {
+                System.Windows.Forms.Button ok = Tests.Publish.PublishProgram.Within(form).OfType<System.Windows.Forms.Button>().FirstOrDefault(button => button.Text == "OK");
+                if (ok != null)
+                    ok.PerformClick();
+                return ok != null;
+            });
             window.Close();
             Assert.Contains(document, mApplication.Documents);
             Assert.Same(window, document.DefaultWindow);
@@ -433,6 +443,8 @@ namespace Tests.Storyboards
             Assert.False(presenter.PresenterPlayManager.IsPlaying);
             Assert.Same(snapshots[0], Sheet.ActiveSnapshotSequenceEntry);
             Assert.False(mApplication.CommandManager.Commands[EditorGlobals.CreateSnapshotCommand].Suspended);
+            // The changes are given up, as the user does who answers No to saving them.
+            document.ClearDirty();
             window.Close();
             Assert.DoesNotContain(document, mApplication.Documents);
         }

@@ -56,8 +56,9 @@ namespace Tests.Vault
 
         public new void Dispose()
         {
-            System.Windows.Forms.Application.Idle -= AnswerDialogs;
+            // A document left checked out is offered for check-in as the program closes it.
             base.Dispose();
+            System.Windows.Forms.Application.Idle -= AnswerDialogs;
             if (Vault2012.Instance.IsSignedIn())
                 Vault2012.Instance.SignOut();
             Vault2013.Instance.SignOutSilently();
@@ -170,7 +171,10 @@ namespace Tests.Vault
                 Click(browser, "OK");
             });
             if (!checkedOut)
+            {
+                Answer<Form>(prompt => Click(prompt, "Yes"));
                 Answer<VaultCheckOutDialog>(dialog => Click(dialog, "Cancel"));
+            }
             Run(Globals.CommandOpen);
         }
 
@@ -198,6 +202,8 @@ namespace Tests.Vault
             Answer<VaultLoginDialog>(dialog => Click(dialog, "Cancel"));
             Run(Globals.CommandLogIn);
             Assert.Equal(Globals.VaultServiceVersion.Vault2012, ActiveLoginButton);
+            // The 2013 way, once the 2012 way was taken, asks for a restart of the program.
+            Answer<Form>(prompt => Click(prompt, "OK"));
             Run(Globals.CommandLogInVDF);
             Assert.Equal(Globals.VaultServiceVersion.Vault2013, ActiveLoginButton);
             Assert.False(Manager.IsSignedIn());
@@ -337,6 +343,38 @@ namespace Tests.Vault
         }
 
         [Fact]
+        public void ClosingAChangedCheckedOutDocumentSavesItWhereItWasOpenedAndOffersToCheckItIn()
+        {
+            SignIn();
+            OpenFromVault();
+            Answer<VaultCheckOutDialog>(dialog => Click(dialog, "OK"));
+            Run(Globals.CommandCheckOut);
+            PlacePart();
+            mApplication.ActiveDocument.Dirty();
+            byte[] opened = File.ReadAllBytes(LocalCopy);
+
+            // Closed as the user closes it: the changes are saved, and the check-in then offered
+            // is taken.
+            Answer<Form>(prompt => Click(prompt, "Yes"));
+            Answer<Form>(prompt => Click(prompt, "Yes"));
+            Answer<VaultCheckInDialog>(dialog =>
+            {
+                Within(dialog).OfType<TextBox>().Single().Text = "saved on close";
+                Click(dialog, "OK");
+            });
+            Run(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandFileClose);
+            Assert.DoesNotContain(mApplication.Documents.Cast<Document>(), document => document.Storage.Filename == LocalCopy);
+            VaultFile file = InVault;
+            Assert.Equal(2, file.VerNum);
+            Assert.Equal("saved on close", file.Comm);
+            Assert.False(file.CheckedOut);
+            byte[] saved = File.ReadAllBytes(LocalCopy);
+            Assert.NotEqual(opened, saved);
+            Assert.Equal(saved, File.ReadAllBytes(Path.Combine(VaultRoot, "Designs", "part.nov")));
+            AllAnswered();
+        }
+
+        [Fact]
         public void RefreshReplacesAnOutOfDateCopyWithTheLatestVersion()
         {
             SignIn();
@@ -380,6 +418,7 @@ namespace Tests.Vault
             Assert.False(update.EventCanceled);
 
             CheckInNewVersionElsewhere(File.ReadAllBytes(LocalCopy).Concat(new byte[16]).ToArray());
+            Answer<Form>(warning => Click(warning, "OK"));
             update = new DocumentUpdateEventContext(mApplication, this, document, EventContextTiming.Before);
             mApplication.EventManager.DocumentEvents.FireDocumentUpdated(update);
             Assert.True(update.EventCanceled);

@@ -10,6 +10,8 @@ using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.UI;
 using Autodesk.Catalyst.Components.Interfaces.Autocam;
 using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
+using TaskDialog = Autodesk.Catalyst.Components.Controls.Objects.TaskDialog;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
 {
@@ -436,6 +438,10 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                     {
                         return;
                     }
+                    if (mDocument.IsDirty() && !SaveOnClose())
+                    {
+                        return;
+                    }
                 }
 
                 WindowEventContext eventContext = new WindowEventContext(this);
@@ -500,6 +506,43 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 // though the window can no longer be used.
                 mCanClose.Open();
             }
+        }
+
+        /// <summary>
+        /// Asks whether the changes of the document, whose last window closes, are saved: Yes saves
+        /// it where it was opened from when it can be saved there, else through Save As, and tells
+        /// the plug-ins that it was saved on close; No closes it unsaved; Cancel keeps it open.
+        /// </summary>
+        private bool SaveOnClose()
+        {
+            TaskDialog dialog = new TaskDialog("Prompt save on close");
+            dialog.CommonButtons = TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No | TaskDialogCommonButtons.Cancel;
+            dialog.DefaultButton = (int)TaskDialogResult.Yes;
+            dialog.MainIcon = TaskDialogIcon.Warning;
+            dialog.WindowTitle = mApplication.ApplicationInformation.Name;
+            dialog.MainInstruction = string.Format(Properties.Resources.SaveChangesPrompt, mDocument.DisplayName);
+            int result = dialog.Show(mApplication.MDIParent.Window);
+            if (result != (int)TaskDialogResult.Yes)
+            {
+                return result == (int)TaskDialogResult.No;
+            }
+
+            bool savedAtOpenPath = mDocument.Storage.CanSave;
+            DocumentEvents events = mApplication.EventManager.DocumentEvents;
+            events.FireDocumentSaveOnClose(new DocumentSaveOnCloseEventContext(mApplication, this, mDocument, savedAtOpenPath, EventContextTiming.Before));
+            if (savedAtOpenPath)
+            {
+                TranslatorSaveOptions options;
+                mDocument.Storage.GetTranslatorForSave(out options).Save(options);
+            }
+            else
+            {
+                // Save As saves the active document.
+                mApplication.SetActiveDocument(mDocument);
+                mApplication.CommandManager.Commands[Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandFileSaveAs].Execute();
+            }
+            events.FireDocumentSaveOnClose(new DocumentSaveOnCloseEventContext(mApplication, this, mDocument, savedAtOpenPath, EventContextTiming.After));
+            return true;
         }
 
         public void DeinitializeRenderer()

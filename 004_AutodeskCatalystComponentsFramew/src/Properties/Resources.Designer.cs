@@ -92,6 +92,15 @@ namespace Autodesk.Catalyst.Components.Framework.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Save changes to {0}?.
+        /// </summary>
+        internal static string SaveChangesPrompt {
+            get {
+                return ResourceManager.GetString("SaveChangesPrompt", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Cancel Command.
         /// </summary>
         internal static string LowMemoryWarningCancelCommand {

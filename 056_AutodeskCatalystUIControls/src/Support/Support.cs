@@ -19,9 +19,9 @@ namespace Autodesk.Catalyst.UI.Controls.Support
 {
     /// <summary>
     /// The main window's support for the logical controls: it shows the ribbon model on the ribbon
-    /// control of the window and the toolbox panels on its form, and hands each logical control the
-    /// support object of its kind. The support objects are made once and shared by every control of
-    /// their kind.
+    /// control of the window, the toolbox panels and the task dialogs on its form, and hands each
+    /// logical control the support object of its kind. The support objects are made once and shared
+    /// by every control of their kind.
     /// </summary>
     public class Support : ISupport
     {
@@ -51,36 +51,40 @@ namespace Autodesk.Catalyst.UI.Controls.Support
         private SupportForToolboxPanels mSupportForToolboxPanels;
         private SupportForToolboxPanel mSupportForToolboxPanel;
         private SupportForToolboxPane mSupportForToolboxPane;
+        private SupportForTaskDialog mSupportForTaskDialog = new SupportForTaskDialog();
 
         #endregion
 
         #region Constructor
 
         /// <summary>
-        /// Creates the support for the main window: the ribbon control shows the ribbon model,
-        /// the form docks the toolbox panels.
+        /// Creates the support for the main window: the ribbon control shows the ribbon model (no
+        /// ribbon control: the model is not shown), the form docks the toolbox panels.
         /// </summary>
         public Support(Application application, RibbonControl ribbon, Form form)
         {
             mApplication = application;
-            mSupportForRibbon = new SupportForRibbon(this, ribbon);
-            mSupportForRibbonPage = new SupportForRibbonPage(mSupportForRibbon);
-            mSupportForRibbonPageGroup = new SupportForRibbonPageGroup(mSupportForRibbon);
-            mSupportForRibbonPageCategory = new SupportForRibbonPageCategory(mSupportForRibbon);
-            mSupportForRibbonPageSubGroup = new SupportForRibbonPageSubGroup(mSupportForRibbon);
-            mSupportForRibbonControlButton = new SupportForRibbonControlButton(mSupportForRibbon);
-            mSupportForRibbonControlCheckBox = new SupportForRibbonControlCheckBox(mSupportForRibbon);
-            mSupportForRibbonControlSplitButton = new SupportForRibbonControlSplitButton(mSupportForRibbon);
-            mSupportForRibbonControlMenuButton = new SupportForRibbonControlMenuButton(mSupportForRibbon);
-            mSupportForRibbonControlCheckListButton = new SupportForRibbonControlCheckListButton(mSupportForRibbon);
-            mSupportForApplicationMenuDocumentItem = new SupportForApplicationMenuDocumentItem(mSupportForRibbon);
-            mSupportForRibbonControlSeparator = new SupportForRibbonControlSeparator(mSupportForRibbon);
-            mSupportForRibbonControlComboBox = new SupportForRibbonControlComboBox(mSupportForRibbon);
-            mSupportForRibbonControlGallery = new SupportForRibbonControlGallery(mSupportForRibbon);
-            mSupportForRibbonControlSpinner = new SupportForRibbonControlSpinner(mSupportForRibbon);
-            mSupportForRibbonControlSlider = new SupportForRibbonControlSlider(mSupportForRibbon);
-            mSupportForRibbonControlTextBox = new SupportForRibbonControlTextBox(mSupportForRibbon);
-            mSupportForRibbonControlRadioButtonGroup = new SupportForRibbonControlRadioButtonGroup(mSupportForRibbon);
+            if (ribbon != null)
+            {
+                mSupportForRibbon = new SupportForRibbon(this, ribbon);
+                mSupportForRibbonPage = new SupportForRibbonPage(mSupportForRibbon);
+                mSupportForRibbonPageGroup = new SupportForRibbonPageGroup(mSupportForRibbon);
+                mSupportForRibbonPageCategory = new SupportForRibbonPageCategory(mSupportForRibbon);
+                mSupportForRibbonPageSubGroup = new SupportForRibbonPageSubGroup(mSupportForRibbon);
+                mSupportForRibbonControlButton = new SupportForRibbonControlButton(mSupportForRibbon);
+                mSupportForRibbonControlCheckBox = new SupportForRibbonControlCheckBox(mSupportForRibbon);
+                mSupportForRibbonControlSplitButton = new SupportForRibbonControlSplitButton(mSupportForRibbon);
+                mSupportForRibbonControlMenuButton = new SupportForRibbonControlMenuButton(mSupportForRibbon);
+                mSupportForRibbonControlCheckListButton = new SupportForRibbonControlCheckListButton(mSupportForRibbon);
+                mSupportForApplicationMenuDocumentItem = new SupportForApplicationMenuDocumentItem(mSupportForRibbon);
+                mSupportForRibbonControlSeparator = new SupportForRibbonControlSeparator(mSupportForRibbon);
+                mSupportForRibbonControlComboBox = new SupportForRibbonControlComboBox(mSupportForRibbon);
+                mSupportForRibbonControlGallery = new SupportForRibbonControlGallery(mSupportForRibbon);
+                mSupportForRibbonControlSpinner = new SupportForRibbonControlSpinner(mSupportForRibbon);
+                mSupportForRibbonControlSlider = new SupportForRibbonControlSlider(mSupportForRibbon);
+                mSupportForRibbonControlTextBox = new SupportForRibbonControlTextBox(mSupportForRibbon);
+                mSupportForRibbonControlRadioButtonGroup = new SupportForRibbonControlRadioButtonGroup(mSupportForRibbon);
+            }
             mSupportForToolTip = new SupportForToolTip(this);
             mSupportForToolboxPanels = new SupportForToolboxPanels(this, application, form);
             mSupportForToolboxPanel = new SupportForToolboxPanel(this);
@@ -264,6 +268,8 @@ namespace Autodesk.Catalyst.UI.Controls.Support
         /// </summary>
         public ISupportForControl GetSupport(IControl control)
         {
+            if (control is TaskDialog) return mSupportForTaskDialog;
+            if (mSupportForRibbon == null) return null;
             if (control is Ribbon) return mSupportForRibbon;
             if (control is RibbonPage) return mSupportForRibbonPage;
             if (control is RibbonPageGroup) return mSupportForRibbonPageGroup;
