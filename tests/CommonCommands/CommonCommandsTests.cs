@@ -67,9 +67,11 @@ namespace Tests.CommonCommands
                 Assert.Equal(1, model.ReferencedComponentInstances.Count);
 
                 PlacePart();
+                Document.Dirty();
                 long before = new System.IO.FileInfo(file).Length;
                 Run(Names.Commands.CommandFileSave);
                 Assert.True(new System.IO.FileInfo(file).Length > before);
+                Assert.False(Document.IsDirty());
 
                 Start(file);
                 model = ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition;

@@ -623,6 +623,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             IStorageStream preview = context.CurrentStream.PushStream("Preview");
             preview.SaveHandle("Previews", mPreviews);
             preview.Close();
+            // Written out, the document holds no unsaved change.
+            mIsDirty = false;
         }
 
         public override void Load(IStorageContext context)
