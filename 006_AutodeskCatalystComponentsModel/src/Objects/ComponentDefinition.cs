@@ -52,6 +52,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         private byte[] mZippedSATInformation;
         private StorageObjectHandle<IStorageObject> mGraphicsCache;
         private ComponentInstanceOccurrenceManager mOccurrenceManager;
+        private List<StorageObjectHandle<ComponentInstanceOccurrence>> mLoadedOccurrences;
 
         #endregion
 
@@ -268,7 +269,11 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             get
             {
                 if (mOccurrenceManager == null)
+                {
                     mOccurrenceManager = new ComponentInstanceOccurrenceManager(this);
+                    if (mLoadedOccurrences != null)
+                        mLoadedOccurrences.ForEach(occurrence => mOccurrenceManager.Add(occurrence.Target));
+                }
                 return mOccurrenceManager;
             }
         }
@@ -392,6 +397,10 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             context.CurrentStream.SaveHandle("ProviderInformation", mProviderInformation);
             context.CurrentStream.SaveString("VaultFilePath", mVaultFilePath);
             context.CurrentStream.SaveHandle("GraphicsCache", mGraphicsCache);
+            List<StorageObjectHandle<ComponentInstanceOccurrence>> occurrences = new List<StorageObjectHandle<ComponentInstanceOccurrence>>();
+            foreach (ComponentInstanceOccurrence occurrence in ComponentInstanceOccurrenceManager.Occurrences)
+                occurrences.Add(occurrence);
+            context.CurrentStream.SaveListHandles("ComponentInstanceOccurrences", occurrences);
         }
 
         public override void Load(IStorageContext context)
@@ -425,6 +434,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 context.CurrentStream.LoadHandle("ProviderInformation", out mProviderInformation);
                 context.CurrentStream.LoadString("VaultFilePath", out mVaultFilePath);
                 context.CurrentStream.LoadHandle("GraphicsCache", out mGraphicsCache);
+                context.CurrentStream.LoadListHandles("ComponentInstanceOccurrences", out mLoadedOccurrences);
             }
         }
 

@@ -23,6 +23,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     {
         private StorageObjectHandle<ComponentInstance> mComponentInstance;
         private PathedObject mPath;
+        private List<StorageObjectHandle<ComponentInstance>> mPathInstances;
         private Dictionary<string, object> mValues = new Dictionary<string, object>();
         private bool mSuspend;
         private TraitDictionary mTraits;
@@ -59,7 +60,17 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         /// </summary>
         public PathedObject Path
         {
-            get { return mPath; }
+            get
+            {
+                // A loaded occurrence's path is made of the instances it was saved with.
+                if (mPath == null && mPathInstances != null)
+                {
+                    mPath = new PathedObject();
+                    foreach (StorageObjectHandle<ComponentInstance> instance in mPathInstances)
+                        mPath.Push(instance.Target);
+                }
+                return mPath;
+            }
         }
 
         public ModelDocument Document
@@ -296,9 +307,18 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         #region Storage
 
+        /// <summary>
+        /// The instance, the path's instances and the traits (those that the snapshots' traits of
+        /// this occurrence are found by).
+        /// </summary>
         public override void Save(IStorageContext context)
         {
             context.CurrentStream.SaveHandle("ComponentInstance", mComponentInstance);
+            List<StorageObjectHandle<ComponentInstance>> path = new List<StorageObjectHandle<ComponentInstance>>();
+            foreach (object instance in Path)
+                path.Add((ComponentInstance)instance);
+            context.CurrentStream.SaveListHandles("Path", path);
+            context.CurrentStream.SaveStorageObject("Traits", Traits);
         }
 
         public override void Load(IStorageContext context)
@@ -306,6 +326,8 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             if (context.CurrentObject.StorageObjectVersion == 0)
             {
                 context.CurrentStream.LoadHandle("ComponentInstance", out mComponentInstance);
+                context.CurrentStream.LoadListHandles("Path", out mPathInstances);
+                context.CurrentStream.LoadStorageObject("Traits", out mTraits);
             }
         }
 
@@ -372,6 +394,15 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 mOccurrences.Add(occurrence);
             }
             return occurrence;
+        }
+
+        /// <summary>
+        /// Takes in an occurrence loaded with the owner.
+        /// </summary>
+        internal void Add(ComponentInstanceOccurrence occurrence)
+        {
+            if (occurrence != null)
+                mOccurrences.Add(occurrence);
         }
 
         public void RemoveOccurrence(IComponentInstanceOccurrence icio)
