@@ -181,6 +181,10 @@ namespace Tests.Browser
             Draw();
             Assert.Equal(2, Model.Annotations.Count);
             Assert.Equal(2, Tree.AnnotationRootNode.FindAnnotationGroup(typeof(Label)).Children.Count);
+            Run(Names.Commands.CommandUndo);
+            Assert.Same(label, Model.Annotations.Single());
+            Assert.Same(label, ((AnnotationNode)Tree.AnnotationRootNode.FindAnnotationGroup(typeof(Label)).Children.Single()).Annotation);
+            Run(Names.Commands.CommandRedo);
 
             // A cut holds the annotation itself, hidden until it is pasted.
             Tree.SelectNode(Tree.AnnotationRootNode.FindAnnotationGroup(typeof(Label)).Children.First());

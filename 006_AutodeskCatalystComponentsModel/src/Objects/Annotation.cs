@@ -484,6 +484,19 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         #region Storage
 
+        /// <summary>
+        /// A deleted annotation leaves the annotations of its owner; undoing the deletion adds it
+        /// back.
+        /// </summary>
+        protected override void _StorageStateChangedToDeleted()
+        {
+            base._StorageStateChangedToDeleted();
+            if (Parent != null)
+            {
+                Parent.Remove(this);
+            }
+        }
+
         public override void Save(IStorageContext context)
         {
             context.CurrentStream.PushBase("StorageObjectIdentified");
