@@ -49,35 +49,6 @@ namespace Tests.AnnotationsUI
             get { return ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition.Annotations; }
         }
 
-        void Execute(string command, object context = null)
-        {
-            Command registered = mApplication.CommandManager.Commands[command];
-            Assert.NotNull(registered);
-            Assert.True(registered.Enabled, command);
-            registered.Execute(context);
-        }
-
-        MouseEventContext At(int x, int y, int clicks = 1)
-        {
-            return new MouseEventContext(mApplication, Document.DefaultWindow, new MouseEventArgs(MouseButtons.Left, clicks, x, y, 0));
-        }
-
-        /// <summary>
-        /// A click in the document's window: pressed, released and clicked.
-        /// </summary>
-        void Click(int x, int y)
-        {
-            MouseEvents mouse = mApplication.EventManager.MouseEvents;
-            mouse.FireMouseDown(At(x, y));
-            mouse.FireMouseUp(At(x, y));
-            mouse.FireMouseClick(At(x, y));
-        }
-
-        void Move(int x, int y)
-        {
-            mApplication.EventManager.MouseEvents.FireMouseMove(At(x, y, 0));
-        }
-
         /// <summary>
         /// Escape ends the command under way.
         /// </summary>

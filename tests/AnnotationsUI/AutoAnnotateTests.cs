@@ -35,13 +35,6 @@ namespace Tests.AnnotationsUI
             get { return mSheet.Model.ComponentDefinition.Annotations; }
         }
 
-        void Execute(string command)
-        {
-            Command registered = mApplication.CommandManager.Commands[command];
-            Assert.True(registered.Enabled, command);
-            registered.Execute();
-        }
-
         /// <summary>
         /// A part of the model whose one mesh spans a box of the size given, standing at x, with
         /// the part number given, as a translator loads it.

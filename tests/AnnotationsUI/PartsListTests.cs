@@ -23,13 +23,6 @@ namespace Tests.AnnotationsUI
             get { return ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition; }
         }
 
-        void Execute(string command, object context = null)
-        {
-            Command registered = mApplication.CommandManager.Commands[command];
-            Assert.True(registered.Enabled, command);
-            registered.Execute(context);
-        }
-
         /// <summary>
         /// A model of parts with the given part numbers, as a translator loads it.
         /// </summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Headless;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -87,6 +88,38 @@ namespace Tests.CommonCommands
             Command registered = mApplication.CommandManager.Commands[command];
             Assert.NotNull(registered);
             registered.Execute();
+        }
+
+        /// <summary>
+        /// Runs a command that is enabled, given its context as its control gives it.
+        /// </summary>
+        protected void Execute(string command, object context = null)
+        {
+            Command registered = mApplication.CommandManager.Commands[command];
+            Assert.NotNull(registered);
+            Assert.True(registered.Enabled, command);
+            registered.Execute(context);
+        }
+
+        protected MouseEventContext At(int x, int y, int clicks = 1)
+        {
+            return new MouseEventContext(mApplication, Document.DefaultWindow, new MouseEventArgs(MouseButtons.Left, clicks, x, y, 0));
+        }
+
+        /// <summary>
+        /// A click in the document's window: pressed, released and clicked.
+        /// </summary>
+        protected void Click(int x, int y)
+        {
+            MouseEvents mouse = mApplication.EventManager.MouseEvents;
+            mouse.FireMouseDown(At(x, y));
+            mouse.FireMouseUp(At(x, y));
+            mouse.FireMouseClick(At(x, y));
+        }
+
+        protected void Move(int x, int y)
+        {
+            mApplication.EventManager.MouseEvents.FireMouseMove(At(x, y, 0));
         }
 
         static Timer sAnswer;

@@ -30,14 +30,7 @@ namespace Tests.Firefly
         {
             mProgram = program;
             IllustrationDocument illustration = mProgram.NewIllustration();
-            ComponentDefinition plate = illustration.CreateComponentDefinition();
-            plate.Name = "Plate";
-            Body body = new Body(plate.Bodies);
-            plate.Bodies.Add(body);
-            Payload payload = new Payload(body);
-            payload.Coordinates.AddRange(new[] { new Point3f(0, 0, 0), new Point3f(1, 0, 0), new Point3f(0, 1, 0) });
-            body.Payloads.Add(payload);
-            body.Meshes.Add(new Mesh(payload, new[] { 0, 1, 2 }.ToList()));
+            ComponentDefinition plate = Tests.Publish.PublishProgram.CreatePlate(illustration);
             ComponentInstance instance = illustration.GetTopLevelComponentDefinition().ReferencedComponentInstances.Add(plate, new Matrix3d(new Vector3d(5, 0, 0)));
             instance.Name = "Plate:1";
             mProgram.Storyboard(0, 5);

@@ -2,7 +2,10 @@ using System;
 using System.Linq;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Core;
+using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager;
 using Autodesk.Catalyst.UI.Common.Model;
@@ -45,6 +48,25 @@ namespace Tests.Publish
             Command registered = Application.CommandManager.Commands[command];
             Assert.NotNull(registered);
             registered.Execute(context);
+        }
+
+        /// <summary>
+        /// A part named "Plate" of the illustration: one triangle, of its own colour when one is given.
+        /// </summary>
+        public static ComponentDefinition CreatePlate(IllustrationDocument illustration, System.Drawing.Color? color = null)
+        {
+            ComponentDefinition plate = illustration.CreateComponentDefinition();
+            plate.Name = "Plate";
+            Body body = new Body(plate.Bodies);
+            plate.Bodies.Add(body);
+            Payload payload = new Payload(body);
+            payload.Coordinates.AddRange(new[] { new Point3f(0, 0, 0), new Point3f(1, 0, 0), new Point3f(0, 1, 0) });
+            body.Payloads.Add(payload);
+            Mesh mesh = new Mesh(payload, new[] { 0, 1, 2 }.ToList());
+            if (color != null)
+                mesh.Material = new Material(illustration.Materials) { DiffuseColor = color.Value };
+            body.Meshes.Add(mesh);
+            return plate;
         }
 
         /// <summary>

@@ -65,14 +65,7 @@ namespace Tests.PublishPDF
         void AddParts()
         {
             IllustrationDocument illustration = (IllustrationDocument)mProgram.Application.ActiveDocument;
-            ComponentDefinition plate = illustration.CreateComponentDefinition();
-            plate.Name = "Plate";
-            Body body = new Body(plate.Bodies);
-            plate.Bodies.Add(body);
-            Payload payload = new Payload(body);
-            payload.Coordinates.AddRange(new[] { new Point3f(0, 0, 0), new Point3f(1, 0, 0), new Point3f(0, 1, 0) });
-            body.Payloads.Add(payload);
-            body.Meshes.Add(new Mesh(payload, new[] { 0, 1, 2 }.ToList()));
+            ComponentDefinition plate = Tests.Publish.PublishProgram.CreatePlate(illustration);
             ComponentDefinition bolt = illustration.CreateComponentDefinition();
             bolt.Name = "Bolt";
             ComponentInstances top = illustration.GetTopLevelComponentDefinition().ReferencedComponentInstances;

@@ -21,13 +21,6 @@ namespace Tests.Storyboards
     [Collection("Framework")]
     public class SnapshotsInTheNativeFormatTests : Tests.CommonCommands.RunningProgram
     {
-        void Execute(string command, object context = null)
-        {
-            Command registered = mApplication.CommandManager.Commands[command];
-            Assert.True(registered.Enabled, command);
-            registered.Execute(context);
-        }
-
         IllustrationSheet Sheet
         {
             get { return (IllustrationSheet)Document.ActiveSheet; }

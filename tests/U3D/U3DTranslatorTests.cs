@@ -46,16 +46,7 @@ namespace Tests.U3D
         public void TheModelAndItsArrowsAreExportedWithTheStoryboardsMotionAndImportedBack()
         {
             IllustrationDocument illustration = mProgram.NewDocument();
-            ComponentDefinition plate = illustration.CreateComponentDefinition();
-            plate.Name = "Plate";
-            Body body = new Body(plate.Bodies);
-            plate.Bodies.Add(body);
-            Payload payload = new Payload(body);
-            payload.Coordinates.AddRange(new[] { new Point3f(0, 0, 0), new Point3f(1, 0, 0), new Point3f(0, 1, 0) });
-            body.Payloads.Add(payload);
-            Mesh mesh = new Mesh(payload, new[] { 0, 1, 2 }.ToList());
-            mesh.Material = new Material(illustration.Materials) { DiffuseColor = Color.Blue };
-            body.Meshes.Add(mesh);
+            ComponentDefinition plate = Tests.Publish.PublishProgram.CreatePlate(illustration, Color.Blue);
             illustration.GetTopLevelComponentDefinition().ReferencedComponentInstances.Add(plate, new Matrix3d(new Vector3d(5, 0, 0))).Name = "Plate:1";
 
             // The arrow is shown at height 3 in the first snapshot, then hidden in the second,
