@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Framework.Objects;
@@ -74,6 +76,40 @@ namespace Tests.Cloud
 
             Assert.Equal(new[] { "Manuals" }, shown);
             Assert.Equal(new[] { "Manuals", "Parts" }, Service.GetStorageItems(null).ReturnedItems.Values.Select(item => item.Name).OrderBy(name => name).ToArray());
+        }
+
+        [Fact]
+        public void SigningInMovesTheDocumentsPublishedOnlineByTheEarlierReleaseIntoTheUsersStorage()
+        {
+            // A scene and its thumbnail that the earlier release published, in a folder of its storage.
+            const string EarlierStorage = "invtpub";
+            Service.SignIn("ann");
+            string folder = Service.PutFolder(EarlierStorage, null, "Manuals").ReturnedItems.Values.Single().Id;
+            Service.PutFile(EarlierStorage, folder, "Plate.fysc", new byte[] { 60, 83, 47, 62 }, new Dictionary<string, string> { { "title", "Plate" } });
+            Service.PutFile(EarlierStorage, folder, "Plate.png", new byte[] { 137, 80, 78, 71 }, null);
+            Service.Logout();
+
+            Service.SignInPageUser = "ann";
+            Run(Names.Commands.CommandSignIn);
+
+            // Packed as one mobile package in a folder of the same name in the user's storage, and
+            // the old files marked as moved.
+            StorageItem manuals = Service.GetStorageItems(null).ReturnedItems.Values.Single();
+            Assert.Equal("Manuals", manuals.Name);
+            StorageItem package = Service.GetStorageItems(manuals.Id).ReturnedItems.Values.Single();
+            Assert.Equal("Plate.ipm", package.Name);
+            Assert.Equal("Plate", package.MetaData["Title"]);
+            byte[] packed;
+            Service.GetFile(Autodesk.Catalyst.Novastar.PlugIns.LandeLia.PlugIn.Globals.ServiceID, package.Id, manuals.Id, out packed);
+            using (ZipArchive archive = new ZipArchive(new System.IO.MemoryStream(packed)))
+                Assert.Equal(new[] { "Plate.fysc", "Plate.png", "meta.xml" }, archive.Entries.Select(entry => entry.Name).ToArray());
+            Assert.All(Service.GetStorageItems(EarlierStorage, folder).ReturnedItems.Values, item => Assert.Equal("1.0", item.MetaData["internalversion"]));
+
+            // A later sign-in finds nothing left to move.
+            Service.Logout();
+            Service.SignInPageUser = "ann";
+            Run(Names.Commands.CommandSignIn);
+            Assert.Single(Service.GetStorageItems(manuals.Id).ReturnedItems.Values);
         }
     }
 }

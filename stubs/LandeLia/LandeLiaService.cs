@@ -1,7 +1,8 @@
-// Stand-in for the online identity and storage service (sign-in and the user's files kept online):
-// no service is reached. It is signed out, and a sign-in asked of the user stays so, unless a
-// caller signs a user in with SignIn; a signed-in user's folders and files are kept in memory for
-// each storage (the service's own and any other by its id), each folder under its parent.
+// Stand-in for the online identity and storage service (sign-in and the user's files kept online),
+// under 052's client of it: no service is reached. It is signed out unless a caller signs a user in
+// with SignIn; the sign-in page asked of the user signs in only the user a test's own call left for
+// it (SignInPageUser). A signed-in user's folders and files are kept in memory for each storage
+// (the service's own and any other by its id), each folder under its parent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,21 +11,14 @@ using Autodesk.Catalyst.Components.Framework.Services;
 
 namespace Autodesk.Catalyst.PlugIns.LandeLia.Services
 {
-    public class LandeLia : IdentityAndStorageService
+    public abstract class LandeLiaService : IdentityAndStorageService
     {
-        public static readonly Guid LandeLiaId = new Guid("{6465406E-6798-47E7-A2AB-B9A2FA2C2C4B}");
-
         private const string Root = "@root";
         private readonly Dictionary<string, string> mProviderInfo = new Dictionary<string, string>();
         private readonly Dictionary<string, StorageItem> mItems = new Dictionary<string, StorageItem>();
         private readonly Dictionary<string, byte[]> mContents = new Dictionary<string, byte[]>();
         private string mUserId;
         private int mNextId;
-
-        public override Guid UniqueIdentifier
-        {
-            get { return LandeLiaId; }
-        }
 
         public void AddProviderInfo(string name, string value)
         {
@@ -46,9 +40,15 @@ namespace Autodesk.Catalyst.PlugIns.LandeLia.Services
             get { return mUserId ?? string.Empty; }
         }
 
-        /// <summary>No sign-in page can be reached here, so the user stays signed out.</summary>
+        /// <summary>The user who signs in on the next sign-in page; none unless a test sets one.</summary>
+        public string SignInPageUser { get; set; }
+
+        /// <summary>No sign-in page can be reached here: only the user a test left for it signs in.</summary>
         public override void Login()
         {
+            if (SignInPageUser != null)
+                SignIn(SignInPageUser);
+            SignInPageUser = null;
         }
 
         /// <summary>Signs the user in, as the sign-in page would.</summary>
