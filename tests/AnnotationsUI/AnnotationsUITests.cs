@@ -403,6 +403,32 @@ namespace Tests.AnnotationsUI
         }
 
         [Fact]
+        public void TheAssetsFormListsTheDocumentsPicturesWithThatOfTheSelectedImageLabelChosen()
+        {
+            Execute(Globals.CommandImageLabel);
+            Click(70, 80);
+            Escape();
+            ImageLabel label = (ImageLabel)Annotations.Last();
+            Select(label);
+
+            ListView pictures = null;
+            ListViewItem chosen = null;
+            Tests.Publish.PublishProgram.Answer(form =>
+            {
+                if (!(form is Autodesk.Catalyst.Novastar.UI.Annotations.UI.FormForAssets))
+                    return false;
+                pictures = Within(form).OfType<ListView>().Single();
+                chosen = pictures.SelectedItems.Cast<ListViewItem>().Single();
+                Within(form).OfType<Button>().Single(button => button.Text == "Close").PerformClick();
+                return true;
+            });
+            Execute(Globals.CommandShowAssetForm);
+
+            Assert.Equal(((IllustrationDocument)Document).GetKeyAssetArray<ImageAsset>().Count(), pictures.Items.Count);
+            Assert.Equal(ImageAsset.GetHash(label.GetTexture()), ((ImageAsset)chosen.Tag).Key);
+        }
+
+        [Fact]
         public void SelectedArrowsAreAlignedToTheFacePickedNextAsOneUndoStep()
         {
             Execute(Globals.CommandCreateLinearArrow);

@@ -13,7 +13,8 @@ namespace Tests.AnnotationsUI
 {
     /// <summary>
     /// The parts list of an illustration as the program makes and edits it: its rows read from the
-    /// parts of the model, the rows shown chosen in the table's edit dialog.
+    /// parts of the model, the rows shown chosen in the table's edit dialog, its columns in the
+    /// dialog's customize view.
     /// </summary>
     [Collection("Framework")]
     public class PartsListTests : Tests.CommonCommands.RunningProgram
@@ -75,6 +76,34 @@ namespace Tests.AnnotationsUI
             Assert.Equal(new[] { view.Rows[0].RowID }, table.RowsVisibilityIndex.Keys);
             mApplication.TransactionManager.Undo();
             Assert.Equal(2, table.RowsVisibilityIndex.Count);
+        }
+
+        [Fact]
+        public void AColumnTakenOutInTheCustomizeViewDialogIsHiddenInThePartsList()
+        {
+            PlaceParts("Bolt", "Nut");
+            Execute(Globals.CommandCreatePartsListForRibbon);
+            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
+            ViewColumn quantity = table.TableView.GetColumn("Quantity");
+            Assert.Contains(quantity.ColumnID, table.ColumnsVisibilityIndex.Keys);
+
+            // Customize View: Quantity taken out of the shown columns, then OK in both dialogs.
+            AnswerDialog<TableViewEditDialog>(dialog =>
+            {
+                AnswerDialog<TableColumnSelectDialog>(columns =>
+                {
+                    ListBox shown = Within(columns).OfType<TableLayoutPanel>().Single().Controls.OfType<ListBox>().Single();
+                    shown.SelectedItem = shown.Items.Cast<ViewColumnWrapper>().Single(column => column.ViewColumn == quantity);
+                    Within(columns).OfType<Button>().Single(button => button.Text == "Remove").PerformClick();
+                    ((Button)columns.AcceptButton).PerformClick();
+                });
+                Within(dialog).OfType<Button>().Single(button => button.Text == "Customize View").PerformClick();
+                ((Button)dialog.AcceptButton).PerformClick();
+            });
+            Execute(Globals.CommandEditTableAnnotation, table);
+            Assert.DoesNotContain(quantity.ColumnID, table.ColumnsVisibilityIndex.Keys);
+            mApplication.TransactionManager.Undo();
+            Assert.Contains(quantity.ColumnID, table.ColumnsVisibilityIndex.Keys);
         }
     }
 }

@@ -12,6 +12,7 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Microsoft.Win32;
 using Xunit;
+using AnnotationsGlobals = Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn.Globals;
 using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using Plane = Autodesk.Catalyst.Components.Core.Math.Plane;
 
@@ -35,13 +36,12 @@ namespace Tests.CommonCommands
                 // In the program's window, which the editor's start hides and brings back.
                 Start(null, true);
                 ComponentDefinition model = ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition;
-                // No ribbon of the program carries the canvas commands: the button that runs the
-                // command, whose icon the placing cursor shows, is given here.
-                Command command = mApplication.CommandManager.Commands[Names.Commands.CommandNewCanvas];
-                RibbonControlButton button = mApplication.ControlManager.ControlContexts.Cast<ControlContext>().First().ControlDefinitions.CreateRibbonControlButton(command.UniqueIdentifier);
-                button.Icon = System.Drawing.SystemIcons.Application;
-                button.Handler = (Autodesk.Catalyst.Components.Interfaces.Controls.Handlers.IRibbonControlButtonHandler)command;
-                Run(Names.Commands.CommandNewCanvas);
+                // The user presses New Canvas in the image button's list, whose icon the placing
+                // cursor shows.
+                RibbonControlSplitButton images = (RibbonControlSplitButton)mApplication.ControlManager.ControlContexts[AnnotationsGlobals.UniqueIdentifier]
+                    .ControlDefinitions.RibbonControls[AnnotationsGlobals.CommandImageLableSpiltBtn];
+                RibbonControlButton button = images.Items.OfType<RibbonControlButton>().Single(item => item.UniqueIdentifier == Names.Commands.CommandNewCanvas);
+                button.Handler.OnClick(button);
                 Image canvas = model.Images.Single();
                 Assert.False(canvas.Visible);
 

@@ -128,7 +128,7 @@ namespace Tests.CommonCommands
         /// Answers the next file dialog the program shows with the file, as the user types its name
         /// and accepts it.
         /// </summary>
-        protected static void AnswerFileDialog(string file)
+        internal static void AnswerFileDialog(string file)
         {
             Timer timer = sAnswer = new Timer { Interval = 200 };
             int listed = -1;

@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Annotations.Utility;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
@@ -17,7 +19,8 @@ namespace Tests.DWG
     /// <summary>
     /// The 2D views of drawings (027) in the running program: a view inserted and updated from a
     /// drawing the test writes (in the DWG library stand-in's form), its layers restyled, its line
-    /// styles toggled and its padding set through the commands its plug-in registers.
+    /// styles toggled and its padding set through the commands its plug-in registers, its layers
+    /// edited in the layer form.
     /// </summary>
     [Collection("Framework")]
     public class TwoDViewTests : Tests.CommonCommands.RunningProgram
@@ -93,6 +96,36 @@ namespace Tests.DWG
             Assert.Equal("DASHED", walls.LineType);
             Assert.True(walls.Visible);
             Assert.Equal(1.0f, walls.Opacity);
+        }
+
+        [Fact]
+        public void ALayerIsTurnedOffAndRecolouredThroughTheLayerFormAsOneStep()
+        {
+            TwoDViewInstance view = Insert("<line layer='Walls' points='0,0,0 40,0,0' />");
+            TwoDStyleInstance walls = view.LayerStyles["Walls"];
+            Document.SelectionSet.Clear();
+            Document.SelectionSet.Add(AnnotationUtility.BuildPathedObject(view));
+            Execute(Globals.CommandEditLayers);
+
+            // In the form the user clicks the layer's visibility, then its colour and Green in the
+            // colour menu, and accepts.
+            Form form = System.Windows.Forms.Application.OpenForms.Cast<Form>().Single(open => open.GetType().Name == "LayerForm");
+            DataGridView grid = Within(form).OfType<DataGridView>().Single();
+            MethodInfo click = typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.NonPublic | BindingFlags.Instance);
+            int row = grid.Rows.Cast<DataGridViewRow>().Single(layer => layer.DataBoundItem == walls).Index;
+            click.Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Columns["columnVisible"].Index, row) });
+            click.Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Columns["columnColor"].Index, row) });
+            ContextMenuStrip colours = (ContextMenuStrip)form.GetType().GetField("MnuColor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            ToolStripItem green = colours.Items.Cast<ToolStripItem>().Single(item => item.Text == "Green");
+            green.PerformClick();
+            Within(form).OfType<Button>().Single(button => button.Text == "OK").PerformClick();
+
+            Assert.False(form.Visible);
+            Assert.False(walls.Visible);
+            Assert.Equal(((Color)green.Tag).ToArgb(), walls.LineColor.ToArgb());
+            mApplication.TransactionManager.Undo();
+            Assert.True(walls.Visible);
+            Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), walls.LineColor.ToArgb());
         }
 
         [Fact]

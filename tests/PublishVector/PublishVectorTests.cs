@@ -8,9 +8,12 @@ using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.PublishVector.Objects;
+using Autodesk.Catalyst.Novastar.PlugIns.PublishVector.UI;
 using Autodesk.Catalyst.Novastar.UI.Publish.Commands;
+using Autodesk.Catalyst.Novastar.UI.Publish.UI;
 using Xunit;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+using Button = System.Windows.Forms.Button;
 using CommandsGlobals = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals;
 using PublishGlobals = Autodesk.Catalyst.Novastar.UI.Publish.PlugIn.Globals;
 using RibbonControlSplitButton = Autodesk.Catalyst.Components.Controls.Objects.RibbonControlSplitButton;
@@ -20,7 +23,8 @@ namespace Tests.PublishVector
 {
     /// <summary>
     /// The vector publisher (058) as the program runs it, through the SVG translator (061), on an
-    /// illustration whose scene holds lines: the SVG file read back.
+    /// illustration whose scene holds lines: the SVG file read back, written through the options
+    /// or through the command's dialogs.
     /// </summary>
     [Collection("Framework")]
     public class PublishVectorTests : IClassFixture<Tests.Publish.PublishProgram>, System.IDisposable
@@ -77,6 +81,35 @@ namespace Tests.PublishVector
 
             Publish(new VectorPublishOptions());
             Assert.True(illustration.SaveWithVectorMode);
+        }
+
+        [Fact]
+        public void TheCommandWritesTheSVGChosenThroughItsDialogs()
+        {
+            Scene scene = mProgram.Sheet.Scene;
+            Point3d target = scene.View.Target;
+            float x = (float)target.x, y = (float)target.y, z = (float)target.z;
+            scene.TopNode.AddNode(new Instance(new Lines(scene._StorageProvider, LineFormat.Segments, 2, new[] { x - 1, y, z, x + 1, y, z }, new[] { 0, 1 })));
+            string file = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N"));
+
+            // The user accepts the options, the vector panel among them, and names the file
+            // without its extension.
+            VectorOptionPanel panel = null;
+            Tests.Publish.PublishProgram.Answer(form =>
+            {
+                if (!(form is CommonPublishDialog))
+                    return false;
+                panel = Tests.Publish.PublishProgram.Within(form).OfType<VectorOptionPanel>().Single();
+                Tests.Publish.PublishProgram.Within(form).OfType<Button>().Single(button => button.Text == "OK").PerformClick();
+                return true;
+            });
+            Tests.CommonCommands.RunningProgram.AnswerFileDialog(file);
+            mCommand.Execute();
+
+            Assert.NotNull(panel);
+            XDocument svg = XDocument.Load(file + ".svg");
+            File.Delete(file + ".svg");
+            Assert.Single(svg.Descendants(Svg + "g").Single(group => (string)group.Attribute("id") == "main").Elements(Svg + "line"));
         }
 
         XDocument Publish(VectorPublishOptions options)

@@ -102,8 +102,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons
         }
 
         /// <summary>
-        /// The image split button has three items in this order: image without leader line, image
-        /// callout, and show assets. The last comes from CreateShowAssetsButton.
+        /// The image split button has five items in this order: image without leader line, image
+        /// callout, new canvas, place canvas and show assets. The canvas buttons are the common
+        /// commands' own; the last comes from CreateShowAssetsButton.
         /// </summary>
         internal static RibbonControlButton CreateImageSplitButton(ControlDefinitions controlDefinitions, Application application)
         {
@@ -150,6 +151,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons
             imageCallout.Icon = Statics.ImageCallout;
             imageCallout.Handler = (Interfaces.Controls.Handlers.IRibbonControlButtonHandler)application.CommandManager.Commands[buttonCommandID2];
             button.Items.Add(imageCallout);
+            button.Items.Add(application.ControlManager.LookUpRibbonControlById(Interfaces.Names.Commands.CommandNewCanvas));
+            button.Items.Add(application.ControlManager.LookUpRibbonControlById(Interfaces.Names.Commands.CommandPlaceCanvas));
             button.Items.Add(CreateShowAssetsButton(controlDefinitions, application));
 
             return button;

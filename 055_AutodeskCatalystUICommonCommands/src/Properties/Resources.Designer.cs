@@ -33,6 +33,10 @@ namespace Autodesk.Catalyst.UI.Common.Properties {
             get { return ResourceManager.GetString("ApplyCanvas", resourceCulture); }
         }
 
+        internal static System.Drawing.Icon Canvas {
+            get { return (System.Drawing.Icon)ResourceManager.GetObject("Canvas", resourceCulture); }
+        }
+
         internal static System.Drawing.Icon Color {
             get { return (System.Drawing.Icon)ResourceManager.GetObject("Color", resourceCulture); }
         }
@@ -297,8 +301,16 @@ namespace Autodesk.Catalyst.UI.Common.Properties {
             get { return ResourceManager.GetString("RibbonControlDelete", resourceCulture); }
         }
 
+        internal static string RibbonControlNewCanvas {
+            get { return ResourceManager.GetString("RibbonControlNewCanvas", resourceCulture); }
+        }
+
         internal static string RibbonControlPaste {
             get { return ResourceManager.GetString("RibbonControlPaste", resourceCulture); }
+        }
+
+        internal static string RibbonControlPlaceCanvas {
+            get { return ResourceManager.GetString("RibbonControlPlaceCanvas", resourceCulture); }
         }
 
         internal static string RibbonGroupClipboard {

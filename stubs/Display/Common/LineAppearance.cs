@@ -48,8 +48,9 @@ namespace Autodesk.Catalyst.Components.Display.Common
         public enum DashLineStyle
         {
             Solid = 0,
-            Continuous,
-            BORDER1, BORDER2, BORDERX2,
+            // Another name of the solid line, which is named Solid: the line type menus list both.
+            Continuous = Solid,
+            BORDER1 = 2, BORDER2, BORDERX2,
             CENTER, CENTER2, CENTERX2,
             DASHDOT, DASHDOT2, DASHDOTX2,
             DASHED, DASHED2, DASHEDX2,

@@ -67,7 +67,24 @@ namespace Autodesk.Catalyst.UI.Common.Ribbon
             ControlDefinitions CD = context.ControlDefinitions;
 
             CreateClipboardGroup(CD, application);
+            CreateCanvasButtons(CD, application);
+        }
 
+        /// <summary>
+        /// Builds the New Canvas and Place Canvas buttons; the image commands' ribbon takes them
+        /// by their ids, and the placing cursor shows the icon of the button of its command.
+        /// </summary>
+        internal static void CreateCanvasButtons(ControlDefinitions controlDefinitions, Application application)
+        {
+            RibbonControlButton newCanvasButton = controlDefinitions.CreateRibbonControlButton(Commands.CommandNewCanvas);
+            newCanvasButton.Text = Resources.RibbonControlNewCanvas;
+            newCanvasButton.Icon = Resources.Canvas;
+            newCanvasButton.Handler = (IRibbonControlButtonHandler)application.CommandManager.Commands[Commands.CommandNewCanvas];
+
+            RibbonControlButton placeCanvasButton = controlDefinitions.CreateRibbonControlButton(Commands.CommandPlaceCanvas);
+            placeCanvasButton.Text = Resources.RibbonControlPlaceCanvas;
+            placeCanvasButton.Icon = Resources.Canvas;
+            placeCanvasButton.Handler = (IRibbonControlButtonHandler)application.CommandManager.Commands[Commands.CommandPlaceCanvas];
         }
 
         /// <summary>
