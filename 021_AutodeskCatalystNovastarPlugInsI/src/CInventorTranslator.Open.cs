@@ -69,11 +69,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Inventor
             using (TranslatorContext context = new TranslatorContext(m_application, options, results))
             {
                 context.BeginTranslation();
-                ComponentInstance top = context.GetCurrentComponentInstance();
-                context.GetEmbedDoc().GetTopLevelComponentDefinition().ReferencedComponentInstances.Remove(top);
-                ComponentDefinition definition = ReadDefinition(context, source);
-                top = context.GetEmbedDoc().GetTopLevelComponentDefinition().ReferencedComponentInstances.Add(definition);
-                top.Name = context.GetEmbedDoc().DisplayName;
+                ReadDefinition(context, source, context.GetCurrentComponentDefinition());
                 context.EndTranslation();
             }
 
@@ -96,7 +92,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Inventor
             }
 
             IllustrationDocument document = (IllustrationDocument)opened.Documents[0];
-            ComponentInstance top = document.GetTopLevelComponentDefinition().ReferencedComponentInstances[0];
+            ComponentInstance top = document.ActiveComponentInstance;
             return new TranslatorImportResults(true, top, options.Target ?? document);
         }
 
@@ -136,7 +132,11 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Inventor
             }
         }
 
-        private static ComponentDefinition ReadDefinition(TranslatorContext context, ServerDocument source)
+        /// <summary>
+        /// The definition read from the document, once (the file's own into the given definition,
+        /// that of the model).
+        /// </summary>
+        private static ComponentDefinition ReadDefinition(TranslatorContext context, ServerDocument source, ComponentDefinition into = null)
         {
             ComponentDefinition definition = context.QueryCatalystEntity(source) as ComponentDefinition;
             if (definition != null)
@@ -144,10 +144,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Inventor
                 return definition;
             }
 
-            definition = context.GetEmbedDoc().CreateComponentDefinition();
+            definition = into ?? context.GetEmbedDoc().CreateComponentDefinition();
             definition.Name = source.DisplayName ?? Path.GetFileNameWithoutExtension(source.FullFileName);
             ComponentDefinitionInformation information = source.IsAssembly ? new AssemblyComponentDefinitionInformation(definition._StorageProvider) : new ComponentDefinitionInformation(definition._StorageProvider);
-            information.FullFileName = source.FullFileName;
+            Record(information, source.FullFileName);
             definition.ProviderInformation = information;
             context.CacheCatalystEntity(source, definition);
             ReadBodies(context.GetEmbedDoc(), definition, source);
@@ -158,10 +158,21 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Inventor
             return definition;
         }
 
+        /// <summary>
+        /// The file a definition is read from and the time it was written then (zero for a file
+        /// not on disk), against which its file status is checked.
+        /// </summary>
+        private static void Record(ComponentDefinitionInformation information, string fileName)
+        {
+            information.FullFileName = fileName;
+            information.SourceFileLastModifyTimeUtc = File.GetLastWriteTimeUtc(fileName).ToFileTimeUtc();
+        }
+
         private static ComponentInstance AddInstance(IllustrationDocument document, ComponentDefinition parent, ServerOccurrence occurrence, ComponentDefinition child)
         {
             ComponentInstance instance = parent.ReferencedComponentInstances.Add(child);
             instance.Name = occurrence.Name;
+            instance.Number = child.Name;
             instance.ChildToParentTransform = Transform(occurrence);
             return instance;
         }
@@ -207,6 +218,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Inventor
             ComponentDefinitionInformation information = definition.ProviderInformation as ComponentDefinitionInformation;
             if (information != null && string.Equals(information.FullFileName, source.FullFileName, StringComparison.OrdinalIgnoreCase))
             {
+                Record(information, source.FullFileName);
                 UpdateDefinition(document, definition, path, source, definitions, results);
                 return;
             }
@@ -252,7 +264,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Inventor
                         child = document.CreateComponentDefinition();
                         child.Name = occurrence.Definition.DisplayName;
                         ComponentDefinitionInformation information = new ComponentDefinitionInformation(child._StorageProvider);
-                        information.FullFileName = occurrence.Definition.FullFileName;
+                        Record(information, occurrence.Definition.FullFileName);
                         child.ProviderInformation = information;
                         definitions[occurrence.Definition] = child;
                         ReadBodies(document, child, occurrence.Definition);

@@ -97,7 +97,7 @@ namespace Tests.DWF
             TranslatorOpenResults results = mTranslator.Open(open);
             Assert.True(results.Succeeded);
             IllustrationDocument opened = (IllustrationDocument)results.Documents.Single();
-            ComponentInstance part = opened.GetTopLevelComponentDefinition().ReferencedComponentInstances.Single().Child.ReferencedComponentInstances.Single();
+            ComponentInstance part = opened.GetTopLevelComponentDefinition().ReferencedComponentInstances.Single();
             Assert.Equal("Plate:1", part.Name);
             Assert.Equal(5.0, part.ChildToParentTransform.getTranslation().x);
             Mesh read = part.Child.Bodies.Single().Meshes.Single();
@@ -127,7 +127,7 @@ namespace Tests.DWF
             TranslatorImportResults results = mTranslator.Import(options);
             Assert.True(results.Succeeded);
             Assert.Same(results.Document, target.Assets.OfType<DocumentAsset>().Single().Asset);
-            Assert.Equal("plate", ((ComponentInstance)results.ComponentInstance).Name);
+            Assert.Equal("plate", ((ComponentInstance)results.ComponentInstance).Child.Name);
 
             string other = Path.Combine(mFolder, "other.dwf");
             File.WriteAllText(other, "<Drawing/>");

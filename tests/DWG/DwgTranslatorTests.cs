@@ -74,7 +74,7 @@ namespace Tests.DWG
         {
             Assert.True(results.Succeeded);
             IllustrationDocument model = (IllustrationDocument)results.Documents.Single();
-            return model.GetTopLevelComponentDefinition().ReferencedComponentInstances.Single();
+            return model.ActiveComponentInstance;
         }
 
         static Point3f[] Corners(Body body)
@@ -90,7 +90,7 @@ namespace Tests.DWG
 
             ComponentInstance top = Top(mTranslator.Open(Options()));
 
-            Assert.Equal("plan", top.Name);
+            Assert.Equal("plan", top.Child.Name);
             Assert.Empty(top.Child.ReferencedComponentInstances);
             Body body = top.Child.Bodies.Single();
             // The solid on the layer that is off is left out; both bolts are laid out where they are inserted.

@@ -119,19 +119,17 @@ namespace Tests.EditUI
             InventorServer.Documents[mOther] = assembly;
             mApplication.CommandManager.Commands[Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals.CommandFileInsert].Execute(mOther);
             ComponentInstance model = ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition.ReferencedComponentInstances.Cast<ComponentInstance>().Last();
-            ComponentInstance gear = model.Child.ReferencedComponentInstances.Cast<ComponentInstance>().Single();
 
             assembly.Occurrences.Add(new ServerOccurrence { Name = "Bolt:2", Definition = part });
             PathedObject path = new PathedObject();
             path.Push(((ModelSheet3D)Document.ActiveModelSheet).Scene.TopNode);
             path.Push(Document.ActiveModelSheet);
             path.Push(model);
-            path.Push(gear);
             Document.SelectionSet.Clear();
             Document.SelectionSet.Add(path);
             Run(UpdateGlobals.CommandUpdateAll);
 
-            Assert.Equal(new[] { "Bolt:1", "Bolt:2" }, gear.Child.ReferencedComponentInstances.Cast<ComponentInstance>().Select(instance => instance.Name).ToArray());
+            Assert.Equal(new[] { "Bolt:1", "Bolt:2" }, model.Child.ReferencedComponentInstances.Cast<ComponentInstance>().Select(instance => instance.Name).ToArray());
         }
 
         [Fact]

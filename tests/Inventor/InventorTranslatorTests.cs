@@ -81,7 +81,7 @@ namespace Tests.Translators
             TranslatorOpenResults results = Open(AssemblyFile);
             Assert.True(results.Succeeded);
             IllustrationDocument document = (IllustrationDocument)results.Documents.Single();
-            ComponentInstance top = document.GetTopLevelComponentDefinition().ReferencedComponentInstances.Single();
+            ComponentInstance top = document.ActiveComponentInstance;
             Assert.Equal(AssemblyFile, ((AssemblyComponentDefinitionInformation)top.Child.ProviderInformation).FullFileName);
 
             ComponentInstance[] bolts = top.Child.ReferencedComponentInstances.ToArray();
@@ -120,7 +120,7 @@ namespace Tests.Translators
         public void AnUpdateMovesAddsAndRemovesTheInstancesOfTheChangedAssembly()
         {
             IllustrationDocument document = (IllustrationDocument)Open(AssemblyFile).Documents.Single();
-            ComponentDefinition gear = document.GetTopLevelComponentDefinition().ReferencedComponentInstances.Single().Child;
+            ComponentDefinition gear = document.GetTopLevelComponentDefinition();
 
             mGear.Occurrences[1].Transformation = Moved(7);
             mGear.Occurrences.RemoveAt(0);

@@ -76,9 +76,8 @@ namespace Tests.Translators
             Assert.True(results.Succeeded);
             IllustrationDocument model = (IllustrationDocument)results.Documents.Single();
             Assert.Equal("box", model.DisplayName);
-            ComponentInstance top = model.GetTopLevelComponentDefinition().ReferencedComponentInstances.Single();
-            Assert.Equal("box", top.Name);
-            ComponentInstance[] groups = top.Child.ReferencedComponentInstances.ToArray();
+            Assert.Equal("box", model.GetTopLevelComponentDefinition().Name);
+            ComponentInstance[] groups = model.GetTopLevelComponentDefinition().ReferencedComponentInstances.ToArray();
             Assert.Equal(new[] { "Side_Panel", "Lid" }, groups.Select(instance => instance.Child.Name).ToArray());
 
             // The quad is fanned from its first corner into two triangles of the 1-based

@@ -109,7 +109,7 @@ namespace Tests.Translators
             TranslatorOpenResults results = Open();
             Assert.True(results.Succeeded);
             IllustrationDocument document = (IllustrationDocument)results.Documents.Single();
-            ComponentInstance top = document.GetTopLevelComponentDefinition().ReferencedComponentInstances.Single();
+            ComponentInstance top = document.ActiveComponentInstance;
 
             // The root's geometry goes into the top definition: its face is a two-sided mesh with
             // the face's material and texture; the texture coordinates are divided by their third

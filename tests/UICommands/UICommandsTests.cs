@@ -82,19 +82,11 @@ namespace Tests.UICommands
         }
 
         /// <summary>
-        /// The top instance of an inserted model's file.
-        /// </summary>
-        static ComponentInstance Top(ComponentInstance model)
-        {
-            return model.Child.ReferencedComponentInstances.Cast<ComponentInstance>().Single();
-        }
-
-        /// <summary>
-        /// The parts of an inserted model: below its own top instance.
+        /// The parts of an inserted model: below it, in the file's definition.
         /// </summary>
         static ComponentInstance Part(ComponentInstance model, string name)
         {
-            return Top(model).Child.ReferencedComponentInstances.Cast<ComponentInstance>().Single(part => part.Child.Name == name);
+            return model.Child.ReferencedComponentInstances.Cast<ComponentInstance>().Single(part => part.Child.Name == name);
         }
 
         /// <summary>
@@ -184,7 +176,7 @@ namespace Tests.UICommands
         {
             ComponentInstance model = InsertModel("box");
             Assert.Equal("box:1", model.Name);
-            Assert.Equal(new[] { "Side", "Lid" }, Top(model).Child.ReferencedComponentInstances.Cast<ComponentInstance>().Select(part => part.Child.Name).ToArray());
+            Assert.Equal(new[] { "Side", "Lid" }, model.Child.ReferencedComponentInstances.Cast<ComponentInstance>().Select(part => part.Child.Name).ToArray());
             Assert.Single(Illustration.Assets.OfType<DocumentAsset>());
 
             Run(Names.Commands.CommandUndo);
@@ -252,14 +244,14 @@ namespace Tests.UICommands
         {
             ComponentInstance model = InsertModel("box");
             ComponentInstance side = Part(model, "Side");
-            PathedObject path = PathTo(model, Top(model), side);
+            PathedObject path = PathTo(model, side);
             Select(path);
             RibbonControlCheckBox visibility = ContextMenu().OfType<RibbonControlCheckBox>().Single(control => control.UniqueIdentifier == Globals.CommandToggleVisibility);
             Assert.True(visibility.IsChecked);
 
             Run(Globals.CommandToggleVisibility, visibility);
             Assert.False((bool)side.GetTraitValue(ComponentInstanceTraitName.Visibility, path));
-            Assert.True((bool)Part(model, "Lid").GetTraitValue(ComponentInstanceTraitName.Visibility, PathTo(model, Top(model), Part(model, "Lid"))));
+            Assert.True((bool)Part(model, "Lid").GetTraitValue(ComponentInstanceTraitName.Visibility, PathTo(model, Part(model, "Lid"))));
         }
 
         [Fact]
@@ -267,10 +259,10 @@ namespace Tests.UICommands
         {
             ComponentInstance model = InsertModel("box");
             ComponentInstance side = Part(model, "Side"), lid = Part(model, "Lid");
-            Select(PathTo(model, Top(model), side));
+            Select(PathTo(model, side));
             Run(Globals.CommandIsolate);
-            Assert.True((bool)side.GetTraitValue(ComponentInstanceTraitName.InclusionTrait, PathTo(model, Top(model), side)));
-            Assert.False((bool)lid.GetTraitValue(ComponentInstanceTraitName.InclusionTrait, PathTo(model, Top(model), lid)));
+            Assert.True((bool)side.GetTraitValue(ComponentInstanceTraitName.InclusionTrait, PathTo(model, side)));
+            Assert.False((bool)lid.GetTraitValue(ComponentInstanceTraitName.InclusionTrait, PathTo(model, lid)));
         }
 
         [Fact]
@@ -278,7 +270,7 @@ namespace Tests.UICommands
         {
             ComponentInstance model = InsertModel("box");
             ComponentInstance side = Part(model, "Side");
-            PathedObject path = PathTo(model, Top(model), side);
+            PathedObject path = PathTo(model, side);
             Matrix3d home = Transform(side, path);
             Matrix3d moved = new Matrix3d();
             moved.setTranslation(new Vector3d(5, 0, 0));
@@ -295,7 +287,7 @@ namespace Tests.UICommands
         {
             ComponentInstance model = InsertModel("box");
             ComponentInstance side = Part(model, "Side"), lid = Part(model, "Lid");
-            Select(PathTo(model, Top(model), side));
+            Select(PathTo(model, side));
             Run(Globals.CommandAddSavedSelection);
             SavedSelection saved = Illustration.SavedSelectionSet.Cast<SavedSelection>().Single();
             Assert.Single(saved);
@@ -309,7 +301,7 @@ namespace Tests.UICommands
 
             // Redefined by the next pick: the lid instead of the side.
             Run(Globals.CommandRedefineSavedSelection, new RibbonControlButton("Redefine") { Tag = new List<SavedSelection> { saved } });
-            TypedPathedObject<object, object> lidPath = Select(PathTo(model, Top(model), lid));
+            TypedPathedObject<object, object> lidPath = Select(PathTo(model, lid));
             SelectionEventContext pick = new SelectionEventContext(mApplication, Illustration.DefaultWindow, new Selection(null, lidPath));
             pick.SelectionSet = Illustration.SelectionSet;
             mApplication.EventManager.SelectionEvents.FireSelect(pick);

@@ -190,16 +190,16 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             TypedPathedStorageObject<ComponentDefinition> path = new TypedPathedStorageObject<ComponentDefinition>(doc._StorageProvider);
             path.Push(doc);
 
-            // The loop breaks after the first instance, so only that instance's subtree is
-            // counted. The instance itself is never added; only its descendants are.
+            // Each inserted model's subtree is counted. The model's instance itself is never
+            // added; only its descendants, the parts, are.
             foreach (ComponentInstance ci in root.ReferencedComponentInstances)
             {
                 ComponentDefinition dchild = ci.Child;
                 path.Push(ci);
                 path.Push(dchild);
                 PopulateChildren(dchild, path);
-
-                break;
+                path.Pop();
+                path.Pop();
             }
         }
 

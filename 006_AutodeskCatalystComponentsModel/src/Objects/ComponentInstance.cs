@@ -825,6 +825,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 return instance;
             instance.Parent = Owner;
             mInstances.Add(instance);
+            Attach(instance);
             ComponentInstanceEvents events = PlugIn.gComponentInstanceEvents;
             if (events != null)
             {
@@ -864,6 +865,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 index = mInstances.Count;
             instance.Parent = Owner;
             mInstances.Insert(index, instance);
+            Attach(instance);
             ComponentInstanceEvents events = PlugIn.gComponentInstanceEvents;
             if (events != null)
             {
@@ -878,12 +880,22 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             if (index < 0)
                 return false;
             mInstances.RemoveAt(index);
+            GraphicsFactory.Detach(new DisplayNodeGraphicsFactoryDetachRequest(new TypedPathedObject<IDisplayNode, IDisplayNode>(this), new TypedPathedObject<IDisplayNode, IDisplayNode>(instance)));
             ComponentInstanceEvents events = PlugIn.gComponentInstanceEvents;
             if (events != null)
             {
                 events.FireComponentInstanceRemoved(new ComponentInstanceEventContext(Owner.Application, this, Owner.Document, instance));
             }
             return true;
+        }
+
+        /// <summary>
+        /// The instance's node goes under the collection's node, once the collection has one (as
+        /// the lights and images of a definition are attached).
+        /// </summary>
+        private void Attach(ComponentInstance instance)
+        {
+            GraphicsFactory.Attach(new DisplayNodeGraphicsFactoryAttachRequest(new TypedPathedObject<IDisplayNode, IDisplayNode>(this), new TypedPathedObject<IDisplayNode, IDisplayNode>(instance)));
         }
 
         public bool Contains(ComponentInstance instance)

@@ -37,6 +37,8 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             : base(application, document, bVisible)
         {
             mRenderer = new Renderer(RendererType.eWindow);
+            if (PlugIn.gComponentInstanceEvents != null)
+                PlugIn.gComponentInstanceEvents.OnComponentInstanceEventAdded += OnComponentInstanceAdded;
         }
 
         #region Properties
@@ -309,6 +311,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         {
             if (ModelDocument == null || ModelDocument.ActiveModelSheet == null)
                 return;
+            ShowModel();
             new WindowRenderRequest(this, false, mStunningDraw, false).Submit();
             Autodesk.Catalyst.Components.Model.Metrics.FramesPerSecond.Instance.Increment();
         }
@@ -343,14 +346,43 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             ModelSheet sheet = document != null ? document.ActiveModelSheet : null;
             if (sheet == null || sheet.Scene == null)
                 return;
-            // The sheet's graph is made the first time it is looked at.
-            if (sheet.GraphicsCache == null)
-                sheet.GraphicsFactory.Create(new DisplayNodeGraphicsFactoryCreateRequest(new TypedPathedObject<IDisplayNode, IDisplayNode>(sheet)));
+            BuildSceneGraph(sheet);
             sheet.Scene.RunAnalyses(width, height);
+        }
+
+        /// <summary>
+        /// The scene of the sheet holds its model once the model holds something (placed on the
+        /// sheet or drawn after a load), unless a file is still being read into the document: a
+        /// document a file is read into is drawn empty first, and its graph is made from what was
+        /// read.
+        /// </summary>
+        private void ShowModel()
+        {
+            ModelSheet3D sheet = ModelDocument != null ? ModelDocument.ActiveModelSheet as ModelSheet3D : null;
+            if (sheet != null && sheet.Scene != null && !ModelDocument.Translating && sheet.Model.ComponentDefinition.ReferencedComponentInstances.Count > 0)
+                BuildSceneGraph(sheet);
+        }
+
+        private void OnComponentInstanceAdded(ComponentInstanceEventContext context)
+        {
+            if (context.Document == Document)
+                ShowModel();
+        }
+
+        /// <summary>
+        /// The sheet's graph is made the first time it is drawn or looked at (a loaded sheet's
+        /// scene starts empty); instances added to the model later attach their nodes to it.
+        /// </summary>
+        private static void BuildSceneGraph(ModelSheet sheet)
+        {
+            if (sheet.GraphicsCache != sheet.Scene.TopNode)
+                sheet.GraphicsFactory.Create(new DisplayNodeGraphicsFactoryCreateRequest(new TypedPathedObject<IDisplayNode, IDisplayNode>(sheet)));
         }
 
         protected override void OnClose(EventTiming timing)
         {
+            if (PlugIn.gComponentInstanceEvents != null)
+                PlugIn.gComponentInstanceEvents.OnComponentInstanceEventAdded -= OnComponentInstanceAdded;
             if (mRenderer != null)
             {
                 mRenderer.Dispose();

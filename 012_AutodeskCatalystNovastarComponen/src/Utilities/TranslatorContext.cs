@@ -106,15 +106,17 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Utilities
         }
 
         /// <summary>
-        /// Begins the translation under a new top instance of the document's model, named after
-        /// the file.
+        /// Begins the translation under the top instance of the document's model: the file's
+        /// objects go into the model's definition, named after the file, which an insert places
+        /// under the illustration's model (its parts one level below, as its parts list and update
+        /// paths read them).
         /// </summary>
         public void BeginTranslation()
         {
             IllustrationDocument document = GetEmbedDoc();
             document.BeginTranslation(mOpenOptions);
-            ComponentInstance top = document.GetTopLevelComponentDefinition().ReferencedComponentInstances.Add();
-            top.Name = document.DisplayName;
+            ComponentInstance top = document.ActiveComponentInstance;
+            top.Child.Name = document.DisplayName;
             mComponentInstances.Clear();
             mComponentInstances.Push(top);
         }

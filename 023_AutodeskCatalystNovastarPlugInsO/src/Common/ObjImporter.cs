@@ -136,7 +136,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Common
                         if (!string.IsNullOrEmpty(groupName))
                             compDef.Name = groupName;
 
-                        mContext.GetCurrentComponentDefinition().ReferencedComponentInstances.Add(compDef);
+                        // The group's name is the part number by which a parts list counts it.
+                        mContext.GetCurrentComponentDefinition().ReferencedComponentInstances.Add(compDef).Number = compDef.Name;
 
                         Body body = new Body(compDef.Bodies);
                         compDef.Bodies.Add(body);
