@@ -202,6 +202,30 @@ namespace Tests.AnnotationsUI
             Assert.True(OnScreen(first).y < OnScreen(third).y);
         }
 
+        /// <summary>
+        /// Laid out around the model or in a row, each callout stays as deep in the view as its
+        /// own anchor, whichever side it goes to.
+        /// </summary>
+        [Fact]
+        public void AutoLayoutKeepsEachCalloutAsDeepAsItsAnchor()
+        {
+            Size window = Document.DefaultModelWindow.Size;
+            ((IllustrationSheet)Document.ActiveSheet).PublishArea = new PublishArea(Document, window, 72);
+            Vector3d direction = Document.ActiveModelSheet.Scene.View.Direction;
+            ComponentDefinition model = ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition;
+            Point3d[] anchors = { World(window.Width / 2 + 200, 400) + direction * 10, World(window.Width / 2 - 40, 10) - direction * 10, World(window.Width / 2 - 20, 20) };
+            Callout[] callouts = anchors.Select(anchor => new Callout(model, anchor, anchor)).ToArray();
+            foreach (Callout callout in callouts)
+                Annotations.Add(callout);
+
+            foreach (string layout in new[] { Globals.CommandAutoLayoutSquare, Globals.CommandAutoLayoutHorizontal })
+            {
+                Execute(layout);
+                for (int i = 0; i < anchors.Length; i++)
+                    Assert.Equal(0, (callouts[i].Position - anchors[i]).dotProduct(direction), 6);
+            }
+        }
+
         [Fact]
         public void DetailViewsAreMadeEnteredLeftAndTheirFocusAssociationAndScaleSetWithUndo()
         {

@@ -142,6 +142,20 @@ namespace Tests.EditUI
         }
 
         [Fact]
+        public void CancelInTheExplodePanelPutsThePartsBackAndExplodingStaysAtHand()
+        {
+            Select(mAssembly);
+            Run(ExplodeGlobals.CommandExplodeAllParts);
+            Assert.Equal(3, Enumerable.Range(0, 3).Select(part => Offset(part).ToString()).Distinct().Count());
+
+            Hud.ExplosionEvents.FireExplosionExit(Hud, new ExitEventArgs(ExitState.Cancel, false));
+            Assert.True(Enumerable.Range(0, 3).All(part => Offset(part).isZeroLength()));
+            Select(mAssembly);
+            Command explode = mApplication.CommandManager.Commands[ExplodeGlobals.CommandExplodeAllParts];
+            Assert.True(explode.Enabled && !explode.Suspended);
+        }
+
+        [Fact]
         public void DirectChildrenOfTwoPartsSeparateTheOneFromTheOther()
         {
             Select(mParts[0], mParts[2]);

@@ -382,6 +382,37 @@ namespace Tests.Storyboards
         }
 
         /// <summary>
+        /// The camera moves through the transitions between snapshots of cameras at x = 5, 15 and
+        /// 25, as each frame the presenter shows tells.
+        /// </summary>
+        [Fact]
+        public void PresentingMovesTheCameraThroughEachTransition()
+        {
+            StoryboardSequenceEntry storyboard = Storyboard(5, 15, 25);
+            foreach (SnapshotSequenceEntry entry in Snapshots(storyboard))
+                entry.Snapshot.Duration = 0.05;
+            foreach (TransitionSequenceEntry entry in storyboard.Storyboard.Sequence.OfType<TransitionSequenceEntry>())
+                entry.Transition.Duration = 0.5;
+            Sheet.ActivateSnapshotSequenceEntry(Snapshots(storyboard)[0], false);
+            var shown = new System.Collections.Generic.List<double>();
+            Autodesk.Catalyst.Components.Interfaces.Events.TraitSystemEventHandler frame = context => { if (context.Timing == Autodesk.Catalyst.Components.Interfaces.Framework.Events.EventContextTiming.After) shown.Add(Sheet.ActiveCamera.Position.x); };
+            mApplication.EventManager.TraitSystemEvents.OnTraitLayerActivated += frame;
+
+            Run(PresenterGlobals.PlayCommand);
+            StoryboardPresenterHUD presenter = StoryboardPresenterHUD.TheStoryboardPresenter;
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!presenter.PresenterPlayManager.IsPaused && DateTime.Now < end)
+            {
+                Document.DefaultWindow.MessageQueue.Pump();
+                System.Threading.Thread.Sleep(10);
+            }
+            mApplication.EventManager.TraitSystemEvents.OnTraitLayerActivated -= frame;
+            Run(PresenterGlobals.ExitCommand);
+            Assert.Contains(shown, x => x > 5.5 && x < 14.5);
+            Assert.Contains(shown, x => x > 15.5 && x < 24.5);
+        }
+
+        /// <summary>
         /// Plays a storyboard of three snapshots of short durations, pumping the window's message
         /// queue as its timer does.
         /// </summary>

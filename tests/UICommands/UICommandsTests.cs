@@ -4,6 +4,8 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Annotations.Objects;
+using Autodesk.Catalyst.Components.Annotations.Utility;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
@@ -263,6 +265,22 @@ namespace Tests.UICommands
         }
 
         [Fact]
+        public void UndoShowsAPartTheVisibilityCheckBoxHidAgain()
+        {
+            ComponentInstance model = InsertModel("box");
+            ComponentInstance side = Part(model, "Side");
+            PathedObject path = PathTo(model, Top(model), side);
+            Select(path);
+            Run(Globals.CommandToggleVisibility, ContextMenu().OfType<RibbonControlCheckBox>().Single(control => control.UniqueIdentifier == Globals.CommandToggleVisibility));
+            Assert.False((bool)side.GetTraitValue(ComponentInstanceTraitName.Visibility, path));
+
+            Run(Names.Commands.CommandUndo);
+            Assert.True((bool)side.GetTraitValue(ComponentInstanceTraitName.Visibility, path));
+            Run(Names.Commands.CommandRedo);
+            Assert.False((bool)side.GetTraitValue(ComponentInstanceTraitName.Visibility, path));
+        }
+
+        [Fact]
         public void IsolateLeavesOnlyTheSelectedPartIn()
         {
             ComponentInstance model = InsertModel("box");
@@ -424,6 +442,28 @@ namespace Tests.UICommands
             Select(dimension);
             Run(Globals.CommandUpdateStyle);
             Assert.Equal(Color.Blue.ToArgb(), ((DimensionStyle)red.Style).DimensionLineColor.ToArgb());
+        }
+
+        [Fact]
+        public void ACalloutsStyleSavedAsNewTakesItsLookAndUpdateStyleItsLaterOne()
+        {
+            ComponentDefinition top = Illustration.GetTopLevelComponentDefinition();
+            Callout callout = new Callout(top, Point3d.kOrigin, new Point3d(10, 10, 0));
+            top.Annotations.Add(callout);
+            callout.FillColor = Color.Red;
+            callout.LockPosition = true;
+            Illustration.SelectionSet.Add(AnnotationUtility.BuildPathedObject(callout));
+            Answer<DlgRenameCustomStyle>(dialog => Rename(dialog, "Red callouts"));
+            Run(Globals.CommandStyleSaveAsNew);
+            IStyleHandle red = callout.GetStyleHandle();
+            Assert.Equal("Red callouts", red.DisplayName);
+            Assert.Equal(Color.Red.ToArgb(), ((CalloutStyle)red.Style).FillColor.ToArgb());
+
+            callout.FillColor = Color.Blue;
+            Illustration.SelectionSet.Add(AnnotationUtility.BuildPathedObject(callout));
+            Run(Globals.CommandUpdateStyle);
+            Assert.Equal(Color.Blue.ToArgb(), ((CalloutStyle)red.Style).FillColor.ToArgb());
+            Assert.False(mApplication.TransactionManager.IsMultiTransaction());
         }
 
         [Fact]

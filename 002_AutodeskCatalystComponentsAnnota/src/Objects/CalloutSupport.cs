@@ -119,6 +119,43 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         }
 
         /// <summary>
+        /// A callout style holding the callout's current look, named as its style.
+        /// </summary>
+        public override Interfaces.Core.Style GenerateFlattenedStyle()
+        {
+            var styleAsset = ((Interfaces.Core.IStyleAssetProvider)Parent.Document).GetActiveStyleAsset();
+            var style = new CalloutStyle(styleAsset, StyleHandle != null ? StyleHandle.Style.DisplayName : Interfaces.Core.Style.DEFAULT_DISPLAYNAME,
+                StyleHandle != null ? StyleHandle.Style.Description : string.Empty);
+            InitializeStyle(style);
+            style.UpdateDescription();
+            return style;
+        }
+
+        /// <summary>
+        /// Writes the callout's look into a callout style made of it.
+        /// </summary>
+        protected override void InitializeStyle(Interfaces.Core.Style style)
+        {
+            base.InitializeStyle(style);
+            var calloutStyle = style as CalloutStyle;
+            if (calloutStyle == null)
+                return;
+            calloutStyle.FillColor = FillColor;
+            calloutStyle.OutlineColor = LineColor;
+            calloutStyle.LineWeight = LineWeight;
+            calloutStyle.ShapeGuid = ShapeGuid;
+            calloutStyle.ArrowHeadGuid = ArrowHeadGuid;
+            calloutStyle.RTFString = RTFString;
+            calloutStyle.AutoFit = AutoFit;
+            calloutStyle.LeaderType = LeaderType;
+            calloutStyle.NoBorder = NoBorder;
+            calloutStyle.OnTop = AlwaysOnTop;
+            calloutStyle.HaloGap = HaloGap;
+            calloutStyle.Halo = Halo;
+            calloutStyle.LockPosition = LockPosition;
+        }
+
+        /// <summary>
         /// The row of the table view that lists the component at the end of the path.
         /// </summary>
         private ViewRow FindViewRowForComponent(TableView tableView, PathedObject pathedComponent)

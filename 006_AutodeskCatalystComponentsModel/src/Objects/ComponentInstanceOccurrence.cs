@@ -148,9 +148,17 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             }
         }
 
+        /// <summary>
+        /// That of the document whose model the path starts at, which an inserted model's
+        /// instance, held by the inserted document, is not.
+        /// </summary>
         public TraitSystem TraitSystem
         {
-            get { return ComponentInstance != null ? ComponentInstance.TraitSystem : null; }
+            get
+            {
+                ComponentInstance top = (Path != null ? Path.First as ComponentInstance : null) ?? ComponentInstance;
+                return top != null ? top.TraitSystem : null;
+            }
         }
 
         /// <summary>

@@ -382,9 +382,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Evaluators
             for (int i = 0; i < mTargetScreenPositions.Count; i++)
             {
                 Point3d point3d = Point3d.kOrigin;
-                // Uses the anchor at slot i, not TargetAnchorIndexes[i], even though positions are
-                // in side order.
-                Point3d orignalPos = mAnchorPositions[i];
+                Point3d orignalPos = mAnchorPositions[mTargetAnchorIndexes[i]];
                 Plane plane = new Plane(orignalPos, -mDocument.ActiveModelSheet.Scene.View.Direction);
                 Ray3d ray = mDocument.DefaultModelWindow.GetRayFromDevice(mTargetScreenPositions[i], 1);
                 if (ray.intersectWith(plane, ref point3d))

@@ -5,7 +5,7 @@ using Autodesk.Catalyst.Components.Model.Objects;
 
 namespace Autodesk.Catalyst.Components.Model.Traits.CameraTraits
 {
-    public class TargetTraitType : TraitType
+    public class TargetTraitType : Point3dTraitType
     {
         internal TargetTraitType() : base("Components-Model-Camera-Target", "Target")
         {
@@ -33,7 +33,7 @@ namespace Autodesk.Catalyst.Components.Model.Traits.CameraTraits
         public override ITraitType Type => TargetTraitType.Instance;
     }
 
-    public class PositionTraitType : TraitType
+    public class PositionTraitType : Point3dTraitType
     {
         internal PositionTraitType() : base("Components-Model-Camera-Position", "Position")
         {
@@ -61,7 +61,7 @@ namespace Autodesk.Catalyst.Components.Model.Traits.CameraTraits
         public override ITraitType Type => PositionTraitType.Instance;
     }
 
-    public class UpTraitType : TraitType
+    public class UpTraitType : Vector3dTraitType
     {
         internal UpTraitType() : base("Components-Model-Camera-Up", "Up")
         {
@@ -89,7 +89,7 @@ namespace Autodesk.Catalyst.Components.Model.Traits.CameraTraits
         public override ITraitType Type => UpTraitType.Instance;
     }
 
-    public class WidthTraitType : TraitType
+    public class WidthTraitType : DoubleTraitType
     {
         internal WidthTraitType() : base("Components-Model-Camera-Width", "Width")
         {
@@ -117,7 +117,7 @@ namespace Autodesk.Catalyst.Components.Model.Traits.CameraTraits
         public override ITraitType Type => WidthTraitType.Instance;
     }
 
-    public class HeightTraitType : TraitType
+    public class HeightTraitType : DoubleTraitType
     {
         internal HeightTraitType() : base("Components-Model-Camera-Height", "Height")
         {
