@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO.Compression;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Services;
 using Autodesk.Catalyst.Novastar.PlugIns.LandeLia.UI;
+using Autodesk.Catalyst.PlugIns.LandeLia.UI;
 using Xunit;
 using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using OnlineService = Autodesk.Catalyst.PlugIns.LandeLia.Services.LandeLia;
@@ -110,6 +112,82 @@ namespace Tests.Cloud
             Service.SignInPageUser = "ann";
             Run(Names.Commands.CommandSignIn);
             Assert.Single(Service.GetStorageItems(manuals.Id).ReturnedItems.Values);
+
+            // A scene published later whose file is empty is not moved: that migration ends at
+            // once, before its progress dialog is made, and the dialog is not shown afterwards.
+            Service.Logout();
+            Service.SignIn("ann");
+            Service.PutFile(EarlierStorage, folder, "Empty.fysc", new byte[0], null);
+            Service.PutFile(EarlierStorage, folder, "Empty.png", new byte[] { 137, 80, 78, 71 }, null);
+            Service.Logout();
+            Service.SignInPageUser = "ann";
+            Run(Names.Commands.CommandSignIn);
+            ProgressDialogControler progress = ProgressDialogControler.Singleton();
+            Assert.False(progress.ShowProgress);
+            Assert.False(SpinWait.SpinUntil(() => progress.Window != null, 1000));
+            Assert.Single(Service.GetStorageItems(manuals.Id).ReturnedItems.Values);
+        }
+
+        [Fact]
+        public void TheMigrationsProgressIsShownWhileTheUserIsAskedAndClosesWithIt()
+        {
+            // The program's own window, where the questions are shown.
+            Start(null, true);
+            const string EarlierStorage = "invtpub";
+            Service.SignIn("ann");
+            string folder = Service.PutFolder(EarlierStorage, null, "Manuals").ReturnedItems.Values.Single().Id;
+            Service.PutFile(EarlierStorage, folder, "Plate.fysc", new byte[] { 60, 83, 47, 62 }, new Dictionary<string, string> { { "title", "Plate" } });
+            Service.PutFile(EarlierStorage, folder, "Plate.png", new byte[] { 137, 80, 78, 71 }, null);
+            // A package of that name is in the user's storage already: the user is asked whether to
+            // replace it.
+            string manuals = Service.PutFolder(null, "Manuals").ReturnedItems.Values.Single().Id;
+            Service.PutFile(Autodesk.Catalyst.Novastar.PlugIns.LandeLia.PlugIn.Globals.ServiceID, manuals, "Plate.ipm", new byte[] { 1 }, null);
+            Service.Logout();
+
+            ProgressDialogControler progress = ProgressDialogControler.Singleton();
+            int shown = -1;
+            int asked = 0;
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (sender, e) =>
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
+                {
+                    Button yes = Within(form).OfType<Button>().FirstOrDefault(button => button.Text == "Yes");
+                    Button ok = Within(form).OfType<Button>().FirstOrDefault(button => button.Text == "OK");
+                    if (yes != null && form.Visible && progress.Window != null && progress.Window.Visible)
+                    {
+                        // The progress reached before the dialog was shown: both files downloaded.
+                        shown = Within(progress.Window).OfType<ProgressBar>().Single().Value;
+                        asked++;
+                        yes.PerformClick();
+                    }
+                    else if (ok != null && form.Visible && form.Modal)
+                    {
+                        asked++;
+                        ok.PerformClick();
+                    }
+                }
+            };
+            answer.Start();
+            try
+            {
+                Service.SignInPageUser = "ann";
+                Run(Names.Commands.CommandSignIn);
+            }
+            finally
+            {
+                answer.Dispose();
+            }
+
+            // Asked to replace the package, then told the outcome.
+            Assert.Equal(2, asked);
+            Assert.Equal(6, shown);
+            Assert.Null(progress.Window);
+            Assert.False(progress.ShowProgress);
+            // The dialog was closed, not only hidden: the main window it disabled can be used again.
+            Assert.True(SpinWait.SpinUntil(() => ((Form)mApplication.MDIParent.Window).Enabled, 1000));
+            StorageItem package = Service.GetStorageItems(manuals).ReturnedItems.Values.Single();
+            Assert.Equal("Plate", package.MetaData["Title"]);
         }
     }
 }

@@ -42,6 +42,9 @@ namespace Tests.WordAddIn
             // A part of another add-in is left as it is.
             mWordDocument.CustomXMLParts.Add("<Other><Snapshots/></Other>", Missing.Value);
             Assert.False(BackendContext.IsValid(mWordDocument));
+            // The links go to the document given, not to another document that is active.
+            object missing = Missing.Value;
+            Word.Document active = mWord.Documents.Add(ref missing, ref missing, ref missing, ref missing);
 
             BackendContext.AddToUniqueIdToFilePathMap(mWordDocument, "snapshot-1", "/models/a.publisher");
             BackendContext.AddToUniqueIdToFilePathMap(mWordDocument, "snapshot-2", "/models/b.publisher");
@@ -60,6 +63,7 @@ namespace Tests.WordAddIn
             Assert.Equal(new[] { "/models/b.publisher" }, BackendContext.GetLinkedPublisherFileList(mWordDocument));
             Assert.Equal(-1, BackendContext.ReplaceLinkedPublisherFile(mWordDocument, "/models/c.publisher", "/models/d.publisher"));
             Assert.Equal(2, mWordDocument.CustomXMLParts.Count);
+            Assert.Equal(0, active.CustomXMLParts.Count);
         }
 
         [Fact]
@@ -136,6 +140,10 @@ namespace Tests.WordAddIn
                     Objects.Snapshot end = (Objects.Snapshot)storyboard.SequenceEntries[2];
                     Assert.Equal("End", end.Name);
                     Assert.Same(end, document.FindSnapshot(end.UniqueID));
+
+                    // Read again once set invalid, the entries are there once each.
+                    storyboard.SetInValid();
+                    Assert.Equal(new ushort[] { 1, 2, 1 }, storyboard.SequenceEntries.Select(entry => entry.SequenceEntryType));
 
                     Objects.TableAnnotation table = end.TableAnnotations.Single();
                     Assert.Equal(new[] { "Item", "Preview", "Part Number" }, table.SortedVisibleCanvasColumns);

@@ -45,8 +45,9 @@ namespace Autodesk.Catalyst.PlugIns.LandeLia.UI
         {
             get { return ((mStates & MigrationStates.ShowProgress) > 0); }
             // Setting true starts the dialog on a new thread, and only if it is not already shown.
-            // Setting false closes it on the dialog's own thread. Any exception resets every flag
-            // and drops the dialog reference.
+            // Setting false closes it on the dialog's own thread, or, before that thread has made
+            // it, keeps it from being shown. Any exception resets every flag and drops the dialog
+            // reference.
             set
             {
                 lock (mlockObject)
@@ -75,13 +76,17 @@ namespace Autodesk.Catalyst.PlugIns.LandeLia.UI
                                 constat.Start(parent);
                             }
                         }
-                        else if ( mProgressDlg != null )
+                        else if ( mProgressDlg == null )
+                        {
+                            mStates = (MigrationStates)((byte)(mStates) & ~(byte)MigrationStates.ShowProgress);
+                        }
+                        else
                         {
                             //close progress bar
                             mProgressParam = 2;
                             if (mProgressDlg.InvokeRequired)
                             {
-                                // The dialog must be disposed on the thread that created it.
+                                // The dialog must be closed on the thread that created it.
                                 // EndInvoke waits until Close has finished, so the flag below is
                                 // cleared only once the dialog is gone.
                                 IAsyncResult r=mProgressDlg.BeginInvoke(new InvokeDelegate(Close));
@@ -145,32 +150,28 @@ namespace Autodesk.Catalyst.PlugIns.LandeLia.UI
         private static ProgressDialogControler s_ProgressDialogControler = null;
 
         /// <summary>
-        /// The getter returns the last value stored. The setter is ignored until the dialog exists,
-        /// so values set before the worker thread creates it are lost.
+        /// The getter returns the last value stored; a dialog made later starts at it.
         /// </summary>
         public double CurrentProgress
         {
             get { return mProgressParam; }
             set 
             {
-                if( mProgressDlg != null )
-                {
-                    Update(value);
-                }
+                Update(value);
             }
         }
 
         public delegate void InvokeDelegate();
         
         /// <summary>
-        /// Has to run on the dialog's thread. Clearing Owner before Hide and Dispose detaches the
-        /// dialog from its parent window first.
+        /// Has to run on the dialog's thread. Clearing Owner before Close detaches the dialog from
+        /// its parent window first. Closing it ends its ShowDialog (the windows it disabled are
+        /// enabled again), after which its thread disposes it.
         /// </summary>
         void Close()
         {
             mProgressDlg.Owner = null;
-            mProgressDlg.Hide();
-            mProgressDlg.Dispose();
+            mProgressDlg.Close();
             mProgressDlg = null;
         }
 
@@ -187,6 +188,8 @@ namespace Autodesk.Catalyst.PlugIns.LandeLia.UI
             lock(this.mlockObject)
             {
                 mProgressParam = value;
+                if (mProgressDlg == null)
+                    return;
                 if (mProgressDlg.InvokeRequired)
                 {
                     // This call does not wait. The dialog reads mProgressParam when the queued
@@ -202,19 +205,27 @@ namespace Autodesk.Catalyst.PlugIns.LandeLia.UI
         }
 
         /// <summary>
-        /// Runs on the worker thread and blocks in ShowDialog until the dialog closes. obj is the
+        /// Runs on the worker thread and blocks in ShowDialog until the dialog is closed. obj is the
         /// MDI parent, or null when there is no application instance, and in that case the dialog
-        /// has no owner.
+        /// has no owner. Nothing is shown when ShowProgress was set to false before this thread ran.
         /// </summary>
         internal void Progress(Object obj)
         {
-            if (mProgressDlg == null)
+            ProgressDialog dialog;
+            lock (mlockObject)
             {
-                IClientMDIParent client = obj == null ? null : obj as IClientMDIParent;
-                mProgressDlg = new ProgressDialog(Message, ButtonText, Maximun);
+                if (mProgressDlg != null || !ShowProgress)
+                    return;
+                dialog = mProgressDlg = new ProgressDialog(Message, ButtonText, Maximun);
                 mProgressDlg.StartPosition = FormStartPosition.CenterParent;
-                mProgressDlg.ShowDialog(client == null ? null : client.Window);
+                UpdateProgress();
+                // The handle is made on this thread, so that a close asked from another thread
+                // is invoked here, in the dialog's loop.
+                IntPtr handle = mProgressDlg.Handle;
             }
+            IClientMDIParent client = obj == null ? null : obj as IClientMDIParent;
+            dialog.ShowDialog(client == null ? null : client.Window);
+            dialog.Dispose();
         }
     }
 }

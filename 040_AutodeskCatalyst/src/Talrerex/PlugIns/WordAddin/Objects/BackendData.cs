@@ -537,9 +537,7 @@ namespace Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Objects
 			if (null != customXmlPart)
 				customXmlPart.Delete();
 
-			// Adds to the active document, not wordDoc, so the two must be the same document for
-			// the delete and add to match.
-			Globals.ThisAddIn.Application.ActiveDocument.CustomXMLParts.Add(
+			wordDoc.CustomXMLParts.Add(
 			   xmlDocument.OuterXml,
 			   System.Reflection.Missing.Value);
 		}

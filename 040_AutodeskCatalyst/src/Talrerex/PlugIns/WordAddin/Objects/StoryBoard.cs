@@ -132,8 +132,7 @@ namespace Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Objects
         #region IValidate Member
 
         /// <summary>
-        /// Fills the cached fields from the COM object once. SetInValid clears only the flag, not
-        /// the list, so a second run appends duplicates to the existing entries.
+        /// Fills the cached fields from the COM object once, and again after SetInValid.
         /// </summary>
         public void Valid()
         {
@@ -142,6 +141,7 @@ namespace Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Objects
             mName = (string)mPubStoryboardType.InvokeMember("Name", BindingFlags.GetProperty, null, mPubStoryboardObj, null);
             mDescription = (string)mPubStoryboardType.InvokeMember("Description", BindingFlags.GetProperty, null, mPubStoryboardObj, null);
 
+            mSequenceEntryList.Clear();
             Array sequenceEntries = (Array)mPubStoryboardType.InvokeMember("SequenceEntries", BindingFlags.GetProperty, null, mPubStoryboardObj, null);
 
             foreach (Object entry in sequenceEntries)
