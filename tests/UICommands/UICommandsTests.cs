@@ -261,7 +261,7 @@ namespace Tests.UICommands
         {
             ComponentInstance model = InsertModel("box");
             ComponentInstance side = Part(model, "Side");
-            PathedObject path = PathTo(model, Top(model), side);
+            PathedObject path = PathTo(model, side);
             Select(path);
             Run(Globals.CommandToggleVisibility, ContextMenu().OfType<RibbonControlCheckBox>().Single(control => control.UniqueIdentifier == Globals.CommandToggleVisibility));
             Assert.False((bool)side.GetTraitValue(ComponentInstanceTraitName.Visibility, path));
