@@ -1,17 +1,20 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Novastar.UI.Explode.HUDs;
 using Inventor;
 using Tests.CommonCommands;
 using Xunit;
 using AnnotationsGlobals = Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn.Globals;
 using CommandsGlobals = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals;
 using SectionGlobals = Autodesk.Catalyst.Novastar.UI.SectionPlanes.PlugIn.Globals;
+using ExplodeGlobals = Autodesk.Catalyst.Novastar.UI.Explode.PlugIn.Globals;
 using UpdateGlobals = Autodesk.Catalyst.Novastar.UI.Update.Plugin.Globals;
 
 namespace Tests.UICommands
@@ -150,6 +153,43 @@ namespace Tests.UICommands
             timer.Start();
             Execute(UpdateGlobals.CommandSetUpdatePaths);
             Assert.Equal(new[] { "gear:1|" + file }, row);
+        }
+
+        [Fact]
+        public void AnInsertedModelsExplosionIsPutBackByCancelAndByUndo()
+        {
+            // Three 10 unit boxes 2 apart in z, each corner ten times (explode samples every
+            // tenth coordinate).
+            StringBuilder obj = new StringBuilder();
+            for (int k = 0; k < 240; k++)
+                obj.AppendFormat("v {0} {1} {2}\n", (k / 10 & 1) * 10, (k / 10 >> 1 & 1) * 10, (k / 10 >> 2 & 1) * 10 + k / 80 * 2);
+            for (int t = 0; t < 78; t++)
+                obj.Append(t % 26 == 0 ? "g Box" + t / 26 + "\n" : "").AppendFormat("f {0} {1} {2}\n", t / 26 * 80 + t % 26 * 3 + 1, t / 26 * 80 + t % 26 * 3 + 2, t / 26 * 80 + t % 26 * 3 + 3);
+            ComponentInstance model = InsertObj("boxes", obj.ToString());
+            PathedObject selected = new PathedObject(new object[] { Sheet.Scene.TopNode, Sheet });
+            foreach (object item in ComponentInstanceOccurrence.ConvertOccurrenceToComponentScenePath(new PathedObject(new object[] { Sheet.Model.ComponentInstance, model })))
+                selected.Push(item);
+            Func<string[]> offsets = () => model.Child.ReferencedComponentInstances.Cast<ComponentInstance>().Select(part =>
+                ((Matrix3d)part.GetTraitValue(ComponentInstanceTraitName.Transform, new PathedObject(selected.Cast<object>().Concat(new object[] { model.Child, model.Child.ReferencedComponentInstances, part }).ToArray()))).getTranslation().ToString()).ToArray();
+            string[] home = offsets();
+            // Explodes the model through the command, the parts' places once exploded, then leaves the panel.
+            Func<ExitState, string[]> explode = exit =>
+            {
+                Document.SelectionSet.Clear();
+                Document.SelectionSet.Add(selected);
+                Execute(ExplodeGlobals.CommandExplodeAllParts);
+                string[] exploded = offsets();
+                ExplosionHUD panel = Document.DefaultWindow.HeadsUpDisplays.OfType<ExplosionHUD>().Single();
+                panel.ExplosionEvents.FireExplosionExit(panel, new ExitEventArgs(exit, false));
+                return exploded;
+            };
+
+            Assert.Equal(3, explode(ExitState.Cancel).Distinct().Count());
+            Assert.Equal(home, offsets());
+            // The same selection explodes again; kept, its undo puts the parts back.
+            Assert.Equal(3, explode(ExitState.Ok).Distinct().Count());
+            Execute(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandUndo);
+            Assert.Equal(home, offsets());
         }
     }
 }

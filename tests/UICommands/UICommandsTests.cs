@@ -261,7 +261,7 @@ namespace Tests.UICommands
         {
             ComponentInstance model = InsertModel("box");
             ComponentInstance side = Part(model, "Side");
-            PathedObject path = PathTo(model, Top(model), side);
+            PathedObject path = PathTo(model, side);
             Select(path);
             Run(Globals.CommandToggleVisibility, ContextMenu().OfType<RibbonControlCheckBox>().Single(control => control.UniqueIdentifier == Globals.CommandToggleVisibility));
             Assert.False((bool)side.GetTraitValue(ComponentInstanceTraitName.Visibility, path));
@@ -273,13 +273,18 @@ namespace Tests.UICommands
         }
 
         [Fact]
-        public void IsolateLeavesOnlyTheSelectedPartIn()
+        public void IsolateLeavesOnlyTheSelectedPartInAndUndoTakesTheOthersBackIn()
         {
             ComponentInstance model = InsertModel("box");
             ComponentInstance side = Part(model, "Side"), lid = Part(model, "Lid");
             Select(PathTo(model, side));
             Run(Globals.CommandIsolate);
             Assert.True((bool)side.GetTraitValue(ComponentInstanceTraitName.InclusionTrait, PathTo(model, side)));
+            Assert.False((bool)lid.GetTraitValue(ComponentInstanceTraitName.InclusionTrait, PathTo(model, lid)));
+
+            Run(Names.Commands.CommandUndo);
+            Assert.True((bool)lid.GetTraitValue(ComponentInstanceTraitName.InclusionTrait, PathTo(model, lid)));
+            Run(Names.Commands.CommandRedo);
             Assert.False((bool)lid.GetTraitValue(ComponentInstanceTraitName.InclusionTrait, PathTo(model, lid)));
         }
 

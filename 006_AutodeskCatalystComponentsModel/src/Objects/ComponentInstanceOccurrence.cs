@@ -112,9 +112,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         /// <summary>
-        /// The occurrence's trait of a value that snapshots keep (the transform, the visibility),
-        /// through which the active snapshot holds the value; null for other values. With create
-        /// set, a missing trait is made, the given value its own.
+        /// The occurrence's trait of a value that snapshots keep (the transform, the visibility, the
+        /// inclusion), through which the active snapshot holds the value; null for other values.
+        /// With create set, a missing trait is made, the given value its own.
         /// </summary>
         public ITrait GetTrait(string traitName, bool create, object value)
         {
@@ -126,6 +126,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 case ComponentInstanceTraitName.Visibility:
                     return Traits[OccurrenceTraits.VisibleTraitType.Instance]
                         ?? (create ? new OccurrenceTraits.VisibleTrait(this, (bool)value) : null);
+                case ComponentInstanceTraitName.InclusionTrait:
+                    return Traits[OccurrenceTraits.InclusionTraitType.Instance]
+                        ?? (create ? new OccurrenceTraits.InclusionTrait(this, (bool)value) : null);
                 default:
                     return null;
             }

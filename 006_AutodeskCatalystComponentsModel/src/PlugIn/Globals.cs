@@ -92,6 +92,7 @@ namespace Autodesk.Catalyst.Components.Model
                 public const string TraitsComponentInstanceOccurrenceTraitsRenderingStyleTrait = "{F99A6D5C-790E-576E-A251-DE9B2BA427DA}";
                 public const string TraitsComponentInstanceOccurrenceTraitsTrailVisibleTrait = "{1A52CAEB-4B4B-544C-AF16-3D0B7B3BD15E}";
                 public const string TraitsComponentInstanceOccurrenceTraitsVisibleTrait = "{E8F682A3-ECA9-53A3-A0DF-FBB17EE61D5D}";
+                public const string TraitsComponentInstanceOccurrenceTraitsInclusionTrait = "{1C61684C-6B60-5775-A7B7-E5249985F05E}";
                 public const string TraitsComponentInstanceTraitsEnabledTrait = "{2115C00C-4F8D-5EBE-8D05-B07F43A3A38C}";
                 public const string TraitsComponentInstanceTraitsGroundedTrait = "{E8CD1973-7F0D-5A9A-87FA-EC08E0104BAA}";
                 public const string TraitsComponentInstanceTraitsHatchingStyleTrait = "{AE6F9693-93AA-53DD-A6F1-6A4E20A5ED9F}";
@@ -186,6 +187,7 @@ namespace Autodesk.Catalyst.Components.Model
                 public const ulong TraitsComponentInstanceOccurrenceTraitsRenderingStyleTrait = 0;
                 public const ulong TraitsComponentInstanceOccurrenceTraitsTrailVisibleTrait = 0;
                 public const ulong TraitsComponentInstanceOccurrenceTraitsVisibleTrait = 0;
+                public const ulong TraitsComponentInstanceOccurrenceTraitsInclusionTrait = 0;
                 public const ulong TraitsComponentInstanceTraitsEnabledTrait = 0;
                 public const ulong TraitsComponentInstanceTraitsGroundedTrait = 0;
                 public const ulong TraitsComponentInstanceTraitsHatchingStyleTrait = 0;

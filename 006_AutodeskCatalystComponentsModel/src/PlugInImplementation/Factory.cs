@@ -100,6 +100,7 @@ namespace Autodesk.Catalyst.Components.Model.PlugInImplementation
         private const uint kTraitsSectionPlaneTraitsUnitedTrait = 88;
         private const uint kTraitsSectionPlaneTraitsVisibilityTrait = 89;
         private const uint kRenderingStyleSettings = 90;
+        private const uint kTraitsComponentInstanceOccurrenceTraitsInclusionTrait = 91;
         #endregion
 
         public static Factory Instance = new Factory();
@@ -181,6 +182,7 @@ namespace Autodesk.Catalyst.Components.Model.PlugInImplementation
             mRegisteredTypes.Register(this, typeof(global::Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits.RenderingStyleTrait), Globals.RegisteredTypeVersions.TraitsComponentInstanceOccurrenceTraitsRenderingStyleTrait, Globals.RegisteredTypes.TraitsComponentInstanceOccurrenceTraitsRenderingStyleTrait, kTraitsComponentInstanceOccurrenceTraitsRenderingStyleTrait);
             mRegisteredTypes.Register(this, typeof(global::Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits.TrailVisibleTrait), Globals.RegisteredTypeVersions.TraitsComponentInstanceOccurrenceTraitsTrailVisibleTrait, Globals.RegisteredTypes.TraitsComponentInstanceOccurrenceTraitsTrailVisibleTrait, kTraitsComponentInstanceOccurrenceTraitsTrailVisibleTrait);
             mRegisteredTypes.Register(this, typeof(global::Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits.VisibleTrait), Globals.RegisteredTypeVersions.TraitsComponentInstanceOccurrenceTraitsVisibleTrait, Globals.RegisteredTypes.TraitsComponentInstanceOccurrenceTraitsVisibleTrait, kTraitsComponentInstanceOccurrenceTraitsVisibleTrait);
+            mRegisteredTypes.Register(this, typeof(global::Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits.InclusionTrait), Globals.RegisteredTypeVersions.TraitsComponentInstanceOccurrenceTraitsInclusionTrait, Globals.RegisteredTypes.TraitsComponentInstanceOccurrenceTraitsInclusionTrait, kTraitsComponentInstanceOccurrenceTraitsInclusionTrait);
             mRegisteredTypes.Register(this, typeof(global::Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceTraits.EnabledTrait), Globals.RegisteredTypeVersions.TraitsComponentInstanceTraitsEnabledTrait, Globals.RegisteredTypes.TraitsComponentInstanceTraitsEnabledTrait, kTraitsComponentInstanceTraitsEnabledTrait);
             mRegisteredTypes.Register(this, typeof(global::Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceTraits.GroundedTrait), Globals.RegisteredTypeVersions.TraitsComponentInstanceTraitsGroundedTrait, Globals.RegisteredTypes.TraitsComponentInstanceTraitsGroundedTrait, kTraitsComponentInstanceTraitsGroundedTrait);
             mRegisteredTypes.Register(this, typeof(global::Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceTraits.HatchingStyleTrait), Globals.RegisteredTypeVersions.TraitsComponentInstanceTraitsHatchingStyleTrait, Globals.RegisteredTypes.TraitsComponentInstanceTraitsHatchingStyleTrait, kTraitsComponentInstanceTraitsHatchingStyleTrait);
@@ -277,6 +279,7 @@ namespace Autodesk.Catalyst.Components.Model.PlugInImplementation
                 case kTraitsComponentInstanceOccurrenceTraitsRenderingStyleTrait: return new global::Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits.RenderingStyleTrait(context);
                 case kTraitsComponentInstanceOccurrenceTraitsTrailVisibleTrait: return new global::Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits.TrailVisibleTrait(context);
                 case kTraitsComponentInstanceOccurrenceTraitsVisibleTrait: return new global::Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits.VisibleTrait(context);
+                case kTraitsComponentInstanceOccurrenceTraitsInclusionTrait: return new global::Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits.InclusionTrait(context);
                 case kTraitsComponentInstanceTraitsEnabledTrait: return new global::Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceTraits.EnabledTrait(context);
                 case kTraitsComponentInstanceTraitsGroundedTrait: return new global::Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceTraits.GroundedTrait(context);
                 case kTraitsComponentInstanceTraitsHatchingStyleTrait: return new global::Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceTraits.HatchingStyleTrait(context);

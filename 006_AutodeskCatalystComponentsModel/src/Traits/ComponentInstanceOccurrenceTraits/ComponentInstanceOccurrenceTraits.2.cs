@@ -276,6 +276,33 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
         }
     }
 
+    /// <summary>
+    /// Whether the occurrence is included: isolating excludes the parts outside the selection.
+    /// </summary>
+    public class InclusionTraitType : Interfaces.Traits.BoolTraitType
+    {
+        internal static InclusionTraitType Instance = new InclusionTraitType();
+
+        internal InclusionTraitType() : base("Components-Model-ComponentInstanceOccurrence-Inclusion", "Inclusion") { }
+    }
+
+    public class InclusionTrait : Interfaces.Traits.BoolTrait
+    {
+        public InclusionTrait(Interfaces.Types.IRegisteredTypeActivationContext context) : base(context) { }
+
+        public InclusionTrait(Interfaces.Traits.ITraitOwner owner, bool value) : base(owner, value) { }
+
+        protected override Interfaces.Traits.Trait<bool> newInstance()
+        {
+            return new InclusionTrait(Owner, Value);
+        }
+
+        public override Interfaces.Traits.ITraitType Type
+        {
+            get { return InclusionTraitType.Instance; }
+        }
+    }
+
     // Physical Properties
     public class BodiesTraitType : Interfaces.Traits.TraitType
     {
