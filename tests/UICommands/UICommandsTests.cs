@@ -273,13 +273,18 @@ namespace Tests.UICommands
         }
 
         [Fact]
-        public void IsolateLeavesOnlyTheSelectedPartIn()
+        public void IsolateLeavesOnlyTheSelectedPartInAndUndoTakesTheOthersBackIn()
         {
             ComponentInstance model = InsertModel("box");
             ComponentInstance side = Part(model, "Side"), lid = Part(model, "Lid");
             Select(PathTo(model, side));
             Run(Globals.CommandIsolate);
             Assert.True((bool)side.GetTraitValue(ComponentInstanceTraitName.InclusionTrait, PathTo(model, side)));
+            Assert.False((bool)lid.GetTraitValue(ComponentInstanceTraitName.InclusionTrait, PathTo(model, lid)));
+
+            Run(Names.Commands.CommandUndo);
+            Assert.True((bool)lid.GetTraitValue(ComponentInstanceTraitName.InclusionTrait, PathTo(model, lid)));
+            Run(Names.Commands.CommandRedo);
             Assert.False((bool)lid.GetTraitValue(ComponentInstanceTraitName.InclusionTrait, PathTo(model, lid)));
         }
 
