@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.UI;
@@ -80,6 +81,79 @@ namespace Novastar
             {
                 ((Window)mWindow).Close();
             }
+        }
+
+        /// <summary>
+        /// The mouse and keys in the window go to the application's events, sent by the document
+        /// window, in the window's coordinates; the wheel comes through the host's message filter.
+        /// </summary>
+        private MouseEvents Mouse
+        {
+            get { return ((Window)mWindow).Application.EventManager.MouseEvents; }
+        }
+
+        private MouseEventContext At(MouseEventArgs e)
+        {
+            return new MouseEventContext(((Window)mWindow).Application, mWindow, e);
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            Mouse.FireMouseDown(At(e));
+        }
+
+        /// <summary>
+        /// A handler may ask the window to let the mouse go.
+        /// </summary>
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            MouseEventContext context = At(e);
+            Mouse.FireMouseUp(context);
+            if (context.ForceReleaseCapture)
+            {
+                Capture = false;
+            }
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            Mouse.FireMouseMove(At(e));
+        }
+
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            Mouse.FireMouseClick(At(e));
+        }
+
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            Mouse.FireMouseDoubleClick(At(e));
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            Window window = (Window)mWindow;
+            window.Application.EventManager.KeyboardEvents.FireKeyDown(new KeyboardEventContext(window.Application, window, e));
+        }
+
+        protected override void OnKeyUp(KeyEventArgs e)
+        {
+            base.OnKeyUp(e);
+            Window window = (Window)mWindow;
+            window.Application.EventManager.KeyboardEvents.FireKeyUp(new KeyboardEventContext(window.Application, window, e));
+        }
+
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            base.OnKeyPress(e);
+            Window window = (Window)mWindow;
+            window.Application.EventManager.KeyboardEvents.FireKeyPress(new KeyboardPressEventContext(window.Application, window, e));
         }
 
         public IWin32Window ClientWindow

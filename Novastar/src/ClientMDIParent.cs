@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Framework.Settings;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Support;
 using Autodesk.Catalyst.Components.Interfaces.DragDrop;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
@@ -95,11 +97,35 @@ namespace Novastar
         }
 
         /// <summary>
-        /// Closing the main window ends the application, while its document windows still exist.
+        /// With no place kept from the last run (nor the size a start with Ctrl held gives), the
+        /// window opens maximized.
+        /// </summary>
+        protected override void OnLoad(System.EventArgs e)
+        {
+            if (StartPosition != FormStartPosition.Manual && Size == DefaultSize)
+            {
+                WindowState = FormWindowState.Maximized;
+            }
+            base.OnLoad(e);
+        }
+
+        /// <summary>
+        /// Closing the main window ends the application, while its document windows still exist;
+        /// the window's place is kept for the next start (MDIHost.ApplySavedWindowInformation).
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
+            GeneralAppSettings.WindowState state = mClientApplication.Host.Application.GeneralAppSettings.mWindowState;
+            Rectangle place = WindowState == FormWindowState.Minimized ? RestoreBounds : Bounds;
+            state.XPos = place.X;
+            state.YPos = place.Y;
+            state.Width = place.Width;
+            state.Height = place.Height;
+            state.Maximized = WindowState == FormWindowState.Maximized;
+            state.NumScreens = Screen.AllScreens.Length;
+            state.DisplayNumber = System.Array.FindIndex(Screen.AllScreens, screen => screen.Bounds == Screen.FromControl(this).Bounds);
+            state.AllScreensWorkingArea = string.Concat(System.Array.ConvertAll(Screen.AllScreens, screen => screen.WorkingArea.ToString()));
             mClientApplication.Host.OnExit();
         }
 

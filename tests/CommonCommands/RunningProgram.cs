@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Events;
@@ -107,19 +108,41 @@ namespace Tests.CommonCommands
         }
 
         /// <summary>
-        /// A click in the document's window: pressed, released and clicked.
+        /// Input that the document's window in the main window gets from the user, handed to the
+        /// window's own handler of it (OnMouseDown, OnKeyDown...).
+        /// </summary>
+        protected void Input(string handler, EventArgs args)
+        {
+            Control window = Assert.IsAssignableFrom<Control>(Document.DefaultWindow.MDIChild);
+            typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { args.GetType() }, null).Invoke(window, new object[] { args });
+        }
+
+        /// <summary>
+        /// A click in the document's window: pressed, released and clicked. Headless, the program
+        /// has no window to get it: the events are fired as the window hands them on.
         /// </summary>
         protected void Click(int x, int y)
         {
-            MouseEvents mouse = mApplication.EventManager.MouseEvents;
-            mouse.FireMouseDown(At(x, y));
-            mouse.FireMouseUp(At(x, y));
-            mouse.FireMouseClick(At(x, y));
+            if (mMainWindow == null)
+            {
+                MouseEvents mouse = mApplication.EventManager.MouseEvents;
+                mouse.FireMouseDown(At(x, y));
+                mouse.FireMouseUp(At(x, y));
+                mouse.FireMouseClick(At(x, y));
+                return;
+            }
+            MouseEventArgs args = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+            Input("OnMouseDown", args);
+            Input("OnMouseUp", args);
+            Input("OnMouseClick", args);
         }
 
         protected void Move(int x, int y)
         {
-            mApplication.EventManager.MouseEvents.FireMouseMove(At(x, y, 0));
+            if (mMainWindow == null)
+                mApplication.EventManager.MouseEvents.FireMouseMove(At(x, y, 0));
+            else
+                Input("OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, x, y, 0));
         }
 
         static Timer sAnswer;

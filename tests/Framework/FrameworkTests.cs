@@ -501,6 +501,18 @@ namespace Tests.Framework
         }
 
         [Fact]
+        public void TheFrameworkPlugInTakesBackTheHelpServiceItRegistered()
+        {
+            ActivateCorePlugIns();
+            PlugIn framework = mActivated[1];
+            Assert.NotNull(mApplication.ServiceManager.OnlineHelpService);
+            framework.Deactivate();
+            Assert.Null(mApplication.ServiceManager.OnlineHelpService);
+            framework.Activate();
+            Assert.NotNull(mApplication.ServiceManager.OnlineHelpService);
+        }
+
+        [Fact]
         public void TheLastRegisteredServiceOfATypeIsTheOneFound()
         {
             ServiceManager services = mApplication.ServiceManager;

@@ -5,12 +5,17 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Settings;
+using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Headless;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
 using Autodesk.Catalyst.Novastar.Components.NovastarRemoteControl;
 using Autodesk.Catalyst.UI.Common.Model;
+using Tests.CommonCommands;
 using Xunit;
 using Application = Autodesk.Catalyst.Novastar.Components.Application.Objects.Application;
+using CommandsGlobals = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals;
+using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 
 namespace Tests.Start
 {
@@ -94,6 +99,48 @@ namespace Tests.Start
             }
         }
 
+        /// <summary>
+        /// The program in its main window, as the start runs it.
+        /// </summary>
+        private static Novastar.ClientApplication StartInTheMainWindow()
+        {
+            Application application = new Application();
+            ApplicationInformation.Instance = application.ApplicationInformation;
+            Novastar.ClientApplication client = new Novastar.ClientApplication();
+            Assert.True(client.Host.Run(application));
+            return client;
+        }
+
+        [Fact]
+        public void TheMainWindowOpensAtTheNextStartWhereItWasLeft()
+        {
+            // The main window is maximized by the window manager, which Xvfb has not: its state
+            // is not read back here, only the place restored at the next start.
+            Novastar.ClientApplication client = StartInTheMainWindow();
+            try
+            {
+                client.MainForm.WindowState = FormWindowState.Normal;
+                client.MainForm.Bounds = new System.Drawing.Rectangle(40, 30, 700, 500);
+            }
+            finally
+            {
+                client.Exit();
+            }
+
+            client = StartInTheMainWindow();
+            try
+            {
+                Assert.Equal(FormWindowState.Normal, client.MainForm.WindowState);
+                Assert.Equal(new System.Drawing.Rectangle(40, 30, 700, 500), client.MainForm.Bounds);
+            }
+            finally
+            {
+                client.Exit();
+                // The next runs keep no place.
+                Settings.SerializeUserSettings(Names.Settings.GeneralCatalystAppSettings.UniqueIdentifier, new GeneralAppSettings.WindowState());
+            }
+        }
+
         [Fact]
         public void ASecondStartHandsItsFileToTheRunningCopy()
         {
@@ -145,6 +192,127 @@ namespace Tests.Start
                 client.Exit();
                 Directory.Delete(configuration, true);
             }
+        }
+    }
+}
+
+namespace Tests.Start
+{
+    /// <summary>
+    /// The program in its main window as a user works it: the mouse and keys in the document's
+    /// window, files saved, what is kept for the next start.
+    /// </summary>
+    [Collection("Framework")]
+    public class MainWindowTests : RunningProgram
+    {
+        readonly string mFolder = Path.Combine(Path.GetTempPath(), "main-window-" + Guid.NewGuid().ToString("N"));
+
+        public MainWindowTests()
+        {
+            Start(null, true);
+        }
+
+        void Press(Keys keys)
+        {
+            Input("OnKeyDown", new KeyEventArgs(keys));
+            Input("OnKeyUp", new KeyEventArgs(keys));
+        }
+
+        /// <summary>
+        /// Saves the document as the file the user names in the Save As dialog.
+        /// </summary>
+        void SaveAs(string file)
+        {
+            AnswerFileDialog(file);
+            Run(CommandsGlobals.CommandFileSaveAs);
+        }
+
+        void InFolder(Action test)
+        {
+            Directory.CreateDirectory(mFolder);
+            try
+            {
+                test();
+            }
+            finally
+            {
+                Directory.Delete(mFolder, true);
+            }
+        }
+
+        [Fact]
+        public void ADragInTheDocumentWindowZoomsAndCtrlSPressedInItSaves()
+        {
+            InFolder(() =>
+            {
+                var camera = Document.ActiveModelSheet.ActiveCamera;
+                double width = camera.Width;
+                Run(Names.Commands.CommandZoom);
+                Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 100, 200, 0));
+                Input("OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 100, 175, 0));
+                Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 100, 175, 0));
+                Assert.NotEqual(width, camera.Width);
+
+                // A document not saved yet is saved as the file named in the dialog.
+                string file = Path.Combine(mFolder, "Saved.nov");
+                AnswerFileDialog(file);
+                Press(Keys.Control | Keys.S);
+                Assert.True(File.Exists(file));
+            });
+        }
+
+        [Fact]
+        public void SaveAsNamesTheDocumentAndSaveThenWritesThatFile()
+        {
+            InFolder(() =>
+            {
+                foreach (string file in new[] { Path.Combine(mFolder, "First.nov"), Path.Combine(mFolder, "Second.nov") })
+                {
+                    SaveAs(file);
+                    Assert.Equal(file, Document.Storage.Filename);
+                    Assert.True(Document.Storage.CanSave);
+                    File.Delete(file);
+                    Run(CommandsGlobals.CommandFileSave);
+                    Assert.True(File.Exists(file));
+                }
+            });
+        }
+
+        [Fact]
+        public void EachSaveOverAFileKeepsTheFileAsItWasBefore()
+        {
+            InFolder(() =>
+            {
+                string file = Path.Combine(mFolder, "Plan.nov");
+                SaveAs(file);
+                Assert.True(Document.Storage.CanSave);
+                // One old version is kept.
+                foreach (string kept in new[] { "Plan.0001.nov", "Plan.0002.nov" })
+                {
+                    byte[] before = File.ReadAllBytes(file);
+                    Run(CommandsGlobals.CommandFileSave);
+                    Assert.Equal(new[] { kept }, Directory.GetFiles(Path.Combine(mFolder, "OldVersions")).Select(Path.GetFileName).ToArray());
+                    Assert.Equal(before, File.ReadAllBytes(Path.Combine(mFolder, "OldVersions", kept)));
+                }
+            });
+        }
+
+        [Fact]
+        public void TheRecentFilesAreThereAtTheNextStart()
+        {
+            InFolder(() =>
+            {
+                string first = Path.Combine(mFolder, "First.nov");
+                string second = Path.Combine(mFolder, "Second.nov");
+                SaveAs(first);
+                SaveAs(second);
+
+                Start(null, true);
+                IMostRecentlyUsed recent = mApplication.ApplicationMenu.MostRecentlyUsed;
+                recent.ReadMRUList();
+                Assert.NotNull(recent.GetMRUEntryByFileName(first));
+                Assert.NotNull(recent.GetMRUEntryByFileName(second));
+            });
         }
     }
 }

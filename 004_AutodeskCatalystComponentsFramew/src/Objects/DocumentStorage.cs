@@ -385,8 +385,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 return;
             }
-            // The header's BackupVersion minus one names the backup slot; a BackupVersion of 0
-            // wraps around to 65535 through the ushort cast.
+            // The header, refreshed by the write just made, is one past the file on disk: minus
+            // one names that file's slot. A BackupVersion of 0 wraps around to 65535 through the
+            // ushort cast.
             ushort oldVersionBackup = (ushort)(mStorageProvider.HeaderInformation.BackupVersion - 1);
             FileHandleUtil.SaveOldVersion(mDocument.Application, mFilename, oldVersionBackup);
         }
@@ -492,6 +493,10 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 IStorageProvider storageProvider = journalStorageProvider as IStorageProvider;
                 Save(storageProvider);
                 journalStorageProvider.Close();
+                if (mStorageProvider != null)
+                {
+                    mStorageProvider.HeaderInformation.BackupVersion = journalStorageProvider.HeaderInformation.BackupVersion;
+                }
                 var writerAsMemoryFileStream = fileWriter as MemoryFileStream;
                 // This assumes the writer is a MemoryFileStream; a caller stream of any other type
                 // makes this cast null and the call fail.

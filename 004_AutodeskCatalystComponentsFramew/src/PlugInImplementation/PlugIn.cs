@@ -23,6 +23,7 @@ namespace Autodesk.Catalyst.Components.Framework.PlugInImplementation
     {
         private ApplicationSettings _settings;
         private Application mApplication;
+        private OnlineHelpService mOnlineHelpService;
 
         public PlugIn() : base()
         {
@@ -65,7 +66,8 @@ namespace Autodesk.Catalyst.Components.Framework.PlugInImplementation
 
                 if (mApplication.ServiceManager != null)
                 {
-                    mApplication.ServiceManager.RegisterService(new OnlineHelpService(mApplication));
+                    mOnlineHelpService = new OnlineHelpService(mApplication);
+                    mApplication.ServiceManager.RegisterService(mOnlineHelpService);
                 }
             } 
         }
@@ -90,7 +92,7 @@ namespace Autodesk.Catalyst.Components.Framework.PlugInImplementation
 
                 if (mApplication.ServiceManager != null)
                 {
-                    mApplication.ServiceManager.UnregisterService(new OnlineHelpService(mApplication));
+                    mApplication.ServiceManager.UnregisterService(mOnlineHelpService);
                 }
             }
         }

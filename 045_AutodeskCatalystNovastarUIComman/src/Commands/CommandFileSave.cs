@@ -106,6 +106,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
             }
 
             document.Storage.SaveNative(fileName);
+            document.Storage.Filename = fileName;
             if (native != null)
             {
                 document.Storage.TranslatorForSave = native.ITranslator;

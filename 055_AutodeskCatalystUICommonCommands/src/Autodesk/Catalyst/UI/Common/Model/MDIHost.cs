@@ -38,6 +38,7 @@ namespace Autodesk.Catalyst.UI.Common.Model
 
         private Application mApplication = null;
         private IClientApplication mMDIApplication = null;
+        private MDIMessageFilter mMessageFilter = null;
 
         #region Public Methods
 
@@ -84,6 +85,8 @@ namespace Autodesk.Catalyst.UI.Common.Model
                 {
                     parentForm.MdiChildActivate += mdiParentForm_MdiChildActivate;
                     parentForm.Load += mdiParentForm_Load;
+                    mMessageFilter = new MDIMessageFilter(mApplication);
+                    System.Windows.Forms.Application.AddMessageFilter(mMessageFilter);
                 }
                 form.SuspendLayout();
 
@@ -120,6 +123,9 @@ namespace Autodesk.Catalyst.UI.Common.Model
 
                 // Runs while layout is still suspended and before the window is shown, so a
                 // restored size and position take effect when it first appears.
+                // The place is the one the main window had when the program last ended.
+                mApplication.GeneralAppSettings.mWindowState = Autodesk.Catalyst.Components.Core.Utility.Settings.DeserializeUserSettings<Components.Framework.Settings.GeneralAppSettings.WindowState>(
+                    Components.Interfaces.Names.Settings.GeneralCatalystAppSettings.UniqueIdentifier) ?? mApplication.GeneralAppSettings.mWindowState;
                 ApplySavedWindowInformation();
 
                 form.ResumeLayout();
@@ -328,6 +334,14 @@ namespace Autodesk.Catalyst.UI.Common.Model
             }
 
             mApplication.CIPManager.Uninitialize();
+
+            // The recent files and the main window's place, as the next start reads them.
+            mApplication.ApplicationMenu.MostRecentlyUsed.WriteMRUListToFile();
+            Autodesk.Catalyst.Components.Core.Utility.Settings.SerializeUserSettings(Components.Interfaces.Names.Settings.GeneralCatalystAppSettings.UniqueIdentifier, mApplication.GeneralAppSettings.mWindowState);
+            if (mMessageFilter != null)
+            {
+                System.Windows.Forms.Application.RemoveMessageFilter(mMessageFilter);
+            }
 
             mApplication.OnApplicationEnd();
         }

@@ -44,6 +44,11 @@ namespace Autodesk.Catalyst.UI.Common.Model
             {
                 case WM_MOUSEMOVE:
                 {
+                    // A document window hands on the moves over it itself, in its coordinates.
+                    if (Control.FromHandle(m.HWnd) is Components.Interfaces.UI.IClientMDIChild)
+                    {
+                        break;
+                    }
                     // Uses the cursor's screen position, not the message's client coordinates.
                     MouseEventArgs args = new MouseEventArgs(
                                                 MouseButtons.None,
