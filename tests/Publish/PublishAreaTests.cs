@@ -53,7 +53,9 @@ namespace Tests.Publish
         public void TheDefaultIsTheLargestPresetThatFitsTheWindow()
         {
             Document document = mProgram.Application.ActiveDocument;
-            ((System.Windows.Forms.Form)document.DefaultWindow.MDIChild).ClientSize = new Size(1000, 800);
+            // The main window is sized so that its document window, which fills it, is about 1000 x 800.
+            System.Windows.Forms.Form child = (System.Windows.Forms.Form)document.DefaultWindow.MDIChild;
+            child.MdiParent.ClientSize += new Size(1000, 800) - child.ClientSize;
             Autodesk.Catalyst.Components.Framework.Objects.PublishArea created = null;
             mProgram.Application.EventManager.PublishAreaEvents.OnDefaultPublishAreaCreated += context => created = context.PublishArea;
 
