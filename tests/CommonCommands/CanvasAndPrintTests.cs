@@ -110,5 +110,44 @@ namespace Tests.CommonCommands
                 printed.DefaultPageSettings.Landscape = false;
             }
         }
+
+        [Fact]
+        public void EachPrintDrawsTheWindowOnceOnItsPage()
+        {
+            Assert.NotEqual(0, PrinterSettings.InstalledPrinters.Count);
+            int draws = 0;
+            Autodesk.Catalyst.Components.Model.Events.DrawImageEventContextHandler drawn = context =>
+            {
+                if (context.Timing == Autodesk.Catalyst.Components.Interfaces.Framework.Events.EventContextTiming.Before)
+                    draws++;
+            };
+            Autodesk.Catalyst.Components.Model.Events.ModelWindowEvents events = (Autodesk.Catalyst.Components.Model.Events.ModelWindowEvents)mApplication.EventManager["Catalyst-Events-ModelWindow"];
+            events.OnDrawImage += drawn;
+            try
+            {
+                // The user prints twice, accepting the print dialog each time.
+                foreach (int print in new[] { 1, 2 })
+                {
+                    using (Timer answer = new Timer { Interval = 200 })
+                    {
+                        answer.Tick += (sender, e) =>
+                        {
+                            Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Visible && form.Modal && form.AcceptButton != null);
+                            if (dialog == null)
+                                return;
+                            answer.Stop();
+                            ((Button)dialog.AcceptButton).PerformClick();
+                        };
+                        answer.Start();
+                        Run(Names.Commands.CommandPrint);
+                    }
+                    Assert.Equal(print, draws);
+                }
+            }
+            finally
+            {
+                events.OnDrawImage -= drawn;
+            }
+        }
     }
 }

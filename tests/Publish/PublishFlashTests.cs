@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
+using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Novastar.PlugIns.PublishFlash.Objects;
 using Autodesk.Catalyst.Novastar.UI.Publish.Commands;
 using Xunit;
@@ -58,6 +61,39 @@ namespace Tests.Publish
             Assert.Contains("swfobject.embedSWF(\"FlashPlayer.swf\", \"Flash_Content\", \"408\"", page);
             Assert.True(File.Exists(Path.Combine(folder, "FlashPlayer.swf")));
             Assert.True(File.Exists(Path.Combine(folder, "Locale.xml")));
+        }
+
+        [Fact]
+        public void UnscaledAnnotationsAreDrawnAtTheWindowsZoomOnTheVideosWidth()
+        {
+            PublishProgram.InstallTemplates();
+            string folder = TemporaryFile.Acquire();
+            Directory.CreateDirectory(folder);
+            List<int> dpis = new List<int>();
+            DrawImageEventContextHandler drawn = context =>
+            {
+                if (context.Timing == EventContextTiming.Before && context.DrawSize.Width == 200)
+                    dpis.Add(context.DPI);
+            };
+            ModelWindowEvents events = (ModelWindowEvents)mProgram.Application.EventManager["Catalyst-Events-ModelWindow"];
+            events.OnDrawImage += drawn;
+            try
+            {
+                CommandPublish command = (CommandPublish)mProgram.Application.CommandManager.Commands[FlashGlobals.CommandPublishFlash];
+                command.Publisher.DoPublish(new FlashPublishOptions
+                {
+                    FolderName = folder, VideoWidth = 200, VideoHeight = 100, VideoQuality = VideoQuality.Low, CurrentLanguage = "en-US"
+                });
+            }
+            finally
+            {
+                events.OnDrawImage -= drawn;
+            }
+
+            // As the video publisher draws: 72 dpi over the window's width for the video's.
+            int expected = (int)Math.Round(72 / ((double)mProgram.Application.ActiveDocument.DefaultWindow.Size.Width / 200));
+            Assert.NotEmpty(dpis);
+            Assert.All(dpis, dpi => Assert.Equal(expected, dpi));
         }
     }
 }

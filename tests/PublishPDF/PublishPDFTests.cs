@@ -183,6 +183,35 @@ namespace Tests.PublishPDF
         }
 
         [Fact]
+        public void ATransitionImageOfThePublishAreaIsDrawnAtItsTagsTime()
+        {
+            Autodesk.Catalyst.Components.Framework.Objects.Document document = mProgram.Application.ActiveDocument;
+            ((Form)document.DefaultWindow.MDIChild).ClientSize = new System.Drawing.Size(1000, 800);
+            mProgram.Run(PublishGlobals.CommandCreateDefaultPublishArea, document);
+            List<double> times = new List<double>();
+            Autodesk.Catalyst.Components.Interfaces.Events.TraitSystemInterpolatedEventHandler interpolated = context =>
+            {
+                if (context.Timing == Autodesk.Catalyst.Components.Interfaces.Framework.Events.EventContextTiming.After)
+                    times.Add(context.InterpolationContext.Parameter);
+            };
+            Autodesk.Catalyst.Components.Interfaces.Events.TraitSystemEvents traitEvents = (Autodesk.Catalyst.Components.Interfaces.Events.TraitSystemEvents)mProgram.Application.EventManager["Catalyst-Events-TraitSystem"];
+            traitEvents.OnTraitLayerInterpolated += interpolated;
+            List<PageRead> pages;
+            try
+            {
+                pages = Pages(File.ReadAllText(Publish("Publish2D", Template("Transition\\Image[Publish Area][t=0.75]")), Encoding.GetEncoding(28591)));
+            }
+            finally
+            {
+                traitEvents.OnTraitLayerInterpolated -= interpolated;
+            }
+
+            Autodesk.Catalyst.Components.Framework.Objects.PublishArea area = mProgram.Sheet.PublishArea;
+            Assert.Equal(new[] { area.Size.Width + "x" + area.Size.Height }, pages.Single().Images);
+            Assert.Equal(new[] { 0.75 }, times);
+        }
+
+        [Fact]
         public void A3DPDFShowsTheModelWrittenByTheU3DTranslatorWithABookmarkPlayingEachSnapshot()
         {
             AddParts();

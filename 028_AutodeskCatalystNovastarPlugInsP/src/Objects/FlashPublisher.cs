@@ -321,9 +321,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishFlash.Objects
         private void EncodeTransition(Encoder encoder, TransitionSequenceEntry transitionSequenceEntry, SnapshotSequenceEntry newLayerSequenceEntry, FlashPublishHelper helper)
         {
             Size size = Application.ActiveDocument.DefaultWindow.Size;
-            // Window width over video height; zero or negative falls back to 1 so the DPI below
+            // Window width over video width; zero or negative falls back to 1 so the DPI below
             // stays defined.
-            double scale = (double)size.Width / (double)mVideoHeight;
+            double scale = (double)size.Width / (double)mVideoWidth;
 
             if (scale == 0 || scale < 0)
             {
@@ -464,7 +464,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishFlash.Objects
         private void EncodeSnapshot(Encoder encoder, SnapshotSequenceEntry snapshotSequenceEntry, FlashPublishHelper helper)
         {
             Size size = Application.ActiveDocument.DefaultWindow.Size;
-            double scale = (double)size.Width / (double)mVideoHeight;
+            double scale = (double)size.Width / (double)mVideoWidth;
 
             if (scale == 0 || scale < 0)
             {

@@ -31,15 +31,16 @@ namespace Autodesk.Catalyst.UI.Common.Commands.File
         }
 
         /// <summary>
-        /// Each run adds another PrintPage handler to the shared static PrintDocument, and none is
-        /// removed, so the number of handlers grows with each print.
+        /// Each run adds its PrintPage handler to the shared static PrintDocument and removes it once
+        /// done, so a print draws the window once.
         /// </summary>
         protected override void OnExecute()
         {
                        //create printing manager.
             var printMgr = new  PrintManager(Application);
             //set new printpage call back.
-            PrintManager.PrintDocument.PrintPage += new PrintPageEventHandler(printMgr.OnPrint);
+            PrintPageEventHandler onPrint = new PrintPageEventHandler(printMgr.OnPrint);
+            PrintManager.PrintDocument.PrintPage += onPrint;
             
             var printDialog = new PrintDialog
                                   {
@@ -57,6 +58,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.File
                     MessageBox.Show(ex.Message, Resources.PrintingError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
+            PrintManager.PrintDocument.PrintPage -= onPrint;
 
         }
 

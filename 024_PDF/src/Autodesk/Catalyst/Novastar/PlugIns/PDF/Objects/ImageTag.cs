@@ -190,6 +190,26 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PDF.Objects
                     }
                 }
 
+                double timeValue = 0.0;
+                // Parses using the given culture, or the current localisation culture when
+                // none is passed, so "0,5" and "0.5" both read as 0.5 under matching
+                // cultures.
+                System.Globalization.NumberFormatInfo numberFormatInfo = (currentLanguage != null) ? currentLanguage.NumberFormat : LocalizationUtils.CurrentCulture.NumberFormat;
+                // An empty time group, allowed by "t=", fails to parse and leaves time at
+                // 0.
+                double.TryParse(ncMatch.Groups["time"].Value, System.Globalization.NumberStyles.Number, numberFormatInfo, out timeValue);
+
+                // Time outside 0..1 keeps the previous Time and reports the tag as
+                // invalid, but parsing still finishes and size is still applied.
+                if ((timeValue >= 0.0) && (timeValue <= 1.0))
+                {
+                    this.mTime = timeValue;
+                }
+                else
+                {
+                    OutcomeManager.Instance.AddOutcome(new TemplateTagInvalidOutcome(this.TagText));
+                }
+
                 //were any matches for the publish area string?
                 if (isPublishArea)
                 {
@@ -215,26 +235,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PDF.Objects
                         tempValue = 0;
                         int.TryParse(ncMatch.Groups["height"].Value, out tempValue);
                         this.Height = tempValue;
-
-                        double timeValue = 0.0;
-                        // Parses using the given culture, or the current localisation culture when
-                        // none is passed, so "0,5" and "0.5" both read as 0.5 under matching
-                        // cultures.
-                        System.Globalization.NumberFormatInfo numberFormatInfo = (currentLanguage != null) ? currentLanguage.NumberFormat : LocalizationUtils.CurrentCulture.NumberFormat;
-                        // An empty time group, allowed by "t=", fails to parse and leaves time at
-                        // 0.
-                        double.TryParse(ncMatch.Groups["time"].Value, System.Globalization.NumberStyles.Number, numberFormatInfo, out timeValue);
-
-                        // Time outside 0..1 keeps the previous Time and reports the tag as
-                        // invalid, but parsing still finishes and size is still applied.
-                        if ((timeValue >= 0.0) && (timeValue <= 1.0))
-                        {
-                            this.mTime = timeValue;
-                        }
-                        else
-                        {
-                            OutcomeManager.Instance.AddOutcome(new TemplateTagInvalidOutcome(this.TagText));
-                        }
                     }
 
                     //setup the other data
