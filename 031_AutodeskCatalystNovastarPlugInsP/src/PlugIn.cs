@@ -60,6 +60,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile
             // Must run before OnCreateUI, which fetches this command by id and casts it to the
             // menu and button handler interfaces.
             mApplication.CommandManager.Commands.Add(new CommandPublishMobile(mApplication));
+            mApplication.CommandManager.Commands.Add(new CommandPublishWeb(mApplication));
         }
 
         /// <summary>
@@ -99,6 +100,12 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile
 
                 // Index 0 puts the mobile entry first in the publish submenu.
                 applicationMenuItemPublish.Items.Insert(0, applicationMenuItemPublishMobile);
+
+                // add publish web menu item, after the mobile one
+                ApplicationMenuItem applicationMenuItemPublishWeb = mControlContext.ControlDefinitions.CreateApplicationMenuItem(Globals.AppMenuItemPublishWeb);
+                applicationMenuItemPublishWeb.Text = Resources.GetString("AppMenuItemPublishWeb");
+                applicationMenuItemPublishWeb.Handler = (IRibbonControlMenuItemHandler)mApplication.CommandManager.Commands[Globals.CommandPublishWeb];
+                applicationMenuItemPublish.Items.Insert(1, applicationMenuItemPublishWeb);
             }
 
             // Runs whether or not the application menu item was found.
