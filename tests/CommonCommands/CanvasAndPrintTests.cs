@@ -122,10 +122,14 @@ namespace Tests.CommonCommands
                     draws++;
             };
             Autodesk.Catalyst.Components.Model.Events.ModelWindowEvents events = (Autodesk.Catalyst.Components.Model.Events.ModelWindowEvents)mApplication.EventManager["Catalyst-Events-ModelWindow"];
+            // On the printer's own paper: the page setup Mono's dialog leaves behind has a paper of no size.
+            PrintDocument printed = (PrintDocument)typeof(Autodesk.Catalyst.UI.Common.Commands.Image.CommandNewCanvas).Assembly
+                .GetType("Autodesk.Catalyst.UI.Common.Commands.File.PrintManager").GetProperty("PrintDocument").GetValue(null);
+            printed.DefaultPageSettings = new PageSettings();
             events.OnDrawImage += drawn;
             try
             {
-                // The user prints twice, accepting the print dialog each time.
+                // The user prints twice, accepting the print dialog (and any message) each time.
                 foreach (int print in new[] { 1, 2 })
                 {
                     using (Timer answer = new Timer { Interval = 200 })
@@ -135,7 +139,6 @@ namespace Tests.CommonCommands
                             Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Visible && form.Modal && form.AcceptButton != null);
                             if (dialog == null)
                                 return;
-                            answer.Stop();
                             ((Button)dialog.AcceptButton).PerformClick();
                         };
                         answer.Start();

@@ -2,6 +2,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Xml.Linq;
+using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
@@ -68,6 +69,45 @@ namespace Tests.Firefly
             Assert.True(((IFireflyService)translator.ITranslator.TranslatorForExport).CreateIPM(Path.GetDirectoryName(meta), ipm, options.TemporaryFile, thumbnail, meta));
             using (ZipArchive archive = ZipFile.OpenRead(ipm))
                 Assert.Equal(new[] { Path.GetFileName((string)options.TemporaryFile), Path.GetFileName(thumbnail), "meta.xml" }, archive.Entries.Select(entry => entry.FullName).ToArray());
+        }
+
+        [Fact]
+        public void BothPackagesHoldTheCalloutTheArrowAndTheCameraOfEachSnapshot()
+        {
+            // A second part, a callout and an arrow, shown in both snapshots, whose cameras are 5 apart along x.
+            IllustrationDocument illustration = (IllustrationDocument)mProgram.Application.ActiveDocument;
+            ComponentDefinition bolt = Tests.Publish.PublishProgram.CreatePlate(illustration);
+            bolt.Name = "Bolt";
+            illustration.GetTopLevelComponentDefinition().ReferencedComponentInstances.Add(bolt, new Matrix3d(new Vector3d(0, 5, 0))).Name = "Bolt:1";
+            ComponentDefinition model = ((ModelSheet3D)illustration.ActiveModelSheet).Model.ComponentDefinition;
+            Callout callout = new Callout(model, new Point3d(0, 0, 0), new Point3d(10, 10, 0));
+            model.Annotations.Add(callout);
+            LinearArrow arrow = new LinearArrow(model, new Matrix3d(new Vector3d(0, 0, 3)), new System.Drawing.SizeF(40, 10), new Point2d(25, 5));
+            model.Annotations.Add(arrow);
+
+            Translator mobile = mProgram.Application.Translators[Names.Translators.Mobile.UniqueIdentifier];
+            CMobileTranslatorExportOptions options = (CMobileTranslatorExportOptions)mobile.CreateExportOptions();
+            options.Document = illustration;
+            options.TemporaryFile = TemporaryFile.AcquireByExtension(".fysc");
+            Assert.True(mobile.Export(options).Succeeded);
+            XElement scene = XElement.Load(options.TemporaryFile);
+            Assert.Equal(new[] { "Plate:1", "Bolt:1" }, scene.Elements("Node").Select(node => (string)node.Attribute("name")));
+            XElement published = scene.Elements("Annotation").Single();
+            Assert.Equal(callout.ManualText ?? string.Empty, (string)published.Attribute("text"));
+            Assert.Equal("0 1", (string)published.Attribute("frames"));
+            Assert.Equal(new[] { "0", "1" }, scene.Element("Arrow").Elements("Frame").Select(frame => (string)frame.Attribute("index")));
+            Assert.Equal(new[] { "0 0 10", "5 0 10" }, scene.Elements("Frame").Select(frame => string.Join(" ", ((string)frame.Attribute("camera")).Split(' ').Take(3))));
+
+            Translator web = mProgram.Application.Translators[Names.Translators.WebO3D.UniqueIdentifier];
+            CWebO3DTranslatorExportOptions webOptions = (CWebO3DTranslatorExportOptions)web.CreateExportOptions();
+            webOptions.Document = illustration;
+            webOptions.OutputDirectory = TemporaryFile.Acquire();
+            Assert.True(web.Export(webOptions).Succeeded);
+            string json = File.ReadAllText(Path.Combine(webOptions.OutputDirectory, "scene.json"));
+            Assert.Contains("\"annotations\":[{\"text\":", json);
+            Assert.Contains("\"frames\":[0,1]}],\"arrows\":[{\"name\":\"LinearArrow\"", json);
+            Assert.Contains("\"camera\":[0,0,10,", json);
+            Assert.Contains("\"camera\":[5,0,10,", json);
         }
 
         [Fact]

@@ -11,9 +11,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Common
     using Autodesk.Catalyst.Components.Display;
     using Autodesk.Catalyst.Components;
     using Autodesk.Catalyst.Components.Shapes.Objects;
-    using Autodesk.Catalyst.Components.Model.Writers;
+    using BaseShapes = Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes;
+    using Arrowheads = Autodesk.Catalyst.Components.Shapes.Objects.Arrowheads;
     using Autodesk.Catalyst.Components.Core.Utility;
-    using Autodesk.Catalyst.Components.Annotations.Behaviors;
 
     public partial class AnnotationPublisher : IDisposable
     {

@@ -1,7 +1,4 @@
 using Autodesk.Catalyst.Components.Annotations.Objects;
-using Autodesk.Catalyst.Components.Core.CoreObjects;
-using Autodesk.Catalyst.Components.Core.Profiles;
-using Autodesk.Catalyst.Components.Core.Profiles.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Interfaces.Events;

@@ -1,4 +1,3 @@
-using Autodesk.Catalyst.Components.Core.CoreObjects;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Model.Objects;
 using firefly_publish;
@@ -9,7 +8,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Common
    /// Holds the camera for the model and the scene pointer it publishes to; the scene is not freed
    /// here.
    /// </summary>
-   public class CameraPublisher
+   public partial class CameraPublisher
     {
         /// <summary>
         /// Gets or sets the camera object associated with the model.

@@ -7,8 +7,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Common
     using Autodesk.Catalyst.Components.Interfaces.Framework;
     using Autodesk.Catalyst.Components.Interfaces.Traits;
     using Autodesk.Catalyst.Components.Model.Objects;
-    using Autodesk.Catalyst.Components.Model.Writers;
-    using Autodesk.Catalyst.Components.Model.Behaviors;
 
     public partial class ComponentInstanceEntry : IDisposable
     {

@@ -1,23 +1,23 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceTraits;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
+using Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Common;
 using firefly_publish;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 {
     /// <summary>
-    /// Publishes a document into the firefly engine's scene: a node for each component instance,
-    /// placed in its parent, with the meshes of its bodies, and a frame for each published snapshot
-    /// (the document's storyboards, the current one, or the current snapshot), at the time its
-    /// storyboard reaches it, with the components it hides.
+    /// Publishes a document into the firefly engine's scene through the scene publishers: the
+    /// components (a node for each, placed in its parent, with its part's meshes), then a frame for
+    /// each published snapshot (the document's storyboards, the current one, or the current
+    /// snapshot), at the time its storyboard reaches it, with the components it hides, moves and
+    /// colours, the annotations and arrows it shows, and its camera.
     /// </summary>
     public class CFireflyPublish
     {
@@ -27,17 +27,17 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
         public bool ExportDesign(TranslatorExportOptions options)
         {
             CMobileTranslatorExportOptions mobileOptions = options as CMobileTranslatorExportOptions;
-            CScene scene = Populate(options.Document, mobileOptions != null ? mobileOptions.PublishObject : PublishContent.ActiveDocument,
-                mobileOptions != null ? mobileOptions.Title : null);
-            if (scene == null || mobileOptions == null || string.IsNullOrEmpty(mobileOptions.TemporaryFile))
+            if (mobileOptions == null || string.IsNullOrEmpty(mobileOptions.TemporaryFile))
             {
                 return false;
             }
-            mobileOptions.NumberOfTriangles = scene.Triangles;
-            mobileOptions.AbsoluteNumberOfTriangles = scene.Triangles;
-            mobileOptions.SizeRawVertexData = scene.Vertices * 3 * sizeof(float);
-            scene.Save(mobileOptions.TemporaryFile);
-            return true;
+            return Publish(options.Document, mobileOptions.PublishObject, mobileOptions.Title, scene =>
+            {
+                mobileOptions.NumberOfTriangles = scene.Triangles;
+                mobileOptions.AbsoluteNumberOfTriangles = scene.Triangles;
+                mobileOptions.SizeRawVertexData = scene.Vertices * 3 * sizeof(float);
+                scene.Save(mobileOptions.TemporaryFile);
+            });
         }
 
         /// <summary>
@@ -45,70 +45,93 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
         /// </summary>
         public bool ExportWebO3D(CWebO3DTranslatorExportOptions options)
         {
-            CScene scene = Populate(options.Document, options.PublishObject, null);
-            if (scene == null || string.IsNullOrEmpty(options.OutputDirectory))
+            if (string.IsNullOrEmpty(options.OutputDirectory))
             {
                 return false;
             }
-            scene.SaveO3D(options.OutputDirectory);
-            return true;
+            return Publish(options.Document, options.PublishObject, null, scene => scene.SaveO3D(options.OutputDirectory));
         }
 
-        private static CScene Populate(IDocument document, PublishContent content, string title)
+        private static unsafe bool Publish(IDocument document, PublishContent content, string title, Action<FireflyScene> save)
         {
             IllustrationDocument illustration = (document ?? (IDocument)Application.ApplicationInstance.ActiveDocument) as IllustrationDocument;
-            if (illustration == null)
+            IllustrationSheet sheet = illustration == null ? null : illustration.ActiveSheet as IllustrationSheet;
+            if (sheet == null)
             {
-                return null;
+                return false;
             }
+            CExportTYpe exportType = content == PublishContent.Snapshot ? CExportTYpe.SNAPSHOT : content == PublishContent.Storyboard ? CExportTYpe.MORPH : CExportTYpe.ANIMATION;
+            CFireflyContext* context = CFireflyContext.Create(Application.ApplicationInstance, illustration, exportType, title ?? illustration.DisplayName);
+            TraitLayer activeLayer = sheet.TraitSystem.ActiveTraitLayer;
+            ComponentInstanceEntries entries = new ComponentInstanceEntries();
             try
             {
-                CScene scene = new CScene();
-                scene.Title = title ?? illustration.DisplayName;
-                Dictionary<ComponentInstance, CNode> nodes = new Dictionary<ComponentInstance, CNode>();
-                AddNodes(scene, illustration.GetTopLevelComponentDefinition(), null, nodes);
-                IllustrationSheet sheet = illustration.ActiveSheet as IllustrationSheet;
-                if (sheet != null)
+                using (ComponentPublisher components = new ComponentPublisher(context->scene, context->partData, entries))
+                using (AnnotationPublisher annotations = new AnnotationPublisher())
                 {
+                    components.Populate(context, null, illustration.GetTopLevelComponentDefinition());
+                    ArrowPublisher arrows = new ArrowPublisher(context->scene);
+                    CameraPublisher camera = new CameraPublisher(context->scene);
+                    List<ITraitOwner> owners = new List<ITraitOwner>();
+                    foreach (Annotation annotation in sheet.Model.ComponentDefinition.Annotations)
+                    {
+                        annotations.AddAnnotation(entries, annotation);
+                        arrows.Add(annotation);
+                        owners.Add(annotation);
+                    }
+                    FireflyScene scene = FireflyUtilities.GetScene(context);
                     foreach (List<SequenceEntry> sequence in Sequences(sheet, content))
                     {
-                        AddFrames(scene, sequence, nodes);
+                        double time = 0;
+                        foreach (SequenceEntry entry in sequence)
+                        {
+                            TransitionSequenceEntry transition = entry as TransitionSequenceEntry;
+                            if (transition != null && transition.Transition != null)
+                            {
+                                time += transition.Transition.Duration;
+                            }
+                            SnapshotSequenceEntry snapshotEntry = entry as SnapshotSequenceEntry;
+                            if (snapshotEntry == null)
+                            {
+                                continue;
+                            }
+                            Snapshot snapshot = snapshotEntry.Snapshot;
+                            int frameIndex = scene.Frames.Count;
+                            scene.Frames.Add(new FireflyFrame(snapshot.DisplayName, time, snapshot.Duration, snapshot.Description));
+                            sheet.TraitSystem.ActivateTraitLayer(snapshot);
+                            foreach (IGrouping<ITraitOwner, ITrait> traits in snapshot.Cast<ITrait>().Where(trait => trait != null && trait.Owner != null).GroupBy(trait => trait.Owner))
+                            {
+                                if (traits.Key is ComponentInstance)
+                                    components.PopulateComponentInstanceFrame(context, traits.Key, traits.ToList(), frameIndex);
+                                else if (traits.Key is ComponentInstanceOccurrence)
+                                    components.PopulateComponentInstanceOccurenceFrame(context, traits.Key, traits.ToList(), frameIndex);
+                            }
+                            arrows.PopulateFrame(context, owners, snapshot, frameIndex);
+                            annotations.PopulateFrame(context, snapshot, frameIndex);
+                            camera.PopulateFrame(context, sheet.ActiveCamera, frameIndex);
+                            time += snapshot.Duration;
+                        }
                     }
+                    components.GenerateAnimation(context);
+                    annotations.GenerateAnimations(context);
+                    arrows.GenerateAnimations(context);
+                    save(scene);
                 }
-                return scene;
+                return true;
             }
             catch (Exception ex)
             {
                 OutcomeManager.Instance.AddExceptioin(ex);
-                return null;
+                return false;
             }
-        }
-
-        private static void AddNodes(CScene scene, ComponentDefinition definition, CNode parent, Dictionary<ComponentInstance, CNode> nodes)
-        {
-            if (definition == null)
+            finally
             {
-                return;
-            }
-            foreach (ComponentInstance instance in definition.ReferencedComponentInstances)
-            {
-                CNode node = new CNode(instance.Name, parent, instance.ChildToParentTransform.getRowMajor());
-                nodes[instance] = node;
-                scene.Nodes.Add(node);
-                if (instance.Child == null)
+                sheet.TraitSystem.ActivateTraitLayer(activeLayer);
+                foreach (ComponentInstanceEntry entry in entries.ComponentInstanceNodeMap.Values.SelectMany(nodes => nodes))
                 {
-                    continue;
+                    entry.Dispose();
                 }
-                foreach (Body body in instance.Child.Bodies)
-                {
-                    foreach (Mesh mesh in body.Meshes)
-                    {
-                        node.Meshes.Add(new SMesh((instance.Child.Name ?? instance.Name) + "-" + node.Meshes.Count,
-                            mesh.Payload.Coordinates.SelectMany(p => new[] { p.x, p.y, p.z }).ToArray(), mesh.Indices.ToArray(),
-                            mesh.Material != null ? mesh.Material.DiffuseColor : System.Drawing.Color.Gray));
-                    }
-                }
-                AddNodes(scene, instance.Child, node, nodes);
+                CFireflyContext.Destroy(context);
             }
         }
 
@@ -128,40 +151,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
                     foreach (StoryboardSequenceEntry entry in sheet.StoryboardSequenceEntry.Storyboard.Sequence.OfType<StoryboardSequenceEntry>())
                         yield return entry.Storyboard.Sequence.ToList();
                     break;
-            }
-        }
-
-        /// <summary>
-        /// A frame for each snapshot, its time running on through the storyboard's transitions.
-        /// </summary>
-        private static void AddFrames(CScene scene, List<SequenceEntry> sequence, Dictionary<ComponentInstance, CNode> nodes)
-        {
-            double time = 0;
-            foreach (SequenceEntry entry in sequence)
-            {
-                TransitionSequenceEntry transition = entry as TransitionSequenceEntry;
-                if (transition != null && transition.Transition != null)
-                {
-                    time += transition.Transition.Duration;
-                }
-                SnapshotSequenceEntry snapshotEntry = entry as SnapshotSequenceEntry;
-                if (snapshotEntry == null)
-                {
-                    continue;
-                }
-                Snapshot snapshot = snapshotEntry.Snapshot;
-                CFrame frame = new CFrame(snapshot.DisplayName, time, snapshot.Duration, snapshot.Description);
-                foreach (ITrait trait in snapshot)
-                {
-                    ComponentInstance owner = trait == null ? null : trait.Owner as ComponentInstance;
-                    CNode node;
-                    if (owner != null && trait is VisibleTrait && !(bool)trait.Value && nodes.TryGetValue(owner, out node))
-                    {
-                        frame.Hidden.Add(node);
-                    }
-                }
-                scene.Frames.Add(frame);
-                time += snapshot.Duration;
             }
         }
     }
