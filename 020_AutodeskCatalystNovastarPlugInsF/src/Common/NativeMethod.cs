@@ -90,6 +90,33 @@ public static unsafe class NativeMethod
         Marshal.FreeHGlobal((IntPtr)material);
     }
 
+    private static readonly Dictionary<IntPtr, int> gKept = new Dictionary<IntPtr, int>();
+
+    /// <summary>
+    /// A transform or material kept by one more frame; frames of several entries share one.
+    /// </summary>
+    public static void Keep(void* block)
+    {
+        int count;
+        gKept.TryGetValue((IntPtr)block, out count);
+        gKept[(IntPtr)block] = count + 1;
+    }
+
+    /// <summary>
+    /// A frame lets its transform or material go; the last one frees it.
+    /// </summary>
+    public static void Release(void* block)
+    {
+        int count;
+        if (gKept.TryGetValue((IntPtr)block, out count) && count > 1)
+        {
+            gKept[(IntPtr)block] = count - 1;
+            return;
+        }
+        gKept.Remove((IntPtr)block);
+        Marshal.FreeHGlobal((IntPtr)block);
+    }
+
     public static STransform* CreateTransform()
     {
         STransform* transform = (STransform*)Marshal.AllocHGlobal(sizeof(STransform));

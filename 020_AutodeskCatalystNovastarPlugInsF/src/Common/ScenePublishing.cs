@@ -186,6 +186,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Common
                 return false;
             }
             frames.Add(Keep(new firefly.CStaticTransformFrame { Index = frameIndex, Transform = transform }));
+            NativeMethod.Keep(transform);
             return true;
         }
 
@@ -208,6 +209,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Common
                 return false;
             }
             frames.Add(Keep(new firefly.CMaterialFrame { Index = frameIndex, Material = material }));
+            NativeMethod.Keep(material);
             return true;
         }
 
@@ -237,21 +239,19 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Common
         }
 
         /// <summary>
-        /// The frames go; the transforms and materials they share are freed once.
+        /// The frames go; the transforms and materials they share with other entries' frames go
+        /// with the last of them.
         /// </summary>
         private unsafe void ReleaseNativeResources()
         {
-            HashSet<IntPtr> shared = new HashSet<IntPtr>();
             foreach (ptr_ref<firefly.CStaticTransformFrame> frame in std.vector<ptr_ref<firefly.CStaticTransformFrame>>.Items(mTransformFrames))
             {
-                if (shared.Add((IntPtr)frame.Pointer->Transform))
-                    NativeMethod.Delete(frame.Pointer->Transform);
+                NativeMethod.Release(frame.Pointer->Transform);
                 NativeModule.delete(frame.Pointer);
             }
             foreach (ptr_ref<firefly.CMaterialFrame> frame in std.vector<ptr_ref<firefly.CMaterialFrame>>.Items(mMaterialFrames))
             {
-                if (shared.Add((IntPtr)frame.Pointer->Material))
-                    NativeMethod.Delete(frame.Pointer->Material);
+                NativeMethod.Release(frame.Pointer->Material);
                 NativeModule.delete(frame.Pointer);
             }
             foreach (ptr_ref<firefly.COccluderFrame> frame in std.vector<ptr_ref<firefly.COccluderFrame>>.Items(mVisibilityFrames))
