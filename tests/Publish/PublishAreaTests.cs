@@ -53,9 +53,7 @@ namespace Tests.Publish
         public void TheDefaultIsTheLargestPresetThatFitsTheWindow()
         {
             Document document = mProgram.Application.ActiveDocument;
-            // The main window is sized so that its document window, which fills it, is about 1000 x 800.
-            System.Windows.Forms.Form child = (System.Windows.Forms.Form)document.DefaultWindow.MDIChild;
-            child.MdiParent.ClientSize += new Size(1000, 800) - child.ClientSize;
+            PublishProgram.SizeDocumentWindow(document, new Size(1000, 800));
             Autodesk.Catalyst.Components.Framework.Objects.PublishArea created = null;
             mProgram.Application.EventManager.PublishAreaEvents.OnDefaultPublishAreaCreated += context => created = context.PublishArea;
 

@@ -43,6 +43,15 @@ namespace Tests.Publish
             get { return (IllustrationSheet)Application.ActiveDocument.ActiveSheet; }
         }
 
+        /// <summary>
+        /// Sizes the main window so that the document's window, which fills it, is about the size given.
+        /// </summary>
+        public static void SizeDocumentWindow(Document document, System.Drawing.Size size)
+        {
+            System.Windows.Forms.Form child = (System.Windows.Forms.Form)document.DefaultWindow.MDIChild;
+            child.MdiParent.ClientSize += size - child.ClientSize;
+        }
+
         public void Run(string command, object context = null)
         {
             Command registered = Application.CommandManager.Commands[command];

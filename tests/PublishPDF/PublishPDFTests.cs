@@ -186,7 +186,7 @@ namespace Tests.PublishPDF
         public void ATransitionImageOfThePublishAreaIsDrawnAtItsTagsTime()
         {
             Autodesk.Catalyst.Components.Framework.Objects.Document document = mProgram.Application.ActiveDocument;
-            ((Form)document.DefaultWindow.MDIChild).ClientSize = new System.Drawing.Size(1000, 800);
+            PublishProgram.SizeDocumentWindow(document, new System.Drawing.Size(1000, 800));
             mProgram.Run(PublishGlobals.CommandCreateDefaultPublishArea, document);
             List<double> times = new List<double>();
             Autodesk.Catalyst.Components.Interfaces.Events.TraitSystemInterpolatedEventHandler interpolated = context =>
