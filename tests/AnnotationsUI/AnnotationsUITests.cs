@@ -31,11 +31,13 @@ namespace Tests.AnnotationsUI
     public partial class AnnotationsUITests : Tests.CommonCommands.RunningProgram
     {
         /// <summary>
-        /// The browser docked at the window's left is hidden, as the user hides it, so that the
-        /// clicks below reach the model.
+        /// The program in its main window, whose document window gets the clicks; the browser
+        /// docked at the window's left is hidden, as the user hides it, so that the clicks below
+        /// reach the model.
         /// </summary>
         public AnnotationsUITests()
         {
+            Start(null, true);
             Run(Autodesk.Catalyst.Novastar.PlugIns.Manager.PlugIn.Globals.CommandBrowserVisibility);
         }
 
@@ -54,7 +56,7 @@ namespace Tests.AnnotationsUI
         /// </summary>
         void Escape()
         {
-            mApplication.EventManager.KeyboardEvents.FireKeyDown(new KeyboardEventContext(mApplication, Document.DefaultWindow, new KeyEventArgs(Keys.Escape)));
+            Press(Keys.Escape);
         }
 
         Point3d World(int x, int y)

@@ -53,12 +53,12 @@ namespace Tests.CommonCommands
                 face.Push(new Face(new Payload(body), new List<int> { 0, 1, 2 }, new Plane(new Point3d(0, 0, 3), Vector3d.kAxisZ)));
                 Point3d hit = new Point3d(0, 0, 3);
                 PickItem pick = new PickItem(face, null, hit, hit, Vector3d.kAxisZ, Vector3d.kAxisZ);
-                mApplication.EventManager.MouseEvents.FireMouseMove(new MouseEventContext(mApplication, Document.DefaultWindow, new MouseEventArgs(MouseButtons.Left, 1, 100, 100, 0)));
+                Move(100, 100);
                 SelectionEventContext picked = new SelectionEventContext(mApplication, this,
                     new Autodesk.Catalyst.Components.Body.Selections.ModelSelection(new DefaultSelectionContext(), Document, pick, null));
                 mApplication.EventManager.SelectionEvents.FirePreSelect(picked);
                 mApplication.EventManager.SelectionEvents.FireSelect(picked);
-                mApplication.EventManager.KeyboardEvents.FireKeyDown(new KeyboardEventContext(mApplication, Document.DefaultWindow, new KeyEventArgs(Keys.Escape)));
+                Press(Keys.Escape);
 
                 // A white picture on the face's plane, the only image left once the edit ends.
                 Assert.Same(canvas, model.Images.Single());

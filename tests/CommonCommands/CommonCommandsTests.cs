@@ -28,15 +28,13 @@ namespace Tests.CommonCommands
         }
 
         /// <summary>
-        /// Drags the mouse over the document's window, as its client hands the mouse on.
+        /// Drags the mouse over the document's window in the main window.
         /// </summary>
         void Drag(Point from, Point to)
         {
-            MouseEvents mouse = mApplication.EventManager.MouseEvents;
-            Window window = Document.DefaultWindow;
-            mouse.FireMouseDown(new MouseEventContext(mApplication, window, new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0)));
-            mouse.FireMouseMove(new MouseEventContext(mApplication, window, new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0)));
-            mouse.FireMouseUp(new MouseEventContext(mApplication, window, new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0)));
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+            Input("OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
         }
 
         [Fact]
@@ -160,6 +158,7 @@ namespace Tests.CommonCommands
         [Fact]
         public void ZoomingDragsTheViewLargerUpwardsAndSmallerDownwards()
         {
+            Start(null, true);
             Run(Names.Commands.CommandZoom);
             Drag(new Point(100, 200), new Point(100, 175));
             double zoomedOut = Camera.Width;
@@ -192,13 +191,14 @@ namespace Tests.CommonCommands
         [Fact]
         public void SelectingIsTheDefaultCommandAndEscapeClearsTheSelection()
         {
+            Start(null, true);
             PathedObject part = PlacePart();
             Document.SelectionSet.Add(part);
             Run(Names.Commands.CommandSelect);
             Assert.IsType<Autodesk.Catalyst.UI.Common.Commands.Edit.CommandSelectInteractor>(Document.Interactors.ActiveInteractor);
             Assert.Equal(1, Document.SelectionSet.Count);
 
-            mApplication.EventManager.KeyboardEvents.FireKeyDown(new KeyboardEventContext(mApplication, Document.DefaultWindow, new KeyEventArgs(Keys.Escape)));
+            Press(Keys.Escape);
             Assert.Equal(0, Document.SelectionSet.Count);
         }
 

@@ -102,35 +102,26 @@ namespace Tests.CommonCommands
             registered.Execute(context);
         }
 
-        protected MouseEventContext At(int x, int y, int clicks = 1)
-        {
-            return new MouseEventContext(mApplication, Document.DefaultWindow, new MouseEventArgs(MouseButtons.Left, clicks, x, y, 0));
-        }
-
         /// <summary>
         /// Input that the document's window in the main window gets from the user, handed to the
         /// window's own handler of it (OnMouseDown, OnKeyDown...).
         /// </summary>
         protected void Input(string handler, EventArgs args)
         {
-            Control window = Assert.IsAssignableFrom<Control>(Document.DefaultWindow.MDIChild);
+            Input(Document.DefaultWindow, handler, args);
+        }
+
+        internal static void Input(Window documentWindow, string handler, EventArgs args)
+        {
+            Control window = Assert.IsAssignableFrom<Control>(documentWindow.MDIChild);
             typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { args.GetType() }, null).Invoke(window, new object[] { args });
         }
 
         /// <summary>
-        /// A click in the document's window: pressed, released and clicked. Headless, the program
-        /// has no window to get it: the events are fired as the window hands them on.
+        /// A click in the document's window: pressed, released and clicked.
         /// </summary>
         protected void Click(int x, int y)
         {
-            if (mMainWindow == null)
-            {
-                MouseEvents mouse = mApplication.EventManager.MouseEvents;
-                mouse.FireMouseDown(At(x, y));
-                mouse.FireMouseUp(At(x, y));
-                mouse.FireMouseClick(At(x, y));
-                return;
-            }
             MouseEventArgs args = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
             Input("OnMouseDown", args);
             Input("OnMouseUp", args);
@@ -139,10 +130,16 @@ namespace Tests.CommonCommands
 
         protected void Move(int x, int y)
         {
-            if (mMainWindow == null)
-                mApplication.EventManager.MouseEvents.FireMouseMove(At(x, y, 0));
-            else
-                Input("OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, x, y, 0));
+            Input("OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, x, y, 0));
+        }
+
+        /// <summary>
+        /// The keys pressed and let go in the document's window.
+        /// </summary>
+        protected void Press(Keys keys)
+        {
+            Input("OnKeyDown", new KeyEventArgs(keys));
+            Input("OnKeyUp", new KeyEventArgs(keys));
         }
 
         static Timer sAnswer;

@@ -27,6 +27,14 @@ namespace Tests.DimensionsUI
     [Collection("Framework")]
     public class DimensionsUITests : Tests.CommonCommands.RunningProgram
     {
+        /// <summary>
+        /// The program in its main window, whose document window gets the clicks.
+        /// </summary>
+        public DimensionsUITests()
+        {
+            Start(null, true);
+        }
+
         ModelDimensions Dimensions
         {
             get { return ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition.Dimensions; }
@@ -110,8 +118,8 @@ namespace Tests.DimensionsUI
             Move(150, 150);
             Pick(line[0], new Point3d(10, 0, 0));
             // The view looks at the line askew: a click keeps the plane, the next the witness length.
-            mApplication.EventManager.MouseEvents.FireMouseDown(At(150, 100));
-            mApplication.EventManager.MouseEvents.FireMouseDown(At(150, 100));
+            Click(150, 100);
+            Click(150, 100);
             LinearDimension dimension = Assert.IsType<LinearDimension>(Assert.Single(Dimensions));
             Assert.Equal(10.0, dimension.Value, 6);
             Assert.Same(line[0].Object, dimension.EndPoint.AssociatedObject.Object);
@@ -126,7 +134,7 @@ namespace Tests.DimensionsUI
             Execute("CommandCreateAngularDimension");
             Pick(lines[0], new Point3d(8, 0, 0));
             Pick(lines[1], new Point3d(0, 8, 0));
-            mApplication.EventManager.MouseEvents.FireMouseDown(At(150, 150));
+            Click(150, 150);
             AngularDimension dimension = Assert.IsType<AngularDimension>(Assert.Single(Dimensions));
             Assert.Equal(System.Math.PI / 2, dimension.Value, 6);
             Assert.Same(lines[0].Object, dimension.StartPoint.AssociatedObject.Object);
@@ -140,7 +148,7 @@ namespace Tests.DimensionsUI
             PathedObject[] arc = Curves(new CircArc3d(Point3d.kOrigin, Vector3d.kAxisZ, Vector3d.kAxisX, 5, 0, System.Math.PI));
             Execute("CommandCreateRadiusDimension");
             Pick(arc[0], new Point3d(0, 5, 0));
-            mApplication.EventManager.MouseEvents.FireMouseDown(At(150, 150));
+            Click(150, 150);
             RadiusDimension dimension = Assert.IsType<RadiusDimension>(Assert.Single(Dimensions));
             Assert.Equal(5.0, dimension.Value, 6);
             Undo();

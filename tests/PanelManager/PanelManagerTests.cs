@@ -78,6 +78,7 @@ namespace Tests.PanelManager
         [Fact]
         public void TheMarkingMenuRepeatsTheLastCommand()
         {
+            Start(null, true);
             CircularMarkingMenu shown = null;
             ((AirMenuEvents)mApplication.EventManager["Catalyst-Events-AirMenu"]).OnShowMarkingMenu += sender => shown = (CircularMarkingMenu)sender;
             Run(ManagerGlobals.CommandBrowserVisibility);
@@ -85,7 +86,7 @@ namespace Tests.PanelManager
 
             // A right click on the document's window shows the menu; the stroke to its repeat
             // item runs the browser's command again.
-            mApplication.EventManager.MouseEvents.FireMouseDown(new MouseEventContext(mApplication, Document.DefaultWindow, new MouseEventArgs(MouseButtons.Right, 1, 50, 50, 0)));
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 50, 50, 0));
             MarkingMenuItemMgd repeat = shown.GetItem("Autodesk.Catalyst.Novastar.RepeatLast");
             Assert.True(repeat.IsEnabled());
             shown.itemChosen(repeat);

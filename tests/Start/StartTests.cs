@@ -212,12 +212,6 @@ namespace Tests.Start
             Start(null, true);
         }
 
-        void Press(Keys keys)
-        {
-            Input("OnKeyDown", new KeyEventArgs(keys));
-            Input("OnKeyUp", new KeyEventArgs(keys));
-        }
-
         /// <summary>
         /// Saves the document as the file the user names in the Save As dialog.
         /// </summary>

@@ -161,12 +161,10 @@ namespace Tests.Storyboards
         /// </summary>
         void Click(System.Drawing.Point point)
         {
-            MouseEvents mouse = mApplication.EventManager.MouseEvents;
-            Window window = Document.DefaultWindow;
             System.Windows.Forms.MouseEventArgs args = new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, point.X, point.Y, 0);
-            mouse.FireMouseDown(new MouseEventContext(mApplication, window, args));
-            mouse.FireMouseUp(new MouseEventContext(mApplication, window, args));
-            mouse.FireMouseClick(new MouseEventContext(mApplication, window, args));
+            Tests.CommonCommands.RunningProgram.Input(Document.DefaultWindow, "OnMouseDown", args);
+            Tests.CommonCommands.RunningProgram.Input(Document.DefaultWindow, "OnMouseUp", args);
+            Tests.CommonCommands.RunningProgram.Input(Document.DefaultWindow, "OnMouseClick", args);
             Document.Draw();
         }
 
