@@ -20,6 +20,7 @@ using Tests.Publish;
 using Xunit;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using RibbonControlSplitButton = Autodesk.Catalyst.Components.Controls.Objects.RibbonControlSplitButton;
+using ApplicationMenuItem = Autodesk.Catalyst.Components.Controls.Objects.ApplicationMenuItem;
 using CommandsGlobals = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals;
 using PublishGlobals = Autodesk.Catalyst.Novastar.UI.Publish.PlugIn.Globals;
 using MobileGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile.Globals;
@@ -27,9 +28,9 @@ using MobileGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile.Glo
 namespace Tests.PublishWebAndMobile
 {
     /// <summary>
-    /// The mobile publisher (031) as the program runs it, on an illustration with a part and a
-    /// storyboard of snapshots: the local .ipm read back; the publish to the online storage, which
-    /// only a signed-in account gets.
+    /// The mobile and web publishers (031) as the program runs them, on an illustration with a part
+    /// and a storyboard of snapshots: the local .ipm read back; the publish to the online storage,
+    /// which only a signed-in account gets; the web package read back.
     /// </summary>
     [Collection("Framework")]
     public class PublishMobileTests : IClassFixture<PublishProgram>
@@ -130,6 +131,69 @@ namespace Tests.PublishWebAndMobile
                 service.Logout();
             }
             Assert.False(OutcomeManager.Instance.HasErrorOutcomes());
+        }
+
+        /// <summary>
+        /// Chooses a folder in the folder browser's tree as the user does: down from the computer's
+        /// drives, a folder at a time; not before the tree shows them.
+        /// </summary>
+        static bool Choose(TreeView tree, string folder)
+        {
+            TreeNode computer = tree.Nodes.Count == 0 ? null : tree.Nodes[0].Nodes.Cast<TreeNode>().FirstOrDefault(node => node.Text == "My Computer");
+            if (computer == null)
+                return false;
+            computer.Expand();
+            foreach (TreeNode drive in computer.Nodes)
+            {
+                TreeNode node = drive;
+                foreach (string part in folder.Split(new[] { '/' }, System.StringSplitOptions.RemoveEmptyEntries))
+                {
+                    node.Expand();
+                    node = node.Nodes.Cast<TreeNode>().FirstOrDefault(child => child.Text == part);
+                    if (node == null)
+                        break;
+                }
+                if (node != null)
+                {
+                    tree.SelectedNode = node;
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        [Fact]
+        public void TheMenuItemWritesTheWebPackageIntoTheFolderTheUserChooses()
+        {
+            string folder = TemporaryFile.Acquire();
+            Directory.CreateDirectory(folder);
+            bool chosen = false;
+            PublishProgram.Answer(form =>
+            {
+                if (!(form is CommonPublishDialog))
+                    return false;
+                PublishProgram.Within(form).OfType<Button>().Single(button => button.Text == "OK").PerformClick();
+                return true;
+            }, form =>
+            {
+                TreeView tree = PublishProgram.Within(form).OfType<TreeView>().FirstOrDefault();
+                if (tree == null || !Choose(tree, folder))
+                    return false;
+                chosen = true;
+                ((Button)form.AcceptButton).PerformClick();
+                return true;
+            });
+
+            // The user clicks the item under the application menu's Publish item.
+            ApplicationMenuItem item = (ApplicationMenuItem)mProgram.Application.ApplicationMenu.GetApplicationMenuItemById(MobileGlobals.AppMenuItemPublishWeb);
+            Assert.Same(item, ((ApplicationMenuItem)mProgram.Application.ApplicationMenu.GetApplicationMenuItemById("ApplicationMenu-Publish")).Items[MobileGlobals.AppMenuItemPublishWeb]);
+            item.Handler.OnClick(item);
+
+            Assert.True(chosen);
+            string scene = File.ReadAllText(Path.Combine(folder, "scene.json"));
+            Assert.Contains("\"name\":\"Plate:1\"", scene);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(scene, "\"time\":").Count);
+            Assert.Contains("data-scene=\"scene.json\"", File.ReadAllText(Path.Combine(folder, "index.html")));
         }
     }
 }
