@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
@@ -14,6 +16,7 @@ using Xunit;
 using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using EditorGlobals = Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn.Globals;
 using ExplodeGlobals = Autodesk.Catalyst.Novastar.UI.Explode.PlugIn.Globals;
+using Control = Autodesk.Catalyst.Components.OverlayControls.Controls.Control;
 using StoryboardEditorHUD = Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.HUDs.StoryboardEditor;
 
 namespace Tests.EditUI
@@ -29,6 +32,8 @@ namespace Tests.EditUI
 
         public ExplodeTests()
         {
+            // In the program's main window, whose document window gets the clicks.
+            Start(null, true);
             ModelSheet3D sheet = (ModelSheet3D)Document.ActiveModelSheet;
             ComponentInstance assembly = sheet.Model.ComponentDefinition.ReferencedComponentInstances.Add();
             assembly.Child.Type = Names.ComponentDefinitions.Assembly;
@@ -153,6 +158,20 @@ namespace Tests.EditUI
             Select(mAssembly);
             Command explode = mApplication.CommandManager.Commands[ExplodeGlobals.CommandExplodeAllParts];
             Assert.True(explode.Enabled && !explode.Suspended);
+        }
+
+        [Fact]
+        public void AClickOnCancelInThePanelsExitBarPutsThePartsBack()
+        {
+            Select(mAssembly);
+            Run(ExplodeGlobals.CommandExplodeAllParts);
+            // The window shows the panel; the user clicks the middle of its Cancel button.
+            Document.Draw();
+            object bar = typeof(ExplosionHUD).GetField("mExplosionExitBar", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Hud);
+            Rectangle cancel = ((Control)bar.GetType().GetField("mbtnCancel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bar)).Extents;
+            Click(cancel.X + cancel.Width / 2, cancel.Y + cancel.Height / 2);
+            Assert.Empty(Document.DefaultWindow.HeadsUpDisplays.OfType<ExplosionHUD>());
+            Assert.True(Enumerable.Range(0, 3).All(part => Offset(part).isZeroLength()));
         }
 
         [Fact]
