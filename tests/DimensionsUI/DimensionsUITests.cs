@@ -173,18 +173,37 @@ namespace Tests.DimensionsUI
             Assert.Equal(RadiusDimension.RadiusDimensionType.Radius, radius.Type);
         }
 
+        /// <summary>
+        /// The item of the dimension ribbon's unit menu that shows the unit.
+        /// </summary>
+        RibbonControlMenuItem UnitItem(string unit)
+        {
+            RibbonControlMenuButton menu = (RibbonControlMenuButton)mApplication.ControlManager.LookUpRibbonControlByCommand(mApplication.CommandManager.Commands["CommandChangeUnit"]);
+            Assert.Equal(new[] { "cm", "mm", "m", "in", "ft", "yd", "um", "mil", "\u00B0", " rad" }, menu.Items.OfType<RibbonControlMenuItem>().Select(item => item.Text));
+            return menu.Items.OfType<RibbonControlMenuItem>().Single(item => item.Text == unit);
+        }
+
         [Fact]
-        public void UnitChosenFromTheMenuIsShownInTheTextAndUndone()
+        public void UnitMenuListsEachUnitOnceAndTheChosenOneIsShownInTheText()
         {
             LinearDimension dimension = Linear();
             string shown = dimension.DimensionProperties.TextRTFString;
             Select(dimension);
-            Execute("CommandChangeUnit", new RibbonControlMenuItem("Unit") { Tag = LengthUnit.MillimeterLengthUnit });
+            Execute("CommandChangeUnit", UnitItem("mm"));
             Assert.Equal((byte)LengthUnit.MillimeterLengthUnit, dimension.DimensionProperties.UnitType);
             Assert.NotEqual(shown, dimension.DimensionProperties.TextRTFString);
             Assert.Contains(" mm", RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString));
             Undo();
             Assert.Equal(shown, dimension.DimensionProperties.TextRTFString);
+
+            AngularDimension angular = new AngularDimension(Model, Anchor(10, 0), Anchor(0, 10), new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ), new Point3d(7, 7, 0), Point3d.kOrigin);
+            Model.Dimensions.Add(angular);
+            Select(angular);
+            Execute("CommandChangeUnit", UnitItem(" rad"));
+            Assert.Contains(" rad", RTFConvertor.GetText(angular.DimensionProperties.TextRTFString));
+            Execute("CommandChangeUnit", UnitItem("\u00B0"));
+            Assert.Equal((byte)AngleUnit.DegreeAngleUnit, angular.DimensionProperties.UnitType);
+            Assert.Contains("\u00B0", RTFConvertor.GetText(angular.DimensionProperties.TextRTFString));
         }
 
         [Fact]

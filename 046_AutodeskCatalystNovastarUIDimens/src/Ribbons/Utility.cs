@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Framework.Objects;
@@ -275,13 +277,16 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Ribbons
             RibbonControlMenuItem menuItem = null;
 
             // Length Unit need traverse all the Enum
-            Array lengthSupportUnits = Enum.GetValues(typeof(LengthUnit));
+            // Each value once: the names the tools use (Millimeter, Meter...) name the same values
+            // again.
+            IEnumerable<LengthUnit> lengthSupportUnits = Enum.GetValues(typeof(LengthUnit)).Cast<LengthUnit>().Distinct();
             // The menu follows whatever values the enum defines, so adding a LengthUnit value adds
             // a menu item with no change here.
             foreach (LengthUnit lengthUnit in lengthSupportUnits)
             {
-                // Un_Specified and Millimeter never get a menu item.
-                if (lengthUnit == LengthUnit.Un_Specified || lengthUnit == LengthUnit.Millimeter)
+                // Un_Specified, the internal and display units (no unit of their own) and LastValue
+                // never get a menu item.
+                if (lengthUnit <= LengthUnit.DisplayLengthUnit || lengthUnit == LengthUnit.LastValue)
                 {
                     continue;
                 }
@@ -303,11 +308,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Ribbons
             unitlongs.Add(controlDefinitions.CreateRibbonControlSeparator());
 
             // Angle Unit need traverse all the Enum
-            Array angleSupportUnits = Enum.GetValues(typeof(AngleUnit));
+            IEnumerable<AngleUnit> angleSupportUnits = Enum.GetValues(typeof(AngleUnit)).Cast<AngleUnit>().Distinct();
             foreach (AngleUnit angleUnit in angleSupportUnits)
             {
-                // Un_Specified and Degree never get a menu item.
-                if (angleUnit == AngleUnit.Un_Specified || angleUnit == AngleUnit.Degree)
+                // Un_Specified, the internal and display units and LastValue never get a menu item.
+                if (angleUnit <= AngleUnit.DisplayAngleUnit || angleUnit == AngleUnit.LastValue)
                 {
                     continue;
                 }
