@@ -66,9 +66,14 @@ namespace Tests.EditUI
             Run(UpdateGlobals.CommandCheckFileStatus);
             Assert.Equal(SourceFileState.OutOfDate, instance.SourceFileState);
 
+            // The source saved after it was read.
+            information.SourceFileLastModifyTimeUtc = written.AddSeconds(-2).ToFileTimeUtc();
+            Run(UpdateGlobals.CommandCheckFileStatus);
+            Assert.Equal(SourceFileState.OOD, instance.SourceFileState);
+
             File.Delete(mSource);
             Run(UpdateGlobals.CommandCheckFileStatus);
-            Assert.Equal(SourceFileState.Invalid, instance.SourceFileState);
+            Assert.Equal(SourceFileState.MISSING, instance.SourceFileState);
         }
 
         [Fact]

@@ -7,6 +7,7 @@ using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Novastar.PlugIns.Providers.FusionDWG;
 using Autodesk.Catalyst.Novastar.UI.Explode.HUDs;
 using Inventor;
 using Tests.CommonCommands;
@@ -132,6 +133,23 @@ namespace Tests.UICommands
             Execute(UpdateGlobals.CommandUpdateAll);
             Execute(UpdateGlobals.CommandCheckFileStatus);
             Assert.Equal(SourceFileState.UpToDate, model.SourceFileState);
+        }
+
+        [Fact]
+        public void ADrawingsModelHasTheFileStatusOfItsDrawingAndIsReplacedFromALocalFile()
+        {
+            string file = Path.Combine(mFolder, "plan.dwg"), other = Path.Combine(mFolder, "other.dwg");
+            File.WriteAllText(file, "<drawing><block name='*Model_Space'><mesh points='0,0,0 1,0,0 0,1,0' faces='0 1 2' /></block></drawing>");
+            File.Copy(file, other);
+            Execute(CommandsGlobals.CommandFileInsert, file);
+            ComponentInstance model = Sheet.Model.ComponentDefinition.ReferencedComponentInstances.Cast<ComponentInstance>().Single();
+            Document.SelectionSet.Add(new PathedObject(new object[] { Sheet.Scene.TopNode, Sheet, Sheet.Model.ComponentInstance, model }));
+            Execute(UpdateGlobals.CommandCheckFileStatus);
+            Assert.Equal(SourceFileState.UpToDate, model.SourceFileState);
+
+            AnswerFileDialog(other);
+            Execute(UpdateGlobals.CommandReplaceFromLocal);
+            Assert.Equal(other, ((ModelSpaceInformation)model.Child.ProviderInformation).FullFileName);
         }
 
         [Fact]

@@ -31,9 +31,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         UpToDate = UTD,
         OutOfDate = OOD,
         OutOfSync = OOD,
-        Invalid = NOT,
+        Invalid = MISSING,
         FilePathInvalid = MISSING,
-        InBusiness = UTD
+        InBusiness = OOD
     }
 
     /// <summary>

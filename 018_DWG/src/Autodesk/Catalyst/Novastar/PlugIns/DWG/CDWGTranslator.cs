@@ -1,10 +1,12 @@
 using System;
+using System.IO;
 using System.Linq;
 
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Outcomes;
 using Autodesk.Catalyst.Novastar.Components.Documents.Utilities;
+using Autodesk.Catalyst.Novastar.PlugIns.Providers.FusionDWG;
 using RealDWG;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.DWG
@@ -117,6 +119,11 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.DWG
                 context.BeginTranslation();
                 CDwgImporter importer = new CDwgImporter(context, database, dwgOptions.UseBlocks);
                 bool imported = importer.Import(block, context.GetCurrentComponentDefinition());
+                // The drawing and the time it was written then, against which its file status is checked.
+                ModelSpaceInformation information = new ModelSpaceInformation(context.GetCurrentComponentDefinition()._StorageProvider);
+                information.FullFileName = options.FileName;
+                information.SourceFileLastModifyTimeUtc = File.GetLastWriteTimeUtc(options.FileName).ToFileTimeUtc();
+                context.GetCurrentComponentDefinition().ProviderInformation = information;
                 if (!imported)
                 {
                     context.ReportNoGeometryError();
