@@ -59,15 +59,23 @@ namespace Tests.Cloud
             Service.SignIn("ann");
             Service.PutFolder(null, "Manuals");
             string[] shown = null;
+            StorageAdmin dialog = null;
             EventHandler idle = null;
             idle = (sender, e) =>
             {
-                StorageAdmin dialog = System.Windows.Forms.Application.OpenForms.OfType<StorageAdmin>().FirstOrDefault(form => form.Visible);
+                dialog = System.Windows.Forms.Application.OpenForms.OfType<StorageAdmin>().FirstOrDefault(form => form.Visible);
                 if (dialog == null)
                     return;
                 System.Windows.Forms.Application.Idle -= idle;
                 TreeView folders = Within(dialog).OfType<TreeView>().Single();
                 shown = folders.Nodes[0].Nodes.Cast<TreeNode>().Select(node => node.Text).ToArray();
+                // A name with "/" is told in an error box over the dialog, which the user closes.
+                System.Windows.Forms.Timer ok = new System.Windows.Forms.Timer { Interval = 200 };
+                ok.Tick += (s, a) => System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Owner == dialog)?.Close();
+                ok.Start();
+                Within(dialog).OfType<TextBox>().Single().Text = "a/b";
+                Within(dialog).OfType<Button>().Single().PerformClick();
+                ok.Dispose();
                 Within(dialog).OfType<TextBox>().Single().Text = "Parts";
                 Within(dialog).OfType<Button>().Single().PerformClick();
                 dialog.Close();
@@ -76,6 +84,7 @@ namespace Tests.Cloud
 
             Run(StorageAdmin);
 
+            Assert.True(dialog.IsDisposed);
             Assert.Equal(new[] { "Manuals" }, shown);
             Assert.Equal(new[] { "Manuals", "Parts" }, Service.GetStorageItems(null).ReturnedItems.Values.Select(item => item.Name).OrderBy(name => name).ToArray());
         }

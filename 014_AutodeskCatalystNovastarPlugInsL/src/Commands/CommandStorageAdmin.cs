@@ -44,10 +44,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.LandeLia.Commands
 
             if (autodeskWebService != null)
             {
-                UI.StorageAdmin dlg = new UI.StorageAdmin(Application, autodeskWebService);
                 // Modal and owned by the main window, so execution blocks here until the dialog
-                // closes.
-                dlg.ShowDialog(Application.MDIParent.Window);
+                // closes; then it is disposed, before the boxes it owned are finalized.
+                using (UI.StorageAdmin dlg = new UI.StorageAdmin(Application, autodeskWebService))
+                    dlg.ShowDialog(Application.MDIParent.Window);
             }
         }
 
