@@ -2,10 +2,12 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Interfaces.Display;
+using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.PublishVector.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.PublishVector.UI;
@@ -110,6 +112,17 @@ namespace Tests.PublishVector
             XDocument svg = XDocument.Load(file + ".svg");
             File.Delete(file + ".svg");
             Assert.Single(svg.Descendants(Svg + "g").Single(group => (string)group.Attribute("id") == "main").Elements(Svg + "line"));
+        }
+
+        [Fact]
+        public void ACalloutsTextIsWrittenInItsTextElement()
+        {
+            Scene scene = mProgram.Sheet.Scene;
+            ComponentDefinition model = ((ModelSheet3D)mProgram.Sheet).Model.ComponentDefinition;
+            Callout callout = new Callout(model, scene.View.Target, scene.View.Target + new Vector3d(1, 1, 0));
+            model.Annotations.Add(callout);
+
+            Assert.Equal(callout.ManualText, Publish(new VectorPublishOptions()).Descendants(Svg + "text").Single().Value);
         }
 
         XDocument Publish(VectorPublishOptions options)

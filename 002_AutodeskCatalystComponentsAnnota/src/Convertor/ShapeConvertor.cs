@@ -210,17 +210,12 @@ namespace Autodesk.Catalyst.Components.Annotations.Convertor
     }
 
     /// <summary>
-    /// A borderless multiline text box that reports how its text is broken into lines.
+    /// A borderless multiline text box that reports how its text is broken into lines, through the
+    /// text box's own line methods (the edit control's messages, which they stand for on Windows,
+    /// find no answer elsewhere).
     /// </summary>
     public class TextBoxEx : TextBox
     {
-        /// <summary>
-        /// Standard Win32 edit control messages for line count, line start index and line length.
-        /// </summary>
-        private const int EM_GETLINECOUNT = 0xBA;
-        private const int EM_LINEINDEX = 0xBB;
-        private const int EM_LINELENGTH = 0xC1;
-
         public TextBoxEx()
         {
             this.Multiline = true;
@@ -235,11 +230,14 @@ namespace Autodesk.Catalyst.Components.Annotations.Convertor
         {
             get
             {
-                var message = Message.Create(this.Handle, EM_GETLINECOUNT, IntPtr.Zero, IntPtr.Zero);
-                // The message goes straight to the default window procedure and skips any WndProc
-                // override.
-                base.DefWndProc(ref message);
-                return message.Result.ToInt32();
+                // The handle is made first, so that the text is wrapped to the box's width.
+                var handle = this.Handle;
+                var count = 0;
+                while (LineIndex(count) >= 0)
+                {
+                    count++;
+                }
+                return count;
             }
         }
 
@@ -248,19 +246,20 @@ namespace Autodesk.Catalyst.Components.Annotations.Convertor
         /// </summary>
         public int LineIndex(int Index)
         {
-            var message = Message.Create(this.Handle, EM_LINEINDEX, new IntPtr(Index), IntPtr.Zero);
-            base.DefWndProc(ref message);
-            return message.Result.ToInt32();
+            return GetFirstCharIndexFromLine(Index);
         }
 
         /// <summary>
-        /// Gets the length of the line holding the given character index.
+        /// Gets the length of the line holding the given character index, up to the next line.
         /// </summary>
         public int LineLength(int Index)
         {
-            var message = Message.Create(this.Handle, EM_LINELENGTH, new IntPtr(Index), IntPtr.Zero);
-            base.DefWndProc(ref message);
-            return message.Result.ToInt32();
+            var next = 0;
+            while (LineIndex(next) >= 0 && LineIndex(next) <= Index)
+            {
+                next++;
+            }
+            return (LineIndex(next) < 0 ? TextLength : LineIndex(next)) - Index;
         }
     }
 }
