@@ -129,6 +129,28 @@ namespace Tests.DWG
         }
 
         [Fact]
+        public void TheLayerFormShowsALayersStylesAndItsCancelLeavesTheInsertToUndo()
+        {
+            TwoDViewInstance view = Insert("<line layer='Walls' points='0,0,0 40,0,0' />");
+            Document.SelectionSet.Clear();
+            Document.SelectionSet.Add(AnnotationUtility.BuildPathedObject(view));
+            Execute(Globals.CommandEditLayers);
+
+            // The Walls row shows the drawing's line type, the opacity menu's entry and the scale.
+            Form form = System.Windows.Forms.Application.OpenForms.Cast<Form>().Single(open => open.GetType().Name == "LayerForm");
+            DataGridView grid = Within(form).OfType<DataGridView>().Single();
+            DataGridViewRow walls = grid.Rows.Cast<DataGridViewRow>().Single(layer => layer.DataBoundItem == view.LayerStyles["Walls"]);
+            Assert.Equal("Dashed - Wide", walls.Cells["columnLineType"].FormattedValue);
+            Assert.Equal("Off", walls.Cells["LineOpacity"].FormattedValue);
+            Assert.Equal("1", walls.Cells["columnScale"].FormattedValue);
+
+            Within(form).OfType<Button>().Single(button => button.Text == "Cancel").PerformClick();
+            Assert.False(form.Visible);
+            Execute(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandUndo);
+            Assert.Empty(Illustration.GetTopLevelComponentDefinition().Annotations.OfType<TwoDViewInstance>());
+        }
+
+        [Fact]
         public void TheSelectedViewsLineStylesAreToggledAndTheirPaddingSet()
         {
             TwoDViewInstance view = Insert("<line layer='Walls' points='0,0,0 40,0,0' />");

@@ -1,4 +1,6 @@
+using System;
 using System.Drawing;
+using System.Linq;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
@@ -80,6 +82,22 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects
             set { mLineTypeTrait.ActiveValue = value; }
         }
 
+        /// <summary>
+        /// The line type as the line type menu names it.
+        /// </summary>
+        public string LineTypeText
+        {
+            get { Ribbon.Context.TypeMenuData type; return Ribbon.Context.Utilities.TypeMenuList.TryGetValue(LineType, out type) ? type.Display : LineType; }
+        }
+
+        /// <summary>
+        /// The line scale of the layer in the view's drawing.
+        /// </summary>
+        public double LineScale
+        {
+            get { return View.Asset.Model.GetLayer(mName).LineScale; }
+        }
+
         public bool Visible
         {
             get { return mVisibleTrait.ActiveValue; }
@@ -90,6 +108,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects
         {
             get { return mOpacityTrait.ActiveValue; }
             set { mOpacityTrait.ActiveValue = value; }
+        }
+
+        /// <summary>
+        /// The opacity as the opacity menu names its nearest step.
+        /// </summary>
+        public string OpacityString
+        {
+            get { return Ribbon.Context.Utilities.OpacityMenuList.OrderBy(item => Math.Abs(item.Opacity - Opacity)).First().Display; }
         }
 
         /// <summary>

@@ -14,6 +14,7 @@ using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Profiles.Objects;
 using Autodesk.Catalyst.Components.Shapes;
+using Autodesk.Catalyst.Novastar.PlugIns.Browser.Interface;
 using Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects;
 using Autodesk.Catalyst.Novastar.PlugIns.Providers.Views;
 using Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Graphics;
@@ -26,7 +27,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects
     /// frame at a position, scaled to fit the frame less its padding, with a style per layer.
     /// Its placement and frame are traits, so that they change as steps of the snapshots.
     /// </summary>
-    public class TwoDViewInstance : Annotation
+    public class TwoDViewInstance : Annotation, IAnnotationNodeProvider
     {
         /// <summary>
         /// The smallest frame a view is drawn in.
@@ -330,6 +331,20 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects
         /// The browser the view's node is shown in, once it has been shown.
         /// </summary>
         public BrowserHUD Browser { get; set; }
+
+        /// <summary>
+        /// The view's node, in the browser's group of 2D views.
+        /// </summary>
+        public ModelNode GetModelNode(BrowserHUD browser, AnnotationGroupNode groupNode)
+        {
+            groupNode.EnsureAnnotationGroup(GetType(), this);
+            return new PublisherAnnotations.Browser.TwoDViewNode(browser, this);
+        }
+
+        public MockNode CreateParentNode(BrowserHUD browserHud)
+        {
+            return new MockNode(browserHud) { Text = Properties.Resources.Text2DViewGroup, Icon = Plugin.Globals.Icon2Dview };
+        }
 
         public override IDisplayNodeGraphicsFactory GraphicsFactory
         {

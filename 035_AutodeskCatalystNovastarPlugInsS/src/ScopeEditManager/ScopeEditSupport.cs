@@ -294,8 +294,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager
                 if (mMultiTransactionStarted)
                 {
                     mMultiTransactionStarted = false;
-                    // don't transact from here,
-                    // because editing an entity will start a seperate multi transaction            
+                    // The multi-transaction the begin opened is given up with the edit.
+                    Application.TransactionManager.AbortMultiTransaction();
                 }
             }
             if (mTransactionForTraitSystemState != null)
