@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Annotations.Objects;
+using Autodesk.Catalyst.Components.Controls.Objects;
+using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -76,6 +78,27 @@ namespace Tests.AnnotationsUI
             Assert.Equal(new[] { view.Rows[0].RowID }, table.RowsVisibilityIndex.Keys);
             mApplication.TransactionManager.Undo();
             Assert.Equal(2, table.RowsVisibilityIndex.Count);
+        }
+
+        [Fact]
+        public void TheExportOfTheTablesContextMenuWritesItsRows()
+        {
+            PlaceParts("Bolt", "Nut");
+            Execute(Globals.CommandCreatePartsListForRibbon);
+            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
+
+            // The menu a right click over the selected table shows, and its Export item clicked.
+            ContextMenuEventQuerySourceContext query = new ContextMenuEventQuerySourceContext(ContextMenuCanvasTrigger.Instance, Document.DefaultWindow);
+            mApplication.EventManager.ContextMenuEvents.FireQuerySource(query);
+            RibbonControls menu = new RibbonControls();
+            mApplication.EventManager.ContextMenuEvents.FireQueryContents(new ContextMenuEventQueryContentsContext(menu, query.Source, ContextMenuCanvasTrigger.Instance, Document.DefaultWindow));
+            RibbonControlButton export = menu.OfType<RibbonControlButton>().Single(item => item.UniqueIdentifier == Globals.CommandExportTableAnnotation);
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "parts-list-menu.csv");
+            System.IO.File.Delete(file);
+            AnswerFileDialog(file);
+            export.Handler.OnClick(export);
+            Assert.Equal(3, System.IO.File.ReadAllLines(file).Length);
+            System.IO.File.Delete(file);
         }
 
         [Fact]

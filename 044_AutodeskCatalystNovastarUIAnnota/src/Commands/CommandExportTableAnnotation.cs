@@ -46,6 +46,14 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
             }
         }
 
+        /// <summary>
+        /// The table's context menu item runs the export of the table it carries.
+        /// </summary>
+        public override void OnClick(Autodesk.Catalyst.Components.Interfaces.Controls.Objects.IRibbonControlButton button)
+        {
+            Execute(((Autodesk.Catalyst.Components.Controls.Objects.RibbonControlButton)button).Tag);
+        }
+
         protected override void OnExecute()
         {
             if (Application == null || Application.ActiveDocument == null)

@@ -133,6 +133,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
 
         private void AddExportTableAnnotationItem(RibbonControls container, TableAnnotation tableAnnotation)
         {
+            // The item exports the table the menu is for.
+            mExportTableAnnotationButton.Tag = tableAnnotation;
             AddItem(container, Globals.CommandExportTableAnnotation, mExportTableAnnotationButton);
         }
 
