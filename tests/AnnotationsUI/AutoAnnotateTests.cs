@@ -36,10 +36,10 @@ namespace Tests.AnnotationsUI
         }
 
         /// <summary>
-        /// A part of the model whose one mesh spans a box of the size given, standing at x, with
-        /// the part number given, as a translator loads it.
+        /// A part of the model (or of the other model given) whose one mesh spans a box of the size
+        /// given, standing at x, with the part number given, as a translator loads it.
         /// </summary>
-        ComponentInstance Box(float x, float size, string number)
+        ComponentInstance Box(float x, float size, string number, ComponentInstance model = null)
         {
             ComponentDefinition definition = Document.CreateComponentDefinition();
             definition.PropertySets.AddProperty("Summary", "Title", number, "Title");
@@ -51,7 +51,7 @@ namespace Tests.AnnotationsUI
             for (int corner = 0; corner < 8; corner++)
                 payload.Coordinates.Add(new Point3f(x + (corner & 1) * size, ((corner >> 1) & 1) * size, ((corner >> 2) & 1) * size));
             body.Meshes.Add(new Mesh(payload, new List<int> { 0, 1, 2 }));
-            ComponentInstance part = mTop.Child.ReferencedComponentInstances.Add(definition);
+            ComponentInstance part = (model ?? mTop).Child.ReferencedComponentInstances.Add(definition);
             part.Number = number;
             return part;
         }
@@ -99,6 +99,20 @@ namespace Tests.AnnotationsUI
             });
             mApplication.TransactionManager.Undo();
             Assert.Single(Annotations.Where(annotation => annotation._IsValid));
+        }
+
+        [Fact]
+        public void APartsListOfTwoInsertedModelsGetsACalloutOnThePartsOfBoth()
+        {
+            ComponentInstance nut = Box(0, 10, "Nut");
+            ComponentInstance bolt = Box(30, 20, "Bolt", mSheet.Model.ComponentDefinition.ReferencedComponentInstances.Add());
+            Run(Names.Commands.CommandZoomFit);
+            Execute(Globals.CommandCreatePartsListForRibbon);
+            TableAnnotation table = Annotations.OfType<TableAnnotation>().Single();
+
+            Execute(Globals.CommandAutoBalloon);
+            Assert.Equal(new object[] { nut, bolt }, Pointed().OrderBy(part => part == bolt));
+            Assert.Equal(2, table.RowsVisibilityIndex.Count);
         }
     }
 }

@@ -1471,12 +1471,6 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
         {
             BOM bom = new BOM();
             bom.Populate(this);
-            // The assembly listed: the model, below the top instance, whose parts the bill counts.
-            foreach (ComponentInstance top in GetTopLevelComponentDefinition().ReferencedComponentInstances)
-            {
-                tableMaster.AssemblyComponentDefinition = top.Child;
-                break;
-            }
             tableMaster.AddColumn("Item", "Item");
             tableMaster.AddColumn("Quantity", "Quantity");
             tableMaster.AddColumn("Part Number", "Part Number");

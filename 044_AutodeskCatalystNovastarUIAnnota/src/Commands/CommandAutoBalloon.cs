@@ -140,10 +140,14 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 // The assembly each table documents is added to the selection as a top-level
                 // instance path, so the base command has components to annotate for that table.
                 Catalyst.Components.Model.Objects.ComponentDefinition componentDef = tableAnnotation.TableView.AssociatedAssemblyDefinition;
-                // This can return null when the assembly is not a direct child of the root model;
-                // BuildPathedObject then wraps null.
+                // This returns null when the assembly is not a direct child of the root model, as
+                // for a table of the whole model (of every model inserted): the path then ends at
+                // the root model's instance.
                 Catalyst.Components.Model.Objects.ComponentInstance topAssemblyComponentInstance = GetTopAssemblyComponentInstance(componentDef);
-                base.ModelDocument.SelectionSet.Add(BuildPathedObject(base.ModelDocument, topAssemblyComponentInstance));
+                PathedObject assembly = BuildPathedObject(base.ModelDocument, topAssemblyComponentInstance);
+                if (topAssemblyComponentInstance == null)
+                    assembly.PopToLast(typeof(Catalyst.Components.Model.Objects.ComponentInstance), true);
+                base.ModelDocument.SelectionSet.Add(assembly);
             }
 
             // This must run after the tables are recorded and the assemblies selected, since the
