@@ -46,14 +46,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
             }
         }
 
-        /// <summary>
-        /// The table's context menu item runs the export of the table it carries.
-        /// </summary>
-        public override void OnClick(Autodesk.Catalyst.Components.Interfaces.Controls.Objects.IRibbonControlButton button)
-        {
-            Execute(((Autodesk.Catalyst.Components.Controls.Objects.RibbonControlButton)button).Tag);
-        }
-
         protected override void OnExecute()
         {
             if (Application == null || Application.ActiveDocument == null)
@@ -61,7 +53,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 return;
             }
 
-            TableAnnotation tableAnnotation = ExecuteContext as TableAnnotation;
+            // The table's context menu item carries the table it is for.
+            Autodesk.Catalyst.Components.Controls.Objects.RibbonControlButton button = ExecuteContext as Autodesk.Catalyst.Components.Controls.Objects.RibbonControlButton;
+            TableAnnotation tableAnnotation = (button != null ? button.Tag : ExecuteContext) as TableAnnotation;
             if (tableAnnotation == null)
             {
                 return;
