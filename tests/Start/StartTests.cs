@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -253,6 +254,35 @@ namespace Tests.Start
                 Press(Keys.Control | Keys.S);
                 Assert.True(File.Exists(file));
             });
+        }
+
+        [Fact]
+        public void AWheelNotchOverTheDocumentWindowZoomsInTheStartsLoopAndTheProgramRunsOn()
+        {
+            var camera = Document.ActiveModelSheet.ActiveCamera;
+            double width = camera.Width, zoomed = width;
+            Form window = (Form)Document.DefaultWindow.MDIChild;
+            int ticks = 0;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 500 })
+            {
+                // A notch of the wheel over the document window on the display, then the user
+                // closes the program (giving up the changes) once it has zoomed.
+                timer.Tick += (sender, e) =>
+                {
+                    Point centre = window.PointToScreen(new Point(window.ClientSize.Width / 2, window.ClientSize.Height / 2));
+                    if (ticks++ == 0)
+                        Process.Start("xdotool", "mousemove " + centre.X + " " + centre.Y + " click 4").WaitForExit();
+                    else if ((zoomed = camera.Width) != width || ticks > 10)
+                    {
+                        timer.Stop();
+                        Document.ClearDirty();
+                        window.MdiParent.Close();
+                    }
+                };
+                timer.Start();
+                System.Windows.Forms.Application.Run(window.MdiParent);
+            }
+            Assert.NotEqual(width, zoomed);
         }
 
         [Fact]

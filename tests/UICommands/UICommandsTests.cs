@@ -360,6 +360,39 @@ namespace Tests.UICommands
         }
 
         [Fact]
+        public void AClickIntoTheMoveTriadsFieldOpensItsEditorWhichPaints()
+        {
+            Select(PathTo(InsertModel("box")));
+            Run(Globals.CommandMove);
+            CommandMoveInteractor move = Assert.IsType<CommandMoveInteractor>(Illustration.Interactors.ActiveInteractor);
+            Run(Globals.CommandToggleMoveEditor);
+            var fields = move.TriadHUDsDecorator.EditorsForm;
+            fields.DockStyle = Autodesk.Catalyst.Novastar.UI.Commands.Controls.FieldEditorsForm.FormDockStyle.Locked;
+            fields.Resume();
+
+            // What the window's painting throws reaches the program's thread exception handler.
+            Exception thrown = null;
+            System.Threading.ThreadExceptionEventHandler handler = (sender, e) => thrown = e.Exception;
+            System.Windows.Forms.Application.ThreadException += handler;
+            try
+            {
+                typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(fields.AxisX, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                for (int i = 0; i < 10; i++)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+            }
+            finally
+            {
+                System.Windows.Forms.Application.ThreadException -= handler;
+            }
+            Assert.Null(thrown);
+            Assert.True(fields.IsEditing);
+        }
+
+        [Fact]
         public void ThePropertiesFilterPublishesThePropertiesChecked()
         {
             ComponentInstance model = InsertModel("box");

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Core.Win32;
 
 namespace Autodesk.Catalyst.Components.Core.Utility
 {
@@ -25,15 +25,9 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 			try
 			{
 				File.WriteAllBytes(file, cursorFile);
-				nint handle = LoadCursorFromFile(file);
+				nint handle = User32.LoadCursorFromFile(file);
 				if (handle != 0)
 					return new Cursor(handle);
-			}
-			catch (DllNotFoundException)
-			{
-			}
-			catch (EntryPointNotFoundException)
-			{
 			}
 			finally
 			{
@@ -41,8 +35,5 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 			}
 			return LoadCursor(cursorFile);
 		}
-
-		[DllImport("user32.dll", CharSet = CharSet.Unicode)]
-		private static extern nint LoadCursorFromFile(string fileName);
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -95,8 +96,32 @@ namespace Autodesk.Catalyst.Components.Core.Win32
 		[DllImport("user32.dll", EntryPoint = "SetForegroundWindow")]
 		private static extern bool SetForegroundWindowNative(nint hWnd);
 
-		[DllImport("user32.dll")]
-		public static extern nint WindowFromPoint(Point point);
+		/// <summary>
+		/// Under Mono, whose user32 has no WindowFromPoint, the innermost visible, enabled control of
+		/// Windows Forms at the screen point, in the last opened top-level form that holds it
+		/// (dialogs and tool windows open over the main window); none: 0.
+		/// </summary>
+		public static nint WindowFromPoint(Point point)
+		{
+			if (Type.GetType("Mono.Runtime") == null)
+			{
+				return WindowFromPointNative(point);
+			}
+			System.Windows.Forms.FormCollection forms = System.Windows.Forms.Application.OpenForms;
+			for (int i = forms.Count - 1; i >= 0; i--)
+			{
+				System.Windows.Forms.Control control = forms[i];
+				if (!forms[i].TopLevel || !control.Visible || !control.Bounds.Contains(point))
+					continue;
+				for (System.Windows.Forms.Control child = control; child != null; child = control.GetChildAtPoint(control.PointToClient(point), System.Windows.Forms.GetChildAtPointSkip.Invisible | System.Windows.Forms.GetChildAtPointSkip.Disabled))
+					control = child;
+				return (nint)control.Handle;
+			}
+			return 0;
+		}
+
+		[DllImport("user32.dll", EntryPoint = "WindowFromPoint")]
+		private static extern nint WindowFromPointNative(Point point);
 
 		/// <summary>
 		/// Places and sizes a window (flags of SWProperty). Under Mono, whose user32 has no
@@ -124,14 +149,81 @@ namespace Autodesk.Catalyst.Components.Core.Win32
 		[DllImport("user32.dll", EntryPoint = "SetWindowPos")]
 		private static extern bool SetWindowPosNative(nint hWnd, nint hWndInsertAfter, int x, int y, int cx, int cy, uint flags);
 
-		[DllImport("user32.dll")]
-		public static extern nint GetParent(nint hWnd);
+		/// <summary>
+		/// Under Mono, whose user32 has no GetParent, the parent control of the window's control
+		/// (none: 0).
+		/// </summary>
+		public static nint GetParent(nint hWnd)
+		{
+			if (Type.GetType("Mono.Runtime") == null)
+			{
+				return GetParentNative(hWnd);
+			}
+			System.Windows.Forms.Control control = System.Windows.Forms.Control.FromHandle((IntPtr)hWnd);
+			return control != null && control.Parent != null ? (nint)control.Parent.Handle : 0;
+		}
 
-		[DllImport("user32.dll")]
-		public static extern nint GetWindowDC(nint hWnd);
+		[DllImport("user32.dll", EntryPoint = "GetParent")]
+		private static extern nint GetParentNative(nint hWnd);
 
-		[DllImport("user32.dll")]
-		public static extern int ReleaseDC(nint hWnd, nint hDC);
+		/// <summary>
+		/// Under Mono, whose user32 has no LoadCursorFromFile, no cursor is loaded from a file (0, as
+		/// for a file the system cannot load): the callers load it their own way or go without.
+		/// </summary>
+		public static nint LoadCursorFromFile(string fileName)
+		{
+			if (Type.GetType("Mono.Runtime") != null)
+			{
+				return 0;
+			}
+			return LoadCursorFromFileNative(fileName);
+		}
+
+		[DllImport("user32.dll", CharSet = CharSet.Unicode, EntryPoint = "LoadCursorFromFile")]
+		private static extern nint LoadCursorFromFileNative(string fileName);
+
+		private static readonly Dictionary<nint, Graphics> mWindowGraphics = new Dictionary<nint, Graphics>();
+
+		/// <summary>
+		/// Under Mono, whose user32 has no GetWindowDC, the device context of System.Drawing's
+		/// graphics on the window (its client window, which Mono's Windows Forms draws a text box's
+		/// border in and which covers the window's own X window), kept until ReleaseDC.
+		/// </summary>
+		public static nint GetWindowDC(nint hWnd)
+		{
+			if (Type.GetType("Mono.Runtime") == null)
+			{
+				return GetWindowDCNative(hWnd);
+			}
+			Graphics graphics = Graphics.FromHwnd((IntPtr)hWnd);
+			nint hdc = graphics.GetHdc();
+			mWindowGraphics[hdc] = graphics;
+			return hdc;
+		}
+
+		[DllImport("user32.dll", EntryPoint = "GetWindowDC")]
+		private static extern nint GetWindowDCNative(nint hWnd);
+
+		/// <summary>
+		/// Under Mono, ends the graphics that GetWindowDC made the device context of.
+		/// </summary>
+		public static int ReleaseDC(nint hWnd, nint hDC)
+		{
+			if (Type.GetType("Mono.Runtime") == null)
+			{
+				return ReleaseDCNative(hWnd, hDC);
+			}
+			Graphics graphics;
+			if (!mWindowGraphics.TryGetValue(hDC, out graphics))
+				return 0;
+			mWindowGraphics.Remove(hDC);
+			graphics.ReleaseHdc((IntPtr)hDC);
+			graphics.Dispose();
+			return 1;
+		}
+
+		[DllImport("user32.dll", EntryPoint = "ReleaseDC")]
+		private static extern int ReleaseDCNative(nint hWnd, nint hDC);
 
 		/// <summary>
 		/// Under Mono, whose user32 has no GetIconInfo, the icon's handle (a picture of Mono's

@@ -1,8 +1,8 @@
 using System;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Core.Win32;
 using Autodesk.Catalyst.Components.Framework.Objects;
 
 namespace Autodesk.Catalyst.UI.Common.Utility
@@ -141,9 +141,6 @@ namespace Autodesk.Catalyst.UI.Common.Utility
     #endregion
 
     #region Native Method
-    [DllImport("User32.dll", EntryPoint = "LoadCursorFromFile")]
-    private static extern IntPtr LoadCursorFromFile(string str);
-
     /// <summary>
     /// The handle is loaded once and shared by every instance; a failed load, or a system that
     /// cannot load cursor files, leaves it zero, and it is retried on the next call.
@@ -153,16 +150,7 @@ namespace Autodesk.Catalyst.UI.Common.Utility
       if (IntPtr.Zero == mCurorHandler)
       {
         string cursorPath = Path.Combine(Configuration.ApplicationLocation.FullName, "BusyLoader.ani");
-        try
-        {
-          mCurorHandler = LoadCursorFromFile(cursorPath);
-        }
-        catch (DllNotFoundException)
-        {
-        }
-        catch (EntryPointNotFoundException)
-        {
-        }
+        mCurorHandler = User32.LoadCursorFromFile(cursorPath);
       }
       return mCurorHandler;
     }
