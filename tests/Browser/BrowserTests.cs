@@ -7,6 +7,8 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects;
 using Xunit;
+using MouseButtons = System.Windows.Forms.MouseButtons;
+using MouseEventArgs = System.Windows.Forms.MouseEventArgs;
 using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 using BrowserGlobals = Autodesk.Catalyst.Novastar.PlugIns.Browser.PlugIn.Globals;
 using NovastarGlobals = Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals;
@@ -111,6 +113,55 @@ namespace Tests.Browser
 
             Run(Names.Commands.CommandUndo);
             Assert.True(label.Visibility);
+        }
+
+        /// <summary>
+        /// A click of the button on the item of the browser where the window shows it (drawn as
+        /// the document draws), the pointer moved there first.
+        /// </summary>
+        void ClickOn(HeadsUpDisplayItem target, MouseButtons button = MouseButtons.Left)
+        {
+            Document.Draw();
+            System.Drawing.Point relative;
+            for (int y = 0; y < Browser.Bounds.Bottom; y++)
+                for (int x = 0; x < Browser.Bounds.Right; x++)
+                    if (Browser.Occupies(new System.Drawing.Point(x, y), out relative) && Browser.GetHitItem(relative) == target)
+                    {
+                        Move(x, y);
+                        MouseEventArgs args = new MouseEventArgs(button, 1, x, y, 0);
+                        Input("OnMouseDown", args);
+                        Input("OnMouseUp", args);
+                        Input("OnMouseClick", args);
+                        return;
+                    }
+            throw new Xunit.Sdk.XunitException("not drawn");
+        }
+
+        /// <summary>
+        /// The main window shows the browser with the model group and the model open (by their
+        /// expanders).
+        /// </summary>
+        PathedObject ShowPart()
+        {
+            Start(null, mainWindow: true);
+            PathedObject part = PlacePart();
+            ClickOn(Tree.ModelRootNode.Expander);
+            ClickOn(NodeOf(part).Parent.Expander);
+            return part;
+        }
+
+        [Fact]
+        public void AClickOnAPartsCheckBoxHidesItAndUndoShowsIt()
+        {
+            PathedObject part = ShowPart();
+            // The part's occurrence under the sheet's model, as the browser shows it.
+            PathedObject occurrence = new PathedObject(new object[] { ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentInstance, part[2], part[3] });
+            Assert.Equal(CheckBox.CheckState.Checked, NodeOf(part).TreeNodeHeader.CheckState);
+            ClickOn(NodeOf(part).TreeNodeHeader);
+            Assert.False((bool)((ComponentInstance)part.Object).GetTraitValue(ComponentInstanceTraitName.Visibility, occurrence));
+
+            Run(Names.Commands.CommandUndo);
+            Assert.True((bool)((ComponentInstance)part.Object).GetTraitValue(ComponentInstanceTraitName.Visibility, occurrence));
         }
 
         [Fact]

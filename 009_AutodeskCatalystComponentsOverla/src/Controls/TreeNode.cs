@@ -100,7 +100,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
 
         public override void OnClick(PathedObject pathToObject)
         {
-            CheckBox.CheckState next = mCheckState == CheckBox.CheckState.Checked ? CheckBox.CheckState.Unchecked : CheckBox.CheckState.Checked;
+            CheckBox.CheckState next = mTreeNode.CheckState == CheckBox.CheckState.Checked ? CheckBox.CheckState.Unchecked : CheckBox.CheckState.Checked;
             if (mTreeNode.Tree != null)
             {
                 mTreeNode.Tree.ChangeNodesCheckState(mTreeNode, next);
@@ -641,6 +641,8 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
                 mExpander.Draw(context);
                 modelContext.PopHitTestItem();
             }
+            if (mTreeNodeHeader.CheckState != CheckState)
+                mTreeNodeHeader.CheckState = CheckState;
             modelContext.PushHitTestItem(mTreeNodeHeader);
             mTreeNodeHeader.Draw(context);
             modelContext.PopHitTestItem();
