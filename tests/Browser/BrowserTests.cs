@@ -5,6 +5,8 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
+using Autodesk.Catalyst.Components.OverlayControls.Events;
+using Autodesk.Catalyst.Components.OverlayControls.Windows;
 using Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects;
 using Xunit;
 using MouseButtons = System.Windows.Forms.MouseButtons;
@@ -116,16 +118,17 @@ namespace Tests.Browser
         }
 
         /// <summary>
-        /// A click of the button on the item of the browser where the window shows it (drawn as
-        /// the document draws), the pointer moved there first.
+        /// A click of the button on the item of a display where the window shows it (drawn as the
+        /// document draws), the pointer moved there first.
         /// </summary>
         void ClickOn(HeadsUpDisplayItem target, MouseButtons button = MouseButtons.Left)
         {
             Document.Draw();
+            HeadsUpDisplay display = target.HeadsUpDisplay;
             System.Drawing.Point relative;
-            for (int y = 0; y < Browser.Bounds.Bottom; y++)
-                for (int x = 0; x < Browser.Bounds.Right; x++)
-                    if (Browser.Occupies(new System.Drawing.Point(x, y), out relative) && Browser.GetHitItem(relative) == target)
+            for (int y = 0; y < display.Bounds.Bottom; y++)
+                for (int x = 0; x < display.Bounds.Right; x++)
+                    if (display.Occupies(new System.Drawing.Point(x, y), out relative) && display.GetHitItem(relative) == target)
                     {
                         Move(x, y);
                         MouseEventArgs args = new MouseEventArgs(button, 1, x, y, 0);
@@ -162,6 +165,39 @@ namespace Tests.Browser
 
             Run(Names.Commands.CommandUndo);
             Assert.True((bool)((ComponentInstance)part.Object).GetTraitValue(ComponentInstanceTraitName.Visibility, occurrence));
+        }
+
+        /// <summary>
+        /// A right click on the node's text shows the node's menu (not the marking menu); gives
+        /// its Delete.
+        /// </summary>
+        HeadsUpDisplayItem DeleteOfTheMenuOf(TreeNode node)
+        {
+            bool markingMenu = false;
+            ((AirMenuEvents)mApplication.EventManager["Catalyst-Events-AirMenu"]).OnShowMarkingMenu += sender => markingMenu = true;
+            ClickOn(node.TreeNodeText, MouseButtons.Right);
+            Assert.False(markingMenu);
+            MenuWindow menu = Document.DefaultWindow.HeadsUpDisplays.OfType<MenuWindow>().Single();
+            Assert.Same(Browser, menu.HudTrigger);
+            return menu.Items.OfType<ContextMenuItemButton>().Single(item => item.RibbonControlButton.UniqueIdentifier == Names.Commands.CommandDelete);
+        }
+
+        [Fact]
+        public void TheMenuOfANodeDeletesItsModelAndKeepsAPartThatIsNotOne()
+        {
+            PathedObject part = ShowPart();
+            ComponentInstance model = (ComponentInstance)part[2];
+            ClickOn(DeleteOfTheMenuOf(NodeOf(part)));
+            Assert.Same(model, Model.ReferencedComponentInstances.Single());
+            Assert.NotNull(NodeOf(part));
+
+            ClickOn(DeleteOfTheMenuOf(NodeOf(part).Parent));
+            Assert.Empty(Model.ReferencedComponentInstances);
+            Assert.Empty(Tree.ModelRootNode.Children);
+            Run(Names.Commands.CommandUndo);
+            Assert.Same(model, Model.ReferencedComponentInstances.Single());
+            Document.Draw();
+            Assert.NotNull(NodeOf(part));
         }
 
         [Fact]

@@ -84,6 +84,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             HeadsUpDisplay headsUpDisplay;
             HeadsUpDisplayItem item = Pick(context, out headsUpDisplay);
             Highlight(headsUpDisplay, item);
+            if (context.Sender is Window)
+                ((Window)context.Sender).HeadsUpDisplays.ActiveHeadsUpDisplay = headsUpDisplay;
         }
 
         private void OnMouseEventLeave(EventContext context)

@@ -257,6 +257,8 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             {
                 mTreeNode.Tree.SelectNode(mTreeNode);
             }
+            if (context.MouseEventArgs.Button == System.Windows.Forms.MouseButtons.Right)
+                mTreeNode.ShowContextMenu();
         }
 
         public override void OnHighlightBegin(PathedObject pathToObject)

@@ -262,8 +262,14 @@ namespace Autodesk.Catalyst.Components.OverlayControls.MarkingMenu
 			}
 		}
 
+		/// <summary>
+		/// A right click on the display that takes the input is the display's (its items show their
+		/// own menus).
+		/// </summary>
 		public virtual void menuEvents_OnQueryMarkingMenuPermitted(MarkingMenuQueryContext context)
 		{
+			if (context.Document != null && context.Document.DefaultWindow.HeadsUpDisplays.ActiveHeadsUpDisplay != null)
+				context.IsPermitted = false;
 		}
 
 		/// <summary>

@@ -208,7 +208,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
             deleteComponent.Execute(path);
             Browser.BrowserBehavior.PopSuspend();
 
-            if (Parent != null)
+            // The node goes only with its instance: the command deletes models alone (the
+            // instances under the top instance).
+            if (Parent != null && !ComponentInstance.Parent.ReferencedComponentInstances.Contains(ComponentInstance))
             {
                 Parent.RemoveChild(this);
             }

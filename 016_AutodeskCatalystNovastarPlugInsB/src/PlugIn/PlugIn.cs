@@ -60,6 +60,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.PlugIn
                 ContextMenuEventQuerySourceContextHandler(contextMenuEvents_OnContextMenuEventQuerySource);
             contextMenuEvents.OnContextMenuEventQueryContents += new
                 ContextMenuEventQueryContentsContextHandler(ContextMenuEvents_OnContextMenuEventQueryContents);
+            contextMenuEvents.OnContextMenuEventShow += ContextMenuEvents_OnContextMenuEventShow;
 
             mApplication.ApplicationEvents.OnApplicationEventClipboardCopy += new ApplicationEventClipboardCopyContextHandler(ApplicationEvents_OnApplicationEventClipboardCopy);
             mApplication.ApplicationEvents.OnApplicationEventClipboardCut += new ApplicationEventClipboardCutContextHandler(ApplicationEvents_OnApplicationEventClipboardCut);
@@ -77,6 +78,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.PlugIn
                 ContextMenuEventQuerySourceContextHandler(contextMenuEvents_OnContextMenuEventQuerySource);
             contextMenuEvents.OnContextMenuEventQueryContents -= new
                 ContextMenuEventQueryContentsContextHandler(ContextMenuEvents_OnContextMenuEventQueryContents);
+            contextMenuEvents.OnContextMenuEventShow -= ContextMenuEvents_OnContextMenuEventShow;
 
             mApplication.ApplicationEvents.OnApplicationEventClipboardCopy -= new ApplicationEventClipboardCopyContextHandler(ApplicationEvents_OnApplicationEventClipboardCopy);
             mApplication.ApplicationEvents.OnApplicationEventClipboardCut -= new ApplicationEventClipboardCutContextHandler(ApplicationEvents_OnApplicationEventClipboardCut);
@@ -281,6 +283,27 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.PlugIn
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The menu of a browser node that no other plug-in shows for its source: the items the
+        /// plug-ins give for it, under the node.
+        /// </summary>
+        private void ContextMenuEvents_OnContextMenuEventShow(ContextMenuEventShowContext context)
+        {
+            ContextMenuHeadsUpDisplayTrigger hudTrigger = context.Trigger as ContextMenuHeadsUpDisplayTrigger;
+            if (!(context.Source is ContextMenuEmptySource) || hudTrigger == null || !(hudTrigger.HeadsUpDisplay is BrowserHUD))
+                return;
+
+            RibbonControls controls = new RibbonControls();
+            mApplication.EventManager.ContextMenuEvents.FireQueryContents(new ContextMenuEventQueryContentsContext(controls, context.Source, hudTrigger, context.Window));
+            if (controls.Count == 0)
+                return;
+
+            MenuWindow menu = new MenuWindow(context.ParentRectangle, context.Window, MenuWindowLocationAnchor.Underneath);
+            menu.HudTrigger = hudTrigger.HeadsUpDisplay;
+            menu.SetRibbonControls(controls);
+            menu.Show();
         }
 
         private void ApplicationEvents_OnApplicationEventClipboardCopy(ApplicationEventClipboardCopyContext context)
