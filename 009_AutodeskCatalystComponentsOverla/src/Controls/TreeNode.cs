@@ -100,7 +100,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
 
         public override void OnClick(PathedObject pathToObject)
         {
-            CheckBox.CheckState next = mCheckState == CheckBox.CheckState.Checked ? CheckBox.CheckState.Unchecked : CheckBox.CheckState.Checked;
+            CheckBox.CheckState next = mTreeNode.CheckState == CheckBox.CheckState.Checked ? CheckBox.CheckState.Unchecked : CheckBox.CheckState.Checked;
             if (mTreeNode.Tree != null)
             {
                 mTreeNode.Tree.ChangeNodesCheckState(mTreeNode, next);
@@ -257,6 +257,8 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             {
                 mTreeNode.Tree.SelectNode(mTreeNode);
             }
+            if (context.MouseEventArgs.Button == System.Windows.Forms.MouseButtons.Right)
+                mTreeNode.ShowContextMenu();
         }
 
         public override void OnHighlightBegin(PathedObject pathToObject)
@@ -641,6 +643,8 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
                 mExpander.Draw(context);
                 modelContext.PopHitTestItem();
             }
+            if (mTreeNodeHeader.CheckState != CheckState)
+                mTreeNodeHeader.CheckState = CheckState;
             modelContext.PushHitTestItem(mTreeNodeHeader);
             mTreeNodeHeader.Draw(context);
             modelContext.PopHitTestItem();
