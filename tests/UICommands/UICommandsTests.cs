@@ -357,6 +357,13 @@ namespace Tests.UICommands
             fields.CloseEditor(false);
             // Typed in millimetres, the document's length unit being centimetres.
             Assert.Equal(0.7, Transform(model, path).getTranslation().x, 9);
+
+            // The typed move is one step of the undo, the insert before it another.
+            Run(Names.Commands.CommandUndo);
+            Assert.Equal(0, Transform(model, path).getTranslation().x, 9);
+            Assert.Contains(model, Models);
+            Run(Names.Commands.CommandRedo);
+            Assert.Equal(0.7, Transform(model, path).getTranslation().x, 9);
         }
 
         [Fact]

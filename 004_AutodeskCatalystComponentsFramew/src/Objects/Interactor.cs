@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Transactions;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
 {
@@ -69,6 +70,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private bool mPermanent;
         private bool mKeepSelectionOnEnd;
         private int mOperations;
+        private TransactionForSnapshot mOperationTransaction;
         private Cursor mDefaultCursor;
         private Cursor mActiveCursor;
 
@@ -307,16 +309,33 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             set { mPermanent = value; }
         }
 
+        /// <summary>
+        /// The outermost operation is one step of the undo: a multi-transaction, in which the
+        /// steps begun inside it nest, with the active snapshot as it was at its beginning.
+        /// </summary>
         public void BeginOperation()
         {
-            mOperations++;
+            if (mOperations++ == 0)
+            {
+                mApplication.TransactionManager.StartMultiTransaction(mDocument, mCommand != null ? mCommand.UserName : null);
+                Snapshot snapshot = mDocument.ActiveSheet != null ? mDocument.ActiveSheet.TraitSystem.ActiveTraitLayer as Snapshot : null;
+                mOperationTransaction = snapshot != null ? new TransactionForSnapshot(mApplication.TransactionManager, snapshot) : null;
+            }
         }
 
+        /// <summary>
+        /// The snapshot's transaction joins the step at its end (unless the step was aborted).
+        /// </summary>
         public void EndOperation()
         {
-            if (mOperations > 0)
+            if (mOperations > 0 && --mOperations == 0 && mApplication.TransactionManager.IsMultiTransaction())
             {
-                mOperations--;
+                if (mOperationTransaction != null)
+                {
+                    mApplication.TransactionManager.StartTransaction(mDocument, mOperationTransaction);
+                    mOperationTransaction.Commit();
+                }
+                mApplication.TransactionManager.EndMultiTransaction();
             }
         }
 
