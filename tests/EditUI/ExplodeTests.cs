@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
@@ -29,6 +30,7 @@ namespace Tests.EditUI
 
         public ExplodeTests()
         {
+            Start(null, true);
             ModelSheet3D sheet = (ModelSheet3D)Document.ActiveModelSheet;
             ComponentInstance assembly = sheet.Model.ComponentDefinition.ReferencedComponentInstances.Add();
             assembly.Child.Type = Names.ComponentDefinitions.Assembly;
@@ -120,6 +122,26 @@ namespace Tests.EditUI
             Assert.True(new Vector3d(0, 0, 5).isEqualTo(Offset(2)));
             Assert.True(Offset(0).isZeroLength());
             Assert.True(Offset(1).isZeroLength());
+        }
+
+        /// <summary>
+        /// The explode panel, dragged by its title in the document's window, follows the mouse.
+        /// </summary>
+        [Fact]
+        public void ThePanelDraggedByItsTitleFollowsTheMouse()
+        {
+            Select(mAssembly);
+            Run(ExplodeGlobals.CommandExplodeAllParts);
+            Document.Draw();
+            object title = ((IHeadsUpDisplayPosition)Hud).DraggingComponent;
+            System.Drawing.Size size = Document.DefaultWindow.ClientWindowSize;
+            System.Drawing.Point at = Enumerable.Range(0, size.Width * size.Height).Select(i => new System.Drawing.Point(i % size.Width, i / size.Width))
+                .First(point => { System.Drawing.Point relative; return Hud.Occupies(point, out relative) && Hud.GetHitItem(relative) == title; });
+            System.Drawing.Point panel = Hud.Bounds.Location;
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
+            Move(at.X + 5, at.Y - 7);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, at.X + 5, at.Y - 7, 0));
+            Assert.Equal(panel + new System.Drawing.Size(5, -7), Hud.Bounds.Location);
         }
 
         [Fact]

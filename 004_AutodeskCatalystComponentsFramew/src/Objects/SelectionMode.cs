@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Framework.Events;
 
@@ -24,6 +25,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// Where the button last went down in the window, (-1, -1) when it is up.
         /// </summary>
         protected System.Drawing.Point mMouseDownPosition = new System.Drawing.Point(-1, -1);
+
+        /// <summary>
+        /// What the button went down on, when its drag is permitted: a move with the button held
+        /// drags it. Null when the button is up.
+        /// </summary>
+        private Selection mDragSelection;
+        private MouseEventContext mDragPress;
+        private bool mSelectBeforeDrag;
 
         #endregion
 
@@ -118,6 +127,24 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 return;
             }
+            if (mDragSelection != null && SelectionEvents.IsDragEnabled && eventContext.MouseEventArgs.Location != mMouseDownPosition)
+            {
+                // The drag begins where the button went down (the selection pressed on selected
+                // first when a listener asks), and this move moves it.
+                if (mSelectBeforeDrag)
+                {
+                    FireSelect(window, mDragSelection);
+                }
+                SelectionEvents.ActiveSelection = mDragSelection;
+                SelectionEvents.IsDragActive = true;
+                mDragSelection = null;
+                SelectionEvents.FireDragBegin(new DragEventContext(Application, window, SelectionEvents.ActiveSelection, SelectionEvents.DragTargets, mDragPress));
+            }
+            if (SelectionEvents.IsDragActive)
+            {
+                SelectionEvents.FireDragMove(new DragEventContext(Application, window, SelectionEvents.ActiveSelection, SelectionEvents.DragTargets, eventContext));
+                return;
+            }
             Selection selection = OnSelect(window, eventContext);
             bool empty = selection == null || selection.Empty;
             if (mPreSelection != null && (empty || !mPreSelection.PathedObject.Equals(selection.PathedObject)))
@@ -143,11 +170,46 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 mMouseDownPosition = eventContext.MouseEventArgs.Location;
             }
+            // A left press on a selection asks whether it may be dragged.
+            Window window = GetWindow(eventContext);
+            if (window == null || eventContext.MouseEventArgs == null || eventContext.MouseEventArgs.Button != MouseButtons.Left)
+            {
+                return;
+            }
+            Selection selection = OnSelect(window, eventContext);
+            if (selection == null || selection.Empty)
+            {
+                return;
+            }
+            List<Selection> selections = new List<Selection> { selection };
+            DragEventQueryContext query = new DragEventQueryContext(Application, window, selection, selections, eventContext);
+            SelectionEvents.FireDragPermitted(query);
+            if (query.IsPermitted)
+            {
+                SelectionEvents.EnableDrag(selections);
+                mDragSelection = selection;
+                mDragPress = eventContext;
+                mSelectBeforeDrag = query.SelectBeforeDrag;
+            }
         }
 
         protected virtual void OnMouseEventUp(MouseEventContext eventContext)
         {
             mMouseDownPosition = new System.Drawing.Point(-1, -1);
+            mDragSelection = null;
+            if (SelectionEvents.IsDragActive)
+            {
+                // The release ends the drag; what was dragged stays selected when a listener asks.
+                DragEventEndContext end = new DragEventEndContext(Application, eventContext.Sender, SelectionEvents.ActiveSelection, SelectionEvents.DragTargets, eventContext);
+                SelectionEvents.FireDragEnd(end);
+                SelectionEvents.IsDragActive = false;
+                if (end.ClearAfterDrag && Application.ActiveDocument != null)
+                {
+                    Application.ActiveDocument.HighlightSet.Clear();
+                    Application.ActiveDocument.SelectionSet.Clear();
+                }
+                return;
+            }
             if (eventContext.MouseEventArgs == null || eventContext.MouseEventArgs.Button != MouseButtons.Left)
             {
                 return;
@@ -163,6 +225,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 SelectionEvents.FireSelectEmpty(new SelectionEventContext(Application, window, selection));
                 return;
             }
+            FireSelect(window, selection);
+        }
+
+        private void FireSelect(Window window, Selection selection)
+        {
             SelectionEventQueryContext query = new SelectionEventQueryContext(Application, window, selection);
             SelectionEvents.FireSelectPermitted(query);
             if (query.IsPermitted)
