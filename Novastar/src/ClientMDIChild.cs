@@ -22,6 +22,7 @@ namespace Novastar
             mMDIParent = mdiParent;
             mWindow = window;
             MdiParent = mdiParent;
+            AllowDrop = true;
         }
 
         public IWindow Window
@@ -154,6 +155,46 @@ namespace Novastar
             base.OnKeyPress(e);
             Window window = (Window)mWindow;
             window.Application.EventManager.KeyboardEvents.FireKeyPress(new KeyboardPressEventContext(window.Application, window, e));
+        }
+
+        /// <summary>
+        /// What the system drags over the window, and drops on it, goes to the application's drag
+        /// and drop events, which choose the drag's effect.
+        /// </summary>
+        private void Drag(DragEventArgs e, System.Action<DragAndDropArgs> process)
+        {
+            NativeDragAndDropArgs args = new NativeDragAndDropArgs(mWindow, e.Data as System.Runtime.InteropServices.ComTypes.IDataObject);
+            process(args);
+            e.Effect = args.Effects;
+        }
+
+        private DragAndDropEvents DragAndDrop
+        {
+            get { return ((Window)mWindow).Application.EventManager.DragAndDropEvents; }
+        }
+
+        protected override void OnDragEnter(DragEventArgs e)
+        {
+            base.OnDragEnter(e);
+            Drag(e, DragAndDrop.ProcessDragEnter);
+        }
+
+        protected override void OnDragOver(DragEventArgs e)
+        {
+            base.OnDragOver(e);
+            Drag(e, DragAndDrop.ProcessDragOver);
+        }
+
+        protected override void OnDragLeave(System.EventArgs e)
+        {
+            base.OnDragLeave(e);
+            DragAndDrop.ProcessDragLeave(new NativeDragAndDropArgs(mWindow, null));
+        }
+
+        protected override void OnDragDrop(DragEventArgs e)
+        {
+            base.OnDragDrop(e);
+            Drag(e, DragAndDrop.ProcessDragDrop);
         }
 
         public IWin32Window ClientWindow

@@ -336,7 +336,7 @@ namespace Tests.Storyboards
 
         /// <summary>
         /// The selected snapshot dragged over the left of the first one's image and dropped there,
-        /// as the window hands on the system's drag and drop.
+        /// as the system's drag and drop hands it to the document window.
         /// </summary>
         [Fact]
         public void ASnapshotDraggedBeforeAnotherMovesWithItsTransition()
@@ -345,13 +345,11 @@ namespace Tests.Storyboards
             SnapshotSequenceEntry[] snapshots = Snapshots(storyboard);
             Select(snapshots[2]);
             System.Drawing.Point first = Find<SnapshotThumbnailImage>(image => image.SnapshotSequenceEntryControl.SequenceEntry == snapshots[0]);
-            System.Windows.Forms.Cursor.Position = ((System.Windows.Forms.Control)Document.DefaultWindow.ClientWindow).PointToScreen(first);
-            NativeDragAndDropArgs args = new NativeDragAndDropArgs(Document.DefaultWindow,
-                new System.Windows.Forms.DataObject(new FormsDataObject(new System.Windows.Forms.DataObject(Selection))));
-            DragAndDropEvents drag = mApplication.EventManager.DragAndDropEvents;
-            drag.ProcessDragEnter(args);
-            drag.ProcessDragOver(args);
-            drag.ProcessDragDrop(args);
+            System.Drawing.Point screen = System.Windows.Forms.Cursor.Position = ((System.Windows.Forms.Control)Document.DefaultWindow.ClientWindow).PointToScreen(first);
+            System.Windows.Forms.DragEventArgs drag = new System.Windows.Forms.DragEventArgs(new System.Windows.Forms.DataObject(new FormsDataObject(new System.Windows.Forms.DataObject(Selection))),
+                0, screen.X, screen.Y, System.Windows.Forms.DragDropEffects.Copy | System.Windows.Forms.DragDropEffects.Move, System.Windows.Forms.DragDropEffects.None);
+            foreach (string handler in new[] { "OnDragEnter", "OnDragOver", "OnDragDrop" })
+                Tests.CommonCommands.RunningProgram.Input(Document.DefaultWindow, handler, drag);
             Assert.Equal(new[] { snapshots[2], snapshots[0], snapshots[1] }, Snapshots(storyboard));
             Assert.IsType<TransitionSequenceEntry>(storyboard.Storyboard.Sequence.ElementAt(1));
 

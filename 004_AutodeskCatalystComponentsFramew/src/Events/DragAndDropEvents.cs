@@ -48,6 +48,8 @@ namespace Autodesk.Catalyst.Components.Framework.Events
                 if (mDragAndDropForm == null)
                 {
                     mDragAndDropForm = new Form();
+                    // Its window is made at once: under Mono a control without one drags nothing.
+                    System.IntPtr window = mDragAndDropForm.Handle;
                 }
 
                 return mDragAndDropForm;
@@ -180,9 +182,9 @@ namespace Autodesk.Catalyst.Components.Framework.Events
                 //disable select area
                 Application.EventManager.SelectionEvents.DisableSelectArea();
             }
-            // DoDragDrop blocks until the drop completes or is cancelled, and only a copy effect
-            // is offered.
-            DragDropForm.DoDragDrop(dataObject, DragDropEffects.Copy);
+            // DoDragDrop blocks until the drop completes or is cancelled; the effects offered are
+            // those of the application's drags (a reorder in the storyboard editor moves).
+            DragDropForm.DoDragDrop(dataObject, DragDropEffects.Copy | DragDropEffects.Move);
 
             // The preview is disposed only after the drag has finished, because the drag image was
             // built from it.
