@@ -22,6 +22,7 @@ namespace Novastar
             mMDIParent = mdiParent;
             mWindow = window;
             MdiParent = mdiParent;
+            Controls.Add(new InPlaceEditor((Window)window));
         }
 
         public IWindow Window

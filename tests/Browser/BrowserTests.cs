@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Linq;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
@@ -158,6 +159,28 @@ namespace Tests.Browser
             Assert.Same(label, Model.Annotations.Single());
             Assert.Same(model.Object, Model.ReferencedComponentInstances.Single());
             Assert.Equal(1, saved.Count);
+        }
+
+        /// <summary>
+        /// A double click on a node's name opens the editor over it; what is typed there renames
+        /// the node's annotation on Enter.
+        /// </summary>
+        [Fact]
+        public void ANodeIsRenamedByTypingIntoItsNameAndEnter()
+        {
+            Start(null, mainWindow: true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(800, 600));
+            Label label = AddLabel();
+            string name = label.DisplayName;
+            TreeNode group = Tree.AnnotationRootNode.FindAnnotationGroup(typeof(Label));
+            Tree.AnnotationRootNode.Expanded = group.Expanded = true;
+            Draw();
+            Rectangle text = group.Children.Single().TreeNodeText.Extents;
+            Point at = text.Location + (Size)Browser.Bounds.Location + new Size(10, text.Height / 2);
+            Move(at.X, at.Y);
+            Input("OnMouseDoubleClick", new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 2, at.X, at.Y, 0));
+            Type(Document.DefaultWindow, " front", System.Windows.Forms.Keys.Enter);
+            Assert.Equal(name + " front", label.DisplayName);
         }
 
         [Fact]

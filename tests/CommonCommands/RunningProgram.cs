@@ -142,6 +142,19 @@ namespace Tests.CommonCommands
             Input("OnKeyUp", new KeyEventArgs(keys));
         }
 
+        /// <summary>
+        /// The text (letters, digits and spaces) typed into the text box shown over the document's
+        /// window, then the key pressed, each key down, its character and up as the box gets them.
+        /// </summary>
+        internal static void Type(Window documentWindow, string text, Keys key)
+        {
+            TextBox box = Within((Control)documentWindow.MDIChild).OfType<TextBox>().Single(shown => shown.Visible);
+            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (char typed in text + (char)key)
+                foreach (int message in typed == (char)key ? new[] { 0x0100, 0x0101 } : new[] { 0x0100, 0x0102, 0x0101 })
+                    wndProc.Invoke(box, new object[] { Message.Create(box.Handle, message, (IntPtr)(message == 0x0102 ? typed : char.ToUpper(typed)), IntPtr.Zero) });
+        }
+
         static Timer sAnswer;
 
         /// <summary>

@@ -229,11 +229,16 @@ namespace Tests.DimensionsUI
             LinearDimension dimension = Linear();
             string measured = RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString);
             Select(dimension);
+            // What is typed into the editor shown over the text is dropped on Escape, and kept on
+            // Enter; the document is drawn again after either.
             Execute("CommandEditDimensionText");
-            // The edit box closes with what the user typed.
-            mApplication.EventManager.InPlaceEditEvents.FireInPlaceEditClosed(new InPlaceEditClosedEventContext(mApplication, Document, "About ten") { Permited = true });
+            Type(Document.DefaultWindow, "Nine", Keys.Escape);
+            Assert.Equal(measured, RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString));
+            Execute("CommandEditDimensionText");
+            Type(Document.DefaultWindow, "About ten", Keys.Enter);
             Assert.Equal("About ten", RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString).Trim());
             Assert.True(dimension.TextUserOverrided);
+            Assert.False(Document.DrawSuspended);
 
             Select(dimension);
             Execute("CommandResetDimensionText");

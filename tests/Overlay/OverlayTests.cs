@@ -148,8 +148,11 @@ namespace Tests.Overlay
             }
         }
 
+        /// <summary>
+        /// A long text is cut to the control's width, and shown whole in the editor it opens.
+        /// </summary>
         [Fact]
-        public void InPlaceEditControlEditsItsTextThroughTheEditor()
+        public void InPlaceEditControlShowsItsWholeTextInTheEditor()
         {
             InPlaceEditControl control = new InPlaceEditControl(new Panel(mApplication, mDocument));
             control.Readonly = false;
@@ -161,8 +164,6 @@ namespace Tests.Overlay
             InPlaceEditEvents editEvents = mApplication.EventManager.InPlaceEditEvents;
             InPlaceEditShowEventContextsHandler onShow = context => shown = context;
             editEvents.OnInPlaceEditShow += onShow;
-            int ended = 0;
-            control.TextEndEdit += (sender, e) => ended++;
             try
             {
                 control.BeginEdit();
@@ -170,18 +171,11 @@ namespace Tests.Overlay
                 Assert.Equal("A name much too long to show in the control", shown.Text);
                 // While editing, the control shows the whole text.
                 Assert.True(control.Extents.Width > control.MaxWidth);
-
-                editEvents.FireInPlaceEditClosed(new InPlaceEditClosedEventContext(mApplication, mDocument, "Short") { Permited = true });
             }
             finally
             {
                 editEvents.OnInPlaceEditShow -= onShow;
             }
-
-            Assert.False(control.Editing);
-            Assert.Equal(1, ended);
-            Assert.Equal("Short", control.Text);
-            Assert.True(control.Extents.Width < control.MaxWidth);
         }
     }
 }

@@ -370,10 +370,9 @@ namespace Tests.Storyboards
             Click(text);
             Assert.Equal(snapshot, Selection.Single().Object);
             Click(text);
-            InPlaceEditClosedEventContext closed = new InPlaceEditClosedEventContext(mApplication, Document, "Exploded");
-            closed.Permited = true;
-            mApplication.EventManager.InPlaceEditEvents.FireInPlaceEditClosed(closed);
-            Assert.Equal("Exploded", snapshot.Snapshot.DisplayName);
+            // What is typed into the editor shown then is kept on Enter.
+            Tests.CommonCommands.RunningProgram.Type(Document.DefaultWindow, " exploded", System.Windows.Forms.Keys.Enter);
+            Assert.Equal(name + " exploded", snapshot.Snapshot.DisplayName);
 
             mApplication.TransactionManager.Undo();
             Assert.Equal(name, snapshot.Snapshot.DisplayName);
