@@ -23,6 +23,7 @@ namespace Novastar
             mWindow = window;
             MdiParent = mdiParent;
             AllowDrop = true;
+            Controls.Add(new InPlaceEditor((Window)window));
         }
 
         public IWindow Window
