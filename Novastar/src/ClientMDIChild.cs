@@ -30,7 +30,8 @@ namespace Novastar
         }
 
         /// <summary>
-        /// The first time the window is shown, its renderer is initialized.
+        /// The first time the window is shown, its renderer is initialized; shown, the window
+        /// takes the child's client size.
         /// </summary>
         bool IClientMDIChild.Visible
         {
@@ -43,6 +44,22 @@ namespace Novastar
                     mHasBeenVisible = true;
                     mWindow.InitializeRenderer();
                 }
+                if (value)
+                {
+                    ((Window)mWindow).Resize(ClientSize);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The window's size follows the child's client size once the child has been shown.
+        /// </summary>
+        protected override void OnClientSizeChanged(System.EventArgs e)
+        {
+            base.OnClientSizeChanged(e);
+            if (mHasBeenVisible)
+            {
+                ((Window)mWindow).Resize(ClientSize);
             }
         }
 

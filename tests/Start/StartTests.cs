@@ -256,6 +256,22 @@ namespace Tests.Start
         }
 
         [Fact]
+        public void TheViewTakesTheDocumentWindowsSizeSoAnArrowDrawnBetweenClicksIsAsLongAsTheyAreApart()
+        {
+            // The user makes the main window larger, and the document window in it.
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(700, 500));
+            Run(Autodesk.Catalyst.Novastar.PlugIns.Manager.PlugIn.Globals.CommandBrowserVisibility);
+            Run(Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn.Globals.CommandCreateLinearArrow);
+            Click(300, 250);
+            Move(500, 250);
+            Click(500, 250);
+            var arrow = ((Autodesk.Catalyst.Components.Model.Objects.ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition.Annotations
+                .OfType<Autodesk.Catalyst.Components.Annotations.Objects.LinearArrow>().Single();
+            // 200 of the document window's pixels, across which the camera shows its width.
+            Assert.Equal(Document.ActiveModelSheet.ActiveCamera.Width * 200 / Document.DefaultWindow.MDIChild.ClientWindowSize.Width, arrow.BoundingBox.Width, 3);
+        }
+
+        [Fact]
         public void SaveAsNamesTheDocumentAndSaveThenWritesThatFile()
         {
             InFolder(() =>
