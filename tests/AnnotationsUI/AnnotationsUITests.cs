@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Annotations.Utility;
+using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
@@ -167,6 +168,26 @@ namespace Tests.AnnotationsUI
             Click(x, y);
             Escape();
             return (Callout)Annotations.Last();
+        }
+
+        [Fact]
+        public void ACalloutAnchoredByAClickOnAPartPointsAtThePart()
+        {
+            // A part whose mesh spans a box, in the middle of the window once the view fits it.
+            ComponentDefinition definition = Document.CreateComponentDefinition();
+            Body body = new Body(definition.Bodies);
+            definition.Bodies.Add(body);
+            Payload payload = new Payload(body);
+            for (int corner = 0; corner < 8; corner++)
+                payload.Coordinates.Add(new Point3f((corner & 1) * 10, (corner >> 1 & 1) * 10, (corner >> 2 & 1) * 10));
+            body.Meshes.Add(new Mesh(payload, new List<int> { 0, 1, 2 }));
+            ComponentInstance part = ((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition.ReferencedComponentInstances.Add()
+                .Child.ReferencedComponentInstances.Add(definition);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
+            Run(Names.Commands.CommandZoomFit);
+
+            Callout callout = PlaceCallout(300, 200, 500, 50);
+            Assert.Same(part, callout.Leaders.PrimaryLeader.ArrowHead.AssociatedObject.ToArray().OfType<ComponentInstance>().Last());
         }
 
         Point2d OnScreen(Callout callout)

@@ -1,5 +1,4 @@
-// Stand-in for the renderer: the result of a pick. Nothing is drawn, so a pick finds nothing and its
-// list stays empty; an item keeps what it is given.
+// Stand-in for the renderer: the result of a pick (see Scene.Pick); an item keeps what it is given.
 
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Math;

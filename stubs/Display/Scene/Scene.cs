@@ -1,7 +1,7 @@
 // Stand-in for the renderer: a scene holds the top group of its graph, its view, lighting, clip planes
 // and options, and answers bounds from the geometry it was given. Nothing is drawn: a compiled
-// display list is empty and a pick finds nothing, but within a scope the window rectangles of the
-// nodes' bounds stand for what would be drawn.
+// display list is empty, and for a pick the window rectangles of the nodes' bounds stand for what
+// would be drawn.
 
 using System;
 using System.Collections.Generic;
@@ -250,17 +250,20 @@ namespace Autodesk.Catalyst.Components.Display.Scene
 
         public PickList Pick(int x, int y, double tolerance)
         {
-            return new PickList();
+            return Pick(null, x, y, tolerance);
         }
 
         /// <summary>
-        /// The nodes of the scope (the model objects along the path that their nodes hold) whose
-        /// bounds cover the window point: each gives the point, in the plane through the target.
+        /// The nodes (of the scope when one is given: the model objects along the path that their
+        /// nodes hold) whose bounds cover the window point, nearest first: each gives the point, in
+        /// the plane through the target, and the path of what it stands for (the scope when given,
+        /// else the objects its nodes stand for, from the top node down).
         /// </summary>
         public PickList Pick(PathedObject scope, int x, int y, double tolerance)
         {
             PickList picks = new PickList();
             object[] scoped = scope == null ? new object[0] : scope.ToArray();
+            List<TreeNode> hits = new List<TreeNode>();
             foreach (TreeNode node in Leaves(TreeNode.Resolve(mTopNode, null)))
             {
                 List<object> along = new List<object>();
@@ -272,11 +275,29 @@ namespace Autodesk.Catalyst.Components.Display.Scene
                 if (Array.TrueForAll(scoped, along.Contains)
                     && WindowBounds(node).Contains(x, y))
                 {
-                    Point3d world = mView.WindowToWorld(new Point2d(x, y));
-                    picks.AddLast(new PickItem(scope, null, world, world, -mView.Direction, -mView.Direction));
+                    hits.Add(node);
                 }
             }
+            hits.Sort((a, b) => Nearest(a).CompareTo(Nearest(b)));
+            foreach (TreeNode node in hits)
+            {
+                Node[] path = node.NodePath.ToArray();
+                Array.Reverse(path);
+                Point3d world = mView.WindowToWorld(new Point2d(x, y));
+                picks.AddLast(new PickItem(scope ?? Singletons.PathedObjectUtility.CreatePathForScene(path), null, world, world, -mView.Direction, -mView.Direction));
+            }
             return picks;
+        }
+
+        /// <summary>
+        /// How far along the view the node's bounds begin.
+        /// </summary>
+        private double Nearest(TreeNode node)
+        {
+            double nearest = double.MaxValue;
+            foreach (Point3d corner in node.WorldBounds.GetCorners())
+                nearest = Math.Min(nearest, (corner - mView.Position).dotProduct(mView.Direction));
+            return nearest;
         }
 
         /// <summary>
