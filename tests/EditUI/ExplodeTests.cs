@@ -110,20 +110,30 @@ namespace Tests.EditUI
             }
         }
 
+        /// <summary>
+        /// The pull arrow, dragged in the document's window along its direction, pulls the part.
+        /// </summary>
         [Fact]
         public void PullMovesTheSelectedPartAlongItsDirection()
         {
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
             Select(mParts[2]);
             Run(ExplodeGlobals.CommandPull);
             Modifier pull = Document.Modifiers.OfType<Modifier>().Single(modifier => modifier.GetType().Name == "PullModifier");
             Point3d start = (Point3d)pull.GetType().GetProperty("StartPosition").GetValue(pull);
+            Vector3d direction = (Vector3d)pull.GetType().GetProperty("Direction").GetValue(pull);
+            Run(Names.Commands.CommandZoomFit);
 
-            pull.ModifierEvents.FireDragBegin(new ModifierEventDragContext(mApplication, pull, null, pull));
-            pull.GetType().GetProperty("CurrentPosition").SetValue(pull, start + new Vector3d(0, 0, 5));
-            pull.ModifierEvents.FireDragMove(new ModifierEventDragContext(mApplication, pull, null, pull));
-            pull.ModifierEvents.FireDragEnd(new ModifierEventDragContext(mApplication, pull, null, pull));
+            // Pressed on the arrow's body and moved towards its head.
+            Point2d at = Document.ActiveModelSheet.Scene.View.WorldToWindow(start + direction * 6);
+            Point2d to = Document.ActiveModelSheet.Scene.View.WorldToWindow(start + direction * 8);
+            Move((int)at.x, (int)at.y);
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, (int)at.x, (int)at.y, 0));
+            Move((int)to.x, (int)to.y);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, (int)to.x, (int)to.y, 0));
 
-            Assert.True(new Vector3d(0, 0, 5).isEqualTo(Offset(2)));
+            Assert.True(Offset(2).isParallelTo(direction));
+            Assert.Equal(2, Offset(2).length(), 0);
             Assert.True(Offset(0).isZeroLength());
             Assert.True(Offset(1).isZeroLength());
         }

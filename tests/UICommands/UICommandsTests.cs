@@ -366,6 +366,33 @@ namespace Tests.UICommands
             Assert.Equal(0.7, Transform(model, path).getTranslation().x, 9);
         }
 
+        /// <summary>
+        /// The move triad's ring about Z, dragged in the document's window from the X axis to the Y
+        /// axis, turns the selected model a quarter turn.
+        /// </summary>
+        [Fact]
+        public void TheMoveTriadsRingDraggedWithTheMouseTurnsTheSelectedModel()
+        {
+            Start(null, true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Illustration, new Size(600, 400));
+            ComponentInstance model = InsertModel("box");
+            PathedObject path = PathTo(model);
+            Select(path);
+            Run(Globals.CommandMove);
+            Run(Names.Commands.CommandZoomFit);
+            var triad = Illustration.Modifiers.OfType<Autodesk.Catalyst.Components.Modifiers.Triad.Objects.TriadModifier>().Single();
+            Vector3d x = triad.CurrentDirection(0) * 45 / System.Math.Sqrt(2), y = triad.CurrentDirection(1) * 45 / System.Math.Sqrt(2);
+            // On the ring, half way between the axes, to half way past the Y axis.
+            Point2d at = Sheet.Scene.View.WorldToWindow(triad.CurrentPosition + x + y);
+            Point2d to = Sheet.Scene.View.WorldToWindow(triad.CurrentPosition + y - x);
+
+            Move((int)at.x, (int)at.y);
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, (int)at.x, (int)at.y, 0));
+            Move((int)to.x, (int)to.y);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, (int)to.x, (int)to.y, 0));
+            Assert.Equal(1, Transform(model, path).getAxis(0).dotProduct(y.normal()), 2);
+        }
+
         [Fact]
         public void AClickIntoTheMoveTriadsFieldOpensItsEditorWhichPaints()
         {

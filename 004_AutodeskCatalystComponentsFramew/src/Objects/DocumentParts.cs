@@ -92,6 +92,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 mModifiers.Add(modifier);
                 modifier.Enabled = !mSuspended;
+                modifier.AddVisualization();
             }
         }
 
@@ -100,6 +101,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             if (mModifiers.Remove(modifier))
             {
                 modifier.Enabled = false;
+                modifier.RemoveVisualization();
             }
         }
 

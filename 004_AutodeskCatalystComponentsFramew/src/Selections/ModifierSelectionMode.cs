@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 
 namespace Autodesk.Catalyst.Components.Framework.Selections
@@ -15,6 +17,16 @@ namespace Autodesk.Catalyst.Components.Framework.Selections
         public override bool IsAllowed(object pathEntry)
         {
             return pathEntry != null;
+        }
+
+        /// <summary>
+        /// A modifier's handle is picked as itself, the path its modifier permits to drag.
+        /// </summary>
+        protected override Selection OnSelect(Window window, MouseEventContext context)
+        {
+            Selection selection = base.OnSelect(window, context);
+            ModifierComponent component = selection.Empty ? null : selection.PathedObject.Object as ModifierComponent;
+            return component == null ? selection : new Selection(selection.SelectionContext, new PathedObject(component));
         }
 
         public override List<Type> GetSupportedTypes(SelectionFilter contextSelFilter)
