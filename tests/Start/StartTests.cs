@@ -302,6 +302,42 @@ namespace Tests.Start
         }
 
         [Fact]
+        public void WithSelectAClickOnAPartSelectsItAndAnAreaDraggedOverTheWindowSelectsEveryPart()
+        {
+            // Two boxes side by side, fitted in the window.
+            var model = ((Autodesk.Catalyst.Components.Model.Objects.ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition;
+            var parts = new[] { 0, 20 }.Select(x =>
+            {
+                var definition = Document.CreateComponentDefinition();
+                var body = new Autodesk.Catalyst.Components.Body.Objects.Body(definition.Bodies);
+                definition.Bodies.Add(body);
+                var payload = new Autodesk.Catalyst.Components.Body.Objects.Payload(body);
+                for (int corner = 0; corner < 8; corner++)
+                    payload.Coordinates.Add(new Autodesk.Catalyst.Components.Core.Math.Point3f(x + (corner & 1) * 10, (corner >> 1 & 1) * 10, (corner >> 2 & 1) * 10));
+                body.Meshes.Add(new Autodesk.Catalyst.Components.Body.Objects.Mesh(payload, new System.Collections.Generic.List<int> { 0, 1, 2 }));
+                return model.ReferencedComponentInstances.Add(definition);
+            }).ToArray();
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
+            Run(Names.Commands.CommandZoomFit);
+            Run(Names.Commands.CommandSelect);
+            var centre = Document.ActiveModelSheet.Scene.View.WorldToWindow(new Autodesk.Catalyst.Components.Core.Math.Point3d(5, 5, 5));
+
+            Click((int)centre.x, (int)centre.y);
+            Assert.Same(parts[0], Part(Document.SelectionSet.Cast<PathedObject>().Single()));
+
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+            Move(300, 200);
+            Move(598, 398);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 598, 398, 0));
+            Assert.Equal(parts, Document.SelectionSet.Cast<PathedObject>().Select(Part).OrderBy(part => Array.IndexOf(parts, part)));
+        }
+
+        static object Part(PathedObject path)
+        {
+            return path.ToArray().OfType<Autodesk.Catalyst.Components.Model.Objects.ComponentInstance>().Last();
+        }
+
+        [Fact]
         public void SaveAsNamesTheDocumentAndSaveThenWritesThatFile()
         {
             InFolder(() =>

@@ -34,6 +34,12 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         private MouseEventContext mDragPress;
         private bool mSelectBeforeDrag;
 
+        /// <summary>
+        /// The press on empty space: a move with the button held drags out an area from it. Null
+        /// when the button is up.
+        /// </summary>
+        private MouseEventContext mAreaPress;
+
         #endregion
 
         public Application Application
@@ -108,6 +114,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
+        /// Picks in the window inside the area dragged out with the mouse.
+        /// </summary>
+        protected virtual List<Selection> OnSelectArea(Window window, AreaSelectionContext context)
+        {
+            return window.SelectArea(context) ?? new List<Selection>();
+        }
+
+        /// <summary>
         /// The window the mouse event happened in, or the default window of the active document.
         /// </summary>
         protected Window GetWindow(MouseEventContext context)
@@ -133,7 +147,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 // first when a listener asks), and this move moves it.
                 if (mSelectBeforeDrag)
                 {
-                    FireSelect(window, mDragSelection);
+                    FireSelect(window, mDragSelection, false);
                 }
                 SelectionEvents.ActiveSelection = mDragSelection;
                 SelectionEvents.IsDragActive = true;
@@ -143,6 +157,23 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             if (SelectionEvents.IsDragActive)
             {
                 SelectionEvents.FireDragMove(new DragEventContext(Application, window, SelectionEvents.ActiveSelection, SelectionEvents.DragTargets, eventContext));
+                return;
+            }
+            if (mAreaPress != null && !SelectionEvents.IsSelectAreaActive && SelectionEvents.IsSelectAreaEnabled && eventContext.MouseEventArgs.Location != mMouseDownPosition)
+            {
+                // A move with the button held from a press on empty space drags out an area, when
+                // a listener permits it.
+                SelectAreaEventQueryContext query = new SelectAreaEventQueryContext(Application, window);
+                SelectionEvents.FireSelectAreaPermitted(query);
+                SelectionEvents.IsSelectAreaActive = query.IsPermitted;
+                if (query.IsPermitted)
+                {
+                    SelectionEvents.FireSelectAreaBegin(new SelectAreaEventContext(Application, window, mAreaPress));
+                }
+            }
+            if (SelectionEvents.IsSelectAreaActive)
+            {
+                SelectionEvents.FireSelectAreaMove(new SelectAreaEventContext(Application, window, eventContext));
                 return;
             }
             Selection selection = OnSelect(window, eventContext);
@@ -179,6 +210,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             Selection selection = OnSelect(window, eventContext);
             if (selection == null || selection.Empty)
             {
+                SelectionEvents.EnableSelectArea();
+                mAreaPress = eventContext;
                 return;
             }
             List<Selection> selections = new List<Selection> { selection };
@@ -197,6 +230,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         {
             mMouseDownPosition = new System.Drawing.Point(-1, -1);
             mDragSelection = null;
+            MouseEventContext areaPress = mAreaPress;
+            mAreaPress = null;
             if (SelectionEvents.IsDragActive)
             {
                 // The release ends the drag; what was dragged stays selected when a listener asks.
@@ -210,11 +245,24 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 }
                 return;
             }
+            Window window = GetWindow(eventContext);
+            if (SelectionEvents.IsSelectAreaActive && window != null)
+            {
+                // The release ends the area: what it holds is selected (as one multi-selection),
+                // then its end is told.
+                List<Selection> selections = OnSelectArea(window, new AreaSelectionContext(window, areaPress, eventContext));
+                for (int i = 0; i < selections.Count; i++)
+                {
+                    FireSelect(window, selections[i], i > 0);
+                }
+                SelectionEvents.DeactivateSelectArea();
+                SelectionEvents.FireSelectAreaEnd(new SelectAreaEventContext(Application, window, eventContext));
+                return;
+            }
             if (eventContext.MouseEventArgs == null || eventContext.MouseEventArgs.Button != MouseButtons.Left)
             {
                 return;
             }
-            Window window = GetWindow(eventContext);
             if (window == null)
             {
                 return;
@@ -225,16 +273,37 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 SelectionEvents.FireSelectEmpty(new SelectionEventContext(Application, window, selection));
                 return;
             }
-            FireSelect(window, selection);
+            FireSelect(window, selection, false);
         }
 
-        private void FireSelect(Window window, Selection selection)
+        /// <summary>
+        /// Selects what was picked, when permitted: it goes into the document's selection set (in
+        /// place of what was there, unless the pick adds to it: Shift or Ctrl held, or a listener
+        /// asks), then the select event tells it with that set. The items of heads-up displays
+        /// select for themselves.
+        /// </summary>
+        private void FireSelect(Window window, Selection selection, bool add)
         {
             SelectionEventQueryContext query = new SelectionEventQueryContext(Application, window, selection);
             SelectionEvents.FireSelectPermitted(query);
             if (query.IsPermitted)
             {
-                SelectionEvents.FireSelect(new SelectionEventContext(Application, window, selection));
+                SelectionEventContext context = new SelectionEventContext(Application, window, selection);
+                Document document = window.Document;
+                if (document != null && document.SelectionSet != null && !(selection is HeadsUpDisplaySelection))
+                {
+                    SelectionEventQueryMultiselectContext multiselect = new SelectionEventQueryMultiselectContext(Application, window, selection);
+                    SelectionEvents.FireQueryMultiselect(multiselect);
+                    SelectionEventQueryMultiselectContext.Behavior behavior = multiselect.MultiselectBehavior;
+                    if (behavior != SelectionEventQueryMultiselectContext.Behavior.ForceMultiselect
+                        && (behavior != SelectionEventQueryMultiselectContext.Behavior.DefaultMultiselect || !add && (Control.ModifierKeys & (Keys.Shift | Keys.Control)) == 0))
+                    {
+                        document.SelectionSet.Clear();
+                    }
+                    document.SelectionSet.Add(selection.PathedObject);
+                    context.SelectionSet = document.SelectionSet;
+                }
+                SelectionEvents.FireSelect(context);
             }
         }
 

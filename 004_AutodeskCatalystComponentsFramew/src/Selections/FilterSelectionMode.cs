@@ -52,11 +52,45 @@ namespace Autodesk.Catalyst.Components.Framework.Selections
             {
                 return new Selection(null, null);
             }
-            if (!selection.Empty && !IsPathedObjectAllowed(selection.PathedObject))
+            if (!selection.Empty && !Trim(selection))
             {
                 return new Selection(selection.SelectionContext, null);
             }
             return selection;
+        }
+
+        /// <summary>
+        /// The objects in the area that the mode allows, each once, as PostProcessSelections leaves them.
+        /// </summary>
+        protected override List<Selection> OnSelectArea(Window window, AreaSelectionContext context)
+        {
+            List<Selection> selections = new List<Selection>();
+            foreach (Selection selection in base.OnSelectArea(window, context))
+            {
+                if (!selection.Empty && Trim(selection) && !selections.Exists(s => s.PathedObject.Equals(selection.PathedObject)))
+                {
+                    selections.Add(selection);
+                }
+            }
+            return PostProcessSelections(selections);
+        }
+
+        /// <summary>
+        /// Makes the pick stand for the deepest object on its path that the mode allows (the part
+        /// a mesh belongs to, for instance); false when there is none.
+        /// </summary>
+        private bool Trim(Selection selection)
+        {
+            PathedObject allowed = new PathedObject(selection.PathedObject);
+            while (allowed.Length > 0 && !IsPathedObjectAllowed(allowed))
+            {
+                allowed.Pop();
+            }
+            if (allowed.Length > 0 && allowed.Length < selection.PathedObject.Length)
+            {
+                selection.SetPathedObject(allowed);
+            }
+            return allowed.Length > 0;
         }
     }
 
