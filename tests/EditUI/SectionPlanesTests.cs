@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
@@ -68,18 +69,25 @@ namespace Tests.EditUI
         [Fact]
         public void EditingMovesThePlaneWithItsTriadAndFlipsIt()
         {
+            Start(null, true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
             SectionPlane plane = Create(SectionGlobals.CommandCreateTopSectionPlane);
             Select(SectionPlaneUtility.BuildPathedObject(plane));
             Run(SectionGlobals.CommandEditSectionPlane);
+            Run(Names.Commands.CommandZoomFit);
 
             TriadModifier triad = Document.Modifiers.OfType<TriadModifier>().Single();
             Assert.True(triad.CurrentPosition.isEqualTo(plane.Position));
-            Point3d moved = plane.Position + new Vector3d(0, 0, 5);
-            triad.ModifierEvents.FireDragBegin(new ModifierEventDragContext(mApplication, triad, null, triad));
-            triad.CurrentPosition = moved;
-            triad.ModifierEvents.FireDragMove(new ModifierEventDragContext(mApplication, triad, null, triad));
-            triad.ModifierEvents.FireDragEnd(new ModifierEventDragContext(mApplication, triad, null, triad));
-            Assert.True(moved.isEqualTo(plane.Position));
+            // The ring about the triad's X axis, pressed half way between its Y and Z axes and
+            // moved to half way past its Y axis, turns the plane's normal to its Y axis.
+            Vector3d y = triad.CurrentDirection(1) * 45 / System.Math.Sqrt(2), z = triad.CurrentDirection(2) * 45 / System.Math.Sqrt(2);
+            Point2d at = Document.ActiveModelSheet.Scene.View.WorldToWindow(plane.Position + y + z);
+            Point2d to = Document.ActiveModelSheet.Scene.View.WorldToWindow(plane.Position + y - z);
+            Move((int)at.x, (int)at.y);
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, (int)at.x, (int)at.y, 0));
+            Move((int)to.x, (int)to.y);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, (int)to.x, (int)to.y, 0));
+            Assert.Equal(1, plane.Normal.dotProduct(y.normal()), 2);
 
             // The plane being edited is selected through its disc, which the flip takes.
             Run(SectionGlobals.CommandFlipSectionPlane);

@@ -82,6 +82,8 @@ namespace Autodesk.Catalyst.Components.Modifiers.Triad.Objects
         {
             base.OnDragEnd(context);
             mGrabPoint = null;
+            // What was selected stays selected after the drag.
+            context.ClearAfterDrag = false;
         }
 
         /// <summary>

@@ -69,6 +69,8 @@ namespace Autodesk.Catalyst.Novastar.UI.SectionPlanes.Commands
             mTriad.ModifierEvents.OnModifierEventDragBegin += triad_OnDragBegin;
             mTriad.ModifierEvents.OnModifierEventDragMove += triad_OnDragMove;
             mTriad.ModifierEvents.OnModifierEventDragEnd += triad_OnDragEnd;
+            Application.EventManager.SelectionEvents.OnSelectionEventSelect += selectionEvents_OnSelectionEventSelect;
+            Application.EventManager.SelectionEvents.OnSelectionEventDragPermitted += selectionEvents_OnSelectionEventDragPermitted;
 
             // The disc stands for the plane in the selection while it is edited.
             ModelDocument.SelectionSet.Clear();
@@ -84,6 +86,8 @@ namespace Autodesk.Catalyst.Novastar.UI.SectionPlanes.Commands
             mTriad.ModifierEvents.OnModifierEventDragBegin -= triad_OnDragBegin;
             mTriad.ModifierEvents.OnModifierEventDragMove -= triad_OnDragMove;
             mTriad.ModifierEvents.OnModifierEventDragEnd -= triad_OnDragEnd;
+            Application.EventManager.SelectionEvents.OnSelectionEventSelect -= selectionEvents_OnSelectionEventSelect;
+            Application.EventManager.SelectionEvents.OnSelectionEventDragPermitted -= selectionEvents_OnSelectionEventDragPermitted;
             mOptions.Hide();
             ModelDocument.Modifiers.Remove(mTriad);
             ModelDocument.Modifiers.Remove(mModifier);
@@ -112,6 +116,20 @@ namespace Autodesk.Catalyst.Novastar.UI.SectionPlanes.Commands
             Matrix3d frame = new Matrix3d(true);
             frame.setCoordinateSystem(new Plane(plane.Position, plane.Normal));
             return frame;
+        }
+
+        // A drag selects first, so that the triad's handle picked is the one it moves.
+        private void selectionEvents_OnSelectionEventDragPermitted(DragEventQueryContext context)
+        {
+            context.SelectBeforeDrag = true;
+        }
+
+        private void selectionEvents_OnSelectionEventSelect(SelectionEventContext context)
+        {
+            if (context.Selection.PathedObject.Object is TriadComponent)
+            {
+                mTriad.ActiveComponent = (TriadComponent)context.Selection.PathedObject.Object;
+            }
         }
 
         private void triad_OnDragBegin(ModifierEventDragContext context)
