@@ -280,7 +280,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// Selects what was picked, when permitted: it goes into the document's selection set (in
         /// place of what was there, unless the pick adds to it: Shift or Ctrl held, or a listener
         /// asks), then the select event tells it with that set. The items of heads-up displays
-        /// select for themselves.
+        /// select for themselves, and a modifier's handle is no content of the document.
         /// </summary>
         private void FireSelect(Window window, Selection selection, bool add)
         {
@@ -290,7 +290,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 SelectionEventContext context = new SelectionEventContext(Application, window, selection);
                 Document document = window.Document;
-                if (document != null && document.SelectionSet != null && !(selection is HeadsUpDisplaySelection))
+                if (document != null && document.SelectionSet != null && !(selection is HeadsUpDisplaySelection) && !(selection.PathedObject.Object is ModifierComponent))
                 {
                     SelectionEventQueryMultiselectContext multiselect = new SelectionEventQueryMultiselectContext(Application, window, selection);
                     SelectionEvents.FireQueryMultiselect(multiselect);
