@@ -83,19 +83,24 @@ namespace Tests.PublishWebAndMobile
         }
 
         /// <summary>
+        /// The publish dialog accepted as it is shown.
+        /// </summary>
+        static bool AcceptPublishDialog(Form form)
+        {
+            if (!(form is CommonPublishDialog))
+                return false;
+            PublishProgram.Within(form).OfType<Button>().Single(button => button.Text == "OK").PerformClick();
+            return true;
+        }
+
+        /// <summary>
         /// Runs the command with its publish dialog answered as the user does, to the storage; then
         /// answers the error dialog, if one comes, giving its message, or the completion.
         /// </summary>
         string PublishOnline()
         {
             string error = null;
-            PublishProgram.Answer(form =>
-            {
-                if (!(form is CommonPublishDialog))
-                    return false;
-                PublishProgram.Within(form).OfType<Button>().Single(button => button.Text == "OK").PerformClick();
-                return true;
-            }, form =>
+            PublishProgram.Answer(AcceptPublishDialog, form =>
             {
                 // The error, if one comes; else the publish is told complete.
                 if (!form.Modal || form is CommonPublishDialog)
@@ -168,13 +173,7 @@ namespace Tests.PublishWebAndMobile
             string folder = TemporaryFile.Acquire();
             Directory.CreateDirectory(folder);
             bool chosen = false;
-            PublishProgram.Answer(form =>
-            {
-                if (!(form is CommonPublishDialog))
-                    return false;
-                PublishProgram.Within(form).OfType<Button>().Single(button => button.Text == "OK").PerformClick();
-                return true;
-            }, form =>
+            PublishProgram.Answer(AcceptPublishDialog, form =>
             {
                 TreeView tree = PublishProgram.Within(form).OfType<TreeView>().FirstOrDefault();
                 if (tree == null || !Choose(tree, folder))
