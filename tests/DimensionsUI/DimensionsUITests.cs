@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -243,14 +244,23 @@ namespace Tests.DimensionsUI
         }
     
         [Fact]
-        public void TextEditedInPlaceIsKeptAndResetToTheMeasureAsOneStepEach()
+        public void TextEditedInPlaceOverTheTextIsKeptAndResetToTheMeasureAsOneStepEach()
         {
             LinearDimension dimension = Linear();
             string measured = RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString);
             Select(dimension);
-            // What is typed into the editor shown over the text is dropped on Escape, and kept on
-            // Enter; the document is drawn again after either.
-            Execute("CommandEditDimensionText");
+            // Edit Text of the dimension's menu opens the editor over the text in the window.
+            ContextMenuEventQuerySourceContext query = new ContextMenuEventQuerySourceContext(ContextMenuCanvasTrigger.Instance, Document.DefaultWindow);
+            mApplication.EventManager.ContextMenuEvents.FireQuerySource(query);
+            RibbonControls menu = new RibbonControls();
+            mApplication.EventManager.ContextMenuEvents.FireQueryContents(new ContextMenuEventQueryContentsContext(menu, query.Source, ContextMenuCanvasTrigger.Instance, Document.DefaultWindow));
+            RibbonControlButton edit = menu.OfType<RibbonControlButton>().Single(item => item.UniqueIdentifier == "CommandEditDimensionText");
+            edit.Handler.OnClick(edit);
+            Rectangle editor = Within((System.Windows.Forms.Control)Document.DefaultWindow.MDIChild).OfType<TextBox>().Single(shown => shown.Visible).Bounds;
+            Point2d text = Document.ActiveModelSheet.Scene.View.WorldToWindow(dimension.DimensionProperties.TextPosition);
+            Assert.True(editor.Contains((int)text.x, (int)text.y), editor + " " + text);
+            // What is typed into the editor is dropped on Escape, and kept on Enter; the document
+            // is drawn again after either.
             Type(Document.DefaultWindow, "Nine", Keys.Escape);
             Assert.Equal(measured, RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString));
             Execute("CommandEditDimensionText");

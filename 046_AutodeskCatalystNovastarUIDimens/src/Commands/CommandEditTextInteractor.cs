@@ -375,9 +375,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
 		}
 
         /// <summary>
-        /// Centers a rectangle of the text block's envelope size on the block's window position,
-        /// rounding to the nearest pixel. For example, center (100, 50) with size 40x20 gives top
-        /// left (80, 40). With no model sheet active, the origin is used as the center.
+        /// Centers a rectangle of the text block's envelope size on the window position of the
+        /// dimension's text (its graphics place it at the text position), rounding to the nearest
+        /// pixel. For example, center (100, 50) with size 40x20 gives top left (80, 40). With no
+        /// model sheet active, the origin is used as the center.
         /// </summary>
         Rectangle GetTextBlockRectange()
         {
@@ -387,7 +388,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
             Point2d centerPoint = Point2d.kOrigin;
             if (sheet != null)
             {
-                centerPoint = sheet.Scene.View.WorldToWindow(mTextBlock.Position);
+                centerPoint = sheet.Scene.View.WorldToWindow(mDimension.DimensionProperties.TextPosition);
             }
             Size size = mTextBlock.Envelope;
             Point leftTopPoint = new Point((int)((double)centerPoint.x - size.Width / 2.0 + 0.5), 
