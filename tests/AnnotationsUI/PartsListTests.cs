@@ -55,6 +55,18 @@ namespace Tests.AnnotationsUI
             timer.Start();
         }
 
+        /// <summary>
+        /// The item of the menu a right click over the selected table shows.
+        /// </summary>
+        RibbonControlButton MenuItem(string command)
+        {
+            ContextMenuEventQuerySourceContext query = new ContextMenuEventQuerySourceContext(ContextMenuCanvasTrigger.Instance, Document.DefaultWindow);
+            mApplication.EventManager.ContextMenuEvents.FireQuerySource(query);
+            RibbonControls menu = new RibbonControls();
+            mApplication.EventManager.ContextMenuEvents.FireQueryContents(new ContextMenuEventQueryContentsContext(menu, query.Source, ContextMenuCanvasTrigger.Instance, Document.DefaultWindow));
+            return menu.OfType<RibbonControlButton>().Single(item => item.UniqueIdentifier == command);
+        }
+
         [Fact]
         public void APartsListHasARowForEachPartNumberAndShowsTheRowsCheckedInItsEditDialog()
         {
@@ -67,14 +79,15 @@ namespace Tests.AnnotationsUI
             Assert.Equal("2", view.GetCellValue(view.Rows[0].RowID, quantity));
             Assert.Equal(2, view.Rows[0].DataRow.GetReferencedComponentInstances().Count);
 
-            // The second row unchecked, then OK.
+            // Edit Parts List from the table's menu: the second row unchecked, then OK.
             AnswerDialog<TableViewEditDialog>(dialog =>
             {
                 DataGridView grid = Within(dialog).OfType<DataGridView>().Single();
                 grid.Rows[1].Cells["Select"].Value = false;
                 ((Button)dialog.AcceptButton).PerformClick();
             });
-            Execute(Globals.CommandEditTableAnnotation, table);
+            RibbonControlButton edit = MenuItem(Globals.CommandEditTableAnnotation);
+            edit.Handler.OnClick(edit);
             Assert.Equal(new[] { view.Rows[0].RowID }, table.RowsVisibilityIndex.Keys);
             mApplication.TransactionManager.Undo();
             Assert.Equal(2, table.RowsVisibilityIndex.Count);
@@ -87,12 +100,8 @@ namespace Tests.AnnotationsUI
             Execute(Globals.CommandCreatePartsListForRibbon);
             TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
 
-            // The menu a right click over the selected table shows, and its Export item clicked.
-            ContextMenuEventQuerySourceContext query = new ContextMenuEventQuerySourceContext(ContextMenuCanvasTrigger.Instance, Document.DefaultWindow);
-            mApplication.EventManager.ContextMenuEvents.FireQuerySource(query);
-            RibbonControls menu = new RibbonControls();
-            mApplication.EventManager.ContextMenuEvents.FireQueryContents(new ContextMenuEventQueryContentsContext(menu, query.Source, ContextMenuCanvasTrigger.Instance, Document.DefaultWindow));
-            RibbonControlButton export = menu.OfType<RibbonControlButton>().Single(item => item.UniqueIdentifier == Globals.CommandExportTableAnnotation);
+            // The Export item of the table's menu clicked.
+            RibbonControlButton export = MenuItem(Globals.CommandExportTableAnnotation);
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "parts-list-menu.csv");
             System.IO.File.Delete(file);
             AnswerFileDialog(file);

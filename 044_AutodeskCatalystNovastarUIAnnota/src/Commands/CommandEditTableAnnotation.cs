@@ -41,12 +41,13 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
         }
 
         /// <summary>
-        /// Expects ExecuteContext to be a TableAnnotation; any other context throws before a dialog
-        /// is shown.
+        /// Expects ExecuteContext to be a TableAnnotation, or the table's context menu item that
+        /// carries it; any other context throws before a dialog is shown.
         /// </summary>
         protected override void OnExecute()
         {
-            TableAnnotation tableAnnotation = ExecuteContext as TableAnnotation;
+            Autodesk.Catalyst.Components.Controls.Objects.RibbonControlButton button = ExecuteContext as Autodesk.Catalyst.Components.Controls.Objects.RibbonControlButton;
+            TableAnnotation tableAnnotation = (button != null ? button.Tag : ExecuteContext) as TableAnnotation;
 
             if (tableAnnotation == null)
             {

@@ -114,6 +114,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
 
         private void AddEditTableAnnotationItem(RibbonControls container, TableAnnotation tableAnnotation)
         {
+            // The item edits the table the menu is for.
+            mEditTableAnnotationBtn.Tag = tableAnnotation;
             AddItem(container, Globals.CommandEditTableAnnotation, mEditTableAnnotationBtn);
         }
 
