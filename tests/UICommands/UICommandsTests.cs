@@ -394,6 +394,15 @@ namespace Tests.UICommands
         }
 
         [Fact]
+        public void TheMoveToolsUnitMenuListsEachUnitOnce()
+        {
+            Select(PathTo(InsertModel("box")));
+            Run(Globals.CommandMove);
+            RibbonControlMenuButton menu = (RibbonControlMenuButton)mApplication.ControlManager.LookUpRibbonControlByCommand(mApplication.CommandManager.Commands[Globals.CommandMeasureChangeUnit]);
+            Assert.Equal(new[] { "cm", "mm", "m", "in", "ft", "yd", "um", "mil", "\u00B0", " rad" }, menu.Items.OfType<RibbonControlMenuItem>().Select(item => item.Text));
+        }
+
+        [Fact]
         public void AClickIntoTheMoveTriadsFieldOpensItsEditorWhichPaints()
         {
             Select(PathTo(InsertModel("box")));

@@ -6,6 +6,7 @@ using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.UI.Common.PlugIn;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Style;
@@ -647,12 +648,14 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Ribbons
             seperator.SeparatorStyle = RibbonControlSeparatorStyle.Text;
             items.Add(seperator);
 
-            // Lists every value of LengthUnit except the Invalid and LastValue markers. A value
-            // added to the enum shows up here without any change to this method.
-            var lengthUnitArray = Enum.GetValues(typeof(LengthUnit));
+            // Lists each value of LengthUnit once (the names the tools use name the same values
+            // again) except the Invalid marker, the internal and display units (no unit of their
+            // own) and LastValue. A value added to the enum shows up here without any change to
+            // this method.
+            var lengthUnitArray = Enum.GetValues(typeof(LengthUnit)).Cast<LengthUnit>().Distinct();
             foreach (LengthUnit lengthUnit in lengthUnitArray)
             {
-                if (lengthUnit != LengthUnit.Invalid && lengthUnit != LengthUnit.LastValue)
+                if (lengthUnit > LengthUnit.DisplayLengthUnit && lengthUnit != LengthUnit.LastValue)
                 {
                     // The key is the prefix plus the enum member name, so each unit has a distinct
                     // key. The Tag holds the enum value itself.
@@ -674,10 +677,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Ribbons
 
             // Follows the same rules as the length loop. Angle and length keys share the
             // MeasureFromUnit prefix and differ only by the member name.
-            var angleUnitArray = Enum.GetValues(typeof(AngleUnit));
+            var angleUnitArray = Enum.GetValues(typeof(AngleUnit)).Cast<AngleUnit>().Distinct();
             foreach (AngleUnit angleUnit in angleUnitArray)
             {
-                if (angleUnit != AngleUnit.Invalid && angleUnit != AngleUnit.LastValue)
+                if (angleUnit > AngleUnit.DisplayAngleUnit && angleUnit != AngleUnit.LastValue)
                 {
                     item = controlDefinitions.CreateRibbonControlMenuItem(MeasureFromUnit + angleUnit);
                     item.Text = Units.GetAngleUnitSpecifier(null, angleUnit);
