@@ -548,9 +548,35 @@ namespace Tests.UICommands
             Run(Globals.CommandStyleSaveAsNew);
             IStyleHandle mine = dimension.GetStyleHandle();
 
+            // A name another style has is refused in a message box, the dialog staying open for
+            // the name to be put right.
             Select(dimension);
-            Answer<DlgRenameCustomStyle>(dialog => Rename(dialog, "Warnings"));
+            string refused = null;
+            Answer<DlgRenameCustomStyle>(dialog =>
+            {
+                Timer box = new Timer { Interval = 50 };
+                box.Tick += (sender, e) =>
+                {
+                    Form shown = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal && form.Visible && form != dialog);
+                    if (shown == null)
+                        return;
+                    box.Dispose();
+                    refused = shown.Text;
+                    shown.Close();
+                };
+                box.Start();
+                Rename(dialog, standard.DisplayName);
+                Timer later = new Timer { Interval = 200 };
+                later.Tick += (sender, e) =>
+                {
+                    later.Dispose();
+                    if (dialog.Visible)
+                        Rename(dialog, "Warnings");
+                };
+                later.Start();
+            });
             Run(Globals.CommandRenameStyle);
+            Assert.Equal("Rename Style", refused);
             Assert.Equal("Warnings", mine.DisplayName);
 
             Select(dimension);

@@ -33,7 +33,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Dialog
 
             Label label = new Label { Text = Resources.DlgRenameCustomStyleName, Location = new Point(10, 14), AutoSize = true };
             mNameBox = new TextBox { Text = styleHandle.DisplayName, Location = new Point(80, 10), Width = 210 };
-            Button ok = new Button { Text = Resources.DlgRenameCustomStyleOK, Location = new Point(134, 45), DialogResult = DialogResult.OK };
+            Button ok = new Button { Text = Resources.DlgRenameCustomStyleOK, Location = new Point(134, 45) };
             Button cancel = new Button { Text = Resources.DlgRenameCustomStyleCancel, Location = new Point(215, 45), DialogResult = DialogResult.Cancel };
             ok.Click += new EventHandler(ok_Click);
             Controls.AddRange(new Control[] { label, mNameBox, ok, cancel });
@@ -72,8 +72,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Dialog
             if (name.Length == 0 || taken)
             {
                 MessageBox.Show(this, Resources.DlgRenameCustomStyleNameTaken, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                DialogResult = DialogResult.None;
+                return;
             }
+            DialogResult = DialogResult.OK;
         }
     }
 }
