@@ -41,7 +41,8 @@ namespace Tests.Publish
 
         /// <summary>
         /// The frames of a storyboard at 15 a second: each snapshot for its duration (one at least),
-        /// each transition into the snapshot after it for its duration, its last frame the snapshot's.
+        /// each transition into the snapshot after it for its duration, its last frame showing the
+        /// snapshot.
         /// </summary>
         static int Frames(Storyboard storyboard)
         {
@@ -55,7 +56,7 @@ namespace Tests.Publish
                     continue;
                 }
                 if (transition != null)
-                    frames += Math.Max(0, (int)Math.Round(transition.Transition.Duration * 15) - 1);
+                    frames += (int)Math.Round(transition.Transition.Duration * 15);
                 transition = null;
                 frames += Math.Max(1, (int)Math.Round(((SnapshotSequenceEntry)entry).Snapshot.Duration * 15));
             }
@@ -139,6 +140,9 @@ namespace Tests.Publish
             youTube.SignIn("publisher");
             string uploaded = Path.Combine(youTube.UploadFolder, mProgram.Application.ActiveDocument.DisplayName + ".avi");
             File.Delete(uploaded);
+            // The document's three snapshots shown for 1 s each, its two transitions between them 1 s.
+            foreach (SnapshotSequenceEntry entry in Entries(mProgram.Sheet.StoryboardSequenceEntry.Storyboard).OfType<SnapshotSequenceEntry>())
+                entry.Snapshot.Duration = 1;
 
             // The publish dialog is answered as the user does: to YouTube, not opened afterwards.
             PublishProgram.Answer(form =>
@@ -162,7 +166,7 @@ namespace Tests.Publish
 
             byte[] avi = File.ReadAllBytes(uploaded);
             Assert.Equal("AVI ", Encoding.ASCII.GetString(avi, 8, 4));
-            Assert.Equal(Frames(mProgram.Sheet.StoryboardSequenceEntry.Storyboard), BitConverter.ToInt32(avi, 48));
+            Assert.Equal(5 * 15, BitConverter.ToInt32(avi, 48));
         }
     }
 }

@@ -123,14 +123,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.Objects
 
         /// <summary>
         /// The frames from the layer shown now to the snapshot, by the transition's duration and
-        /// acceleration; the last frame is the snapshot's own.
+        /// acceleration; the last frame shows the snapshot.
         /// </summary>
         private void EncodeTransition(Encoder encoder, Transition transition, Snapshot snapshot, VideoPublishOptions options)
         {
             int frames = (int)Math.Round(transition.Duration * Statics.FramesPerSecond);
             TraitSystem traitSystem = ActiveSheet.TraitSystem;
             TraitInterpolationContext interpolationContext = new TraitInterpolationContext(traitSystem.ActiveTraitLayer, snapshot);
-            for (int i = 1; i < frames; i++)
+            for (int i = 1; i <= frames; i++)
             {
                 double parameter = (double)i / frames;
                 switch (transition.Acceleration)
