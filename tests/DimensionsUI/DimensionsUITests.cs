@@ -63,6 +63,7 @@ namespace Tests.DimensionsUI
         {
             LinearDimension dimension = new LinearDimension(Model, Anchor(0, 0), Anchor(10, 0), new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ), new Point3d(5, 0, 0));
             Model.Dimensions.Add(dimension);
+            dimension.UpdateText();
             return dimension;
         }
 
