@@ -40,28 +40,10 @@ namespace Tests.Publish
         }
 
         /// <summary>
-        /// The frames of a storyboard at 15 a second: each snapshot for its duration (one at least),
-        /// each transition into the snapshot after it for its duration, its last frame showing the
-        /// snapshot.
+        /// The frames of the document's storyboard at 15 a second: its three snapshots of 0.25 s and two
+        /// transitions of 1 s make 2.75 s.
         /// </summary>
-        static int Frames(Storyboard storyboard)
-        {
-            int frames = 0;
-            TransitionSequenceEntry transition = null;
-            foreach (SequenceEntry entry in Entries(storyboard))
-            {
-                if (entry is TransitionSequenceEntry)
-                {
-                    transition = (TransitionSequenceEntry)entry;
-                    continue;
-                }
-                if (transition != null)
-                    frames += (int)Math.Round(transition.Transition.Duration * 15);
-                transition = null;
-                frames += Math.Max(1, (int)Math.Round(((SnapshotSequenceEntry)entry).Snapshot.Duration * 15));
-            }
-            return frames;
-        }
+        const int Frames = 41;
 
         static System.Collections.Generic.IEnumerable<SequenceEntry> Entries(Storyboard storyboard)
         {
@@ -87,7 +69,7 @@ namespace Tests.Publish
 
             byte[] avi = File.ReadAllBytes(file);
             Assert.Equal("RIFF", Encoding.ASCII.GetString(avi, 0, 4));
-            Assert.Equal(Frames(mProgram.Sheet.StoryboardSequenceEntry.Storyboard), BitConverter.ToInt32(avi, 48));
+            Assert.Equal(Frames, BitConverter.ToInt32(avi, 48));
             Assert.Equal(160, BitConverter.ToInt32(avi, 64));
             Assert.Equal(120, BitConverter.ToInt32(avi, 68));
         }
@@ -104,7 +86,7 @@ namespace Tests.Publish
                 Assert.Equal(32, reader.ReadInt32());
                 Assert.Equal(24, reader.ReadInt32());
                 Assert.Equal(15f, reader.ReadSingle());
-                Assert.Equal(Frames(mProgram.Sheet.StoryboardSequenceEntry.Storyboard), (reader.BaseStream.Length - reader.BaseStream.Position) / (32 * 24 * 4));
+                Assert.Equal(Frames, (reader.BaseStream.Length - reader.BaseStream.Position) / (32 * 24 * 4));
             }
         }
 
@@ -128,7 +110,7 @@ namespace Tests.Publish
                 Assert.Equal(2, reader.ReadInt32());
                 Assert.Equal(1, reader.ReadInt32());
                 long frames = (reader.BaseStream.Length - reader.BaseStream.Position) / (64 * 48 * 4);
-                Assert.Equal(Frames(mProgram.Sheet.ActiveStoryboardSequenceEntry.Storyboard), frames);
+                Assert.Equal(Frames, frames);
                 Assert.NotEqual(0, frames);
             }
         }

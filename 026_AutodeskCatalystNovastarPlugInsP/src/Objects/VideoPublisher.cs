@@ -68,6 +68,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.Objects
             try
             {
                 TransitionSequenceEntry transition = null;
+                // The video's time so far and the frames written for it: each entry gets the frames
+                // that its end brings the video to.
+                double time = 0;
+                int written = 0;
                 foreach (SequenceEntry entry in entries)
                 {
                     SnapshotSequenceEntry snapshot = entry as SnapshotSequenceEntry;
@@ -78,14 +82,19 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.Objects
                     }
                     if (transition != null)
                     {
-                        EncodeTransition(encoder, transition.Transition, snapshot.Snapshot, videoOptions);
+                        time += transition.Transition.Duration;
+                        int steps = (int)Math.Round(time * Statics.FramesPerSecond) - written;
+                        EncodeTransition(encoder, transition.Transition, snapshot.Snapshot, steps, videoOptions);
+                        written += steps;
                         transition = null;
                     }
                     traitSystem.ActivateTraitLayer(snapshot.Snapshot);
                     using (Bitmap bitmap = DrawFrame(videoOptions))
                     {
                         // A snapshot shows for at least one frame.
-                        int frames = Math.Max(1, (int)Math.Round(snapshot.Snapshot.Duration * Statics.FramesPerSecond));
+                        time += snapshot.Snapshot.Duration;
+                        int frames = Math.Max(1, (int)Math.Round(time * Statics.FramesPerSecond) - written);
+                        written += frames;
                         for (int i = 0; i < frames; i++)
                         {
                             encoder.Encode(new EncoderFrame { Bitmap = bitmap });
@@ -122,12 +131,11 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.Objects
         }
 
         /// <summary>
-        /// The frames from the layer shown now to the snapshot, by the transition's duration and
-        /// acceleration; the last frame shows the snapshot.
+        /// The frames from the layer shown now to the snapshot, by the transition's acceleration; the
+        /// last frame shows the snapshot.
         /// </summary>
-        private void EncodeTransition(Encoder encoder, Transition transition, Snapshot snapshot, VideoPublishOptions options)
+        private void EncodeTransition(Encoder encoder, Transition transition, Snapshot snapshot, int frames, VideoPublishOptions options)
         {
-            int frames = (int)Math.Round(transition.Duration * Statics.FramesPerSecond);
             TraitSystem traitSystem = ActiveSheet.TraitSystem;
             TraitInterpolationContext interpolationContext = new TraitInterpolationContext(traitSystem.ActiveTraitLayer, snapshot);
             for (int i = 1; i <= frames; i++)
