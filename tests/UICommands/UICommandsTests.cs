@@ -394,6 +394,15 @@ namespace Tests.UICommands
         }
 
         [Fact]
+        public void TheMoveToolsUnitMenuListsEachUnitOnce()
+        {
+            Select(PathTo(InsertModel("box")));
+            Run(Globals.CommandMove);
+            RibbonControlMenuButton menu = (RibbonControlMenuButton)mApplication.ControlManager.LookUpRibbonControlByCommand(mApplication.CommandManager.Commands[Globals.CommandMeasureChangeUnit]);
+            Assert.Equal(new[] { "cm", "mm", "m", "in", "ft", "yd", "um", "mil", "\u00B0", " rad" }, menu.Items.OfType<RibbonControlMenuItem>().Select(item => item.Text));
+        }
+
+        [Fact]
         public void AClickIntoTheMoveTriadsFieldOpensItsEditorWhichPaints()
         {
             Select(PathTo(InsertModel("box")));
@@ -539,9 +548,35 @@ namespace Tests.UICommands
             Run(Globals.CommandStyleSaveAsNew);
             IStyleHandle mine = dimension.GetStyleHandle();
 
+            // A name another style has is refused in a message box, the dialog staying open for
+            // the name to be put right.
             Select(dimension);
-            Answer<DlgRenameCustomStyle>(dialog => Rename(dialog, "Warnings"));
+            string refused = null;
+            Answer<DlgRenameCustomStyle>(dialog =>
+            {
+                Timer box = new Timer { Interval = 50 };
+                box.Tick += (sender, e) =>
+                {
+                    Form shown = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal && form.Visible && form != dialog);
+                    if (shown == null)
+                        return;
+                    box.Dispose();
+                    refused = shown.Text;
+                    shown.Close();
+                };
+                box.Start();
+                Rename(dialog, standard.DisplayName);
+                Timer later = new Timer { Interval = 200 };
+                later.Tick += (sender, e) =>
+                {
+                    later.Dispose();
+                    if (dialog.Visible)
+                        Rename(dialog, "Warnings");
+                };
+                later.Start();
+            });
             Run(Globals.CommandRenameStyle);
+            Assert.Equal("Rename Style", refused);
             Assert.Equal("Warnings", mine.DisplayName);
 
             Select(dimension);
