@@ -205,6 +205,25 @@ namespace Tests.EditUI
             Assert.True(Enumerable.Range(0, 3).All(part => Offset(part).isZeroLength()));
         }
 
+        /// <summary>
+        /// The mouse brought over the step bar shows its buttons; two clicks on "−" take the
+        /// explosion from step 3 to step 1.
+        /// </summary>
+        [Fact]
+        public void TwoClicksOnTheStepBarsDecreaseButtonGoTwoStepsBack()
+        {
+            Select(mAssembly);
+            Run(ExplodeGlobals.CommandExplodeAllParts);
+            Document.Draw();
+            Rectangle decrease = ((Control)typeof(ExplosionStepBar).GetField("mbtnDecrease", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Hud.ExplosionStepBar)).Extents;
+            Point at = new Point(decrease.X + decrease.Width / 2, decrease.Y + decrease.Height / 2);
+            Move(at.X, at.Y);
+            Document.Draw();
+            Click(at.X, at.Y);
+            Click(at.X, at.Y);
+            Assert.Equal(1, Hud.ExplosionStepBar.Value);
+        }
+
         [Fact]
         public void DirectChildrenOfTwoPartsSeparateTheOneFromTheOther()
         {

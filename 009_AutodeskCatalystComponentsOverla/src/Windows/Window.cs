@@ -90,17 +90,29 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Windows
             List<DisplayListItem> drawn = mLastDrawContext.DisplayList.Items;
             for (int i = drawn.Count - 1; i >= 0; i--)
             {
-                // An image counts only where it is drawn; what else a control draws counts over
-                // the control's extents.
+                // An image or a text counts only where it is drawn; what else a control draws
+                // counts over the control's extents.
                 Control control = mLastDrawContext.GetHitTestItem(drawn[i]) as Control;
                 ImageSprite sprite = drawn[i].Geometry as ImageSprite;
-                Rectangle where = sprite != null ? sprite.Extents : (control != null ? control.Extents : Rectangle.Empty);
+                Text text = drawn[i].Geometry as Text;
+                Rectangle where = sprite != null ? sprite.Extents : (text != null ? TextExtents(text) : (control != null ? control.Extents : Rectangle.Empty));
                 if (control != null && control.HeadsUpDisplay == this && where.Contains(location))
                 {
                     return control;
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// Where a text is drawn: its size placed against its position as it is aligned.
+        /// </summary>
+        private static Rectangle TextExtents(Text text)
+        {
+            Size size = text.ComputeSize();
+            int x = (int)text.Position.x - (text.Alignment == Text.TextAlignment.Center ? size.Width / 2 : text.Alignment == Text.TextAlignment.Right ? size.Width : 0);
+            int y = (int)text.Position.y - (text.VerticalAlignment == Text.VerticalTextAlignment.Center ? size.Height / 2 : text.VerticalAlignment == Text.VerticalTextAlignment.Top ? 0 : size.Height);
+            return new Rectangle(new Point(x, y), size);
         }
     }
 
