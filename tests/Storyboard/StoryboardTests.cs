@@ -318,6 +318,28 @@ namespace Tests.Storyboards
             Assert.True(mEditor.ShowCaption);
         }
 
+        /// <summary>
+        /// With the timings shown, a right click on a transition's clock icon opens its duration
+        /// menu against the icon.
+        /// </summary>
+        [Fact]
+        public void TheDurationMenuOpensAgainstTheClockIconClicked()
+        {
+            StoryboardSequenceEntry storyboard = Storyboard(1, 2);
+            TransitionSequenceEntry transition = storyboard.Storyboard.Sequence.OfType<TransitionSequenceEntry>().First();
+            Run(EditorGlobals.SetViewOptionCommand, Control(EditorGlobals.UniqueIdViewOptionShowTiming));
+            Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.DurationControl clock = null;
+            System.Drawing.Point at = Find<Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.DurationControl>(control => (clock = control).SequenceEntryControl.SequenceEntry == transition);
+            System.Windows.Forms.MouseEventArgs args = new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Right, 1, at.X, at.Y, 0);
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                Tests.CommonCommands.RunningProgram.Input(Document.DefaultWindow, handler, args);
+
+            var menu = Document.DefaultWindow.HeadsUpDisplays.OfType<Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Menus.DurationContextMenu>().Single();
+            System.Drawing.Rectangle around = clock.Extents;
+            around.Inflate(3, 3);
+            Assert.True(around.IntersectsWith(menu.Bounds), menu.Bounds + " against " + clock.Extents);
+        }
+
         [Fact]
         public void ASnapshotAndATransitionSetAsDefaultsAreThoseOfNewOnes()
         {

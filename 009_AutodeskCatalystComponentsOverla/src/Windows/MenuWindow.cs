@@ -49,6 +49,9 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Windows
             // rectangle is empty. Example: Underneath with trigger (10,20,30,15) gives (10,37).
             switch (this.mAnchor)
             {
+                // Against the parent rectangle the menu opens as underneath it: below it, or above
+                // it where it does not fit below.
+                case MenuWindowLocationAnchor.ParentRectangle:
                 case MenuWindowLocationAnchor.Underneath:
                     this.mLocation = new Point(this.mRectangle.Left, this.mRectangle.Bottom);
                     if (this.mRectangle.Size != Size.Empty)
@@ -609,6 +612,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Windows
             {
                 switch (this.mAnchor)
                 {
+                    case MenuWindowLocationAnchor.ParentRectangle:
                     case MenuWindowLocationAnchor.Underneath:
                         int x = 0;
                         int y = 0;
