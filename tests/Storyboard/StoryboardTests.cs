@@ -430,6 +430,30 @@ namespace Tests.Storyboards
         }
 
         /// <summary>
+        /// While a storyboard of seven snapshots plays (paused), the slider beside the presenter's
+        /// four rows, pressed and dragged down with the window's mouse, scrolls the list to the
+        /// snapshots below.
+        /// </summary>
+        [Fact]
+        public void ThePresentersSliderDraggedDownScrollsToTheSnapshotsBelow()
+        {
+            Sheet.ActivateSnapshotSequenceEntry(Snapshots(Storyboard(1, 2, 3, 4, 5, 6, 7))[0], false);
+            Run(PresenterGlobals.PlayCommand);
+            Run(PresenterGlobals.PauseCommand);
+            StoryboardPresenterHUD presenter = StoryboardPresenterHUD.TheStoryboardPresenter;
+            Document.Draw();
+            ScrollBar bar = (ScrollBar)typeof(StoryboardPresenterHUD).GetField("mVerticalScrollBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(presenter);
+            System.Drawing.Rectangle slider = bar.Slider.Extents;
+            int x = slider.X + slider.Width / 2, y = slider.Y + slider.Height / 2;
+            foreach (var input in new[] { Tuple.Create("OnMouseMove", y), Tuple.Create("OnMouseDown", y), Tuple.Create("OnMouseMove", y + 10), Tuple.Create("OnMouseMove", y + 40), Tuple.Create("OnMouseUp", y + 40) })
+                Tests.CommonCommands.RunningProgram.Input(Document.DefaultWindow, input.Item1, new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, input.Item1 == "OnMouseMove" ? 0 : 1, x, input.Item2, 0));
+
+            Assert.True(bar.ScrollDelta > 0);
+            Assert.True(presenter.PresenterPlayManager.ActivePresenterSnapshot.Index > 0);
+            Run(PresenterGlobals.ExitCommand);
+        }
+
+        /// <summary>
         /// Plays a storyboard of three snapshots of short durations, pumping the window's message
         /// queue as its timer does.
         /// </summary>

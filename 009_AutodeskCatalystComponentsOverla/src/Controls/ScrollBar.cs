@@ -198,7 +198,10 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
                 IsDragging = true;
                 SliderDragBeginPosition = Slider.Extents.Location;
                 ActiveSlider();
-                HeadsUpDisplay.Application.EventManager.SelectionEvents.OnSelectionEventDragMove += OnSelectionEventDragMove;
+                SelectionEvents selectionEvents = HeadsUpDisplay.Application.EventManager.SelectionEvents;
+                selectionEvents.OnSelectionEventDragPermitted += OnSelectionEventDragPermitted;
+                selectionEvents.OnSelectionEventDragMove += OnSelectionEventDragMove;
+                selectionEvents.OnSelectionEventDragEnd += OnSelectionEventDragEnd;
                 return;
             }
             ShowFirstGutter = FirstGutter.Extents.Contains(location);
@@ -222,9 +225,42 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             if (IsDragging)
             {
                 IsDragging = false;
-                HeadsUpDisplay.Application.EventManager.SelectionEvents.OnSelectionEventDragMove -= OnSelectionEventDragMove;
+                // A drag under way ends after this release, and its end drops what the bar
+                // listens to.
+                if (!HeadsUpDisplay.Application.EventManager.SelectionEvents.IsDragActive)
+                {
+                    Unsubscribe();
+                }
                 Slider.SetImages(HighligtImageForSlider, DefaultImageForSlider, true);
             }
+        }
+
+        /// <summary>
+        /// The press on the slider asks whether it may be dragged: it may.
+        /// </summary>
+        private void OnSelectionEventDragPermitted(DragEventQueryContext context)
+        {
+            if (IsDragging)
+            {
+                context.IsPermitted = true;
+            }
+        }
+
+        /// <summary>
+        /// The slider's drag ends keeping the document's selection.
+        /// </summary>
+        private void OnSelectionEventDragEnd(DragEventEndContext context)
+        {
+            context.ClearAfterDrag = false;
+            Unsubscribe();
+        }
+
+        private void Unsubscribe()
+        {
+            SelectionEvents selectionEvents = HeadsUpDisplay.Application.EventManager.SelectionEvents;
+            selectionEvents.OnSelectionEventDragPermitted -= OnSelectionEventDragPermitted;
+            selectionEvents.OnSelectionEventDragMove -= OnSelectionEventDragMove;
+            selectionEvents.OnSelectionEventDragEnd -= OnSelectionEventDragEnd;
         }
 
         /// <summary>
@@ -236,7 +272,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             if (IsDragging)
             {
                 IsDragging = false;
-                HeadsUpDisplay.Application.EventManager.SelectionEvents.OnSelectionEventDragMove -= OnSelectionEventDragMove;
+                Unsubscribe();
             }
         }
 
