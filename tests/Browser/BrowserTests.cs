@@ -169,6 +169,32 @@ namespace Tests.Browser
         }
 
         /// <summary>
+        /// A part selected by a click on its node; Filter Properties, closed with OK, clears the
+        /// selection: the node shows it, and a click on it selects the part again.
+        /// </summary>
+        [Fact]
+        public void ANodeShowsTheSelectionFilterPropertiesClearedAndAClickSelectsItAgain()
+        {
+            PathedObject part = ShowPart();
+            ClickOn(NodeOf(part).TreeNodeText);
+            Assert.True(NodeOf(part).Selected);
+            Tests.Publish.PublishProgram.Answer(form =>
+            {
+                System.Windows.Forms.Button ok = Within(form).OfType<System.Windows.Forms.Button>().FirstOrDefault(button => button.Name == "btnOK");
+                if (ok != null)
+                    ok.PerformClick();
+                return ok != null;
+            });
+            Run(Names.Commands.CommandFilterProperties);
+            Assert.Empty(Document.SelectionSet);
+            Document.Draw();
+            Assert.False(NodeOf(part).Selected);
+
+            ClickOn(NodeOf(part).TreeNodeText);
+            Assert.Single(Document.SelectionSet);
+        }
+
+        /// <summary>
         /// A right click on the node's text shows the node's menu (not the marking menu); gives
         /// its Delete.
         /// </summary>

@@ -687,8 +687,9 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
         {
             if (!node.Selected)
             {
-                node.Selected = true;
+                // What the node stands for is selected before the node shows it.
                 node.NotifySelected(true);
+                node.Selected = true;
             }
         }
 

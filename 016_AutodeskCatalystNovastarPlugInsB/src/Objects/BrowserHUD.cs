@@ -208,6 +208,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
 
             if (modelContext != null)
             {
+                // The nodes show the document's selection set as it is: one whose object left it
+                // is unselected, which clears the cache.
+                BrowserTree.UnSelectNodesLeftOut();
+
                 // After a cache clear, this draw renders straight into the context and keeps the
                 // recorded list. Later draws replay that list until something clears it.
                 if (mDisplayList == null)

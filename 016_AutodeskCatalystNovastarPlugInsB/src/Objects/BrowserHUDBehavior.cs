@@ -58,7 +58,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
         /// <summary>
         /// Get whether is suspended
         /// </summary>
-        private bool Suspended
+        internal bool Suspended
         {
             get
             {

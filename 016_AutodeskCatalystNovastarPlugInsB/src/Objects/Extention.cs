@@ -61,6 +61,32 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
         }
 
         /// <summary>
+        /// Unselects the nodes marked selected whose objects the document's selection set no
+        /// longer holds (by any of the paths to them), as after the set is cleared; not while the
+        /// browser itself changes the selection.
+        /// </summary>
+        public static void UnSelectNodesLeftOut(this BrowserTree tree)
+        {
+            if (tree.BrowserHUD.BrowserBehavior.Suspended)
+                return;
+            List<ModelNode> selected = tree.SelectedNodes.OfType<ModelNode>().Where(node => !(node is ProxyNode) && node.GeneratePath() != null).ToList();
+            if (selected.Count == 0)
+                return;
+            ModelSheet3D sheet = tree.BrowserHUD.Document is ModelDocument
+                ? ((ModelDocument)tree.BrowserHUD.Document).ActiveModelSheet as ModelSheet3D : null;
+            object top = sheet != null ? sheet.Model.ComponentInstance : null;
+            HashSet<PathedObject> held = new HashSet<PathedObject>(tree.BrowserHUD.Document.SelectionSet.Where(path => path.Length > 0)
+                .Select(path => new PathedObject(Key(path.ToList(), top).ToArray())));
+            foreach (ModelNode node in selected)
+            {
+                List<object> nodePath = node.GeneratePath();
+                nodePath.Reverse();
+                if (!held.Contains(new PathedObject(Key(nodePath, top).ToArray())))
+                    node.Selected = false;
+            }
+        }
+
+        /// <summary>
         /// The instances of a path below the top instance, then the object it leads to.
         /// </summary>
         private static List<object> Key(List<object> path, object top)
