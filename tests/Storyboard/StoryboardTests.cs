@@ -318,6 +318,28 @@ namespace Tests.Storyboards
             Assert.True(mEditor.ShowCaption);
         }
 
+        /// <summary>
+        /// With the timings shown, a right click on a transition's clock icon opens its duration
+        /// menu against the icon.
+        /// </summary>
+        [Fact]
+        public void TheDurationMenuOpensAgainstTheClockIconClicked()
+        {
+            StoryboardSequenceEntry storyboard = Storyboard(1, 2);
+            TransitionSequenceEntry transition = storyboard.Storyboard.Sequence.OfType<TransitionSequenceEntry>().First();
+            Run(EditorGlobals.SetViewOptionCommand, Control(EditorGlobals.UniqueIdViewOptionShowTiming));
+            Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.DurationControl clock = null;
+            System.Drawing.Point at = Find<Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.DurationControl>(control => (clock = control).SequenceEntryControl.SequenceEntry == transition);
+            System.Windows.Forms.MouseEventArgs args = new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Right, 1, at.X, at.Y, 0);
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                Tests.CommonCommands.RunningProgram.Input(Document.DefaultWindow, handler, args);
+
+            var menu = Document.DefaultWindow.HeadsUpDisplays.OfType<Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Menus.DurationContextMenu>().Single();
+            System.Drawing.Rectangle around = clock.Extents;
+            around.Inflate(3, 3);
+            Assert.True(around.IntersectsWith(menu.Bounds), menu.Bounds + " against " + clock.Extents);
+        }
+
         [Fact]
         public void ASnapshotAndATransitionSetAsDefaultsAreThoseOfNewOnes()
         {
@@ -405,6 +427,30 @@ namespace Tests.Storyboards
             Run(PresenterGlobals.ExitCommand);
             Assert.Contains(shown, x => x > 5.5 && x < 14.5);
             Assert.Contains(shown, x => x > 15.5 && x < 24.5);
+        }
+
+        /// <summary>
+        /// While a storyboard of seven snapshots plays (paused), the slider beside the presenter's
+        /// four rows, pressed and dragged down with the window's mouse, scrolls the list to the
+        /// snapshots below.
+        /// </summary>
+        [Fact]
+        public void ThePresentersSliderDraggedDownScrollsToTheSnapshotsBelow()
+        {
+            Sheet.ActivateSnapshotSequenceEntry(Snapshots(Storyboard(1, 2, 3, 4, 5, 6, 7))[0], false);
+            Run(PresenterGlobals.PlayCommand);
+            Run(PresenterGlobals.PauseCommand);
+            StoryboardPresenterHUD presenter = StoryboardPresenterHUD.TheStoryboardPresenter;
+            Document.Draw();
+            ScrollBar bar = (ScrollBar)typeof(StoryboardPresenterHUD).GetField("mVerticalScrollBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(presenter);
+            System.Drawing.Rectangle slider = bar.Slider.Extents;
+            int x = slider.X + slider.Width / 2, y = slider.Y + slider.Height / 2;
+            foreach (var input in new[] { Tuple.Create("OnMouseMove", y), Tuple.Create("OnMouseDown", y), Tuple.Create("OnMouseMove", y + 10), Tuple.Create("OnMouseMove", y + 40), Tuple.Create("OnMouseUp", y + 40) })
+                Tests.CommonCommands.RunningProgram.Input(Document.DefaultWindow, input.Item1, new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, input.Item1 == "OnMouseMove" ? 0 : 1, x, input.Item2, 0));
+
+            Assert.True(bar.ScrollDelta > 0);
+            Assert.True(presenter.PresenterPlayManager.ActivePresenterSnapshot.Index > 0);
+            Run(PresenterGlobals.ExitCommand);
         }
 
         /// <summary>
