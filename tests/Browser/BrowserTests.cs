@@ -163,9 +163,15 @@ namespace Tests.Browser
             Assert.Equal(CheckBox.CheckState.Checked, NodeOf(part).TreeNodeHeader.CheckState);
             ClickOn(NodeOf(part).TreeNodeHeader);
             Assert.False((bool)((ComponentInstance)part.Object).GetTraitValue(ComponentInstanceTraitName.Visibility, occurrence));
-
+            // The step is named, and the box follows its undo and redo.
+            Assert.Equal("Visibility", mApplication.TransactionManager.GetUndoTransactingUnitName());
             Run(Names.Commands.CommandUndo);
             Assert.True((bool)((ComponentInstance)part.Object).GetTraitValue(ComponentInstanceTraitName.Visibility, occurrence));
+            Document.Draw();
+            Assert.Equal(CheckBox.CheckState.Checked, NodeOf(part).TreeNodeHeader.CheckState);
+            Run(Names.Commands.CommandRedo);
+            Document.Draw();
+            Assert.Equal(CheckBox.CheckState.Unchecked, NodeOf(part).TreeNodeHeader.CheckState);
         }
 
         /// <summary>

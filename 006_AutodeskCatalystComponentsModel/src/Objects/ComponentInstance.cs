@@ -405,7 +405,14 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 }
             }
             if (traitName == ComponentInstanceTraitName.Visibility)
+            {
                 FireEvent(e => e.FireComponentInstanceVisibilityChanged);
+                // A change that a step of the undo records is told again when it is undone or redone.
+                TransactionManager manager = Application != null ? Application.TransactionManager : null;
+                if (path != null && (mode & TraitSystemModes.Translation) == 0 && Document != null && manager != null
+                    && manager.IsMultiTransaction() && !manager.IsUndoingOrRedoing)
+                    manager.StartTransaction(Document, new VisibilityChangedTransaction(manager, this));
+            }
             else if (traitName == ComponentInstanceTraitName.Transform)
                 FireEvent(e => e.FireComponentInstanceTransformChanged);
             else if (traitName == ComponentInstanceTraitName.Bodies)
@@ -560,6 +567,58 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             if (events == null)
                 return;
             fire(events)(new ComponentInstanceEventContext(Application, this, Document, this));
+        }
+
+        /// <summary>
+        /// Tells of the visibility change of an instance once its step is undone or redone (after
+        /// every change of the step is), as the change itself was told.
+        /// </summary>
+        private class VisibilityChangedTransaction : Transaction
+        {
+            private ComponentInstance mInstance;
+
+            public VisibilityChangedTransaction(TransactionManager transactionManager, ComponentInstance instance)
+                : base(transactionManager, instance.Document)
+            {
+                mInstance = instance;
+            }
+
+            public override uint Size
+            {
+                get { return 0; }
+            }
+
+            public override void Undo()
+            {
+            }
+
+            public override void Redo()
+            {
+            }
+
+            public override void UndoForDiscard()
+            {
+            }
+
+            public override void PostUndo()
+            {
+                mInstance.FireEvent(e => e.FireComponentInstanceVisibilityChanged);
+            }
+
+            public override void PostRedo()
+            {
+                mInstance.FireEvent(e => e.FireComponentInstanceVisibilityChanged);
+            }
+
+            public override void Commit()
+            {
+                TransactionManager.CommitTransaction(this);
+            }
+
+            public override void Abort()
+            {
+                TransactionManager.AbortTransaction(this);
+            }
         }
 
         #endregion

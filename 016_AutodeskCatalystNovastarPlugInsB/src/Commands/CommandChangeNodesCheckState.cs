@@ -5,6 +5,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Commands
     using Autodesk.Catalyst.Components.OverlayControls.Controls;
     using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
     using Autodesk.Catalyst.Novastar.PlugIns.Browser.PlugIn;
+    using Autodesk.Catalyst.Novastar.PlugIns.Browser.Properties;
 
     /// <summary>
     /// The nodes whose check box was clicked and the state they are to take.
@@ -25,6 +26,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Commands
         public CommandChangeNodesCheckState(Autodesk.Catalyst.Components.Framework.Objects.Application application)
             : base(application)
         {
+            UserName = Resource.ChangeNodesCheckStateCommandUserName;
         }
 
         public override bool IsExclusive()

@@ -39,6 +39,11 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Properties
             get { return ResourceManager.GetString("CalloutGroupDisplayName", null); }
         }
 
+        internal static string ChangeNodesCheckStateCommandUserName
+        {
+            get { return ResourceManager.GetString("ChangeNodesCheckStateCommandUserName", null); }
+        }
+
         internal static string CommandFindInBrowserText
         {
             get { return ResourceManager.GetString("CommandFindInBrowserText", null); }
