@@ -273,6 +273,37 @@ namespace Tests.UICommands
         }
 
         [Fact]
+        public void UndoTakesTheOpacityPresetOffTheSelectedPartAndTheMeshPicked()
+        {
+            ComponentInstance model = InsertModel("box");
+            PathedObject path = Select(PathTo(model, Part(model, "Side")));
+            RibbonControlSplitButton opacity = (RibbonControlSplitButton)mApplication.ControlManager.ControlContexts[Globals.UniqueIdentifier]
+                .ControlDefinitions.RibbonControls[Globals.CommandEditOpacity];
+            RibbonControl ghost = opacity.Items.Cast<RibbonControl>().Single(item => item.UniqueIdentifier == Globals.RibbonButtonOpacityGhostImage);
+            Run(Globals.CommandEditOpacity, ghost);
+            Assert.Equal(0.3f, ((ISupportOverrideOpacity)ComponentInstance.GetStyleFromPathedObject(path).Style).Opacity);
+
+            Run(Names.Commands.CommandUndo);
+            Assert.Null(ComponentInstance.GetStyleFromPathedObject(path));
+            Run(Names.Commands.CommandRedo);
+            Assert.Equal(0.3f, ((ISupportOverrideOpacity)ComponentInstance.GetStyleFromPathedObject(path).Style).Opacity);
+
+            // Picked in the window, a part is selected as its mesh.
+            ComponentInstance lid = Part(model, "Lid");
+            var mesh = lid.Child.Bodies.Cast<Autodesk.Catalyst.Components.Body.Objects.Body>().Single().Meshes.Cast<Autodesk.Catalyst.Components.Body.Objects.Mesh>().Single();
+            PathedObject picked = PathTo(model, lid);
+            picked.Push(lid.Child);
+            picked.Push(lid.Child.Bodies);
+            picked.Push(mesh);
+            Illustration.SelectionSet.Clear();
+            Select(picked);
+            Run(Globals.CommandEditOpacity, ghost);
+            Assert.Equal(0.3f, mesh.Opacity);
+            Run(Names.Commands.CommandUndo);
+            Assert.Equal(1f, mesh.Opacity);
+        }
+
+        [Fact]
         public void IsolateLeavesOnlyTheSelectedPartInAndUndoTakesTheOthersBackIn()
         {
             ComponentInstance model = InsertModel("box");

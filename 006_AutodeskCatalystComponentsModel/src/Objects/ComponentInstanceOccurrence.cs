@@ -113,7 +113,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         /// <summary>
         /// The occurrence's trait of a value that snapshots keep (the transform, the visibility, the
-        /// inclusion), through which the active snapshot holds the value; null for other values.
+        /// inclusion, the rendering style), through which the active snapshot holds the value; null for other values.
         /// With create set, a missing trait is made, the given value its own.
         /// </summary>
         public ITrait GetTrait(string traitName, bool create, object value)
@@ -129,6 +129,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 case ComponentInstanceTraitName.InclusionTrait:
                     return Traits[OccurrenceTraits.InclusionTraitType.Instance]
                         ?? (create ? new OccurrenceTraits.InclusionTrait(this, (bool)value) : null);
+                case ComponentInstanceTraitName.RenderingStyle:
+                    return Traits[OccurrenceTraits.RenderingStyleHandleType.Instance]
+                        ?? (create ? new OccurrenceTraits.RenderingStyleHandleTrait(this, (RenderingStyleHandle)value) : null);
                 default:
                     return null;
             }

@@ -235,7 +235,10 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
                     }
                     else if (null != oMesh)
                     {
-                        oMesh.Opacity = opacity;
+                        // A step of the undo, as the styles of parts are.
+                        MeshOpacityTransaction transaction = new MeshOpacityTransaction(Application.TransactionManager, ModelDocument, oMesh, opacity);
+                        Application.TransactionManager.StartTransaction(ModelDocument, transaction);
+                        transaction.Commit();
                         updateExecuted = true;
                     }
                 }
@@ -256,6 +259,56 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
         protected virtual RibbonControl EditControl
         {
             get { return null; }
+        }
+
+        /// <summary>
+        /// The opacity given to a mesh, which undo takes back and redo gives again.
+        /// </summary>
+        private class MeshOpacityTransaction : Transaction
+        {
+            private Mesh mMesh;
+            private float mBefore;
+            private float mAfter;
+
+            public MeshOpacityTransaction(TransactionManager transactionManager, Document document, Mesh mesh, float opacity)
+                : base(transactionManager, document)
+            {
+                mMesh = mesh;
+                mBefore = mesh.Opacity;
+                mAfter = opacity;
+            }
+
+            public override uint Size
+            {
+                get { return 0; }
+            }
+
+            public override void Undo()
+            {
+                mMesh.Opacity = mBefore;
+            }
+
+            public override void UndoForDiscard()
+            {
+                Undo();
+            }
+
+            public override void Redo()
+            {
+                mMesh.Opacity = mAfter;
+            }
+
+            public override void Commit()
+            {
+                Redo();
+                TransactionManager.CommitTransaction(this);
+            }
+
+            public override void Abort()
+            {
+                Undo();
+                TransactionManager.AbortTransaction(this);
+            }
         }
     }
 }
