@@ -1,6 +1,7 @@
 // Stand-in for the native marking-menu link (the managed side of the native marking-menu library).
-// It keeps the menus and items it is given and, when a menu is shown, reports to the observer the
-// item that the pointer's stroke away from the show point selects; it draws no native UI.
+// It keeps the menus and items it is given and, when a menu is shown, follows the pointer until the
+// mouse button is released (the mouse's input is the menu's meanwhile), then reports to the observer
+// the item in the direction the pointer was stroked from the show point; it draws no native UI.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -273,16 +274,20 @@ namespace Autodesk.Catalyst.Components.MarkingMenuLink
         }
 
         /// <summary>
-        /// Shows the menu at (x, y) in screen coordinates. Without a native menu the stroke is the
-        /// pointer's move away from (x, y): the enabled item in the direction of the pointer is
-        /// chosen and reported to the menu's observer.
+        /// Shows the menu at (x, y) in screen coordinates until the mouse button held is released.
+        /// The stroke is the pointer's move from (x, y) to where the button was released: the
+        /// enabled item in its direction is chosen and reported to the menu's observer.
         /// </summary>
         public void ShowMarkingMenu(MarkingMenuMgd menu, MouseButton button, int x, int y, IntPtr? ownerWindow)
         {
-            Point cursor = System.Windows.Forms.Cursor.Position;
+            if (menu == null)
+            {
+                return;
+            }
+            Point cursor = Stroke.Follow();
             int dx = cursor.X - x;
             int dy = cursor.Y - y;
-            if (menu == null || dx * dx + dy * dy < STROKE_THRESHOLD * STROKE_THRESHOLD)
+            if (dx * dx + dy * dy < STROKE_THRESHOLD * STROKE_THRESHOLD)
             {
                 return;
             }
@@ -296,6 +301,60 @@ namespace Autodesk.Catalyst.Components.MarkingMenuLink
             if (item != null && item.IsEnabled() && menu.Observer != null)
             {
                 menu.Observer.itemChosen(item);
+            }
+        }
+
+        /// <summary>
+        /// The pointer followed while a mouse button is held, as the menu's window takes the mouse:
+        /// the mouse's messages go to no other window meanwhile.
+        /// </summary>
+        private class Stroke : System.Windows.Forms.IMessageFilter
+        {
+            private const int WM_MOUSEFIRST = 0x0200;
+            private const int WM_MOUSELAST = 0x020E;
+            private const int WM_LBUTTONUP = 0x0202;
+            private const int WM_RBUTTONUP = 0x0205;
+            private const int WM_MBUTTONUP = 0x0208;
+
+            private Point? mReleased;
+
+            public bool PreFilterMessage(ref System.Windows.Forms.Message m)
+            {
+                if (m.Msg < WM_MOUSEFIRST || m.Msg > WM_MOUSELAST)
+                {
+                    return false;
+                }
+                if (m.Msg == WM_LBUTTONUP || m.Msg == WM_RBUTTONUP || m.Msg == WM_MBUTTONUP)
+                {
+                    // Where the button was released, in the window's client coordinates.
+                    System.Windows.Forms.Control window = System.Windows.Forms.Control.FromHandle(m.HWnd);
+                    long position = m.LParam.ToInt64();
+                    Point client = new Point((short)(position & 0xFFFF), (short)((position >> 16) & 0xFFFF));
+                    mReleased = window != null ? window.PointToScreen(client) : System.Windows.Forms.Cursor.Position;
+                }
+                return true;
+            }
+
+            /// <summary>
+            /// Where the button held was released (where the pointer is when none is held).
+            /// </summary>
+            public static Point Follow()
+            {
+                Stroke stroke = new Stroke();
+                System.Windows.Forms.Application.AddMessageFilter(stroke);
+                try
+                {
+                    while (stroke.mReleased == null && System.Windows.Forms.Control.MouseButtons != System.Windows.Forms.MouseButtons.None)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        System.Threading.Thread.Sleep(10);
+                    }
+                }
+                finally
+                {
+                    System.Windows.Forms.Application.RemoveMessageFilter(stroke);
+                }
+                return stroke.mReleased ?? System.Windows.Forms.Cursor.Position;
             }
         }
     }

@@ -305,8 +305,27 @@ namespace Tests.Start
         public void WithSelectAClickOnAPartSelectsItAndAnAreaDraggedOverTheWindowSelectsEveryPart()
         {
             // Two boxes side by side, fitted in the window.
+            var parts = Boxes(0, 20);
+            var centre = Document.ActiveModelSheet.Scene.View.WorldToWindow(new Autodesk.Catalyst.Components.Core.Math.Point3d(5, 5, 5));
+
+            Click((int)centre.x, (int)centre.y);
+            Assert.Same(parts[0], Part(Document.SelectionSet.Cast<PathedObject>().Single()));
+
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+            Move(300, 200);
+            Move(598, 398);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 598, 398, 0));
+            Assert.Equal(parts, Document.SelectionSet.Cast<PathedObject>().Select(Part).OrderBy(part => Array.IndexOf(parts, part)));
+        }
+
+        /// <summary>
+        /// Boxes of 10 at the x given in the sheet's model, fitted in a document window of 600x400,
+        /// with Select on.
+        /// </summary>
+        Autodesk.Catalyst.Components.Model.Objects.ComponentInstance[] Boxes(params int[] xs)
+        {
             var model = ((Autodesk.Catalyst.Components.Model.Objects.ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition;
-            var parts = new[] { 0, 20 }.Select(x =>
+            var parts = xs.Select(x =>
             {
                 var definition = Document.CreateComponentDefinition();
                 var body = new Autodesk.Catalyst.Components.Body.Objects.Body(definition.Bodies);
@@ -320,21 +339,47 @@ namespace Tests.Start
             Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
             Run(Names.Commands.CommandZoomFit);
             Run(Names.Commands.CommandSelect);
-            var centre = Document.ActiveModelSheet.Scene.View.WorldToWindow(new Autodesk.Catalyst.Components.Core.Math.Point3d(5, 5, 5));
-
-            Click((int)centre.x, (int)centre.y);
-            Assert.Same(parts[0], Part(Document.SelectionSet.Cast<PathedObject>().Single()));
-
-            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
-            Move(300, 200);
-            Move(598, 398);
-            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 598, 398, 0));
-            Assert.Equal(parts, Document.SelectionSet.Cast<PathedObject>().Select(Part).OrderBy(part => Array.IndexOf(parts, part)));
+            return parts;
         }
 
         static object Part(PathedObject path)
         {
             return path.ToArray().OfType<Autodesk.Catalyst.Components.Model.Objects.ComponentInstance>().Last();
+        }
+
+        [Fact]
+        public void ARightPressStrokedSouthEastOverTheSelectedPartChoosesDeleteOfTheMarkingMenu()
+        {
+            var box = Boxes(0).Single();
+            var centre = Document.ActiveModelSheet.Scene.View.WorldToWindow(new Autodesk.Catalyst.Components.Core.Math.Point3d(5, 5, 5));
+            // The part selected as the browser selects it (a click in the window selects its mesh).
+            var sheet = (Autodesk.Catalyst.Components.Model.Objects.ModelSheet3D)Document.ActiveModelSheet;
+            PathedObject path = new PathedObject(new object[] { sheet.Scene.TopNode, sheet });
+            foreach (object item in Autodesk.Catalyst.Components.Model.Objects.ComponentInstanceOccurrence.ConvertOccurrenceToComponentScenePath(new PathedObject(new object[] { sheet.Model.ComponentInstance, box })))
+                path.Push(item);
+            Document.SelectionSet.Add(path);
+            Form window = (Form)Document.DefaultWindow.MDIChild;
+            int ticks = 0;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 500 })
+            {
+                // The right button pressed over the part, the pointer moved 40 px south-east and the
+                // button released on the display; then the user closes the program.
+                timer.Tick += (sender, e) =>
+                {
+                    Point at = window.PointToScreen(new Point((int)centre.x, (int)centre.y));
+                    if (ticks++ == 0)
+                        Process.Start("xdotool", "mousemove " + at.X + " " + at.Y + " mousedown 3 sleep 0.3 mousemove_relative 20 20 sleep 0.1 mousemove_relative 20 20 sleep 0.1 mouseup 3");
+                    else if (!box.Parent.ReferencedComponentInstances.Contains(box) || ticks > 10)
+                    {
+                        timer.Stop();
+                        Document.ClearDirty();
+                        window.MdiParent.Close();
+                    }
+                };
+                timer.Start();
+                System.Windows.Forms.Application.Run(window.MdiParent);
+            }
+            Assert.DoesNotContain(box, box.Parent.ReferencedComponentInstances);
         }
 
         [Fact]
