@@ -437,6 +437,7 @@ namespace Tests.Storyboards
         [Fact]
         public void ThePresentersSliderDraggedDownScrollsToTheSnapshotsBelow()
         {
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(700, 500));
             Sheet.ActivateSnapshotSequenceEntry(Snapshots(Storyboard(1, 2, 3, 4, 5, 6, 7))[0], false);
             Run(PresenterGlobals.PlayCommand);
             Run(PresenterGlobals.PauseCommand);
