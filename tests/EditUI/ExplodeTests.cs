@@ -117,16 +117,18 @@ namespace Tests.EditUI
         public void PullMovesTheSelectedPartAlongItsDirection()
         {
             Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
+            Run(Names.Commands.CommandZoomFit);
             Select(mParts[2]);
             Run(ExplodeGlobals.CommandPull);
             Modifier pull = Document.Modifiers.OfType<Modifier>().Single(modifier => modifier.GetType().Name == "PullModifier");
             Point3d start = (Point3d)pull.GetType().GetProperty("StartPosition").GetValue(pull);
             Vector3d direction = (Vector3d)pull.GetType().GetProperty("Direction").GetValue(pull);
-            Run(Names.Commands.CommandZoomFit);
 
-            // Pressed on the arrow's body and moved towards its head.
-            Point2d at = Document.ActiveModelSheet.Scene.View.WorldToWindow(start + direction * 6);
-            Point2d to = Document.ActiveModelSheet.Scene.View.WorldToWindow(start + direction * 8);
+            // Pressed on the arrow's body, drawn in window pixels from the start (the guide line
+            // along it is hidden until a drag), and moved two units towards its head.
+            double pixel = Document.ActiveModelSheet.Scene.View.GetPixelSize(start);
+            Point2d at = Document.ActiveModelSheet.Scene.View.WorldToWindow(start + direction * 30 * pixel);
+            Point2d to = Document.ActiveModelSheet.Scene.View.WorldToWindow(start + direction * (30 * pixel + 2));
             Move((int)at.x, (int)at.y);
             Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, (int)at.x, (int)at.y, 0));
             Move((int)to.x, (int)to.y);

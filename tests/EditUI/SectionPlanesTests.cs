@@ -78,11 +78,14 @@ namespace Tests.EditUI
 
             TriadModifier triad = Document.Modifiers.OfType<TriadModifier>().Single();
             Assert.True(triad.CurrentPosition.isEqualTo(plane.Position));
-            // The ring about the triad's X axis, pressed half way between its Y and Z axes and
-            // moved to half way past its Y axis, turns the plane's normal to its Y axis.
-            Vector3d y = triad.CurrentDirection(1) * 45 / System.Math.Sqrt(2), z = triad.CurrentDirection(2) * 45 / System.Math.Sqrt(2);
-            Point2d at = Document.ActiveModelSheet.Scene.View.WorldToWindow(plane.Position + y + z);
-            Point2d to = Document.ActiveModelSheet.Scene.View.WorldToWindow(plane.Position + y - z);
+            // The ring about the triad's X axis (of 45 window pixels' radius, drawn in pixels),
+            // pressed between its -Y and -Z axes (clear of the options beside the triad) and
+            // turned a quarter round backwards, turns the plane's normal to its Y axis.
+            double pixel = Document.ActiveModelSheet.Scene.View.GetPixelSize(plane.Position);
+            Vector3d y = triad.CurrentDirection(1) * 45 * pixel, z = triad.CurrentDirection(2) * 45 * pixel;
+            double turn = System.Math.PI * 11 / 8;
+            Point2d at = Document.ActiveModelSheet.Scene.View.WorldToWindow(plane.Position + y * System.Math.Cos(turn) + z * System.Math.Sin(turn));
+            Point2d to = Document.ActiveModelSheet.Scene.View.WorldToWindow(plane.Position + y * System.Math.Sin(turn) - z * System.Math.Cos(turn));
             Move((int)at.x, (int)at.y);
             Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, (int)at.x, (int)at.y, 0));
             Move((int)to.x, (int)to.y);

@@ -328,7 +328,10 @@ namespace Tests.Start
             Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
             Move(300, 200);
             Move(598, 398);
+            // The release selects what the area holds at once; the window does not freeze.
+            Stopwatch release = Stopwatch.StartNew();
             Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 598, 398, 0));
+            Assert.InRange(release.ElapsedMilliseconds, 0, 2000);
             Assert.Equal(parts, Document.SelectionSet.Cast<PathedObject>().Select(Part).OrderBy(part => Array.IndexOf(parts, part)));
         }
 

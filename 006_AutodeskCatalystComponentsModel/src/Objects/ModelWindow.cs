@@ -430,20 +430,12 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 return selections;
             Point start = selectionContext.InitialPointMouseContext.MouseEventArgs.Location;
             Point end = selectionContext.TerminationPointMouseContext.MouseEventArgs.Location;
-            Rectangle area = Rectangle.FromLTRB(Math.Min(start.X, end.X), Math.Min(start.Y, end.Y), Math.Max(start.X, end.X), Math.Max(start.Y, end.Y));
-            for (int x = area.Left; x <= area.Right; x++)
+            // The pixels from the one corner to the other, both included.
+            Rectangle area = Rectangle.FromLTRB(Math.Min(start.X, end.X), Math.Min(start.Y, end.Y), Math.Max(start.X, end.X) + 1, Math.Max(start.Y, end.Y) + 1);
+            foreach (PickItem pick in sheet.Scene.Pick(area))
             {
-                for (int y = area.Top; y <= area.Bottom; y++)
-                {
-                    PickList picks = sheet.Scene.Pick(x, y, 0.0);
-                    if (picks == null)
-                        continue;
-                    foreach (PickItem pick in picks)
-                    {
-                        if (!selections.Exists(s => s.PathedObject.Equals(pick.PathedObjectFull)))
-                            selections.Add(new ModelSelection(selectionContext, document, pick, null));
-                    }
-                }
+                if (!selections.Exists(s => s.PathedObject.Equals(pick.PathedObjectFull)))
+                    selections.Add(new ModelSelection(selectionContext, document, pick, null));
             }
             return selections;
         }

@@ -1,7 +1,8 @@
 // Stand-in for the renderer: a scene holds the top group of its graph, its view, lighting, clip planes
 // and options, and answers bounds from the geometry it was given. Nothing is drawn: a compiled
 // display list is empty, and for a pick the window rectangles of the nodes' bounds stand for what
-// would be drawn.
+// would be drawn (placed as their transforms, pixel scaling, billboarding and view placement place
+// them; hidden nodes left out; higher depth layers over lower).
 
 using System;
 using System.Collections.Generic;
@@ -15,7 +16,13 @@ using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
+using BillboardingAttribute = Autodesk.Catalyst.Components.Display.Attributes.BillboardingAttribute;
+using DepthLayerAttribute = Autodesk.Catalyst.Components.Display.Attributes.DepthLayerAttribute;
+using DisplayAttribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
 using DisplayAttributes = Autodesk.Catalyst.Components.Display.Attributes.Attributes;
+using PixelScalingAttribute = Autodesk.Catalyst.Components.Display.Attributes.PixelScalingAttribute;
+using Text = Autodesk.Catalyst.Components.Display.Geometry.Text;
+using VisibilityAttribute = Autodesk.Catalyst.Components.Display.Attributes.VisibilityAttribute;
 
 namespace Autodesk.Catalyst.Components.Display.Scene
 {
@@ -254,16 +261,32 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         }
 
         /// <summary>
-        /// The nodes (of the scope when one is given: the model objects along the path that their
-        /// nodes hold) whose bounds cover the window point, nearest first: each gives the point, in
-        /// the plane through the target, and the path of what it stands for (the scope when given,
-        /// else the objects its nodes stand for, from the top node down).
+        /// The drawn nodes (of the scope when one is given: the model objects along the path that
+        /// their nodes hold) whose window rectangles cover the window point, those of the highest
+        /// depth layer first, then the nearest first: each
+        /// gives the point, in the plane through the target, and the path of what it stands for
+        /// (the scope when given, else the objects its nodes stand for, from the top node down).
         /// </summary>
         public PickList Pick(PathedObject scope, int x, int y, double tolerance)
+        {
+            return Pick(scope, new System.Drawing.Rectangle(x, y, 1, 1));
+        }
+
+        /// <summary>
+        /// The drawn nodes whose window rectangles cover a point of the window area, in the order of
+        /// a point's pick, each picked at the middle of what its rectangle shares with the area.
+        /// </summary>
+        public PickList Pick(System.Drawing.Rectangle area)
+        {
+            return Pick(null, area);
+        }
+
+        private PickList Pick(PathedObject scope, System.Drawing.Rectangle area)
         {
             PickList picks = new PickList();
             object[] scoped = scope == null ? new object[0] : scope.ToArray();
             List<TreeNode> hits = new List<TreeNode>();
+            List<System.Drawing.Rectangle> covered = new List<System.Drawing.Rectangle>();
             foreach (TreeNode node in Leaves(TreeNode.Resolve(mTopNode, null)))
             {
                 List<object> along = new List<object>();
@@ -272,30 +295,96 @@ namespace Autodesk.Catalyst.Components.Display.Scene
                     along.Add(graphNode);
                     along.Add(graphNode.UserData);
                 }
-                if (Array.TrueForAll(scoped, along.Contains)
-                    && WindowBounds(node).Contains(x, y))
+                System.Drawing.Rectangle bounds = WindowBounds(node);
+                if (Array.TrueForAll(scoped, along.Contains) && bounds.Width > 0 && bounds.Height > 0
+                    && bounds.IntersectsWith(area) && IsDrawn(node))
                 {
                     hits.Add(node);
+                    covered.Add(System.Drawing.Rectangle.Intersect(bounds, area));
                 }
             }
-            hits.Sort((a, b) => Nearest(a).CompareTo(Nearest(b)));
-            foreach (TreeNode node in hits)
+            // What a higher depth layer draws is over what lower layers draw.
+            List<int> order = new List<int>();
+            List<double> nearest = hits.ConvertAll(Nearest);
+            List<int> layers = hits.ConvertAll(DepthLayer);
+            for (int i = 0; i < hits.Count; i++)
+                order.Add(i);
+            order.Sort((a, b) => layers[a] != layers[b] ? layers[b].CompareTo(layers[a]) : nearest[a] != nearest[b] ? nearest[a].CompareTo(nearest[b]) : a.CompareTo(b));
+            foreach (int i in order)
             {
-                Node[] path = node.NodePath.ToArray();
+                Node[] path = hits[i].NodePath.ToArray();
                 Array.Reverse(path);
-                Point3d world = mView.WindowToWorld(new Point2d(x, y));
+                Point3d world = mView.WindowToWorld(new Point2d(covered[i].X + covered[i].Width / 2, covered[i].Y + covered[i].Height / 2));
                 picks.AddLast(new PickItem(scope ?? Singletons.PathedObjectUtility.CreatePathForScene(path), null, world, world, -mView.Direction, -mView.Direction));
             }
             return picks;
         }
 
         /// <summary>
-        /// How far along the view the node's bounds begin.
+        /// The depth layer the node is drawn in: that of the nearest node up its path that sets
+        /// one, else 0.
+        /// </summary>
+        private static int DepthLayer(TreeNode node)
+        {
+            for (; node != null; node = node.Parent)
+            {
+                DepthLayerAttribute layer = node.Attributes.DepthLayerAttribute;
+                if (layer != null)
+                    return layer.DepthLayer;
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Whether the node is drawn: of the visibility attributes along its path (one with an
+        /// override path only where the path goes through it), those of the highest priority all
+        /// show it. A node with none is shown.
+        /// </summary>
+        private static bool IsDrawn(TreeNode node)
+        {
+            Node[] path = node.NodePath.ToArray();
+            Array.Reverse(path);
+            int priority = -1;
+            bool shown = true;
+            for (int i = 0; i < path.Length; i++)
+            {
+                foreach (DisplayAttribute attribute in path[i].Attributes)
+                {
+                    VisibilityAttribute visibility = attribute as VisibilityAttribute;
+                    if (visibility == null || !IsAlong(visibility.OverridePath, path, i))
+                        continue;
+                    shown = visibility.Priority > priority ? visibility.Visible : shown && visibility.Visible;
+                    priority = Math.Max(priority, visibility.Priority);
+                }
+            }
+            return shown;
+        }
+
+        /// <summary>
+        /// Whether the override path (none: every path) runs down the path from its node at.
+        /// </summary>
+        private static bool IsAlong(NodePath overridePath, Node[] path, int at)
+        {
+            if (overridePath == null)
+                return true;
+            Node[] nodes = overridePath.ToArray();
+            if (at + nodes.Length > path.Length)
+                return false;
+            for (int i = 0; i < nodes.Length; i++)
+            {
+                if (nodes[i] != path[at + i])
+                    return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// How far along the view what the node draws begins.
         /// </summary>
         private double Nearest(TreeNode node)
         {
             double nearest = double.MaxValue;
-            foreach (Point3d corner in node.WorldBounds.GetCorners())
+            foreach (Point3d corner in WorldCorners(node))
                 nearest = Math.Min(nearest, (corner - mView.Position).dotProduct(mView.Direction));
             return nearest;
         }
@@ -318,7 +407,7 @@ namespace Autodesk.Catalyst.Components.Display.Scene
                     foreach (TreeNode node in Leaves(TreeNode.Resolve(mTopNode, null)))
                     {
                         System.Drawing.Rectangle bounds = WindowBounds(node);
-                        if (bounds.Width <= 0 || bounds.Height <= 0)
+                        if (bounds.Width <= 0 || bounds.Height <= 0 || !IsDrawn(node))
                             continue;
                         System.Drawing.Color color = System.Drawing.Color.FromArgb(255, (key.Count + 1) >> 16 & 255, (key.Count + 1) >> 8 & 255, (key.Count + 1) & 255);
                         key.Add(color, node);
@@ -342,15 +431,12 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         }
 
         /// <summary>
-        /// The window rectangle over the node's world bounds; empty for a node with no geometry.
+        /// The window rectangle over what the node draws; empty for a node with no geometry.
         /// </summary>
         private System.Drawing.Rectangle WindowBounds(TreeNode node)
         {
-            Bounds bounds = node.WorldBounds;
-            if (bounds.IsEmpty)
-                return System.Drawing.Rectangle.Empty;
             double left = double.MaxValue, top = double.MaxValue, right = double.MinValue, bottom = double.MinValue;
-            foreach (Point3d corner in bounds.GetCorners())
+            foreach (Point3d corner in WorldCorners(node))
             {
                 Point2d point = mView.WorldToWindow(corner);
                 left = Math.Min(left, point.x);
@@ -358,7 +444,113 @@ namespace Autodesk.Catalyst.Components.Display.Scene
                 right = Math.Max(right, point.x);
                 bottom = Math.Max(bottom, point.y);
             }
+            if (left > right)
+                return System.Drawing.Rectangle.Empty;
             return System.Drawing.Rectangle.FromLTRB((int)left, (int)top, (int)Math.Ceiling(right), (int)Math.Ceiling(bottom));
+        }
+
+        /// <summary>
+        /// The world corners of the box of what the node draws, placed as its attributes place it.
+        /// A text spans the size it is laid out to, in window pixels about its position.
+        /// </summary>
+        private List<Point3d> WorldCorners(TreeNode node)
+        {
+            Matrix3d placement = Placement(node);
+            List<Point3d> corners = new List<Point3d>();
+            Bounds bounds = new Bounds(_StorageProvider);
+            node.GraphNode.AddContentBounds(bounds);
+            if (bounds.IsEmpty)
+                return corners;
+            foreach (Point3d corner in bounds.GetCorners())
+                corners.Add(placement.transform(corner));
+            Instance instance = node.GraphNode as Instance;
+            Text text = instance == null ? null : instance.Geometry as Text;
+            System.Drawing.Size size = text == null ? System.Drawing.Size.Empty : text.ComputeSize();
+            if (!size.IsEmpty)
+            {
+                // Left, centred or right of the position, and below, about or above it.
+                double pixel = mView.GetPixelSize(corners[0]);
+                double x = -(int)text.Alignment * size.Width / 2.0;
+                double y = text.VerticalAlignment == Text.VerticalTextAlignment.Top ? -size.Height
+                    : text.VerticalAlignment == Text.VerticalTextAlignment.Center ? -size.Height / 2.0 : 0;
+                Matrix3d view = mView.ViewToWorld;
+                foreach (double dx in new[] { x, x + size.Width })
+                {
+                    foreach (double dy in new[] { y, y + size.Height })
+                        corners.Add(corners[0] + (view.getAxis(0) * dx + view.getAxis(1) * dy) * pixel);
+                }
+            }
+            return corners;
+        }
+
+        /// <summary>
+        /// The map from the node's own space to the world: the transforms down its path, where a
+        /// node placed in the view starts again from the window (its units pixels, y down), a pixel
+        /// scaling makes its units that many pixels about its origin, and a billboard turns it to
+        /// face the eye (about its axis when it has one).
+        /// </summary>
+        private Matrix3d Placement(TreeNode node)
+        {
+            DisplayAttributes attributes = node.Attributes;
+            Matrix3d placement = (attributes.ViewPlacementAttribute != null ? WindowToWorld() : node.Parent == null ? Matrix3d.Identity : Placement(node.Parent)) * attributes.Transform;
+            PixelScalingAttribute scaling = attributes.PixelScalingAttribute;
+            BillboardingAttribute billboarding = attributes.BillboardingAttribute;
+            bool scaled = scaling != null && scaling.PixelScaling > 0;
+            if (attributes.ViewPlacementAttribute != null)
+            {
+                if (scaled)
+                    placement.scale(scaling.PixelScaling);
+                return placement;
+            }
+            if (!scaled && billboarding == null)
+                return placement;
+            Point3d origin = placement.transform(Point3d.kOrigin);
+            Vector3d[] axes = new Vector3d[3];
+            double[] lengths = new double[3];
+            for (int i = 0; i < 3; i++)
+            {
+                axes[i] = placement.getAxis(i);
+                lengths[i] = scaled ? scaling.PixelScaling * mView.GetPixelSize(origin) : axes[i].length();
+                axes[i] = axes[i].isZeroLength() ? mView.ViewToWorld.getAxis(i) : axes[i].normal();
+            }
+            if (billboarding != null && !billboarding.AroundAxis)
+            {
+                for (int i = 0; i < 3; i++)
+                    axes[i] = mView.ViewToWorld.getAxis(i);
+            }
+            else if (billboarding != null)
+            {
+                // Turned about the axis so that its z axis leans towards the eye.
+                Vector3d axis = placement.transform(billboarding.Axis);
+                Vector3d eye = -mView.Direction;
+                Vector3d facing = eye - axis.normal() * eye.dotProduct(axis.normal());
+                Vector3d z = axes[2] - axis.normal() * axes[2].dotProduct(axis.normal());
+                if (!axis.isZeroLength() && !facing.isZeroLength() && !z.isZeroLength())
+                {
+                    double angle = Math.Atan2(z.crossProduct(facing).dotProduct(axis.normal()), z.dotProduct(facing));
+                    Matrix3d turn = Matrix3d.Identity;
+                    turn.setRotation(Point3d.kOrigin, axis, angle);
+                    for (int i = 0; i < 3; i++)
+                        axes[i] = turn.transform(axes[i]);
+                }
+            }
+            Matrix3d placed = Matrix3d.Identity;
+            placed.setCoordinateSystem(origin, axes[0] * lengths[0], axes[1] * lengths[1], axes[2] * lengths[2]);
+            return placed;
+        }
+
+        /// <summary>
+        /// The map from the window (pixels, y down, z towards the eye) to the plane through the
+        /// target.
+        /// </summary>
+        private Matrix3d WindowToWorld()
+        {
+            Point3d origin = mView.WindowToWorld(new Point2d(0, 0));
+            Vector3d right = mView.WindowToWorld(new Point2d(1, 0)) - origin;
+            Vector3d down = mView.WindowToWorld(new Point2d(0, 1)) - origin;
+            Matrix3d window = Matrix3d.Identity;
+            window.setCoordinateSystem(origin, right, down, mView.ViewToWorld.getAxis(2) * right.length());
+            return window;
         }
 
         /// <summary>
