@@ -170,10 +170,12 @@ namespace Tests.AnnotationsUI
             return (Callout)Annotations.Last();
         }
 
-        [Fact]
-        public void ACalloutAnchoredByAClickOnAPartPointsAtThePart()
+        /// <summary>
+        /// A part whose mesh spans a box, in the middle of the window once the view fits it
+        /// (window pixels 136 to 464 across, 11 to 389 down).
+        /// </summary>
+        ComponentInstance PlaceBox()
         {
-            // A part whose mesh spans a box, in the middle of the window once the view fits it.
             ComponentDefinition definition = Document.CreateComponentDefinition();
             Body body = new Body(definition.Bodies);
             definition.Bodies.Add(body);
@@ -185,9 +187,22 @@ namespace Tests.AnnotationsUI
                 .Child.ReferencedComponentInstances.Add(definition);
             Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
             Run(Names.Commands.CommandZoomFit);
+            return part;
+        }
 
+        [Fact]
+        public void ACalloutAnchoredByAClickOnAPartPointsAtThePart()
+        {
+            ComponentInstance part = PlaceBox();
             Callout callout = PlaceCallout(300, 200, 500, 50);
             Assert.Same(part, callout.Leaders.PrimaryLeader.ArrowHead.AssociatedObject.ToArray().OfType<ComponentInstance>().Last());
+
+            // The callout drawn covers only its bubble, leader and arrowhead: the next callout on
+            // the part points at the part, one on empty space at nothing.
+            callout = PlaceCallout(200, 300, 80, 380);
+            Assert.Same(part, callout.Leaders.PrimaryLeader.ArrowHead.AssociatedObject.ToArray().OfType<ComponentInstance>().Last());
+            callout = PlaceCallout(550, 300, 560, 380);
+            Assert.Null(callout.Leaders.PrimaryLeader.ArrowHead.AssociatedObject);
         }
 
         Point2d OnScreen(Callout callout)

@@ -381,7 +381,9 @@ namespace Tests.UICommands
             Run(Globals.CommandMove);
             Run(Names.Commands.CommandZoomFit);
             var triad = Illustration.Modifiers.OfType<Autodesk.Catalyst.Components.Modifiers.Triad.Objects.TriadModifier>().Single();
-            Vector3d x = triad.CurrentDirection(0) * 45 / System.Math.Sqrt(2), y = triad.CurrentDirection(1) * 45 / System.Math.Sqrt(2);
+            // The ring is drawn 45 window pixels about the triad's origin.
+            double pixel = Sheet.Scene.View.GetPixelSize(triad.CurrentPosition);
+            Vector3d x = triad.CurrentDirection(0) * 45 * pixel / System.Math.Sqrt(2), y = triad.CurrentDirection(1) * 45 * pixel / System.Math.Sqrt(2);
             // On the ring, half way between the axes, to half way past the Y axis.
             Point2d at = Sheet.Scene.View.WorldToWindow(triad.CurrentPosition + x + y);
             Point2d to = Sheet.Scene.View.WorldToWindow(triad.CurrentPosition + y - x);

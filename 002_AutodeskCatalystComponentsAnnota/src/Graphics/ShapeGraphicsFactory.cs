@@ -72,6 +72,9 @@ namespace Autodesk.Catalyst.Components.Annotations.Graphics
             if (shape == null)
                 return;
             Group group = ProfileGraphics.CreatePlacedGroup(shape._StorageProvider, shape, shape.Position);
+            // The outline is in window pixels about the position, facing the screen.
+            group.Attributes.Add(new BillboardingAttribute());
+            group.Attributes.Add(new PixelScalingAttribute(1f));
             group.AddNode(ProfileGraphics.CreateOutline(shape._StorageProvider, shape.Profile));
             if (shape.TextBlock != null)
                 AttachChild(group, shape.TextBlock);
