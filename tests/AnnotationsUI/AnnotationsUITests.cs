@@ -205,6 +205,32 @@ namespace Tests.AnnotationsUI
             Assert.Null(callout.Leaders.PrimaryLeader.ArrowHead.AssociatedObject);
         }
 
+        [Fact]
+        public void AClickOnACalloutSelectsItAndADoubleClickEditsItsText()
+        {
+            // A callout on the part, its bubble beside it.
+            PlaceBox();
+            Callout callout = PlaceCallout(300, 200, 560, 300);
+            Document.SelectionSet.Clear();
+            Click(580, 310);
+            Assert.True(Selected(callout));
+
+            // The text typed in the editor the double click opens replaces the callout's.
+            Tests.Publish.PublishProgram.Answer(form =>
+            {
+                if (!form.Modal)
+                    return false;
+                Within(form).OfType<TextBox>().Single().Text = "Pump";
+                Within(form).OfType<Button>().Single().PerformClick();
+                return true;
+            });
+            MouseEventArgs second = new MouseEventArgs(MouseButtons.Left, 2, 580, 310, 0);
+            Input("OnMouseDown", second);
+            Input("OnMouseDoubleClick", second);
+            Input("OnMouseUp", second);
+            Assert.Equal("Pump", RTFConvertor.GetText(callout.RTFString).Trim());
+        }
+
         Point2d OnScreen(Callout callout)
         {
             return Document.ActiveModelSheet.Scene.View.WorldToWindow(callout.Position);

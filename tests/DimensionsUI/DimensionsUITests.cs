@@ -268,6 +268,27 @@ namespace Tests.DimensionsUI
         }
 
         [Fact]
+        public void AClickOnADimensionsTextSelectsItAndADoubleClickEditsTheText()
+        {
+            // A dimension of the model shown (which holds a part), clicked on its text.
+            PlacePart();
+            LinearDimension dimension = Linear();
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
+            Run(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandZoomFit);
+            Point2d text = Document.ActiveModelSheet.Scene.View.WorldToWindow(dimension.DimensionProperties.TextPosition);
+            int x = (int)text.x + 3, y = (int)text.y + 3;
+            Click(x, y);
+            Assert.Same(dimension, Assert.Single(Document.SelectionSet.Cast<PathedObject>()).Object);
+
+            MouseEventArgs second = new MouseEventArgs(MouseButtons.Left, 2, x, y, 0);
+            Input("OnMouseDown", second);
+            Input("OnMouseDoubleClick", second);
+            Input("OnMouseUp", second);
+            Type(Document.DefaultWindow, "About ten", Keys.Enter);
+            Assert.Equal("About ten", RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString).Trim());
+        }
+
+        [Fact]
         public void PlaneTurnsAboutTheMeasuredLineWithThePointerAndIsKeptOnClick()
         {
             LinearDimension dimension = Linear();

@@ -71,7 +71,8 @@ namespace Autodesk.Catalyst.Components.Annotations.Graphics
             Shape shape = request.DisplayNode.Object as Shape;
             if (shape == null)
                 return;
-            Group group = ProfileGraphics.CreatePlacedGroup(shape._StorageProvider, shape, shape.Position);
+            // What the outline and the text in it draw stands for the annotation they belong to.
+            Group group = ProfileGraphics.CreatePlacedGroup(shape._StorageProvider, shape.Annotation, shape.Position);
             // The outline is in window pixels about the position, facing the screen.
             group.Attributes.Add(new BillboardingAttribute());
             group.Attributes.Add(new PixelScalingAttribute(1f));
@@ -126,7 +127,6 @@ namespace Autodesk.Catalyst.Components.Annotations.Graphics
             if (textBlock == null)
                 return;
             Group group = new Group(textBlock._StorageProvider);
-            group.UserData = textBlock;
             group.AddNode(new Instance(textBlock.Text));
             request.Result = group;
         }

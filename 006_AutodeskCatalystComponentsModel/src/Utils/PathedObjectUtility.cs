@@ -131,7 +131,8 @@ namespace Autodesk.Catalyst.Components.Model.Utils
                 // The scene's top node stands before its sheet.
                 if (data is ModelSheet && node != null)
                     result.Push(node);
-                if (data != null)
+                // A node that stands for the object of the node above it adds nothing to the path.
+                if (data != null && (result.Length == 0 || result.Object != data))
                     result.Push(data);
             }
             return result;

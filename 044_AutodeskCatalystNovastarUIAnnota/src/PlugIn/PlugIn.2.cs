@@ -372,6 +372,13 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
 			if (selection == null || selection.PathedObject == null)
 				return;
 
+			// A double click on a dimension's text (which stands for the dimension) edits the text as
+			// the text's menu item Edit Text does.
+			var dimension = selection.PathedObject.Object as Autodesk.Catalyst.Novastar.Components.Dimensions.Objects.AnnotativeDimension;
+			Command editDimensionText = mApplication.CommandManager.Commands["CommandEditDimensionText"];
+			if (dimension != null && editDimensionText != null && editDimensionText.Enabled)
+				editDimensionText.Execute(dimension);
+
 			if ((selection.PathedObject.Object as Autodesk.Catalyst.Components.Model.Objects.Annotation) == null)
 				return;
 
