@@ -170,10 +170,12 @@ namespace Tests.AnnotationsUI
             return (Callout)Annotations.Last();
         }
 
-        [Fact]
-        public void ACalloutAnchoredByAClickOnAPartPointsAtThePart()
+        /// <summary>
+        /// A part whose mesh spans a box, in the middle of the window once the view fits it
+        /// (window pixels 136 to 464 across, 11 to 389 down).
+        /// </summary>
+        ComponentInstance PlaceBox()
         {
-            // A part whose mesh spans a box, in the middle of the window once the view fits it.
             ComponentDefinition definition = Document.CreateComponentDefinition();
             Body body = new Body(definition.Bodies);
             definition.Bodies.Add(body);
@@ -185,9 +187,48 @@ namespace Tests.AnnotationsUI
                 .Child.ReferencedComponentInstances.Add(definition);
             Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
             Run(Names.Commands.CommandZoomFit);
+            return part;
+        }
 
+        [Fact]
+        public void ACalloutAnchoredByAClickOnAPartPointsAtThePart()
+        {
+            ComponentInstance part = PlaceBox();
             Callout callout = PlaceCallout(300, 200, 500, 50);
             Assert.Same(part, callout.Leaders.PrimaryLeader.ArrowHead.AssociatedObject.ToArray().OfType<ComponentInstance>().Last());
+
+            // The callout drawn covers only its bubble, leader and arrowhead: the next callout on
+            // the part points at the part, one on empty space at nothing.
+            callout = PlaceCallout(200, 300, 80, 380);
+            Assert.Same(part, callout.Leaders.PrimaryLeader.ArrowHead.AssociatedObject.ToArray().OfType<ComponentInstance>().Last());
+            callout = PlaceCallout(550, 300, 560, 380);
+            Assert.Null(callout.Leaders.PrimaryLeader.ArrowHead.AssociatedObject);
+        }
+
+        [Fact]
+        public void AClickOnACalloutSelectsItAndADoubleClickEditsItsText()
+        {
+            // A callout on the part, its bubble beside it.
+            PlaceBox();
+            Callout callout = PlaceCallout(300, 200, 560, 300);
+            Document.SelectionSet.Clear();
+            Click(580, 310);
+            Assert.True(Selected(callout));
+
+            // The text typed in the editor the double click opens replaces the callout's.
+            Tests.Publish.PublishProgram.Answer(form =>
+            {
+                if (!form.Modal)
+                    return false;
+                Within(form).OfType<TextBox>().Single().Text = "Pump";
+                Within(form).OfType<Button>().Single().PerformClick();
+                return true;
+            });
+            MouseEventArgs second = new MouseEventArgs(MouseButtons.Left, 2, 580, 310, 0);
+            Input("OnMouseDown", second);
+            Input("OnMouseDoubleClick", second);
+            Input("OnMouseUp", second);
+            Assert.Equal("Pump", RTFConvertor.GetText(callout.RTFString).Trim());
         }
 
         Point2d OnScreen(Callout callout)
