@@ -426,6 +426,73 @@ namespace Tests.UICommands
             Assert.True(fields.IsEditing);
         }
 
+        /// <summary>
+        /// On the display, in the program's own loop: the pointer moved onto the move triad's X
+        /// field, a click, 7 and Return move the selected model 0.7; one undo takes it back. The
+        /// main window is moved so that the field lies on the screen where the triad's ring lies in
+        /// the document window's own coordinates.
+        /// </summary>
+        [Fact]
+        public void TheMoveTriadsXFieldClickedAndTypedIntoOnTheDisplayMovesTheSelectedModel()
+        {
+            Start(null, true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Illustration, new Size(740, 500));
+            ComponentInstance model = InsertModel("box");
+            PathedObject path = PathTo(model);
+            Select(path);
+            Run(Globals.CommandMove);
+            Run(Names.Commands.CommandZoomFit);
+            var triad = Illustration.Modifiers.OfType<Autodesk.Catalyst.Components.Modifiers.Triad.Objects.TriadModifier>().Single();
+            Point2d ring = Sheet.Scene.View.WorldToWindow(triad.CurrentPosition + (triad.CurrentDirection(0) + triad.CurrentDirection(1)) * 45 / System.Math.Sqrt(2));
+            Form window = (Form)Illustration.DefaultWindow.MDIChild;
+            Run(Globals.CommandToggleMoveEditor);
+            Func<Point> xField = () =>
+            {
+                Control x = ((CommandMoveInteractor)Illustration.Interactors.ActiveInteractor).TriadHUDsDecorator.EditorsForm.AxisX;
+                return x.PointToScreen(new Point(x.Width / 2, x.Height / 2));
+            };
+            Point field = xField();
+            // The fields turned off, the main window moved up and left, the fields turned on.
+            Run(Globals.CommandToggleMoveEditor);
+            window.MdiParent.Location += new Size((int)ring.x - field.X, (int)ring.y - field.Y);
+            Run(Globals.CommandToggleMoveEditor);
+            field = xField();
+            double moved = double.NaN, undone = double.NaN;
+            int ticks = 0;
+            using (Timer timer = new Timer { Interval = 400 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    string input = null;
+                    switch (ticks++)
+                    {
+                        case 0:
+                            input = "mousemove " + (field.X - 3) + " " + field.Y + " mousemove " + field.X + " " + field.Y + " click 1 mousemove " + (field.X + 2) + " " + field.Y;
+                            break;
+                        case 1:
+                            input = "type 7";
+                            break;
+                        case 2:
+                            input = "key Return";
+                            break;
+                        default:
+                            timer.Stop();
+                            moved = Transform(model, path).getTranslation().x;
+                            Run(Names.Commands.CommandUndo);
+                            undone = Transform(model, path).getTranslation().x;
+                            Illustration.ClearDirty();
+                            window.MdiParent.Close();
+                            return;
+                    }
+                    System.Diagnostics.Process.Start("xdotool", input).WaitForExit();
+                };
+                timer.Start();
+                System.Windows.Forms.Application.Run(window.MdiParent);
+            }
+            Assert.Equal(0.7, moved, 9);
+            Assert.Equal(0, undone, 9);
+        }
+
         [Fact]
         public void ThePropertiesFilterPublishesThePropertiesChecked()
         {

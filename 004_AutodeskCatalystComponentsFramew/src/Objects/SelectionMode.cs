@@ -122,12 +122,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
-        /// The window the mouse event happened in, or the default window of the active document.
+        /// The window the mouse event happened in, or the default window of the active document;
+        /// none for the moves the application hands on from over its other controls (in screen
+        /// coordinates).
         /// </summary>
         protected Window GetWindow(MouseEventContext context)
         {
             Window window = context.Sender as Window;
-            if (window == null && Application.ActiveDocument != null)
+            if (window == null && !(context.Sender is Application) && Application.ActiveDocument != null)
             {
                 window = Application.ActiveDocument.DefaultWindow;
             }
