@@ -301,10 +301,11 @@ namespace Tests.Start
             Assert.Equal(Document.ActiveModelSheet.ActiveCamera.Width * 200 / Document.DefaultWindow.MDIChild.ClientWindowSize.Width, arrow.BoundingBox.Width, 3);
         }
 
-        [Fact]
-        public void WithSelectAClickOnAPartSelectsItAndAnAreaDraggedOverTheWindowSelectsEveryPart()
+        /// <summary>
+        /// Two boxes side by side, fitted in the window, with Select on; gives their parts.
+        /// </summary>
+        object[] TwoBoxesToSelect()
         {
-            // Two boxes side by side, fitted in the window.
             var model = ((Autodesk.Catalyst.Components.Model.Objects.ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition;
             var parts = new[] { 0, 20 }.Select(x =>
             {
@@ -320,6 +321,13 @@ namespace Tests.Start
             Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
             Run(Names.Commands.CommandZoomFit);
             Run(Names.Commands.CommandSelect);
+            return parts;
+        }
+
+        [Fact]
+        public void WithSelectAClickOnAPartSelectsItAndAnAreaDraggedOverTheWindowSelectsEveryPart()
+        {
+            object[] parts = TwoBoxesToSelect();
             var centre = Document.ActiveModelSheet.Scene.View.WorldToWindow(new Autodesk.Catalyst.Components.Core.Math.Point3d(5, 5, 5));
 
             Click((int)centre.x, (int)centre.y);
@@ -330,6 +338,18 @@ namespace Tests.Start
             Move(598, 398);
             Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 598, 398, 0));
             Assert.Equal(parts, Document.SelectionSet.Cast<PathedObject>().Select(Part).OrderBy(part => Array.IndexOf(parts, part)));
+        }
+
+        [Fact]
+        public void APlainClickOnEmptySpaceLeavesNothingSelected()
+        {
+            TwoBoxesToSelect();
+            var centre = Document.ActiveModelSheet.Scene.View.WorldToWindow(new Autodesk.Catalyst.Components.Core.Math.Point3d(5, 5, 5));
+            Click((int)centre.x, (int)centre.y);
+            Assert.Single(Document.SelectionSet);
+
+            Click(2, 2);
+            Assert.Empty(Document.SelectionSet);
         }
 
         static object Part(PathedObject path)

@@ -272,6 +272,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             Selection selection = OnSelect(window, eventContext);
             if (selection == null || selection.Empty)
             {
+                // An empty pick leaves the document's selection empty, unless Shift or Ctrl adds to it.
+                if (window.Document != null && window.Document.SelectionSet != null && (Control.ModifierKeys & (Keys.Shift | Keys.Control)) == 0)
+                {
+                    window.Document.SelectionSet.Clear();
+                }
                 SelectionEvents.FireSelectEmpty(new SelectionEventContext(Application, window, selection));
                 return;
             }
