@@ -142,6 +142,23 @@ namespace Tests.DimensionsUI
             Assert.False(dimension._IsValid);
         }
 
+        /// <summary>
+        /// The angular tool on, the pointer moved over a part in the window: a face is no edge to
+        /// measure, so nothing is preselected.
+        /// </summary>
+        [Fact]
+        public void AngularToolTakesAMoveOverAPartsFaceInTheWindow()
+        {
+            Model.ReferencedComponentInstances.Add(Tests.Publish.PublishProgram.CreatePlate((Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationDocument)Document));
+            Run(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandZoomFit);
+            Execute("CommandCreateAngularDimension");
+            bool preselected = false;
+            mApplication.EventManager.SelectionEvents.OnSelectionEventPreSelect += context => preselected = true;
+            Point2d face = Document.ActiveModelSheet.Scene.View.WorldToWindow(new Point3d(0.25, 0.25, 0));
+            Move((int)face.x, (int)face.y);
+            Assert.False(preselected);
+        }
+
         [Fact]
         public void RadiusDimensionIsMadeOnAnArcAndPlacedByAClick()
         {

@@ -77,11 +77,12 @@ namespace Autodesk.Catalyst.Components.Framework.Selections
 
         /// <summary>
         /// Makes the pick stand for the deepest object on its path that the mode allows (the part
-        /// a mesh belongs to, for instance); false when there is none.
+        /// a mesh belongs to, for instance); false when there is none. The modes are asked with a
+        /// typed path, as the selections of the program hold them.
         /// </summary>
         private bool Trim(Selection selection)
         {
-            PathedObject allowed = new PathedObject(selection.PathedObject);
+            PathedObject allowed = new TypedPathedObject<object, object>(selection.PathedObject);
             while (allowed.Length > 0 && !IsPathedObjectAllowed(allowed))
             {
                 allowed.Pop();
