@@ -7,8 +7,8 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 namespace Autodesk.Catalyst.Components.Framework.Selections
 {
     /// <summary>
-    /// The selection mode of the application when no command asks for another: everything may
-    /// be picked, the components of the shown modifiers included.
+    /// The components of the shown modifiers (their handles) may be picked; beside the filter
+    /// modes of a command or of the select filter, it adds the handles to what they allow.
     /// </summary>
     public class ModifierSelectionMode : FilterSelectionMode
     {
@@ -16,7 +16,7 @@ namespace Autodesk.Catalyst.Components.Framework.Selections
 
         public override bool IsAllowed(object pathEntry)
         {
-            return pathEntry != null;
+            return pathEntry is ModifierComponent;
         }
 
         /// <summary>

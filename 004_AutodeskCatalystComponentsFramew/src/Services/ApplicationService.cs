@@ -443,7 +443,7 @@ namespace Autodesk.Catalyst.Components.Framework.Services
 
         public override SelectionMode DefaultSelectionMode
         {
-            get { return ModifierSelectionMode.Instance; }
+            get { return ActivationSelectionMode.Instance; }
         }
 
         public override Guid UniqueIdentifier
