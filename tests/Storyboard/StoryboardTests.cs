@@ -227,6 +227,28 @@ namespace Tests.Storyboards
             Assert.NotEqual(TransitionAcceleration.Decelerating, transition.Transition.Acceleration);
         }
 
+        /// <summary>
+        /// With the timings shown, a left click on a transition's clock icon opens its duration
+        /// menu, which stays open.
+        /// </summary>
+        [Fact]
+        public void ALeftClickOnATransitionsClockIconLeavesItsDurationMenuOpen()
+        {
+            TransitionSequenceEntry transition = Storyboard(1, 2).Storyboard.Sequence.OfType<TransitionSequenceEntry>().First();
+            Run(EditorGlobals.SetViewOptionCommand, Control(EditorGlobals.UniqueIdViewOptionShowTiming));
+            System.Drawing.Point clock = Find<Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.DurationControl>(control => control.SequenceEntryControl.SequenceEntry == transition);
+            System.Windows.Forms.MouseEventArgs args = new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, clock.X, clock.Y, 0);
+            Tests.CommonCommands.RunningProgram.Input(Document.DefaultWindow, "OnMouseDown", args);
+            Tests.CommonCommands.RunningProgram.Input(Document.DefaultWindow, "OnMouseUp", args);
+            // What the window's messages do then (a close that a select asks for is one).
+            for (int i = 0; i < 10; i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(30);
+            }
+            Assert.True(Document.DefaultWindow.HeadsUpDisplays.OfType<Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Menus.DurationContextMenu>().Single().Visible);
+        }
+
         [Fact]
         public void ADurationOverrideIsAppliedToTheEntriesOrRemoved()
         {

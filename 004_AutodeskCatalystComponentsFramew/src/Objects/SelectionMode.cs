@@ -40,6 +40,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// </summary>
         private MouseEventContext mAreaPress;
 
+        /// <summary>
+        /// The heads-up displays of the window when the button went down.
+        /// </summary>
+        private List<HeadsUpDisplay> mPressDisplays = new List<HeadsUpDisplay>();
+
         #endregion
 
         public Application Application
@@ -209,6 +214,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 return;
             }
+            mPressDisplays = new List<HeadsUpDisplay>(window.HeadsUpDisplays);
             Selection selection = OnSelect(window, eventContext);
             if (selection == null || selection.Empty)
             {
@@ -278,6 +284,12 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                     window.Document.SelectionSet.Clear();
                 }
                 SelectionEvents.FireSelectEmpty(new SelectionEventContext(Application, window, selection));
+                return;
+            }
+            // A display's control that took the release to show another display (its menu) keeps
+            // the release: a select would close what it showed.
+            if (selection is HeadsUpDisplaySelection && !new List<HeadsUpDisplay>(window.HeadsUpDisplays).TrueForAll(mPressDisplays.Contains))
+            {
                 return;
             }
             FireSelect(window, selection, false);
