@@ -345,6 +345,18 @@ namespace Tests.Start
             return parts;
         }
 
+        [Fact]
+        public void APlainClickOnEmptySpaceLeavesNothingSelected()
+        {
+            Boxes(0, 20);
+            var centre = Document.ActiveModelSheet.Scene.View.WorldToWindow(new Autodesk.Catalyst.Components.Core.Math.Point3d(5, 5, 5));
+            Click((int)centre.x, (int)centre.y);
+            Assert.Single(Document.SelectionSet);
+
+            Click(2, 2);
+            Assert.Empty(Document.SelectionSet);
+        }
+
         static object Part(PathedObject path)
         {
             return path.ToArray().OfType<Autodesk.Catalyst.Components.Model.Objects.ComponentInstance>().Last();

@@ -40,6 +40,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// </summary>
         private MouseEventContext mAreaPress;
 
+        /// <summary>
+        /// The heads-up displays of the window when the button went down.
+        /// </summary>
+        private List<HeadsUpDisplay> mPressDisplays = new List<HeadsUpDisplay>();
+
         #endregion
 
         public Application Application
@@ -122,12 +127,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
-        /// The window the mouse event happened in, or the default window of the active document.
+        /// The window the mouse event happened in, or the default window of the active document;
+        /// none for the moves the application hands on from over its other controls (in screen
+        /// coordinates).
         /// </summary>
         protected Window GetWindow(MouseEventContext context)
         {
             Window window = context.Sender as Window;
-            if (window == null && Application.ActiveDocument != null)
+            if (window == null && !(context.Sender is Application) && Application.ActiveDocument != null)
             {
                 window = Application.ActiveDocument.DefaultWindow;
             }
@@ -207,6 +214,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 return;
             }
+            mPressDisplays = new List<HeadsUpDisplay>(window.HeadsUpDisplays);
             Selection selection = OnSelect(window, eventContext);
             if (selection == null || selection.Empty)
             {
@@ -270,7 +278,18 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             Selection selection = OnSelect(window, eventContext);
             if (selection == null || selection.Empty)
             {
+                // An empty pick leaves the document's selection empty, unless Shift or Ctrl adds to it.
+                if (window.Document != null && window.Document.SelectionSet != null && (Control.ModifierKeys & (Keys.Shift | Keys.Control)) == 0)
+                {
+                    window.Document.SelectionSet.Clear();
+                }
                 SelectionEvents.FireSelectEmpty(new SelectionEventContext(Application, window, selection));
+                return;
+            }
+            // A display's control that took the release to show another display (its menu) keeps
+            // the release: a select would close what it showed.
+            if (selection is HeadsUpDisplaySelection && !new List<HeadsUpDisplay>(window.HeadsUpDisplays).TrueForAll(mPressDisplays.Contains))
+            {
                 return;
             }
             FireSelect(window, selection, false);
