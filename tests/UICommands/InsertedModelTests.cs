@@ -152,6 +152,22 @@ namespace Tests.UICommands
             Assert.Equal(other, ((ModelSpaceInformation)model.Child.ProviderInformation).FullFileName);
         }
 
+        /// <summary>
+        /// Nothing selected (a click on empty space in the window), Replace from Local does nothing.
+        /// </summary>
+        [Fact]
+        public void ReplaceFromLocalWithNothingSelectedLeavesTheModelAsItIs()
+        {
+            Start(null, true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
+            ComponentInstance model = InsertFasteners();
+            Click(5, 5);
+            Assert.Empty(Document.SelectionSet);
+
+            Execute(UpdateGlobals.CommandReplaceFromLocal);
+            Assert.Same(model, Sheet.Model.ComponentDefinition.ReferencedComponentInstances.Cast<ComponentInstance>().Single());
+        }
+
         [Fact]
         public void SetUpdatePathsListsTheInsertedModelWithItsSourceFile()
         {

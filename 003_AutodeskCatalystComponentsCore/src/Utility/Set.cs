@@ -83,11 +83,12 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 		}
 
 		/// <summary>
-		/// The item at the index, in the order the items were added.
+		/// The item at the index, in the order the items were added; the default (null) for an
+		/// index the set does not reach, as for the first item of an empty set.
 		/// </summary>
 		public T this[int index]
 		{
-			get { return mList[index]; }
+			get { return index >= 0 && index < mList.Count ? mList[index] : default(T); }
 		}
 
 		public void CopyTo(T[] array, int arrayIndex)
