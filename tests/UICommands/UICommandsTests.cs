@@ -448,6 +448,34 @@ namespace Tests.UICommands
             Assert.Equal(1, Transform(model, path).getAxis(0).dotProduct(y.normal()), 2);
         }
 
+        /// <summary>
+        /// The part clicked in the window, Move: the triad's ring about Z, pressed where it is drawn
+        /// over the part and dragged from the X axis to the Y axis, turns the part a quarter turn.
+        /// </summary>
+        [Fact]
+        public void TheMoveTriadsRingDrawnOverTheClickedPartIsDraggedAndTurnsIt()
+        {
+            Start(null, true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Illustration, new Size(600, 400));
+            ComponentInstance model = InsertModel("box");
+            ComponentInstance side = Part(model, "Side");
+            Run(Names.Commands.CommandZoomFit);
+            Point2d face = Sheet.Scene.View.WorldToWindow(new Point3d(1.5, 1.5, 0));
+            Click((int)face.x, (int)face.y);
+            Run(Globals.CommandMove);
+            var triad = Illustration.Modifiers.OfType<Autodesk.Catalyst.Components.Modifiers.Triad.Objects.TriadModifier>().Single();
+            double pixel = Sheet.Scene.View.GetPixelSize(triad.CurrentPosition);
+            Vector3d x = triad.CurrentDirection(0) * 45 * pixel / System.Math.Sqrt(2), y = triad.CurrentDirection(1) * 45 * pixel / System.Math.Sqrt(2);
+            Point2d at = Sheet.Scene.View.WorldToWindow(triad.CurrentPosition + x + y);
+            Point2d to = Sheet.Scene.View.WorldToWindow(triad.CurrentPosition + y - x);
+
+            Move((int)at.x, (int)at.y);
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, (int)at.x, (int)at.y, 0));
+            Move((int)to.x, (int)to.y);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, (int)to.x, (int)to.y, 0));
+            Assert.Equal(1, Transform(side, PathTo(model, side)).getAxis(0).dotProduct(y.normal()), 2);
+        }
+
         [Fact]
         public void TheMoveToolsUnitMenuListsEachUnitOnce()
         {

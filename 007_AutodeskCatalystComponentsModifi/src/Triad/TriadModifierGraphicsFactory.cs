@@ -13,9 +13,9 @@ namespace Autodesk.Catalyst.Components.Modifiers.Triad.Graphics
 {
     /// <summary>
     /// Makes the scene node of a triad: a group at the triad's frame, drawn at a fixed pixel size
-    /// and at the triad's opacity, holding a line figure for each handle (an axis, a corner across
-    /// each plane, a ring around each axis and a cross at the origin); each figure's node carries
-    /// its handle, so a pick of it finds the handle.
+    /// over the model (in the top depth layer) and at the triad's opacity, holding a line figure
+    /// for each handle (an axis, a corner across each plane, a ring around each axis and a cross
+    /// at the origin); each figure's node carries its handle, so a pick of it finds the handle.
     /// </summary>
     public class TriadModifierGraphicsFactory : BaseGraphicsFactory
     {
@@ -72,6 +72,7 @@ namespace Autodesk.Catalyst.Components.Modifiers.Triad.Graphics
             group.Attributes.SetTransform(triad.CurrentTransformation, ApplicationPriority, false, null);
             group.Attributes.SetOpacity((float)triad.AnimatedOpacity, ApplicationPriority);
             group.Attributes.Add(new PixelScalingAttribute(1f));
+            group.Attributes.SetDepthLayer(0xFF, ApplicationPriority);
 
             Add(group, triad.Origin, Figure(provider, Cross()));
             for (int i = 0; i < 3; i++)
