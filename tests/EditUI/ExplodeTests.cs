@@ -141,6 +141,36 @@ namespace Tests.EditUI
         }
 
         /// <summary>
+        /// With the filter the program starts with: the top part clicked in the window, Pull, and
+        /// its arrow dragged along its direction pulls the part.
+        /// </summary>
+        [Fact]
+        public void TheClickedPartsPullArrowIsDraggedWithTheFilterTheProgramStartsWith()
+        {
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
+            Run(Names.Commands.CommandZoomFit);
+            Point2d face = Document.ActiveModelSheet.Scene.View.WorldToWindow(new Point3d(2, 2, 4));
+            Click((int)face.x, (int)face.y);
+            PathedObject part = Document.SelectionSet.Cast<PathedObject>().Single();
+            Assert.Same(mParts[2].Object, part.Object);
+            Run(ExplodeGlobals.CommandPull);
+            Modifier pull = Document.Modifiers.OfType<Modifier>().Single(modifier => modifier.GetType().Name == "PullModifier");
+            Point3d start = (Point3d)pull.GetType().GetProperty("StartPosition").GetValue(pull);
+            Vector3d direction = (Vector3d)pull.GetType().GetProperty("Direction").GetValue(pull);
+            double pixel = Document.ActiveModelSheet.Scene.View.GetPixelSize(start);
+            Point2d at = Document.ActiveModelSheet.Scene.View.WorldToWindow(start + direction * 30 * pixel);
+            Point2d to = Document.ActiveModelSheet.Scene.View.WorldToWindow(start + direction * (30 * pixel + 2));
+
+            Move((int)at.x, (int)at.y);
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, (int)at.x, (int)at.y, 0));
+            Move((int)to.x, (int)to.y);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, (int)to.x, (int)to.y, 0));
+            Vector3d pulled = ((Matrix3d)((ComponentInstance)part.Object).GetTraitValue(ComponentInstanceTraitName.Transform, part)).getTranslation() - new Point3d(0, 0, 0);
+            Assert.True(pulled.isParallelTo(direction));
+            Assert.Equal(2, pulled.length(), 0);
+        }
+
+        /// <summary>
         /// The explode panel, dragged by its title in the document's window, follows the mouse.
         /// </summary>
         [Fact]

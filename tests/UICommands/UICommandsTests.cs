@@ -390,6 +390,25 @@ namespace Tests.UICommands
             Assert.Same(Part(model, "Side"), Illustration.SavedSelectionSet.Cast<SavedSelection>().Single().Single().Object);
         }
 
+        /// <summary>
+        /// With the filter the program starts with, a click on a part's face in the window selects
+        /// the part, which Ctrl+L keeps as a saved selection.
+        /// </summary>
+        [Fact]
+        public void WithTheFilterTheProgramStartsWithAClickOnAPartSelectsThePart()
+        {
+            Start(null, true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Illustration, new Size(600, 400));
+            ComponentInstance model = InsertModel("box");
+            Run(Names.Commands.CommandZoomFit);
+            Point2d side = Sheet.Scene.View.WorldToWindow(new Point3d(1.5, 1.5, 0));
+            Click((int)side.x, (int)side.y);
+            Assert.Same(Part(model, "Side"), Illustration.SelectionSet.Cast<PathedObject>().Single().Object);
+
+            Press(Keys.Control | Keys.L);
+            Assert.Same(Part(model, "Side"), Illustration.SavedSelectionSet.Cast<SavedSelection>().Single().Single().Object);
+        }
+
         [Fact]
         public void TheMoveTriadsPrecisionFieldMovesTheSelectedModel()
         {

@@ -52,11 +52,18 @@ namespace Autodesk.Catalyst.Components.Framework.Selections
             {
                 return new Selection(null, null);
             }
+            // The items of heads-up displays select for themselves, whatever the filter.
+            if (selection is HeadsUpDisplaySelection)
+            {
+                return selection;
+            }
             if (!selection.Empty && !Trim(selection))
             {
                 return new Selection(selection.SelectionContext, null);
             }
-            return selection;
+            // A modifier's handle is picked as itself, the path its modifier permits to drag.
+            ModifierComponent component = selection.Empty ? null : selection.PathedObject.Object as ModifierComponent;
+            return component == null ? selection : new Selection(selection.SelectionContext, new PathedObject(component));
         }
 
         /// <summary>

@@ -19,16 +19,6 @@ namespace Autodesk.Catalyst.Components.Framework.Selections
             return pathEntry is ModifierComponent;
         }
 
-        /// <summary>
-        /// A modifier's handle is picked as itself, the path its modifier permits to drag.
-        /// </summary>
-        protected override Selection OnSelect(Window window, MouseEventContext context)
-        {
-            Selection selection = base.OnSelect(window, context);
-            ModifierComponent component = selection.Empty ? null : selection.PathedObject.Object as ModifierComponent;
-            return component == null ? selection : new Selection(selection.SelectionContext, new PathedObject(component));
-        }
-
         public override List<Type> GetSupportedTypes(SelectionFilter contextSelFilter)
         {
             return new List<Type> { typeof(object) };

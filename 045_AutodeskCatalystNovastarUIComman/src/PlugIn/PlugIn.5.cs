@@ -114,6 +114,17 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
                 Autodesk.Catalyst.Components.Framework.Selections.ModifierSelectionMode.Instance,
                 Autodesk.Catalyst.Components.Model.Selections.LeafComponentSelectionMode.Instance);
 
+        /// <summary>
+        /// The filter in force until the user chooses one (the filter box shows the part item's
+        /// image): a click on a part selects the part as under the part item's filter, a click on
+        /// an annotation or a dimension selects it.
+        /// </summary>
+        internal static Autodesk.Catalyst.Components.Framework.Selections.SiblingFilterSelectionMode
+            StartSelectionMode = new Autodesk.Catalyst.Components.Framework.Selections.SiblingFilterSelectionMode(
+                ComponentSelectionMode,
+                Autodesk.Catalyst.Components.Model.Selections.AnnotationSelectionMode.Instance,
+                Autodesk.Novastar.Components.Dimensions.Selections.DimensionSelectionMode.Instance);
+
         internal static Autodesk.Catalyst.Components.Framework.Selections.SiblingFilterSelectionMode
             GeometrySelectionMode = new Autodesk.Catalyst.Components.Framework.Selections.SiblingFilterSelectionMode(
                 Autodesk.Catalyst.Components.Framework.Selections.ModifierSelectionMode.Instance,

@@ -124,11 +124,13 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
         #region Application events
 
         /// <summary>
-        /// Shows the welcome screen at the start, unless the user turned it off or a file is being
-        /// opened from the command line.
+        /// Puts the start filter in force, and shows the welcome screen at the start, unless the
+        /// user turned it off or a file is being opened from the command line.
         /// </summary>
         private void ApplicationEvents_OnApplicationEventReady(ApplicationEventContext context)
         {
+            // Until the user chooses a filter, a click on a part selects the part.
+            mApplication.CommandManager.Commands[Globals.CommandSelectFilter].Execute(StartSelectionMode);
             string file;
             Novastar.Components.Application.Objects.Application application = mApplication as Novastar.Components.Application.Objects.Application;
             if (application == null || application.ViewSettings == null || !application.ViewSettings.ShowWelcomeScreen
