@@ -215,20 +215,25 @@ namespace Tests.AnnotationsUI
             Click(580, 310);
             Assert.True(Selected(callout));
 
-            // The text typed in the editor the double click opens replaces the callout's.
-            Tests.Publish.PublishProgram.Answer(form =>
-            {
-                if (!form.Modal)
-                    return false;
-                Within(form).OfType<TextBox>().Single().Text = "Pump";
-                Within(form).OfType<Button>().Single().PerformClick();
-                return true;
-            });
+            // The double click opens the editor over the callout's text, the text block marked
+            // editing meanwhile: what is typed is kept on Enter, dropped on Escape; Undo takes the
+            // edit back at once.
+            string text = RTFConvertor.GetText(callout.RTFString);
             MouseEventArgs second = new MouseEventArgs(MouseButtons.Left, 2, 580, 310, 0);
             Input("OnMouseDown", second);
             Input("OnMouseDoubleClick", second);
             Input("OnMouseUp", second);
+            Assert.True(callout.Shape.TextBlock.Editing);
+            Type(Document.DefaultWindow, "Pump", Keys.Enter);
             Assert.Equal("Pump", RTFConvertor.GetText(callout.RTFString).Trim());
+            Assert.False(callout.Shape.TextBlock.Editing);
+            Input("OnMouseDown", second);
+            Input("OnMouseDoubleClick", second);
+            Input("OnMouseUp", second);
+            Type(Document.DefaultWindow, "Valve", Keys.Escape);
+            Assert.Equal("Pump", RTFConvertor.GetText(callout.RTFString).Trim());
+            Run(Names.Commands.CommandUndo);
+            Assert.Equal(text, RTFConvertor.GetText(callout.RTFString));
         }
 
         Point2d OnScreen(Callout callout)

@@ -1,5 +1,3 @@
-using System.Drawing;
-using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -13,7 +11,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 {
     /// <summary>
     /// Edits the text of the callout or label given as the execute context (a double click on it)
-    /// in a text box; the text typed replaces it, keeping its font, as one undo step.
+    /// in place over its text block; the text typed replaces it, keeping its font, as one undo step.
     /// </summary>
     internal class CommandEditText : CommandForModel
     {
@@ -32,17 +30,13 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
         {
             Annotation annotation = ExecuteContext as Annotation;
             string rtf = annotation is Callout ? ((Callout)annotation).RTFString : annotation is Label ? ((Label)annotation).RTFString : null;
+            TextBlock textBlock = annotation is Callout ? ((Callout)annotation).Shape.TextBlock : annotation is Label ? ((Label)annotation).Shape.TextBlock : null;
             IllustrationDocument document = ModelDocument as IllustrationDocument;
             if (rtf == null || document == null)
             {
                 return;
             }
-            string text = Edit(RTFConvertor.GetText(rtf));
-            if (text == null)
-            {
-                return;
-            }
-            SetText(document, annotation, text);
+            new CommandEditTextInteractor(Application, document, this, annotation, textBlock, rtf).Begin();
         }
 
         /// <summary>
@@ -63,25 +57,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
             }
             document.EndTransaction();
             document.Draw();
-        }
-
-        /// <summary>
-        /// The text typed in the box, or null when it was cancelled.
-        /// </summary>
-        private static string Edit(string text)
-        {
-            using (Form form = new Form())
-            using (TextBox box = new TextBox { Multiline = true, Dock = DockStyle.Fill, Text = text, AcceptsReturn = true })
-            using (Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom })
-            {
-                form.Text = Properties.Resources.FontGlb;
-                form.ClientSize = new Size(320, 160);
-                form.StartPosition = FormStartPosition.CenterParent;
-                form.Controls.Add(box);
-                form.Controls.Add(ok);
-                form.AcceptButton = ok;
-                return form.ShowDialog() == DialogResult.OK ? box.Text : null;
-            }
         }
     }
 }
