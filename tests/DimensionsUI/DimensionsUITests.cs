@@ -264,8 +264,11 @@ namespace Tests.DimensionsUI
         [Fact]
         public void TextEditedInPlaceOverTheTextIsKeptAndResetToTheMeasureAsOneStepEach()
         {
+            // A dimension of the model shown (which holds a part).
+            PlacePart();
             LinearDimension dimension = Linear();
             string measured = RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
             Select(dimension);
             // Edit Text of the dimension's menu opens the editor over the text in the window.
             ContextMenuEventQuerySourceContext query = new ContextMenuEventQuerySourceContext(ContextMenuCanvasTrigger.Instance, Document.DefaultWindow);
@@ -285,6 +288,10 @@ namespace Tests.DimensionsUI
             Type(Document.DefaultWindow, "About ten", Keys.Enter);
             Assert.Equal("About ten", RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString).Trim());
             Assert.True(dimension.TextUserOverrided);
+            // The dimension's graphics draw the text kept, not the measure.
+            Autodesk.Catalyst.Components.Display.Geometry.Text drawn = ((Autodesk.Catalyst.Components.Display.Scene.Group)dimension.GraphicsCache)
+                .OfType<Autodesk.Catalyst.Components.Display.Scene.Instance>().Select(node => node.Geometry).OfType<Autodesk.Catalyst.Components.Display.Geometry.Text>().Single();
+            Assert.Equal("About ten", drawn.Message.Trim());
             Assert.False(Document.DrawSuspended);
 
             Select(dimension);

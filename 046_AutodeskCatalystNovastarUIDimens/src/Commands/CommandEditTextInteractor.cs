@@ -420,11 +420,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
 
             manager.StartTransaction(Document, transaction);
             mDimension.DimensionProperties.TextRTFString = mRTFString;
-            mDimension.Update(Autodesk.Catalyst.Components.Interfaces.Display.UpdateFlags.UpdateDisplay);
-
-            // Judge whether text content is userpick
+            // Marked as typed in before the redraw, so the graphics show the text typed, not the
+            // measure.
             mDimension.TextUserOverrided = true;
-
+            mDimension.Update(Autodesk.Catalyst.Components.Interfaces.Display.UpdateFlags.UpdateDisplay);
 
             transaction.Commit();
         }
