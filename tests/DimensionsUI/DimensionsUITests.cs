@@ -316,6 +316,44 @@ namespace Tests.DimensionsUI
             Assert.Equal("About ten", RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString).Trim());
         }
 
+        /// <summary>
+        /// A click on a dimension's text shows its options; the pointer brought onto the edit
+        /// glyph opens the glyph's menu at the pointer, and the menu stays as the pointer goes
+        /// into it.
+        /// </summary>
+        [Fact]
+        public void TheTextGlyphsMenuOpensAtThePointerAndStaysAsThePointerGoesIntoIt()
+        {
+            PlacePart();
+            LinearDimension dimension = Linear();
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
+            Run(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandZoomFit);
+            Point2d text = Document.ActiveModelSheet.Scene.View.WorldToWindow(dimension.DimensionProperties.TextPosition);
+            Click((int)text.x + 3, (int)text.y + 3);
+            // The program's loop runs on a while (the options are drawn).
+            for (int i = 0; i < 5; i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(30);
+            }
+            Rectangle glyph = Document.DefaultWindow.HeadsUpDisplays.OfType<Autodesk.Catalyst.Novastar.UI.Dimensions.HUDs.TextOptionsHUD>().Single().Bounds;
+            System.Drawing.Point at = new System.Drawing.Point(glyph.X + 8, glyph.Y + 8);
+            PointerTo(at);
+            var menu = Document.DefaultWindow.HeadsUpDisplays.OfType<Autodesk.Catalyst.Novastar.UI.Dimensions.Menus.DimensionGlyphMenu>().Single();
+            Assert.Equal(at, menu.Bounds.Location);
+            PointerTo(new System.Drawing.Point(menu.Bounds.X + 20, menu.Bounds.Y + 10));
+            Assert.Contains(menu, Document.DefaultWindow.HeadsUpDisplays);
+        }
+
+        /// <summary>
+        /// The user moves the pointer to the point of the document's window.
+        /// </summary>
+        void PointerTo(System.Drawing.Point at)
+        {
+            Cursor.Position = ((System.Windows.Forms.Control)Document.DefaultWindow.MDIChild).PointToScreen(at);
+            Move(at.X, at.Y);
+        }
+
         [Fact]
         public void PlaneTurnsAboutTheMeasuredLineWithThePointerAndIsKeptOnClick()
         {

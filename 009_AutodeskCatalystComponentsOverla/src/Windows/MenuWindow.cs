@@ -73,12 +73,18 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Windows
                         this.mLocation.Offset(-MenuWindow.PADDING.Left, 0);
                     }
                     break;
+                // Against the top right corner the menu opens as on the right: beside it.
+                case MenuWindowLocationAnchor.TopRight:
                 case MenuWindowLocationAnchor.Right:
                     this.mLocation = new Point(this.mRectangle.Right, this.mRectangle.Top);
                     if (this.mRectangle.Size != System.Drawing.Size.Empty)
                     {
                         this.mLocation.Offset(MenuWindow.PADDING.Right, 0);
                     }
+                    break;
+                // At the cursor the menu opens as at a bare point: around the cursor.
+                case MenuWindowLocationAnchor.Cursor:
+                    this.mLocation = window.PointToClientWindow(System.Windows.Forms.Cursor.Position);
                     break;
             }
             this.mCellView = new ControlView(this);
@@ -546,8 +552,8 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Windows
             Point offset = Point.Empty;
 
             // A zero-size parent rectangle means the menu was opened at a bare point, so it is
-            // placed around that point and the anchor is ignored.
-            if (this.mRectangle.Size == System.Drawing.Size.Empty)
+            // placed around that point and the anchor is ignored; so is one opened at the cursor.
+            if (this.mRectangle.Size == System.Drawing.Size.Empty || this.mAnchor == MenuWindowLocationAnchor.Cursor)
             {
                 int parentWidth = 0;
                 // For a submenu, the width of the parent's active row is skipped when flipping
@@ -696,6 +702,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Windows
                         }
                         offset = new Point(x2, y2);
                         return offset;
+                    case MenuWindowLocationAnchor.TopRight:
                     case MenuWindowLocationAnchor.Right:
                         // The menu flips to the left only when it overflows the right edge and
                         // fits on the left. The offset lands it at the trigger left minus two
@@ -706,6 +713,12 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Windows
                             {
                                 offset = new Point(-MenuWindow.PADDING.Right - this.mCellView.Extents.Width - MenuWindow.PADDING.Left - this.mRectangle.Width, 0);
                             }
+                        }
+                        // Against the top right corner the menu goes up by as much as it runs past
+                        // the window's bottom, but not past its top.
+                        if (this.mAnchor == MenuWindowLocationAnchor.TopRight && this.mLocation.Y + this.mCellView.Extents.Height > this.Window.Size.Height)
+                        {
+                            offset.Y = Math.Max(-this.mLocation.Y, this.Window.Size.Height - this.mCellView.Extents.Height - this.mLocation.Y);
                         }
                         break;
                 }
