@@ -457,6 +457,39 @@ namespace Tests.UICommands
             Assert.Equal(new[] { "cm", "mm", "m", "in", "ft", "yd", "um", "mil", "\u00B0", " rad" }, menu.Items.OfType<RibbonControlMenuItem>().Select(item => item.Text));
         }
 
+        /// <summary>
+        /// With the part filter chosen, the move tool's menu opened from the options button beside
+        /// the triad and its units listed from Measure Unit: a click on a unit closes the menus, and
+        /// the move goes on.
+        /// </summary>
+        [Fact]
+        public void AClickOnAUnitInTheMoveToolsMenuClosesTheMenusAndTheMoveGoesOn()
+        {
+            Start(null, true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Illustration, new Size(600, 400));
+            object parts = typeof(Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.PlugIn).GetField("ComponentSelectionMode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            Execute(Globals.CommandSelectFilter, new RibbonControlComboBoxItem(Names.Commands.CommandSelectComponent) { Tag = parts });
+            Select(PathTo(InsertModel("box")));
+            Run(Globals.CommandMove);
+            Run(Names.Commands.CommandZoomFit);
+            var shown = Illustration.DefaultWindow.HeadsUpDisplays;
+            Rectangle options = shown.OfType<Autodesk.Catalyst.Novastar.UI.Commands.HUDs.MoveOptionsHUD>().Single().Bounds;
+            Move(options.X + options.Width / 2, options.Y + options.Height / 2);
+            var unit = shown.OfType<Autodesk.Catalyst.Novastar.UI.Commands.Menus.MoveToolMenu>().Single().ControlView
+                .OfType<Autodesk.Catalyst.Components.OverlayControls.Controls.ContextMenuItem>().Single(item => item.UniqueIdentifier == Globals.CommandMeasureChangeUnit);
+            Move(unit.Extents.X + 10, unit.Extents.Y + unit.Extents.Height / 2);
+            Rectangle inch = unit.SubMenu.ControlView.OfType<Autodesk.Catalyst.Components.OverlayControls.Controls.ContextMenuItemRibbonMenuItem>().Single(item => item.Caption == "in").Extents;
+            Click(inch.X + 10, inch.Y + inch.Height / 2);
+            // The program's loop runs on a while.
+            for (int i = 0; i < 10; i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            Assert.IsType<CommandMoveInteractor>(Illustration.Interactors.ActiveInteractor);
+            Assert.Empty(shown.OfType<Autodesk.Catalyst.Components.OverlayControls.Windows.MenuWindow>());
+        }
+
         [Fact]
         public void AClickIntoTheMoveTriadsFieldOpensItsEditorWhichPaints()
         {
