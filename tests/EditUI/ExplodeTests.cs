@@ -220,7 +220,6 @@ namespace Tests.EditUI
             Rectangle decrease = ((Control)typeof(ExplosionStepBar).GetField("mbtnDecrease", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Hud.ExplosionStepBar)).Extents;
             Point at = new Point(decrease.X + decrease.Width / 2, decrease.Y + decrease.Height / 2);
             Move(at.X, at.Y);
-            Document.Draw();
             Click(at.X, at.Y);
             Click(at.X, at.Y);
             Assert.Equal(1, Hud.ExplosionStepBar.Value);

@@ -83,6 +83,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             {
                 mIsMouseInRegion = inRegion;
                 HeadsUpDisplay.Invalidate();
+                HeadsUpDisplay.Document.Draw();
             }
         }
 
