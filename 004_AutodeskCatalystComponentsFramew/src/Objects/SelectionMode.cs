@@ -278,16 +278,6 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             Selection selection = OnSelect(window, eventContext);
             if (selection == null || selection.Empty)
             {
-                // A display's item is no content of the document that the mode could leave out:
-                // a release on it is no click in the document, the item is selected for itself.
-                Selection display = window.Select(new WindowSelectionContext(window, eventContext));
-                if (display is HeadsUpDisplaySelection)
-                {
-                    selection = display;
-                }
-            }
-            if (selection == null || selection.Empty)
-            {
                 // An empty pick leaves the document's selection empty, unless Shift or Ctrl adds to it.
                 if (window.Document != null && window.Document.SelectionSet != null && (Control.ModifierKeys & (Keys.Shift | Keys.Control)) == 0)
                 {
