@@ -93,6 +93,51 @@ namespace Tests.AnnotationsUI
             Assert.Equal(2, table.RowsVisibilityIndex.Count);
         }
 
+        /// <summary>
+        /// The rows the table shows once the command (Undo, Redo) is run as the user runs it; a
+        /// table that never gets them fails the test rather than blocks the run.
+        /// </summary>
+        int[] ShownRowsAfter(string command, TableAnnotation table)
+        {
+            int[] rows = null;
+            System.Threading.Thread thread = new System.Threading.Thread(() =>
+            {
+                Run(command);
+                rows = table.SortedVisibleCanvasRows(true).Select(row => row.RowID).ToArray();
+            }, 1 << 30);
+            thread.Start();
+            if (!thread.Join(TimeSpan.FromSeconds(15)))
+            {
+                thread.Abort();
+                Assert.Fail(command + " never gives the table's rows");
+            }
+            return rows;
+        }
+
+        [Fact]
+        public void UndoAndRedoOfAnEditThatHidesARowShowTheRowAgainAndHideItAgain()
+        {
+            PlaceParts("Bolt", "Nut", "Washer");
+            Execute(Globals.CommandCreatePartsListForRibbon);
+            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
+            int[] all = table.TableView.Rows.Select(row => row.RowID).ToArray();
+
+            // Edit Parts List from the table's menu: Bolt's Show box unchecked, then OK.
+            AnswerDialog<TableViewEditDialog>(dialog =>
+            {
+                DataGridView grid = Within(dialog).OfType<DataGridView>().Single();
+                grid.Rows[0].Cells["Select"].Value = false;
+                ((Button)dialog.AcceptButton).PerformClick();
+            });
+            RibbonControlButton edit = MenuItem(Globals.CommandEditTableAnnotation);
+            edit.Handler.OnClick(edit);
+            Assert.Equal(all.Skip(1), table.SortedVisibleCanvasRows(true).Select(row => row.RowID));
+
+            Assert.Equal(all, ShownRowsAfter(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandUndo, table));
+            Assert.Equal(all.Length, table.CanvasRows.Count);
+            Assert.Equal(all.Skip(1), ShownRowsAfter(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandRedo, table));
+        }
+
         [Fact]
         public void TheExportOfTheTablesContextMenuWritesItsRows()
         {

@@ -202,7 +202,12 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                 if (vr == null)
                     return null;
 
+                // The cells of the row raise its height while it is made, before it is held: the
+                // table is not placed meanwhile, or it would ask for the row again.
+                bool wasInRepositionCells = mParent.Target.IsInRepositionCells;
+                mParent.Target.IsInRepositionCells = true;
                 CanvasRow newcr = new CanvasRow(mParent, nRowID);
+                mParent.Target.IsInRepositionCells = wasInRepositionCells;
                 mCanvasRows.Add(newcr);
 
                 // The flag is raised only for the duration of the attach, so cells are attached
