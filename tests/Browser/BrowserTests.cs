@@ -174,6 +174,26 @@ namespace Tests.Browser
             Assert.Equal(CheckBox.CheckState.Unchecked, NodeOf(part).TreeNodeHeader.CheckState);
         }
 
+        [Fact]
+        public void UndoOfAClickOnTheCheckBoxOfAPartOfAnInsertedModelChecksItAgain()
+        {
+            Start(null, mainWindow: true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(800, 600));
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "browser-cover.obj");
+            System.IO.File.WriteAllText(file, "v 0 0 0\nv 1 0 0\nv 0 1 0\ng Lid\nf 1 2 3\n");
+            Execute(NovastarGlobals.CommandFileInsert, file);
+            // The inserted model opened by its expander, its part's box clicked (hidden), undone.
+            ClickOn(Tree.ModelRootNode.Expander);
+            ClickOn(Tree.ModelRootNode.Children.Single().Expander);
+            System.Func<ComponentNode> lid = () => (ComponentNode)Tree.ModelRootNode.Children.Single().Children.Single();
+            ClickOn(lid().TreeNodeHeader);
+            Assert.Equal(CheckBox.CheckState.Unchecked, lid().TreeNodeHeader.CheckState);
+            Run(Names.Commands.CommandUndo);
+            Document.Draw();
+            Assert.Equal(CheckBox.CheckState.Checked, lid().TreeNodeHeader.CheckState);
+            System.IO.File.Delete(file);
+        }
+
         /// <summary>
         /// A part selected by a click on its node; Filter Properties, closed with OK, clears the
         /// selection: the node shows it, and a click on it selects the part again.

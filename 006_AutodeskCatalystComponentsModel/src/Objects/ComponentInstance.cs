@@ -411,7 +411,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 TransactionManager manager = Application != null ? Application.TransactionManager : null;
                 if (path != null && (mode & TraitSystemModes.Translation) == 0 && Document != null && manager != null
                     && manager.IsMultiTransaction() && !manager.IsUndoingOrRedoing)
-                    manager.StartTransaction(Document, new VisibilityChangedTransaction(manager, this));
+                    manager.StartTransaction(Document, new VisibilityChangedTransaction(manager, this, Singletons.PathedObjectUtility.GetTopMostDocument(path) as Document));
             }
             else if (traitName == ComponentInstanceTraitName.Transform)
                 FireEvent(e => e.FireComponentInstanceTransformChanged);
@@ -561,26 +561,29 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         #region Events
 
-        private void FireEvent(Func<ComponentInstanceEvents, Action<ComponentInstanceEventContext>> fire)
+        private void FireEvent(Func<ComponentInstanceEvents, Action<ComponentInstanceEventContext>> fire, Document document = null)
         {
             ComponentInstanceEvents events = PlugIn.gComponentInstanceEvents;
             if (events == null)
                 return;
-            fire(events)(new ComponentInstanceEventContext(Application, this, Document, this));
+            fire(events)(new ComponentInstanceEventContext(Application, this, document ?? Document, this));
         }
 
         /// <summary>
         /// Tells of the visibility change of an instance once its step is undone or redone (after
-        /// every change of the step is), as the change itself was told.
+        /// every change of the step is), as the change itself was told, to the document that holds
+        /// the model of the path (an inserted model's instances are of the file's own document).
         /// </summary>
         private class VisibilityChangedTransaction : Transaction
         {
             private ComponentInstance mInstance;
+            private Document mHolder;
 
-            public VisibilityChangedTransaction(TransactionManager transactionManager, ComponentInstance instance)
+            public VisibilityChangedTransaction(TransactionManager transactionManager, ComponentInstance instance, Document holder)
                 : base(transactionManager, instance.Document)
             {
                 mInstance = instance;
+                mHolder = holder;
             }
 
             public override uint Size
@@ -602,12 +605,12 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
             public override void PostUndo()
             {
-                mInstance.FireEvent(e => e.FireComponentInstanceVisibilityChanged);
+                mInstance.FireEvent(e => e.FireComponentInstanceVisibilityChanged, mHolder);
             }
 
             public override void PostRedo()
             {
-                mInstance.FireEvent(e => e.FireComponentInstanceVisibilityChanged);
+                mInstance.FireEvent(e => e.FireComponentInstanceVisibilityChanged, mHolder);
             }
 
             public override void Commit()
