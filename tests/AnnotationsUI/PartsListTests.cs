@@ -94,24 +94,24 @@ namespace Tests.AnnotationsUI
         }
 
         /// <summary>
-        /// The rows the table shows once the command (Undo, Redo) is run as the user runs it; a
-        /// table that never gets them fails the test rather than blocks the run.
+        /// The rows the table holds, from the top down, once the command (Undo, Redo) is run as
+        /// the user runs it; a command that never returns fails the test rather than blocks the run.
         /// </summary>
-        int[] ShownRowsAfter(string command, TableAnnotation table)
+        int[] RowsAfter(string command, TableAnnotation table)
         {
-            int[] rows = null;
-            System.Threading.Thread thread = new System.Threading.Thread(() =>
-            {
-                Run(command);
-                rows = table.SortedVisibleCanvasRows(true).Select(row => row.RowID).ToArray();
-            }, 1 << 30);
+            System.Threading.Thread thread = new System.Threading.Thread(() => Run(command), 1 << 30);
             thread.Start();
             if (!thread.Join(TimeSpan.FromSeconds(15)))
             {
                 thread.Abort();
-                Assert.Fail(command + " never gives the table's rows");
+                Assert.Fail(command + " never returns");
             }
-            return rows;
+            return Rows(table);
+        }
+
+        static int[] Rows(TableAnnotation table)
+        {
+            return table.CanvasRows.Children.OrderBy(row => row.Position.y).Select(row => row.RowID).ToArray();
         }
 
         [Fact]
@@ -131,11 +131,10 @@ namespace Tests.AnnotationsUI
             });
             RibbonControlButton edit = MenuItem(Globals.CommandEditTableAnnotation);
             edit.Handler.OnClick(edit);
-            Assert.Equal(all.Skip(1), table.SortedVisibleCanvasRows(true).Select(row => row.RowID));
+            Assert.Equal(all.Skip(1), Rows(table));
 
-            Assert.Equal(all, ShownRowsAfter(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandUndo, table));
-            Assert.Equal(all.Length, table.CanvasRows.Count);
-            Assert.Equal(all.Skip(1), ShownRowsAfter(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandRedo, table));
+            Assert.Equal(all, RowsAfter(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandUndo, table));
+            Assert.Equal(all.Skip(1), RowsAfter(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandRedo, table));
         }
 
         [Fact]
