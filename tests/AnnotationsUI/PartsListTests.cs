@@ -93,6 +93,50 @@ namespace Tests.AnnotationsUI
             Assert.Equal(2, table.RowsVisibilityIndex.Count);
         }
 
+        /// <summary>
+        /// The rows the table holds, from the top down, once the command (Undo, Redo) is run as
+        /// the user runs it; a command that never returns fails the test rather than blocks the run.
+        /// </summary>
+        int[] RowsAfter(string command, TableAnnotation table)
+        {
+            System.Threading.Thread thread = new System.Threading.Thread(() => Run(command), 1 << 30);
+            thread.Start();
+            if (!thread.Join(TimeSpan.FromSeconds(15)))
+            {
+                thread.Abort();
+                Assert.Fail(command + " never returns");
+            }
+            return Rows(table);
+        }
+
+        static int[] Rows(TableAnnotation table)
+        {
+            return table.CanvasRows.Children.OrderBy(row => row.Position.y).Select(row => row.RowID).ToArray();
+        }
+
+        [Fact]
+        public void UndoAndRedoOfAnEditThatHidesARowShowTheRowAgainAndHideItAgain()
+        {
+            PlaceParts("Bolt", "Nut", "Washer");
+            Execute(Globals.CommandCreatePartsListForRibbon);
+            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
+            int[] all = table.TableView.Rows.Select(row => row.RowID).ToArray();
+
+            // Edit Parts List from the table's menu: Bolt's Show box unchecked, then OK.
+            AnswerDialog<TableViewEditDialog>(dialog =>
+            {
+                DataGridView grid = Within(dialog).OfType<DataGridView>().Single();
+                grid.Rows[0].Cells["Select"].Value = false;
+                ((Button)dialog.AcceptButton).PerformClick();
+            });
+            RibbonControlButton edit = MenuItem(Globals.CommandEditTableAnnotation);
+            edit.Handler.OnClick(edit);
+            Assert.Equal(all.Skip(1), Rows(table));
+
+            Assert.Equal(all, RowsAfter(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandUndo, table));
+            Assert.Equal(all.Skip(1), RowsAfter(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandRedo, table));
+        }
+
         [Fact]
         public void TheExportOfTheTablesContextMenuWritesItsRows()
         {
