@@ -205,11 +205,12 @@ namespace Autodesk.Catalyst.Components.Core.Math
 		}
 
 		/// <summary>
-		/// The angle turning v1 onto v2 counter-clockwise about normal, in [0, 2 pi).
+		/// The angle turning v1 onto v2 clockwise about normal (v2 onto v1 counter-clockwise), in
+		/// [0, 2 pi).
 		/// </summary>
 		public static double getAngleBetweenVectors(Vector3d v1, Vector3d v2, Vector3d normal)
 		{
-			return v1.angleTo(v2, normal);
+			return v2.angleTo(v1, normal);
 		}
 
 		/// <summary>
