@@ -75,7 +75,7 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         }
 
         /// <summary>
-        /// Makes the node of the bodies: the triangles of each mesh.
+        /// Makes the node of the bodies: the triangles of each mesh and the curve of each line.
         /// </summary>
         public IDisplayNodeGraphicsFactory GraphicsFactory
         {
@@ -101,7 +101,8 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     }
 
     /// <summary>
-    /// Makes a group of the bodies' meshes, each an instance of its triangles.
+    /// Makes a group of the bodies' meshes, each an instance of its triangles, and of their lines,
+    /// each an instance of its curve.
     /// </summary>
     internal class BodiesGraphicsFactory : IDisplayNodeGraphicsFactory
     {
@@ -124,6 +125,11 @@ namespace Autodesk.Catalyst.Components.Body.Objects
                     triangles.Indices = mesh.Indices.ToArray();
                     triangles.PrimitiveCount = mesh.Indices.Count / 3;
                     group.AddNode(new Instance(triangles) { UserData = mesh });
+                }
+                foreach (Line line in body.Lines)
+                {
+                    if (line.Curve != null)
+                        group.AddNode(new Instance(new Curve(bodies._StorageProvider, line.Curve)) { UserData = line });
                 }
             }
             request.Result = group;
