@@ -1,14 +1,16 @@
 // Stand-in for the renderer: a scene holds the top group of its graph, its view, lighting, clip planes
 // and options, and answers bounds from the geometry it was given. Nothing is drawn: a compiled
 // display list is empty, and for a pick the window rectangles of the nodes' bounds stand for what
-// would be drawn (placed as their transforms, pixel scaling, billboarding and view placement place
-// them; hidden nodes left out; higher depth layers over lower).
+// would be drawn, and the segments of a node that draws lines (placed as their transforms, pixel
+// scaling, billboarding and view placement place them; hidden and unselectable nodes left out;
+// higher depth layers over lower).
 
 using System;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
+using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Renderer;
 using Autodesk.Catalyst.Components.Display.Scene.Resolve;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
@@ -21,6 +23,8 @@ using DepthLayerAttribute = Autodesk.Catalyst.Components.Display.Attributes.Dept
 using DisplayAttribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
 using DisplayAttributes = Autodesk.Catalyst.Components.Display.Attributes.Attributes;
 using PixelScalingAttribute = Autodesk.Catalyst.Components.Display.Attributes.PixelScalingAttribute;
+using Selectability = Autodesk.Catalyst.Components.Display.Attributes.Selectability;
+using SelectabilityAttribute = Autodesk.Catalyst.Components.Display.Attributes.SelectabilityAttribute;
 using Text = Autodesk.Catalyst.Components.Display.Geometry.Text;
 using VisibilityAttribute = Autodesk.Catalyst.Components.Display.Attributes.VisibilityAttribute;
 
@@ -261,11 +265,12 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         }
 
         /// <summary>
-        /// The drawn nodes (of the scope when one is given: the model objects along the path that
-        /// their nodes hold) whose window rectangles cover the window point, those of the highest
-        /// depth layer first, then the nearest first: each
-        /// gives the point, in the plane through the target, and the path of what it stands for
-        /// (the scope when given, else the objects its nodes stand for, from the top node down).
+        /// The drawn, selectable nodes (of the scope when one is given: the model objects along the
+        /// path that their nodes hold) whose window rectangles cover the window point, or whose
+        /// lines pass within a few pixels of it, those of the highest depth layer first, then the
+        /// nearest first: each gives the point, in the plane through the target (on the line for a
+        /// line), and the path of what it stands for (the scope when given, else the objects its
+        /// nodes stand for, from the top node down).
         /// </summary>
         public PickList Pick(PathedObject scope, int x, int y, double tolerance)
         {
@@ -273,8 +278,9 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         }
 
         /// <summary>
-        /// The drawn nodes whose window rectangles cover a point of the window area, in the order of
-        /// a point's pick, each picked at the middle of what its rectangle shares with the area.
+        /// The drawn, selectable nodes whose window rectangles (or lines) meet the window area, in
+        /// the order of a point's pick, each picked at the middle of what its rectangle shares with
+        /// the area (a line at its point nearest the middle of the area).
         /// </summary>
         public PickList Pick(System.Drawing.Rectangle area)
         {
@@ -287,6 +293,7 @@ namespace Autodesk.Catalyst.Components.Display.Scene
             object[] scoped = scope == null ? new object[0] : scope.ToArray();
             List<TreeNode> hits = new List<TreeNode>();
             List<System.Drawing.Rectangle> covered = new List<System.Drawing.Rectangle>();
+            List<Point3d?> onLines = new List<Point3d?>();
             foreach (TreeNode node in Leaves(TreeNode.Resolve(mTopNode, null)))
             {
                 List<object> along = new List<object>();
@@ -296,11 +303,12 @@ namespace Autodesk.Catalyst.Components.Display.Scene
                     along.Add(graphNode.UserData);
                 }
                 System.Drawing.Rectangle bounds = WindowBounds(node);
-                if (Array.TrueForAll(scoped, along.Contains) && bounds.Width > 0 && bounds.Height > 0
-                    && bounds.IntersectsWith(area) && IsDrawn(node))
+                Point3d? onLine = null;
+                if (Array.TrueForAll(scoped, along.Contains) && Meets(node, bounds, area, ref onLine) && IsDrawn(node) && IsSelectable(node))
                 {
                     hits.Add(node);
                     covered.Add(System.Drawing.Rectangle.Intersect(bounds, area));
+                    onLines.Add(onLine);
                 }
             }
             // What a higher depth layer draws is over what lower layers draw.
@@ -314,10 +322,100 @@ namespace Autodesk.Catalyst.Components.Display.Scene
             {
                 Node[] path = hits[i].NodePath.ToArray();
                 Array.Reverse(path);
-                Point3d world = mView.WindowToWorld(new Point2d(covered[i].X + covered[i].Width / 2, covered[i].Y + covered[i].Height / 2));
+                Point3d world = onLines[i] ?? mView.WindowToWorld(new Point2d(covered[i].X + covered[i].Width / 2, covered[i].Y + covered[i].Height / 2));
                 picks.AddLast(new PickItem(scope ?? Singletons.PathedObjectUtility.CreatePathForScene(path), null, world, world, -mView.Direction, -mView.Direction));
             }
             return picks;
+        }
+
+        /// <summary>
+        /// Whether the node can be picked: the nearest node up its path that carries selectability
+        /// attributes has them all selectable. A node with none is selectable.
+        /// </summary>
+        private static bool IsSelectable(TreeNode node)
+        {
+            for (; node != null; node = node.Parent)
+            {
+                bool marked = false, selectable = true;
+                foreach (DisplayAttribute attribute in node.Attributes)
+                {
+                    SelectabilityAttribute selectability = attribute as SelectabilityAttribute;
+                    if (selectability == null)
+                        continue;
+                    marked = true;
+                    selectable = selectable && selectability.Selectability == Selectability.Selectable;
+                }
+                if (marked)
+                    return selectable;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Whether what the node draws meets the window area: for a node that draws lines (a line
+        /// mesh's segments, a curve from end to end) one passes within a few pixels of the area,
+        /// and the world point on it nearest the area's middle is given; any other node meets it
+        /// by its window rectangle.
+        /// </summary>
+        private bool Meets(TreeNode node, System.Drawing.Rectangle bounds, System.Drawing.Rectangle area, ref Point3d? onLine)
+        {
+            const double kLineTolerance = 3.0;
+            Instance instance = node.GraphNode as Instance;
+            Lines lines = instance == null ? null : instance.Geometry as Lines;
+            Curve curve = instance == null ? null : instance.Geometry as Curve;
+            List<Point3d> ends = new List<Point3d>();
+            if (curve != null && curve.Curve3d != null)
+            {
+                ends.Add(curve.Curve3d.evalPoint(0.0));
+                ends.Add(curve.Curve3d.evalPoint(1.0));
+            }
+            else if (lines != null)
+            {
+                int[] indices = lines.HasIndices ? lines.Indices : new int[lines.PositionCount];
+                for (int i = 0; !lines.HasIndices && i < indices.Length; i++)
+                    indices[i] = i;
+                // A strip joins each vertex to the next; a list joins them in pairs.
+                bool strip = lines.Format == LineFormat.Strip || indices.Length == lines.PrimitiveCount + 1;
+                for (int i = 0; i + 1 < indices.Length; i += strip ? 1 : 2)
+                {
+                    ends.Add(lines.GetVertex(indices[i]));
+                    ends.Add(lines.GetVertex(indices[i + 1]));
+                }
+            }
+            else
+                return bounds.Width > 0 && bounds.Height > 0 && bounds.IntersectsWith(area);
+            Matrix3d placement = Placement(node);
+            Point2d middle = new Point2d(area.X + area.Width / 2.0, area.Y + area.Height / 2.0);
+            double best = double.MaxValue;
+            for (int i = 0; i + 1 < ends.Count; i += 2)
+            {
+                Point3d a = placement.transform(ends[i]), b = placement.transform(ends[i + 1]);
+                Point2d p = mView.WorldToWindow(a), q = mView.WorldToWindow(b);
+                // The part of the segment inside the area widened by the tolerance (Liang-Barsky).
+                double t0 = 0, t1 = 1, dx = q.x - p.x, dy = q.y - p.y;
+                double[] towards = { -dx, dx, -dy, dy };
+                double[] room = { p.x - (area.Left - kLineTolerance), area.Right + kLineTolerance - p.x, p.y - (area.Top - kLineTolerance), area.Bottom + kLineTolerance - p.y };
+                for (int k = 0; k < 4 && t0 <= t1; k++)
+                {
+                    if (towards[k] == 0)
+                        t1 = room[k] < 0 ? -1 : t1;
+                    else if (towards[k] < 0)
+                        t0 = Math.Max(t0, room[k] / towards[k]);
+                    else
+                        t1 = Math.Min(t1, room[k] / towards[k]);
+                }
+                if (t0 > t1)
+                    continue;
+                double length = dx * dx + dy * dy;
+                double t = length == 0 ? t0 : Math.Min(t1, Math.Max(t0, ((middle.x - p.x) * dx + (middle.y - p.y) * dy) / length));
+                double distance = Math.Pow(p.x + t * dx - middle.x, 2) + Math.Pow(p.y + t * dy - middle.y, 2);
+                if (distance < best)
+                {
+                    best = distance;
+                    onLine = a + (b - a) * t;
+                }
+            }
+            return onLine != null;
         }
 
         /// <summary>
