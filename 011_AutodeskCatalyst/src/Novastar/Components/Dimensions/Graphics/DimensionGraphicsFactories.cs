@@ -44,7 +44,9 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Graphics
             if (topNode == null)
                 return;
             topNode.ClearNodes();
-            topNode.Attributes.Clear();
+            // The style is set anew below (its disabled attribute, which another does not
+            // replace, taken off first); what others put on the node, as an adorner does, stays.
+            topNode.Attributes.Remove(Autodesk.Catalyst.Components.Display.Attributes.Attribute.AttributeTypes.Disabled);
             Build(dimension, topNode);
         }
 
