@@ -109,11 +109,23 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Graphics
     }
 
     /// <summary>
-    /// The spheres on the anchor points of a dimension; a handle being dragged cannot be picked.
+    /// The spheres on the anchor points of a dimension, each a small mark in window pixels about
+    /// its point; a handle being dragged cannot be picked.
     /// </summary>
     public class PointsModifierGraphicsFactory : HandleModifierGraphicsFactory
     {
         public static readonly PointsModifierGraphicsFactory Instance = new PointsModifierGraphicsFactory();
+
+        protected override void OnCreate(DisplayNodeGraphicsFactoryCreateRequest request)
+        {
+            base.OnCreate(request);
+            Group group = request.Result as Group;
+            if (group != null)
+            {
+                foreach (Node node in group.GetChildrenList())
+                    node.Attributes.SetPixelScaling(1f);
+            }
+        }
 
         protected override Geometry CreateHandle(ModelModifierComponent component)
         {
