@@ -231,6 +231,20 @@ namespace Tests.AnnotationsUI
             Assert.Equal("Pump", RTFConvertor.GetText(callout.RTFString).Trim());
         }
 
+        /// <summary>
+        /// A click on a callout's bubble, above and before where its leader runs in (within the
+        /// box from the leader's start to its end), selects the callout.
+        /// </summary>
+        [Fact]
+        public void AClickOnACalloutsBubbleBesideItsLeaderSelectsTheCallout()
+        {
+            PlaceBox();
+            Callout callout = PlaceCallout(300, 200, 560, 300);
+            Document.SelectionSet.Clear();
+            Click(540, 272);
+            Assert.True(Selected(callout));
+        }
+
         Point2d OnScreen(Callout callout)
         {
             return Document.ActiveModelSheet.Scene.View.WorldToWindow(callout.Position);

@@ -161,6 +161,98 @@ namespace Tests.DimensionsUI
             Assert.False(preselected);
         }
 
+        /// <summary>
+        /// The pointer moved to the point of the model, and a click there.
+        /// </summary>
+        void Click(Point3d point)
+        {
+            Point2d window = Document.ActiveModelSheet.Scene.View.WorldToWindow(point);
+            Move((int)window.x, (int)window.y);
+            Click((int)window.x, (int)window.y);
+        }
+
+        /// <summary>
+        /// A drawing of two edges at right angles inserted, fitted in the window: the angular tool
+        /// takes a click on each edge and one on the text point between them, and reads the angle
+        /// between the edges.
+        /// </summary>
+        [Fact]
+        public void AngularDimensionIsMadeByClicksOnADrawingsTwoEdgesAndItsTextPoint()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "edges-" + System.Guid.NewGuid().ToString("N") + ".dwg");
+            System.IO.File.WriteAllText(file, "<drawing><block name='*Model_Space'><line points='10,0,0 0,0,0 0,10,0' /></block></drawing>");
+            Execute(Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.Globals.CommandFileInsert, file);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
+            Run(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandZoomFit);
+            Execute("CommandCreateAngularDimension");
+            Click(new Point3d(6, 0, 0));
+            Click(new Point3d(0, 6, 0));
+            Click(new Point3d(4, 4, 0));
+            AngularDimension dimension = Assert.IsType<AngularDimension>(Assert.Single(Dimensions));
+            Assert.Equal(90.0, dimension.Value * 180 / System.Math.PI, 6);
+            Assert.Contains("90", RTFConvertor.GetText(dimension.DimensionProperties.TextRTFString));
+        }
+
+        /// <summary>
+        /// Two plates fitted in the window, the second further from the eye, and a linear
+        /// dimension made on them by the tool's clicks: on the first where the start-point marker
+        /// follows the pointer, on the second a little below the pointer, where the end witness
+        /// line of the half-made dimension runs down from it, then the plane and the witness length.
+        /// </summary>
+        LinearDimension LinearOnTwoPlates(out ComponentDefinition far)
+        {
+            Model.ReferencedComponentInstances.Add(Tests.Publish.PublishProgram.CreatePlate((Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationDocument)Document));
+            far = Tests.Publish.PublishProgram.CreatePlate((Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationDocument)Document);
+            far.Bodies[0].Payloads[0].Coordinates = far.Bodies[0].Payloads[0].Coordinates.Select(corner => corner + new Vector3f(0, 2, -1)).ToList();
+            Model.ReferencedComponentInstances.Add(far);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
+            Run(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandZoomFit);
+            Execute("CommandCreateLinearDimension");
+            Click(new Point3d(0.2, 0.2, 0));
+            Point2d second = Document.ActiveModelSheet.Scene.View.WorldToWindow(new Point3d(0.2, 2.2, -1));
+            Move((int)second.x, (int)second.y);
+            Click((int)second.x, (int)second.y + 16);
+            Click(300, 100);
+            Click(300, 100);
+            return Assert.IsType<LinearDimension>(Assert.Single(Dimensions));
+        }
+
+        [Fact]
+        public void LinearDimensionStartsAtThePartClickedUnderTheStartPointMarker()
+        {
+            Assert.IsAssignableFrom<Mesh>(LinearOnTwoPlates(out _).StartPoint.AssociatedObject?.Object);
+        }
+
+        [Fact]
+        public void LinearDimensionEndsAtThePartClickedUnderItsOwnLine()
+        {
+            LinearDimension dimension = LinearOnTwoPlates(out ComponentDefinition far);
+            Assert.Same(far.Bodies[0].Meshes[0], dimension.EndPoint.AssociatedObject?.Object);
+        }
+
+        /// <summary>
+        /// A linear dimension made by the tool on a plate: a click on its text, clear of the
+        /// dimension line that runs through the text's position, selects the dimension.
+        /// </summary>
+        [Fact]
+        public void AClickBesideALinearDimensionsTextSelectsIt()
+        {
+            Model.ReferencedComponentInstances.Add(Tests.Publish.PublishProgram.CreatePlate((Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationDocument)Document));
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
+            Run(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandZoomFit);
+            Execute("CommandCreateLinearDimension");
+            Click(new Point3d(0.2, 0.2, 0));
+            Click(new Point3d(0.6, 0.2, 0));
+            Click(300, 100);
+            Click(300, 100);
+            Press(Keys.Escape);
+            LinearDimension dimension = Assert.IsType<LinearDimension>(Assert.Single(Dimensions));
+            Document.SelectionSet.Clear();
+            Point2d text = Document.ActiveModelSheet.Scene.View.WorldToWindow(dimension.DimensionProperties.TextPosition);
+            Click((int)text.x + 20, (int)text.y + 3);
+            Assert.Same(dimension, Assert.Single(Document.SelectionSet.Cast<PathedObject>()).Object);
+        }
+
         [Fact]
         public void RadiusDimensionIsMadeOnAnArcAndPlacedByAClick()
         {
