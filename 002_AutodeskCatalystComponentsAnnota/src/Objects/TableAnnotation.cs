@@ -8,7 +8,6 @@ using Autodesk.Catalyst.Components.Annotations.Utility;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Geometry;
-using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Actions;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
@@ -226,11 +225,6 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                 index[rowID] = index.Count;
             mLayoutTrait.ActiveValue = new TableAnnotationLayout(Layout) { RowsVisibilityIndex = index };
             UpdatePageRows();
-            // An undone or redone step gives the layout back without telling the table, which keeps
-            // the rows of its page again then.
-            TransactionManager manager = Application != null ? Application.TransactionManager : null;
-            if (Document != null && manager != null && manager.IsMultiTransaction() && !manager.IsUndoingOrRedoing)
-                manager.StartTransaction(Document, new PageRowsTransaction(manager, this));
         }
 
         /// <summary>
@@ -346,58 +340,6 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             foreach (var pair in RowsVisibilityIndex.Where(p => IsContainedInCurrentPage(p.Value)))
                 mCanvasRows.GetRow(pair.Key);
             RepositionCells(true, true);
-        }
-
-        /// <summary>
-        /// Keeps in CanvasRows the rows of the current page once its step is undone or redone
-        /// (after every change of the step is).
-        /// </summary>
-        private class PageRowsTransaction : Transaction
-        {
-            private TableAnnotation mTable;
-
-            public PageRowsTransaction(TransactionManager transactionManager, TableAnnotation table)
-                : base(transactionManager, table.Document)
-            {
-                mTable = table;
-            }
-
-            public override uint Size
-            {
-                get { return 0; }
-            }
-
-            public override void Undo()
-            {
-            }
-
-            public override void Redo()
-            {
-            }
-
-            public override void UndoForDiscard()
-            {
-            }
-
-            public override void PostUndo()
-            {
-                mTable.UpdatePageRows();
-            }
-
-            public override void PostRedo()
-            {
-                mTable.UpdatePageRows();
-            }
-
-            public override void Commit()
-            {
-                TransactionManager.CommitTransaction(this);
-            }
-
-            public override void Abort()
-            {
-                TransactionManager.AbortTransaction(this);
-            }
         }
 
         #endregion
@@ -857,7 +799,12 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             }
             else if (type == mSizeScaleTrait.Type || type == mHeaderHeightTrait.Type || type == mLayoutTrait.Type)
             {
-                RepositionCells(false, true);
+                // The layout says which rows are shown: the rows of the page follow it (not while a
+                // row is being made).
+                if (type == mLayoutTrait.Type && !IsInRepositionCells)
+                    UpdatePageRows();
+                else
+                    RepositionCells(false, true);
                 if (type == mLayoutTrait.Type && PlugIn.PlugIn.gTableAnnotationEvents != null)
                     PlugIn.PlugIn.gTableAnnotationEvents.FireTableAnnotatiOnLayOutChange(new AnnotationEventContexts(Application, this, Document, this));
             }

@@ -63,8 +63,7 @@ namespace Autodesk.Catalyst.Components.Framework.Transactions
 
         public override void Undo()
         {
-            mInitial.Restore(mSnapshot);
-            InvalidateFlattenedLayer();
+            Restore(mInitial);
         }
 
         public override void UndoForDiscard()
@@ -76,8 +75,7 @@ namespace Autodesk.Catalyst.Components.Framework.Transactions
         {
             if (mFinal != null)
             {
-                mFinal.Restore(mSnapshot);
-                InvalidateFlattenedLayer();
+                Restore(mFinal);
             }
         }
 
@@ -96,6 +94,25 @@ namespace Autodesk.Catalyst.Components.Framework.Transactions
         {
             Undo();
             TransactionManager.AbortTransaction(this);
+        }
+
+        /// <summary>
+        /// Gives the snapshot a state back. While it is the layer in effect, the owners of the traits
+        /// that change are told before and after, as TraitSystem.ActivateState tells them (a step's
+        /// trait system state, undone after this, then finds nothing changed).
+        /// </summary>
+        private void Restore(State state)
+        {
+            TraitSystem traitSystem = Document != null && Document.ActiveSheet != null ? Document.ActiveSheet.TraitSystem : null;
+            bool active = traitSystem != null && traitSystem.ActiveTraitLayer == mSnapshot;
+            TraitLayerStack before = active ? new TraitLayerStack(mSnapshot.TransientClone()) : null;
+            TraitLayerStack after = active ? new TraitLayerStack(state.Traits) : null;
+            if (active)
+                traitSystem.CompareTraitLayerStacks(before, after, new TraitLayerStackNotifyChangeComparer(ValueChangedTiming.Before));
+            state.Restore(mSnapshot);
+            InvalidateFlattenedLayer();
+            if (active)
+                traitSystem.CompareTraitLayerStacks(before, after, new TraitLayerStackNotifyChangeComparer(ValueChangedTiming.After));
         }
 
         private void InvalidateFlattenedLayer()
