@@ -514,8 +514,6 @@ namespace Tests.UICommands
         {
             Start(null, true);
             Tests.Publish.PublishProgram.SizeDocumentWindow(Illustration, new Size(600, 400));
-            object parts = typeof(Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.PlugIn).GetField("ComponentSelectionMode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-            Execute(Globals.CommandSelectFilter, new RibbonControlComboBoxItem(Names.Commands.CommandSelectComponent) { Tag = parts });
             Select(PathTo(InsertModel("box")));
             Run(Globals.CommandMove);
             Run(Names.Commands.CommandZoomFit);
