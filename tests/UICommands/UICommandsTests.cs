@@ -505,9 +505,9 @@ namespace Tests.UICommands
         }
 
         /// <summary>
-        /// With the part filter chosen, the move tool's menu opened from the options button beside
-        /// the triad and its units listed from Measure Unit: a click on a unit closes the menus, and
-        /// the move goes on.
+        /// The move tool's menu opened by the pointer over the options button beside the triad and
+        /// its units listed from Measure Unit, with real moves and a real click under the start's
+        /// loop: the click on a unit closes the menus and the move goes on.
         /// </summary>
         [Fact]
         public void AClickOnAUnitInTheMoveToolsMenuClosesTheMenusAndTheMoveGoesOn()
@@ -518,21 +518,36 @@ namespace Tests.UICommands
             Run(Globals.CommandMove);
             Run(Names.Commands.CommandZoomFit);
             var shown = Illustration.DefaultWindow.HeadsUpDisplays;
-            Rectangle options = shown.OfType<Autodesk.Catalyst.Novastar.UI.Commands.HUDs.MoveOptionsHUD>().Single().Bounds;
-            Move(options.X + options.Width / 2, options.Y + options.Height / 2);
-            var unit = shown.OfType<Autodesk.Catalyst.Novastar.UI.Commands.Menus.MoveToolMenu>().Single().ControlView
-                .OfType<Autodesk.Catalyst.Components.OverlayControls.Controls.ContextMenuItem>().Single(item => item.UniqueIdentifier == Globals.CommandMeasureChangeUnit);
-            Move(unit.Extents.X + 10, unit.Extents.Y + unit.Extents.Height / 2);
-            Rectangle inch = unit.SubMenu.ControlView.OfType<Autodesk.Catalyst.Components.OverlayControls.Controls.ContextMenuItemRibbonMenuItem>().Single(item => item.Caption == "in").Extents;
-            Click(inch.X + 10, inch.Y + inch.Height / 2);
-            // The program's loop runs on a while.
-            for (int i = 0; i < 10; i++)
+            Form window = (Form)Illustration.DefaultWindow.MDIChild;
+            Func<IEnumerable<object>> items = () => shown.OfType<Autodesk.Catalyst.Components.OverlayControls.Windows.MenuWindow>().Last().ControlView;
+            Rectangle[] places = { shown.OfType<Autodesk.Catalyst.Novastar.UI.Commands.HUDs.MoveOptionsHUD>().Single().Bounds, Rectangle.Empty, Rectangle.Empty };
+            int ticks = 0, menus = -1;
+            object active = null;
+            using (Timer timer = new Timer { Interval = 400 })
             {
-                System.Windows.Forms.Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
+                timer.Tick += (sender, e) =>
+                {
+                    if (ticks == 1)
+                        places[1] = items().OfType<Autodesk.Catalyst.Components.OverlayControls.Controls.ContextMenuItem>().Single(control => control.UniqueIdentifier == Globals.CommandMeasureChangeUnit).Extents;
+                    if (ticks == 2)
+                        places[2] = items().OfType<Autodesk.Catalyst.Components.OverlayControls.Controls.ContextMenuItemRibbonMenuItem>().Single(control => control.Caption == "in").Extents;
+                    if (ticks == 3)
+                    {
+                        timer.Stop();
+                        active = Illustration.Interactors.ActiveInteractor;
+                        menus = shown.OfType<Autodesk.Catalyst.Components.OverlayControls.Windows.MenuWindow>().Count();
+                        Illustration.ClearDirty();
+                        window.MdiParent.Close();
+                        return;
+                    }
+                    Point at = window.PointToScreen(new Point(places[ticks].X + 10, places[ticks].Y + places[ticks].Height / 2));
+                    System.Diagnostics.Process.Start("xdotool", "mousemove " + (at.X - 2) + " " + at.Y + " mousemove " + at.X + " " + at.Y + (ticks++ == 2 ? " click 1" : "")).WaitForExit();
+                };
+                timer.Start();
+                System.Windows.Forms.Application.Run(window.MdiParent);
             }
-            Assert.IsType<CommandMoveInteractor>(Illustration.Interactors.ActiveInteractor);
-            Assert.Empty(shown.OfType<Autodesk.Catalyst.Components.OverlayControls.Windows.MenuWindow>());
+            Assert.IsType<CommandMoveInteractor>(active);
+            Assert.Equal(0, menus);
         }
 
         [Fact]
