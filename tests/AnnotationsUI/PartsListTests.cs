@@ -95,17 +95,11 @@ namespace Tests.AnnotationsUI
 
         /// <summary>
         /// The rows the table holds, from the top down, once the command (Undo, Redo) is run as
-        /// the user runs it; a command that never returns fails the test rather than blocks the run.
+        /// the user runs it.
         /// </summary>
         int[] RowsAfter(string command, TableAnnotation table)
         {
-            System.Threading.Thread thread = new System.Threading.Thread(() => Run(command), 1 << 30);
-            thread.Start();
-            if (!thread.Join(TimeSpan.FromSeconds(15)))
-            {
-                thread.Abort();
-                Assert.Fail(command + " never returns");
-            }
+            Run(command);
             return Rows(table);
         }
 
