@@ -111,36 +111,6 @@ namespace Tests.EditUI
         }
 
         /// <summary>
-        /// The pull arrow, dragged in the document's window along its direction, pulls the part.
-        /// </summary>
-        [Fact]
-        public void PullMovesTheSelectedPartAlongItsDirection()
-        {
-            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
-            Run(Names.Commands.CommandZoomFit);
-            Select(mParts[2]);
-            Run(ExplodeGlobals.CommandPull);
-            Modifier pull = Document.Modifiers.OfType<Modifier>().Single(modifier => modifier.GetType().Name == "PullModifier");
-            Point3d start = (Point3d)pull.GetType().GetProperty("StartPosition").GetValue(pull);
-            Vector3d direction = (Vector3d)pull.GetType().GetProperty("Direction").GetValue(pull);
-
-            // Pressed on the arrow's body, drawn in window pixels from the start (the guide line
-            // along it is hidden until a drag), and moved two units towards its head.
-            double pixel = Document.ActiveModelSheet.Scene.View.GetPixelSize(start);
-            Point2d at = Document.ActiveModelSheet.Scene.View.WorldToWindow(start + direction * 30 * pixel);
-            Point2d to = Document.ActiveModelSheet.Scene.View.WorldToWindow(start + direction * (30 * pixel + 2));
-            Move((int)at.x, (int)at.y);
-            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, (int)at.x, (int)at.y, 0));
-            Move((int)to.x, (int)to.y);
-            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, (int)to.x, (int)to.y, 0));
-
-            Assert.True(Offset(2).isParallelTo(direction));
-            Assert.Equal(2, Offset(2).length(), 0);
-            Assert.True(Offset(0).isZeroLength());
-            Assert.True(Offset(1).isZeroLength());
-        }
-
-        /// <summary>
         /// With the filter the program starts with: the top part clicked in the window, Pull, and
         /// its arrow dragged along its direction pulls the part.
         /// </summary>
@@ -168,6 +138,8 @@ namespace Tests.EditUI
             Vector3d pulled = ((Matrix3d)((ComponentInstance)part.Object).GetTraitValue(ComponentInstanceTraitName.Transform, part)).getTranslation() - new Point3d(0, 0, 0);
             Assert.True(pulled.isParallelTo(direction));
             Assert.Equal(2, pulled.length(), 0);
+            Assert.True(Offset(0).isZeroLength());
+            Assert.True(Offset(1).isZeroLength());
         }
 
         /// <summary>

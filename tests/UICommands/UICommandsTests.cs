@@ -369,28 +369,6 @@ namespace Tests.UICommands
         }
 
         /// <summary>
-        /// The part filter chosen for the select filter: a click on a part's face in the window
-        /// selects the part, which Ctrl+L keeps as a saved selection.
-        /// </summary>
-        [Fact]
-        public void WithThePartFilterAClickInTheWindowSelectsThePartAndCtrlLSavesIt()
-        {
-            Start(null, true);
-            Tests.Publish.PublishProgram.SizeDocumentWindow(Illustration, new Size(600, 400));
-            ComponentInstance model = InsertModel("box");
-            Run(Names.Commands.CommandZoomFit);
-            // The filter box's part item carries the plug-in's part filter (the ribbon shows no box).
-            object parts = typeof(Autodesk.Catalyst.Novastar.UI.Commands.PlugIn.PlugIn).GetField("ComponentSelectionMode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-            Execute(Globals.CommandSelectFilter, new RibbonControlComboBoxItem(Names.Commands.CommandSelectComponent) { Tag = parts });
-            Point2d side = Sheet.Scene.View.WorldToWindow(new Point3d(1.5, 1.5, 0));
-            Click((int)side.x, (int)side.y);
-            Assert.Same(Part(model, "Side"), Illustration.SelectionSet.Cast<PathedObject>().Single().Object);
-
-            Press(Keys.Control | Keys.L);
-            Assert.Same(Part(model, "Side"), Illustration.SavedSelectionSet.Cast<SavedSelection>().Single().Single().Object);
-        }
-
-        /// <summary>
         /// With the filter the program starts with, a click on a part's face in the window selects
         /// the part, which Ctrl+L keeps as a saved selection.
         /// </summary>
