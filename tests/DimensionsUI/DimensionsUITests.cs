@@ -231,6 +231,28 @@ namespace Tests.DimensionsUI
         }
 
         /// <summary>
+        /// A plate fitted in the window and the linear tool on: a click on the plate, one on empty
+        /// space right of it, where the end-point marker follows the pointer, and one on the text
+        /// point make a dimension that ends where the empty space was clicked.
+        /// </summary>
+        [Fact]
+        public void LinearDimensionEndsAtAClickOnEmptySpace()
+        {
+            Model.ReferencedComponentInstances.Add(Tests.Publish.PublishProgram.CreatePlate((Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationDocument)Document));
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
+            Run(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandZoomFit);
+            Execute("CommandCreateLinearDimension");
+            Click(new Point3d(0.2, 0.2, 0));
+            Move(520, 300);
+            Click(520, 300);
+            Click(300, 100);
+            LinearDimension dimension = Assert.IsType<LinearDimension>(Assert.Single(Dimensions));
+            Point2d end = Document.ActiveModelSheet.Scene.View.WorldToWindow(dimension.EndPoint.Position);
+            Assert.Equal(520.0, end.x, 0);
+            Assert.Equal(300.0, end.y, 0);
+        }
+
+        /// <summary>
         /// A linear dimension made by the tool on a plate: a click on its text, clear of the
         /// dimension line that runs through the text's position, selects the dimension.
         /// </summary>

@@ -227,6 +227,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
 
         protected void AddIndicator(PointsModifier modifier)
         {
+            // The markers follow the pointer: picks find what lies under them.
+            foreach (PointsModifierComponent component in modifier.ModifierComponents)
+            {
+                component.Selectable = false;
+            }
             mIndicators.Add(modifier);
             ModelDocument.Modifiers.Add(modifier);
             UpdateDisplay();
