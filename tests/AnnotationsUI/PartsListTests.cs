@@ -108,6 +108,16 @@ namespace Tests.AnnotationsUI
             return table.CanvasRows.Children.OrderBy(row => row.Position.y).Select(row => row.RowID).ToArray();
         }
 
+        /// <summary>
+        /// The size of the table, then the widths of its columns and the heights of its rows, as
+        /// they are shown.
+        /// </summary>
+        static float[] Sizes(TableAnnotation table)
+        {
+            return new[] { table.ScaledWidth, table.ScaledHeight }.Concat(table.SortedVisibleCanvasColumns().Select(column => column.Width))
+                .Concat(table.SortedVisibleCanvasRows(true).Select(row => row.Height)).ToArray();
+        }
+
         [Fact]
         public void UndoAndRedoOfAnEditThatHidesARowShowTheRowAgainAndHideItAgain()
         {
@@ -115,6 +125,7 @@ namespace Tests.AnnotationsUI
             Execute(Globals.CommandCreatePartsListForRibbon);
             TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
             int[] all = table.TableView.Rows.Select(row => row.RowID).ToArray();
+            float[] sizes = Sizes(table);
 
             // Edit Parts List from the table's menu: Bolt's Show box unchecked, then OK.
             AnswerDialog<TableViewEditDialog>(dialog =>
@@ -128,6 +139,8 @@ namespace Tests.AnnotationsUI
             Assert.Equal(all.Skip(1), Rows(table));
 
             Assert.Equal(all, RowsAfter(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandUndo, table));
+            // Bolt's row made again is as high as it was, and the table as large.
+            Assert.Equal(sizes, Sizes(table));
             Assert.Equal(all.Skip(1), RowsAfter(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandRedo, table));
         }
 

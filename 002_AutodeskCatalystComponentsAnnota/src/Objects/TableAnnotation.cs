@@ -80,6 +80,9 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             int index = 0;
             foreach (ViewColumn column in tableView.SortedVisibleColumns)
                 layout.ColumnsVisibilityIndex[column.ColumnID] = index++;
+            // Showing the pictures' column makes it a visual parts list, as the edit dialog takes
+            // it: its rows and that column are made at the pictures' size.
+            layout.VisualPartsList = tableView.SortedVisibleColumns.Any(column => column.IsThumbnail);
             layout.RowsVisibilityIndex = new Dictionary<int, int>();
             index = 0;
             foreach (ViewRow row in tableView.Rows)
