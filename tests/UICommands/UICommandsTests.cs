@@ -528,6 +528,71 @@ namespace Tests.UICommands
             Assert.Equal(0, menus);
         }
 
+        /// <summary>
+        /// With real moves, a click and a key under the start's loop: Toggle Move Editor clicked in
+        /// the move tool's menu, the menu opened again with its units listed from Measure Unit,
+        /// Escape pressed (the fields' form has the keys): the move ends and its menus close.
+        /// </summary>
+        [Fact]
+        public void EscapeInTheMoveTriadsFieldsEndsTheMoveAndClosesTheMoveToolsMenus()
+        {
+            Start(null, true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Illustration, new Size(600, 400));
+            Select(PathTo(InsertModel("box")));
+            Run(Globals.CommandMove);
+            Run(Names.Commands.CommandZoomFit);
+            var shown = Illustration.DefaultWindow.HeadsUpDisplays;
+            Form window = (Form)Illustration.DefaultWindow.MDIChild;
+            Func<string, Rectangle> item = name => shown.OfType<Autodesk.Catalyst.Components.OverlayControls.Windows.MenuWindow>().Last().ControlView
+                .OfType<Autodesk.Catalyst.Components.OverlayControls.Controls.ContextMenuItem>().Single(control => control.UniqueIdentifier == name).Extents;
+            int ticks = 0, menus = -1;
+            bool listed = false;
+            object active = null;
+            using (Timer timer = new Timer { Interval = 400 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    string input = "key Escape";
+                    Rectangle place = Rectangle.Empty;
+                    switch (ticks++)
+                    {
+                        case 0:
+                        case 2:
+                            // The options button beside the triad, which moves as the fields come.
+                            place = shown.OfType<Autodesk.Catalyst.Novastar.UI.Commands.HUDs.MoveOptionsHUD>().Single().Bounds;
+                            break;
+                        case 1:
+                            place = item(Globals.CommandToggleMoveEditor);
+                            break;
+                        case 3:
+                            place = item(Globals.CommandMeasureChangeUnit);
+                            break;
+                        case 4:
+                            listed = shown.OfType<Autodesk.Catalyst.Components.OverlayControls.Windows.MenuWindow>().Any(menu => menu.ParentMenuItem != null && menu.ParentMenuItem.UniqueIdentifier == Globals.CommandMeasureChangeUnit);
+                            break;
+                        default:
+                            timer.Stop();
+                            active = Illustration.Interactors.ActiveInteractor;
+                            menus = shown.OfType<Autodesk.Catalyst.Components.OverlayControls.Windows.MenuWindow>().Count();
+                            Illustration.ClearDirty();
+                            window.MdiParent.Close();
+                            return;
+                    }
+                    if (ticks != 5)
+                    {
+                        Point at = window.PointToScreen(new Point(place.X + 10, place.Y + place.Height / 2));
+                        input = "mousemove " + (at.X - 2) + " " + at.Y + " mousemove " + at.X + " " + at.Y + (ticks == 2 ? " click 1" : "");
+                    }
+                    System.Diagnostics.Process.Start("xdotool", input).WaitForExit();
+                };
+                timer.Start();
+                System.Windows.Forms.Application.Run(window.MdiParent);
+            }
+            Assert.True(listed);
+            Assert.IsNotType<CommandMoveInteractor>(active);
+            Assert.Equal(0, menus);
+        }
+
         [Fact]
         public void AClickIntoTheMoveTriadsFieldOpensItsEditorWhichPaints()
         {

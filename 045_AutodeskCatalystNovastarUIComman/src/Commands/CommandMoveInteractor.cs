@@ -1,5 +1,8 @@
+using System.Linq;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Components.OverlayControls.Controls;
+using Autodesk.Catalyst.Novastar.UI.Commands.Menus;
 using Autodesk.Catalyst.Novastar.UI.Commands.Objects;
 using Autodesk.Catalyst.UI.Common.Commands.Base;
 using Autodesk.Catalyst.UI.Common.Commands.Edit;
@@ -82,7 +85,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
         }
 
         /// <summary>
-        /// The options HUD and the fields go with the triad.
+        /// The options HUD, the move tool's menus its button opened (with their lists) and the
+        /// fields go with the triad: no key need reach the menus, the fields take the keys.
         /// </summary>
         protected override void EndModifier()
         {
@@ -90,6 +94,14 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
             if (triad != null)
             {
                 triad.CloseHUD();
+            }
+            foreach (MoveToolMenu menu in ModelDocument.DefaultWindow.HeadsUpDisplays.OfType<MoveToolMenu>())
+            {
+                foreach (ContextMenuItem item in menu.ControlView.OfType<ContextMenuItem>())
+                {
+                    item.CloseSubMenu();
+                }
+                new CloseHeadsUpDisplay(menu).Process();
             }
             base.EndModifier();
         }
