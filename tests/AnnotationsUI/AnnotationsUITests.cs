@@ -250,6 +250,29 @@ namespace Tests.AnnotationsUI
             Assert.True(Selected(callout));
         }
 
+        /// <summary>
+        /// A click on the left and upper part of a callout's bubble, away from its leader, selects
+        /// the callout, and a double click there opens the editor over the place clicked.
+        /// </summary>
+        [Fact]
+        public void AClickOnTheLeftAndUpperPartOfACalloutsBubbleSelectsItAndItsEditorShowsThere()
+        {
+            PlaceBox();
+            Callout callout = PlaceCallout(400, 380, 560, 300);
+            Document.SelectionSet.Clear();
+            Click(500, 290);
+            Assert.True(Selected(callout));
+
+            MouseEventArgs second = new MouseEventArgs(MouseButtons.Left, 2, 500, 290, 0);
+            Input("OnMouseDown", second);
+            Input("OnMouseDoubleClick", second);
+            Input("OnMouseUp", second);
+            Form window = (Form)Document.DefaultWindow.MDIChild;
+            TextBox editor = Within(window).OfType<TextBox>().Single(shown => shown.Visible);
+            Assert.True(editor.RectangleToScreen(editor.ClientRectangle).Contains(window.PointToScreen(new System.Drawing.Point(500, 290))));
+            Type(Document.DefaultWindow, "", Keys.Escape);
+        }
+
         Point2d OnScreen(Callout callout)
         {
             return Document.ActiveModelSheet.Scene.View.WorldToWindow(callout.Position);

@@ -249,7 +249,7 @@ namespace Tests.DimensionsUI
             LinearDimension dimension = Assert.IsType<LinearDimension>(Assert.Single(Dimensions));
             Document.SelectionSet.Clear();
             Point2d text = Document.ActiveModelSheet.Scene.View.WorldToWindow(dimension.DimensionProperties.TextPosition);
-            Click((int)text.x + 20, (int)text.y + 3);
+            Click((int)text.x + 12, (int)text.y - 3);
             Assert.Same(dimension, Assert.Single(Document.SelectionSet.Cast<PathedObject>()).Object);
         }
 

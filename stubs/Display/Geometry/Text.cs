@@ -59,6 +59,10 @@ namespace Autodesk.Catalyst.Components.Display.Geometry
             Typeface = "Arial";
             FontSize = 10;
             Color = Color.Black;
+            // Given no alignment, a text is centred on its position, as the annotations' text
+            // blocks and the dimensions' texts are placed and edited.
+            Alignment = TextAlignment.Center;
+            VerticalAlignment = VerticalTextAlignment.Center;
         }
 
         public Text(IRegisteredTypeActivationContext context)
