@@ -53,6 +53,10 @@ namespace Novastar
             MaxLength = context.SetMaxInputCount ? context.MaxInputCount : 32767;
             if (Visible)
                 return;
+            // The caret goes back to the start before the text is replaced: left where the last
+            // text was typed (at the end of the new text's first line), Mono's box would select
+            // none of the new text.
+            Select(0, 0);
             Text = mLastText = context.Text;
             Select(context.SelectAll ? 0 : TextLength, context.SelectAll ? TextLength : 0);
             FitText();

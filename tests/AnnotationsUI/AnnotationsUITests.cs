@@ -273,6 +273,47 @@ namespace Tests.AnnotationsUI
             Type(Document.DefaultWindow, "", Keys.Escape);
         }
 
+        /// <summary>
+        /// Two callouts made with the callout tool; with the real pointer and keys, one's text
+        /// edited, then the other clicked and double clicked on its text: what is typed replaces
+        /// its text too.
+        /// </summary>
+        [Fact]
+        public void WhatIsTypedReplacesTheTextOfEachCalloutDoubleClickedInTurn()
+        {
+            PlaceBox();
+            Callout first = PlaceCallout(400, 100, 560, 60);
+            Callout second = PlaceCallout(400, 380, 560, 300);
+            Form window = (Form)Document.DefaultWindow.MDIChild;
+            Func<int, int, string> to = (x, y) =>
+            {
+                System.Drawing.Point at = window.PointToScreen(new System.Drawing.Point(x, y));
+                return "mousemove " + at.X + " " + at.Y;
+            };
+            string[] steps = { to(580, 70) + " click --repeat 2 --delay 80 1", "type Pump", "key Return",
+                to(580, 310) + " click 1", "click --repeat 2 --delay 80 1", "type Pump", "key Return" };
+            string[] texts = null;
+            int ticks = 0;
+            using (Timer timer = new Timer { Interval = 400 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    if (ticks == steps.Length)
+                    {
+                        timer.Stop();
+                        texts = new[] { first, second }.Select(callout => RTFConvertor.GetText(callout.RTFString).Trim()).ToArray();
+                        Illustration.ClearDirty();
+                        window.MdiParent.Close();
+                        return;
+                    }
+                    System.Diagnostics.Process.Start("xdotool", steps[ticks++]).WaitForExit();
+                };
+                timer.Start();
+                System.Windows.Forms.Application.Run(window.MdiParent);
+            }
+            Assert.Equal(new[] { "Pump", "Pump" }, texts);
+        }
+
         Point2d OnScreen(Callout callout)
         {
             return Document.ActiveModelSheet.Scene.View.WorldToWindow(callout.Position);
