@@ -250,6 +250,70 @@ namespace Tests.AnnotationsUI
             Assert.True(Selected(callout));
         }
 
+        /// <summary>
+        /// A click on the left and upper part of a callout's bubble, away from its leader, selects
+        /// the callout, and a double click there opens the editor over the place clicked.
+        /// </summary>
+        [Fact]
+        public void AClickOnTheLeftAndUpperPartOfACalloutsBubbleSelectsItAndItsEditorShowsThere()
+        {
+            PlaceBox();
+            Callout callout = PlaceCallout(400, 380, 560, 300);
+            Document.SelectionSet.Clear();
+            Click(500, 290);
+            Assert.True(Selected(callout));
+
+            MouseEventArgs second = new MouseEventArgs(MouseButtons.Left, 2, 500, 290, 0);
+            Input("OnMouseDown", second);
+            Input("OnMouseDoubleClick", second);
+            Input("OnMouseUp", second);
+            Form window = (Form)Document.DefaultWindow.MDIChild;
+            TextBox editor = Within(window).OfType<TextBox>().Single(shown => shown.Visible);
+            Assert.True(editor.RectangleToScreen(editor.ClientRectangle).Contains(window.PointToScreen(new System.Drawing.Point(500, 290))));
+            Type(Document.DefaultWindow, "", Keys.Escape);
+        }
+
+        /// <summary>
+        /// Two callouts made with the callout tool; with the real pointer and keys, one's text
+        /// edited, then the other clicked and double clicked on its text: what is typed replaces
+        /// its text too.
+        /// </summary>
+        [Fact]
+        public void WhatIsTypedReplacesTheTextOfEachCalloutDoubleClickedInTurn()
+        {
+            PlaceBox();
+            Callout first = PlaceCallout(400, 100, 560, 60);
+            Callout second = PlaceCallout(400, 380, 560, 300);
+            Form window = (Form)Document.DefaultWindow.MDIChild;
+            Func<int, int, string> to = (x, y) =>
+            {
+                System.Drawing.Point at = window.PointToScreen(new System.Drawing.Point(x, y));
+                return "mousemove " + at.X + " " + at.Y;
+            };
+            string[] steps = { to(580, 70) + " click --repeat 2 --delay 80 1", "type Pump", "key Return",
+                to(580, 310) + " click 1", "click --repeat 2 --delay 80 1", "type Pump", "key Return" };
+            string[] texts = null;
+            int ticks = 0;
+            using (Timer timer = new Timer { Interval = 400 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    if (ticks == steps.Length)
+                    {
+                        timer.Stop();
+                        texts = new[] { first, second }.Select(callout => RTFConvertor.GetText(callout.RTFString).Trim()).ToArray();
+                        Illustration.ClearDirty();
+                        window.MdiParent.Close();
+                        return;
+                    }
+                    System.Diagnostics.Process.Start("xdotool", steps[ticks++]).WaitForExit();
+                };
+                timer.Start();
+                System.Windows.Forms.Application.Run(window.MdiParent);
+            }
+            Assert.Equal(new[] { "Pump", "Pump" }, texts);
+        }
+
         Point2d OnScreen(Callout callout)
         {
             return Document.ActiveModelSheet.Scene.View.WorldToWindow(callout.Position);
