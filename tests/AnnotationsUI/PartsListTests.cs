@@ -175,52 +175,5 @@ namespace Tests.AnnotationsUI
             mApplication.TransactionManager.Undo();
             Assert.Contains(quantity.ColumnID, table.ColumnsVisibilityIndex.Keys);
         }
-
-        [Fact]
-        public void ADocumentClosedByTheWordAddInLeavesTheProgramAndTheOtherDocumentWithItsPartsList()
-        {
-            Start(null, true);
-            PlaceParts("Bolt", "Nut");
-            Execute(Globals.CommandCreatePartsListForRibbon);
-            ModelDocument first = Document;
-            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
-            Run(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandFileNew);
-            PlaceParts("Plate");
-            Execute(Globals.CommandCreatePartsListForRibbon);
-            // Both saved, as the files linked in Word are; the add-in holds the second as the
-            // program's automation server gives it.
-            Document.ClearDirty();
-            first.ClearDirty();
-            var second = new Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Objects.Document(new Autodesk.Catalyst.Novastar.Automation.Application().ActiveDocument);
-            var addIn = new Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.PublisherAddIn(new Microsoft.Office.Interop.Word.Application());
-            Form window = (Form)first.DefaultWindow.MDIChild;
-            object[] left = null;
-            bool sized = false;
-            using (Timer timer = new Timer { Interval = 400 })
-            {
-                timer.Tick += (sender, e) =>
-                {
-                    if (left == null)
-                    {
-                        // The add-in's Close Unused Files, the second document the unused one.
-                        left = new object[0];
-                        var context = new Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Commands.CommandCloseUnusedFilesContext();
-                        context.UnusedDocuments.Add(second);
-                        addIn.CommandManager.ExecuteCommand(Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Commands.CommandCloseUnusedFiles.UniqueIdentifier, context);
-                        return;
-                    }
-                    timer.Stop();
-                    left = mApplication.Documents.Cast<object>().ToArray();
-                    sized = first.DefaultWindow.Size == window.ClientSize;
-                    first.ClearDirty();
-                    window.MdiParent.Close();
-                };
-                timer.Start();
-                System.Windows.Forms.Application.Run(window.MdiParent);
-            }
-            Assert.Equal(new object[] { first }, left);
-            Assert.True(sized);
-            Assert.Same(table, Assert.Single(((ModelSheet3D)first.ActiveModelSheet).Model.ComponentDefinition.Annotations));
-        }
     }
 }

@@ -235,6 +235,78 @@ namespace Tests.WordAddIn
         }
 
         /// <summary>
+        /// The program as its start runs it in its own main window.
+        /// </summary>
+        sealed class RunningIllustrator : Tests.CommonCommands.RunningProgram
+        {
+            public RunningIllustrator()
+            {
+                Start(null, true);
+            }
+
+            public Autodesk.Catalyst.Components.Framework.Objects.Application Application
+            {
+                get { return mApplication; }
+            }
+
+            /// <summary>
+            /// The active document's model given a part, then a parts list made of it with the
+            /// ribbon's command; gives the table.
+            /// </summary>
+            public ProgramTableAnnotation AddPartsList()
+            {
+                ((ComponentInstance)PlacePart().Object).Number = "Bolt";
+                Execute(Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn.Globals.CommandCreatePartsListForRibbon);
+                return (ProgramTableAnnotation)Assert.Single(((ModelSheet3D)Document.ActiveModelSheet).Model.ComponentDefinition.Annotations);
+            }
+        }
+
+        [Fact]
+        public void ADocumentClosedFromTheAddInLeavesTheProgramAndTheOtherDocumentWithItsPartsList()
+        {
+            using (RunningIllustrator program = new RunningIllustrator())
+            {
+                ProgramTableAnnotation table = program.AddPartsList();
+                ModelDocument first = (ModelDocument)program.Application.ActiveDocument;
+                program.Application.CommandManager.Commands[Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandFileNew].Execute();
+                program.AddPartsList();
+                // Both saved, as the files linked in Word are; the add-in holds the second as the
+                // program's automation server gives it.
+                program.Application.ActiveDocument.ClearDirty();
+                first.ClearDirty();
+                Objects.Document second = new Objects.Document(new Autodesk.Catalyst.Novastar.Automation.Application().ActiveDocument);
+                Form window = (Form)first.DefaultWindow.MDIChild;
+                object[] left = null;
+                bool sized = false;
+                using (Timer timer = new Timer { Interval = 400 })
+                {
+                    timer.Tick += (sender, e) =>
+                    {
+                        if (left == null)
+                        {
+                            // Close Unused Files, the second document the unused one.
+                            left = new object[0];
+                            CommandCloseUnusedFilesContext context = new CommandCloseUnusedFilesContext();
+                            context.UnusedDocuments.Add(second);
+                            mAddIn.CommandManager.ExecuteCommand(CommandCloseUnusedFiles.UniqueIdentifier, context);
+                            return;
+                        }
+                        timer.Stop();
+                        left = program.Application.Documents.Cast<object>().ToArray();
+                        sized = first.DefaultWindow.Size == window.ClientSize;
+                        first.ClearDirty();
+                        window.MdiParent.Close();
+                    };
+                    timer.Start();
+                    System.Windows.Forms.Application.Run(window.MdiParent);
+                }
+                Assert.Equal(new object[] { first }, left);
+                Assert.True(sized);
+                Assert.Same(table, Assert.Single(((ModelSheet3D)first.ActiveModelSheet).Model.ComponentDefinition.Annotations));
+            }
+        }
+
+        /// <summary>
         /// Answers the next file dialog with the file, as the user types its name and accepts it.
         /// </summary>
         static void AnswerFileDialog(string file)
