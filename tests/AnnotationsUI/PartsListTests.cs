@@ -188,5 +188,30 @@ namespace Tests.AnnotationsUI
             mApplication.TransactionManager.Undo();
             Assert.Contains(quantity.ColumnID, table.ColumnsVisibilityIndex.Keys);
         }
+
+        /// <summary>
+        /// A click on the parts list selects it and shows its grips; its lower right grip dragged
+        /// to the right and down makes the table larger.
+        /// </summary>
+        [Fact]
+        public void AClickOnThePartsListShowsItsGripsAndItsCornerGripDraggedMakesItLarger()
+        {
+            Start(null, true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
+            PlaceParts("Bolt", "Nut");
+            Execute(Globals.CommandCreatePartsListForRibbon);
+            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
+            float[] sizes = Sizes(table);
+            int x = (int)(table.WindowPosition.x + table.ScaledWidth), y = (int)(table.WindowPosition.y + table.ScaledHeight);
+            Click(x - 20, y - 5);
+            Assert.Contains(Document.Manipulators, manipulator => manipulator is Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators.ManipulatorForTableAnnotation);
+
+            Move(x, y);
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Move(x + 30, y + 20);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 30, y + 20, 0));
+            Assert.Equal(sizes[0] + 30, table.ScaledWidth, 0);
+            Assert.Equal(sizes[1] + 20, table.ScaledHeight, 0);
+        }
     }
 }

@@ -46,7 +46,7 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 			Add(item);
 		}
 
-		public bool Remove(T item)
+		public virtual bool Remove(T item)
 		{
 			if (!mLookup.Remove(item))
 				return false;
@@ -68,7 +68,7 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 			return mLookup.Contains(item);
 		}
 
-		public void Clear()
+		public virtual void Clear()
 		{
 			mLookup.Clear();
 			mList.Clear();

@@ -553,6 +553,12 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             mIsClosing = true;
             mApplication.EventManager.DocumentEvents.FireDocumentClosed(new DocumentEventContext(mApplication, this, this, EventContextTiming.Before));
             mInteractors.EndAll(Interactor.ReasonsForEnding.Cancelled);
+            // The selection goes with the document, and the handles of what it held with it.
+            if (SelectionSet != null)
+            {
+                SelectionSet.Clear();
+            }
+            mManipulators.ClearManipulators();
             mApplication.TransactionManager.RemoveTransactions(this);
             foreach (Window window in Windows)
             {

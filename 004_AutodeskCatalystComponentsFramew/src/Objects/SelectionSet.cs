@@ -61,6 +61,49 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         /// <summary>
+        /// An object that joins the set is adorned as the selection events answer for it (its
+        /// handles); the adorner is in the document's adorners while the object stays in the set.
+        /// </summary>
+        public override bool Add(PathedObject item)
+        {
+            if (!base.Add(item))
+                return false;
+            if (mApplication != null)
+            {
+                SelectionEventQueryAdornerContext context = new SelectionEventQueryAdornerContext(mApplication, this, item);
+                mApplication.EventManager.SelectionEvents.FireQuerySelectionAdorner(context);
+                if (context.Adorner != null)
+                {
+                    mAdorners[new TypedPathedObject<object, object>(item)] = context.Adorner;
+                    mDocument.Adorners.Add(context.Adorner);
+                }
+            }
+            return true;
+        }
+
+        public override bool Remove(PathedObject item)
+        {
+            if (!base.Remove(item))
+                return false;
+            Adorner adorner;
+            TypedPathedObject key = new TypedPathedObject<object, object>(item);
+            if (mAdorners.TryGetValue(key, out adorner))
+            {
+                mAdorners.Remove(key);
+                mDocument.Adorners.Remove(adorner);
+            }
+            return true;
+        }
+
+        public override void Clear()
+        {
+            foreach (Adorner adorner in mAdorners.Values)
+                mDocument.Adorners.Remove(adorner);
+            mAdorners.Clear();
+            base.Clear();
+        }
+
+        /// <summary>
         /// Gets whether this selection will highlight other members of the selection when selected.
         /// </summary>
         public virtual bool HighlightSelections
