@@ -54,30 +54,14 @@ namespace Novastar
         }
 
         /// <summary>
-        /// The window's size follows the child's client size once the child has been shown. A
-        /// document closed by its own Close (the automation server's) closes its child while it is
-        /// still the active one, and the child shown in its place hands its size once that close
-        /// has ended, its document then the active one.
+        /// The window's size follows the child's client size once the child has been shown.
         /// </summary>
         protected override void OnClientSizeChanged(System.EventArgs e)
         {
             base.OnClientSizeChanged(e);
             if (mHasBeenVisible)
             {
-                Window window = (Window)mWindow;
-                Document active = window.Application.ActiveDocument;
-                if (active != null && active != window.Document && active.IsClosing)
-                {
-                    BeginInvoke(new MethodInvoker(() =>
-                    {
-                        if (window.Document != null)
-                        {
-                            window.Resize(ClientSize);
-                        }
-                    }));
-                    return;
-                }
-                window.Resize(ClientSize);
+                ((Window)mWindow).Resize(ClientSize);
             }
         }
 

@@ -560,6 +560,20 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             }
             mManipulators.ClearManipulators();
             mApplication.TransactionManager.RemoveTransactions(this);
+            // Another document is the active one before the windows close, as what they show in
+            // their place lays itself out with the active document's renderer.
+            if (mApplication.ActiveDocument == this)
+            {
+                Document next = null;
+                foreach (Document document in mApplication.Documents)
+                {
+                    if (document != this && document.Visible)
+                    {
+                        next = document;
+                    }
+                }
+                mApplication.SetActiveDocument(next);
+            }
             foreach (Window window in Windows)
             {
                 window.Close();
@@ -578,18 +592,6 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 mStorage.Shutdown();
             }
             mApplication.Documents.Remove(this);
-            if (mApplication.ActiveDocument == this)
-            {
-                Document next = null;
-                foreach (Document document in mApplication.Documents)
-                {
-                    if (document.Visible)
-                    {
-                        next = document;
-                    }
-                }
-                mApplication.SetActiveDocument(next);
-            }
             mApplication.EventManager.DocumentEvents.FireDocumentClosed(new DocumentEventContext(mApplication, this, this, EventContextTiming.After));
         }
 
