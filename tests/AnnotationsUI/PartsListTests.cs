@@ -213,5 +213,37 @@ namespace Tests.AnnotationsUI
             Assert.Equal(sizes[0] + 30, table.ScaledWidth, 0);
             Assert.Equal(sizes[1] + 20, table.ScaledHeight, 0);
         }
+
+        /// <summary>
+        /// The grip drawn on the edge between two columns of the selected parts list is the left
+        /// edge grip of the column right of that edge: pressed on the edge and dragged to the right,
+        /// it makes that column narrower by the drag (the table first made larger by its corner
+        /// grip, so the column is wider than its text needs).
+        /// </summary>
+        [Fact]
+        public void TheGripOnTheEdgeBetweenTwoColumnsOfThePartsListDraggedChangesTheColumnsWidth()
+        {
+            Start(null, true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
+            PlaceParts("Bolt", "Nut");
+            Execute(Globals.CommandCreatePartsListForRibbon);
+            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
+            int x = (int)(table.WindowPosition.x + table.ScaledWidth), y = (int)(table.WindowPosition.y + table.ScaledHeight);
+            Click(x - 20, y - 5);
+            Move(x, y);
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Move(x + 60, y);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 60, y, 0));
+
+            CanvasColumn[] columns = table.SortedVisibleCanvasColumns().ToArray();
+            float width = columns[3].Width;
+            x = (int)(table.WindowPosition.x + columns[0].Width + columns[1].Width + columns[2].Width);
+            y = (int)(table.WindowPosition.y + table.ScaledHeight / 2);
+            Move(x, y);
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Move(x + 10, y);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 10, y, 0));
+            Assert.Equal(width - 10, columns[3].Width, 0);
+        }
     }
 }

@@ -489,9 +489,10 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         }
 
         /// <summary>
-        /// Places the header titles and the cells: columns side by side in display order, rows of
-        /// the current page below the header. While the size is being changed piece by piece
-        /// nothing is placed unless forced; with updating, the graphics follow.
+        /// Places the header titles and the cells at points of the window, from the table's window
+        /// position: columns side by side in display order, rows of the current page below the
+        /// header. While the size is being changed piece by piece nothing is placed unless forced;
+        /// with updating, the graphics follow.
         /// </summary>
         public void RepositionCells(bool forceReposition, bool updateGraphics)
         {
@@ -501,17 +502,17 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                 return;
             bool wasUpdating = IsUpdating;
             IsUpdating = updateGraphics && GraphicsCache != null;
-            float x = 0;
+            double x = WindowPosition.x;
             foreach (CanvasColumn column in SortedVisibleCanvasColumns())
             {
-                column.Position = new Point2d(x, 0);
+                column.Position = new Point2d(x, WindowPosition.y);
                 column.UpdateSize();
                 x += column.Width;
             }
-            float y = HeaderHeight;
+            double y = WindowPosition.y + HeaderHeight;
             foreach (CanvasRow row in SortedVisibleCanvasRows(true))
             {
-                row.Position = new Point2d(0, y);
+                row.Position = new Point2d(WindowPosition.x, y);
                 foreach (CanvasCell cell in row.Cells)
                     cell.UpdateSize();
                 y += row.Height;
@@ -790,7 +791,9 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             ITraitType type = context.Trait.Type;
             if (type == mPositionTrait.Type)
             {
+                // The lines and fill move with the table; its columns and rows are placed again.
                 UpdateGraphics(UpdateFlags.Position);
+                RepositionCells(false, true);
             }
             else if (type == mAlwaysOnTopTrait.Type)
             {
