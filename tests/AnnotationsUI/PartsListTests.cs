@@ -245,5 +245,28 @@ namespace Tests.AnnotationsUI
             Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 10, y, 0));
             Assert.Equal(width - 10, columns[3].Width, 0);
         }
+
+        /// <summary>
+        /// The parts list selected by a click, then pressed on its body (right of the model's
+        /// browser drawn over its left part) and dragged, moves by the drag.
+        /// </summary>
+        [Fact]
+        public void ThePartsListSelectedByAClickAndDraggedByItsBodyMovesByTheDrag()
+        {
+            Start(null, true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
+            PlaceParts("Bolt", "Nut");
+            Execute(Globals.CommandCreatePartsListForRibbon);
+            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
+            double left = table.WindowPosition.x, top = table.WindowPosition.y;
+            int x = (int)(left + table.ScaledWidth - 20), y = (int)(top + table.ScaledHeight / 2);
+            Click(x, y);
+            Move(x, y);
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Move(x + 40, y + 30);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 40, y + 30, 0));
+            Assert.Equal(left + 40, table.WindowPosition.x, 0);
+            Assert.Equal(top + 30, table.WindowPosition.y, 0);
+        }
     }
 }

@@ -31,14 +31,14 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers
 
         public override void OnDragBegin( DragEventContext context )
         {
-            // A new path is built on each call and compared to every selection, so another object
-            // being dragged never fires these events.
-            PathedObject po = new PathedObject(mDragObj);
+            // The object a selection's path ends at (a pick's path runs from the scene's nodes to
+            // it) is compared to the dragged object, so another object being dragged never fires
+            // these events.
             if ( null != context.Selections )
             {
                 foreach ( Selection selection in context.Selections )
                 {
-                    if ( selection.PathedObject == po )
+                    if ( selection.PathedObject.Object == mDragObj )
                     {
                         // The start position is recorded before the event fires so handlers of
                         // later moves measure from this point.
@@ -52,12 +52,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers
 
         public override void OnDragMove( DragEventContext context )
         {
-            PathedObject po = new PathedObject(mDragObj);
             if ( null != context.Selections )
             {
                 foreach ( Selection selection in context.Selections )
                 {
-                    if ( selection.PathedObject == po )
+                    if ( selection.PathedObject.Object == mDragObj )
                     {
                         // Computed from raw mouse coordinates, so the delta is in window pixels,
                         // not model units.
@@ -74,12 +73,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers
 
         public override void OnDragEnd( DragEventEndContext context )
         {
-            PathedObject po = new PathedObject(mDragObj);
             if ( null != (context as DragEventContext).Selections )
             {
                 foreach ( Selection selection in (context as DragEventContext).Selections )
                 {
-                    if ( selection.PathedObject == po )
+                    if ( selection.PathedObject.Object == mDragObj )
                     {
                         // Keeps the selection after the drag instead of letting the framework
                         // clear it.
