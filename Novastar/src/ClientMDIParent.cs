@@ -28,9 +28,10 @@ namespace Novastar
             mClientApplication = clientApplication;
             IsMdiContainer = true;
             Text = Application.ApplicationInstance.ApplicationInformation.Name;
-            // The ribbon's images are WPF images, which Mono has not: there the ribbon model is not
-            // shown.
+            // The ribbon's images and the tooltips are WPF, which Mono has not: there the ribbon
+            // model is not shown and tooltips are off.
             RibbonControl ribbon = (System.Type.GetType("Mono.Runtime") == null) ? new RibbonControl() : null;
+            Autodesk.Catalyst.Components.Controls.Objects.ToolTip.IsDisableTooltip = (ribbon == null);
             mControlSupport = new Support(Application.ApplicationInstance, ribbon, this);
         }
 

@@ -245,5 +245,50 @@ namespace Tests.AnnotationsUI
             Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 10, y, 0));
             Assert.Equal(width - 10, columns[3].Width, 0);
         }
+
+        /// <summary>
+        /// With the real pointer under the start's loop, the pointer moved over a picture cell of
+        /// the selected parts list (where the picture's tooltip is asked for), then a click on the
+        /// empty window: the program goes on and the click takes the parts list out of the selection.
+        /// </summary>
+        [Fact]
+        public void ThePointerOverAPictureCellOfTheSelectedPartsListLeavesTheProgramRunning()
+        {
+            Start(null, true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
+            PlaceParts("Bolt", "Nut");
+            Execute(Globals.CommandCreatePartsListForRibbon);
+            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
+            int x = (int)(table.WindowPosition.x + table.ScaledWidth), y = (int)(table.WindowPosition.y + table.ScaledHeight);
+            Click(x - 20, y - 5);
+            float picture = table.SortedVisibleCanvasColumns().TakeWhile(column => !column.ViewColumn.IsThumbnail).Sum(column => column.Width) + 5;
+            Form window = (Form)Document.DefaultWindow.MDIChild;
+            Func<int, int, string> to = (left, top) =>
+            {
+                System.Drawing.Point at = window.PointToScreen(new System.Drawing.Point(left, top));
+                return "mousemove " + at.X + " " + at.Y;
+            };
+            string[] steps = { to((int)(table.WindowPosition.x + picture), y - 5), to(400, 300) + " click 1" };
+            int ticks = 0, selected = -1;
+            using (Timer timer = new Timer { Interval = 400 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    if (ticks == steps.Length)
+                    {
+                        timer.Stop();
+                        selected = Document.SelectionSet.Count;
+                        window.MdiParent.Close();
+                        return;
+                    }
+                    System.Diagnostics.Process.Start("xdotool", steps[ticks++]).WaitForExit();
+                };
+                // Unchanged, the document asks nothing when the window closes.
+                Document.ClearDirty();
+                timer.Start();
+                System.Windows.Forms.Application.Run(window.MdiParent);
+            }
+            Assert.Equal(0, selected);
+        }
     }
 }
