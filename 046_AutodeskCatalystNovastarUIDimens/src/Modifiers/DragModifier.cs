@@ -63,19 +63,29 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Modifiers
         #region Public members
 
         /// <summary>
+        /// A press on this modifier's object, as a pick's path ends at it, may drag it.
+        /// </summary>
+        /// <param name="context">The context.</param>
+        protected override void selectionEvents_OnSelectionEventDragPermitted(DragEventQueryContext context)
+        {
+            base.selectionEvents_OnSelectionEventDragPermitted(context);
+            if (context.Selection != null && !context.Selection.Empty && context.Selection.PathedObject.Object == this.mDragObj)
+                context.IsPermitted = true;
+        }
+
+        /// <summary>
         /// Called when [drag begin].
         /// </summary>
         /// <param name="context">The context.</param>
         public override void OnDragBegin(DragEventContext context)
         {
-            // A fresh PathedObject is compared with each selection, so the match depends on
-            // PathedObject equality and not on the instance.
-            PathedObject obj = new PathedObject(this.mDragObj);
+            // The object a selection's path ends at (a pick's path runs from the scene's nodes to
+            // it) is compared with the dragged object.
             if (context.Selections != null)
             {
                 foreach (Selection selection in context.Selections)
                 {
-                    if (selection.PathedObject == obj)
+                    if (selection.PathedObject.Object == this.mDragObj)
                     {
                         // Recorded only when the dragged selection is this modifier's object;
                         // other drags leave the origin untouched.
@@ -93,12 +103,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Modifiers
         /// <param name="context">The context.</param>
         public override void OnDragMove(DragEventContext context)
         {
-            PathedObject obj = new PathedObject(this.mDragObj);
             if (context.Selections != null)
             {
                 foreach (Selection selection in context.Selections)
                 {
-                    if (selection.PathedObject == obj)
+                    if (selection.PathedObject.Object == this.mDragObj)
                     {
                         // Measured from the drag start, not from the previous move. For example, a
                         // start at (100, 50) and the mouse at (130, 40) give (30, -10).
@@ -116,12 +125,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Modifiers
         /// <param name="context">The context.</param>
         public override void OnDragEnd(DragEventEndContext context)
         {
-            PathedObject obj = new PathedObject(this.mDragObj);
             if (context.Selections != null)
             {
                 foreach (Selection selection in context.Selections)
                 {
-                    if (selection.PathedObject == obj)
+                    if (selection.PathedObject.Object == this.mDragObj)
                     {
                         // Keeps the selection after the drag ends instead of letting the drag
                         // clear it.
