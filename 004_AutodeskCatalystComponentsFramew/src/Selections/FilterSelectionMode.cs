@@ -57,11 +57,16 @@ namespace Autodesk.Catalyst.Components.Framework.Selections
             {
                 return selection;
             }
+            // Every filter picks a modifier's handle as itself, the path its modifier permits to drag:
+            // a modifier drawn as its own handle before the trim, a component of one after it.
+            if (!selection.Empty && selection.PathedObject.Object is Modifier)
+            {
+                return new Selection(selection.SelectionContext, new PathedObject(selection.PathedObject.Object));
+            }
             if (!selection.Empty && !Trim(selection))
             {
                 return new Selection(selection.SelectionContext, null);
             }
-            // A modifier's handle is picked as itself, the path its modifier permits to drag.
             ModifierComponent component = selection.Empty ? null : selection.PathedObject.Object as ModifierComponent;
             return component == null ? selection : new Selection(selection.SelectionContext, new PathedObject(component));
         }
