@@ -634,23 +634,23 @@ namespace Tests.AnnotationsUI
         }
 
         /// <summary>
-        /// A callout anchored beside the part, selected by a click on its bubble, shows its anchor's
-        /// handle: pressed where only the handle is (off the leader and its arrowhead), dragged with
-        /// the button held and let go, it brings the leader's end to where it was let go, and the
-        /// callout stays selected.
+        /// A callout anchored on the part, selected by a click on its bubble, shows its anchor's
+        /// handle over the part: pressed where the handle is (off the leader and its arrowhead),
+        /// dragged with the button held and let go, it brings the leader's end to where it was let
+        /// go, and the callout stays selected.
         /// </summary>
         [Fact]
         public void TheAnchorHandleOfASelectedCalloutDraggedMovesTheLeadersEnd()
         {
             PlaceBox();
-            Callout callout = PlaceCallout(500, 100, 560, 300);
+            Callout callout = PlaceCallout(300, 200, 560, 300);
             Document.SelectionSet.Clear();
             Click(580, 310);
-            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 500, 94, 0));
-            Move(540, 40);
-            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 540, 40, 0));
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 300, 194, 0));
+            Move(340, 140);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 340, 140, 0));
             Point2d end = Document.ActiveModelSheet.Scene.View.WorldToWindow(callout.Leaders.PrimaryLeader.StartPoint);
-            Assert.True(end.distanceTo(new Point2d(540, 40)) < 1, end.ToString());
+            Assert.True(end.distanceTo(new Point2d(340, 140)) < 1, end.ToString());
             Assert.True(Selected(callout));
         }
 }

@@ -116,6 +116,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Graphics
             place.setTranslation(Place(handle));
             group.Attributes.SetTransform(place, ModifierHandlesGraphicsFactory.ApplicationPriority + 1, false);
             group.Attributes.Add(new PixelScalingAttribute(1f));
+            // Handles are drawn over the model and the annotation they change, as the triad's are.
+            group.Attributes.SetDepthLayer(0xFF, ModifierHandlesGraphicsFactory.ApplicationPriority + 1);
             foreach (Geometry geometry in Figure(handle, provider))
             {
                 Instance instance = new Instance(geometry);
