@@ -313,5 +313,39 @@ namespace Tests.AnnotationsUI
             }
             Assert.Equal(0, selected);
         }
+
+        /// <summary>
+        /// The picture column of the selected parts list, made wider than its picture by the corner
+        /// grip, then its left edge's grip dragged to the right: the column becomes narrower by the
+        /// drag, down to its picture's size (not its own width).
+        /// </summary>
+        [Fact]
+        public void ThePictureColumnOfThePartsListMadeWiderIsMadeNarrowerByTheGripOnItsLeftEdge()
+        {
+            Start(null, true);
+            // The browser drawn over the window's left part hidden, as the user hides it.
+            Run(Autodesk.Catalyst.Novastar.PlugIns.Manager.PlugIn.Globals.CommandBrowserVisibility);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
+            PlaceParts("Bolt", "Nut");
+            Execute(Globals.CommandCreatePartsListForRibbon);
+            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
+            int x = (int)(table.WindowPosition.x + table.ScaledWidth), y = (int)(table.WindowPosition.y + table.ScaledHeight);
+            Click(x - 20, y - 5);
+            Move(x, y);
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Move(x + 120, y);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 120, y, 0));
+
+            CanvasColumn[] columns = table.SortedVisibleCanvasColumns().ToArray();
+            CanvasColumn picture = columns.Single(column => column.ViewColumn.IsThumbnail);
+            float width = picture.Width;
+            x = (int)(table.WindowPosition.x + columns.TakeWhile(column => column != picture).Sum(column => column.Width));
+            y = (int)(table.WindowPosition.y + table.ScaledHeight / 2);
+            Move(x, y);
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Move(x + 10, y);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 10, y, 0));
+            Assert.Equal(width - 10, picture.Width, 0);
+        }
     }
 }

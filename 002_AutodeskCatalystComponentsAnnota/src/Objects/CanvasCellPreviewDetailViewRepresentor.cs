@@ -201,7 +201,8 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
 
         Size ICanvasCellRepresentor.MiniSize
         {
-            get { return mSize; }
+            // The picture's size from the table's thumbnail settings, not the cell's (mSize).
+            get { return new Size(Cell.TableAnnotation.ThumbnailProperties.Width, Cell.TableAnnotation.ThumbnailProperties.Height); }
         }
 
         #endregion
