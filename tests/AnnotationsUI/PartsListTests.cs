@@ -190,60 +190,46 @@ namespace Tests.AnnotationsUI
         }
 
         /// <summary>
+        /// The program started in its main window, the document's window 600 by 400, with a parts
+        /// list of a bolt and a nut made by the ribbon's command.
+        /// </summary>
+        TableAnnotation StartWithPartsList()
+        {
+            Start(null, true);
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
+            PlaceParts("Bolt", "Nut");
+            Execute(Globals.CommandCreatePartsListForRibbon);
+            return (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
+        }
+
+        /// <summary>
+        /// The mouse brought to a point of the document's window, pressed there, moved by (dx, dy)
+        /// with the button held and let go.
+        /// </summary>
+        void Drag(int x, int y, int dx, int dy)
+        {
+            Move(x, y);
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Move(x + dx, y + dy);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + dx, y + dy, 0));
+        }
+
+        /// <summary>
         /// A click on the parts list selects it and shows its grips; its lower right grip dragged
         /// to the right and down makes the table larger.
         /// </summary>
         [Fact]
         public void AClickOnThePartsListShowsItsGripsAndItsCornerGripDraggedMakesItLarger()
         {
-            Start(null, true);
-            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
-            PlaceParts("Bolt", "Nut");
-            Execute(Globals.CommandCreatePartsListForRibbon);
-            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
+            TableAnnotation table = StartWithPartsList();
             float[] sizes = Sizes(table);
             int x = (int)(table.WindowPosition.x + table.ScaledWidth), y = (int)(table.WindowPosition.y + table.ScaledHeight);
             Click(x - 20, y - 5);
             Assert.Contains(Document.Manipulators, manipulator => manipulator is Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators.ManipulatorForTableAnnotation);
 
-            Move(x, y);
-            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-            Move(x + 30, y + 20);
-            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 30, y + 20, 0));
+            Drag(x, y, 30, 20);
             Assert.Equal(sizes[0] + 30, table.ScaledWidth, 0);
             Assert.Equal(sizes[1] + 20, table.ScaledHeight, 0);
-        }
-
-        /// <summary>
-        /// The grip drawn on the edge between two columns of the selected parts list is the left
-        /// edge grip of the column right of that edge: pressed on the edge and dragged to the right,
-        /// it makes that column narrower by the drag (the table first made larger by its corner
-        /// grip, so the column is wider than its text needs).
-        /// </summary>
-        [Fact]
-        public void TheGripOnTheEdgeBetweenTwoColumnsOfThePartsListDraggedChangesTheColumnsWidth()
-        {
-            Start(null, true);
-            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
-            PlaceParts("Bolt", "Nut");
-            Execute(Globals.CommandCreatePartsListForRibbon);
-            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
-            int x = (int)(table.WindowPosition.x + table.ScaledWidth), y = (int)(table.WindowPosition.y + table.ScaledHeight);
-            Click(x - 20, y - 5);
-            Move(x, y);
-            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-            Move(x + 60, y);
-            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 60, y, 0));
-
-            CanvasColumn[] columns = table.SortedVisibleCanvasColumns().ToArray();
-            float width = columns[3].Width;
-            x = (int)(table.WindowPosition.x + columns[0].Width + columns[1].Width + columns[2].Width);
-            y = (int)(table.WindowPosition.y + table.ScaledHeight / 2);
-            Move(x, y);
-            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-            Move(x + 10, y);
-            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 10, y, 0));
-            Assert.Equal(width - 10, columns[3].Width, 0);
         }
 
         /// <summary>
@@ -253,18 +239,11 @@ namespace Tests.AnnotationsUI
         [Fact]
         public void ThePartsListSelectedByAClickAndDraggedByItsBodyMovesByTheDrag()
         {
-            Start(null, true);
-            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
-            PlaceParts("Bolt", "Nut");
-            Execute(Globals.CommandCreatePartsListForRibbon);
-            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
+            TableAnnotation table = StartWithPartsList();
             double left = table.WindowPosition.x, top = table.WindowPosition.y;
             int x = (int)(left + table.ScaledWidth - 20), y = (int)(top + table.ScaledHeight / 2);
             Click(x, y);
-            Move(x, y);
-            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-            Move(x + 40, y + 30);
-            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 40, y + 30, 0));
+            Drag(x, y, 40, 30);
             Assert.Equal(left + 40, table.WindowPosition.x, 0);
             Assert.Equal(top + 30, table.WindowPosition.y, 0);
         }
@@ -277,11 +256,7 @@ namespace Tests.AnnotationsUI
         [Fact]
         public void ThePointerOverAPictureCellOfTheSelectedPartsListLeavesTheProgramRunning()
         {
-            Start(null, true);
-            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
-            PlaceParts("Bolt", "Nut");
-            Execute(Globals.CommandCreatePartsListForRibbon);
-            TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
+            TableAnnotation table = StartWithPartsList();
             int x = (int)(table.WindowPosition.x + table.ScaledWidth), y = (int)(table.WindowPosition.y + table.ScaledHeight);
             Click(x - 20, y - 5);
             float picture = table.SortedVisibleCanvasColumns().TakeWhile(column => !column.ViewColumn.IsThumbnail).Sum(column => column.Width) + 5;
@@ -317,7 +292,7 @@ namespace Tests.AnnotationsUI
         /// <summary>
         /// The picture column of the selected parts list, made wider than its picture by the corner
         /// grip, then its left edge's grip dragged to the right: the column becomes narrower by the
-        /// drag, down to its picture's size (not its own width).
+        /// drag (its grip on the edge as drawn), down to its picture's size (not its own width).
         /// </summary>
         [Fact]
         public void ThePictureColumnOfThePartsListMadeWiderIsMadeNarrowerByTheGripOnItsLeftEdge()
@@ -331,20 +306,14 @@ namespace Tests.AnnotationsUI
             TableAnnotation table = (TableAnnotation)Assert.Single(ModelDefinition.Annotations);
             int x = (int)(table.WindowPosition.x + table.ScaledWidth), y = (int)(table.WindowPosition.y + table.ScaledHeight);
             Click(x - 20, y - 5);
-            Move(x, y);
-            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-            Move(x + 120, y);
-            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 120, y, 0));
+            Drag(x, y, 120, 0);
 
             CanvasColumn[] columns = table.SortedVisibleCanvasColumns().ToArray();
             CanvasColumn picture = columns.Single(column => column.ViewColumn.IsThumbnail);
             float width = picture.Width;
             x = (int)(table.WindowPosition.x + columns.TakeWhile(column => column != picture).Sum(column => column.Width));
             y = (int)(table.WindowPosition.y + table.ScaledHeight / 2);
-            Move(x, y);
-            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-            Move(x + 10, y);
-            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 10, y, 0));
+            Drag(x, y, 10, 0);
             Assert.Equal(width - 10, picture.Width, 0);
         }
     }

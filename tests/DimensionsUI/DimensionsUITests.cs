@@ -254,10 +254,11 @@ namespace Tests.DimensionsUI
 
         /// <summary>
         /// A linear dimension made by the tool on a plate: a click on its text, clear of the
-        /// dimension line that runs through the text's position, selects the dimension.
+        /// dimension line that runs through the text's position, selects the dimension; dragged
+        /// there, its dimension line (with the text) moves to run through the point let go.
         /// </summary>
         [Fact]
-        public void AClickBesideALinearDimensionsTextSelectsIt()
+        public void AClickBesideALinearDimensionsTextSelectsItAndADragThereMovesItsLineToThePointer()
         {
             Model.ReferencedComponentInstances.Add(Tests.Publish.PublishProgram.CreatePlate((Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationDocument)Document));
             Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
@@ -271,8 +272,19 @@ namespace Tests.DimensionsUI
             LinearDimension dimension = Assert.IsType<LinearDimension>(Assert.Single(Dimensions));
             Document.SelectionSet.Clear();
             Point2d text = Document.ActiveModelSheet.Scene.View.WorldToWindow(dimension.DimensionProperties.TextPosition);
-            Click((int)text.x + 12, (int)text.y - 3);
+            int x = (int)text.x + 12, y = (int)text.y - 3;
+            Click(x, y);
             Assert.Same(dimension, Assert.Single(Document.SelectionSet.Cast<PathedObject>()).Object);
+
+            Move(x, y);
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Move(x, y + 40);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, y + 40, 0));
+            // The distance in the window from the point let go to the dimension line.
+            Point2d a = Document.ActiveModelSheet.Scene.View.WorldToWindow(dimension.DimensionLine.StartPntOfStartCurve);
+            Point2d b = Document.ActiveModelSheet.Scene.View.WorldToWindow(dimension.DimensionLine.StartPntOfEndCurve);
+            double off = ((b.x - a.x) * (y + 40 - a.y) - (b.y - a.y) * (x - a.x)) / System.Math.Sqrt((b.x - a.x) * (b.x - a.x) + (b.y - a.y) * (b.y - a.y));
+            Assert.Equal(0.0, off, 0);
         }
 
         [Fact]
@@ -490,38 +502,6 @@ namespace Tests.DimensionsUI
             Assert.True(normal.isParallelTo(dimension.DimensionPlane.Location.normal));
             Undo();
             Assert.True(dimension.DimensionPlane.Location.normal.isParallelTo(Vector3d.kAxisZ));
-        }
-
-        /// <summary>
-        /// A linear dimension made by the tool on a plate, selected by a click on its text and
-        /// dragged there: its dimension line (with the text) moves to run through the point let go.
-        /// </summary>
-        [Fact]
-        public void ALinearDimensionSelectedByAClickOnItsTextAndDraggedThereMovesItsLineToThePointer()
-        {
-            Model.ReferencedComponentInstances.Add(Tests.Publish.PublishProgram.CreatePlate((Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationDocument)Document));
-            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new Size(600, 400));
-            Run(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandZoomFit);
-            Execute("CommandCreateLinearDimension");
-            Click(new Point3d(0.2, 0.2, 0));
-            Click(new Point3d(0.6, 0.2, 0));
-            Click(300, 100);
-            Click(300, 100);
-            Press(Keys.Escape);
-            LinearDimension dimension = Assert.IsType<LinearDimension>(Assert.Single(Dimensions));
-            Document.SelectionSet.Clear();
-            Point2d text = Document.ActiveModelSheet.Scene.View.WorldToWindow(dimension.DimensionProperties.TextPosition);
-            int x = (int)text.x + 12, y = (int)text.y - 3;
-            Click(x, y);
-            Move(x, y);
-            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-            Move(x, y + 40);
-            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, y + 40, 0));
-            // The distance in the window from the point let go to the dimension line.
-            Point2d a = Document.ActiveModelSheet.Scene.View.WorldToWindow(dimension.DimensionLine.StartPntOfStartCurve);
-            Point2d b = Document.ActiveModelSheet.Scene.View.WorldToWindow(dimension.DimensionLine.StartPntOfEndCurve);
-            double off = ((b.x - a.x) * (y + 40 - a.y) - (b.y - a.y) * (x - a.x)) / System.Math.Sqrt((b.x - a.x) * (b.x - a.x) + (b.y - a.y) * (b.y - a.y));
-            Assert.Equal(0.0, off, 0);
         }
     }
 }

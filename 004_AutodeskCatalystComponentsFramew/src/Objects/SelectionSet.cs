@@ -68,15 +68,12 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         {
             if (!base.Add(item))
                 return false;
-            if (mApplication != null)
+            SelectionEventQueryAdornerContext context = new SelectionEventQueryAdornerContext(mApplication, this, item);
+            mApplication.EventManager.SelectionEvents.FireQuerySelectionAdorner(context);
+            if (context.Adorner != null)
             {
-                SelectionEventQueryAdornerContext context = new SelectionEventQueryAdornerContext(mApplication, this, item);
-                mApplication.EventManager.SelectionEvents.FireQuerySelectionAdorner(context);
-                if (context.Adorner != null)
-                {
-                    mAdorners[new TypedPathedObject<object, object>(item)] = context.Adorner;
-                    mDocument.Adorners.Add(context.Adorner);
-                }
+                mAdorners[new TypedPathedObject<object, object>(item)] = context.Adorner;
+                mDocument.Adorners.Add(context.Adorner);
             }
             return true;
         }
