@@ -253,6 +253,37 @@ namespace Tests.Browser
             Assert.NotNull(NodeOf(part));
         }
 
+        /// <summary>
+        /// A model of two parts, a callout anchored on one: the part deleted as the marking menu
+        /// deletes it leaves the browser and takes its callout; Undo brings both back, the part's
+        /// node once, and Redo (as the undo of an insert) takes them again.
+        /// </summary>
+        [Fact]
+        public void ADeletedPartLeavesTheBrowserWithItsCalloutAndUndoBringsThemBackOnce()
+        {
+            ComponentInstance bracket = Model.ReferencedComponentInstances.Add(Document.CreateComponentDefinition());
+            Model.ReferencedComponentInstances.Add(Document.CreateComponentDefinition());
+            PathedObject path = new PathedObject(new object[] { Document.ActiveModelSheet.Scene.TopNode, Document.ActiveModelSheet, bracket });
+            Callout callout = new Callout(Model, new Point3d(0, 0, 0), new Point3d(10, 10, 0));
+            Model.Annotations.Add(callout);
+            callout.Leaders.PrimaryLeader.ArrowHead.SetAssociatedObject(path);
+            Draw();
+            System.Action shown = () => Assert.Equal(Model.ReferencedComponentInstances, Tree.ModelRootNode.Children.Cast<ComponentNode>().Select(node => node.ComponentInstance));
+
+            Document.SelectionSet.Add(path);
+            Run(Names.Commands.CommandDelete);
+            Assert.Single(Model.ReferencedComponentInstances);
+            shown();
+            Assert.Empty(Model.Annotations.Where(annotation => annotation._IsValid));
+            Run(Names.Commands.CommandUndo);
+            Assert.Equal(2, Model.ReferencedComponentInstances.Count);
+            shown();
+            Assert.Same(callout, Model.Annotations.Single(annotation => annotation._IsValid));
+            Run(Names.Commands.CommandRedo);
+            shown();
+            Assert.Empty(Model.Annotations.Where(annotation => annotation._IsValid));
+        }
+
         [Fact]
         public void FindInBrowserOpensTheParentsOfTheSelectedNode()
         {

@@ -8,6 +8,7 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
@@ -941,12 +942,18 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             int index = mInstances.FindIndex(handle => handle.Target == instance);
             if (index < 0)
                 return false;
-            mInstances.RemoveAt(index);
-            GraphicsFactory.Detach(new DisplayNodeGraphicsFactoryDetachRequest(new TypedPathedObject<IDisplayNode, IDisplayNode>(this), new TypedPathedObject<IDisplayNode, IDisplayNode>(instance)));
+            // The listeners hear of the removal while the instance is still held (Before), and
+            // once it is gone (After).
             ComponentInstanceEvents events = PlugIn.gComponentInstanceEvents;
             if (events != null)
             {
-                events.FireComponentInstanceRemoved(new ComponentInstanceEventContext(Owner.Application, this, Owner.Document, instance));
+                events.FireComponentInstanceRemoved(new ComponentInstanceEventContext(Owner.Application, this, Owner.Document, instance, EventContextTiming.Before));
+            }
+            mInstances.RemoveAt(index);
+            GraphicsFactory.Detach(new DisplayNodeGraphicsFactoryDetachRequest(new TypedPathedObject<IDisplayNode, IDisplayNode>(this), new TypedPathedObject<IDisplayNode, IDisplayNode>(instance)));
+            if (events != null)
+            {
+                events.FireComponentInstanceRemoved(new ComponentInstanceEventContext(Owner.Application, this, Owner.Document, instance, EventContextTiming.After));
             }
             return true;
         }

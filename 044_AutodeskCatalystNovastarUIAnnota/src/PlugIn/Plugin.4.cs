@@ -406,6 +406,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
                         currentAnnotation);
                     // Mark the StorageObject Reload when Undo / Redo
                     ((StorageObject)currentAnnotation)._StorageChangeState(StorageObjectStates.Reload);
+                    // The annotation leaves the model as the leaders above leave their callouts.
+                    activeModelSheet.Model.ComponentDefinition.Annotations.Remove(currentAnnotation);
                     // Each annotation gets its own transaction, committed right away.
                     transactionManager.StartTransaction(modelDoc, tr);
                     tr.Commit();

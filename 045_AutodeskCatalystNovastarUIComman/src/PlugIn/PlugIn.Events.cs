@@ -161,12 +161,13 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
         }
 
         /// <summary>
-        /// Delete removes the selected models of the illustration.
+        /// Delete removes the selected models of the illustration. With a heads-up display active
+        /// (the browser), the display deletes what is selected in it, as for the annotations.
         /// </summary>
         private void ApplicationEvents_OnApplicationEventDelete(ApplicationEventDeleteContext context)
         {
             Command deleteComponent = mApplication.CommandManager.Commands[Globals.CommandDeleteComponent];
-            if (deleteComponent != null && deleteComponent.Enabled)
+            if (deleteComponent != null && deleteComponent.Enabled && mApplication.ActiveDocument.DefaultWindow.HeadsUpDisplays.ActiveHeadsUpDisplay == null)
             {
                 deleteComponent.Execute(null);
             }
