@@ -216,19 +216,28 @@ namespace Tests.AnnotationsUI
 
         /// <summary>
         /// A click on the parts list selects it and shows its grips; its lower right grip dragged
-        /// to the right and down makes the table larger.
+        /// makes the table the size the pointer gives from where each drag began: twice larger, then
+        /// smaller down near the size it was made at (its least: the pictures' column and rows are
+        /// made at the pictures' size), then no narrower for a drag past its least width.
         /// </summary>
         [Fact]
-        public void AClickOnThePartsListShowsItsGripsAndItsCornerGripDraggedMakesItLarger()
+        public void AClickOnThePartsListShowsItsGripsAndItsCornerGripSizesItByEachDrag()
         {
             TableAnnotation table = StartWithPartsList();
             float[] sizes = Sizes(table);
-            int x = (int)(table.WindowPosition.x + table.ScaledWidth), y = (int)(table.WindowPosition.y + table.ScaledHeight);
-            Click(x - 20, y - 5);
+            Func<int> right = () => (int)(table.WindowPosition.x + table.ScaledWidth), bottom = () => (int)(table.WindowPosition.y + table.ScaledHeight);
+            Click(right() - 20, bottom() - 5);
             Assert.Contains(Document.Manipulators, manipulator => manipulator is Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators.ManipulatorForTableAnnotation);
 
-            Drag(x, y, 30, 20);
-            Assert.Equal(sizes[0] + 30, table.ScaledWidth, 0);
+            Drag(right(), bottom(), 30, 20);
+            Drag(right(), bottom(), 30, 20);
+            Assert.Equal(sizes[0] + 60, table.ScaledWidth, 0);
+            Assert.Equal(sizes[1] + 40, table.ScaledHeight, 0);
+            Drag(right(), bottom(), -50, -30);
+            Assert.Equal(sizes[0] + 10, table.ScaledWidth, 0);
+            Assert.Equal(sizes[1] + 10, table.ScaledHeight, 0);
+            Drag(right(), bottom(), -150, 10);
+            Assert.Equal(sizes[0] + 10, table.ScaledWidth, 0);
             Assert.Equal(sizes[1] + 20, table.ScaledHeight, 0);
         }
 

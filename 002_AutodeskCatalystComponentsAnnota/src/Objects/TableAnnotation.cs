@@ -407,7 +407,8 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         }
 
         /// <summary>
-        /// The least width of a column: its title or its widest cell.
+        /// The least width of a column: its title or its widest cell (a picture as the column is made
+        /// for it, at its own size).
         /// </summary>
         public float ColumnWidth(int columnID)
         {
@@ -419,13 +420,14 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             {
                 CanvasCell cell = row.GetExistingCell(columnID);
                 if (cell != null)
-                    width = Math.Max(width, cell.GetMiniSize().Width + CELL_PADDING);
+                    width = Math.Max(width, cell.GetMiniSize().Width + (cell.Representor is CanvasCellPreviewDetailViewRepresentor ? 0 : CELL_PADDING));
             }
             return width;
         }
 
         /// <summary>
-        /// The least height of a row: its tallest visible cell.
+        /// The least height of a row: its tallest visible cell (a picture at its own size, as the row
+        /// is made for it).
         /// </summary>
         public int RowHeight(int rowID)
         {
@@ -437,7 +439,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             {
                 CanvasCell cell = row.GetExistingCell(columnID);
                 if (cell != null)
-                    height = Math.Max(height, cell.GetMiniSize().Height + CELL_PADDING);
+                    height = Math.Max(height, cell.GetMiniSize().Height + (cell.Representor is CanvasCellPreviewDetailViewRepresentor ? 0 : CELL_PADDING));
             }
             return height;
         }
@@ -460,14 +462,17 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             get { return new BoundingBox2d(WindowPosition, new Point2d(WindowPosition.x + ScaledWidth, WindowPosition.y + ScaledHeight)); }
         }
 
+        /// <summary>
+        /// The size the table has at SizeScale 1, counted as the shown size is.
+        /// </summary>
         public float OriginalWidth
         {
-            get { return SortedVisibleCanvasColumns().Sum(column => column.OriginalWidth); }
+            get { return ScaledWidth / SizeScale.Width; }
         }
 
         public float OriginalHeight
         {
-            get { return MinHeaderHeight + SortedVisibleCanvasRows(true).Sum(row => row.OriginalHeight); }
+            get { return ScaledHeight / SizeScale.Height; }
         }
 
         public float MinWidth

@@ -981,14 +981,14 @@ using Autodesk.Catalyst.Components.Adorners.Adorners;
                         mOldHeight = ta.OriginalHeight;
                         mOldScaledWidth = ta.ScaledWidth;
                         mOldScaledHeight = ta.ScaledHeight;
-                        mHeaderHeight = ta.HeaderHeight;
-                        // Fresh snapshot dictionaries are made for each corner drag.
-                        // ScaleTableAnnoation reads them on every move.
+                        mHeaderHeight = ta.HeaderHeight / ta.SizeScale.Height;
+                        // Fresh snapshot dictionaries of the sizes at SizeScale 1 are made for each
+                        // corner drag. ScaleTableAnnoation reads them on every move.
                         mColumnWidthDB = new Dictionary<CanvasColumn, float>();
                         mRowHeightDB = new Dictionary<CanvasRow, float>();
                         foreach (CanvasColumn cc in ta.SortedVisibleCanvasColumns())
                         {
-                            mColumnWidthDB.Add(cc, cc.Width);
+                            mColumnWidthDB.Add(cc, cc.Width / ta.SizeScale.Width);
                         }
 
                         // Only rows listed in RowsVisibilityIndex are captured, so scaling changes
@@ -996,7 +996,7 @@ using Autodesk.Catalyst.Components.Adorners.Adorners;
                         foreach (int i in ta.RowsVisibilityIndex.Keys)
                         {
                             CanvasRow cr = ta.CanvasRows.GetRow(i);
-                            mRowHeightDB.Add(cr, cr.Height);
+                            mRowHeightDB.Add(cr, cr.Height / ta.SizeScale.Height);
                         }
 
                         mResizingObject = ta;
