@@ -246,7 +246,9 @@ namespace Tests.AnnotationsUI
             PlaceBox();
             Callout callout = PlaceCallout(300, 200, 560, 300);
             Document.SelectionSet.Clear();
-            Click(540, 272);
+            // Inside the bubble, 12 px above the leader: not 3 px under the outline's top edge,
+            // the pick tolerance, where rounding decides whether the edge is hit.
+            Click(540, 280);
             Assert.True(Selected(callout));
         }
 
