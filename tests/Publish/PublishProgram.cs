@@ -44,12 +44,15 @@ namespace Tests.Publish
         }
 
         /// <summary>
-        /// Sizes the main window so that the document's window, which fills it, is about the size given.
+        /// Sizes the main window so that the document's window, which fills it, is the size given
+        /// (the child's layout need not grow by what the main window grows, from every size the last
+        /// program left the main window at).
         /// </summary>
         public static void SizeDocumentWindow(Document document, System.Drawing.Size size)
         {
             System.Windows.Forms.Form child = (System.Windows.Forms.Form)document.DefaultWindow.MDIChild;
-            child.MdiParent.ClientSize += size - child.ClientSize;
+            for (int i = 0; i < 5 && child.ClientSize != size; i++)
+                child.MdiParent.ClientSize += size - child.ClientSize;
         }
 
         public void Run(string command, object context = null)
