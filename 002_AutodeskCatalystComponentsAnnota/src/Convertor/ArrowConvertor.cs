@@ -123,8 +123,8 @@ namespace Autodesk.Catalyst.Components.Annotations.Convertor
                          // Floating-point accumulation can leave out the final sample at the end.
                          double stp = (end - start) / 100;
                          // If the start and end parameters are equal, the step is zero and this
-                         // loop never advances.
-                         for (double i = start; i <= end; i += stp)
+                         // loop is skipped.
+                         for (double i = start; stp > 0 && i <= end; i += stp)
                          {
                              Point2d p = original.evalPoint(i);
                              Point3d sp = new Point3d(p.x, p.y, 0);
