@@ -195,16 +195,21 @@ namespace Autodesk.Catalyst.Components.Annotations.Convertor
                 style |= System.Drawing.FontStyle.Underline;
             }
 
-            textBox.Font = new System.Drawing.Font(font, fontSize, style,GraphicsUnit.Pixel);
+            var textFont = new System.Drawing.Font(font, fontSize, style,GraphicsUnit.Pixel);
+            textBox.Font = textFont;
             for (var i = 0; i < textBox.LineCount; i++)
             {
-                // LineIndex gives the first character of the line, and LineLength uses it to give
-                // that line's length without the line break.
-                var length = textBox.LineLength(textBox.LineIndex(i));
+                // LineIndex gives the first character of the line; the distance to the next
+                // line's first character gives that line's length including any line break.
+                var start = textBox.LineIndex(i);
+                var length = i + 1 < textBox.LineCount ? textBox.LineIndex(i + 1) - start : textBox.TextLength - start;
                 lineSizes.Add(length);
             }
 
-            return textBox.LineCount;
+            var lineCount = textBox.LineCount;
+            textBox.Dispose();
+            textFont.Dispose();
+            return lineCount;
         }
 
     }
