@@ -32,9 +32,14 @@ namespace Autodesk.Catalyst.Components.Annotations.Graphics
             if(arrowhead.Leader.LeaderType == LeaderType.Elbow)
                  EndPoint = arrowhead.Leader.MiddlePoint;
 
-            OcclusionID = arrowhead.Leader.Callout.OcclusionGroupID;
+            Callout callout = arrowhead.Leader.Callout;
 
-            Color = arrowhead.Leader.Callout.LineColor;
+            if (callout == null)
+                return;
+
+            OcclusionID = callout.OcclusionGroupID;
+
+            Color = callout.LineColor;
 
             
             base.OnCreate(request);
