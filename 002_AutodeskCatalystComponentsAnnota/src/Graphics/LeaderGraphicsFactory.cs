@@ -488,10 +488,10 @@ namespace Autodesk.Catalyst.Components.Annotations.Graphics
 
             if (leader.Callout.ShapeGuid == BaseShapes.Circle.gUniqueIdentifier)
             {
-                // For circle shapes the base is laid perpendicular to the window-space leader. (1,
-                // -x/y) has a zero dot product with (x, y). Other shapes keep a horizontal base
+                // For circle shapes the base is laid perpendicular to the window-space leader. (y,
+                // -x) has a zero dot product with (x, y). Other shapes keep a horizontal base
                 // along the window X axis.
-                Vector2d normalVecX = new Vector2d(1.0, -1.0 * vecEs.x / vecEs.y);
+                Vector2d normalVecX = new Vector2d(vecEs.y, -1.0 * vecEs.x);
                 normalVecX.normalize();
 
                 windowE1 = windowEs + normalVecX * shapeXLength * shapeOffsetFactor;
