@@ -213,6 +213,10 @@ namespace Autodesk.Catalyst.Components.Annotations.Graphics
                         }
                         StdMaterial m = new StdMaterial(ta._StorageProvider);
                         m.DiffuseColor = ta.FillColor;
+                        if (m.DiffuseColor.A == 0)
+                        {
+                            m.Opacity = 0;
+                        }
                         fillColorGroup.Attributes.SetAppearance(m, Clients.Catalyst);
                         break;
                     }
