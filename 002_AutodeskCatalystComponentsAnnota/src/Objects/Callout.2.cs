@@ -53,7 +53,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                     Annotations.Utility.AnnotationUtility.PushWriteToObjectMode(this.Document);
                     // The Push/Pop pair must bracket this assignment so that it is made in
                     // write-to-object mode.
-                    Position2d = this.Document.ActiveModelSheet.Scene.View.WorldToWindow(Position);
+                    Position2d = this.Document.ActiveModelSheet.Scene.View.WorldToWindow(value);
                     Annotations.Utility.AnnotationUtility.PopWriteToObjectMode(this.Document);
                 }
                 else
@@ -683,7 +683,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                         foreach (Model.Objects.ViewColumn viewColumn in tableView.Columns)
                         {
                             // Same column fill as for definitions: names already present are kept.
-                            if (!properties.Properties.ContainsKey(viewColumn.Name))
+                            if (viewColumn.Name != null && !properties.Properties.ContainsKey(viewColumn.Name))
                             {
                                 Model.Objects.ViewCell viewCell = viewRow.GetViewCell(viewColumn.ColumnID);
                                 Interfaces.Core.Property property = properties.Properties.Obtain(viewColumn.Name);
