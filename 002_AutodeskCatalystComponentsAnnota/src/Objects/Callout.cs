@@ -457,7 +457,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                 if (callout.OverriddenProperties != null)
                     OverriddenProperties = new Dictionary<string, bool>(callout.OverriddenProperties);
                 if (callout.StackSettingOverridden != null)
-                    StackSettingOverridden = new Stack<bool>(callout.StackSettingOverridden);
+                    StackSettingOverridden = new Stack<bool>(new Stack<bool>(callout.StackSettingOverridden));
             }
 
             // ensure that the calculated, readonly, boundingboxes are set properly in case a pasted callout has anything other than default settings 
