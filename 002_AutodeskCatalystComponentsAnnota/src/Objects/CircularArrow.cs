@@ -131,7 +131,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             mHeadHeight = new ArrowHeadHeightTrait(this, circularArrow.HeadHeight);
             mMajorRadius = new ArrowMajorRadiusTrait(this, circularArrow.mMajorRadius);
 
-            mInfoCache = circularArrow.mInfoCache;
+            RefreshShapeInformation();
             
             // The shape is rebuilt for the copy and not taken from the source.
             mShape = CreateShape();
