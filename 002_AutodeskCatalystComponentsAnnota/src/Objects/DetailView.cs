@@ -83,13 +83,13 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         public DetailView(ComponentDefinition componentDefinition, Point3d anchorPosition, Point3d calloutPosition, DVStyleSettings settings) :
             base(componentDefinition, anchorPosition, calloutPosition)
         {
-            // This constructor reads the style values, not settings, and uses the style without a
-            // null check.
+            // This constructor reads the style values, or the supplied settings values when there
+            // is no style.
             var calloutStyle = StyleHandle == null ? null : StyleHandle.Style as DetailViewStyle;
-            mLockAspectRatio = calloutStyle.LockAspectRatio;
-            mScale = calloutStyle.Scale;
-            mAssociated = calloutStyle.Associated;
-            mFocalLocked = calloutStyle.FocalLocked;
+            mLockAspectRatio = calloutStyle != null ? calloutStyle.LockAspectRatio : settings.LockAspectRatio;
+            mScale = calloutStyle != null ? calloutStyle.Scale : settings.Scale;
+            mAssociated = calloutStyle != null ? calloutStyle.Associated : settings.Associated;
+            mFocalLocked = calloutStyle != null ? calloutStyle.FocalLocked : settings.FocalLocked;
 
             DisplayName = Utility.DefaultNameGenerator.GetDefaultName(componentDefinition.Annotations, Resources.DetailViewDefaultName);
             Shape.ShapeType = ShapeType.kUseImageBlock;
@@ -228,11 +228,12 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                 }
                 return mLockAspectRatio;
             }
-            // The field is set before the property is read back, yet the getter may still return
-            // the style value while the style is not overridden. The override flag is set last.
+            // The field and the override flag are set before the property is read back, so the
+            // getter returns the new value.
             set
             {
                 mLockAspectRatio = value;
+                CheckAndSetPropertyOverridden(LockAspectRatioProperty, true);
                 // Non-circle shapes refit their box to the image aspect ratio; circles only need
                 // their geometry redrawn.
                 if (!IsCircleShape && LockAspectRatio)
@@ -243,7 +244,6 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                 {
                     UpdateGraphics(Shape.ImageBlock, UpdateFlags.Geometry);
                 }
-                CheckAndSetPropertyOverridden(LockAspectRatioProperty, true);
             }
         }
 
@@ -1656,9 +1656,9 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             var dvStyle = tmpStyleHandle.Style as DetailViewStyle;
             if (dvStyle != null)
             {
-                if (Scale != dvStyle.Scale)
+                if (mScale != dvStyle.Scale)
                     SetNonTraitPropertyOverridden(ScaleProperty, true);
-                if (LockAspectRatio != dvStyle.LockAspectRatio)
+                if (mLockAspectRatio != dvStyle.LockAspectRatio)
                     SetNonTraitPropertyOverridden(LockAspectRatioProperty, true);
                 if (mAssociated != dvStyle.Associated)
                     SetNonTraitPropertyOverridden(AssociatedProperty, true);
