@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Xml;
 using Autodesk.Catalyst.Components.Annotations.Properties;
 using Autodesk.Catalyst.Components.Annotations.Traits.DetailViewTraits;
@@ -124,7 +125,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             var attributeString = element.GetAttribute(Globals.StdAStyle_xmlNameScale);
             if (!string.IsNullOrEmpty(attributeString))
             {
-                Scale = (float)Convert.ToDouble(attributeString);
+                Scale = (float)Convert.ToDouble(attributeString, CultureInfo.InvariantCulture);
             }
 
             attributeString = element.GetAttribute(Globals.StdAStyle_xmlNameLockFocal);
