@@ -213,6 +213,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             // object's own storage provider, unlike the constructors and Load, which use the
             // global one.
             mProfile = shapeService.CreateShape(mCircumscribedBoundingBox, out out1, shape, true, _StorageProvider);
+            mShapeGuid = shape;
         }
 
         /// <summary>
