@@ -127,13 +127,15 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
 		protected override void _StorageStateChangedFromDeleted()
 		{
 			base._StorageStateChangedFromDeleted();
-            ((Texture)mTexture)._StorageChangeState(StorageObjectStates.Default);
+            if (mTexture != null)
+                ((Texture)mTexture)._StorageChangeState(StorageObjectStates.Default);
 		}
 
 		protected override void _StorageStateChangedToDeleted()
 		{
 			base._StorageStateChangedToDeleted();
-            ((Texture)mTexture)._StorageChangeState(StorageObjectStates.Deleted);
+            if (mTexture != null)
+                ((Texture)mTexture)._StorageChangeState(StorageObjectStates.Deleted);
 		}
 
 		/// <summary>
