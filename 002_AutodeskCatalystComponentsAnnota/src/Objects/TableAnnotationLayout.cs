@@ -27,7 +27,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects {
             this.TableAnnotation = other.TableAnnotation;
             this.Visible = other.Visible;
             // The text is copied into its own string, not shared with the source.
-            this.RTFString = new string(other.RTFString.ToCharArray());
+            this.RTFString = other.RTFString != null ? new string(other.RTFString.ToCharArray()) : null;
             // The maps are copied so that editing the copy's visibility never changes the source
             // layout. A null map stays null.
             this.ColumnsVisibilityIndex = other.ColumnsVisibilityIndex != null ? new Dictionary<int, int>(other.ColumnsVisibilityIndex) : null;
