@@ -101,7 +101,8 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         public List<ITrait> FilterTraits
         {
             // The filter can be left as null, and then no trait is filtered. Matching uses
-            // List.Contains, which checks equality with finalTrait.
+            // List.Contains, which checks equality with finalTrait (initialTrait for a removed
+            // trait).
             set { mFilterTraits = value; }
         }
 
@@ -211,21 +212,21 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         public override void TraitRemoved(ITrait initialTrait, ITrait finalTrait)
         {
             // Don't compare traits that are in the filtered trait list.
-            if (mFilterTraits != null && mFilterTraits.Contains(finalTrait))
+            if (mFilterTraits != null && mFilterTraits.Contains(initialTrait))
             {
                 return;
             }
 
             // This filters out all Detail View traits leaving only model properties.
             // Components are excluded from this comparison so they don't need filtering.
-            if (DetailViewUtility.IsDetailViewTrait(finalTrait))
+            if (DetailViewUtility.IsDetailViewTrait(initialTrait))
             {
                 return;
             }
 
-            // A removed trait is recorded as finalTrait, and the filters above are also checked
-            // against finalTrait, not initialTrait.
-            mTraitsRemoved.Add(finalTrait);
+            // A removed trait is recorded as initialTrait, and the filters above are also checked
+            // against initialTrait, not finalTrait.
+            mTraitsRemoved.Add(initialTrait);
         }
 
         #endregion
