@@ -323,13 +323,13 @@ namespace Autodesk.Catalyst.Components.Annotations.PlugIn
                null == context.Document)
             { return; }
 
-            // The 'as' cast gives null for a document that is not a model document, and the next
-            // line would then throw.
+            // The 'as' cast gives null for a document that is not a model document, and such a
+            // document is skipped.
             Model.Objects.ModelDocument modelDoc = context.Document as Model.Objects.ModelDocument;
 
             // Do nothing if we don't have a default window yet.  This would occur if we are opening a model that does not have
             // any document windows to restore.
-            if (modelDoc.DefaultWindow == null)
+            if (null == modelDoc || modelDoc.DefaultWindow == null)
                 return;
 
             // Preview images are built only once a window exists to render them.
