@@ -43,7 +43,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Transactions
         public override void Undo()
         {
             // The storage state is changed before the annotation is added back to the parent, so
-            // the parent receives it already in the Unloaded state. Redo sets Loaded instead, so
+            // the parent receives it already in the Unloaded state. Redo sets Deleted instead, so
             // these two methods must keep opposite states.
             mAnnotation._StorageChangeState(StorageObjectStates.Unloaded);
             // Undo does not check whether the annotation is already in the parent. Calling Undo
@@ -75,8 +75,8 @@ namespace Autodesk.Catalyst.Components.Annotations.Transactions
         public override void Redo()
         {
             // Redo only changes the storage state and does not remove the annotation from mParent
-            // itself. Whatever removal follows depends on how the Loaded state is handled.
-            mAnnotation._StorageChangeState(StorageObjectStates.Loaded);
+            // itself. Whatever removal follows depends on how the Deleted state is handled.
+            mAnnotation._StorageChangeState(StorageObjectStates.Deleted);
 
             // Update slide snapshots
             AnnotationUtility.UpdateSnapshotsForAnnotation(mAnnotation);
