@@ -30,9 +30,9 @@ namespace Autodesk.Catalyst.Components.Annotations.Utility
 
             ModelDocument modelDoc = annotation.Document as ModelDocument;
 
-            // The cast happens before the null check on modelDoc, so a document that is not a
-            // ModelDocument throws here instead of reaching the fallback.
-            ModelSheet3D modelSheet = modelDoc.ActiveModelSheet as ModelSheet3D;
+            // A document that is not a ModelDocument yields no sheet here, so it reaches the
+            // fallback below.
+            ModelSheet3D modelSheet = modelDoc == null ? null : modelDoc.ActiveModelSheet as ModelSheet3D;
             if (modelDoc == null || modelSheet == null || modelSheet.Model.ComponentInstance == null)
             {
                 // Without a 3D sheet and a component instance, the path holds only the annotation.
