@@ -6,7 +6,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
 {
   /// <summary>
   /// Caches the intersection of one curve with one surface, computed lazily on the first count
-  /// query.
+  /// or point query.
   /// </summary>
   public class CurveSurfInt
   {
@@ -35,8 +35,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
 
     public int numIntPoints()
     {
-      // Only numIntPoints triggers computation, so intPoint called first finds an empty map and
-      // throws.
+      // Computation runs lazily on the first count or point query.
       if (m_dirty)
       {
         doIntersection();
@@ -45,6 +44,10 @@ namespace Autodesk.Catalyst.Components.Core.Math
     }
     public Point3d intPoint(int intNum)
     {
+      if (m_dirty)
+      {
+        doIntersection();
+      }
       if (!m_intData.ContainsKey(intNum))
         throw new IndexOutOfRangeException("Index must be greater than or equal to 0 and less than " + m_intData.Count.ToString() + " (the number of intersection points.)");
       Point3d pnt = m_intData[intNum].pnt;
