@@ -47,7 +47,7 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 
       // Bounds the walk over the remaining enumerators; exhausted ones are skipped until one
       // yields an element.
-      for (int i = 0; i < mEnumeratorChain.Count + 1 - mEnumeratorActiveIndex; ++i)
+      for (int i = mEnumeratorActiveIndex; i < mEnumeratorChain.Count; ++i)
       {
         if (this.mEnumeratorActive.MoveNext())
           return true;
