@@ -12,6 +12,8 @@ namespace Autodesk.Catalyst.Components.Core.Utility
     {
         private static Dictionary<Thread, STAThread> mThreadLookUp = new Dictionary<Thread, STAThread>();
         private static Dictionary<Thread, RichTextBox> mSThreadTextBoxes = new Dictionary<Thread, RichTextBox>();
+        // Guards the shared RTFConvertorSTA fields and the caches from one request to its result.
+        private static readonly object mConvertLock = new object();
 
         /// <summary>
         /// Looks up, or creates on first use, the helper owned by the calling thread, under a lock
@@ -49,32 +51,35 @@ namespace Autodesk.Catalyst.Components.Core.Utility
         /// </summary>
         public static string ApplyText(string sRTFText, string text)
         {
-            Thread currentThread = Thread.CurrentThread;
-            // An STA caller can host the rich-text control directly, so no handoff is needed.
-            if (currentThread.GetApartmentState() == ApartmentState.STA)
+            lock (mConvertLock)
             {
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.Text = text;
-                RTFConvertorSTA.ApplyText();
+                Thread currentThread = Thread.CurrentThread;
+                // An STA caller can host the rich-text control directly, so no handoff is needed.
+                if (currentThread.GetApartmentState() == ApartmentState.STA)
+                {
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.Text = text;
+                    RTFConvertorSTA.ApplyText();
+                }
+                else
+                {
+                    STAThread workingThread = GetThread();
+                    if (workingThread == null)
+                        return String.Empty;
+                    // The request type and inputs must be written before MainThreadSignal is set,
+                    // because the worker reads them once it is woken.
+                    workingThread.Type = STAThread.ThreadType.ApplyText;
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.Text = text;
+                    workingThread.MainThreadSignal.Set();
+                    // Blocks until the worker signals back, so the result fields read below already
+                    // hold this request's output.
+                    workingThread.ChildThreadSignal.WaitOne();
+                }
+                // Both paths leave the result in the shared RTFConvertorSTA fields, and it is read
+                // from there.
+                return RTFConvertorSTA.RTFString;
             }
-            else
-            {
-                STAThread workingThread = GetThread();
-                if (workingThread == null)
-                    return String.Empty;
-                // The request type and inputs must be written before MainThreadSignal is set,
-                // because the worker reads them once it is woken.
-                workingThread.Type = STAThread.ThreadType.ApplyText;
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.Text = text;
-                workingThread.MainThreadSignal.Set();
-                // Blocks until the worker signals back, so the result fields read below already
-                // hold this request's output.
-                workingThread.ChildThreadSignal.WaitOne();
-            }
-            // Both paths leave the result in the shared RTFConvertorSTA fields, and it is read
-            // from there.
-            return RTFConvertorSTA.RTFString;
         }
 
         /// <summary>
@@ -94,94 +99,106 @@ namespace Autodesk.Catalyst.Components.Core.Utility
         /// </summary>
         public static string ApplyFontStyle(string sRTFText, System.Drawing.FontStyle style)
         {
-            Thread currentThread = Thread.CurrentThread;
-            if (currentThread.GetApartmentState() == ApartmentState.STA)
+            lock (mConvertLock)
             {
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.FontStyle = style;
-                RTFConvertorSTA.ApplyFontStyle();
+                Thread currentThread = Thread.CurrentThread;
+                if (currentThread.GetApartmentState() == ApartmentState.STA)
+                {
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.FontStyle = style;
+                    RTFConvertorSTA.ApplyFontStyle();
+                }
+                else
+                {
+                    STAThread workingThread = GetThread();
+                    if (workingThread == null)
+                        return String.Empty;
+                    workingThread.Type = STAThread.ThreadType.ApplyFontStyle;
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.FontStyle = style;
+                    workingThread.MainThreadSignal.Set();
+                    workingThread.ChildThreadSignal.WaitOne();
+                }
+                return RTFConvertorSTA.RTFString;
             }
-            else
-            {
-                STAThread workingThread = GetThread();
-                if (workingThread == null)
-                    return String.Empty;
-                workingThread.Type = STAThread.ThreadType.ApplyFontStyle;
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.FontStyle = style;
-                workingThread.MainThreadSignal.Set();
-                workingThread.ChildThreadSignal.WaitOne();
-            }
-            return RTFConvertorSTA.RTFString;
         }
 
         public static string ApplyFontSize(string sRTFText, float fontSize)
         {
-            Thread currentThread = Thread.CurrentThread;
-            if (currentThread.GetApartmentState() == ApartmentState.STA)
+            lock (mConvertLock)
             {
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.FontSize = fontSize;
-                RTFConvertorSTA.ApplyFontSize();
+                Thread currentThread = Thread.CurrentThread;
+                if (currentThread.GetApartmentState() == ApartmentState.STA)
+                {
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.FontSize = fontSize;
+                    RTFConvertorSTA.ApplyFontSize();
+                }
+                else
+                {
+                    STAThread workingThread = GetThread();
+                    if (workingThread == null)
+                        return String.Empty;
+                    workingThread.Type = STAThread.ThreadType.ApplyFontSize;
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.FontSize = fontSize;
+                    workingThread.MainThreadSignal.Set();
+                    workingThread.ChildThreadSignal.WaitOne();
+                }
+                return RTFConvertorSTA.RTFString;
             }
-            else
-            {
-                STAThread workingThread = GetThread();
-                if (workingThread == null)
-                    return String.Empty;
-                workingThread.Type = STAThread.ThreadType.ApplyFontSize;
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.FontSize = fontSize;
-                workingThread.MainThreadSignal.Set();
-                workingThread.ChildThreadSignal.WaitOne();
-            }
-            return RTFConvertorSTA.RTFString;
         }
 
         public static string ApplyFontColor(string sRTFText, System.Drawing.Color fontColor)
         {
-            Thread currentThread = Thread.CurrentThread;
-            if (currentThread.GetApartmentState() == ApartmentState.STA)
+            lock (mConvertLock)
             {
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.FontColor = fontColor;
-                RTFConvertorSTA.ApplyFontColor();
+                Thread currentThread = Thread.CurrentThread;
+                if (currentThread.GetApartmentState() == ApartmentState.STA)
+                {
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.FontColor = fontColor;
+                    RTFConvertorSTA.ApplyFontColor();
+                }
+                else
+                {
+                    STAThread workingThread = GetThread();
+                    if (workingThread == null)
+                        return String.Empty;
+                    workingThread.Type = STAThread.ThreadType.ApplyFontColor;
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.FontColor = fontColor;
+                    workingThread.MainThreadSignal.Set();
+                    workingThread.ChildThreadSignal.WaitOne();
+                }
+                return RTFConvertorSTA.RTFString;
             }
-            else
-            {
-                STAThread workingThread = GetThread();
-                if (workingThread == null)
-                    return String.Empty;
-                workingThread.Type = STAThread.ThreadType.ApplyFontColor;
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.FontColor = fontColor;
-                workingThread.MainThreadSignal.Set();
-                workingThread.ChildThreadSignal.WaitOne();
-            }
-            return RTFConvertorSTA.RTFString;
         }
 
         public static string ApplyFontName(string sRTFText, string fontName)
         {
-            Thread currentThread = Thread.CurrentThread;
-            if (currentThread.GetApartmentState() == ApartmentState.STA)
+            lock (mConvertLock)
             {
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.FontName = fontName;
-                RTFConvertorSTA.ApplyFontName();
+                Thread currentThread = Thread.CurrentThread;
+                if (currentThread.GetApartmentState() == ApartmentState.STA)
+                {
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.FontName = fontName;
+                    RTFConvertorSTA.ApplyFontName();
+                }
+                else
+                {
+                    STAThread workingThread = GetThread();
+                    if (workingThread == null)
+                        return String.Empty;
+                    workingThread.Type = STAThread.ThreadType.ApplyFontName;
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.FontName = fontName;
+                    workingThread.MainThreadSignal.Set();
+                    workingThread.ChildThreadSignal.WaitOne();
+                }
+                return RTFConvertorSTA.RTFString;
             }
-            else
-            {
-                STAThread workingThread = GetThread();
-                if (workingThread == null)
-                    return String.Empty;
-                workingThread.Type = STAThread.ThreadType.ApplyFontName;
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.FontName = fontName;
-                workingThread.MainThreadSignal.Set();
-                workingThread.ChildThreadSignal.WaitOne();
-            }
-            return RTFConvertorSTA.RTFString;
         }
 
         /// <summary>
@@ -189,23 +206,26 @@ namespace Autodesk.Catalyst.Components.Core.Utility
         /// </summary>
         public static string GetText(string sRTFText)
         {
-            Thread currentThread = Thread.CurrentThread;
-            if (currentThread.GetApartmentState() == ApartmentState.STA)
+            lock (mConvertLock)
             {
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.GetText();
+                Thread currentThread = Thread.CurrentThread;
+                if (currentThread.GetApartmentState() == ApartmentState.STA)
+                {
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.GetText();
+                }
+                else
+                {
+                    STAThread workingThread = GetThread();
+                    if (workingThread == null)
+                        return String.Empty;
+                    workingThread.Type = STAThread.ThreadType.GetText;
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    workingThread.MainThreadSignal.Set();
+                    workingThread.ChildThreadSignal.WaitOne();
+                }
+                return RTFConvertorSTA.Text;
             }
-            else
-            {
-                STAThread workingThread = GetThread();
-                if (workingThread == null)
-                    return String.Empty;
-                workingThread.Type = STAThread.ThreadType.GetText;
-                RTFConvertorSTA.RTFText = sRTFText;
-                workingThread.MainThreadSignal.Set();
-                workingThread.ChildThreadSignal.WaitOne();
-            }
-            return RTFConvertorSTA.Text;
         }
 
         /// <summary>
@@ -214,25 +234,28 @@ namespace Autodesk.Catalyst.Components.Core.Utility
         /// </summary>
         public static string GetWrappedText(string sRTFText, int pixelWidth)
         {
-            Thread currentThread = Thread.CurrentThread;
-            if (currentThread.GetApartmentState() == ApartmentState.STA)
+            lock (mConvertLock)
             {
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.PixelWidth = pixelWidth;
-                RTFConvertorSTA.GetWrappedText();
+                Thread currentThread = Thread.CurrentThread;
+                if (currentThread.GetApartmentState() == ApartmentState.STA)
+                {
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.PixelWidth = pixelWidth;
+                    RTFConvertorSTA.GetWrappedText();
+                }
+                else
+                {
+                    STAThread workingThread = GetThread();
+                    if (workingThread == null)
+                        return String.Empty;
+                    workingThread.Type = STAThread.ThreadType.GetWrappedText;
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.PixelWidth = pixelWidth;
+                    workingThread.MainThreadSignal.Set();
+                    workingThread.ChildThreadSignal.WaitOne();
+                }
+                return RTFConvertorSTA.Text;
             }
-            else
-            {
-                STAThread workingThread = GetThread();
-                if (workingThread == null)
-                    return String.Empty;
-                workingThread.Type = STAThread.ThreadType.GetWrappedText;
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.PixelWidth = pixelWidth;
-                workingThread.MainThreadSignal.Set();
-                workingThread.ChildThreadSignal.WaitOne();
-            }
-            return RTFConvertorSTA.Text;
         }
 
         /// <summary>
@@ -262,16 +285,19 @@ namespace Autodesk.Catalyst.Components.Core.Utility
             }
             else
             {
-                STAThread workingThread = GetThread();
-                if(workingThread == null)
-                    return String.Empty;
-                // Other threads take the same GetText handoff as GetText.
-                workingThread.Type = STAThread.ThreadType.GetText;
-                RTFConvertorSTA.RTFText = sRTFText;
-                workingThread.MainThreadSignal.Set();
-                workingThread.ChildThreadSignal.WaitOne();
+                lock (mConvertLock)
+                {
+                    STAThread workingThread = GetThread();
+                    if(workingThread == null)
+                        return String.Empty;
+                    // Other threads take the same GetText handoff as GetText.
+                    workingThread.Type = STAThread.ThreadType.GetText;
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    workingThread.MainThreadSignal.Set();
+                    workingThread.ChildThreadSignal.WaitOne();
+                    return RTFConvertorSTA.Text;
+                }
             }
-            return RTFConvertorSTA.Text;
         }
 
         /// <summary>
@@ -283,33 +309,36 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 
         public static System.Drawing.FontStyle GetFontStyle(string sRTFText)
         {
-            // String == compares by value. A null input on the first call therefore matches the
-            // initial null key and returns Regular without parsing.
-            if (RTFTextFontStyleCache == sRTFText)
+            lock (mConvertLock)
+            {
+                // String == compares by value. A null input on the first call therefore matches the
+                // initial null key and returns Regular without parsing.
+                if (RTFTextFontStyleCache == sRTFText)
+                    return FontStyleCache;
+                Thread currentThread = Thread.CurrentThread;
+                if (currentThread.GetApartmentState() == ApartmentState.STA)
+                {
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.GetFontStyle();
+                }
+                else
+                {
+                    STAThread workingThread = GetThread();
+                    // A dead worker returns Regular without touching the cache, so the next call tries
+                    // again.
+                    if (workingThread == null)
+                        return System.Drawing.FontStyle.Regular;
+                    workingThread.Type = STAThread.ThreadType.GetFontStyle;
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    workingThread.MainThreadSignal.Set();
+                    workingThread.ChildThreadSignal.WaitOne();
+                }
+                // The cache is updated only after a successful round trip. Input and result are stored
+                // together.
+                RTFTextFontStyleCache = sRTFText;
+                FontStyleCache = RTFConvertorSTA.FontStyle;
                 return FontStyleCache;
-            Thread currentThread = Thread.CurrentThread;
-            if (currentThread.GetApartmentState() == ApartmentState.STA)
-            {
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.GetFontStyle();
             }
-            else
-            {
-                STAThread workingThread = GetThread();
-                // A dead worker returns Regular without touching the cache, so the next call tries
-                // again.
-                if (workingThread == null)
-                    return System.Drawing.FontStyle.Regular;
-                workingThread.Type = STAThread.ThreadType.GetFontStyle;
-                RTFConvertorSTA.RTFText = sRTFText;
-                workingThread.MainThreadSignal.Set();
-                workingThread.ChildThreadSignal.WaitOne();
-            }
-            // The cache is updated only after a successful round trip. Input and result are stored
-            // together.
-            RTFTextFontStyleCache = sRTFText;
-            FontStyleCache = RTFConvertorSTA.FontStyle;
-            return FontStyleCache;
         }
 
         private static string RTFTextFontSizeCache = null;
@@ -320,28 +349,31 @@ namespace Autodesk.Catalyst.Components.Core.Utility
         /// </summary>
         public static float GetFontSize(string sRTFText)
         {
-            if (RTFTextFontSizeCache == sRTFText)
+            lock (mConvertLock)
+            {
+                if (RTFTextFontSizeCache == sRTFText)
+                    return FontSizeCache;
+                Thread currentThread = Thread.CurrentThread;
+                if (currentThread.GetApartmentState() == ApartmentState.STA)
+                {
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.GetFontSize();
+                }
+                else
+                {
+                    STAThread workingThread = GetThread();
+                    // A dead worker gives 0, which is not cached.
+                    if (workingThread == null)
+                        return 0;
+                    workingThread.Type = STAThread.ThreadType.GetFontSize;
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    workingThread.MainThreadSignal.Set();
+                    workingThread.ChildThreadSignal.WaitOne();
+                }
+                RTFTextFontSizeCache = sRTFText;
+                FontSizeCache = RTFConvertorSTA.FontSize;
                 return FontSizeCache;
-            Thread currentThread = Thread.CurrentThread;
-            if (currentThread.GetApartmentState() == ApartmentState.STA)
-            {
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.GetFontSize();
             }
-            else
-            {
-                STAThread workingThread = GetThread();
-                // A dead worker gives 0, which is not cached.
-                if (workingThread == null)
-                    return 0;
-                workingThread.Type = STAThread.ThreadType.GetFontSize;
-                RTFConvertorSTA.RTFText = sRTFText;
-                workingThread.MainThreadSignal.Set();
-                workingThread.ChildThreadSignal.WaitOne();
-            }
-            RTFTextFontSizeCache = sRTFText;
-            FontSizeCache = RTFConvertorSTA.FontSize;
-            return FontSizeCache;
         }
 
         private static System.Drawing.Color FontColorCache = new System.Drawing.Color();
@@ -352,27 +384,30 @@ namespace Autodesk.Catalyst.Components.Core.Utility
         /// </summary>
         public static System.Drawing.Color GetFontColor(string sRTFText)
         {
-            if (RTFTextFontColorCache == sRTFText)
+            lock (mConvertLock)
+            {
+                if (RTFTextFontColorCache == sRTFText)
+                    return FontColorCache;
+                Thread currentThread = Thread.CurrentThread;
+                if (currentThread.GetApartmentState() == ApartmentState.STA)
+                {
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.GetFontColor();
+                }
+                else
+                {
+                    STAThread workingThread = GetThread();
+                    if (workingThread == null)
+                        return System.Drawing.Color.Black;
+                    workingThread.Type = STAThread.ThreadType.GetFontColor;
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    workingThread.MainThreadSignal.Set();
+                    workingThread.ChildThreadSignal.WaitOne();
+                }
+                RTFTextFontColorCache = sRTFText;
+                FontColorCache = RTFConvertorSTA.FontColor;
                 return FontColorCache;
-            Thread currentThread = Thread.CurrentThread;
-            if (currentThread.GetApartmentState() == ApartmentState.STA)
-            {
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.GetFontColor();
             }
-            else
-            {
-                STAThread workingThread = GetThread();
-                if (workingThread == null)
-                    return System.Drawing.Color.Black;
-                workingThread.Type = STAThread.ThreadType.GetFontColor;
-                RTFConvertorSTA.RTFText = sRTFText;
-                workingThread.MainThreadSignal.Set();
-                workingThread.ChildThreadSignal.WaitOne();
-            }
-            RTFTextFontColorCache = sRTFText;
-            FontColorCache = RTFConvertorSTA.FontColor;
-            return FontColorCache;
         }
 
         /// <summary>
@@ -399,27 +434,30 @@ namespace Autodesk.Catalyst.Components.Core.Utility
         /// </summary>
         public static string GetFontName(string sRTFText)
         {
-            if (RTFTextFontNameCache == sRTFText)
+            lock (mConvertLock)
+            {
+                if (RTFTextFontNameCache == sRTFText)
+                    return FontNameCache;
+                Thread currentThread = Thread.CurrentThread;
+                if (currentThread.GetApartmentState() == ApartmentState.STA)
+                {
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    RTFConvertorSTA.GetFontName();
+                }
+                else
+                {
+                    STAThread workingThread = GetThread();
+                    if (workingThread == null)
+                        return String.Empty;
+                    workingThread.Type = STAThread.ThreadType.GetFontName;
+                    RTFConvertorSTA.RTFText = sRTFText;
+                    workingThread.MainThreadSignal.Set();
+                    workingThread.ChildThreadSignal.WaitOne();
+                }
+                RTFTextFontNameCache = sRTFText;
+                FontNameCache = RTFConvertorSTA.FontName;
                 return FontNameCache;
-            Thread currentThread = Thread.CurrentThread;
-            if (currentThread.GetApartmentState() == ApartmentState.STA)
-            {
-                RTFConvertorSTA.RTFText = sRTFText;
-                RTFConvertorSTA.GetFontName();
             }
-            else
-            {
-                STAThread workingThread = GetThread();
-                if (workingThread == null)
-                    return String.Empty;
-                workingThread.Type = STAThread.ThreadType.GetFontName;
-                RTFConvertorSTA.RTFText = sRTFText;
-                workingThread.MainThreadSignal.Set();
-                workingThread.ChildThreadSignal.WaitOne();
-            }
-            RTFTextFontNameCache = sRTFText;
-            FontNameCache = RTFConvertorSTA.FontName;
-            return FontNameCache;
         }
     }
 }
