@@ -4,12 +4,12 @@ using System.Runtime.InteropServices;
 namespace Autodesk.Catalyst.Components.Core.Win32
 {
     /// <summary>
-    /// Explicit offsets fix the 8-byte size, which assumes a 4-byte pointer at offset 4.
+    /// Sequential layout aligns the pointer naturally, matching the native size on 32-bit and 64-bit.
     /// </summary>
-    [StructLayout(LayoutKind.Explicit, CharSet = CharSet.Unicode, Size = 8)]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
     public struct PropSpec
     {
-        [FieldOffset(0)] public int ulKind; // When set to PRSPEC_PROPID, indicates property ID. When set to PRSPEC_LPWSTR, indicates a property name. 
-        [FieldOffset(4)] public IntPtr Name_Or_ID; // IntPtr cast of a pointer to the name OR the property ID value.
+        public int ulKind; // When set to PRSPEC_PROPID, indicates property ID. When set to PRSPEC_LPWSTR, indicates a property name. 
+        public IntPtr Name_Or_ID; // IntPtr cast of a pointer to the name OR the property ID value.
     }
 }
