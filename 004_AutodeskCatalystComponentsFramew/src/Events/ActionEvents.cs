@@ -75,7 +75,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
             {
                 // Runs synchronously on the caller's thread; an exception from a listener
                 // propagates to the caller.
-                mActionAdded(context);
+                mActionAdded?.Invoke(context);
             }
         }
 
@@ -90,7 +90,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
             if (context != null && Enabled)
             {
                 // Reached only with a non-null context while events are enabled.
-                mActionRemoved(context);
+                mActionRemoved?.Invoke(context);
             }
         }
 
@@ -105,7 +105,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
             if (context != null && Enabled)
             {
                 // Reached only with a non-null context while events are enabled.
-                mActionUpdated(context);
+                mActionUpdated?.Invoke(context);
             }
         }
 
