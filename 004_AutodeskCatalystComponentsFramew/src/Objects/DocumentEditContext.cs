@@ -215,6 +215,10 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             }
             this.Document.Visible = true;
 
+            if (mChildDocument.DefaultWindow != null)
+            {
+                mChildDocument.DefaultWindow.OnWindowClose -= DefaultWindow_OnWindowClose;
+            }
             mChildDocument = null;
         }
 
