@@ -498,9 +498,10 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                     mStorageProvider.HeaderInformation.BackupVersion = journalStorageProvider.HeaderInformation.BackupVersion;
                 }
                 var writerAsMemoryFileStream = fileWriter as MemoryFileStream;
-                // This assumes the writer is a MemoryFileStream; a caller stream of any other type
-                // makes this cast null and the call fail.
-                writerAsMemoryFileStream.SaveCacheToDisk();
+                // Only a MemoryFileStream holds a cache to save; a caller stream of any other type
+                // has already been written to directly.
+                if (writerAsMemoryFileStream != null)
+                    writerAsMemoryFileStream.SaveCacheToDisk();
                 binaryWriter.Close();
                 // Only a stream created here is closed; one passed in by the caller is left for
                 // the caller to dispose.
