@@ -190,8 +190,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 
 		internal void Load(AssemblyInformation assemblyInformation)
 		{
-			// Guards against registering the same cached assembly twice in one run. A repeat would
-			// make Dictionary.Add throw on duplicate identifiers.
+			// Guards against registering the same cached assembly twice in one run.
 			if (this.mCurrentCache.Contains(assemblyInformation))
 			{
 				return;
@@ -199,12 +198,12 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 			foreach (PlugInInformation current in assemblyInformation.PlugIns)
 			{
 				PlugIn val = new PlugIn(this.Application, assemblyInformation, current);
-				this.Add(val);
+				base[current.UniqueIdentifier] = val;
 			}
 			foreach (TranslatorInformation current2 in assemblyInformation.Translators)
 			{
 				Translator translator = new Translator(this.Application, assemblyInformation, current2);
-				this.Application.Translators.Add(translator);
+				this.Application.Translators[translator.UniqueIdentifier] = translator;
 			}
 			this.mCurrentCache.Add(assemblyInformation);
 		}
