@@ -530,9 +530,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                             return lEntry as TransitionSequenceEntry;
                         }
                     }
-                    // Skips the transition together with its predecessor and continues from the
-                    // entry before both.
-                    lEntry = sequence.FindPrevious(lPrevious);
+                    // Skips the transition together with its predecessor when that is a snapshot
+                    // and continues from the entry before both; otherwise steps back one entry.
+                    lEntry = lPrevious != null ? sequence.FindPrevious(lPrevious) : sequence.FindPrevious(lEntry);
                 }
                 else if (lEntry is StoryboardSequenceEntry)
                 {
