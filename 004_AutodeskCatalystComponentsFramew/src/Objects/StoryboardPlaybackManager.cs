@@ -1,6 +1,7 @@
 namespace Autodesk.Catalyst.Components.Framework.Objects
 {
     using System;
+    using System.Collections.Generic;
     using System.Windows.Forms;
     using Autodesk.Catalyst.Components.Interfaces.Traits;
 
@@ -36,6 +37,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// Index for current element in Sequence being played
         /// </summary>
         private int mIndex;
+
+        /// <summary>
+        /// Where each block paused in goes on, innermost block last
+        /// </summary>
+        private readonly Stack<int> mBlockIndices = new Stack<int>();
 
         /// <summary>
         /// This will be used to pick where we left off at time of pausing
@@ -127,8 +133,25 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                     var storyboardSequenceEntry = sequence.ElementAt(this.mIndex) as StoryboardSequenceEntry;
                     if (storyboardSequenceEntry != null)
                     {
-                        // This nested call returns at once, because playing is already true.
+                        // The block's sequence is played from where a pause left it, else from
+                        // its start, then this sequence carries on after the block unless
+                        // playback was stopped. Paused in the block, the index is left two past
+                        // the block (a resume steps back two) and the block's place is kept.
+                        var outerIndex = this.mIndex;
+                        this.mIndex = this.mBlockIndices.Count > 0 ? this.mBlockIndices.Pop() : 0;
+                        this.bIsPlaying = false;
                         this.Play(storyboardSequenceEntry.Storyboard.Sequence);
+                        if (this.bIsPaused)
+                        {
+                            this.mBlockIndices.Push(Math.Max(0, this.mIndex - 2));
+                            this.mIndex = outerIndex + 2;
+                        }
+                        else
+                        {
+                            this.mIndex = this.bIsStopClicked ? 0 : outerIndex + 1;
+                        }
+                        this.bIsPlaying = !this.bIsStopClicked && !this.bIsPaused;
+                        continue;
                     }
                     
                     // Get Snapshot
@@ -143,11 +166,12 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                     var snapshot = snapshotSequenceEntry.Snapshot;
                     this.mIndex++;
                     
-                    // Get Transition above the snapshot
-                    var transitionSequenceEntry = sequence.ElementAt(this.mIndex) as TransitionSequenceEntry;
+                    // Get Transition above the snapshot; a snapshot without one is shown at once
+                    var transitionSequenceEntry = this.mIndex < sequence.Count ? sequence.ElementAt(this.mIndex) as TransitionSequenceEntry : null;
                     if (transitionSequenceEntry == null)
                     {
-                        return;
+                        this.PlaySnapshot(snapshot, 0.0);
+                        continue;
                     }
                     var transition = transitionSequenceEntry.Transition;
 
@@ -178,6 +202,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             this.bIsStopClicked = false;
             this.bShouldPlayAfterPause = false;
             this.mIndex = 0;
+            this.mBlockIndices.Clear();
             this.mCurrentIntermediateLayer = null;
             this.mDeltaTime = 0;
         }
@@ -204,6 +229,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             // The stop flag is only set here and cleared again; the loops themselves end on
             // playing being false.
             this.mIndex = 0;
+            this.mBlockIndices.Clear();
         }
 
         #region Methods for playing snapshots
