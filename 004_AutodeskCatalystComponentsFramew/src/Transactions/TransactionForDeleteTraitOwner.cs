@@ -90,15 +90,16 @@ namespace Autodesk.Catalyst.Components.Framework.Transactions
 
         public override void Abort()
         {
-            // Undo is empty, so Abort does not put removed traits back.
-            Undo();
+            // Abort puts the removed traits back on their layers.
+            RestoreOldLayers(Document.ActiveSheet.StoryboardSequenceEntry.Storyboard);
 
             TransactionManager.AbortTransaction(this);
         }
 
         public override void UndoForDiscard()
         {
-            Undo();
+            // A discarded removal, as when the command aborts, puts the traits back too.
+            RestoreOldLayers(Document.ActiveSheet.StoryboardSequenceEntry.Storyboard);
         }
 
         #endregion
