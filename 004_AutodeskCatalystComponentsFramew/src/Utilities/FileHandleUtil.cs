@@ -294,8 +294,12 @@ namespace Autodesk.Catalyst.Components.Framework.Utilities
                     nHighestVer != nOldVer)
                 {
                     // The current file is saved under that new number before the restored file
-                    // takes its place.
+                    // takes its place. The file being restored is set aside meanwhile so the
+                    // cleanup cannot remove it.
+                    string setAsideFilePath = Path.Combine(oldVerFileInfo.DirectoryName, Guid.NewGuid().ToString("N") + ".tmp");
+                    File.Move(oldVersionFilePath, setAsideFilePath);
                     SaveOldVersion(mApplication, currentFilePath, (ushort)nHighestVer);
+                    File.Move(setAsideFilePath, oldVersionFilePath);
                 }
 
                 // Move old version file into current version path.
