@@ -157,12 +157,11 @@ namespace Autodesk.Catalyst.Components.Framework.Utilities
         {
             get
             {
-                // The rate is computed once and then cached for the process; it is recomputed only
-                // while the cache is NaN or not positive. The setter can override the cached value
-                // or reset it.
+                // The rate is computed afresh on each read while the cached value is NaN or not
+                // positive. The setter can override the cached value or reset it.
                 if (double.IsNaN(m_memoryPressureRate) || (m_memoryPressureRate <= 0))
                 {
-                    m_memoryPressureRate = GetMemoryPressureRate();
+                    return GetMemoryPressureRate();
                 }
 
                 return m_memoryPressureRate;
