@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Globalization;
 using Autodesk.Catalyst.Components.Interfaces.Properties;
 
 
@@ -182,19 +183,19 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
             // InternalName.
             sb.Append(" InternalName=" + delim + mDisplayName + delim);
             sb.Append(" EditFlag=" + delim + mEditFlag.ToString() + delim);
-            // double.ToString uses the current culture, so for example 7.85 is written as "7,85"
-            // under a comma-decimal locale.
-            sb.Append(" Density=" + delim + mDensity.ToString() + delim);
-            sb.Append(" YoungsModulus=" + delim + mYoungsModulus.ToString() + delim);
+            // Numbers are written with the invariant culture, so for example 7.85 is always
+            // written as "7.85".
+            sb.Append(" Density=" + delim + mDensity.ToString(CultureInfo.InvariantCulture) + delim);
+            sb.Append(" YoungsModulus=" + delim + mYoungsModulus.ToString(CultureInfo.InvariantCulture) + delim);
             // The attribute name is PoissonsRatio, while the property is PoissonRatio; readers
             // match the attribute text.
-            sb.Append(" PoissonsRatio=" + delim + mPoissonRatio.ToString() + delim);
-            sb.Append(" YieldStrength=" + delim + mYieldStrength.ToString() + delim);
-            sb.Append(" UltimateTensileStrength=" + delim + mUltimateTensileStrength.ToString() + delim);
-            sb.Append(" ThermalConductivity=" + delim + mThermalConductivity.ToString() + delim);
-            sb.Append(" LinearExpansion=" + delim + mLinearExpansion.ToString() + delim);
-            sb.Append(" SpecificHeat=" + delim + mSpecificHeat.ToString() + delim);
-            sb.Append(" WeldmentMaterial=" + delim + mWeldmentMaterial.ToString() + delim);            
+            sb.Append(" PoissonsRatio=" + delim + mPoissonRatio.ToString(CultureInfo.InvariantCulture) + delim);
+            sb.Append(" YieldStrength=" + delim + mYieldStrength.ToString(CultureInfo.InvariantCulture) + delim);
+            sb.Append(" UltimateTensileStrength=" + delim + mUltimateTensileStrength.ToString(CultureInfo.InvariantCulture) + delim);
+            sb.Append(" ThermalConductivity=" + delim + mThermalConductivity.ToString(CultureInfo.InvariantCulture) + delim);
+            sb.Append(" LinearExpansion=" + delim + mLinearExpansion.ToString(CultureInfo.InvariantCulture) + delim);
+            sb.Append(" SpecificHeat=" + delim + mSpecificHeat.ToString(CultureInfo.InvariantCulture) + delim);
+            sb.Append(" WeldmentMaterial=" + delim + mWeldmentMaterial.ToString(CultureInfo.InvariantCulture) + delim);            
             sb.Append(">");
 
             return sb.ToString();
