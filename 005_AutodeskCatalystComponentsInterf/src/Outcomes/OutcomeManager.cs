@@ -49,14 +49,13 @@ namespace Autodesk.Catalyst.Components.Interfaces.Outcomes
         }
 
         /// <summary>
-        /// Last() throws on an empty list, and mOutcomes is never null, so the null branch never
-        /// returns.
+        /// Returns null when no outcome is stored.
         /// </summary>
         public Outcome GetLastOutcome()
         {
             if (mOutcomes != null)
             {
-                return mOutcomes.Last();
+                return mOutcomes.LastOrDefault();
             }
 
             return null;
