@@ -262,16 +262,16 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 
 		/// <summary>
 		/// Saves and loads the target's data in place of the handle's own; a handle that is not yet
-		/// bound has a null mObject here.
+		/// bound binds its target first.
 		/// </summary>
 		public override void Save( IStorageContext context )
 		{
-			mObject.Save( context );
+			Target.Save( context );
 		}
 
 		public override void Load( IStorageContext context )
 		{
-			mObject.Load( context );
+			Target.Load( context );
 		}
 
 		#endregion
@@ -326,14 +326,20 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 				return 1;
 			}
 
+			T target = Target;
+			if( target == null )
+			{
+				return -1;
+			}
+
 			int retval = 0;
-			if( this.mObject.Equals( obj ) )
+			if( target.Equals( obj ) )
 			{
 				retval = 0;
 			}
 			else
 			{
-				int hashFirst = this.mObject.GetHashCode();
+				int hashFirst = target.GetHashCode();
 				int hashSecond = obj.GetHashCode();
 
 				if( hashFirst > hashSecond )
