@@ -165,19 +165,26 @@ namespace Autodesk.Catalyst.Components.Interfaces.Traits
                     }
                 }
                 // The root value is written when there is no trait system, when ModifyRoot is set,
-                // or when the trait is transient. This path calls Owner, so it needs a non-null
-                // Owner even when ts is null.
+                // or when the trait is transient. The owner's change handler is called only when
+                // there is an Owner.
                 if (ts == null || modifyRoot || transient)
                 {
                     // The same context object is sent twice, first with Before and then After, so
                     // handlers see both sides of the assignment.
+                    ITraitOwner lOwner = Owner;
                     TraitChangedContext lValueChanging = new TraitChangedContext(this, ValueChangedTiming.Before);
-                    Owner.OnTraitChanged(lValueChanging);
+                    if (lOwner != null)
+                    {
+                        lOwner.OnTraitChanged(lValueChanging);
+                    }
 
                     Value = value;
 
                     lValueChanging.Timing = ValueChangedTiming.After;
-                    Owner.OnTraitChanged(lValueChanging);
+                    if (lOwner != null)
+                    {
+                        lOwner.OnTraitChanged(lValueChanging);
+                    }
                 }
             }
         }
