@@ -122,7 +122,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Traits
             ITrait oldValue = null;
             if (this.mDictionary.TryGetValue(key, out oldValue))
             {
-                if (oldValue != null)
+                if (oldValue != null && !object.ReferenceEquals(oldValue, trait))
                 {
                     // The displaced trait is detached so it no longer points back at this layer.
                     oldValue.Parent = null;
