@@ -275,7 +275,7 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
                             // match.
                             if (attribute6 != null)
                             {
-                                DisabledAttribute attribute7 = displayNode.Attributes.GetDisabledAttributeByAttribute(attribute6);
+                                DisabledAttribute attribute7 = path.First.Attributes.GetDisabledAttributeByAttribute(attribute6);
                                 if (attribute7 != null)
                                 {
                                     path.First.Attributes.Remove(attribute7);
