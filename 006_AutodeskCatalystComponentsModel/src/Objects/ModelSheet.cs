@@ -198,14 +198,15 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         private void LoadScene(IStorageContext context)
         {
-            // The graphics cache was stored differently by version. Initial files hold a full
-            // storage object, whose node handle is kept only when it is a
-            // DisplayNodeGraphicsCache, and later files hold a plain handle. An unknown version
-            // loads neither field, leaving the scene as before.
+            // The graphics cache was stored differently by version. Files before
+            // RemoveDisplayNodeGraphicsCache hold a full storage object, whose node handle is kept
+            // only when it is a DisplayNodeGraphicsCache, and later files hold a plain handle. An
+            // unknown version loads neither field, leaving the scene as before.
             ulong usVersion = context.CurrentObject.StorageObjectVersion;
             switch (usVersion)
             {
                 case (ulong)Globals.RegisteredTypeVersions.ModelSheet.Initial:
+                case (ulong)Globals.RegisteredTypeVersions.ModelSheet.WithEdgeFlag_V2:
                     IStorageStream ssStream = context.CurrentStream;
                     ssStream.LoadHandle<Scene>("Scene", out mScene);
                     StorageObject soGraphicsCache = null;
