@@ -336,9 +336,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                   this.Document.ActiveModelSheet != null ? this.Document.ActiveModelSheet.Scene : null;
               // The cap material is taken from the first plane only.
               Appearance capMaterial = this.mSectionPlanes.First.Value != null && this.mSectionPlanes.First.Value.Target != null ? this.mSectionPlanes.First.Value.Target.CapMaterial : null;
-              // A null or empty selection falls through to one adorner over all referenced
+              // A null selection falls through to one adorner over all referenced
               // component instances.
-              if (this.mIncludedInstances != null && this.mIncludedInstances.Count>0)
+              if (this.mIncludedInstances != null)
               {
                   foreach (
                       TypedPathedStorageObject<IStorageObjectIdentified> p in this.mIncludedInstances)
