@@ -407,11 +407,11 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         #region IStorageObjectCloneable Members
 
         /// <summary>
-        /// Passes the field, not the Traits property, so this does not build the lazy dictionary.
+        /// Passes the Traits property, so a loaded plane builds its lazy dictionary first.
         /// </summary>
         public override void PrepareForCloning(ClonePreparationContext context)
         {
-            context.PrepareForCloning(mTraits);
+            context.PrepareForCloning(Traits);
         }
 
         /// <summary>
