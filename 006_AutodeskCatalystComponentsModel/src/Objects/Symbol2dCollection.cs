@@ -103,6 +103,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects {
             context.CurrentStream.LoadLinkedListHandles("Symbols2d", out mSymbol2dCollection);
             context.CurrentStream.LoadHandle("GraphicsCache", out mGraphicsCache);
             context.CurrentStream.LoadTrait("mVisibility", out mVisibility);
+            mTraits.Add(mVisibility);
         }
 
         #endregion
