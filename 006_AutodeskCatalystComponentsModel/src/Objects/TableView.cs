@@ -289,7 +289,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
           // A child data row is attached under the view row of its parent; this assumes the parent
           // already has a view row.
           if ( dataRow.Parent != null ) {
-            ViewRow parentViewRow = GetRow( dataRow.Parent.RowID);
+            ViewRow parentViewRow = GetRow( dataRow.Parent );
             parentViewRow.AddChildRow( viewRow );
           }
           else
@@ -553,9 +553,10 @@ namespace Autodesk.Catalyst.Components.Model.Objects
       DataRow dataRow = mMaster.Target.GetRow( compDef );
       if ( dataRow != null ) {
         ViewColumn viewColumn = GetColumn( propertyKey );
-        if ( viewColumn != null ) {
-          // dataRow.RowID is passed where GetCellValue expects a view row ID.
-          return GetCellValue( dataRow.RowID, viewColumn.ColumnID );
+        ViewRow viewRow = GetRow( dataRow );
+        if ( viewColumn != null && viewRow != null ) {
+          // The view row that shows dataRow supplies the view row ID that GetCellValue expects.
+          return GetCellValue( viewRow.RowID, viewColumn.ColumnID );
         }
       }
       return null;
@@ -604,8 +605,8 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         return GetColumn( colID ).Name;
       }
       else {
-        // The view column ID is passed to the master table here.
-        DataColumn col = TableMaster.GetColumn( colID );
+        // The view column's data column ID is passed to the master table here.
+        DataColumn col = TableMaster.GetColumn( GetColumn( colID ).DataColumnID );
         if ( col != null )
           return col.Name;
       }
@@ -619,7 +620,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         return GetColumn( colID ).DisplayName;
       }
       else {
-        DataColumn col = TableMaster.GetColumn( colID );
+        DataColumn col = TableMaster.GetColumn( GetColumn( colID ).DataColumnID );
         if ( col != null )
           return col.DisplayName;
       }
@@ -906,9 +907,11 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         string newValue = GetCellOriginalValue( rowID, colID );
         DataRow dataRow = viewRow.DataRow;
         ComponentDefinition compDef = null;
-        List<ComponentDefinition> arCompDefs = dataRow.GetReferencedComponentDefinitions();
-        // The first referenced component definition is taken as the one the change applies to.
-        compDef = arCompDefs[0];
+        if ( dataRow != null ) {
+          List<ComponentDefinition> arCompDefs = dataRow.GetReferencedComponentDefinitions();
+          // The first referenced component definition is taken as the one the change applies to.
+          compDef = arCompDefs[0];
+        }
         PropertyChangeData changeData = new PropertyChangeData( this, rowID, colID, compDef, null, GetColumnName( colID ), newValue, oldValue );
         mPropertyChangeData.Add( changeData );
       }
@@ -918,7 +921,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         string newVal = tableMaster[viewColumn.DataColumnID, viewRow.DataRowID, true];
         // When there is no view override, the master override is removed only if the value read
         // with false differs from the value read with true.
-        if ( origVal.CompareTo( newVal ) != 0 ) {
+        if ( string.Compare( origVal, newVal ) != 0 ) {
           tableMaster.RemoveOverride( viewRow.DataRowID, viewColumn.DataColumnID );
           DataRow dataRow = viewRow.DataRow;
           ComponentDefinition compDef = null;
@@ -986,9 +989,8 @@ namespace Autodesk.Catalyst.Components.Model.Objects
       ViewColumn viewColumn = GetColumn( colID );
       DataRow dataRow = viewRow.DataRow;
 
-      // The test is > 0, so a master column with data column ID 0 takes the view-override branch
-      // below.
-      if ( dataRow != null && viewColumn.DataColumnID > 0 ) {
+      // Only master-backed columns, with a data column ID of 0 or more, take this branch.
+      if ( dataRow != null && viewColumn.DataColumnID >= 0 ) {
 
         bool isInventorList = (TableMaster.TableType == TableType.InventorList ||
           TableMaster.TableType == TableType.InventorStructured || TableMaster.TableType == TableType.InventorStructuredFirstLevelOnly);
