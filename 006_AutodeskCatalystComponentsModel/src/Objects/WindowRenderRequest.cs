@@ -35,7 +35,17 @@ namespace Autodesk.Catalyst.Components.Model.Objects
             // Any one failed stunning render turns off all later stunning-enabled frames for the
             // process, because the flag is static and nothing resets it. Frames that don't ask for
             // it still render.
-            if (Renderer == null || ModelWindow == null || mRenderDisplayList == null || IsAborted || (mbEnableStunningRender && _kStunningCrashed)) return;
+            if (Renderer == null || ModelWindow == null || mRenderDisplayList == null) return;
+            if (IsAborted || (mbEnableStunningRender && _kStunningCrashed))
+            {
+                CameraSettings frozenSettings = CamSettings;
+                if (null != frozenSettings)
+                {
+                    frozenSettings.ThawPivotCompute();
+                }
+                SubmitMainRequest(new DrawCompleteMessageRequest(this), false);
+                return;
+            }
 
             // BeginFrame is called before the try so that the finally block's EndFrame only runs
             // once a frame has really begun.
