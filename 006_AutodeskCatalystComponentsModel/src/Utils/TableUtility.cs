@@ -313,7 +313,7 @@ namespace Autodesk.Catalyst.Components.Model.Utils
             // Pickability is turned off on the instance's graphics while it is changed for the
             // capture.
             instGraphicsCache.Attributes.Add(disabledAttribute);
-            NodePath nodePath = row.GetNodePathFromFirstReferencedComponentInstance();
+            NodePath nodePath = GetNodePathFromFirstReferencedComponentInstance(row);
             Node nRoot = nodePath.PopFirst();
             // The traversal attribute limits hit-testing and drawing to the node path of this
             // occurrence, so only the referenced part ends up in the image.
