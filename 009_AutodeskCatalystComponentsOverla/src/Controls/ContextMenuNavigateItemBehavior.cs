@@ -192,7 +192,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
 					// then closes the whole cascade.
 					if (itemSelected.HasSubMenu)
 					{
-						if (itemSelected.Selected == true)
+						if ((null != itemSelected.SubMenu) && (itemSelected.SubMenu.IsShowing() == true))
 						{
 							itemSelected.CloseSubMenu();
 						}
