@@ -174,7 +174,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             if(!EnableScroll || context.MouseEventArgs.Button != MouseButtons.Middle)
                 return;
 
-            // The display's behavior stays suspended until the mode ends.
+            // The display's behavior stays suspended until the mode ends, and is resumed below if the mode is not entered.
             HeadsUpDisplay.Behavior.Suspend();
 
             //Check if the menu window exists and is showing (showing could switch to false while processing--odd, but OK)
@@ -202,6 +202,9 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
                     context.Handled = true;
                 }
             }    
+
+            if(!mCMBDown)
+                HeadsUpDisplay.Behavior.Resume();
         }
 
         /// <summary>
