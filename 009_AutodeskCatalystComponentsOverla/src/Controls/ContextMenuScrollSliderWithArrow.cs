@@ -151,7 +151,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
         {
             // Unsubscribing comes first, so scrolling stops as soon as the highlight ends.
             UnAdviseApplicationTimerEvents();
-            base.OnHighlightBegin(pathToObject);
+            base.OnHighlightEnd(pathToObject);
             switch (mScrollDirection)
             {
                 case AutoScrollDirection.Up:
