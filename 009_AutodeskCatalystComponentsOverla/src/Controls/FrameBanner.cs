@@ -84,7 +84,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             DrawingSize localSize = new DrawingSize(margins.Left + margins.Right + 2 * requestedPadding + requestedSize.Width,
                                      margins.Top + margins.Bottom + 2 * requestedPadding + requestedSize.Height);
 
-            localSize.Width = Math.Max(requestedSize.Width, Extents.Width);
+            localSize.Width = Math.Max(localSize.Width, Extents.Width);
             // The banner height is added on top of margins, padding and content. Margins of 4,
             // padding 2, content 50 high and a banner of 0 give 4+4+4+50+0 = 62.
             localSize.Height = localSize.Height + Extents.Height;
@@ -202,6 +202,8 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             DrawingSize localSize = new DrawingSize(margins.Left + margins.Right + 2 * requestedPadding + requestedSize.Width,
                                      margins.Top + margins.Bottom + 2 * requestedPadding + requestedSize.Height);
 
+            // The width is the requested width itself: the storyboard editor asks with its whole
+            // frame width on every draw, so adding the margins here would widen it each time.
             localSize.Width = Math.Max(requestedSize.Width, Extents.Width);
             // As in FrameBannerNone, the banner height is added on top of margins, padding and
             // content height.
