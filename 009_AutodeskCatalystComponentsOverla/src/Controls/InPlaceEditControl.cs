@@ -1050,7 +1050,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
                 p = TextOverridePosition.Value;
             }
 
-            if (mCaptionText.Position.x != x || mCaptionText.Position.y != y || mCaptionText.Position.z != 0)
+            if (mCaptionText.Position.x != p.x || mCaptionText.Position.y != p.y || mCaptionText.Position.z != p.z)
             {
                 mCaptionText.Position = p;
             }     
@@ -1161,9 +1161,9 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
                 return mWholeText;
             }
 
-            // A control narrower than MaxWidth is widened to MaxWidth before the estimate, so the
-            // widest allowed space is used for the truncated text.
-            if (Extents.Width < MaxWidth)
+            // A control narrower than MaxWidth is widened to MaxWidth, unless SizeFixed is set,
+            // before the estimate, so the widest allowed space is used for the truncated text.
+            if (Extents.Width < MaxWidth && !SizeFixed)
             {
                 SetWidth(MaxWidth);
             }
