@@ -321,7 +321,10 @@ namespace Autodesk.Catalyst.Components.OverlayControls.MarkingMenu
 		/// </summary>
 		private void ApplicationEvents_OnApplicationEventThemeChanged(ApplicationEventThemeChangedContext context)
 		{
-			mMenus.Clear();
+			if (null != mMenus)
+			{
+				mMenus.Clear();
+			}
 			mMenus = null;
 			InitializeBuilder();
 			BuildMenus();
