@@ -197,7 +197,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Utils
 
 			mesh.Indices = new int[] { 0, 1 };
 			mesh.Colors = colors;
-			mesh.PrimitiveCount = 2;
+			mesh.PrimitiveCount = 1;
 
 			return mesh;
 		}
