@@ -143,9 +143,9 @@ namespace Autodesk.Catalyst.Components.Storage.Base
                 }
                 if (null != entry) //either by Identifier or by recognizing an existing Object... the entry is not in mEntriesByObject... add it based on ObjectID
                 {
-                    // entry.Object may already be collected here, which would make this
-                    // dereference throw.
-                    mEntriesByObject[entry.Object.ObjectID] = entry;
+                    // entry.Object may not be live here, so key by the passed object's
+                    // ObjectID.
+                    mEntriesByObject[obj.ObjectID] = entry;
                 }
             }
 
