@@ -87,6 +87,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects
             mWitnessLines.Add(witnessLine2);
             mWitnessLines.Add(witnessLine4);
             mDimensionLine = new DimensionLine(this, source.DimensionLine.StartCurve, source.DimensionLine.EndCurve);
+            mInitialValue = source.mInitialValue;
             AdviseAnchorPointEvents();
         }
 
