@@ -932,6 +932,8 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects
 
             // Check the opposite Entity
             PathedObject baseObj = apWithEdg.AssociatedObject;
+            if (baseObj == null)
+                return false;
             Line objLine = baseObj.Object as Line;
             if (objLine == null)
                 return false;
