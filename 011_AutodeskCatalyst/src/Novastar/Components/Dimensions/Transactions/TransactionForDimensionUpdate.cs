@@ -43,9 +43,8 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions
         public override void Redo()
         {
             RecoverToTargetState(mFinalDimension);
-            // Snapshots are refreshed for the stored copy here, whereas Undo refreshes the live
-            // dimension.
-            DimensionUtility.UpdateSnapshotsForDimension(mFinalDimension);
+            // Snapshots are refreshed for the live dimension here, as in Undo.
+            DimensionUtility.UpdateSnapshotsForDimension(mCurrentDimension);
         }
 
         public override uint Size
