@@ -401,10 +401,9 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects
             string lineThickness = element.GetAttribute(Globals.StdAStyle_xmlNameOutlineWidth); //线宽
             if (!string.IsNullOrEmpty(lineThickness))
             {
-                // Parsed as an integer, so a fractional width such as "1.5" throws FormatException
-                // instead of loading; the float property only ever receives whole numbers from
-                // XML.
-                LineThickness = Convert.ToInt32(lineThickness);
+                // Parsed as a float with the invariant culture, so a fractional width such as
+                // "1.5" loads as written.
+                LineThickness = Convert.ToSingle(lineThickness, System.Globalization.CultureInfo.InvariantCulture);
             }
 
             string arrowheadStyle = element.GetAttribute(Globals.StdAStyle_xmlNameArrowhead); //箭头样式
