@@ -376,8 +376,13 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects
             Matrix3d? currentTransform = this.GetTargetTransform();
             if (!currentTransform.HasValue) return;
 
-            // mTargetTransform is assumed to hold a value here; it is set at construction, in the
-            // camera handler or from storage, and is only replaced after the check above succeeds.
+            // mTargetTransform is set at construction, in the camera handler or from storage; when
+            // it is still empty, the current placement is recorded and the dimension is left as is.
+            if (!this.mTargetTransform.HasValue)
+            {
+                this.mTargetTransform = currentTransform;
+                return;
+            }
             Matrix3d toTargetTransform = this.mTargetTransform.Value;
             toTargetTransform.invert();
             // Delta from the old world placement of the target to the new one: undo the old
