@@ -758,7 +758,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
             Dictionary<PathedObject, Bodies> mOBodies = new Dictionary<PathedObject, Autodesk.Catalyst.Components.Body.Objects.Bodies>();
             // Only the cached map is consulted, so this returns empty unless CacheOverrides has
             // run and ProcessOverrides has not yet cleared the cache.
-            if (mOverridesMapCache.Count == 0)
+            if (mOverridesMapCache == null || mOverridesMapCache.Count == 0)
                 return mOBodies;
 
             PathedObject commonPath = new PathedObject();
@@ -1177,6 +1177,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
             {
                 string occname = (string)tokens.GetValue(j);
                 ComponentDefinition tempSearchDef = purebodyNode.Child;
+                match = false;
                 ComponentInstances tempSearchInstances = tempSearchDef.ReferencedComponentInstances;
 
                 for (int i = 0; i < tempSearchInstances.Count; i++)
@@ -2006,15 +2007,20 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
                     context.CurrentStream.LoadHandle("StyleManager", out mStyleMgr);
 
                     // In version 7, style sets lived only in the style manager. They are copied
-                    // into the document assets before the manager is cleared, so they are not
+                    // into the document assets after the manager is cleared, so they are not
                     // lost.
+                    List<StyleSet> v7StyleSets = new List<StyleSet>();
                     foreach (KeyValuePair<Guid, StyleSet> kvItem in this.StyleManager.StyleSets)
                     {
-                        this.Assets.Add(kvItem.Value);
+                        v7StyleSets.Add(kvItem.Value);
                     }
                     // Clearing leaves mStyleMgr null, so the next StyleManager access builds a
                     // fresh manager with a new default style set.
                     ClearStyleManager();
+                    foreach (StyleSet v7StyleSet in v7StyleSets)
+                    {
+                        this.Assets.Add(v7StyleSet);
+                    }
 
                     context.RequiresMigration(ImageAssetMigrator.Instance);
                     break;
