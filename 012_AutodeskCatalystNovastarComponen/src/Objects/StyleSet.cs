@@ -214,12 +214,14 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
 
                     // Older files held the styles inline, so a fresh shared document is created
                     // and filled from them.
-                    mStyleSetDocument = (StorageObjectHandle<StyleSetDocument>)StyleSetDocument.CreateFromFactory(Document.Application, Name, Description);
-                    // Name and Description here still come from the asset fields loaded above,
-                    // because the document is not yet assigned when they are read; afterwards they
-                    // are copied into the document.
-                    mStyleSetDocument.Target.DisplayName = Name;
-                    mStyleSetDocument.Target.Description = Description;
+                    string loadedName = base.Name;
+                    string loadedDescription = base.Description;
+                    mStyleSetDocument = (StorageObjectHandle<StyleSetDocument>)StyleSetDocument.CreateFromFactory(Document.Application, loadedName, loadedDescription);
+                    // Name and Description are taken from the asset fields loaded above (their
+                    // overrides read the document, which is not assigned yet); afterwards they are
+                    // copied into the document.
+                    mStyleSetDocument.Target.DisplayName = loadedName;
+                    mStyleSetDocument.Target.Description = loadedDescription;
                     // The document is registered with the provider before the styles are added to
                     // it.
                     Prepare();
