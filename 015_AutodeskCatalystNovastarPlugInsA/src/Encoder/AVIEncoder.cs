@@ -26,6 +26,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.AVI.Encoder
             mFPS = (uint)((header as AVIEncoderHeader).FramesPerSecond);
             mFileName = (header as AVIEncoderHeader).Filename;
             mSize = (header as AVIEncoderHeader).Size;
+            mFrameCount = 0;
 
             VFWWrapper.AVIFileInit();
 
@@ -74,7 +75,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.AVI.Encoder
             bmp.RotateFlip(RotateFlipType.Rotate180FlipX);
 
             // The frame index is taken before the increment, so indices run 0, 1, 2 across calls
-            // and are never reset between files.
+            // and restart at 0 for each file begun in Start.
             if (!VFWWrapper.AVIStreamWrite((uint)(mFrameCount++), bmp))
             {
                 VFWWrapper.AVIStreamRelease();
