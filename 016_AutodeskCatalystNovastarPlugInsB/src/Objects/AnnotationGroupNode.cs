@@ -86,6 +86,11 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
 
             // Find the group.
             MockNode group = FindAnnotationGroup(annotation.GetType());
+            if (group == null)
+            {
+                // AddAnnotation attaches no node when no group matches, so there is nothing to remove.
+                return;
+            }
 
             // Find the relevant node.
             ModelNode annotationNode = null;
