@@ -289,8 +289,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
                 return;
             }
 
-            // The reverse of Show: it ends the tree, removes the HUD from the window and clears
-            // the flag that IsShowing reports.
+            // The reverse of Show: it ends the behaviors and the tree, removes the HUD from the
+            // window and clears the flag that IsShowing reports.
+            Behavior.End();
             BrowserTree.End();
 
             // Remove ourselves from the window
@@ -430,10 +431,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
         /// </summary>
         private void DocumentEvents_OnDocumentEventClosed(DocumentEventContext context)
         {
-            // Reacts only after this HUD's own document has closed. The event fires both before
+            // Reacts only before this HUD's own document closes. The event fires both before
             // and after the close.
             if (context.Document == Document &&
-                context.Timing == EventContextTiming.After)
+                context.Timing == EventContextTiming.Before)
             {
                 // Don't need to listen to this anymore
                 Application.EventManager.DocumentEvents.OnDocumentEventClosed -= DocumentEvents_OnDocumentEventClosed;
