@@ -1089,9 +1089,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
                 ComponentNode currentNode = GetBaseNodeOfDocument(doc);
                 if (currentNode == null)
                 {
-                    // A document with no matching top-level node ends the whole handler. Later
-                    // documents, Invalidate, Dirty and Draw are then not reached.
-                    return;
+                    // A document with no matching top-level node is skipped, and the remaining
+                    // documents are still processed.
+                    continue;
                 }
                 // Each document's instance is pushed for the walk and popped afterwards, so the
                 // same prefix serves the next document.
@@ -1710,7 +1710,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
             foreach (TreeNode treeNode in mBrowserHUD.BrowserTree.ModelRootNode.Children)
             {
                 ComponentNode node = treeNode as ComponentNode;
-                if (node != null && node.ComponentInstance.Child == rootInstance.Child)
+                if (node != null && node.ComponentInstance != null && node.ComponentInstance.Child == rootInstance.Child)
                 {
                     currentNode = node;
                     break;
