@@ -139,7 +139,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
                 return true;
             }
 
-            if (HeadsUpDisplay.ActiveItem == mTreeNodeToggle)
+            if (mTreeNodeToggle != null && HeadsUpDisplay.ActiveItem == mTreeNodeToggle)
             {
                 return true;
             }
