@@ -228,6 +228,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
                     return false;
                 }
 
+                for (TreeNode ownParent = Parent; ownParent != null; ownParent = ownParent.Parent)
+                {
+                    if (ownParent.Selected)
+                    {
+                        return false;
+                    }
+                }
+
                 // RealNode is non-null here because SelectObject checks it before reading this
                 // property.
                 for (var parentNode = RealNode.Parent; parentNode != null; parentNode = parentNode.Parent)
