@@ -853,6 +853,11 @@ internal partial class Module1
 				return stdProteinMaterial;
 			}
 		}
+		bool isNullMaterial = proteinMaterial == null;
+		if (isNullMaterial)
+		{
+			return null;
+		}
 		// A zero asset instance is left unset on the new material, and only the names are copied.
 		bool hasNoAsset = proteinMaterial.AssetInstance == IntPtr.Zero;
 		if (hasNoAsset)
