@@ -834,7 +834,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool IsBjdNotEqual(NativeLayouts.Block8_56* _This, NativeLayouts.Block8_56* _Right)
     {
-      return *(long*)_This == *(long*)_Right;
+      return *(long*)_This != *(long*)_Right;
     }
     internal unsafe static void ReleaseBjvIterator(NativeLayouts.DequeIteratorBase* _This)
     {
