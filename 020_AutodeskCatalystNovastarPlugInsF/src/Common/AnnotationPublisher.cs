@@ -192,6 +192,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Common
                 {
                     NativeModule.DestroyTextureUtility(mTextureUtility);
                     NativeModule.delete((void*)mTextureUtility);
+                    this.mTextureUtility = null;
                 }
             }
         }
