@@ -266,7 +266,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
         public void Add( List<Point3f> vtx, List<Vector2f> tex, List<Vector3f> nml, int[] arrVtxInfo, string sSmoothGroup )
         {
             // A negative vertex index is skipped entirely, so no index, vertex, UV or normal is
-            // recorded for that corner and the triangle it belongs to loses a corner.
+            // recorded for that corner; Read_SecondPass leaves out the whole triangle of such a
+            // corner, so the vertices stay in whole triangles.
             if (arrVtxInfo[0] < 0)
                 return;
 
@@ -516,8 +517,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
             string sCurrLine = null;
             // Both passes open the file separately. mtllib and face flags are read in the first
             // pass, and geometry in the second, so materials are loaded before any usemtl is seen.
-            TextReader reader = File.OpenText(sOBJFilename);
             int dbgFaceCount = 0;
+            using (TextReader reader = File.OpenText(sOBJFilename))
+            {
 
             while((sCurrLine = reader.ReadLine()) != null)
             {
@@ -528,17 +530,17 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
                 if (sCurrLine[0] == '$')
                     continue; //skip custom objects
 
-                // A trailing backslash joins the next line. The loop exits only once no backslash
-                // remains, so a backslash left at end of file makes ReadLine return null and
+                // A trailing backslash joins the next line. The loop exits only once no trailing
+                // backslash remains, so a backslash left at end of file makes ReadLine return null and
                 // CleanUpString fail.
-                while (sCurrLine.Contains(@"\"))
+                while (sCurrLine.EndsWith(@"\"))
                 {
                     var sNextLine = reader.ReadLine();
                     sNextLine = CleanUpString(sNextLine);
                     if (sNextLine == string.Empty)
                         continue;
 
-                    sCurrLine = sCurrLine.Replace(@"\", " " + sNextLine);
+                    sCurrLine = sCurrLine.Substring(0, sCurrLine.Length - 1) + " " + sNextLine;
                     sCurrLine = Regex.Replace(sCurrLine, @"\s{2,}", " ");
                 }
 
@@ -576,6 +578,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
                     mbHasNegativeIndices = mbHasNegativeIndices || Regex.IsMatch(sCurrLine, @"(-\d)");
                 }
             }
+            }
 
             // Only diagnostic output. The 32-bit branch also queries free memory through a
             // performance counter.
@@ -601,7 +604,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
             string sCurrGroup = csDefGroup + "/" + csDefGroup;
             string sMaterial = csDefMaterial;
             string sSmoothGroup = csDefSmooth;
-            TextReader reader = File.OpenText(sOBJFilename);
+            using (TextReader reader = File.OpenText(sOBJFilename))
+            {
 
             m_mapObjects[sCurrObject] = new List<string>();
             m_mapObjects[sCurrObject].Add(csDefObject);
@@ -620,14 +624,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
                 if (sCurrLine[0] == '$')
                     continue; //skip custom objects
 
-                while (sCurrLine.Contains(@"\"))
+                while (sCurrLine.EndsWith(@"\"))
                 {
                     var sNextLine = reader.ReadLine();
                     sNextLine = CleanUpString(sNextLine);
                     if (sNextLine == string.Empty)
                         continue;
 
-                    sCurrLine = sCurrLine.Replace(@"\", " " + sNextLine);
+                    sCurrLine = sCurrLine.Substring(0, sCurrLine.Length - 1) + " " + sNextLine;
                     sCurrLine = Regex.Replace(sCurrLine, @"\s{2,}", " ");
                 }
 
@@ -733,9 +737,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
                     int[] arr3 = GetVertexIndex(sComponents[2]);
                     int[] arr4 = GetVertexIndex(sComponents[3]);
 
-                    currFace.Add(m_Vertices, m_UVs, m_Normals, arr1, sSmoothGroup);
-                    currFace.Add(m_Vertices, m_UVs, m_Normals, arr3, sSmoothGroup);
-                    currFace.Add(m_Vertices, m_UVs, m_Normals, arr4, sSmoothGroup);
+                    // A triangle with a corner below zero (a negative relative index) is left
+                    // out whole, so the vertices stay in whole triangles.
+                    if (arr1[0] >= 0 && arr3[0] >= 0 && arr4[0] >= 0)
+                    {
+                        currFace.Add(m_Vertices, m_UVs, m_Normals, arr1, sSmoothGroup);
+                        currFace.Add(m_Vertices, m_UVs, m_Normals, arr3, sSmoothGroup);
+                        currFace.Add(m_Vertices, m_UVs, m_Normals, arr4, sSmoothGroup);
+                    }
 
                     if (sComponents.Length > 4)
                     {
@@ -746,9 +755,12 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
                             arr3 = arr4;
                             arr4 = GetVertexIndex(sComponents[i]);
 
-                            currFace.Add(m_Vertices, m_UVs, m_Normals, arr1, sSmoothGroup);
-                            currFace.Add(m_Vertices, m_UVs, m_Normals, arr3, sSmoothGroup);
-                            currFace.Add(m_Vertices, m_UVs, m_Normals, arr4, sSmoothGroup);
+                            if (arr1[0] >= 0 && arr3[0] >= 0 && arr4[0] >= 0)
+                            {
+                                currFace.Add(m_Vertices, m_UVs, m_Normals, arr1, sSmoothGroup);
+                                currFace.Add(m_Vertices, m_UVs, m_Normals, arr3, sSmoothGroup);
+                                currFace.Add(m_Vertices, m_UVs, m_Normals, arr4, sSmoothGroup);
+                            }
                         }
                     }
                 }
@@ -773,6 +785,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
                     // "off" and "0" are still grouped like any other name.
                     sSmoothGroup = sComponents[1].ToLower();
                 }
+            }
             }
 
             //
@@ -807,7 +820,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
             if (!File.Exists(sFullFilename) )
                 return;
 
-            TextReader reader = File.OpenText(sFullFilename);
+            using (TextReader reader = File.OpenText(sFullFilename))
+            {
             string sCurrLine = null;
 
             string sCurrMaterial = null;
@@ -896,6 +910,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
                     var sVal = ResolveImagePath(Path.GetDirectoryName(sOBJFileName), string.Join(" ", sComponents, 1, sComponents.Length - 1));
                     mtl.BumpTexture = sVal;
                 }
+            }
             }
         }
 
