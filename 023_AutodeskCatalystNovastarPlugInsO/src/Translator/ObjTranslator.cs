@@ -33,9 +33,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Translator
 
         public TranslatorCapabilities Capabilities
         {
-            // Export is advertised, but TranslatorForExport returns null and no export code exists
+            // Only Open is advertised; TranslatorForExport returns null and no export code exists
             // in this class.
-            get { return (TranslatorCapabilities.Open | TranslatorCapabilities.Export); }
+            get { return (TranslatorCapabilities.Open); }
         }
 
         //得到Translator的ID
