@@ -129,7 +129,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PDF.Objects
             JSAnimationControl = JSAnimationControl + "\t{\n";
             JSAnimationControl = JSAnimationControl + "\t\tvar delayer = new TimeEventHandler();\n";
             JSAnimationControl = JSAnimationControl + "\t\tdelayer.onEvent = function() { scene.update(); runtime.removeEventHandler(delayer);};\n";
-            JSAnimationControl = JSAnimationControl + "\t\truntime.addEventHandler(timeHandler);\n";
+            JSAnimationControl = JSAnimationControl + "\t\truntime.addEventHandler(delayer);\n";
             JSAnimationControl = JSAnimationControl + "\t}\n";
 
             JSAnimationControl = JSAnimationControl + "\tfunction TimerCallback(event)\n";
@@ -275,7 +275,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PDF.Objects
             JS_DocumentSB.Append("\t\t{\n");
             JS_DocumentSB.Append("\t\t\treturn;\n");
             JS_DocumentSB.Append("\t\t}\n");
-            JS_DocumentSB.Append("\t\tif(currentViewIndex < views.length && currentTime >= views[currentViewIndex])\n");
+            JS_DocumentSB.Append("\t\tif(currentViewIndex < views.length && currentTime >= views[currentViewIndex].time)\n");
             JS_DocumentSB.Append("\t\t{\n");
             JS_DocumentSB.Append("\t\t\tcontext3d.runtime.setView(currentViewIndex, true);\n");
             JS_DocumentSB.Append("\t\t\tif (currentTime < context3d.Animation.getEndTime())\n");
