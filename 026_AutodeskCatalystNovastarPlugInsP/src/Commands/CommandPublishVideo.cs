@@ -310,11 +310,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.Commands
       {
         try
         {
-          // Upload exceptions are swallowed here, so a failure only shows as a false result with
-          // no error outcome.
+          // Upload exceptions are recorded as error outcomes here, and the result stays false.
           result = facebookService.UploadVideo(options.FileName, facebookFormat, true);
         }
-        catch { }
+        catch (Exception e)
+        {
+          Autodesk.Catalyst.Components.Interfaces.Outcomes.OutcomeManager.Instance.AddExceptioin(e);
+        }
         finally
         {
           TryToDeleteTempFile(!options.DisplayFileInViewer, options.FileName);
@@ -421,7 +423,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.Commands
           if (youtubeService.LoginCancelled) { break; }
         }
       }
-      return youtubeService.LoggedIn;
+      return null != youtubeService && youtubeService.LoggedIn;
     }
 
     private bool LoginFacebook()
@@ -439,7 +441,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.Commands
         }
       }
 
-      return facebookService.LoggedIn;
+      return null != facebookService && facebookService.LoggedIn;
     }
     #endregion
 
