@@ -20,14 +20,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.Objects
     public uint fccHandler;
     public IntPtr lpbiIn;
     public IntPtr lpbiOut;
-    public uint lpBitsOut;
-    public uint lpBitsPrev;
+    public IntPtr lpBitsOut;
+    public IntPtr lpBitsPrev;
     public uint lFrame;
     public uint lKey;
     public uint lDataRate;
     public uint lQ;
     public uint lKeyCount;
-    public uint lpState;
+    public IntPtr lpState;
     public uint cbState;
   }
 }
