@@ -365,7 +365,12 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Browser
             Autodesk.Catalyst.Components.Framework.Events.ContextMenuEvents menuEvents = Browser.Application.EventManager.ContextMenuEvents;
             Autodesk.Catalyst.Components.Framework.Contexts.ContextMenuHeadsUpDisplayTrigger trigger = new Autodesk.Catalyst.Components.Framework.Contexts.ContextMenuHeadsUpDisplayTrigger(Browser, this);
             Autodesk.Catalyst.Components.Framework.Contexts.ContextMenuEventQuerySourceContext querySourceContext = new Autodesk.Catalyst.Components.Framework.Contexts.ContextMenuEventQuerySourceContext(trigger, HeadsUpDisplay.Window);
-            Autodesk.Catalyst.Components.Core.Utility.PathedObject bPath = new Autodesk.Catalyst.Components.Core.Utility.PathedObject(GeneratePath().ToArray());
+            System.Collections.Generic.List<object> path = GeneratePath();
+            if (path == null)
+            {
+                return;
+            }
+            Autodesk.Catalyst.Components.Core.Utility.PathedObject bPath = new Autodesk.Catalyst.Components.Core.Utility.PathedObject(path.ToArray());
             querySourceContext.Source = new Autodesk.Catalyst.Components.Framework.Contexts.ContextMenuLayerStyleSource(bPath, mViewInstance);
             menuEvents.FireQuerySource(querySourceContext);
             Autodesk.Catalyst.Components.Framework.Contexts.ContextMenuEventShowContext showContext = new Autodesk.Catalyst.Components.Framework.Contexts.ContextMenuEventShowContext(Extents, querySourceContext.Source, trigger, Browser.Window);
