@@ -48,7 +48,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Commands
                     view = currentView;
                 }
                 // enable.
-                return true;
+                return (null != view);
             }
         } // Enabled
 
