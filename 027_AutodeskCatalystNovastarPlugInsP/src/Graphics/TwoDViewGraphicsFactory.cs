@@ -389,9 +389,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Graphics
 			// Polyline widths follow the view scale, so a width of 2 at scale 0.5 draws as 1.
 			// Other entities use either their own weight or the layer's weight.
 			var plineScale = layerStyle.UsePLineWidth( entityData ) ? CalculatePlineWidth( scale, ( float )entityData.LineWeight ) : ( float )( layerStyle.KeepEntityWeight( entityData ) ? entityData.LineWeight : layerStyle.LineWeight );
-			// This colour is not run through the white-to-black swap; UpdateAppearance and
-			// UpdatePLineScale do apply it.
-			var lineAppearance = new LineAppearance( entityData._StorageProvider ) { Color = layerStyle.KeepEntityColor( entityData ) ? entityData.Color : layerStyle.LineColor, Weight = plineScale, DashStyle = GetLineStyle( layerStyle, layerStyle.KeepEntityLineType( entityData ) ? entityData.LineType : layerStyle.LineType ) };
+			// This colour is run through the white-to-black swap, as in UpdateAppearance and
+			// UpdatePLineScale.
+			var entityColor = layerStyle.KeepEntityColor( entityData ) ? entityData.Color : layerStyle.LineColor;
+			var lineAppearance = new LineAppearance( entityData._StorageProvider ) { Color = replaceWhite && entityColor.ToArgb() == Color.White.ToArgb() ? Color.Black : entityColor, Weight = plineScale, DashStyle = GetLineStyle( layerStyle, layerStyle.KeepEntityLineType( entityData ) ? entityData.LineType : layerStyle.LineType ) };
 			instance.Attributes.SetLineAppearance( lineAppearance );
 		}
 
@@ -747,9 +748,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Graphics
 			{
 				ModelSheet3D modelSheet = viewInstance.Document.ActiveModelSheet as ModelSheet3D;
 				// This cast can yield null when the active model sheet is not a ModelSheet3D, and
-				// the next line reads it without a check. The halo is drawn only when the model
+				// then no halo is drawn. The halo is drawn only when the model
 				// sheet background is a SolidBackground.
-				haloColor = modelSheet.Background.ActiveValue as SolidBackground;
+				haloColor = modelSheet != null ? modelSheet.Background.ActiveValue as SolidBackground : null;
 				if ( haloColor != null )
 				{
 					// The halo stroke is the border width plus the gap on both sides, so with
