@@ -80,14 +80,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Ribbon.Context
       }
       else
       {
-        // On later calls only StyleInstance is re-pointed. The view instance and, for colours, the
-        // owner window keep the values from the first call.
+        // On later calls each item's data is re-pointed to the current style and view instances.
         foreach(var item in mLineStylesType.Items)
         {
           var data = item.Tag as StyleData;
           if (data != null)
           {
             data.StyleInstance = instance;
+            data.ViewInstance = viewInstance;
           }
         }
       }
@@ -140,6 +140,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Ribbon.Context
           if (data != null)
           {
             data.StyleInstance = instance;
+            data.ViewInstance = viewInstance;
+            data.ParentWindow = owner;
           }
         }
       }
