@@ -106,9 +106,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Ribbon.Context
                                {Utilities.GetString(LineAppearance.DashLineStyle.PHANTOM2), new TypeMenuData(Utilities.GetString(LineAppearance.DashLineStyle.PHANTOM2), Resources.PHANTOM2, LineAppearance.DashLineStyle.PHANTOM2)},
                                {Utilities.GetString(LineAppearance.DashLineStyle.PHANTOMX2), new TypeMenuData(Utilities.GetString(LineAppearance.DashLineStyle.PHANTOMX2), Resources.PHANTOMX2, LineAppearance.DashLineStyle.PHANTOMX2)},
                                {Utilities.GetString(LineAppearance.DashLineStyle.TRACKS), new TypeMenuData(Utilities.GetString(LineAppearance.DashLineStyle.TRACKS), Resources.TRACKS, LineAppearance.DashLineStyle.TRACKS)},
-                               {Utilities.GetString(LineAppearance.DashLineStyle.ZIGZAG), new TypeMenuData(Utilities.GetString(LineAppearance.DashLineStyle.ZIGZAG), Resources.ZIGZAG, LineAppearance.DashLineStyle.ZIGZAG)},
-                               {Utilities.GetString(LineAppearance.DashLineStyle.Continuous), new TypeMenuData(Utilities.GetString(LineAppearance.DashLineStyle.Continuous), Resources.SOLID, LineAppearance.DashLineStyle.Continuous)}
+                               {Utilities.GetString(LineAppearance.DashLineStyle.ZIGZAG), new TypeMenuData(Utilities.GetString(LineAppearance.DashLineStyle.ZIGZAG), Resources.ZIGZAG, LineAppearance.DashLineStyle.ZIGZAG)}
                            };
+            if (!list.ContainsKey(Utilities.GetString(LineAppearance.DashLineStyle.Continuous)))
+                Add(list, LineAppearance.DashLineStyle.Continuous, Resources.SOLID);
             // Dictionary enumeration order is not guaranteed. Sort by Display, through CompareTo,
             // when a stable menu order is needed.
             return list;
