@@ -310,7 +310,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Traits
             }
         }
 
-        public class StyleLineTypeTraitType : IntTraitType
+        public class StyleLineTypeTraitType : StringTraitType
         {
             internal StyleLineTypeTraitType()
                 : base("Components-Publisher-Plugins-Annotations-Style-LineType", "StyleLineType")
