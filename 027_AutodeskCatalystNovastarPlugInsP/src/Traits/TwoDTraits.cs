@@ -54,10 +54,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Traits
         }
 
         /// <summary>
-        /// The position trait holds a Point3d, yet its type derives from BoolTraitType; any code
-        /// that reads the value kind from the type sees a bool kind here.
+        /// The position trait holds a Point3d, and its type derives from Point3dTraitType; any code
+        /// that reads the value kind from the type sees a Point3d kind here.
         /// </summary>
-        public class TwoDPositionTraitType : BoolTraitType
+        public class TwoDPositionTraitType : Point3dTraitType
         {
             /// <summary>
             /// Shared singleton used for reference comparison; a second instance built with the
@@ -459,10 +459,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Traits
         }
 
         /// <summary>
-        /// The padding trait holds an int, yet its type derives from BoolTraitType; any code that
-        /// reads the value kind from the type sees a bool kind.
+        /// The padding trait holds an int, and its type derives from IntTraitType; any code that
+        /// reads the value kind from the type sees an int kind.
         /// </summary>
-        public class TwoDPaddingTraitType : BoolTraitType
+        public class TwoDPaddingTraitType : IntTraitType
         {
             internal static TwoDPaddingTraitType Instance = new TwoDPaddingTraitType();
 
