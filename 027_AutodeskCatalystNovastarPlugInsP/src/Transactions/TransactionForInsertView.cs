@@ -126,22 +126,28 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Transactions
         /// </summary>
         public override void Commit()
         {
-            // The base commit runs before the document is read. Unlike Undo and Redo, this method
-            // does not check that the document is an illustration document or that the active
+            // The base commit runs before the document is read. As in Undo and Redo, this method
+            // checks that the document is an illustration document and that the active
             // sheet is a 3d model sheet before reading from them.
             base.Commit();
             // Grab the illustration document.
             var illustrationDocument = Document as IllustrationDocument;
+            if (illustrationDocument == null)
+            {
+                return;
+            }
 
             // Grab the active model sheet as a 3d one.
             var modelSheet3d = illustrationDocument.ActiveModelSheet as ModelSheet3D;
-
-            // Grab the model.
-            var componentDefinition = modelSheet3d.Model.ComponentDefinition;
-
-            // Loop through all annotations.
-            foreach (var annotation in componentDefinition.Annotations)
+            if (modelSheet3d != null)
             {
+                // Grab the model.
+                var componentDefinition = modelSheet3d.Model.ComponentDefinition;
+
+                // Loop through all annotations.
+                foreach (var annotation in componentDefinition.Annotations)
+                {
+                }
             }
 
             // Go through the assets.
