@@ -276,9 +276,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishFlash.Objects
         private void EncodeFrames(Encoder encoder, List<SequenceEntry> sequenceEntries, FlashPublishHelper helper)
         {
             // Entries are read as optional transition followed by snapshot; each transition is
-            // blended into the snapshot after it. The last entry is never a loop start, so a
-            // trailing lone entry is skipped.
-            for (int indexOfSequenceEntry = 0; indexOfSequenceEntry < sequenceEntries.Count - 1; )
+            // blended into the snapshot after it.
+            for (int indexOfSequenceEntry = 0; indexOfSequenceEntry < sequenceEntries.Count; )
             {
                 TransitionSequenceEntry transitionSequenceEntry = null;
                 SnapshotSequenceEntry newLayerSequenceEntry = null;
@@ -290,7 +289,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishFlash.Objects
                     indexOfSequenceEntry++;
                 }
 
-                if (sequenceEntries[indexOfSequenceEntry] is SnapshotSequenceEntry)
+                if (indexOfSequenceEntry < sequenceEntries.Count && sequenceEntries[indexOfSequenceEntry] is SnapshotSequenceEntry)
                 {
                     newLayerSequenceEntry = sequenceEntries[indexOfSequenceEntry] as SnapshotSequenceEntry;
 
@@ -421,25 +420,28 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishFlash.Objects
 
                             if (bitmap == null)
                             {
-                                // Skips the frame without advancing startTime, so the same time is
-                                // drawn again.
+                                // Skips the frame and moves on to the next time.
+                                startTime += mInterval;
                                 continue;
                             }
                         }
 
                         if (bitmap == null)
                         {
+                            startTime += mInterval;
                             continue;
                         }
                     }
                     catch (Exception)
                     {
+                        bitmap = null;
+                        startTime += mInterval;
+                        continue;
                     }
 
                     encoderFrame.Bitmap = bitmap;
 
-                    // If drawing threw, the bitmap from the previous iteration, or null, is passed
-                    // on.
+                    // Only a bitmap drawn in this iteration is passed on.
                     encoder.Encode(encoderFrame);
 
                     // Update the progress bar
