@@ -191,13 +191,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Objects
 
             int nextIndex = snapshotSequenceEntry.Parent.Storyboard.Sequence.IndexOf(snapshotSequenceEntry);
             // The entry right after a snapshot is expected to be a transition; that entry's
-            // duration feeds progress and decides whether a transition slide is added, so a
-            // snapshot with no following transition entry cannot be published here.
-            TransitionSequenceEntry transitionSequenceEntry = snapshotSequenceEntry.Parent.Storyboard.Sequence.ElementAt(nextIndex + 1) as TransitionSequenceEntry;
+            // duration feeds progress and decides whether a transition slide is added; a
+            // snapshot with no following transition entry is published without a transition.
+            TransitionSequenceEntry transitionSequenceEntry = snapshotSequenceEntry.Parent.Storyboard.Sequence.ElementAtOrDefault(nextIndex + 1) as TransitionSequenceEntry;
             // Progress advances by snapshot plus transition duration, scaled so the whole
             // published storyboard sums to about 100. For example, with a duration of 20, the rate
             // is 5, and a snapshot of 3 plus a transition of 1 adds 20.
-            mCurrentProgress += (snapshotSequenceEntry.Snapshot.Duration + transitionSequenceEntry.Transition.Duration) * mProgressRate;
+            mCurrentProgress += (snapshotSequenceEntry.Snapshot.Duration + (transitionSequenceEntry != null ? transitionSequenceEntry.Transition.Duration : 0)) * mProgressRate;
 
             // Progress advances before the visibility check, so hidden snapshots still move the
             // bar and the total still reaches the full duration.
@@ -251,7 +251,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Objects
 
             // Add an transition slide, if necessary
             if (endOfPublishContent || presentation.TransitionSlideTemplate == null ||
-                transitionSequenceEntry.Transition.Duration == 0)
+                transitionSequenceEntry == null || transitionSequenceEntry.Transition.Duration == 0)
                 return;
             // The search climbs to parent storyboards, so a transition at the end of a nested
             // storyboard leads into the next storyboard's first visible snapshot.
