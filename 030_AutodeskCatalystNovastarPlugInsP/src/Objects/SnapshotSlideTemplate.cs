@@ -85,10 +85,18 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Objects
                         if (usePublishArea == true)
                         {
                             // Depends on an active document whose active sheet is an
-                            // IllustrationSheet; any other sheet type makes the cast yield null
-                            // and this line throws.
-                            PublishArea publishArea = (Application.ApplicationInstance.ActiveDocument.ActiveSheet as IllustrationSheet).PublishArea;
-                            mImageTag = new ImageTag(innerText, publishArea.Size.Width, publishArea.Size.Height, publishArea.PPI, true);
+                            // IllustrationSheet; any other sheet type is reported as an
+                            // invalid tag.
+                            IllustrationSheet illustrationSheet = Application.ApplicationInstance.ActiveDocument.ActiveSheet as IllustrationSheet;
+                            if (illustrationSheet == null)
+                            {
+                                OutcomeManager.Instance.AddOutcome(new TemplateTagInvalidOutcome(innerText));
+                            }
+                            else
+                            {
+                                PublishArea publishArea = illustrationSheet.PublishArea;
+                                mImageTag = new ImageTag(innerText, publishArea.Size.Width, publishArea.Size.Height, publishArea.PPI, true);
+                            }
                         }
                         else
                         {
