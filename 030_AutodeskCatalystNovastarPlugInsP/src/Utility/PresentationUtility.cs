@@ -99,8 +99,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Utility
             }
 
             // This is the fallback for a marker split across several runs. The paragraph's
-            // InnerText joins them, and setting it replaces all of the paragraph's children with
-            // one text node.
+            // InnerText joins them; the value goes into the first run's text and the other runs'
+            // text is cleared, so the paragraph keeps its runs and properties.
             if (needToFill)
             {
                 titleNodeList = xmlDoc.GetElementsByTagName("a:p");
@@ -108,7 +108,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Utility
                 {
                     if (string.Compare(titleNode.InnerText, placeholder, true) == 0)
                     {
-                        titleNode.InnerText = value;
+                        XmlNodeList runTextNodes = ((XmlElement)titleNode).GetElementsByTagName("a:t");
+                        runTextNodes[0].InnerText = value;
+                        // Emptied as elements, so the indented save writes no white space into them.
+                        for (int i = 1; i < runTextNodes.Count; i++)
+                        {
+                            ((XmlElement)runTextNodes[i]).IsEmpty = true;
+                        }
                         xmlDoc.Save(slidePart.GetStream(FileMode.Create, FileAccess.Write));
                         break;
                     }
@@ -200,6 +206,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Utility
 
                         if (canvasCell == null || !canvasCell.Visible)
                         {
+                            XmlNode emptyTc = tableCellNodeTemplate.CloneNode(true);
+                            SetTextNodeVaule(emptyTc, "");
+                            tableRowNode.AppendChild(emptyTc);
                             continue;
                         }
 
@@ -460,9 +469,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Utility
                 return false;
             }
 
-            // The first gridCol serves as the pattern. It is removed and replaced by one clone per
-            // visible column, in column order.
-            tableGridNode.RemoveChild(gridColNode);
+            // The first gridCol serves as the pattern. All gridCols are removed and replaced by one
+            // clone per visible column, in column order.
+            XmlNode oldColNode;
+            while ((oldColNode = tableGridNode.SelectSingleNode("a:gridCol", nsMgr)) != null)
+            {
+                tableGridNode.RemoveChild(oldColNode);
+            }
             
             foreach (CanvasColumn canvasColumn in canvasColumnList)
             {
