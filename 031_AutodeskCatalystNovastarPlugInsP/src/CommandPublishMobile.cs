@@ -103,20 +103,48 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile
         // Used by CreateInstructionFile
         private string CreateJSONItem(string name, string value, [MarshalAs(UnmanagedType.U1)] bool needComma)
         {
-            // Emits one "name":"value" line without escaping, so quotes, backslashes or newlines
-            // in value produce invalid JSON.
+            // Emits one "name":"value" line; quotes, backslashes and control characters in value
+            // are escaped.
             string returnString;
 
             string quotes = "\"";
             // Example: name "title", value "Gear", needComma true gives "title":"Gear", plus a
             // comma and newline.
-            returnString = quotes + name + quotes + ":" + quotes + value + quotes;
+            returnString = quotes + name + quotes + ":" + quotes + EscapeJSONString(value) + quotes;
             if(needComma)
                 returnString = returnString + ",\n";
             else
                 returnString = returnString + "\n";
 
             return returnString;
+        }
+
+        // Used by CreateJSONItem
+        private static string EscapeJSONString(string value)
+        {
+            if (value == null)
+                return value;
+            StringBuilder sb = new StringBuilder(value.Length);
+            foreach (char c in value)
+            {
+                switch (c)
+                {
+                    case '"': sb.Append("\\\""); break;
+                    case '\\': sb.Append("\\\\"); break;
+                    case '\n': sb.Append("\\n"); break;
+                    case '\r': sb.Append("\\r"); break;
+                    case '\t': sb.Append("\\t"); break;
+                    case '\b': sb.Append("\\b"); break;
+                    case '\f': sb.Append("\\f"); break;
+                    default:
+                        if (c < ' ')
+                            sb.Append("\\u" + ((int)c).ToString("x4"));
+                        else
+                            sb.Append(c);
+                        break;
+                }
+            }
+            return sb.ToString();
         }
 
         // Used by CreateInstructionFile
