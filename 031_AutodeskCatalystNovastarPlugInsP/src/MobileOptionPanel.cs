@@ -129,7 +129,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile
             else if (file.Contains("/") || file.Contains("\\")
                     || file.Contains("*") || file.Contains("?")
                     || file.Contains(":") || file.Contains("<")
-                    || file.Contains(">") || file.Contains("|"))
+                    || file.Contains(">") || file.Contains("|")
+                    || file.Contains("\""))
                 error = PlugIn.Resources.GetString("IllegalCharactersInFileName");
 
             // No error text means both checks passed; otherwise the message is shown modally and
