@@ -105,9 +105,18 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWord.Objects
                         // For example, a duration of 50 gives a rate of 2, and a snapshot of 10
                         // with a transition of 5 adds 30.
                         mProgressRate = 100.0 / ((Autodesk.Catalyst.Components.Framework.Objects.Document)ActiveDocument).ActiveSheet.StoryboardSequenceEntry.Storyboard.Duration;
-                        foreach (StoryboardSequenceEntry subStoryboardEntry in ((Autodesk.Catalyst.Components.Framework.Objects.Document)ActiveDocument).ActiveSheet.StoryboardSequenceEntry.Storyboard.Sequence)
+                        Snapshot lastSnapshot = FindLastSnapshot(((Autodesk.Catalyst.Components.Framework.Objects.Document)ActiveDocument).ActiveSheet.StoryboardSequenceEntry);
+                        foreach (SequenceEntry subStoryboardEntry in ((Autodesk.Catalyst.Components.Framework.Objects.Document)ActiveDocument).ActiveSheet.StoryboardSequenceEntry.Storyboard.Sequence)
                         {
-                            AddStoryboardToDocument(document, subStoryboardEntry, wordOptions);
+                            if (subStoryboardEntry is StoryboardSequenceEntry)
+                            {
+                                _AddStoryboardToDocument(document, subStoryboardEntry as StoryboardSequenceEntry, lastSnapshot, wordOptions);
+                            }
+                            else if (subStoryboardEntry is SnapshotSequenceEntry)
+                            {
+                                var snapshotEntry = subStoryboardEntry as SnapshotSequenceEntry;
+                                AddSnapshotToDocument(document, snapshotEntry, lastSnapshot != null && snapshotEntry.Snapshot.Equals(lastSnapshot), wordOptions);
+                            }
                         }
                         break;
                     case ContentType.CurrentStoryboard:
