@@ -117,14 +117,20 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Plugin
                 // The lookup can yield null when no ribbon button was created for the command, as
                 // happens when its editor is not installed.
                 var menuItem = mApplication.ControlManager.LookUpRibbonControlByCommand(sbpCmd) as RibbonControlButton;                                
-                container.Add(menuItem);
+                if (menuItem != null)
+                {
+                    container.Add(menuItem);
+                }
             }
 
             var sbdCmd = mApplication.CommandManager.Commands[Globals.CommandEditImageInSbd];
             if (sbdCmd.Enabled)
             {
                 var menuItem = mApplication.ControlManager.LookUpRibbonControlByCommand(sbdCmd) as RibbonControlButton;                
-                container.Add(menuItem); 
+                if (menuItem != null)
+                {
+                    container.Add(menuItem);
+                }
             }            
         }
         #region Constructor
