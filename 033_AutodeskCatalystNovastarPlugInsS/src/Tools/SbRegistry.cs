@@ -322,12 +322,11 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Tools
                         return (((long)uhi) << 32) | ulo;
                     }
                 case REG_SZ:
-                    // size2 bytes include the trailing null, so the string keeps its terminator
-                    // character.
-                    return Encoding.Unicode.GetString(buffer, 0, size2);
+                    // size2 bytes include the trailing null, which is trimmed from the string.
+                    return Encoding.Unicode.GetString(buffer, 0, size2).TrimEnd('\0');
                 case REG_EXPAND_SZ:
                     return Environment.ExpandEnvironmentVariables(
-                        Encoding.Unicode.GetString(buffer, 0, size2));
+                        Encoding.Unicode.GetString(buffer, 0, size2).TrimEnd('\0'));
                 case REG_MULTI_SZ:
                     var arraylist = new System.Collections.Generic.List<string>();
                     string strex = Encoding.Unicode.GetString(buffer, 0, size2);
