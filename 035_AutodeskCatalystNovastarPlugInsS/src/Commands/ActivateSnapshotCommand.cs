@@ -130,7 +130,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Commands
 			if (ScopeEditManager.ScopeEditManager.Instance != null &&
 				ScopeEditManager.ScopeEditManager.Instance.CurrentScopeEditType != ScopeEditType.SnapshotOnly)
 			{
-				StoryboardActionView actionView = storyboardEditor.ActiveView as StoryboardActionView;
+				StoryboardActionView actionView = storyboardEditor != null ? storyboardEditor.ActiveView as StoryboardActionView : null;
 				if (actionView != null)
 				{
 					// In the action view, the manager gets the current scope type before the
