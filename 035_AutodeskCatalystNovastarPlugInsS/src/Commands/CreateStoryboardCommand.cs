@@ -38,6 +38,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Commands
             // Requires an active storyboard entry. The new entry goes into that entry's sequence
             // with it as parent.
             StoryboardSequenceEntry parentStoryboard = IllustrationSheet.ActiveStoryboardSequenceEntry;
+            if (parentStoryboard == null)
+                return;
             string name = DefaultNameGenerator.GetDefaultStoryboardName();
             // The entry is added before the multi-transaction starts, so the transactions below
             // wrap an entry that already exists.
