@@ -98,7 +98,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Commands
                 }
             }
             // Runs for every ribbon button, including ones that match neither option.
-            this.Application.ActiveDocument.Draw();
+            if (this.Application.ActiveDocument != null)
+                this.Application.ActiveDocument.Draw();
         }
         #endregion
 
