@@ -180,7 +180,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
 
             var entry = last as StoryboardSequenceEntry;
             
-            return this.GetLastTransitionFromStoryboard(entry);
+            return entry == null ? null : this.GetLastTransitionFromStoryboard(entry);
         }
 
         /// <summary>
