@@ -79,6 +79,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager
             ScopeEditSupport support = mDocumentToScopeEditSupport[document];
             
             Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationSheet sheet = document.ActiveSheet as Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationSheet;
+            if (sheet == null)
+            {
+                return;
+            }
             Autodesk.Catalyst.Components.Framework.Objects.SnapshotSequenceEntry curSnapshot = sheet.ActiveSnapshotSequenceEntry;
             // When the sheet has no active snapshot entry, the scope type stays unchanged.
             if (curSnapshot == null)
@@ -156,6 +160,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.ScopeEditManager
             ScopeEditSupport support = mDocumentToScopeEditSupport[document];
 
             Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationSheet sheet = document.ActiveSheet as Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationSheet;
+            if (sheet == null)
+            {
+                return false;
+            }
             Autodesk.Catalyst.Components.Framework.Objects.SnapshotSequenceEntry curSnapshot = sheet.ActiveSnapshotSequenceEntry;
             if (curSnapshot == null)
             {
