@@ -42,8 +42,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardPresenter.Controls
                     Index = ScrollDelta / tHeight;
                 }
                 // ActivePresenterSnapshot can be null here, for example with an empty play list,
-                // and this line would then throw.
-                if (Index != StoryboardPresenter.TheStoryboardPresenter.PresenterPlayManager.ActivePresenterSnapshot.Index)
+                // so it is checked before its index is read.
+                if (StoryboardPresenter.TheStoryboardPresenter.PresenterPlayManager.ActivePresenterSnapshot != null &&
+                    Index != StoryboardPresenter.TheStoryboardPresenter.PresenterPlayManager.ActivePresenterSnapshot.Index)
                 {
                     StoryboardPresenter.TheStoryboardPresenter.ScrollForbidden = true;
                     StoryboardPresenter.TheStoryboardPresenter.PresenterPlayManager.JumpTo(Index);
