@@ -35,12 +35,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.U3D
             {
                 Module1.DestroySnapshotTable((std.SnapshotTable*) snapshotMap);
                 Module1.delete((void*) snapshotMap);
+                this.m_pSnapshotMap = null;
             }
             CStoryboardData* dataPtr = this.m_pRootAnimationData;
             if (dataPtr != null)
             {
                 Module1.DestroyStoryboardData(dataPtr);
                 Module1.delete((void*) dataPtr);
+                this.m_pRootAnimationData = null;
             }
         }
 
