@@ -990,7 +990,8 @@ unsafe partial class Module1
 
 	/// <summary>
 	/// Returns the cached StdProteinMaterial when the source material offers a protein cache and
-	/// that cache holds a StdProteinMaterial. Otherwise it builds a new one. A newly built material
+	/// that cache holds a StdProteinMaterial. Otherwise it builds a new one, or returns null when
+	/// no source material is given. A newly built material
 	/// is never written back to the cache here, so each call on an uncached material returns a
 	/// distinct object.
 	/// </summary>
@@ -1009,6 +1010,11 @@ unsafe partial class Module1
 			{
 				return retVal;
 			}
+		}
+
+		if (null == proteinMaterial)
+		{
+			return null;
 		}
 
 		// A zero AssetInstance means there is no asset to carry over. The copy then gets only the
