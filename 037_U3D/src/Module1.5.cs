@@ -206,9 +206,9 @@ internal partial class Module1
 
     internal static unsafe SnapshotSequenceEntry FindSnapshotEntry(CU3DExporter* exporter, StoryboardSequenceEntry topStoryboardSequenceEntry)
     {
-        // This is a depth-first search. A snapshot entry is returned straight away. The first
-        // nested storyboard entry ends the search with whatever that branch gives, even null, so
-        // entries after it are never examined.
+        // This is a depth-first search. A snapshot entry is returned straight away. A nested
+        // storyboard entry ends the search only when its branch gives a snapshot; otherwise the
+        // entries after it are examined.
         foreach (SequenceEntry entry in topStoryboardSequenceEntry.Storyboard.Sequence)
         {
             SnapshotSequenceEntry snapshotEntry = entry as SnapshotSequenceEntry;
@@ -219,7 +219,11 @@ internal partial class Module1
             StoryboardSequenceEntry storyboardEntry = entry as StoryboardSequenceEntry;
             if (storyboardEntry != null)
             {
-                return FindSnapshotEntry(exporter, storyboardEntry);
+                SnapshotSequenceEntry nestedEntry = FindSnapshotEntry(exporter, storyboardEntry);
+                if (nestedEntry != null)
+                {
+                    return nestedEntry;
+                }
             }
         }
         return null;
