@@ -276,9 +276,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
                     dialog.AllowDialogCancellation = true;
                     IntPtr mainhandle = PlugIn.PlugIn.Application.MDIParent.Window.Handle;
                     TaskDialogResult result = (TaskDialogResult)dialog.Show(mainhandle);
-                    // Closing the dialog with Escape returns Cancel rather than No, so it still
-                    // overwrites.
-                    if (TaskDialogResult.No == result)
+                    // Closing the dialog with Escape returns Cancel rather than No, and it keeps
+                    // the local file as No does.
+                    if (TaskDialogResult.Yes != result)
                     {
                         overwriteLocal = false;
                     }
