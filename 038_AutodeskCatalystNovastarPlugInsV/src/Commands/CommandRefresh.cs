@@ -130,9 +130,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
                     dialog.PositionRelativeToWindow = true;
                     IntPtr mainhandle = Application.MDIParent.Window.Handle;
                     TaskDialogResult result = (TaskDialogResult)dialog.Show(mainhandle);
-                    // Only an explicit No cancels; closing the dialog with Escape gives Cancel and
-                    // goes on to refresh.
-                    if (TaskDialogResult.No == result)
+                    // Only an explicit Yes refreshes; No, or closing the dialog with Escape, cancels.
+                    if (TaskDialogResult.Yes != result)
                     {
                         return;
                     }
