@@ -133,6 +133,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.UI
 	{
 		// Requires a selected node whose Tag is a VaultFolder.
 		TreeNode selectedNode = treeViewVaultFolder.SelectedNode;
+		if (null == selectedNode)
+			return;
 		VaultFolder selectedVFolder = selectedNode.Tag as VaultFolder;
 		NewVaultFolderDialog newVaultFolderDialog = new NewVaultFolderDialog();
 
