@@ -1,6 +1,7 @@
 using System;
 
 using System.IO;
+using System.Globalization;
 
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
@@ -95,9 +96,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Providers.Inventor
                     // Attributes are read by position, not name: width and height are the first
                     // two on Camera, and x, y, z the first three on each vector.
                     string widthStr = rdr.GetAttribute(0);
-                    width = Double.Parse(widthStr);
+                    width = Double.Parse(widthStr, CultureInfo.InvariantCulture);
                     string heightStr = rdr.GetAttribute(1);
-                    height = Double.Parse(heightStr);
+                    height = Double.Parse(heightStr, CultureInfo.InvariantCulture);
                    
                     // UpVector, CameraPosition and Target must appear in this order as siblings
                     // inside Camera, or false is returned.
@@ -122,17 +123,17 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Providers.Inventor
 
                     // Stored Y becomes z and stored Z becomes negated y; for example (1, 2, 3)
                     // gives x 1, y -3, z 2.
-                    target.x = Double.Parse(targetXstr);
-                    target.z = Double.Parse(targetYstr);
-                    target.y = -Double.Parse(targetZstr);
+                    target.x = Double.Parse(targetXstr, CultureInfo.InvariantCulture);
+                    target.z = Double.Parse(targetYstr, CultureInfo.InvariantCulture);
+                    target.y = -Double.Parse(targetZstr, CultureInfo.InvariantCulture);
 
-                    position.x = Double.Parse(posXstr);
-                    position.z = Double.Parse(posYstr);
-                    position.y = -Double.Parse(posZstr);
+                    position.x = Double.Parse(posXstr, CultureInfo.InvariantCulture);
+                    position.z = Double.Parse(posYstr, CultureInfo.InvariantCulture);
+                    position.y = -Double.Parse(posZstr, CultureInfo.InvariantCulture);
 
-                    up.x = Double.Parse(upXstr);
-                    up.z = Double.Parse(upYstr);
-                    up.y = -Double.Parse(upZstr);                    
+                    up.x = Double.Parse(upXstr, CultureInfo.InvariantCulture);
+                    up.z = Double.Parse(upYstr, CultureInfo.InvariantCulture);
+                    up.y = -Double.Parse(upZstr, CultureInfo.InvariantCulture);                    
 
                     return true;
                 }
