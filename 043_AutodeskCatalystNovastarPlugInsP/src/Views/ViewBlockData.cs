@@ -192,7 +192,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Providers.Views
                 context.CurrentStream.SaveListHandles<ViewBlockData>("ChildBlocks", mChildBlocks);
             }
 
-            // Only mEntities is stored; mTextEntities is not written and stays null after Load.
+            // Only mEntities is stored; mTextEntities is not written and is rebuilt from it on Load.
             context.CurrentStream.SaveList<ViewEntityData>("Entities", mEntities);
 
             context.CurrentStream.SaveHandle<ViewDataModel>("Model", mModel);
@@ -222,6 +222,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Providers.Views
                     }
 
                     context.CurrentStream.LoadList<ViewEntityData>("Entities", out mEntities);
+
+                    mTextEntities = new List<ViewTextData>();
+                    foreach (ViewEntityData entity in mEntities)
+                    {
+                        if (entity is ViewTextData)
+                            mTextEntities.Add(entity as ViewTextData);
+                    }
 
                     context.CurrentStream.LoadHandle<ViewDataModel>("Model", out mModel);
                     break;
