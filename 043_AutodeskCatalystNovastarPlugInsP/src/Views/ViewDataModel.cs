@@ -245,7 +245,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Providers.Views
 
         public ViewBlockData Block
         {
-            get { return mBlock.Target; }
+            get { return mBlock == null ? null : mBlock.Target; }
             private set { mBlock = value; }
         }
 
@@ -294,7 +294,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Providers.Views
         /// </summary>
         public StorageObjectIdentified Parent
         {
-            get { return mParent.Target; }
+            get { return mParent == null ? null : mParent.Target; }
             // Setting null clears the stored handle instead of wrapping null.
             set { 
                 // clear the parent if it's null
