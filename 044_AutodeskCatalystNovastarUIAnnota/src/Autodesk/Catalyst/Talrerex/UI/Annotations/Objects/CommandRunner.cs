@@ -55,13 +55,19 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Objects {
         }
 
         private static void ExecuteCommand(CommandRunner state, Application app) {
-            Command cmd = app.CommandManager.Commands[state.ID];
-            cmd.Execute(state.SData);
-            // The command's ExecuteContext is cleared after use so data from this run is not
-            // carried into the next one.
-            cmd.ExecuteContext = null;
-            // Set last, so the waiting loop returns only after the command has finished.
-            state.Complete = true;
+            try {
+                Command cmd = app.CommandManager.Commands[state.ID];
+                try {
+                    cmd.Execute(state.SData);
+                } finally {
+                    // The command's ExecuteContext is cleared after use so data from this run is not
+                    // carried into the next one.
+                    cmd.ExecuteContext = null;
+                }
+            } finally {
+                // Set last, so the waiting loop returns only after the command has finished.
+                state.Complete = true;
+            }
         }
     }
 }
