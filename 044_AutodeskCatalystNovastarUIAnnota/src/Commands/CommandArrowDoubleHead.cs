@@ -172,7 +172,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                             }
 
                             // Provide support left arrow
-                            if (fAbsSizeX < 0)
+                            if (boxSize.Width < 0)
                             {
                                 fValue = -fValue;
                             }
