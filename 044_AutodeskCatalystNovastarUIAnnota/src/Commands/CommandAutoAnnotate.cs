@@ -191,10 +191,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 // Check for 1st level instances
                 PathedObject index = new PathedObject(componentToNeighborPair.Key);
                 bool isComponentInstance = index.PopToLast(typeof(ComponentDefinition), true);
-                // This compares the path length, not a pixel area, against MIN_AREA_THRESHOLD, so
-                // only paths longer than 4 elements pass. InSelectionSet keeps only instances
-                // under a selected path.
-                if(isComponentInstance && index.Length > MIN_AREA_THRESHOLD && InSelectionSet(index))
+                // The pixel area is checked later, when the callouts are created. InSelectionSet
+                // keeps only instances under a selected path.
+                if(isComponentInstance && InSelectionSet(index))
                 {
                     filteredComponentNeighborPairs.Add(componentToNeighborPair.Key, componentToNeighborPair.Value);
                 }
