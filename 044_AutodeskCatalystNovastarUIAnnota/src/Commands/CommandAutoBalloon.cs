@@ -209,6 +209,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                             // a balloon.
                             if (compDef.ReferencedComponentInstances.Count > 0)
                             {
+                                isFind = true;
                                 continue;
                             }
                             foreach (KeyValuePair<PathedObject, Neighborhoods> pair in validComponentToNeighborhoodsPairs)
@@ -241,6 +242,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                             Catalyst.Components.Model.Objects.ComponentDefinition compDef = compInst.Child;
                             if (compDef.ReferencedComponentInstances.Count > 0)
                             {
+                                isFind = true;
                                 continue;
                             }
                             foreach (KeyValuePair<PathedObject, Neighborhoods> pair in validComponentToNeighborhoodsPairs)
