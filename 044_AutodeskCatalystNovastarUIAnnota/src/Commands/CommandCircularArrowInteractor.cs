@@ -151,6 +151,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
 
             mCenterSelected = false;
             mStartSelected = false;
+            mLargerThanPI = false;
 
             Application.StatusBarText = Resources.StatusBarCircularArrowCenterPoint;
         }
