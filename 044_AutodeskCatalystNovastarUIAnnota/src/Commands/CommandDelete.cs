@@ -149,15 +149,14 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands {
 				return;
 			}
 			TransactionManager manager = ModelDocument.Application.TransactionManager;
-			// The callout and its leader list are read from the first leader only, so every leader
-			// is checked against that one callout.
-			var callout = (leaderSet[0].Object as Leader).Parent as Callout;
-			var leaders = callout.Leaders;
-			var primaryLeader = leaders.PrimaryLeader;
 			TypedPathedObjectSet<object> annotations = new TypedPathedObjectSet<object>();
 
 			foreach (var item in leaderSet) {
 				var leader = item.Object as Leader;
+				// The callout and its leader list are read from each leader's own parent.
+				var callout = leader.Parent as Callout;
+				var leaders = callout.Leaders;
+				var primaryLeader = leaders.PrimaryLeader;
 				bool candelete = this.CanDelete(leaders, leader);
 				if (candelete) {
 
@@ -197,7 +196,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands {
 					hash.Add(item.Object);
 				} else {
 					var leader = item.Object as Leader;
-					if (leader != null) {
+					if (leader != null && leader.Parent is Callout) {
 						leaderSet.Add(item);
 					}
 				}
