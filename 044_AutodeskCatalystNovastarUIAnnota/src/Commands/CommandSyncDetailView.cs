@@ -63,27 +63,33 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
             cursor.Start();
 
             // Drawing stays suspended for the whole loop, so the syncs redraw once in DrawResume.
-            // If a sync throws, drawing stays suspended, the transaction stays open and the cursor
-            // keeps spinning.
+            // If a sync throws, drawing is still resumed, the transaction closed and the cursor
+            // stopped.
             this.ModelDocument.DrawSuspend();
-            foreach (TypedPathedObject<object, object> tpo in this.ModelDocument.SelectionSet)
+            try
             {
-                DetailView detailView = tpo.Object as DetailView;
-                if (detailView != null)
+                foreach (TypedPathedObject<object, object> tpo in this.ModelDocument.SelectionSet)
                 {
-                    // Each view gets its own nested transaction, started before Sync so the
-                    // changes are captured. Selected items that are not detail views are skipped.
-                    TransactionForSyncDetailView _tsd = new TransactionForSyncDetailView(document.Application.TransactionManager, detailView);
-                    document.Application.TransactionManager.StartTransaction(document, _tsd);
-                    detailView.Sync(ModelDocument.ActiveSheet.TraitSystem.ActiveTraitLayer, true);
-                    _tsd.Commit();
+                    DetailView detailView = tpo.Object as DetailView;
+                    if (detailView != null)
+                    {
+                        // Each view gets its own nested transaction, started before Sync so the
+                        // changes are captured. Selected items that are not detail views are skipped.
+                        TransactionForSyncDetailView _tsd = new TransactionForSyncDetailView(document.Application.TransactionManager, detailView);
+                        document.Application.TransactionManager.StartTransaction(document, _tsd);
+                        detailView.Sync(ModelDocument.ActiveSheet.TraitSystem.ActiveTraitLayer, true);
+                        _tsd.Commit();
+                    }
                 }
             }
-            // The order matters: resume drawing, close the outer transaction, then stop the
-            // cursor.
-            this.ModelDocument.DrawResume(true);
-            document.EndTransaction();
-            cursor.Stop();
+            finally
+            {
+                // The order matters: resume drawing, close the outer transaction, then stop the
+                // cursor.
+                this.ModelDocument.DrawResume(true);
+                document.EndTransaction();
+                cursor.Stop();
+            }
         }
     }
 }
