@@ -381,7 +381,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
                     break;
             }
 
-			// Edge handles also shift the arrow's origin. The delta is turned into world space
+			// Edge and corner handles also shift the arrow's origin. The delta is turned into world space
 			// with the arrow's transform and added to the position saved at drag begin.
 			switch (operatingId)
 			{
@@ -389,6 +389,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
 				case ArrowModifierComponent.Identify.Bottom:
 				case ArrowModifierComponent.Identify.Left:
 				case ArrowModifierComponent.Identify.Right:
+				case ArrowModifierComponent.Identify.TopLeft:
+				case ArrowModifierComponent.Identify.TopRight:
+				case ArrowModifierComponent.Identify.BottomLeft:
+				case ArrowModifierComponent.Identify.BottomRight:
 					{
 						Vector3d deltaPosition = new Vector3d(positionDelta.x, positionDelta.y, 0);
 						deltaPosition = mArrow.Transform * deltaPosition;
