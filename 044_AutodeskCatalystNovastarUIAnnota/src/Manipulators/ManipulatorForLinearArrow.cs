@@ -207,9 +207,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
             if (operatingId == Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers.ArrowModifierComponent.Identify.HeadInner)
             {
                 // Head reshaping sets ShaftTransitionPoint directly from the value at drag begin
-                // plus the raw SizeDelta, and clamps it. It never touches the bounding box or
+                // plus the raw size delta given, and clamps it. It never touches the bounding box or
                 // position, then returns early.
-                float x = (float)(mDragBeginTransPos.x + mLinArrowModifier.SizeDelta.x);
+                float x = (float)(mDragBeginTransPos.x + sizeDelta.x);
 
                 // Negative width means the arrow is mirrored along x, so the limits on x are
                 // mirrored too.
@@ -246,7 +246,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
                         x = x > 0 ? (this.mLinArrowModifier.Size.Width / 2) : (-this.mLinArrowModifier.Size.Width / 2 + 0.05f);
                     }
                 }
-                float y = (float)(mDragBeginTransPos.y + mLinArrowModifier.SizeDelta.y);
+                float y = (float)(mDragBeginTransPos.y + sizeDelta.y);
                 // y stays within (0, height/2]. Zero or negative values become 0.01, so the head
                 // never collapses onto the axis.
                 if (y >= mLinArrowModifier.Size.Height / 2)
