@@ -84,6 +84,8 @@ using Autodesk.Catalyst.Components.Adorners.Adorners;
 
         private bool mbDocumentTransactionBegun;
 
+        private bool mbResizePaused;
+
         /// <summary>
         /// The current row that needs highlight.
         /// </summary>
@@ -943,6 +945,7 @@ using Autodesk.Catalyst.Components.Adorners.Adorners;
             if (mTableAnnotation.VisualPartsList)
             {
                 mTableAnnotation.Document.DefaultWindow.MessageQueue.IncrementPauses();
+                mbResizePaused = true;
             }
            
             switch (activeComponent.Id)
@@ -1114,7 +1117,11 @@ using Autodesk.Catalyst.Components.Adorners.Adorners;
 
             // Resets the width and height snapshots to the -1 values the fields start with, so the
             // next drag begins from a fresh capture and not from this drag's values.
-            mTableAnnotation.Document.DefaultWindow.MessageQueue.DecrementPauses();
+            if (mbResizePaused)
+            {
+                mbResizePaused = false;
+                mTableAnnotation.Document.DefaultWindow.MessageQueue.DecrementPauses();
+            }
         }
 
         /// <summary>
