@@ -186,9 +186,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers
                 {
                     switch (mId)
                     {
-                        // Right, Left, Bottom and HaloLines fall to the default here and stay at
-                        // the table origin.
+                        // Left and HaloLines fall to the default here and stay at the table origin.
                         case Identify.TopLeft: break;
+                        case Identify.Right: pos.x = pos.x + mTableAnnotation.ScaledWidth; pos.y = pos.y + mTableAnnotation.ScaledHeight / 2.0f; break;
+                        case Identify.Bottom: pos.x = pos.x + mTableAnnotation.ScaledWidth / 2.0f; pos.y = pos.y + mTableAnnotation.ScaledHeight; break;
                         case Identify.Top: pos.x = pos.x + mTableAnnotation.ScaledWidth / 2.0f; break;
                         case Identify.TopRight: pos.x = pos.x + mTableAnnotation.ScaledWidth; break;
                         case Identify.BottomLeft: pos.y = pos.y + mTableAnnotation.ScaledHeight; break;
@@ -313,8 +314,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers
         }
 
         /// <summary>
-        /// Only Bottom and Right handles can be hidden. A Bottom handle with no row is always
-        /// shown, while a Right handle without a column uses the last visible column.
+        /// Only Bottom, Right and column Left handles can be hidden. A Bottom handle with no row is
+        /// always shown, while a Right handle without a column uses the last visible column.
         /// </summary>
         internal bool IsVisible()
         {
@@ -326,7 +327,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers
                 }
                 return TableAnnotation.IsVisible(CanvasRow);
             }
-            if (mId == Identify.Right)
+            if (mId == Identify.Right || (mId == Identify.Left && CanvasColumn != null))
             {
                 return TableAnnotation.IsVisible(CanvasColumn);
             }
@@ -622,10 +623,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers
                     }
                     if (!exist)
                     {
-                        // Handles added on resume use Right, while Initialize gives columns Left.
-                        // So a column gets its handle on a different edge depending on which path
-                        // created it.
-                        mModifierComponentsAll.Add(new TableAnnotationModifierComponent(this, col, TableAnnotationModifierComponent.Identify.Right));
+                        // Handles added on resume use Left, as Initialize does for columns.
+                        mModifierComponentsAll.Add(new TableAnnotationModifierComponent(this, col, TableAnnotationModifierComponent.Identify.Left));
                     }
                 }
             }
