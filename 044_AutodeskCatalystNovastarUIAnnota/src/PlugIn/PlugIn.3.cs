@@ -399,7 +399,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
 
             // The active trait layer is a snapshot only in some states; when it is not, the cast
             // gives null and the scope-edit begin/end events, the dirty flag and the snapshot
-            // commit are all skipped.
+            // transaction are all skipped.
             Snapshot snapshot = context.Document.ActiveSheet.TraitSystem.ActiveTraitLayer as Snapshot;
             TransactionForSnapshot transaction = new TransactionForSnapshot(mApplication.TransactionManager, snapshot);
 
@@ -413,7 +413,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
                 mApplication.EventManager.ScopeEditEvents.FireScopeEditEventBegin(scopeEditEventContext);
             }
 
-            mApplication.TransactionManager.StartTransaction(context.Document, transaction);
+            if (snapshot != null)
+                mApplication.TransactionManager.StartTransaction(context.Document, transaction);
 
             var annotationsToSelect = contents;
 
