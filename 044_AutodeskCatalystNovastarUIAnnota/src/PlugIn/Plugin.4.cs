@@ -238,6 +238,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
                                                 if (!arrowHead.UpdateWithInstanceCDChanged(leaderArrowHeadInstance))
                                                 {
                                                     // the arrowhead does not support cdchanged update. do a complete reload
+                                                    annotationsToBeReloaded.Add(callout);
                                                     break;
                                                 }
                                                 // This is reached only when the arrowhead accepted
