@@ -306,6 +306,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.UI
             InitializeComponent();
 
             mDoc = doc;
+            mInitialKey = key;
 
             Configure();
 
@@ -611,8 +612,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.UI
             {
                 foreach (ListViewItem lvi in ImageListView.Items)
                 {
-                    mInitialKey = key;
-
                     if (lvi.ImageKey == key)
                     {
                         lvi.Selected = true;
@@ -687,7 +686,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.UI
             {
                 var hit = ImageListView.HitTest(e.X, e.Y);
 
-                if (hit.Item != null && hit.Item.Tag is ImageDocument && hit.Item.Tag as ImageAsset != ImageAssetSelection)
+                if (hit.Item != null && hit.Item.Tag is ImageAsset && hit.Item.Tag as ImageAsset != ImageAssetSelection)
                 {
                     SetImageAsset(hit.Item);
                 }
@@ -808,6 +807,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.UI
             if (CanRedefineAsset)
             {
                 ImageContext ctx = new ImageContext { Asset = ImageAssetSelection };
+                bool isInitial = ImageDocumentItem.ImageKey == mInitialKey;
                 mCmdRedefine.Execute(ctx);
 
                 var cadr = mCmdRedefine as CommandAssetRedefine;
@@ -815,6 +815,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.UI
                 // picture content. Reselecting by FinalHash keeps the redefined picture selected
                 // after the rebuild. An empty key means nothing is selected.
                 var key = cadr == null ? string.Empty : cadr.FinalHash ?? string.Empty;
+
+                // The selected annotations' picture keeps its replace restriction under its new key.
+                if (isInitial)
+                    mInitialKey = key;
 
                 // The list is rebuilt rather than patched, because redefining can change both the
                 // thumbnail and the key the ImageList stores it under.
@@ -837,6 +841,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.UI
 
                 mCmdReplace.Execute(ctx);
 
+                // The selected annotations now show this picture, so the restriction moves to it.
+                mInitialKey = imageItem.ImageKey;
                 SetImageListData(imageItem.ImageKey);
             }
         }
