@@ -94,9 +94,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Utility
                 }
                 else
                 {
-                    // Opposite vectors: a half turn about Z. This assumes refVector is
-                    // perpendicular to Z, which holds for the -X linear default.
-                    transform.setRotation(Point3d.kOrigin, Vector3d.kAxisZ, -System.Math.PI);
+                    // Opposite vectors: a half turn about an axis perpendicular to refVector.
+                    // Z serves for the -X linear default, X when refVector lies along Z.
+                    Vector3d halfTurnAxis = refVector.isParallelTo(Vector3d.kAxisZ, Tol.defaultTol) ? Vector3d.kAxisX : Vector3d.kAxisZ;
+                    transform.setRotation(Point3d.kOrigin, halfTurnAxis, -System.Math.PI);
                     return transform;
                 }
             }
