@@ -115,7 +115,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands.AnnotationStyleManager
             StyleManager styleManager = muDocument.StyleManager;
             IStyleHandle oldDefaultStyleHandle = styleManager.GetDefaultStyleHandle(styleHandle.StyleOwnerType);
             bool changedDefaultStyleHandle = false;
-            // When the deleted style is the current default, the first handle in the collection
+            // When the deleted style is the current default, the first other handle in the collection
             // becomes the default. oldDefaultStyleHandle then holds that replacement, so the
             // style's users move to it.
             if (oldDefaultStyleHandle == styleHandle)
@@ -124,6 +124,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands.AnnotationStyleManager
                 IStyleHandle replaceHandle = null;
                 foreach (IStyleHandle temp in styleHandleCollection)
                 {
+                    if (temp == styleHandle)
+                    {
+                        continue;
+                    }
+
                     replaceHandle = temp;
                     break;
                 }
