@@ -92,7 +92,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
                     }
                 }
 
-                // Any detail view or annotative dimension anywhere in the selection disables the
+                // Any detail view, or anything inside one, anywhere in the selection disables the
                 // whole command.
                 foreach (TypedPathedObject<object, object> pathedObject in Application.ActiveDocument.SelectionSet)
                 {
@@ -104,7 +104,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
 
                     {
                         PathedObject po = new PathedObject(pathedObject);
-                        if (po.PopToLast(typeof(AnnotativeDimension)))
+                        if (po.PopToLast(typeof(DetailView)))
                         {
                             return false;
                         }
