@@ -431,10 +431,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
 				return;
 			}
 
-			// Read before anything is imported: fewer than two assets means the document held at
-			// most one, so this insert is treated as the first and the camera is later copied to
-			// every snapshot.
-			bool addDefaultView = topDoc.Assets.Count < 2;
+			// Read before anything is imported: no assets means the document held none, so this
+			// insert is treated as the first and the camera is later copied to every snapshot.
+			bool addDefaultView = topDoc.Assets.Count < 1;
 
 			List<Snapshot> snapshotUpdated = new List<Snapshot>();
 			// Collects every snapshot of the active sheet, including those nested in storyboards,
