@@ -78,10 +78,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
 		protected override void OnExecute()
         {
 			// The "as" cast gives null when the active interactor is not a CommandTriadInteractor,
-			// and the next line then throws, so this runs only while the triad interactor is
-			// active.
+			// so this does nothing unless the triad interactor is active.
 			var triadInteractor = ModelDocument.Interactors.ActiveInteractor as CommandTriadInteractor;
-			if (triadInteractor.TriadModifier == null)
+			if (triadInteractor == null || triadInteractor.TriadModifier == null)
 				return;
 
 			PathedObject pathedObject = null;
