@@ -96,6 +96,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
 
             topillusdoc.DrawSuspend();
             topillusdoc.BeginTransaction(this, true);
+            try
+            {
 
             IllustrationDocument ciillusdoc = (IllustrationDocument)ci.Document;
 
@@ -188,8 +190,12 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
             }
 
 
-            topillusdoc.EndTransaction();
-            topillusdoc.DrawResume(true);
+            }
+            finally
+            {
+                topillusdoc.EndTransaction();
+                topillusdoc.DrawResume(true);
+            }
 
         }
 
