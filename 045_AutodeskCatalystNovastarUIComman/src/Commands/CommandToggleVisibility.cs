@@ -45,6 +45,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
         protected override void OnExecute()
         {
             IllustrationDocument illustrationDocument = Application.ActiveDocument as IllustrationDocument;
+            if (illustrationDocument == null)
+            {
+                return;
+            }
 
             List<PathedObject> pathedComponetInstanceList = new List<PathedObject>();
             List<Annotation> annotationList = new List<Annotation>();
@@ -136,9 +140,12 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
                     // back on so the node is actually drawn. The walk starts from the sheet's
                     // top-level instance.
                     ComponentInstance topLevelComponentInstance = GetTopLevelComponentInstance();
-                    TypedPathedStorageObject<ComponentInstance> pathedInstance = new TypedPathedStorageObject<ComponentInstance>();
-                    pathedInstance.Push(topLevelComponentInstance);
-                    SetNodesVisible(pathedInstance);
+                    if (topLevelComponentInstance != null)
+                    {
+                        TypedPathedStorageObject<ComponentInstance> pathedInstance = new TypedPathedStorageObject<ComponentInstance>();
+                        pathedInstance.Push(topLevelComponentInstance);
+                        SetNodesVisible(pathedInstance);
+                    }
                 }
 
 				annotationList.ForEach(annotation => annotation.Visibility = toggleValue);
