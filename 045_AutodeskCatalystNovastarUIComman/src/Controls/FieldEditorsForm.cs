@@ -697,7 +697,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Controls
             mActivedEditor.ClearErrorIndicator();
             // A null inputChar starts from the field's current text. Any other value replaces it.
             mActivedEditor.SetUnValidatedText(inputChar == null ? ActivedField.Text : inputChar);
-            mActivedEditor.Select(this.Text.Length, 0);
+            mActivedEditor.Select(mActivedEditor.Text.Length, 0);
         }
 
         /// <summary>
