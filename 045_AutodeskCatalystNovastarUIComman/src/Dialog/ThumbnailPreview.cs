@@ -121,6 +121,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Dialog
              GraphicsUnit.Pixel);
         }
      
+        [DllImport("ole32.dll")]
+        private static extern int PropVariantClear(ref PropVariant pvar);
+
         /// <summary>
         /// Returns null on any failure, whether the file is not a storage file, the property is
         /// missing, the data has the wrong type, or an exception is thrown.
@@ -129,6 +132,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Dialog
         {
             System.Drawing.Image reviewImage = null;
             IPropertySetStorage preiewImageProperties = null;
+            IPropertyStorage previewImageProperty = null;
+            PropVariant[] variants = new PropVariant[1];
+            System.Runtime.InteropServices.ComTypes.IStream ThumbnailStream = null;
             try
             {
                 // Check if it is a storage File
@@ -145,7 +151,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Dialog
                     return null;
             
                 preiewImageProperties = fileToPreview as IPropertySetStorage;
-                IPropertyStorage previewImageProperty = null;
                 if (preiewImageProperties == null)
                     return null;
 
@@ -179,7 +184,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Dialog
                    propertyIdToRead = 17;
                    
                 PropSpec[] props = new PropSpec[1];
-                PropVariant[] variants = new PropVariant[1];
                 // Property is addressed by its id
                 props[0].ulKind = 1;
                 props[0].Name_Or_ID = (IntPtr)propertyIdToRead;
@@ -198,10 +202,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Dialog
                 
                 clipData = (CLIPDATA)obj;
                 // Read the image file after strip off first 16 bytes
-                System.Runtime.InteropServices.ComTypes.IStream ThumbnailStream;
                 // The stream is created over clipData.pClipData, with the second argument set to
-                // true.
-                if (OLE32.CreateStreamOnHGlobal(clipData.pClipData, true, out ThumbnailStream) != 0)
+                // false.
+                if (OLE32.CreateStreamOnHGlobal(clipData.pClipData, false, out ThumbnailStream) != 0)
                     return null;
 
                 IntPtr noUse = new System.IntPtr();
@@ -215,9 +218,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Dialog
                 Byte[] imagePicItem = new Byte[clipData.cbSize - clipDataTypeBytes - clipDataNameBytes];
                 Array.Copy(imageInSteam, clipDataTypeBytes, imagePicItem, 0, (clipData.cbSize - clipDataTypeBytes - clipDataNameBytes));
                 MemoryStream pickStream = new MemoryStream(imagePicItem);
-                // The image is created from a MemoryStream that is then closed. GDI+ generally
-                // expects that stream to stay open for as long as the image is used.
-                reviewImage = System.Drawing.Image.FromStream(pickStream);
+                // The image is copied into a bitmap that does not depend on the MemoryStream, so
+                // the stream can then be closed.
+                using (System.Drawing.Image streamImage = System.Drawing.Image.FromStream(pickStream))
+                    reviewImage = new Bitmap(streamImage);
                 pickStream.Close();
             }
             // Ignore all exceptions to make sure it returns null
@@ -227,8 +231,14 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Dialog
             }
             finally
             {
-                // Only the property-set interface is released here. The other COM objects obtained
-                // above are left to the runtime.
+                // The COM objects obtained above and the property value, once read, are released
+                // here.
+                if (ThumbnailStream != null)
+                    Marshal.ReleaseComObject(ThumbnailStream);
+                if (variants[0].variantType != 0)
+                    PropVariantClear(ref variants[0]);
+                if (previewImageProperty != null)
+                    Marshal.ReleaseComObject(previewImageProperty);
                 if (preiewImageProperties != null)
                     Marshal.ReleaseComObject(preiewImageProperties);
             }
