@@ -134,8 +134,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Objects
         public override void UpdateGraphics()
         {
             base.UpdateGraphics();
-            // Redraws also reposition the overlay, but the editors are not resumed here.
-            this.ShowHUD(false);
+            // Redraws also reposition a showing overlay, but the editors are not resumed here.
+            if (mMoveOptionsHUD != null && mMoveOptionsHUD.IsShowing())
+                this.ShowHUD(false);
         }
         public override void AddVisualization()
         {
