@@ -75,6 +75,20 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Commands
             }
         }
 
+        /// <summary>
+        /// A face pick still pending is ended first, as the base ends align mode: it gives the
+        /// handlers back, and the base's UnAdvise then takes them off for good.
+        /// </summary>
+        public override void OnEnd(Autodesk.Catalyst.Components.Framework.Objects.Interactor.ReasonsForEnding reason)
+        {
+            if (TriadHUDsDecorator != null)
+            {
+                TriadHUDsDecorator.EndMeasureFromFace();
+            }
+
+            base.OnEnd(reason);
+        }
+
         protected override void StartModifier()
         {
             base.StartModifier();

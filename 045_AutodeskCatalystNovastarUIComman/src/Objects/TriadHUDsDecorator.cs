@@ -409,6 +409,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Objects
                 Document.Application.EventManager.SelectionEvents.OnSelectionEventPreSelect -= SelectionEvents_OnSelectionEventPreSelect;
                 Document.Application.EventManager.SelectionEvents.OnSelectionEventUnPreSelect -= SelectionEvents_OnSelectionEventUnPreSelect;
 
+                EndMeasureFromFace();
+
                 mActive = false;
                 // The form is closed, not hidden; the next Begin creates a new one.
                 mEditorsForm.Close();
@@ -1581,6 +1583,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Objects
 
                 // Update the editor form position.
                 UpdateEditorFormPosition();
+
+                Document.ActiveModelSheet.ActiveCamera.EndChange();
             }
         }
 
