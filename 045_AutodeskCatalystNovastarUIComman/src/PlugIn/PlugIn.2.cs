@@ -124,7 +124,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
             // Suppress Assembly Features Control
             var commandToggleAssemblyFeatures =
                 mApplication.CommandManager.Commands[Globals.CommandToggleSuppressAssemblyFeatures];
-            mSuppressAssemblyFeaturesControl = mControlContext.ControlDefinitions.CreateRibbonControlCheckBox(Globals.CommandToggleVisibility);
+            mSuppressAssemblyFeaturesControl = mControlContext.ControlDefinitions.CreateRibbonControlCheckBox(Globals.CommandToggleSuppressAssemblyFeatures);
             mSuppressAssemblyFeaturesControl.Image = Resources.IconOverridedBodyEnabled;
             mSuppressAssemblyFeaturesControl.Text = Resources.RibbonMenuItemSuppressAssemblyFeatures;
             mSuppressAssemblyFeaturesControl.IsChecked = false;
