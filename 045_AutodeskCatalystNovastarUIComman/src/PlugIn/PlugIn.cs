@@ -122,6 +122,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn {
             mApplication.EventManager.DocumentEvents.OnDocumentEventActivated -= DocumentEvents_OnDocumentEventActivated;
             mApplication.EventManager.DocumentEvents.OnDocumentEventDeactivated -= DocumentEvents_OnDocumentEventDeactivated;
             mApplication.EventManager.DocumentEvents.OnDocumentEventQueryClose -= DocumentEvents_OnDocumentEventQueryClose;
+            mApplication.EventManager.DocumentEvents.OnDocumentEventClosed -= DocumentEvents_OnDocumentEventClosed;
+            mApplication.EventManager.DocumentEvents.OnDocumenteEventNewReady -= DocumentEvents_OnDocumentEventNewReady;
 
             // The event groups are looked up again by the same keys because OnActivate keeps no
             // reference to them. The keys must stay identical to the ones used there, or the
