@@ -83,6 +83,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Ribbons
             // existing control name.
             RibbonPageSubGroup selectButtonSubgroup = controlDefinitions.CreateRibbonPageSubGroup(Guid.NewGuid().ToString());
             selectButtonSubgroup.Controls.Add(controlDefinitions.CreateRibbonControlRowBreak());
+            selectButtonSubgroup.Controls.Add(selectFilterComboBox);
 
             RibbonPageGroup selectGroup = controlDefinitions.CreateRibbonPageGroup("Catalyst-Group-Model-Selection");
             selectGroup.Text = Autodesk.Catalyst.Novastar.UI.Commands.Properties.Resources.RibbonGroupSelection;
