@@ -165,8 +165,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Ribbons
             group.Controls.Add(whiteSeperator);
             group.Controls.Add(rowBrk);
             group.Controls.Add(whiteSeperator);
+            group.Controls.Add(hAlignCommands);
             group.Controls.Add(rowBrk);
             group.Controls.Add(whiteSeperator);
+            group.Controls.Add(vAlignmentCommands);
             group.Controls.Add(rowBrk);
             group.Controls.Add(whiteSeperator);
             group.Controls.Add(whiteSeperator);
