@@ -22,6 +22,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Transactions
         {
             IllustrationDocument doc = Document as IllustrationDocument;
             ModelSheet3D ms3D = doc.ActiveModelSheet as ModelSheet3D;
+            if (ms3D != null)
             {
                 // The background is read after undo has finished, so listeners receive the value
                 // now in effect.
@@ -40,6 +41,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Transactions
         {
             IllustrationDocument doc = Document as IllustrationDocument;
             ModelSheet3D ms3D = doc.ActiveModelSheet as ModelSheet3D;
+            if (ms3D != null)
             {
                 // The same notification as PostUndo, sent with the background now in effect after
                 // redo.
