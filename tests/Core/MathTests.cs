@@ -68,6 +68,14 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void APointIsFoundWithoutCountingFirst()
+        {
+            // Asking for the point before the count still computes the intersection (issue 44).
+            Plane plane = new Plane(new Point3d(0, 0, 5), Vector3d.kAxisZ);
+            Near(new Point3d(0, 0, 5), new CurveSurfInt(new Ray3d(Point3d.kOrigin, Vector3d.kAxisZ), plane).intPoint(0));
+        }
+
+        [Fact]
         public void PlaneProjectsAndMapsParameters()
         {
             Plane tilted = new Plane(new Point3d(1, 0, 0), new Vector3d(1, 1, 0));
