@@ -226,6 +226,18 @@ namespace Tests.Annotations
         }
 
         [Fact]
+        public void LockingTheAspectRatioRefitsTheDetailView()
+        {
+            // The style leaves the ratio free; locking it on the view fits its box to the image (issue 44).
+            DetailView detailView = new DetailView(Model, new Point3d(0, 0, 0), new Point3d(20, 20, 0), new DVStyleSettings());
+            ((DetailViewStyle)detailView.StyleHandle.Style).LockAspectRatio = false;
+            detailView.ShapeGuid = Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes.Rectangle.gUniqueIdentifier;
+            detailView.CircumscribedBoundingBox = new Size(200, 100);
+            detailView.LockAspectRatio = true;
+            Assert.Equal(new Size(100, 100), detailView.CircumscribedBoundingBox);
+        }
+
+        [Fact]
         public void TableAnnotationsAreCreatedAndDeleted()
         {
             TableMaster master = new TableMaster(mDocument, 1, TableType.Illustration);
