@@ -190,6 +190,17 @@ namespace Tests.Annotations
         }
 
         [Fact]
+        public void ACalloutWithoutAWindowPlaceTakesItFromItsNewPosition()
+        {
+            // The window place is seeded from the position given, not the one before (issue 44).
+            Callout callout = new Callout(Model, new Point3d(0, 0, 0), new Point3d(10, 10, 0));
+            callout.Position2d = Point2d.kOrigin;
+            Point3d moved = new Point3d(30, 40, 0);
+            callout.Position = moved;
+            Assert.True(callout.Position2d.isEqualTo(mDocument.ActiveModelSheet.Scene.View.WorldToWindow(moved)));
+        }
+
+        [Fact]
         public void LabelsAndImageLabelsAreCreatedAndDeleted()
         {
             Label label = new Label(Model, new Point3d(1, 2, 0));
