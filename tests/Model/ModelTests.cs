@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Model.Adorners;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Settings;
 using Autodesk.Catalyst.Components.Model.Transactions;
@@ -119,6 +121,24 @@ namespace Tests.Model
             manager.Undo();
             Assert.True(model.SectionPlanes.Contains(group));
             Assert.Equal(1, group.Count);
+        }
+
+        [Fact]
+        public void ASectionGroupThatExcludesAllInstancesCutsNone()
+        {
+            ModelDocument document = NewDocument();
+            ComponentInstance top;
+            ComponentDefinition model = Assembly(document, out top);
+            SectionGroup group = new SectionGroup(model);
+            model.SectionPlanes.Add(group);
+            group.Add(new SectionPlane(group, model, Point3d.kOrigin, Vector3d.kAxisZ, new StdMaterial(document._StorageProvider)));
+            TransactionManager manager = mApplication.TransactionManager;
+
+            // A new group cuts every instance through one clipping adorner; after excluding all,
+            // the document holds no clipping adorner.
+            Assert.Single(document.Adorners.OfType<ClippingAdorner>());
+            Run(manager, document, new TransactionForSectionGroupExcludeAll(manager, document, group));
+            Assert.Empty(document.Adorners.OfType<ClippingAdorner>());
         }
 
         [Fact]
