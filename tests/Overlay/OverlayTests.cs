@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
@@ -8,6 +9,7 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Controls;
 using Autodesk.Catalyst.Components.OverlayControls.MarkingMenu;
 using Autodesk.Catalyst.Components.OverlayControls.Menus;
+using Autodesk.Catalyst.Components.OverlayControls.Windows;
 using Xunit;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using ModelGlobals = Autodesk.Catalyst.Components.Model.PlugIn.Globals;
@@ -124,6 +126,35 @@ namespace Tests.Overlay
             System.Windows.Forms.Cursor.Position = new Point(302, 380);
             menu.Show(shown, null);
             Assert.Equal(1, south.Runs);
+        }
+
+        /// <summary>
+        /// Choosing a menu item that holds a list opens the list; Right moves into it, Left closes
+        /// it and Enter opens it again.
+        /// </summary>
+        [Fact]
+        public void EnterOpensTheListOfTheMenuItemChosenWithTheKeys()
+        {
+            RibbonControlMenuButton list = new RibbonControlMenuButton("Test-List");
+            list.Items.Add(new RibbonControlButton("Test-Item"));
+            RibbonControls controls = new RibbonControls();
+            controls.Add(list);
+            MenuWindow menu = new MenuWindow(new Point(100, 100), mDocument.DefaultWindow);
+            menu.SetRibbonControls(controls);
+            menu.Show();
+            // As at the end of the menu's opening animation.
+            menu.VisiblePortion = 1f;
+            ContextMenuItem item = (ContextMenuItem)menu.Items[0];
+
+            KeyboardEvents keys = mApplication.EventManager.KeyboardEvents;
+            Action<System.Windows.Forms.Keys> press = key => keys.FireKeyDown(new KeyboardEventContext(mApplication, this, new System.Windows.Forms.KeyEventArgs(key)));
+            press(System.Windows.Forms.Keys.Down);
+            Assert.NotNull(item.SubMenu);
+            press(System.Windows.Forms.Keys.Right);
+            press(System.Windows.Forms.Keys.Left);
+            Assert.Null(item.SubMenu);
+            press(System.Windows.Forms.Keys.Enter);
+            Assert.NotNull(item.SubMenu);
         }
 
         /// <summary>
