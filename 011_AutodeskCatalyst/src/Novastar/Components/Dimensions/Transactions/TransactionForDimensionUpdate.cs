@@ -57,7 +57,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions
             // The after state is copied at commit, so Redo is only meaningful once Commit has run.
             mFinalDimension = RecordDimensionState(mCurrentDimension);
             TransactionManager.CommitTransaction(this);
-            DimensionUtility.UpdateSnapshotsForDimension(mFinalDimension);
+            DimensionUtility.UpdateSnapshotsForDimension(mCurrentDimension);
         }
 
         public override void Abort()
