@@ -443,8 +443,8 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Objects
             if (!string.IsNullOrEmpty(haloGap))
             {
                 // A zero gap means no halo and leaves the previous HaloGap value in place; any
-                // other integer, including a negative one, turns the halo on with that gap.
-                int halogap = Convert.ToInt32(haloGap);
+                // other number, including a negative one, turns the halo on with that gap.
+                float halogap = Convert.ToSingle(haloGap, System.Globalization.CultureInfo.InvariantCulture);
                 if (halogap != 0)
                 {
                     Halo = true;
