@@ -106,6 +106,15 @@ namespace Tests.Translators
         }
 
         [Fact]
+        public void ATriangleWithANegativeCornerIsLeftOutWholeAndTheRestIsRead()
+        {
+            TranslatorOpenResults results = Open("mixed.obj", "v 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\nf 1 3 -1\n");
+            Assert.True(results.Succeeded);
+            ComponentInstance group = ((IllustrationDocument)results.Documents.Single()).GetTopLevelComponentDefinition().ReferencedComponentInstances.Single();
+            Assert.Equal(3, OnlyMesh(group).Indices.Count);
+        }
+
+        [Fact]
         public void AnObjOfNegativeIndicesOnlyIsRefusedWithAWarning()
         {
             TranslatorOpenResults results = Open("relative.obj", "v 0 0 0\nv 1 0 0\nv 0 1 0\nf -3 -2 -1\n");
