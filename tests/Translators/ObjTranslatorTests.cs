@@ -106,11 +106,17 @@ namespace Tests.Translators
         }
 
         [Fact]
-        public void ATriangleWithANegativeCornerIsLeftOutWholeAndTheRestIsRead()
+        public void AFaceWithANegativeCornerAndABackslashInsideALineLeaveTheRestOfTheFileRead()
         {
             TranslatorOpenResults results = Open("mixed.obj", "v 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\nf 1 3 -1\n");
             Assert.True(results.Succeeded);
             ComponentInstance group = ((IllustrationDocument)results.Documents.Single()).GetTopLevelComponentDefinition().ReferencedComponentInstances.Single();
+            Assert.Equal(3, OnlyMesh(group).Indices.Count);
+
+            // Only a backslash that ends a line joins the next one to it.
+            results = Open("slash.obj", "g Side\\Panel\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
+            Assert.True(results.Succeeded);
+            group = ((IllustrationDocument)results.Documents.Single()).GetTopLevelComponentDefinition().ReferencedComponentInstances.Single();
             Assert.Equal(3, OnlyMesh(group).Indices.Count);
         }
 
