@@ -149,8 +149,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Ribbon.Context
     }
 
     /// <summary>
-    /// Builds the opacity menu once and caches it. Later calls only re-point each item's style
-    /// instance.
+    /// Builds the opacity menu once and caches it. Later calls re-point each item's style and
+    /// view instances.
     /// </summary>
     public static RibbonControlSplitButton GetOpacityButtons(Application application, TwoDStyleInstance instance, TwoDViewInstance viewInstance)
     {
@@ -188,6 +188,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Ribbon.Context
           if (data != null)
           {
             data.StyleInstance = instance;
+            data.ViewInstance = viewInstance;
           }
         }
       }
@@ -258,8 +259,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Ribbon.Context
     }
 
     /// <summary>
-    /// Builds the line weight menu once and caches it. Later calls only re-point each item's style
-    /// instance.
+    /// Builds the line weight menu once and caches it. Later calls re-point each item's style and
+    /// view instances.
     /// </summary>
     public static RibbonControlSplitButton GetLineWeightSplitButton(Application application, TwoDStyleInstance instance, TwoDViewInstance viewInstance)
     {
@@ -297,6 +298,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Ribbon.Context
           if (data != null)
           {
             data.StyleInstance = instance;
+            data.ViewInstance = viewInstance;
           }
         }
       }
