@@ -85,9 +85,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Objects
                         if (publishArea)
                         {
                             // Size and PPI come from the active sheet's publish area at read time.
-                            // A sheet that is not an IllustrationSheet makes the cast null and
-                            // throws here.
-                            PublishArea publishAreaObject = (Application.ApplicationInstance.ActiveDocument.ActiveSheet as IllustrationSheet).PublishArea;
+                            // A sheet that is not an IllustrationSheet has none, so the tag is
+                            // reported as an invalid tag.
+                            IllustrationSheet illustrationSheet = Application.ApplicationInstance.ActiveDocument.ActiveSheet as IllustrationSheet;
+                            if (illustrationSheet == null)
+                            {
+                                isWellFormed = false;
+                            }
+                            PublishArea publishAreaObject = illustrationSheet != null ? illustrationSheet.PublishArea : null;
 
                             // the regex pattern already took care of the format, so all we have to do is make sure the number is between 0 and 1
                             string timeValue = m.Groups["time"].Value;
