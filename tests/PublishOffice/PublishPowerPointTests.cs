@@ -154,5 +154,38 @@ namespace Tests.PublishOffice
                 Assert.DoesNotContain(texts.SelectMany(text => text), text => text.Contains("\\"));
             }
         }
+
+        [Fact]
+        public void APlaceholderSplitAcrossRunsIsFilledInItsFirstRunAndTheRunsAreKept()
+        {
+            // (issue 44) The paragraph's runs were replaced by a bare text, which is no run text.
+            PublishProgram.InstallTemplates();
+            string template = TemporaryFile.Acquire() + ".pptx";
+            File.Copy(Path.Combine(Configuration.GlobalSettingsLocation.FullName, "Templates", "PowerPoint", "en-US", "Storyboards.pptx"), template);
+            using (PresentationDocument document = PresentationDocument.Open(template, true))
+            {
+                PresentationPart part = document.PresentationPart;
+                SlidePart storyboardSlide = part.AddNewPart<SlidePart>();
+                using (StreamWriter writer = new StreamWriter(storyboardSlide.GetStream(FileMode.Create)))
+                {
+                    // The placeholder in two runs, the first bold, as an edited template may keep it.
+                    writer.Write("<p:sld xmlns:a=\"http://schemas.openxmlformats.org/drawingml/2006/main\" xmlns:p=\"http://schemas.openxmlformats.org/presentationml/2006/main\"><p:cSld><p:spTree>" +
+                        "<p:sp><p:txBody><a:p><a:r><a:rPr b=\"1\" /><a:t>Storyboard\\</a:t></a:r><a:r><a:t>Name</a:t></a:r></a:p></p:txBody></p:sp></p:spTree></p:cSld></p:sld>");
+                }
+                storyboardSlide.AddPart(part.SlideParts.First().SlideLayoutPart);
+                part.Presentation.SlideIdList.Append(new DocumentFormat.OpenXml.Presentation.SlideId { Id = 300, RelationshipId = part.GetIdOfPart(storyboardSlide) });
+            }
+            string filename = TemporaryFile.Acquire() + ".pptx";
+            CommandPublish command = (CommandPublish)mProgram.Application.CommandManager.Commands[PowerPointGlobals.CommandPublishPowerPoint];
+            command.Publisher.DoPublish(new PowerPointPublishOptions { Filename = filename, TemplateFilename = template, CurrentLanguage = "en-US" });
+
+            using (PresentationDocument presentation = PresentationDocument.Open(filename, false))
+            {
+                DocumentFormat.OpenXml.Presentation.SlideId first = presentation.PresentationPart.Presentation.SlideIdList.Elements<DocumentFormat.OpenXml.Presentation.SlideId>().First();
+                A.Paragraph paragraph = ((SlidePart)presentation.PresentationPart.GetPartById(first.RelationshipId)).Slide.Descendants<A.Paragraph>().Single();
+                Assert.Equal(new[] { mStoryboard.Storyboard.Name, "" }, paragraph.Elements<A.Run>().Select(run => run.Text.Text));
+                Assert.True(paragraph.Elements<A.Run>().First().RunProperties.Bold.Value);
+            }
+        }
     }
 }
