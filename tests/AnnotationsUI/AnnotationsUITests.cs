@@ -528,6 +528,31 @@ namespace Tests.AnnotationsUI
             Assert.True(label._IsValid);
         }
 
+        /// <summary>
+        /// A leader of each of two callouts of two leaders, selected and deleted together: each
+        /// callout loses only its own leader and keeps its other one (issue 44).
+        /// </summary>
+        [Fact]
+        public void ALeaderOfEachOfTwoCalloutsDeletedTogetherLeavesBothCalloutsWithTheirOtherLeader()
+        {
+            Callout[] callouts = { PlaceCallout(100, 100, 200, 150), PlaceCallout(300, 100, 400, 150) };
+            Document.SelectionSet.Clear();
+            foreach (Callout callout in callouts)
+            {
+                Leader primary = callout.Leaders.PrimaryLeader;
+                callout.Leaders.AddLeader(primary.StartPoint, primary.EndPoint, primary.LeaderType, callout.ArrowHeadGuid);
+                PathedObject leader = AnnotationUtility.BuildPathedObject(callout);
+                leader.Push(primary);
+                Document.SelectionSet.Add(leader);
+            }
+            Execute(Globals.CommandDelete);
+            foreach (Callout callout in callouts)
+            {
+                Assert.True(callout._IsValid);
+                Assert.Single(callout.Leaders);
+            }
+        }
+
         [Fact]
         public void APartsListIsMadeExportedAsCsvAndAligned()
         {
