@@ -161,6 +161,29 @@ namespace Tests.AnnotationsUI
             Assert.Equal(width, linear.BoundingBox.Width);
         }
 
+        /// <summary>
+        /// A linear arrow flipped, then made double headed: it grows by the second head and keeps
+        /// pointing the way it was flipped to (issue 44).
+        /// </summary>
+        [Fact]
+        public void AFlippedLinearArrowMadeDoubleHeadedKeepsItsDirection()
+        {
+            Execute(Globals.CommandCreateLinearArrow);
+            Click(100, 100);
+            Move(300, 100);
+            Click(300, 100);
+            LinearArrow linear = Assert.IsType<LinearArrow>(Assert.Single(Annotations));
+            Escape();
+
+            Select(linear);
+            Execute(Globals.CommandFlipDirection);
+            float flipped = linear.BoundingBox.Width;
+            mApplication.CommandManager.UpdateUI();
+            Execute(Globals.CommandArrowDoubleHead);
+            Assert.True(linear.DoubleHeaded);
+            Assert.True(linear.BoundingBox.Width < flipped);
+        }
+
         Callout PlaceCallout(int anchorX, int anchorY, int x, int y)
         {
             Execute(Globals.CommandCallout);
