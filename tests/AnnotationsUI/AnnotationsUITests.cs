@@ -184,6 +184,41 @@ namespace Tests.AnnotationsUI
             Assert.True(linear.BoundingBox.Width < flipped);
         }
 
+        /// <summary>
+        /// A circular arrow drawn by a quarter turn (centre, start, moves round to the end), then one
+        /// swept round three quarters, then again a quarter turn in the same command: the last winds
+        /// a quarter turn the same way as the first (issue 44).
+        /// </summary>
+        [Fact]
+        public void ACircularArrowDrawnAfterOneSweptPastAHalfTurnWindsTheSameWay()
+        {
+            Execute(Globals.CommandCreateCircularArrow);
+            Action<int> quarter = y =>
+            {
+                Click(100, y);
+                Click(150, y);
+                Move(141, y + 35);
+                Move(100, y + 50);
+                Click(100, y + 50);
+            };
+            quarter(250);
+            CircularArrow first = (CircularArrow)Annotations.Last();
+            Click(300, 200);
+            Click(350, 200);
+            Move(300, 250);
+            Move(250, 200);
+            Move(265, 165);
+            Move(300, 150);
+            Click(300, 150);
+            quarter(100);
+            CircularArrow last = (CircularArrow)Annotations.Last();
+            Escape();
+
+            Assert.Equal(3, Annotations.Count);
+            Assert.Equal(first.EndAngle, last.EndAngle);
+            Assert.True(first.Transform.getAxis(2).isEqualTo(last.Transform.getAxis(2)));
+        }
+
         Callout PlaceCallout(int anchorX, int anchorY, int x, int y)
         {
             Execute(Globals.CommandCallout);
