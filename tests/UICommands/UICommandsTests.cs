@@ -473,6 +473,50 @@ namespace Tests.UICommands
             Assert.Equal(1, Transform(side, PathTo(model, side)).getAxis(0).dotProduct(y.normal()), 2);
         }
 
+        /// <summary>
+        /// Reset Triad, enabled by a part whose triad was turned, with no move going: nothing
+        /// happens (issue 44: it threw).
+        /// </summary>
+        [Fact]
+        public void ResetTriadWithNoMoveGoingLeavesTheTurnedTriadAsItIs()
+        {
+            ComponentInstance model = InsertModel("box");
+            PathedObject path = Select(PathTo(model));
+            Matrix3d turned = new Matrix3d();
+            turned.setTranslation(new Vector3d(1, 0, 0));
+            model.SetTriadReorientTransform(path, turned);
+            Assert.True(mApplication.CommandManager.Commands[Globals.CommandResetTriad].Enabled);
+
+            Run(Globals.CommandResetTriad);
+            Assert.Equal(turned, model.GetTriadReorientTransform(path));
+        }
+
+        /// <summary>
+        /// A move ended while its fields wait for a face to measure from gives the selection back
+        /// as it was, and the ended move takes no later pick (issue 44).
+        /// </summary>
+        [Fact]
+        public void AMoveEndedWhileItWaitsForAFaceToMeasureFromLeavesTheSelectionAsItWas()
+        {
+            ComponentInstance model = InsertModel("box");
+            SelectionEvents events = mApplication.EventManager.SelectionEvents;
+            Autodesk.Catalyst.Components.Framework.Objects.SelectionMode before = events.ActiveSelectionMode;
+            Select(PathTo(model));
+            Run(Globals.CommandMove);
+            Run(Globals.CommandToggleMoveEditor);
+            Run(Globals.CommandMeasureFromFace);
+            Assert.NotSame(before, events.ActiveSelectionMode);
+
+            Illustration.Interactors.EndAll(Interactor.ReasonsForEnding.Escape);
+            Assert.Same(before, events.ActiveSelectionMode);
+            Illustration.SelectionSet.Clear();
+            TypedPathedObject<object, object> side = Select(PathTo(model, Part(model, "Side")));
+            SelectionEventContext pick = new SelectionEventContext(mApplication, Illustration.DefaultWindow, new Selection(null, side));
+            pick.SelectionSet = Illustration.SelectionSet;
+            events.FireSelect(pick);
+            Assert.Empty(Illustration.Modifiers.OfType<Autodesk.Catalyst.Components.Modifiers.Triad.Objects.TriadModifier>());
+        }
+
         [Fact]
         public void TheMoveToolsUnitMenuListsEachUnitOnce()
         {
@@ -754,6 +798,15 @@ namespace Tests.UICommands
             path.Push(Sheet);
             path.Push(dimension);
             Illustration.SelectionSet.Add(path);
+        }
+
+        [Fact]
+        public void ASelectedDimensionIsKeptAsASavedSelection()
+        {
+            LinearDimension dimension = SelectedDimensionInRed();
+            Assert.True(mApplication.CommandManager.Commands[Globals.CommandAddSavedSelection].Enabled);
+            Run(Globals.CommandAddSavedSelection);
+            Assert.Same(dimension, Illustration.SavedSelectionSet.Cast<SavedSelection>().Single().Cast<PathedStorageObject>().Single().Object);
         }
 
         [Fact]
