@@ -417,6 +417,30 @@ namespace Tests.UICommands
         }
 
         /// <summary>
+        /// A distance typed into the move triad's X field that takes the triad out of the window
+        /// moves the view after it; a zoom to fit then still moves the view (issue 44: the camera
+        /// was left in a change, and the view no longer followed it).
+        /// </summary>
+        [Fact]
+        public void AfterAMoveTypedOutOfTheWindowTheViewStillFollowsTheCamera()
+        {
+            ComponentInstance model = InsertModel("box");
+            Select(PathTo(model));
+            Run(Globals.CommandMove);
+            CommandMoveInteractor move = Assert.IsType<CommandMoveInteractor>(Illustration.Interactors.ActiveInteractor);
+            Run(Globals.CommandToggleMoveEditor);
+            var fields = move.TriadHUDsDecorator.EditorsForm;
+            fields.DockStyle = Autodesk.Catalyst.Novastar.UI.Commands.Controls.FieldEditorsForm.FormDockStyle.Locked;
+            fields.Resume();
+            fields.AxisX.StartEditor("100000");
+            fields.CloseEditor(false);
+
+            Point2d before = Sheet.Scene.View.WorldToWindow(Point3d.kOrigin);
+            Run(Names.Commands.CommandZoomFit);
+            Assert.NotEqual(before, Sheet.Scene.View.WorldToWindow(Point3d.kOrigin));
+        }
+
+        /// <summary>
         /// The move triad's ring about Z, dragged in the document's window from the X axis to the Y
         /// axis, turns the selected model a quarter turn.
         /// </summary>
