@@ -186,6 +186,32 @@ namespace Tests.UICommands
             Assert.Empty(Illustration.Assets.OfType<DocumentAsset>());
         }
 
+        /// <summary>
+        /// A second model inserted, its insert undone and redone, leaves the view kept in an
+        /// earlier snapshot of a storyboard as it was (issue 44: the active snapshot's camera went
+        /// to every snapshot, as on the first insert).
+        /// </summary>
+        [Fact]
+        public void ASecondInsertLeavesTheViewOfAnotherSnapshotAsItWas()
+        {
+            InsertModel("box");
+            Run(Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn.Globals.CreateStoryboardCommand);
+            StoryboardSequenceEntry storyboard = Sheet.StoryboardSequenceEntry.Storyboard.Sequence.OfType<StoryboardSequenceEntry>().Last();
+            Run(Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn.Globals.NaviageToStoryboardCommand, storyboard);
+            foreach (double x in new[] { 5.0, -5.0 })
+            {
+                Run(Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.PlugIn.Globals.CreateSnapshotCommand);
+                Sheet.ActiveCamera.Position = new Point3d(x, 0, 10);
+            }
+            Snapshot first = storyboard.Storyboard.Sequence.OfType<SnapshotSequenceEntry>().First().Snapshot;
+
+            InsertModel("crate");
+            Run(Names.Commands.CommandUndo);
+            Run(Names.Commands.CommandRedo);
+            Assert.Equal(2, Models.Length);
+            Assert.Equal(new Point3d(5, 0, 10), first.Single(trait => trait.Type == Autodesk.Catalyst.Components.Model.Traits.CameraTraits.PositionTraitType.Instance).Value);
+        }
+
         [Fact]
         public void SaveAsAndOpenWriteAndReadTheNativeFormatAndTheRecentFilesOpenItAgain()
         {
