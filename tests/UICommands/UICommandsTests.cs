@@ -451,6 +451,9 @@ namespace Tests.UICommands
         public void AfterAMoveTypedOutOfTheWindowTheViewStillFollowsTheCamera()
         {
             ComponentInstance model = InsertModel("box");
+            // The pointer in the middle of the window, away from the edges where a move pans.
+            Control client = (Control)Illustration.DefaultWindow.ClientWindow;
+            Cursor.Position = client.PointToScreen(new Point(client.Width / 2, client.Height / 2));
             Select(PathTo(model));
             Run(Globals.CommandMove);
             CommandMoveInteractor move = Assert.IsType<CommandMoveInteractor>(Illustration.Interactors.ActiveInteractor);
