@@ -647,10 +647,6 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Edit
                 camera.BeginChange(true);
                 camera.Dolly(worldDolly);
                 camera.EndChange();
-
-                // A new BeginChange on the active camera is opened after the EndChange above, and
-                // nothing in this method closes it.
-                ModelDocument.ActiveModelSheet.ActiveCamera.BeginChange(true);
             }
         }
         #endregion
