@@ -578,6 +578,59 @@ namespace Tests.Framework
         }
 
         [Fact]
+        public void AStoryboardPlaysThroughABlockAndResumesInItWhereItWasPaused()
+        {
+            // Issue 44: a block was never played and left playback stuck playing.
+            Document document = NewDocument();
+            SheetTraitSystem traitSystem = document.ActiveSheet.TraitSystem;
+            Mover mover = new Mover();
+            StoryboardSequenceEntry root = document.ActiveSheet.StoryboardSequenceEntry;
+            Storyboard storyboard = root.Storyboard;
+            Func<float, Snapshot> at = position =>
+            {
+                Snapshot made = new Snapshot(document);
+                made.Add(new PositionTrait(mover, position));
+                return made;
+            };
+            storyboard.Sequence.AddSnapshotSequenceEntry(at(10f), root);
+            storyboard.Sequence.AddTransitionSequenceEntry(0.3, root);
+            StoryboardSequenceEntry block = storyboard.Sequence.AddStoryboardSequenceEntry("Block", root);
+            Snapshot second = at(20f), third = at(30f);
+            foreach (Snapshot snapshot in new[] { second, third })
+            {
+                block.Storyboard.Sequence.AddSnapshotSequenceEntry(snapshot, block);
+                block.Storyboard.Sequence.AddTransitionSequenceEntry(0.3, block);
+            }
+            StoryboardPlaybackManager playback = storyboard.StoryboardPlaybackManager;
+            Func<float> shown = () => ((Trait<float>)traitSystem.TraitLayerStack.Resolve(mover.Position)).Value;
+
+            // Paused on the way to the block's last snapshot, it goes on to it when resumed.
+            List<TraitLayer> targets = new List<TraitLayer>();
+            bool paused = false;
+            TraitSystemInterpolatedEventHandler pauseOnThird = context =>
+            {
+                TraitInterpolationContext interpolation = context.InterpolationContext;
+                targets.Add(interpolation.FinalState);
+                if (interpolation.FinalState == third && interpolation.Parameter > 0 && interpolation.Parameter < 1 && !paused)
+                {
+                    paused = true;
+                    playback.Pause();
+                }
+            };
+            TraitSystemEvents traitEvents = Autodesk.Catalyst.Components.Interfaces.PlugIn.PlugIn.gTraitSystemEvents;
+            traitEvents.OnTraitLayerInterpolated += pauseOnThird;
+            playback.Play(storyboard);
+            Assert.True(playback.IsPaused);
+            Assert.InRange(shown(), 20f, 30f);
+            targets.Clear();
+            playback.Play(storyboard);
+            traitEvents.OnTraitLayerInterpolated -= pauseOnThird;
+            Assert.False(playback.IsPlaying);
+            Assert.Equal(30f, shown());
+            Assert.DoesNotContain(second, targets);
+        }
+
+        [Fact]
         public void TheMouseHighlightsPressesAndClicksTheItemsOfHeadsUpDisplays()
         {
             mApplication.OnApplicationBegin(new Autodesk.Catalyst.Components.Interfaces.Headless.ClientApplication());
