@@ -388,6 +388,25 @@ namespace Tests.Framework
         }
 
         [Fact]
+        public void TraitsOfAnObjectDeletedInACommandAreBackWhenTheCommandAborts()
+        {
+            // Issue 44: the discarded removal left the traits lost.
+            Document document = NewDocument();
+            TransactionManager manager = mApplication.TransactionManager;
+            StoryboardSequenceEntry root = document.ActiveSheet.StoryboardSequenceEntry;
+            Mover mover = new Mover();
+            Snapshot snapshot = new Snapshot(document);
+            snapshot.Add(new PositionTrait(mover, 10f));
+            root.Storyboard.Sequence.AddSnapshotSequenceEntry(snapshot, root);
+
+            manager.StartMultiTransaction(document, "Delete");
+            mover._StorageChangeState(StorageObjectStates.Removing);
+            Assert.DoesNotContain(snapshot, trait => trait.Owner == mover);
+            manager.UndoAndDiscard();
+            Assert.Contains(snapshot, trait => trait.Owner == mover);
+        }
+
+        [Fact]
         public void SavingOverAFileKeepsOldVersionsByTheBackupRules()
         {
             string file = Path.Combine(mFolder, "Plan.nov");
