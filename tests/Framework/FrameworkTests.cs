@@ -456,6 +456,27 @@ namespace Tests.Framework
         }
 
         [Fact]
+        public void RestoringTheOldestVersionAtTheLimitKeepsIt()
+        {
+            // Issue 44: the save's cleanup removed the very version being restored.
+            string file = Path.Combine(mFolder, "Plan.nov");
+            string oldVersions = Path.Combine(mFolder, "OldVersions");
+            mApplication.GeneralAppSettings.mFileBackupState.MaxFileNumber = 2;
+            for (ushort version = 1; version <= 3; version++)
+            {
+                File.WriteAllText(file, "v" + version);
+                FileHandleUtil.SaveOldVersion(mApplication, file, version);
+            }
+            File.WriteAllText(file, "v4");
+
+            string current;
+            int restored;
+            Assert.True(FileHandleUtil.RestoreOldVersion(Path.Combine(oldVersions, "Plan.0002.nov"), out current, out restored));
+            Assert.Equal("v2", File.ReadAllText(file));
+            Assert.Equal("v4", File.ReadAllText(Path.Combine(oldVersions, "Plan.0004.nov")));
+        }
+
+        [Fact]
         public void RecentFilesAreAddedPinnedWrittenAndReadBack()
         {
             // Pinned entries outlive the list's length, so a list left by earlier runs is cleared first.
