@@ -240,8 +240,8 @@ namespace Autodesk.Catalyst.Components.Storage.Base
         }
  
         /// <summary>
-        /// Removes the entry from all three maps; entry.Object is dereferenced, so a collected
-        /// target throws here.
+        /// Removes the entry from all three maps; an entry whose target was collected is left in
+        /// the ObjectID map for CollectObjectTableEntry to drop.
         /// </summary>
         internal void RemoveEntryByIdentifier(uint identifier)
         {
@@ -255,7 +255,11 @@ namespace Autodesk.Catalyst.Components.Storage.Base
 
                 mEntriesByMarker.Remove((ulong)entry.MarkerIdentifier);
 
-                mEntriesByObject.Remove(entry.Object.ObjectID);
+                IStorageObject target = entry.Object;
+                if (null != target)
+                {
+                    mEntriesByObject.Remove(target.ObjectID);
+                }
             }
         }
         #endregion
