@@ -159,9 +159,10 @@ namespace Tests.Vault
 
         /// <summary>
         /// Opens the drawing from the vault through the file browser; the check-out offered after
-        /// the open of a file not checked out is declined.
+        /// the open of a file not checked out is declined; a prompt to overwrite a writable local
+        /// copy is answered as given.
         /// </summary>
-        void OpenFromVault(bool checkedOut = false)
+        void OpenFromVault(bool checkedOut = false, Action<Form> overwritePrompt = null)
         {
             Answer<VaultFileBrowser>(browser =>
             {
@@ -170,6 +171,8 @@ namespace Tests.Vault
                 Within(browser).OfType<ListView>().Single().Items.Cast<ListViewItem>().Single(item => item.Text == "part.nov").Selected = true;
                 Click(browser, "OK");
             });
+            if (overwritePrompt != null)
+                Answer<Form>(overwritePrompt);
             if (!checkedOut)
             {
                 Answer<Form>(prompt => Click(prompt, "Yes"));
@@ -271,6 +274,29 @@ namespace Tests.Vault
             Manager.CheckoutFile(Manager.GetFolderByPath("$/Designs").Id, InVault.Id, Environment.MachineName, LocalCopy, "", false, true, out none);
             OpenFromVault(true);
             Assert.False(new FileInfo(LocalCopy).IsReadOnly);
+            AllAnswered();
+        }
+
+        [Fact]
+        public void ClosingThePromptOfAnOpenOrARefreshKeepsTheUsersChanges()
+        {
+            SignIn();
+            OpenFromVault();
+            mApplication.ActiveDocument.Close();
+            // The changes in a writable local copy stay when the prompt to overwrite it is closed.
+            File.SetAttributes(LocalCopy, FileAttributes.Normal);
+            byte[] changed = File.ReadAllBytes(LocalCopy).Concat(new byte[16]).ToArray();
+            File.WriteAllBytes(LocalCopy, changed);
+            OpenFromVault(overwritePrompt: prompt => prompt.DialogResult = DialogResult.Cancel);
+            Assert.Equal(changed, File.ReadAllBytes(LocalCopy));
+
+            // So do a changed document's when the prompt of a refresh is closed.
+            mApplication.ActiveDocument.Dirty();
+            Answer<Form>(prompt => prompt.DialogResult = DialogResult.Cancel);
+            Run(Globals.CommandRefresh);
+            Assert.Equal(LocalCopy, mApplication.ActiveDocument.Storage.Filename);
+            Assert.True(mApplication.ActiveDocument.IsDirty());
+            Assert.Equal(changed, File.ReadAllBytes(LocalCopy));
             AllAnswered();
         }
 
