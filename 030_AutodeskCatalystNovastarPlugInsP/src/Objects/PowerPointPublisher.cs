@@ -85,9 +85,18 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Objects
                         // progress scale.
                         mProgressRate = 100d / ActiveDocument.ActiveSheet.StoryboardSequenceEntry.Storyboard.Duration;
 
-                        foreach (StoryboardSequenceEntry storyboardEntry in ActiveDocument.ActiveSheet.StoryboardSequenceEntry.Storyboard.Sequence)
+                        Snapshot lastSnapshot = FindLastSnapshot(ActiveDocument.ActiveSheet.StoryboardSequenceEntry);
+                        foreach (SequenceEntry sequenceEntry in ActiveDocument.ActiveSheet.StoryboardSequenceEntry.Storyboard.Sequence)
                         {
-                            this.AddStoryboardToPresentation(presentation, storyboardEntry, powerPointOptions);
+                            if (sequenceEntry is StoryboardSequenceEntry)
+                            {
+                                this._AddStoryboardToPresentation(presentation, sequenceEntry as StoryboardSequenceEntry, lastSnapshot, powerPointOptions);
+                            }
+                            else if (sequenceEntry is SnapshotSequenceEntry)
+                            {
+                                var snapshotEntry = sequenceEntry as SnapshotSequenceEntry;
+                                this.AddSnapshotToPresentation(presentation, snapshotEntry, lastSnapshot != null && snapshotEntry.Snapshot.Equals(lastSnapshot), powerPointOptions);
+                            }
                         }
                         break;
 
