@@ -96,11 +96,14 @@ namespace Tests.Model
             group.Add(new SectionPlane(group, model, Point3d.kOrigin, Vector3d.kAxisZ, new StdMaterial(document._StorageProvider)));
             TransactionManager manager = mApplication.TransactionManager;
 
-            // A new group cuts every instance; excluding all leaves an empty list, and undo
-            // brings back the cut of every instance.
+            // A new group cuts every instance through one clipping adorner; excluding all leaves
+            // an empty list and no clipping adorner, and undo brings back the cut of every
+            // instance.
             Assert.Null(group.IncludedInstances);
+            Assert.Single(document.Adorners.OfType<ClippingAdorner>());
             Run(manager, document, new TransactionForSectionGroupExcludeAll(manager, document, group));
             Assert.Equal(0, group.IncludedInstances.Count);
+            Assert.Empty(document.Adorners.OfType<ClippingAdorner>());
             manager.Undo();
             Assert.Null(group.IncludedInstances);
 
@@ -121,24 +124,6 @@ namespace Tests.Model
             manager.Undo();
             Assert.True(model.SectionPlanes.Contains(group));
             Assert.Equal(1, group.Count);
-        }
-
-        [Fact]
-        public void ASectionGroupThatExcludesAllInstancesCutsNone()
-        {
-            ModelDocument document = NewDocument();
-            ComponentInstance top;
-            ComponentDefinition model = Assembly(document, out top);
-            SectionGroup group = new SectionGroup(model);
-            model.SectionPlanes.Add(group);
-            group.Add(new SectionPlane(group, model, Point3d.kOrigin, Vector3d.kAxisZ, new StdMaterial(document._StorageProvider)));
-            TransactionManager manager = mApplication.TransactionManager;
-
-            // A new group cuts every instance through one clipping adorner; after excluding all,
-            // the document holds no clipping adorner.
-            Assert.Single(document.Adorners.OfType<ClippingAdorner>());
-            Run(manager, document, new TransactionForSectionGroupExcludeAll(manager, document, group));
-            Assert.Empty(document.Adorners.OfType<ClippingAdorner>());
         }
 
         [Fact]

@@ -123,8 +123,11 @@ namespace Tests.PublishOffice
             }
         }
 
-        [Fact]
-        public void AStoryboardSlideOfTheTemplateIsFilledForEachStoryboardNotTakenForTheSnapshotSlide()
+        /// <summary>
+        /// Publishes the document with the en-US template, to which a storyboard slide is added
+        /// whose one paragraph holds the given runs; returns the file written.
+        /// </summary>
+        string PublishWithAStoryboardSlideOf(string runs)
         {
             PublishProgram.InstallTemplates();
             string template = TemporaryFile.Acquire() + ".pptx";
@@ -136,7 +139,7 @@ namespace Tests.PublishOffice
                 using (StreamWriter writer = new StreamWriter(storyboardSlide.GetStream(FileMode.Create)))
                 {
                     writer.Write("<p:sld xmlns:a=\"http://schemas.openxmlformats.org/drawingml/2006/main\" xmlns:p=\"http://schemas.openxmlformats.org/presentationml/2006/main\"><p:cSld><p:spTree>" +
-                        "<p:sp><p:txBody><a:p><a:r><a:t>Storyboard\\Name</a:t></a:r></a:p></p:txBody></p:sp></p:spTree></p:cSld></p:sld>");
+                        "<p:sp><p:txBody><a:p>" + runs + "</a:p></p:txBody></p:sp></p:spTree></p:cSld></p:sld>");
                 }
                 storyboardSlide.AddPart(part.SlideParts.First().SlideLayoutPart);
                 part.Presentation.SlideIdList.Append(new DocumentFormat.OpenXml.Presentation.SlideId { Id = 300, RelationshipId = part.GetIdOfPart(storyboardSlide) });
@@ -144,6 +147,13 @@ namespace Tests.PublishOffice
             string filename = TemporaryFile.Acquire() + ".pptx";
             CommandPublish command = (CommandPublish)mProgram.Application.CommandManager.Commands[PowerPointGlobals.CommandPublishPowerPoint];
             command.Publisher.DoPublish(new PowerPointPublishOptions { Filename = filename, TemplateFilename = template, CurrentLanguage = "en-US" });
+            return filename;
+        }
+
+        [Fact]
+        public void AStoryboardSlideOfTheTemplateIsFilledForEachStoryboardNotTakenForTheSnapshotSlide()
+        {
+            string filename = PublishWithAStoryboardSlideOf("<a:r><a:t>Storyboard\\Name</a:t></a:r>");
 
             using (PresentationDocument presentation = PresentationDocument.Open(filename, false))
             {
@@ -159,25 +169,8 @@ namespace Tests.PublishOffice
         public void APlaceholderSplitAcrossRunsIsFilledInItsFirstRunAndTheRunsAreKept()
         {
             // (issue 44) The paragraph's runs were replaced by a bare text, which is no run text.
-            PublishProgram.InstallTemplates();
-            string template = TemporaryFile.Acquire() + ".pptx";
-            File.Copy(Path.Combine(Configuration.GlobalSettingsLocation.FullName, "Templates", "PowerPoint", "en-US", "Storyboards.pptx"), template);
-            using (PresentationDocument document = PresentationDocument.Open(template, true))
-            {
-                PresentationPart part = document.PresentationPart;
-                SlidePart storyboardSlide = part.AddNewPart<SlidePart>();
-                using (StreamWriter writer = new StreamWriter(storyboardSlide.GetStream(FileMode.Create)))
-                {
-                    // The placeholder in two runs, the first bold, as an edited template may keep it.
-                    writer.Write("<p:sld xmlns:a=\"http://schemas.openxmlformats.org/drawingml/2006/main\" xmlns:p=\"http://schemas.openxmlformats.org/presentationml/2006/main\"><p:cSld><p:spTree>" +
-                        "<p:sp><p:txBody><a:p><a:r><a:rPr b=\"1\" /><a:t>Storyboard\\</a:t></a:r><a:r><a:t>Name</a:t></a:r></a:p></p:txBody></p:sp></p:spTree></p:cSld></p:sld>");
-                }
-                storyboardSlide.AddPart(part.SlideParts.First().SlideLayoutPart);
-                part.Presentation.SlideIdList.Append(new DocumentFormat.OpenXml.Presentation.SlideId { Id = 300, RelationshipId = part.GetIdOfPart(storyboardSlide) });
-            }
-            string filename = TemporaryFile.Acquire() + ".pptx";
-            CommandPublish command = (CommandPublish)mProgram.Application.CommandManager.Commands[PowerPointGlobals.CommandPublishPowerPoint];
-            command.Publisher.DoPublish(new PowerPointPublishOptions { Filename = filename, TemplateFilename = template, CurrentLanguage = "en-US" });
+            // The placeholder in two runs, the first bold, as an edited template may keep it.
+            string filename = PublishWithAStoryboardSlideOf("<a:r><a:rPr b=\"1\" /><a:t>Storyboard\\</a:t></a:r><a:r><a:t>Name</a:t></a:r>");
 
             using (PresentationDocument presentation = PresentationDocument.Open(filename, false))
             {

@@ -413,22 +413,31 @@ namespace Tests.UICommands
             Assert.Same(Part(model, "Side"), Illustration.SavedSelectionSet.Cast<SavedSelection>().Single().Single().Object);
         }
 
+        /// <summary>
+        /// Starts a move of the selection and shows its precision fields, docked beside the triad
+        /// (they otherwise show while the cursor is over the canvas).
+        /// </summary>
+        CommandMoveInteractor MoveWithItsFields()
+        {
+            Run(Globals.CommandMove);
+            CommandMoveInteractor move = Assert.IsType<CommandMoveInteractor>(Illustration.Interactors.ActiveInteractor);
+            Run(Globals.CommandToggleMoveEditor);
+            move.TriadHUDsDecorator.EditorsForm.DockStyle = Autodesk.Catalyst.Novastar.UI.Commands.Controls.FieldEditorsForm.FormDockStyle.Locked;
+            move.TriadHUDsDecorator.EditorsForm.Resume();
+            return move;
+        }
+
         [Fact]
         public void TheMoveTriadsPrecisionFieldMovesTheSelectedModel()
         {
             ComponentInstance model = InsertModel("box");
             PathedObject path = PathTo(model);
             Select(path);
-            Run(Globals.CommandMove);
-            CommandMoveInteractor move = Assert.IsType<CommandMoveInteractor>(Illustration.Interactors.ActiveInteractor);
-            Run(Globals.CommandToggleMoveEditor);
+            CommandMoveInteractor move = MoveWithItsFields();
             Assert.True(move.EnablePrecisionPosition);
 
             // Typed into the X field and entered.
             var fields = move.TriadHUDsDecorator.EditorsForm;
-            // Docked beside the triad (they otherwise show while the cursor is over the canvas).
-            fields.DockStyle = Autodesk.Catalyst.Novastar.UI.Commands.Controls.FieldEditorsForm.FormDockStyle.Locked;
-            fields.Resume();
             fields.AxisX.StartEditor("7");
             fields.CloseEditor(false);
             // Typed in millimetres, the document's length unit being centimetres.
@@ -455,12 +464,7 @@ namespace Tests.UICommands
             Control client = (Control)Illustration.DefaultWindow.ClientWindow;
             Cursor.Position = client.PointToScreen(new Point(client.Width / 2, client.Height / 2));
             Select(PathTo(model));
-            Run(Globals.CommandMove);
-            CommandMoveInteractor move = Assert.IsType<CommandMoveInteractor>(Illustration.Interactors.ActiveInteractor);
-            Run(Globals.CommandToggleMoveEditor);
-            var fields = move.TriadHUDsDecorator.EditorsForm;
-            fields.DockStyle = Autodesk.Catalyst.Novastar.UI.Commands.Controls.FieldEditorsForm.FormDockStyle.Locked;
-            fields.Resume();
+            var fields = MoveWithItsFields().TriadHUDsDecorator.EditorsForm;
             fields.AxisX.StartEditor("100000");
             fields.CloseEditor(false);
 
@@ -694,12 +698,7 @@ namespace Tests.UICommands
         public void AClickIntoTheMoveTriadsFieldOpensItsEditorWhichPaints()
         {
             Select(PathTo(InsertModel("box")));
-            Run(Globals.CommandMove);
-            CommandMoveInteractor move = Assert.IsType<CommandMoveInteractor>(Illustration.Interactors.ActiveInteractor);
-            Run(Globals.CommandToggleMoveEditor);
-            var fields = move.TriadHUDsDecorator.EditorsForm;
-            fields.DockStyle = Autodesk.Catalyst.Novastar.UI.Commands.Controls.FieldEditorsForm.FormDockStyle.Locked;
-            fields.Resume();
+            var fields = MoveWithItsFields().TriadHUDsDecorator.EditorsForm;
 
             // What the window's painting throws reaches the program's thread exception handler.
             Exception thrown = null;
