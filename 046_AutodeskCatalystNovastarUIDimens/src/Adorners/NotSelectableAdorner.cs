@@ -22,7 +22,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Adorners
         {
             // The attribute is created on each begin and removed on end, so the dimension's
             // selectability is restored afterward.
-            mNotSelectableAdnore = new SelectabilityAttribute(Selectability.Undefined);
+            mNotSelectableAdnore = new SelectabilityAttribute(Selectability.Unselectable);
             AddAttribute(mNotSelectableAdnore);
         }
 
