@@ -28,7 +28,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Manipulators
         private DragModifier mDragModifier;
         /// <summary>
         /// Non-null means a text drag is in progress. BeginTransaction sets it, EndTransaction
-        /// clears it after commit, and the Escape handler reads it.
+        /// clears it after commit, and the Escape handler clears it on discard.
         /// </summary>
         private TransactionForDimensionLine mDimensionTextTransation;
         /// <summary>
@@ -110,6 +110,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Manipulators
                 if (mDimensionTextTransation != null)//mDimensionTextTransation不为空是指正在文字放置过程中
                 {
                     mDimension.Application.TransactionManager.UndoAndDiscard(null);
+                    mDimensionTextTransation = null;
                 }
             }
         }
@@ -263,11 +264,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Manipulators
         private void EndTransaction()
         {
             if (mDimensionTextTransation == null)
-                return;
-
-            // When the manager reports no multi transaction, the field is left set. Later
-            // BeginTransaction calls then return without starting a new one.
-            if(!mDimension.Application.TransactionManager.IsMultiTransaction())
                 return;
 
             mDimensionTextTransation.Commit();
