@@ -476,8 +476,12 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
                 this.GetProjectionPoint(defaultPlane, firstPoint, out firstPoint);
             }
 
-            // If GetDefaultDimensionPlane returns null, this line throws even though the
-            // projection above checks for null.
+            // Without a default plane there is no normal for the dimension plane, so nothing is created.
+            if (defaultPlane == null)
+            {
+                return;
+            }
+
             BoundedPlane dimensionPlane = new BoundedPlane(firstPoint, defaultPlane.normal);
 
             if (secondOperation.Type == OperationType.Point)
