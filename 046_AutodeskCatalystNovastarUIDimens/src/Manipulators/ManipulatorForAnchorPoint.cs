@@ -262,6 +262,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Manipulators
             if (context.KeyEventArgs.KeyCode == Keys.Escape && this.mAnchorPointTransaction != null)
             {
                 this.mDimension.Application.TransactionManager.UndoAndDiscard(null);
+                this.mAnchorPointTransaction = null;
             }
         }
 
@@ -544,10 +545,12 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Manipulators
                 return;
             }
 
-            // Commits only when the manager reports a multi-transaction; otherwise the open
-            // transaction is left in place and the field stays set.
+            // Commits the open transaction and clears the field, whether or not the manager
+            // reports a multi-transaction.
             if (!this.mDimension.Application.TransactionManager.IsMultiTransaction())
             {
+                this.mAnchorPointTransaction.Commit();
+                this.mAnchorPointTransaction = null;
                 return;
             }
 
