@@ -154,6 +154,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Manipulators
                 if (mDimensionLineTransation != null)
                 {
                     mDimensionLine.Dimension.Application.TransactionManager.UndoAndDiscard(null);
+                    mDimensionLineTransation = null;
                 }
             }
         }
@@ -297,9 +298,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Manipulators
         }
 
         /// <summary>
-        /// The transaction is committed and cleared only when the manager reports a
-        /// multi-transaction. Otherwise the field stays set, and later BeginTransaction calls
-        /// return without starting a new one.
+        /// The transaction is committed and cleared whether or not the manager reports a
+        /// multi-transaction, so a later BeginTransaction starts a new one.
         /// </summary>
         private void EndTransaction()
         {
@@ -310,6 +310,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Manipulators
             bool ismulti = this.mDimensionLine.Dimension.Application.TransactionManager.IsMultiTransaction();
             if (!ismulti)
             {
+                mDimensionLineTransation.Commit();
+                mDimensionLineTransation = null;
                 return;
             }
 
