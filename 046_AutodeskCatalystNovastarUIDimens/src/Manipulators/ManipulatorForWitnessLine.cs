@@ -145,6 +145,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Manipulators
                 if (mTransaction != null)
                 {
                     this.mWitnessLine.Dimension.Application.TransactionManager.UndoAndDiscard();
+                    this.mTransaction = null;
                 }
             }
         }
@@ -466,11 +467,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Manipulators
         private void EndTransaction()
         {
             if (this.mTransaction == null)
-                return;
-
-            // The commit happens only when the manager reports a multi-transaction. Otherwise the
-            // method returns with mTransaction still set.
-            if (!this.mWitnessLine.Dimension.Application.TransactionManager.IsMultiTransaction())
                 return;
 
             this.mTransaction.Commit();
