@@ -66,6 +66,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Ribbons.Context
                 cmdXrefEditText.Icon = Statics.EditText;
                 cmdXrefEditText.Handler = commandManager.Commands[Globals.CommandEditDimensionText];
                 cmdXrefEditText.RibbonControlSize = RibbonControlSize.MediumOnly;
+                rpg.Controls.Add(cmdXrefEditText);
                 RibbonControlButton cmdXrefResetText = controlDefinitions.CreateRibbonControlButton(Globals.CommandResetDimensionText);
                 cmdXrefResetText.Text = Resources.ResetDimensionText;
                 cmdXrefResetText.Icon = Statics.ResetText;
