@@ -442,9 +442,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.AutoExplode
 			mainSelection.Add(TransformFromObjectToWorld * first.Value);
 			mainSelection.Add(TransformFromObjectToWorld * -first.Value);
 			mainDirections = GetMaxLength(mainSelection, this);
-			Vector3d x = Vector3d.kAxisX;
-			// (f × X) × f is X with its component along f removed, which puts z perpendicular to
-			// the arc normal f. Example: f = (0,0,1) gives z = (1,0,0).
+			Vector3d x = Math.Abs(first.Value.dotProduct(Vector3d.kAxisX)) > 0.99 ? Vector3d.kAxisY : Vector3d.kAxisX;
+			// (f × x) × f is x with its component along f removed, which puts z perpendicular to
+			// the arc normal f. x is the X axis, or the Y axis when f lies along X. Example:
+			// f = (0,0,1) gives z = (1,0,0).
 			Vector3d z = first.Value.crossProduct(x).normal().crossProduct(first.Value).normal();
 			// The six axes become optional directions, ranked by their dot with z under the
 			// inverse ordering.
@@ -523,7 +524,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.AutoExplode
 
 			mainDirections.Add((TransformFromObjectToWorld * first.Value).normal());
 			mainDirections.Add((TransformFromObjectToWorld * -first.Value).normal());
-			Vector3d x = Vector3d.kAxisX;
+			Vector3d x = Math.Abs(first.Value.dotProduct(Vector3d.kAxisX)) > 0.99 ? Vector3d.kAxisY : Vector3d.kAxisX;
 			Vector3d z = first.Value.crossProduct(x).normal().crossProduct(first.Value).normal();
 			var queue = new PriorityQueue<double, Vector3d>(new InverseOrder<double>());
 			Vector3d value = TransformFromObjectToWorld * new Vector3d(1, 0, 0);
