@@ -266,9 +266,15 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.AutoExplode
             Size size = new Size(maxX - minX, maxY - minY);
             Point p = new Point(minX, minY);
             if (p.X < 0)
+            {
+                size.Width += p.X;
                 p.X = 0;
+            }
             if (p.Y < 0)
+            {
+                size.Height += p.Y;
                 p.Y = 0;
+            }
 
             var sz = ((Autodesk.Catalyst.Components.Framework.Objects.Window)modelSheet.ModelDocument.DefaultModelWindow).Size;
             if (p.X + size.Width > sz.Width)
