@@ -93,9 +93,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.AutoExplode
                 }
             }
 
-            // The item stores the opposite of the chosen direction, while the sequence step below
-            // carries the direction itself.
-            currentItem.MovingOutDirection = -movingOutDirection;
+            // The item stores the chosen direction, the same one the sequence step below
+            // carries.
+            currentItem.MovingOutDirection = movingOutDirection;
 
             double minDistance = 0;
             foreach (PathedObject pathed in overallOcclusions)
