@@ -248,7 +248,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.Commands
         private IList<PathedObject> SortPathedObjects(IList<PathedObject> pathedObjects)
         {
             // Cannot sort less than 2 pathedObjects.
-            if (pathedObjects.Count < 2)
+            if (pathedObjects == null || pathedObjects.Count < 2)
             {
                 // Fewer than two items are returned unchanged and are not filtered against the
                 // tree.
