@@ -509,7 +509,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.Commands
             if (storyboradToAdd == illustartionSheet.StoryboardSequenceEntry)
             {
                 StoryboardSequenceEntry parentStoryboardSequenceEntry = illustartionSheet.ActiveSnapshotSequenceEntry.Parent;
-                while (parentStoryboardSequenceEntry.Parent != illustartionSheet.StoryboardSequenceEntry)
+                while (parentStoryboardSequenceEntry != illustartionSheet.StoryboardSequenceEntry && parentStoryboardSequenceEntry.Parent != illustartionSheet.StoryboardSequenceEntry)
                 {
                     parentStoryboardSequenceEntry = parentStoryboardSequenceEntry.Parent;
                 }
