@@ -93,7 +93,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.HUDs
             mSeparator.Extents = new Rectangle(p.X, p.Y + mbtnOk.Extents.Height / 2 - mSeparator.Extents.Height / 2, mSeparator.Extents.Width, mSeparator.Extents.Height);
             p.X += mSeparator.Extents.Width + 9;
             mbtnCancel.SetLocation(p);
-            Extents = new Rectangle(location.X, location.Y, mbtnCancel.Extents.Right - mbtnSnap.Extents.Left, mbtnSnap.Extents.Width);
+            Extents = new Rectangle(location.X, location.Y, mbtnCancel.Extents.Right - mbtnOk.Extents.Left, mbtnOk.Extents.Height);
         }
         public override void Begin()
         {
