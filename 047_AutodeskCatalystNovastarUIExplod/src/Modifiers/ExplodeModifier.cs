@@ -293,7 +293,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.Modifiers
 					else if (dot < -1.0)
 						dot = -1.0;
 					double angle = System.Math.Acos(dot);
-					Vector3d axis = Direction.crossProduct(mLastDirection);
+					Vector3d axis = mLastDirection.crossProduct(Direction);
 					// The cross product is zero when the directions are parallel. For a flip from
 					// (1,0,0) to (-1,0,0) the angle is π and any perpendicular axis gives the
 					// turn.
