@@ -114,8 +114,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.Modifiers
 		{
 			if (topNode == null || wholeNode == null || Node == null)
 				return;
-			if (topNode.ContainsNode(Node))
-				topNode.RemoveNode(Node);
+			if (wholeNode.ContainsNode(Node))
+				wholeNode.RemoveNode(Node);
 			// Clearing Node makes a later UpdateNode return early.
 			Node = null;
 		}
