@@ -37,19 +37,20 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.Modifiers
 
         /// <summary>
         /// Records the offset from StartPosition to the grabbed point on the axis, so the handle
-        /// does not jump to the cursor.
+        /// does not jump to the cursor. When no point is found, the offset is zero.
         /// </summary>
         public override void OnDragBegin(DragEventContext context) {
-            Point3d ptPullModifierBottom = new Point3d();
+            Point3d ptPullModifierBottom = this.ExplodeModifier.StartPosition;
             GetRelaxedPoint(context, ref ptPullModifierBottom);
             mVecOffset = new Vector3d(this.ExplodeModifier.StartPosition, ptPullModifierBottom);
         }
 
         public override void OnDragMove(DragEventContext context) {
             Point3d ptPullModifierBottom = new Point3d();
-            GetRelaxedPoint(context, ref ptPullModifierBottom);
+            bool bFound = GetRelaxedPoint(context, ref ptPullModifierBottom);
             // Moves the modifier so the grabbed point follows the cursor along the axis.
-            this.ExplodeModifier.CurrentPosition = ptPullModifierBottom - mVecOffset;
+            if (bFound)
+                this.ExplodeModifier.CurrentPosition = ptPullModifierBottom - mVecOffset;
             context.Handled = true;
         }
 
