@@ -123,7 +123,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.Modifiers
             // The cross product is also zero for opposite directions. For example, with last
             // direction (0,0,1) and new direction (0,0,-1), radian is π and the perpendicular axis
             // gives the half turn.
-            Vector3d axis = Direction.crossProduct(mLastDirection);
+            Vector3d axis = mLastDirection.crossProduct(Direction);
 
             // If the difference in direction is 0, it leaves an 0-length axis.  Set the axis to a perpendicular vector with our current direction
             if (axis.isZero()) {
