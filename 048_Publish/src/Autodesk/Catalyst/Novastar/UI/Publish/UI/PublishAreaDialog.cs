@@ -113,10 +113,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Publish.UI
 
             printPresets.Items.Add(Resources.printPresetCustom);
 
-            // Print size in inches is pixels divided by pixels per inch. For example, 2550 px at
-            // 300 PPI gives 8.5.
-            double printWidth = publish.Size.Width / publish.PPI;
-            double printHeight = publish.Size.Height / publish.PPI;
+            // Print size in inches is pixels divided by 72, whatever the PPI, as the print boxes
+            // below show it. For example, 612 px gives 8.5.
+            double printWidth = publish.Size.Width / 72.0;
+            double printHeight = publish.Size.Height / 72.0;
 
             int printIndex = GetPrintIndex(printWidth, printHeight);
 
@@ -924,6 +924,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Publish.UI
                 if (isResolutionChange && resolution.ForeColor == mErrorForeColor && mRegexForPPI.IsMatch(resolution.Text))
                 {
                     resolution.ForeColor = mDefaultForeColor;
+                    btnOk.Enabled = true;
                 }
             }
             else
@@ -1040,9 +1041,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Publish.UI
                     printWidth.ForeColor = mErrorForeColor;
                 }
 
-                // Only the width is considered at this step. The full check below can still enable
+                // Only the print width and height are considered at this step. The full check below can still enable
                 // OK when all five fields are valid.
-                if(printWidth.ForeColor != mErrorForeColor)
+                if(printWidth.ForeColor != mErrorForeColor && printHeight.ForeColor != mErrorForeColor)
                     btnOk.Enabled = true;
                 else
                     btnOk.Enabled = false;
