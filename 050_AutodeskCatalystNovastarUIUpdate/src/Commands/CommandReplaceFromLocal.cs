@@ -49,6 +49,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Update.Commands
         protected override void OnExecute()
         {
             IllustrationDocument activeDocument = Application.ActiveDocument as IllustrationDocument;
+            if (activeDocument == null)
+            {
+                return;
+            }
             PathedObject selcted = activeDocument.SelectionSet[0];
             if (selcted == null)
             {
