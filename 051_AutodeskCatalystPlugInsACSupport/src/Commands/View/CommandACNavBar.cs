@@ -87,7 +87,7 @@ namespace Autodesk.Catalyst.PlugIns.ACSupport.Commands.View
                 {
                     Command command = Application.ActiveDocument.Interactors.ActiveInteractor.Command;
 
-                    if (command != null)
+                    if (command != null && view != null && view.AcNavBar != null)
                     {
                         ModelSheet3D sheet3d = (Application.ActiveDocument as ModelDocument).ActiveModelSheet as ModelSheet3D;
 
