@@ -334,7 +334,7 @@ namespace Autodesk.Catalyst.PlugIns.LandeLia.Migrators
 
       /// <summary>
       /// The first call scans the whole tree; later calls return the cached answer. An interrupted
-      /// scan returns false, but the cache keeps whatever was found so far.
+      /// scan returns false and caches nothing, so the next call scans again.
       /// </summary>
       public bool? IsMigrationNeeded()
       {
@@ -346,7 +346,10 @@ namespace Autodesk.Catalyst.PlugIns.LandeLia.Migrators
          GetAllStorageFileItems(NirogenServiceId, null, allItems, 0, 1000);
 
          if (mProgressService.Interrupted)
+         {
+            mbMigrationNeeded = null;
             return false;
+         }
 
          foreach (var item in allItems.Values)
          {
