@@ -105,7 +105,7 @@ namespace Autodesk.Catalyst.PlugIns.LandeLia.Migrators
                     {"3082", "{0} ya existe en Autodesk 360."},
                     {"1040", "{0} esiste già in Autodesk 360."},
                     {"1049", "Файл {0} уже имеется в Autodesk 360."},
-                    {"2070", "\\ {0\\} já existe no Autodesk 360."}
+                    {"2070", "{0} já existe no Autodesk 360."}
                 }
             },
             {
