@@ -125,9 +125,10 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
             ModelDocument md = Document as ModelDocument;
             if (md != null)
             {
-                // ActiveSheet is cast without a null check, so a non-3D active sheet fails at the
-                // next line.
+                // A non-3D active sheet has no scene to draw into, so nothing is created.
                 ModelSheet3D ms = md.ActiveSheet as ModelSheet3D;
+                if (ms == null)
+                    return;
 
                 Scene scene = ms.Scene;
 
