@@ -138,9 +138,8 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
             op.Callback = new EventHandler(OnUnionClipPlaneToggle);
             operations.Add(op);
 
-            // These two entries reuse the union clip operation object, so its text and callback
-            // are overwritten and the same instance is added three times; every added entry ends
-            // up showing the last assignment.
+            // These two entries are offered only when the node is a Group. DiagnosticNodeOperation
+            // is a struct, so each Add stores its own copy of op.
             if (mNode is Group)
             {
                 op.DisplayText = Properties.Resources.OperationCreateCircle;
