@@ -43,7 +43,9 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
 
         public override void LoadChildren()
         {
-            // The counters are never reset, so every reload adds onto the previous totals.
+            // The counters are reset so every reload reports the current scene only.
+            mUniqueVertices = mTotalVertices = mUniqueTriangles = mTotalTriangles = mUniqueNodes = 0;
+            mTotalNodes = mUniqueGroups = mTotalGroups = mUniqueGeometry = mTotalGeometry = 0;
             this.Nodes.Clear();
 
             mUniqueGeometrySet = new Set<IBaseMesh>();
