@@ -413,7 +413,7 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
 				linePositions[i * 3 + 2] = (float)outlinePointList[i].z;
 				lineIndices[i] = i;
 			}
-			outlines = new Lines(storageProvider, LineFormat.Format64BitIndices);
+			outlines = new Lines(storageProvider, LineFormat.Strip);
 			outlines.Positions = linePositions;
 			outlines.Indices = lineIndices;
 			// Line strip: n points give n − 1 segments.
