@@ -152,7 +152,7 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.PlugIn
             // take effect.
             _textOutput.Select();
             _textOutput.AppendText(s);
-            _textOutput.AppendText("\n");
+            _textOutput.AppendText(Environment.NewLine);
             // Places a zero-length selection at the last character so the newest line scrolls into
             // view.
             _textOutput.Select(_textOutput.Text.Length - 1, 0); // selects, but doesn't highlight
