@@ -63,7 +63,7 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.UI
     /// </summary>
     private void treeView_MouseDown(object sender, MouseEventArgs e)
     {
-      DiagnosticsNode node = treeView.SelectedNode as DiagnosticsNode;
+      DiagnosticsNode node = treeView.GetNodeAt(e.X, e.Y) as DiagnosticsNode;
       if (node != null)
       {
         // Open Node Menu
