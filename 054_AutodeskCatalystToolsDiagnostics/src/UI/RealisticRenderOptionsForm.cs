@@ -307,7 +307,22 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.UI
 
         void IRealisticProgressAndAbortHandler.OnEndSnapShotProgress(System.Drawing.Bitmap result)
         {
-            result.Save("C:\\TestRender.png");
+            using (SaveFileDialog dlg = new SaveFileDialog())
+            {
+                dlg.Filter = "PNG Image (*.png)|*.png";
+                dlg.DefaultExt = "png";
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                {
+                    try
+                    {
+                        result.Save(dlg.FileName, System.Drawing.Imaging.ImageFormat.Png);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(this, ex.Message, "Realistic Rendering", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
+                }
+            }
         }
         /// <summary>
         /// Implementation of UserCancel event handling
