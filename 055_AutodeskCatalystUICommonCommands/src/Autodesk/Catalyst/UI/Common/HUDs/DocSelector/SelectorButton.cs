@@ -100,6 +100,13 @@ namespace Autodesk.Catalyst.UI.Common.HUDs.DocSelector
             {
                 base.Hide();
                 this.Window.HeadsUpDisplays.Remove(this);
+
+                if (null != this.Behavior)
+                {
+                    // End drops the window size subscription made by Begin in Show.
+                    this.Behavior.End();
+                }
+
                 this.mIsShowing = false;
                 // The final redraw still needs the window, so Window and Document are cleared only
                 // afterwards.
