@@ -92,7 +92,8 @@ namespace Autodesk.Catalyst.UI.Common.HUDs.DocSelector
         public virtual void UpdateScreenshots()
             {
             SelectorItemHud selectorHud = ItemHUD as SelectorItemHud;
-            selectorHud.UpdateScreenshot();
+            if (selectorHud != null)
+                selectorHud.UpdateScreenshot();
             }
         }
     }
