@@ -66,7 +66,7 @@ namespace Autodesk.Catalyst.UI.Common.Model
                 {
                     // Wheel delta is the high word of WParam. Shifting the signed int keeps the
                     // sign, so a turn toward the user gives -120.
-                    int wheelData = (int)((uint)m.WParam & 0xFFFF0000) >> 16;
+                    int wheelData = unchecked((int)((long)m.WParam & 0xFFFF0000)) >> 16;
 
                     MouseEventArgs args = new MouseEventArgs(
                                                 MouseButtons.Middle,
