@@ -53,6 +53,10 @@ namespace Autodesk.Catalyst.UI.Common.Ribbon
             // Create the Clipboard group.
             RibbonPageGroup clipboardGroup = controlDefinitions.CreateRibbonPageGroup("Catalyst-Group-Model-Clipboard");
             clipboardGroup.Text = Resources.RibbonGroupClipboard;
+            clipboardGroup.Controls.Add(pasteButton);
+            clipboardGroup.Controls.Add(cutButton);
+            clipboardGroup.Controls.Add(copyButton);
+            clipboardGroup.Controls.Add(deleteButton);
 
             return clipboardGroup;
         }
