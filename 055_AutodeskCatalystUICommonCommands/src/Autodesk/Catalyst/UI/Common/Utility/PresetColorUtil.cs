@@ -1,8 +1,10 @@
 namespace Autodesk.Catalyst.UI.Common.Utility
 {
+    using System;
     using System.Collections.Generic;
     using System.Drawing;
     using System.Drawing.Imaging;
+    using System.Runtime.InteropServices;
 
     using Autodesk.Catalyst.UI.Common.PlugIn;
     using Autodesk.Catalyst.UI.Common.Properties;
@@ -24,6 +26,9 @@ namespace Autodesk.Catalyst.UI.Common.Utility
         private PresetColorUtil()
         {
         }
+
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool DestroyIcon(IntPtr handle);
 
         /// <summary>
         /// Gets a collection of preset colors.
@@ -124,7 +129,17 @@ namespace Autodesk.Catalyst.UI.Common.Utility
                 graphics.FillRectangle(new SolidBrush(color), 1, 1, 14, 14);
 
                 //// create icon
-                icon = Icon.FromHandle(bitmap.GetHicon());
+                IntPtr hIcon = bitmap.GetHicon();
+                using (Icon temp = Icon.FromHandle(hIcon))
+                {
+                    icon = (Icon)temp.Clone();
+                }
+
+                // Under Mono, whose user32 has no DestroyIcon, the handle is no Win32 icon.
+                if (Type.GetType("Mono.Runtime") == null)
+                {
+                    DestroyIcon(hIcon);
+                }
             }
 
             return icon;
@@ -155,7 +170,7 @@ namespace Autodesk.Catalyst.UI.Common.Utility
                 graphics.FillRectangle(new SolidBrush(color), 1, 1, 14, 14);
 
                 //// create image
-                image = Image.FromHbitmap(bitmap.GetHbitmap());
+                image = new Bitmap(bitmap);
             }
 
             return image;
