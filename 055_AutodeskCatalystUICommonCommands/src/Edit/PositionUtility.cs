@@ -172,6 +172,10 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Edit
             if( selectedCi != modelSheet.Model.ComponentInstance )
             {
                 finalBounds = GetBounds( pathedObj );
+                if( null == finalBounds )
+                {
+                    return null;
+                }
                 return finalBounds.Center;
             }
             else
