@@ -89,9 +89,9 @@ namespace Autodesk.Catalyst.UI.Common.Commands.File
                 return;
             }
             // FileInfo.Extension includes the leading dot, so it is stripped. For "part.DWF" the
-            // result is "dwf". A file with no extension gives an empty string, and Substring(1)
-            // then throws.
-            string extension = info.Extension.Substring(1).ToLower();
+            // result is "dwf". A file with no extension gives an empty string, which no
+            // translator matches.
+            string extension = info.Extension.TrimStart('.').ToLower();
             List<Translator> possibleXlators = new List<Translator>();
             // find translators that can handle this file
             foreach (Translator xlator in Application.Translators)
