@@ -54,6 +54,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.File
             var printPreview = new PrintPreviewDialog();
             printPreview.Document = PrintManager.PrintDocument;
             printPreview.ShowDialog();
+            PrintManager.PrintDocument.PrintPage -= pm.OnPrint;
         }
 
         /// <summary>
