@@ -1086,6 +1086,10 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
 
         void selectionEvents_OnSelectionEventDragEnd(Events.DragEventEndContext context)
         {
+            if (null == mEditImages)
+            {
+                return;
+            }
             bool bUVChanged = true;
             mSelectedObj = null;
             UpdateEditImagePositions(bUVChanged);
