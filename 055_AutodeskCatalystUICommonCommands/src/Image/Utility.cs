@@ -234,7 +234,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
             // The new look direction is the normal of the oriented image, so the camera faces the
             // image square-on.
             Vector3d newCameraLook = xAxis.crossProduct(yAxis).normal();
-            Vector3d newCameraRight = Utility.GetRightVectorOfCamera(curCamera, newCameraLook, newCameraLook.perpVector(), newCameraLook.perpVector() * (-1));
+            Vector3d newCameraRight = Utility.GetRightVectorOfCamera(curCamera, newCameraLook, xAxis, yAxis);
 
             curCamera.BeginOperation();
             curCamera.BeginChange(true);
