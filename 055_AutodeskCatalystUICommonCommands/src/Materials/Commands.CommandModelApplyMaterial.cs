@@ -376,6 +376,8 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials {
                             oldMaterials.Add(null);
                 } else if (pathedObjects != null) {
                     pathedObjects.Add(pathedObj);
+                    if (oldMaterials != null)
+                        oldMaterials.Add(orginalMaterial == null ? null : orginalMaterial.InternalName);
                 }
             }
             else if (modelObj is ComponentDefinition) {
@@ -397,6 +399,8 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials {
                             oldMaterials.Add(null);
                 } else if (pathedObjects != null) {
                     pathedObjects.Add(pathedObj);
+                    if (oldMaterials != null)
+                        oldMaterials.Add(orginalMaterial == null ? null : orginalMaterial.InternalName);
                 }
             }
             else if (modelObj is ComponentInstance) {
@@ -418,6 +422,8 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials {
                             oldMaterials.Add(null);
                 } else if (pathedObjects != null) {
                     pathedObjects.Add(pathedObj);
+                    if (oldMaterials != null)
+                        oldMaterials.Add(orginalMaterial == null ? null : orginalMaterial.InternalName);
                 }
             }
             else if (modelObj is Body) {
@@ -437,8 +443,11 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials {
                         else
                             oldMaterials.Add(null);
                 }
-                else if (pathedObjects != null)
-                    pathedObjects.Add(pathedObj);    
+                else if (pathedObjects != null) {
+                    pathedObjects.Add(pathedObj);
+                    if (oldMaterials != null)
+                        oldMaterials.Add(orginalMaterial == null ? null : orginalMaterial.InternalName);
+                }
             }
         }
 
