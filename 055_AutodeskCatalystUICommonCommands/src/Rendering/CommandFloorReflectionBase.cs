@@ -45,7 +45,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
                 if (ModelDocument != null && ModelDocument.ActiveModelSheet != null)
                 {
                     ModelSheet3D activeModel = ModelDocument.ActiveModelSheet as ModelSheet3D;
-                    return activeModel.ShowFloorReflection;
+                    return activeModel != null && activeModel.ShowFloorReflection;
                 }
 
                 return false;
