@@ -321,7 +321,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
                             modified = true;
                         }
                     }
-                    else if (renderMesh != null)
+                    else if (renderMesh != null && renderMesh.Material != null)
                     {
                         renderMesh.Material.DiffuseColor = color.Value;
                         modified = true;
