@@ -97,12 +97,12 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
 
             // even if we don't have a new adorner, we still might have found existing adorners we want to remove.
             // remove always, whether we add a new one or not...
-            if (newRenderingStyle == null)
+            if (newRenderingStyle == null && existingRenderingStyles.Count == 0)
             {
                 return;
             }
 
-            // The transaction records both the removed adorners and the single new one, so one
+            // The transaction records both the removed adorners and the new one, if any, so one
             // undo restores the previous set of styles.
             BeginTransaction(this, existingRenderingStyles, newRenderingStyle);
 
