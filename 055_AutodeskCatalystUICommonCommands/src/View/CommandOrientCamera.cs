@@ -46,14 +46,14 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
         #region Public Properties
 
         /// <summary>
-        /// Unlike the base, this only checks that a document is active and ignores base.Enabled. If
-        /// the document is not a ModelDocument, ModelDocument is null and Orient would throw.
+        /// Unlike the base, this only checks that a document is active and is a ModelDocument,
+        /// and ignores base.Enabled.
         /// </summary>
         public override bool Enabled
         {
             get
             {
-                return null != base.Application.ActiveDocument;
+                return null != base.Application.ActiveDocument && null != ModelDocument;
             }
         }
 
