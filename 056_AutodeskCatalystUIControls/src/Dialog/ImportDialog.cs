@@ -71,7 +71,10 @@ namespace Autodesk.Catalyst.UI.Controls.Dialog
                 Translator.ReadImportOptions(mTranslatorOptions);
             }
 
-            return mDialog.ShowDialog();
+            DialogResult result = mDialog.ShowDialog();
+            // The chosen file may belong to another translator, so options are built again on read.
+            mTranslatorOptions = null;
+            return result;
         } // public new DialogResult ShowDialog()
         #endregion
 
@@ -84,7 +87,7 @@ namespace Autodesk.Catalyst.UI.Controls.Dialog
         {
             get
            {
-                // Built once and then reused; only FileName is refreshed from the dialog on each
+                // Built once per shown dialog and then reused; only FileName is refreshed from the dialog on each
                 // read.
                 if (mTranslatorOptions == null && Translator != null)
                 {
