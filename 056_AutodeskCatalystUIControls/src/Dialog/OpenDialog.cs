@@ -114,6 +114,7 @@ namespace Autodesk.Catalyst.UI.Controls.Dialog
         void mDialog_FileOk(object sender, CancelEventArgs e)
         {
             String sLastUsedFolder = "";
+            mTranslatorOptions = null;
             // FileOk fires when the user confirms a file, before the dialog closes. The folder is
             // saved only when a translator matched the file. It is the folder of the file, e.g.
             // C:\work\a.dwg gives C:\work.
