@@ -351,7 +351,10 @@ namespace Autodesk.Catalyst.UI.Controls.Dialog
                     ToolStripMenuItem deleteColMenuItem = new ToolStripMenuItem(Properties.Resources.DeleteColumn);
                     deleteColMenuItem.Tag = col;
                     ContextMenuStrip deleteColMenu = new ContextMenuStrip();
-                    deleteColMenu.Items.Add(customizeMenuItem);
+                    ToolStripMenuItem colCustomizeMenuItem = new ToolStripMenuItem(Properties.Resources.CtxMenuItemCustomizeView);
+                    colCustomizeMenuItem.Image = Properties.Resources.CustomizeView;
+                    colCustomizeMenuItem.Click += new EventHandler(this.customizeView_Click);
+                    deleteColMenu.Items.Add(colCustomizeMenuItem);
                     deleteColMenu.Items.Add(deleteColMenuItem);
                     deleteColMenuItem.Click += new EventHandler(this.deleteCol_Click);
                     col.HeaderCell.ContextMenuStrip = deleteColMenu;
