@@ -21,15 +21,21 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
         /// used.
         /// </summary>
         private object mCommandExecuteContext = null;
+        /// <summary>
+        /// Kept in a field because CommandManager.RequerySuggested holds its handlers weakly.
+        /// </summary>
+        private EventHandler mRequerySuggestedHandler = null;
 
         #endregion
         #region Constructor
 
         internal SupportForCommonButtonCommandHandler()
         {
+            mRequerySuggestedHandler = (sender, e) => OnCanExecuteChanged(e);
+            System.Windows.Input.CommandManager.RequerySuggested += mRequerySuggestedHandler;
         }
 
-        internal SupportForCommonButtonCommandHandler(object commandParameter)
+        internal SupportForCommonButtonCommandHandler(object commandParameter) : this()
         {
             mCommandParameter = commandParameter;
         }
@@ -46,7 +52,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
         public object CommandParameter
         {
             get { return mCommandParameter; }
-            set { mCommandParameter = value; }
+            set { mCommandParameter = value; OnCanExecuteChanged(EventArgs.Empty); }
         }
 
         #region Helper Method
