@@ -428,11 +428,10 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
                 return;
             }
 
-            // With no underlying controls this calls itself with the same argument and never
-            // reaches the loop below.
+            // With no underlying controls there is nothing to update.
             if (ribbonGallery.UnderlyingControls == null || ribbonGallery.UnderlyingControls.Count == 0)
             {
-                Update(logicalGallery);
+                return;
             }
 
             // The cast is unchecked: every underlying control must be a RibbonGallery here, or the
