@@ -63,9 +63,9 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
             RibbonToggleButton actualOldButton = e.OldValue as RibbonToggleButton;
             RibbonToggleButton actualNewButton = e.NewValue as RibbonToggleButton;
 
-            // Only a switch from one toggle button to another reaches the handler; a change from
-            // or to no current item is ignored.
-            if (actualOldButton != null && actualNewButton != null)
+            // Any change to a toggle button reaches the handler, including one from no current
+            // item; a change to no current item is ignored.
+            if (actualNewButton != null)
             {
                 // Actual items map back to logical ones through Tag. An untagged button or group,
                 // or a group with no handler, ends the event without a call.
