@@ -77,7 +77,12 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR {
                     actualSlider.TextBox1Text = mLastValue.ToString();
                 }
             } else if (e.PropertyName.Equals("TextBox1Text")) {
-                mLastValue = Convert.ToDouble(actualSlider.TextBox1Text);
+                double parsedValue = 0;
+                if (actualSlider.TextBox1Text != null && !Double.TryParse(actualSlider.TextBox1Text, out parsedValue)) {
+                    // Text that is not a number is ignored until it can be read as a value.
+                    return;
+                }
+                mLastValue = parsedValue;
                 if (!mLastValue.Equals(actualSlider.Value)) {
                     actualSlider.Value = mLastValue;
                 }
