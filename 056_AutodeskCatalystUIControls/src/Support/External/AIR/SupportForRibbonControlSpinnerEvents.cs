@@ -13,6 +13,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
     internal class SupportForRibbonControlSpinnerEvents
     {
         private object mLastValue = null;
+        private RibbonSpinner mLastSpinner = null;
 
         internal static SupportForRibbonControlSpinnerEvents mInstance = null;
         internal static SupportForRibbonControlSpinnerEvents Instance
@@ -58,15 +59,16 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
 
             // For spinners other than CatalystRibbonSpinner, a change to the value last reported
             // is dropped, so the handler is not called twice for one value. mLastValue is a single
-            // field on the shared instance, so the comparison is against the last value from any
-            // such spinner.
+            // field on the shared instance, so the comparison is only made when the change comes
+            // from the same spinner that reported it (mLastSpinner).
             if (!(actualSpinner is Autodesk.Windows.CatalystRibbonSpinner))
             {
-                if (null != mLastValue && mLastValue.Equals(actualSpinner.Value))
+                if (ReferenceEquals(mLastSpinner, actualSpinner) && null != mLastValue && mLastValue.Equals(actualSpinner.Value))
                 {
                     return;
                 }
                 mLastValue = actualSpinner.Value;
+                mLastSpinner = actualSpinner;
             }
             IRibbonControlSpinnerHandler spinnerHandler = logicalSpinner.Handler;
             if (null == spinnerHandler)
