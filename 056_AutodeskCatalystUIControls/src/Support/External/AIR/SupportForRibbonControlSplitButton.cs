@@ -87,6 +87,8 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
                 }
             }
 
+            int logicalIndex = 0;
+            int actualCurrentIndex = -1;
             foreach (Catalyst.Components.Controls.Objects.RibbonControl logicalItem in logicalButton.Items)
             {
                 // Separators need their own conversion path; the command item factory is used only
@@ -95,6 +97,10 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
                 {
                     RibbonSeparator actualSep = SupportForRibbon.Support.RawSupportForRibbonControlSeparator.CreateActualFromLogical(logicalItem as RibbonControlSeperator);
                     actualButton.Items.Add(actualSep);
+                    if (logicalIndex == logicalButton.CurrentIndex)
+                    {
+                        actualCurrentIndex = actualButton.Items.Count - 1;
+                    }
                 }
                 else
                 {
@@ -105,8 +111,13 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
                     {
                         mSupportForRibbon.UpdateRibbonItem(logicalItem, actualItem);
                         actualButton.Items.Add(actualItem);
+                        if (logicalIndex == logicalButton.CurrentIndex)
+                        {
+                            actualCurrentIndex = actualButton.Items.Count - 1;
+                        }
                     }
                 }
+                logicalIndex++;
             }
 
             // Registration must come before the current item is set and before any Get or Set
@@ -117,11 +128,11 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
             actualButton.CommandHandler = CommandItemEvents.Instance;
             actualButton.CommandParameter = logicalButton;
 
-            // A negative CurrentIndex means no selection; an index beyond Items.Count throws here
-            // because it is not range checked.
-            if (0 <= logicalButton.CurrentIndex)
+            // A negative CurrentIndex means no selection; an index with no matching actual item
+            // also leaves no selection.
+            if (0 <= actualCurrentIndex)
             {
-                actualButton.Current = actualButton.Items[logicalButton.CurrentIndex];
+                actualButton.Current = actualButton.Items[actualCurrentIndex];
             }
 
             return actualButton;
