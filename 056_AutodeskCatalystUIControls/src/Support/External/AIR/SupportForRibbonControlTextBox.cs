@@ -123,7 +123,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
         }
 
         /// <summary>
-        /// This overload reads Text, while the IRibbonControlTextBox overload reads TextValue. Both
+        /// This overload reads TextValue, as does the IRibbonControlTextBox overload. Both
         /// SetText overloads write Value, not Text.
         /// </summary>
         public String GetText(IControl control)
@@ -134,7 +134,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
                 actual = o as RibbonTextBox;
                 if (actual != null)
                 {
-                    return actual.Text;
+                    return actual.TextValue;
                 }
             }
             return String.Empty;
