@@ -134,9 +134,9 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
                 m_currentUsedToolTip = m_toolTip;
 
             }
-            // A non-negative delay defers the show to the timer, while a negative delay shows the
+            // A positive delay defers the show to the timer, while a zero or negative delay shows the
             // tool-tip at once.
-            if (millisecondsDelay >= 0)
+            if (millisecondsDelay > 0)
             {
                 StartTimer(millisecondsDelay);
             }
