@@ -53,7 +53,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.Internal
                 var panelesToUse = toolboxPanel.Panes.AllowablePanes;
 
                 if (panelesToUse.Count < 1)
-                    break;
+                    continue;
 
                 Panel toolboxPanelContainer = null;
 
