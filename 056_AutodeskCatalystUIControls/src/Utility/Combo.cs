@@ -32,7 +32,7 @@ namespace Autodesk.Catalyst.UI.Controls.Utility
             }
             else if (e.KeyCode == Keys.Down)
             {
-                if (this.SelectedIndex == this.Items.Count - 1)
+                if (this.Items.Count > 0 && this.SelectedIndex == this.Items.Count - 1)
                 {
                     mKeyDownIndex = 0;
                 }
