@@ -125,7 +125,10 @@ namespace Autodesk.Catalyst.UI.Controls.Utility
                 return;
 
             // Each resize rebuilds all 216 labels, so the old ones are taken off the control
-            // first.
+            // and disposed first.
+            mToolTip.RemoveAll();
+            for (int i = this.Controls.Count - 1; i >= 0; i--)
+                this.Controls[i].Dispose();
             this.Controls.Clear();
             var converter = new System.Drawing.ColorConverter();
             // Populate the grid of labels.
