@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 
 namespace Autodesk.Catalyst.UI.Controls.Utility
 {
@@ -8,6 +9,8 @@ namespace Autodesk.Catalyst.UI.Controls.Utility
     /// </summary>
     public class ImageHelp
     {
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool DestroyIcon(IntPtr hIcon);
         /// <summary>
         /// Converts a system.drawing bitmap item to an icon item.
         /// </summary>
@@ -21,10 +24,20 @@ namespace Autodesk.Catalyst.UI.Controls.Utility
             }
 
             // GetHicon creates an unmanaged icon handle, and Icon.FromHandle does not take
-            // ownership, so the handle is not released when the Icon is disposed.
+            // ownership, so a copy that owns its own handle is returned and the original handle is destroyed on Windows.
             IntPtr handle = bitmap.GetHicon();
-            Icon icon = Icon.FromHandle(handle);
-            return icon;
+            try
+            {
+                using (Icon temp = Icon.FromHandle(handle))
+                {
+                    return (Icon)temp.Clone();
+                }
+            }
+            finally
+            {
+                if (Type.GetType("Mono.Runtime") == null) // user32: Mono lacks it
+                    DestroyIcon(handle);
+            }
         }
 
         /// <summary>
