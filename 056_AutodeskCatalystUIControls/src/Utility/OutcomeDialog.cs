@@ -196,7 +196,8 @@ namespace Autodesk.Catalyst.UI.Controls.Utility
             // Copies the whole tree, including collapsed branches.
             AggregateOutcomeDescriptions(treeViewOutcomes.Nodes, ref txt, string.Empty);
 
-            Clipboard.SetText(txt);
+            if (!string.IsNullOrEmpty(txt))
+                Clipboard.SetText(txt);
         }
 
         private void treeViewOutcomes_MouseMove(object sender, MouseEventArgs e)
