@@ -294,7 +294,8 @@ namespace Autodesk.Catalyst.Talrerex.Toolkits.VaultSrv2012.Objects
             KnowledgeVault[] kVaultList = null;
             List<string> kVaultNameList = new List<string>();
 
-            // Unlike SetServiceUrl, a port of 0 falls back to 80 here. The scheme is switched only
+            // Unlike SetServiceUrl, a port of 0 falls back to 80 here; with SSL set, both fall
+            // back to the https default. The scheme is switched only
             // to https and never back to http. This needs mLoginInfo to be set.
             UriBuilder builder = new UriBuilder(this.KnowledgeVaultService.Url);
             builder.Host = this.mLoginInfo.Server;
@@ -305,7 +306,7 @@ namespace Autodesk.Catalyst.Talrerex.Toolkits.VaultSrv2012.Objects
             }
             else
             {
-                builder.Port = 80;
+                builder.Port = this.mLoginInfo.SSL ? -1 : 80;
             }
             if (this.mLoginInfo.SSL)
             {
@@ -790,6 +791,10 @@ namespace Autodesk.Catalyst.Talrerex.Toolkits.VaultSrv2012.Objects
                 if (mLoginInfo.SSL)
                 {
                     builder.Scheme = "https";
+                    if (mLoginInfo.Port == 0)
+                    {
+                        builder.Port = -1;
+                    }
                 }
                 svc.Url = builder.Uri.ToString();
             }
@@ -831,7 +836,7 @@ namespace Autodesk.Catalyst.Talrerex.Toolkits.VaultSrv2012.Objects
 
         /// <summary>
         /// This returns null, not an empty array, for null or empty input. Association types other
-        /// than None and Attachment leave Typ at the default of FileAssocParam.
+        /// than None, Attachment and Dependency leave Typ at the default of FileAssocParam.
         /// </summary>
         private FileAssocParam[] CreateFileAssocParams(VaultFileAssocParam[] vaultAssocParams)
         {
@@ -858,6 +863,10 @@ namespace Autodesk.Catalyst.Talrerex.Toolkits.VaultSrv2012.Objects
                 else if (vaultAssocParam.Typ == VaultFileAssociationType.Attachment)
                 {
                     assocParam.Typ = AssociationType.Attachment;
+                }
+                else if (vaultAssocParam.Typ == VaultFileAssociationType.Dependency)
+                {
+                    assocParam.Typ = AssociationType.Dependency;
                 }
 
                 assocParamsList.Add(assocParam);
