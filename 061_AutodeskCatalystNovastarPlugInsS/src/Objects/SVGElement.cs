@@ -145,6 +145,16 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects
                     }
                     style += "stroke-linejoin:round";
                 }
+                // Only hiding is written: a visible element in a hidden container stays hidden in
+                // place and shows only where an SVGUse draws it (detail view geometry).
+                if (mContainer.Visible && !Visible)
+                {
+                    if (!string.IsNullOrEmpty(style))
+                    {
+                        style += ";";
+                    }
+                    style += "visibility:hidden";
+                }
             }
             // An empty style means the element inherits everything from its container, so no
             // attribute is written.
@@ -488,8 +498,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects
                 {
                     isPolyLine = false;
                 }
-                // A single open circular arc anywhere in the list sends the whole list to the
-                // enclosure branch. That branch expects an outer arc, an inner arc and optionally
+                // An open circular arc anywhere in the list sends the whole list to the enclosure
+                // branch when the list holds at least two arcs. That branch expects an outer arc, an inner arc and optionally
                 // two connecting lines.
                 if (entity is CircArc2d)
                 {
@@ -500,7 +510,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects
                     }
                 }
             }
-            if (isArcEnclosureWithLineIsolationPath)
+            if (isArcEnclosureWithLineIsolationPath && entities.Count(e => e is CircArc2d) > 1)
             {
                 SVGPath svgPath = new SVGPath(file);
                 svgElementList.Add(svgPath);
@@ -682,6 +692,15 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects
                         }
                         svgPolyLine.AddPoint(transformedLine.end);
                         prevLine = new LineSeg2d(transformedLine.start, transformedLine.end);
+                        continue;
+                    }
+                    if (isStart && prevLine.start.isEqualTo(transformedLine.end))
+                    {
+                        svgPolyLine.AddPoint(prevLine.end);
+                        svgPolyLine.AddPoint(prevLine.start);
+                        isStart = false;
+                        svgPolyLine.AddPoint(transformedLine.start);
+                        prevLine = new LineSeg2d(transformedLine.end, transformedLine.start);
                         continue;
                     }
                     // Remaining case: the current line is assumed to start where the previous one
