@@ -315,6 +315,7 @@ namespace Autodesk.Catalyst.Talrerex.Toolkits.VaultSrvBase.Objects
 			if (server.StartsWith(HTTPS_PREFIX, StringComparison.CurrentCultureIgnoreCase))
 			{
 				mSSL = true;
+				server = server.Substring(HTTPS_PREFIX.Length);
 			}
 			else
 			{
