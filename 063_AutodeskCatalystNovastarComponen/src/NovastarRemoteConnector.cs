@@ -46,9 +46,9 @@ namespace Autodesk.Catalyst.Novastar.Components.NovastarRemoteControl
             //We need not to preserve the default argument (path of .sln file) accompanying publisher exe. Thus, retrieving command line receiving by a new instance.
             string commandLine = Environment.CommandLine;
             string arg0 = System.Environment.GetCommandLineArgs()[0];
-            // Strips the executable path from the raw command line, so the new copy gets only the
-            // arguments; the quotes that wrapped it stay behind.
-            string arguments = commandLine.Replace(arg0, "");
+            // Strips the executable path, with any quotes that wrapped it, from the raw command line,
+            // so the new copy gets only the arguments.
+            string arguments = commandLine.Replace("\"" + arg0 + "\"", "").Replace(arg0, "").Trim();
 
             //This section of code handles launching of IP either through bat or exe.
             if (checkReleaseBatUse || checkDebugBatUse)//This section of code handles launching of IP either through bat i.e. bat has been used for lauching Novastar
