@@ -26,7 +26,9 @@ namespace Autodesk.Catalyst.Components.IO
 		/// Writer on the given stream using the given text encoding, with no codec layer.
 		/// </summary>
 		public BinaryWriter(Stream input, Encoding encoding) : base(input, encoding)
-		{}
+		{
+			mEncoding = encoding;
+		}
 
 		/// 
 		/// Creates a binary writer which operates on a codec Encoding of another binary 
@@ -59,6 +61,7 @@ namespace Autodesk.Catalyst.Components.IO
 			mEncodingCodec = encodedCodec;
 			// Same target link as the three-argument constructor.
 			mEncodingTarget = encodedResults;
+			mEncoding = decodedEncoding;
 		}
 
 
@@ -567,14 +570,16 @@ namespace Autodesk.Catalyst.Components.IO
 					//
 					if (value <= base.BaseStream.Length)
 					{
-						// Within a layer buffer, only positions up to its current length are
-						// applied.
+						// Within a layer buffer, positions up to its current length are applied
+						// directly.
 						base.BaseStream.Position = value;
 						return;
 					}
 
-					// In a layer buffer, a position past the written length is ignored and the
-					// position stays where it was.
+					// In a layer buffer, a position past the written length extends the buffer
+					// first.
+					base.BaseStream.SetLength(value);
+					base.BaseStream.Position = value;
 					return;
 				}
 
@@ -589,8 +594,8 @@ namespace Autodesk.Catalyst.Components.IO
 		/// </summary>
 		public void Skip(int nBytes)
 		{
-			// Goes through the Position setter, so inside a layer buffer a skip past the end is
-			// ignored.
+			// Goes through the Position setter, so inside a layer buffer a skip past the end
+			// extends the buffer.
 			Position += nBytes;
 		}
 
@@ -634,7 +639,9 @@ namespace Autodesk.Catalyst.Components.IO
 			BinaryWriter decodedSource = mActiveEncoder != null ? mActiveEncoder : this;
 			// Each layer wraps the current innermost writer, so PopCodec encodes layers innermost
 			// first.
-			mActiveEncoder = new BinaryWriter(decodedSource, codec, sink);
+			mActiveEncoder = decodedSource.mEncoding != null
+				? new BinaryWriter(decodedSource, 0, codec, sink, decodedSource.mEncoding)
+				: new BinaryWriter(decodedSource, codec, sink);
 		}
 
 		public ICodec PopCodec()
@@ -718,6 +725,10 @@ namespace Autodesk.Catalyst.Components.IO
 		/// The writer that receives this layer's encoded output; null on the top-level writer.
 		/// </summary>
 		BinaryWriter mEncodingTarget = null;
+		/// <summary>
+		/// Text encoding given at construction; null when the default encoding is used.
+		/// </summary>
+		Encoding     mEncoding = null;
 
 		#endregion Codec Members
 
