@@ -324,10 +324,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishDWF.Commands
 					filename = this.ActiveDocument.DisplayName;
 					break;
 				case ContentType.MODEL_CURRENT_STORYBOARD:
-					filename = this.ActiveStoryboard.Name;
+					filename = (this.ActiveStoryboard != null) ? this.ActiveStoryboard.Name : string.Empty;
 					break;
 				case ContentType.MODEL_CURRENT_SNAPSHOT:
-					filename = this.ActiveSnapshot.DisplayName;
+					filename = (this.ActiveSnapshot != null) ? this.ActiveSnapshot.DisplayName : string.Empty;
 					break;
 			}
 			
