@@ -50,6 +50,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Iges
             // The cast yields null rather than throwing if the host passes a different
             // IApplication implementation.
             m_application = application as Application;
+            LoadIGESPluginResourceDLLIfNeeded();
         }
 		public virtual void OnDeactivate() 
         {
