@@ -572,7 +572,9 @@ internal partial class ModuleGlobals
 		
 		// Flipping the bits keeps the result to exactly -1 or 0, which COM clients expect, rather
 		// than 1 or 0.
-		if (!GetActiveIllustrationSheet().IsSupportPublishAreaWhenLoad)
+		Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationSheet sheet = GetActiveIllustrationSheet();
+		
+		if (null == (object)sheet || !sheet.IsSupportPublishAreaWhenLoad)
 			value = ~value;
 		
 		System.Int16 result = (System.Int16)value;
