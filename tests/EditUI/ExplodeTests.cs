@@ -254,5 +254,39 @@ namespace Tests.EditUI
             // A view of each step, 0 to 3, put before the active view, which takes the last.
             Assert.Equal(4, storyboard.Storyboard.Sequence.OfType<SnapshotSequenceEntry>().Count());
         }
+
+        /// <summary>
+        /// In a new illustration, whose first view sits in the sheet's own storyboard, a click on
+        /// Snapshot in the panel's exit bar asks where the views go; accepted, a view of each step
+        /// is added to the sheet's storyboard.
+        /// </summary>
+        [Fact]
+        public void SnapshotInTheExitBarOnTheFirstViewAddsAViewOfEachStepToTheSheetsStoryboard()
+        {
+            IllustrationSheet sheet = (IllustrationSheet)Document.ActiveSheet;
+            Select(mAssembly);
+            Run(ExplodeGlobals.CommandExplodeAllParts);
+            Document.Draw();
+            object bar = typeof(ExplosionHUD).GetField("mExplosionExitBar", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Hud);
+            Rectangle snap = ((Control)bar.GetType().GetField("mbtnSnap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bar)).Extents;
+            bool asked = false;
+            using (Timer answer = new Timer { Interval = 100 })
+            {
+                answer.Tick += (sender, e) =>
+                {
+                    Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal && form.Visible);
+                    if (dialog == null)
+                        return;
+                    answer.Stop();
+                    asked = true;
+                    Within(dialog).OfType<Button>().First(button => button.Text == "OK").PerformClick();
+                };
+                answer.Start();
+                Click(snap.X + snap.Width / 2, snap.Y + snap.Height / 2);
+            }
+            Assert.True(asked);
+            Assert.Empty(Document.DefaultWindow.HeadsUpDisplays.OfType<ExplosionHUD>());
+            Assert.Equal(4, sheet.StoryboardSequenceEntry.Storyboard.Sequence.OfType<SnapshotSequenceEntry>().Count());
+        }
     }
 }
