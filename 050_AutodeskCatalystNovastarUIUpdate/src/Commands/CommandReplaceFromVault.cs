@@ -54,6 +54,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Update.Commands
             }
 
             IllustrationDocument activeDocument = Application.ActiveDocument as IllustrationDocument;
+            if (activeDocument == null)
+            {
+                return;
+            }
             PathedObject selcted = activeDocument.SelectionSet[0];
             if (selcted == null)
             {
