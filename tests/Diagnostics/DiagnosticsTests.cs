@@ -71,5 +71,24 @@ namespace Tests.Diagnostics
             Assert.Equal(4, texts.Count(text => text == "Primitives: 80"));
             Assert.Contains("Text: (400,400)", texts);
         }
+
+        [Fact]
+        public void TheSceneStatisticsCountTheSceneAnewEachTimeTheSceneOpens()
+        {
+            TreeNode root = Tree().Nodes[0];
+            root.Expand();
+            TreeNode document = Child(root, "Document");
+            document.Expand();
+            TreeNode scene = Child(document, "Scene");
+            scene.Expand();
+            TreeNode statistics = Child(scene, "Scene Statistics");
+            string[] first = statistics.Nodes.Cast<TreeNode>().Select(node => node.Text).ToArray();
+            Assert.Contains("Group Nodes (Total): 1", first);
+
+            // Opened again, the scene's statistics count it again from nothing.
+            scene.Collapse();
+            scene.Expand();
+            Assert.Equal(first, statistics.Nodes.Cast<TreeNode>().Select(node => node.Text));
+        }
     }
 }
