@@ -186,6 +186,9 @@ namespace Tests.CommonCommands
             // The default style takes the model's style away again.
             Run(CommonGlobals.CommandRenderingStyleDefault);
             Assert.Equal(0, styles());
+            // As a step of its own, which undo takes back.
+            Run(Names.Commands.CommandUndo);
+            Assert.Equal(1, styles());
         }
 
         [Fact]
