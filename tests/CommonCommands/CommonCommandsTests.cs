@@ -231,6 +231,35 @@ namespace Tests.CommonCommands
         }
 
         [Fact]
+        public void AMaterialAppliedToBodiesOneOfWhichHasItAlreadyIsUndoneToWhatEachHad()
+        {
+            PathedObject part = PlacePart();
+            ComponentDefinition definition = ((ComponentInstance)part.Object).Child;
+            Bodies bodies = new Bodies(Document._StorageProvider);
+            definition.Bodies = bodies;
+            Body steel = new Body(bodies), bare = new Body(bodies);
+            bodies.Add(steel);
+            bodies.Add(bare);
+            var apply = (Autodesk.Catalyst.UI.Common.Commands.Materials.CommandModelApplyMaterial)mApplication.CommandManager.Commands[Names.Commands.CommandModelApplyMaterial];
+
+            // The first body is made steel, then both are selected and made steel.
+            foreach (Body body in new[] { steel, bare })
+            {
+                PathedObject path = new PathedObject(part);
+                path.Push(body);
+                Document.SelectionSet.Add(path);
+                apply.MaterialInternalName = "Steel";
+                apply.Execute();
+            }
+            Assert.Equal("Steel", bare.Material.InternalName);
+
+            // The undo of the second takes steel off the body that had none, and only off it.
+            Run(Names.Commands.CommandUndo);
+            Assert.Equal("Steel", steel.Material.InternalName);
+            Assert.Null(bare.Material);
+        }
+
+        [Fact]
         public void APresetColourOfTheColourMenuOverridesTheStyleOfTheSelectedPart()
         {
             PathedObject part = PlacePart();
