@@ -152,5 +152,58 @@ namespace Tests.CommonCommands
                 events.OnDrawImage -= drawn;
             }
         }
+
+        [Fact]
+        public void APrintAfterAPreviewDrawsTheWindowOnceOnItsPage()
+        {
+            Assert.NotEqual(0, PrinterSettings.InstalledPrinters.Count);
+            int draws = 0;
+            Autodesk.Catalyst.Components.Model.Events.DrawImageEventContextHandler drawn = context =>
+            {
+                if (context.Timing == Autodesk.Catalyst.Components.Interfaces.Framework.Events.EventContextTiming.Before)
+                    draws++;
+            };
+            Autodesk.Catalyst.Components.Model.Events.ModelWindowEvents events = (Autodesk.Catalyst.Components.Model.Events.ModelWindowEvents)mApplication.EventManager["Catalyst-Events-ModelWindow"];
+            PrintDocument printed = (PrintDocument)typeof(Autodesk.Catalyst.UI.Common.Commands.Image.CommandNewCanvas).Assembly
+                .GetType("Autodesk.Catalyst.UI.Common.Commands.File.PrintManager").GetProperty("PrintDocument").GetValue(null);
+            printed.DefaultPageSettings = new PageSettings();
+            events.OnDrawImage += drawn;
+            try
+            {
+                // The user looks at the print preview and closes it, then prints, accepting the
+                // print dialog (and any message).
+                using (Timer close = new Timer { Interval = 200 })
+                {
+                    close.Tick += (sender, e) =>
+                    {
+                        Form preview = System.Windows.Forms.Application.OpenForms.OfType<PrintPreviewDialog>().FirstOrDefault(form => form.Visible);
+                        if (preview == null)
+                            return;
+                        close.Stop();
+                        preview.Close();
+                    };
+                    close.Start();
+                    Run(Names.Commands.CommandPrintPreview);
+                }
+                int previewed = draws;
+                using (Timer answer = new Timer { Interval = 200 })
+                {
+                    answer.Tick += (sender, e) =>
+                    {
+                        Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Visible && form.Modal && form.AcceptButton != null);
+                        if (dialog == null)
+                            return;
+                        ((Button)dialog.AcceptButton).PerformClick();
+                    };
+                    answer.Start();
+                    Run(Names.Commands.CommandPrint);
+                }
+                Assert.Equal(previewed + 1, draws);
+            }
+            finally
+            {
+                events.OnDrawImage -= drawn;
+            }
+        }
     }
 }
