@@ -58,6 +58,8 @@ namespace Autodesk.Catalyst.UI.Controls.Dialog
             // The result is returned unchanged; callers read the chosen file name through
             // TranslatorOptions afterwards.
             DialogResult result = mDialog.ShowDialog();
+            // The chosen file may belong to another translator, so options are built again on read.
+            mTranslatorOptions = null;
    
             return result;           
         }
