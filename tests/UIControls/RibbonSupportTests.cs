@@ -116,5 +116,27 @@ namespace Tests.UIControls
             Assert.Empty(ribbon.Tabs);
             Assert.False(support.SupportForRibbon.ContainsPage(page));
         }
+
+        [Fact]
+        public void TwoSpinnersTurnedInTurnToTheSameValueBothReachTheirHandler()
+        {
+            Handler handler = new Handler();
+            RibbonPage page = new RibbonPage("Page-Spinners") { Text = "Spinners" };
+            RibbonPageGroup group = new RibbonPageGroup("Group-Spinners") { Text = "Spinners" };
+            page.Groups.Add(group);
+            RibbonControlSpinner width = new RibbonControlSpinner("Width") { Handler = handler, Value = 1.0, Change = 0.5 };
+            RibbonControlSpinner height = new RibbonControlSpinner("Height") { Handler = handler, Value = 2.0, Change = 0.5 };
+            group.Controls.Add(width);
+            group.Controls.Add(height);
+            Autodesk.Windows.RibbonControl ribbon = new Autodesk.Windows.RibbonControl();
+            ISupport support = new Support(null, ribbon, null);
+            support.SupportForRibbon.AddPage(0, page);
+            IList<RibbonItem> items = Assert.Single(Assert.Single(ribbon.Tabs).Panels).Source.Items;
+
+            // The user sets each spinner to 42.5: each change goes to the handler of its own spinner.
+            ((RibbonSpinner)items[0]).Value = 42.5;
+            ((RibbonSpinner)items[1]).Value = 42.5;
+            Assert.Equal(new IControl[] { width, height }, handler.Calls);
+        }
     }
 }
