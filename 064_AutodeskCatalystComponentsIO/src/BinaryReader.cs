@@ -22,7 +22,9 @@ namespace Autodesk.Catalyst.Components.IO
 		{}
 
 		public BinaryReader(Stream input, Encoding encoding) : base(input, encoding)
-		{}
+		{
+			mEncoding = encoding;
+		}
 
 		/// 
 		/// Creates a binary reader which operates on a codec decoding of another binary 
@@ -69,6 +71,7 @@ namespace Autodesk.Catalyst.Components.IO
 			mDecodingSource = encodedSource;
 			mDecodingBytesTotal = encodedLength;
 			mDecodingBytesRemaining = encodedLength;
+			mEncoding = decodedEncoding;
 		}
 
 		/// 
@@ -1298,7 +1301,9 @@ namespace Autodesk.Catalyst.Components.IO
 			BinaryReader encodedSource = mActiveDecoder != null ? mActiveDecoder : this;
 			// A new layer always wraps the current innermost reader, so codecs nest and PopCodec
 			// unwinds them in reverse order.
-			mActiveDecoder = new BinaryReader(encodedSource, length, codec, sink);
+			mActiveDecoder = encodedSource.mEncoding != null
+				? new BinaryReader(encodedSource, length, codec, sink, encodedSource.mEncoding)
+				: new BinaryReader(encodedSource, length, codec, sink);
 
 			//	Cause a Begin() for the Codec.
 			//
@@ -1380,6 +1385,10 @@ namespace Autodesk.Catalyst.Components.IO
 		/// Counts the decode passes made by this child.
 		/// </summary>
 		UInt32		 nDecodingCounter = 0;
+		/// <summary>
+		/// Text encoding given at construction; null when the default encoding is used.
+		/// </summary>
+		Encoding     mEncoding = null;
 
 		#endregion Codec Members
 
