@@ -51,6 +51,19 @@ namespace Tests.Vault
 		}
 
 		[Fact]
+		public void SignInOverHttpsWithNoPortGiven()
+		{
+			var login = new VaultLoginInfo("designer", "secret", "https://localhost", "Vault" + Guid.NewGuid().ToString("N"), false, false, true);
+			mMgr.SignIn(login);
+			// Signing in again makes every service anew, not from one an earlier test made after its sign-out.
+			mMgr.ReSignIn();
+			Assert.True(mMgr.IsSignedIn());
+			Assert.Equal("https://localhost", login.ServerPath);
+			Assert.Contains(login.Vault, mMgr.GetAllknowledgeVaults());
+			Assert.Equal("https://localhost/AutodeskDM/Services/DocumentService.asmx", mMgr.DocumentService.Url);
+		}
+
+		[Fact]
 		public void ReSignInAfterTheServerDroppedTheSession()
 		{
 			SignIn();
@@ -95,6 +108,17 @@ namespace Tests.Vault
 			var undone = mMgr.UndoCheckoutFile(added.MasterId, true, out contents);
 			Assert.False(undone.CheckedOut);
 			Assert.Equal("v2", Encoding.ASCII.GetString(contents));
+		}
+
+		[Fact]
+		public void AFileAddedWithADependencyListsTheFileItDependsOn()
+		{
+			SignIn();
+			var folder = mMgr.AddFolder("Pump", mMgr.GetRootFolder().Id);
+			var part = mMgr.AddFile(folder.Id, "shaft.ipt", "", DateTime.Now, new VaultFileAssocParam[0], Encoding.ASCII.GetBytes("shaft"));
+			var assembly = mMgr.AddFile(folder.Id, "pump.iam", "", DateTime.Now,
+				new[] { new VaultFileAssocParam(part.Id, "$/Pump/shaft.ipt", "1", "", VaultFileAssociationType.Dependency) }, Encoding.ASCII.GetBytes("pump"));
+			Assert.Equal("$/Pump/shaft.ipt", mMgr.GetLatestAssociatedFilePathsByMasterId(assembly.MasterId).Single().Path);
 		}
 	}
 }
