@@ -78,6 +78,29 @@ namespace Tests.IO
         }
 
         [Fact]
+        public void ACodecLayerKeepsAReservedGapAndTheTextEncodingOfItsWriterAndReader()
+        {
+            MemoryStream stream = new MemoryStream();
+            Autodesk.Catalyst.Components.IO.BinaryWriter writer = new Autodesk.Catalyst.Components.IO.BinaryWriter(stream, Encoding.Unicode);
+            writer.PushCodec(new XorCodec(0x5A));
+            // Four bytes are reserved for a count that is known only after the text.
+            writer.Skip(4);
+            writer.Write("Größe");
+            writer.Position = 0;
+            writer.Write(1);
+            writer.PopCodec();
+            writer.Flush();
+            Assert.Equal(4 + 1 + 10, stream.Length);
+
+            stream.Position = 0;
+            Autodesk.Catalyst.Components.IO.BinaryReader reader = new Autodesk.Catalyst.Components.IO.BinaryReader(stream, Encoding.Unicode);
+            reader.PushCodec(new XorCodec(0x5A), 15);
+            Assert.Equal(1, reader.ReadInt32());
+            Assert.Equal("Größe", reader.ReadString());
+            reader.PopCodec();
+        }
+
+        [Fact]
         public void MemoryFileStreamKeepsWritesInMemoryUntilSaved()
         {
             string file = Path.Combine(Path.GetTempPath(), "mfs-" + Guid.NewGuid().ToString("N") + ".bin");
