@@ -808,19 +808,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
             transactionManager.StartTransaction(mArrow.Document, mArrowTransaction);
         }
 
-        /// <summary>
-        /// A commit happens only while the transaction manager reports a multi-transaction.
-        /// Otherwise mArrowTransaction is kept, and the BeginTransaction guard then blocks any new
-        /// one.
-        /// </summary>
         private void EndTransaction()
         {
             if (mArrowTransaction == null)
-            {
-                return;
-            }
-
-            if (!mArrow.Application.TransactionManager.IsMultiTransaction())
             {
                 return;
             }
