@@ -735,12 +735,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
             {
                 return;
             }
-            // Commits only while the manager reports a multi-transaction. Otherwise the
-            // transaction is kept, and a later BeginTransaction reuses it.
-            if ((this.mArrow.Application.TransactionManager.IsMultiTransaction()) == false)
-            {
-                return;
-            }
             this.mArrowTransaction.Commit();
             this.mArrowTransaction = null;
         }
