@@ -473,7 +473,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
             ForwardReSizeDragEnd();
 
             // The multi-transaction is closed only after every mask has committed its own
-            // transaction. EndTransaction commits only while a multi-transaction is open.
+            // transaction.
             EndMultiTransaction();
         }
 
@@ -609,13 +609,6 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
         private void EndTransaction()
         {
             if (null == mDetailViewMaskTransaction)
-            {
-                return;
-            }
-            // Outside a multi-transaction the mask transaction is left uncommitted and the field
-            // is not cleared. The next BeginTransaction then returns early and does not start a
-            // new one.
-            if (!Document.Application.TransactionManager.IsMultiTransaction())
             {
                 return;
             }
