@@ -68,7 +68,7 @@ namespace Novastar
         {
             ClientMDIChild child = new ClientMDIChild(this, window);
             mChildren[window] = child;
-            // A document window fills the main window (022's Manager places its panels so).
+            // A document window fills the main window (Novastar.PlugIns.Manager's Manager places its panels so).
             child.WindowState = FormWindowState.Maximized;
             ((IClientMDIChild)child).Visible = visible;
             return child;

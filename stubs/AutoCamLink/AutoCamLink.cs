@@ -1,4 +1,4 @@
-// Stand-in for the native view cube, navigation bar and camera shot library (AutoCam) behind 051:
+// Stand-in for the native view cube, navigation bar and camera shot library (AutoCam) behind PlugIns.ACSupport:
 // it keeps the cube's parameters, the bar's visibility and selected items, the view manager's
 // active tool and the shot being edited; it draws nothing and moves no camera.
 using System;

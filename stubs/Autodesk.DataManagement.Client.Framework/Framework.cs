@@ -1,5 +1,5 @@
 // Stand-in for the vault development framework (Autodesk.DataManagement.Client.Framework.*) that
-// the 2013 vault toolkit (059) signs in through: its login dialog is not rebuilt, so a login
+// the 2013 vault toolkit (Novastar.Toolkits.VaultSrv2013) signs in through: its login dialog is not rebuilt, so a login
 // only succeeds with the account that a test's own RememberLogin call keeps (the framework's
 // remembered credentials); otherwise it ends as cancelled. Connections go to the local vault of
 // the web services stand-in.

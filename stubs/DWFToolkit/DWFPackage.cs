@@ -1,4 +1,4 @@
-// Stand-in for the DWF Toolkit: the package writer and reader of the DWF translator (017). A package
+// Stand-in for the DWF Toolkit: the package writer and reader of the DWF translator (Novastar.PlugIns.DWF). A package
 // holds sections, each a list of resources (a role, a title and text; a picture as base64 text); its 3D graphics resources are
 // model scenes (DWFModelScene). The real toolkit writes zipped DWF or DWFx packages with W3D streams;
 // this one writes a plain XML file of its own and reads back only what it wrote.

@@ -1,4 +1,4 @@
-// Stand-in for the FBX SDK's native classes, which the FBX importer (019) holds only through
+// Stand-in for the FBX SDK's native classes, which the FBX importer (Novastar.PlugIns.FBX) holds only through
 // pointers: opaque blocks, nothing is called on them.
 using System.Runtime.InteropServices;
 

@@ -1,4 +1,4 @@
-// Stand-in for the firefly publish engine (020): it keeps the scene that the plug-in's native half gives it
+// Stand-in for the firefly publish engine (Novastar.PlugIns.Firefly): it keeps the scene that the plug-in's native half gives it
 // (meshes, the nodes that place them in their parents, their motion and visibility in each frame, a frame for
 // each published snapshot with its camera, the annotations and arrows) and writes it as the mobile scene
 // (.fysc) or as the web's O3D scene with its page. It renders nothing; both files are plain XML and JSON of

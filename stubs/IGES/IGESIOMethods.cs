@@ -1,4 +1,4 @@
-// Stand-in for the IGES converter library that the IGES translator (067) calls. The converter and
+// Stand-in for the IGES converter library that the IGES translator (Novastar.PlugIns.Iges) calls. The converter and
 // its localized resource library are not to be had here, so there is no resource library to load.
 using System;
 

@@ -1,4 +1,4 @@
-// Stand-in for the host CAD program's API: the classes of its type library as the C++/CLI folders (041, 042)
+// Stand-in for the host CAD program's API: the classes of its type library as the C++/CLI folders (Novastar.Toolkits.CommonModule, InventorOnlyModule)
 // hold them, through pointers: opaque blocks.
 using System.Runtime.InteropServices;
 

@@ -1,5 +1,5 @@
 // Stand-in for the online identity and storage service (sign-in and the user's files kept online),
-// under 052's client of it: no service is reached. It is signed out unless a caller signs a user in
+// under PlugIns.LandeLia's client of it: no service is reached. It is signed out unless a caller signs a user in
 // with SignIn; the sign-in page asked of the user signs in only the user a test's own call left for
 // it (SignInPageUser). A signed-in user's folders and files are kept in memory for each storage
 // (the service's own and any other by its id), each folder under its parent.

@@ -1,4 +1,4 @@
-// Stand-in for Word (the host of the Word add-in, 040) as its interop shows it: an application with its
+// Stand-in for Word (the host of the Word add-in, Talrerex.PlugIns.WordAddin) as its interop shows it: an application with its
 // open documents; a document holds its content controls and custom XML parts; the active document is
 // the one added last. Nothing is drawn, saved or printed.
 using System.Collections;

@@ -1,4 +1,4 @@
-// Stand-in for Word's ranges and tables (the host of the Word add-in, 040): a range keeps its text, its
+// Stand-in for Word's ranges and tables (the host of the Word add-in, Talrerex.PlugIns.WordAddin): a range keeps its text, its
 // tables and its pictures; a table keeps rows of cells and a width for each column. As in Word, a cell's
 // text reads back with the end-of-cell mark ("\r\a") and the collections count from 1.
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the WSE3 web services library (Microsoft.Web.Services3): only the messaging
-// configuration that 062 reads and the response exception that 038 parses. No SOAP messaging is done here.
+// configuration that Talrerex.Toolkits.VaultSrvBase reads and the response exception that Novastar.PlugIns.VaultAddin parses. No SOAP messaging is done here.
 namespace Microsoft.Web.Services3.Configuration
 {
     public static class WebServicesConfiguration
@@ -27,7 +27,7 @@ namespace Microsoft.Web.Services3.Configuration
 namespace Microsoft.Web.Services3
 {
     /// <summary>
-    /// Thrown by the library when a response can't be processed; 038 hands it to its web exception parser.
+    /// Thrown by the library when a response can't be processed; Novastar.PlugIns.VaultAddin hands it to its web exception parser.
     /// </summary>
     public class ResponseProcessingException : System.Net.WebException
     {

@@ -1,4 +1,4 @@
-// Stand-in for the PDFNet library (pdftron), which the PDF translator (024) holds through native
+// Stand-in for the PDFNet library (pdftron), which the PDF translator (Novastar.PlugIns.PDF) holds through native
 // pointers. It reads and writes PDFs of a plain subset: uncompressed objects, pages with a media box,
 // one content stream and annotations with a rectangle and contents (the tags of a template).
 // Written pages keep their template's content, and add text in Helvetica, RGB images (Flate) and

@@ -1,4 +1,4 @@
-// Stand-in for the DWG reading library (RealDWG) that the DWG translator (018) reads drawings with. It reads
+// Stand-in for the DWG reading library (RealDWG) that the DWG translator (Novastar.PlugIns.DWG) reads drawings with. It reads
 // a drawing kept in this stand-in's own plain form, an XML file that the callers write:
 //   <drawing>
 //     <layer name="Walls" color="255,0,0" weight="0.5" linetype="DASHED" off="false" />

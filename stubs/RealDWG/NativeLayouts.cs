@@ -1,4 +1,4 @@
-// Stand-in for the DWG reading library (RealDWG) that the DWG plug-in (018) reads drawings with: its native
+// Stand-in for the DWG reading library (RealDWG) that the DWG plug-in (Novastar.PlugIns.DWG) reads drawings with: its native
 // classes that the plug-in holds only through pointers, as opaque blocks.
 using System.Runtime.InteropServices;
 

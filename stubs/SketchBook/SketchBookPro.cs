@@ -1,5 +1,5 @@
 // Stand-in for the SketchBook Pro painting program (a host program that is not rebuilt): started on a
-// picture file, as 033's edit command starts it, it opens the picture and, as a user who works on it
+// picture file, as Novastar.PlugIns.SketchBook's edit command starts it, it opens the picture and, as a user who works on it
 // for a while, saves it back in its own format (TIFF) unpainted after a second and ends a second later.
 using System.Drawing;
 using System.Drawing.Imaging;

@@ -1,6 +1,6 @@
 // Stand-in for the SketchUp converter: the COM server (CLSID below) that loads a SketchUp document
 // in the host program and writes its components, bodies, faces, materials and instances as the XML
-// of SketchUpServer's schema, for the SketchUp translator (034) to read. The host program is not to
+// of SketchUpServer's schema, for the SketchUp translator (Novastar.PlugIns.SketchUp) to read. The host program is not to
 // be had here, so the documents it can load are the models given to it by file path.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the U3D SDK (IFX) behind the U3D translator (037): its component system must be
+// Stand-in for the U3D SDK (IFX) behind the U3D translator (Novastar.PlugIns.U3D): its component system must be
 // initialized before a scene is written or read; a scene is nodes placed by transforms, the model
 // resources (meshes with a colour) they show, and motions (key frames of node transforms). The real
 // SDK writes and reads binary .u3d files; this one writes a plain XML file of its own and reads back

@@ -1,4 +1,4 @@
-// Stand-in for the C runtime and the COM support library (comsupp) that the C++/CLI folders (041, 042)
+// Stand-in for the C runtime and the COM support library (comsupp) that the C++/CLI folders (Novastar.Toolkits.CommonModule, InventorOnlyModule)
 // call: memory, wide strings, errors raised from an HRESULT and late-bound property reads through
 // IDispatch, done with the framework's own marshalling.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for the C++ runtime and ATL that the C++/CLI DWG plug-in (018) was compiled against: the native
+// Stand-in for the C++ runtime and ATL that the C++/CLI DWG plug-in (Novastar.PlugIns.DWG) was compiled against: the native
 // containers, allocators and strings it holds only through pointers, as opaque blocks; nothing is called on them.
 using System.Runtime.InteropServices;
 

@@ -1,4 +1,4 @@
-// Stand-in for the C++ runtime and ATL that the C++/CLI folders (041, 042) were compiled against: the native
+// Stand-in for the C++ runtime and ATL that the C++/CLI folders (Novastar.Toolkits.CommonModule, InventorOnlyModule) were compiled against: the native
 // classes they hold only through pointers, as opaque blocks; nothing is called on them.
 using System.Runtime.InteropServices;
 

@@ -1,4 +1,4 @@
-// Stand-in for the C++ runtime containers that the U3D translator (037) holds through pointers:
+// Stand-in for the C++ runtime containers that the U3D translator (Novastar.PlugIns.U3D) holds through pointers:
 // opaque blocks.
 using System.Runtime.InteropServices;
 

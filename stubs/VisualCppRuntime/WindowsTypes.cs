@@ -1,4 +1,4 @@
-// Stand-in for the Windows SDK's COM and window types that the C++/CLI folders (041, 042) hold through
+// Stand-in for the Windows SDK's COM and window types that the C++/CLI folders (Novastar.Toolkits.CommonModule, InventorOnlyModule) hold through
 // pointers: opaque blocks of the native size.
 using System.Runtime.InteropServices;
 

@@ -15,8 +15,8 @@ using OnlineService = Autodesk.Catalyst.PlugIns.LandeLia.Services.LandeLia;
 namespace Tests.Cloud
 {
     /// <summary>
-    /// The cloud storage plug-ins (014, 052) in the started program: the online identity and
-    /// storage service that 014 registers (a stand-in, signed out unless the test signs in), the
+    /// The cloud storage plug-ins (Novastar.PlugIns.LandeLia, PlugIns.LandeLia) in the started program: the online identity and
+    /// storage service that Novastar.PlugIns.LandeLia registers (a stand-in, signed out unless the test signs in), the
     /// sign-in command and the storage admin command run by their IDs.
     /// </summary>
     [Collection("Framework")]

@@ -10,7 +10,7 @@ using ACSupport = Autodesk.Catalyst.PlugIns.ACSupport.PlugIn.PlugIn;
 namespace Tests.Cloud
 {
     /// <summary>
-    /// The view cube and navigation bar of the model windows (051) in the started program, whose
+    /// The view cube and navigation bar of the model windows (PlugIns.ACSupport) in the started program, whose
     /// library is a stand-in: their toggle commands run by their IDs and kept in the user's
     /// settings, and the editor of a camera shot.
     /// </summary>

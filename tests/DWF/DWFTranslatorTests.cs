@@ -19,7 +19,7 @@ using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 namespace Tests.DWF
 {
     /// <summary>
-    /// The DWF translator (017), registered by the plug-in loader: an illustration with a part, an
+    /// The DWF translator (Novastar.PlugIns.DWF), registered by the plug-in loader: an illustration with a part, an
     /// arrow, a snapshot and a storyboard exported as the publish command exports it, the package
     /// opened and imported back as the open and import commands read it.
     /// </summary>

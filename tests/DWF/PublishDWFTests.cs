@@ -22,7 +22,7 @@ using RibbonControlSplitButton = Autodesk.Catalyst.Components.Controls.Objects.R
 namespace Tests.DWF
 {
     /// <summary>
-    /// The DWF publisher (066) as the program runs it, on an illustration with a storyboard of two
+    /// The DWF publisher (Novastar.PlugIns.PublishDWF) as the program runs it, on an illustration with a storyboard of two
     /// snapshots: a DWF or DWFx package of all storyboards, the current storyboard or the current
     /// snapshot through the DWF translator, read back; the same through the command's dialogs.
     /// </summary>

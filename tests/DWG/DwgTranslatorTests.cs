@@ -16,7 +16,7 @@ using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 namespace Tests.DWG
 {
     /// <summary>
-    /// The DWG translator (018), registered by the plug-in loader, reading drawings the test writes
+    /// The DWG translator (Novastar.PlugIns.DWG), registered by the plug-in loader, reading drawings the test writes
     /// (in the DWG library stand-in's plain form) as the insert commands call it: opened hidden into
     /// the active illustration.
     /// </summary>

@@ -17,7 +17,7 @@ using Globals = Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Plugin.G
 namespace Tests.DWG
 {
     /// <summary>
-    /// The 2D views of drawings (027) in the running program: a view inserted and updated from a
+    /// The 2D views of drawings (Novastar.PlugIns.PublisherAnnotations) in the running program: a view inserted and updated from a
     /// drawing the test writes (in the DWG library stand-in's form), its layers restyled, its line
     /// styles toggled and its padding set through the commands its plug-in registers, its layers
     /// edited in the layer form.

@@ -155,7 +155,7 @@ namespace Tests.EditUI
             Select(part);
 
             // The cut part takes the default hatching as it is picked; cancel ends the command and
-            // discards its step. (The value itself stays: 006 keeps a part's values outside the
+            // discards its step. (The value itself stays: Components.Model keeps a part's values outside the
             // snapshot that the step restores; asked in requests/006.md.)
             Run(SectionGlobals.CommandHatchingStyle);
             Assert.NotNull(instance.GetTraitValue(ComponentInstanceTraitName.HatchingStyle, part));

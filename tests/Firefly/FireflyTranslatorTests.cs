@@ -18,7 +18,7 @@ using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 namespace Tests.Firefly
 {
     /// <summary>
-    /// The mobile and web translators (020) as the program registers them, on an illustration with a
+    /// The mobile and web translators (Novastar.PlugIns.Firefly) as the program registers them, on an illustration with a
     /// part and a storyboard of two snapshots: the mobile scene packed
     /// into an .ipm, and the web's O3D package, read back.
     /// </summary>

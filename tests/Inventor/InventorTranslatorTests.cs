@@ -21,7 +21,7 @@ using ServerOccurrence = Inventor.ServerOccurrence;
 namespace Tests.Translators
 {
     /// <summary>
-    /// The Inventor translator (021, with 041 and 042), registered by the plug-in loader, reading
+    /// The Inventor translator (Novastar.PlugIns.Inventor, with Novastar.Toolkits.CommonModule and InventorOnlyModule), registered by the plug-in loader, reading
     /// the parts and assemblies that the conversion server's stand-in is given, as the insert and
     /// update commands reach it.
     /// </summary>

@@ -57,7 +57,7 @@ namespace Tests.Model
         ModelDocument NewDocument()
         {
             ModelDocument document = (ModelDocument)mApplication.Documents.Add(new Guid(ModelGlobals.RegisteredTypes.ModelDocument), true);
-            // The state the changes are written to, as the program's document (012) activates the
+            // The state the changes are written to, as the program's document (Novastar.Components.Documents) activates the
             // snapshot of its storyboard on each sheet.
             document.ActiveModelSheet.TraitSystem.ActivateTraitLayer(new Snapshot(document));
             return document;

@@ -13,7 +13,7 @@ using PublishGlobals = Autodesk.Catalyst.Novastar.UI.Publish.PlugIn.Globals;
 namespace Tests.Publish
 {
     /// <summary>
-    /// The publish area of 048 as the program runs it: each new illustration gets its default area,
+    /// The publish area of Novastar.UI.Publish as the program runs it: each new illustration gets its default area,
     /// its frame and its options panel; the frame's visibility toggles; the frame and the panel follow
     /// the area's size; the Home page holds the publish split button the publishers add to.
     /// </summary>

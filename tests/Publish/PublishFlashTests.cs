@@ -15,7 +15,7 @@ using FlashGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishFlash.PlugIn.Glob
 namespace Tests.Publish
 {
     /// <summary>
-    /// The web site publisher (028) as the program runs it, on an illustration with storyboards of
+    /// The web site publisher (Novastar.PlugIns.PublishFlash) as the program runs it, on an illustration with storyboards of
     /// snapshots, its templates installed in the global settings folder: the site folder read back.
     /// </summary>
     [Collection("Framework")]

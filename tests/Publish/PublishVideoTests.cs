@@ -20,7 +20,7 @@ using VideoGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.PlugIn.Glob
 namespace Tests.Publish
 {
     /// <summary>
-    /// The video publisher (026) as the program runs it, on an illustration with two storyboards of
+    /// The video publisher (Novastar.PlugIns.PublishVideo) as the program runs it, on an illustration with two storyboards of
     /// snapshots: a file of the chosen type, size and quality, read back; an upload to the video site
     /// through the publish command and its dialog.
     /// </summary>

@@ -21,7 +21,7 @@ using PowerPointGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.P
 namespace Tests.PublishOffice
 {
     /// <summary>
-    /// The PowerPoint publisher (030) as the program runs it, on an illustration with a storyboard of
+    /// The PowerPoint publisher (Novastar.PlugIns.PublishPowerPoint) as the program runs it, on an illustration with a storyboard of
     /// two snapshots, from the template installed in the global settings folder: the presentation
     /// read back.
     /// </summary>

@@ -23,7 +23,7 @@ using WordGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishWord.PlugIn.Global
 namespace Tests.PublishOffice
 {
     /// <summary>
-    /// The Word publisher (032) as the program runs it, on an illustration of a part with a parts
+    /// The Word publisher (Novastar.PlugIns.PublishWord) as the program runs it, on an illustration of a part with a parts
     /// list published off the canvas and a storyboard of two snapshots, from the template installed
     /// in the global settings folder: the document read back.
     /// </summary>

@@ -25,7 +25,7 @@ using PDFGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishPDF.PlugIn.Globals;
 namespace Tests.PublishPDF
 {
     /// <summary>
-    /// The PDF publisher (029) and the PDF translator (024) as the program runs them, on an
+    /// The PDF publisher (Novastar.PlugIns.PublishPDF) and the PDF translator (Novastar.PlugIns.PDF) as the program runs them, on an
     /// illustration with a storyboard of snapshots: a 2D PDF from a template by its tags, a 3D PDF of
     /// the model through the U3D translator, and the empty document that has no 3D PDF; the PDF is
     /// read back.

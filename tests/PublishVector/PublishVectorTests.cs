@@ -24,7 +24,7 @@ using VectorGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishVector.PlugIn.Gl
 namespace Tests.PublishVector
 {
     /// <summary>
-    /// The vector publisher (058) as the program runs it, through the SVG translator (061), on an
+    /// The vector publisher (Novastar.PlugIns.PublishVector) as the program runs it, through the SVG translator (Novastar.PlugIns.SVG), on an
     /// illustration whose scene holds lines: the SVG file read back, written through the options
     /// or through the command's dialogs.
     /// </summary>

@@ -28,7 +28,7 @@ using MobileGlobals = Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile.Glo
 namespace Tests.PublishWebAndMobile
 {
     /// <summary>
-    /// The mobile and web publishers (031) as the program runs them, on an illustration with a part
+    /// The mobile and web publishers (Novastar.PlugIns.PublishWebAndMobile) as the program runs them, on an illustration with a part
     /// and a storyboard of snapshots: the local .ipm read back; the publish to the online storage,
     /// which only a signed-in account gets; the web package read back.
     /// </summary>

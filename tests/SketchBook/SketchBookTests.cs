@@ -19,7 +19,7 @@ using SketchBookGlobals = Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Plugin.G
 namespace Tests.SketchBook
 {
     /// <summary>
-    /// The SketchBook plug-in (033) as the program runs it: an image annotation edited in the
+    /// The SketchBook plug-in (Novastar.PlugIns.SketchBook) as the program runs it: an image annotation edited in the
     /// SketchBook Pro stand-in program (installed for the test where the command looks for it) and
     /// brought back, and a sandwich image made of two image annotations.
     /// </summary>

@@ -16,7 +16,7 @@ using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 namespace Tests.Translators
 {
     /// <summary>
-    /// The OBJ translator (023), registered by the plug-in loader, reading files the test writes
+    /// The OBJ translator (Novastar.PlugIns.Obj), registered by the plug-in loader, reading files the test writes
     /// into the illustration as the insert command opens them (hidden, into the active one).
     /// </summary>
     [Collection("Framework")]

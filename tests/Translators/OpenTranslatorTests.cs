@@ -11,7 +11,7 @@ using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 namespace Tests.Translators
 {
     /// <summary>
-    /// The translators built on the base open translator (065): ProE (025) and IGES (067), whose
+    /// The translators built on the base open translator (Novastar.PlugIns.BaseTranslator): ProE (Novastar.PlugIns.ProE) and IGES (Novastar.PlugIns.Iges), whose
     /// converters are stand-ins, registered by the plug-in loader and reached as the insert
     /// command reaches them.
     /// </summary>

@@ -19,7 +19,7 @@ using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 namespace Tests.Translators
 {
     /// <summary>
-    /// The SketchUp translator (034), registered by the plug-in loader, reading the XML that the
+    /// The SketchUp translator (Novastar.PlugIns.SketchUp), registered by the plug-in loader, reading the XML that the
     /// converter's stand-in writes for the model it is given, as the insert command opens a file.
     /// </summary>
     [Collection("Framework")]

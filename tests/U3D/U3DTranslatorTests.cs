@@ -17,7 +17,7 @@ using Names = Autodesk.Catalyst.Components.Interfaces.Names;
 namespace Tests.U3D
 {
     /// <summary>
-    /// The U3D translator (037), registered by the plug-in loader and activated as the start
+    /// The U3D translator (Novastar.PlugIns.U3D), registered by the plug-in loader and activated as the start
     /// activates it: an illustration with a part and an arrow that a storyboard moves and hides,
     /// exported through the SDK and imported back into another illustration.
     /// </summary>

@@ -30,7 +30,7 @@ using Control = System.Windows.Forms.Control;
 namespace Tests.UICommands
 {
     /// <summary>
-    /// The program's own commands (045), each run by its identifier on the illustration of the
+    /// The program's own commands (Novastar.UI.Commands), each run by its identifier on the illustration of the
     /// started program, and what it changed read back. The CAD model is an OBJ file the test
     /// writes, inserted through its translator.
     /// </summary>
