@@ -192,7 +192,7 @@ namespace Tests.Annotations
         [Fact]
         public void ACalloutWithoutAWindowPlaceTakesItFromItsNewPosition()
         {
-            // The window place is seeded from the position given, not the one before (issue 44).
+            // The window place is seeded from the position given, not the one before.
             Callout callout = new Callout(Model, new Point3d(0, 0, 0), new Point3d(10, 10, 0));
             callout.Position2d = Point2d.kOrigin;
             Point3d moved = new Point3d(30, 40, 0);
@@ -239,7 +239,7 @@ namespace Tests.Annotations
         [Fact]
         public void LockingTheAspectRatioRefitsTheDetailView()
         {
-            // The style leaves the ratio free; locking it on the view fits its box to the image (issue 44).
+            // The style leaves the ratio free; locking it on the view fits its box to the image.
             DetailView detailView = new DetailView(Model, new Point3d(0, 0, 0), new Point3d(20, 20, 0), new DVStyleSettings());
             ((DetailViewStyle)detailView.StyleHandle.Style).LockAspectRatio = false;
             detailView.ShapeGuid = Autodesk.Catalyst.Components.Shapes.Objects.BaseShapes.Rectangle.gUniqueIdentifier;

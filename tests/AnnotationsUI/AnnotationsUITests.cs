@@ -163,7 +163,7 @@ namespace Tests.AnnotationsUI
 
         /// <summary>
         /// A linear arrow flipped, then made double headed: it grows by the second head and keeps
-        /// pointing the way it was flipped to (issue 44).
+        /// pointing the way it was flipped to.
         /// </summary>
         [Fact]
         public void AFlippedLinearArrowMadeDoubleHeadedKeepsItsDirection()
@@ -187,7 +187,7 @@ namespace Tests.AnnotationsUI
         /// <summary>
         /// A circular arrow drawn by a quarter turn (centre, start, moves round to the end), then one
         /// swept round three quarters, then again a quarter turn in the same command: the last winds
-        /// a quarter turn the same way as the first (issue 44).
+        /// a quarter turn the same way as the first.
         /// </summary>
         [Fact]
         public void ACircularArrowDrawnAfterOneSweptPastAHalfTurnWindsTheSameWay()
@@ -588,7 +588,7 @@ namespace Tests.AnnotationsUI
 
         /// <summary>
         /// A leader of each of two callouts of two leaders, selected and deleted together: each
-        /// callout loses only its own leader and keeps its other one (issue 44).
+        /// callout loses only its own leader and keeps its other one.
         /// </summary>
         [Fact]
         public void ALeaderOfEachOfTwoCalloutsDeletedTogetherLeavesBothCalloutsWithTheirOtherLeader()

@@ -70,7 +70,7 @@ namespace Tests.Core
         [Fact]
         public void APointIsFoundWithoutCountingFirst()
         {
-            // Asking for the point before the count still computes the intersection (issue 44).
+            // Asking for the point before the count still computes the intersection.
             Plane plane = new Plane(new Point3d(0, 0, 5), Vector3d.kAxisZ);
             Near(new Point3d(0, 0, 5), new CurveSurfInt(new Ray3d(Point3d.kOrigin, Vector3d.kAxisZ), plane).intPoint(0));
         }

@@ -131,7 +131,7 @@ namespace Tests.DWG
         [Fact]
         public void TheLayerEditingIsOffWithNothingSelected()
         {
-            // (issue 44) It was on, and editing then read the first of no selected views.
+            // Editing would read the first of no selected views.
             Insert("<line layer='Walls' points='0,0,0 40,0,0' />");
             Document.SelectionSet.Clear();
             Assert.False(mApplication.CommandManager.Commands[Globals.CommandEditLayers].Enabled);

@@ -390,7 +390,7 @@ namespace Tests.Framework
         [Fact]
         public void TraitsOfAnObjectDeletedInACommandAreBackWhenTheCommandAborts()
         {
-            // Issue 44: the discarded removal left the traits lost.
+            // The discarded removal leaves no traits lost.
             Document document = NewDocument();
             TransactionManager manager = mApplication.TransactionManager;
             StoryboardSequenceEntry root = document.ActiveSheet.StoryboardSequenceEntry;
@@ -458,7 +458,7 @@ namespace Tests.Framework
         [Fact]
         public void RestoringTheOldestVersionAtTheLimitKeepsIt()
         {
-            // Issue 44: the save's cleanup removed the very version being restored.
+            // The save's cleanup keeps the very version being restored.
             string file = Path.Combine(mFolder, "Plan.nov");
             string oldVersions = Path.Combine(mFolder, "OldVersions");
             mApplication.GeneralAppSettings.mFileBackupState.MaxFileNumber = 2;
@@ -620,7 +620,7 @@ namespace Tests.Framework
         [Fact]
         public void AStoryboardPlaysThroughABlockAndResumesInItWhereItWasPaused()
         {
-            // Issue 44: a block was never played and left playback stuck playing.
+            // A block is played, and playback does not stay stuck playing.
             Document document = NewDocument();
             SheetTraitSystem traitSystem = document.ActiveSheet.TraitSystem;
             Mover mover = new Mover();

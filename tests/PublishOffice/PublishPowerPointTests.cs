@@ -168,7 +168,7 @@ namespace Tests.PublishOffice
         [Fact]
         public void APlaceholderSplitAcrossRunsIsFilledInItsFirstRunAndTheRunsAreKept()
         {
-            // (issue 44) The paragraph's runs were replaced by a bare text, which is no run text.
+            // The paragraph's runs stay: a bare text in their place is no run text.
             // The placeholder in two runs, the first bold, as an edited template may keep it.
             string filename = PublishWithAStoryboardSlideOf("<a:r><a:rPr b=\"1\" /><a:t>Storyboard\\</a:t></a:r><a:r><a:t>Name</a:t></a:r>");
 

@@ -188,7 +188,7 @@ namespace Tests.UICommands
 
         /// <summary>
         /// A second model inserted, its insert undone and redone, leaves the view kept in an
-        /// earlier snapshot of a storyboard as it was (issue 44: the active snapshot's camera went
+        /// earlier snapshot of a storyboard as it was (the active snapshot's camera doesn't go
         /// to every snapshot, as on the first insert).
         /// </summary>
         [Fact]
@@ -453,8 +453,8 @@ namespace Tests.UICommands
 
         /// <summary>
         /// A distance typed into the move triad's X field that takes the triad out of the window
-        /// moves the view after it; a zoom to fit then still moves the view (issue 44: the camera
-        /// was left in a change, and the view no longer followed it).
+        /// moves the view after it; a zoom to fit then still moves the view (the camera
+        /// isn't left in a change, so the view still follows it).
         /// </summary>
         [Fact]
         public void AfterAMoveTypedOutOfTheWindowTheViewStillFollowsTheCamera()
@@ -532,7 +532,7 @@ namespace Tests.UICommands
 
         /// <summary>
         /// Reset Triad, enabled by a part whose triad was turned, with no move going: nothing
-        /// happens (issue 44: it threw).
+        /// happens, and nothing throws.
         /// </summary>
         [Fact]
         public void ResetTriadWithNoMoveGoingLeavesTheTurnedTriadAsItIs()
@@ -550,7 +550,7 @@ namespace Tests.UICommands
 
         /// <summary>
         /// A move ended while its fields wait for a face to measure from gives the selection back
-        /// as it was, and the ended move takes no later pick (issue 44).
+        /// as it was, and the ended move takes no later pick.
         /// </summary>
         [Fact]
         public void AMoveEndedWhileItWaitsForAFaceToMeasureFromLeavesTheSelectionAsItWas()
