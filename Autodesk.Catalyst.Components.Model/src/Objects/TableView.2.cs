@@ -1,8 +1,0 @@
-using Autodesk.Catalyst.Components.Model.Events;
-
-namespace Autodesk.Catalyst.Components.Model.Objects
-{
-  public partial class TableView
-  {
-  }
-}
