@@ -22,14 +22,14 @@ namespace Autodesk.Catalyst.Components.Interfaces.PlugIn
                 // The path is built by plain concatenation with a backslash after each part, so it
                 // is Windows-style and always ends in a separator. A file name can be appended
                 // directly.
-                string groot = ApplicationLocation.FullName;
+                string root = ApplicationLocation.FullName;
                 // Images are looked up per culture, so the folder for the current UI culture name
                 // must exist under the application location. No fallback to a neutral culture is
                 // made here.
                 string culture = LocalizationUtils.CurrentUICulture.Name;
                 // Example: a root of C:\App with culture en-US gives
                 // C:\App\en-US\Configuration\StdAnnotationStyles\Images\.
-                return groot + "\\" + culture + "\\Configuration\\StdAnnotationStyles\\Images\\";
+                return root + "\\" + culture + "\\Configuration\\StdAnnotationStyles\\Images\\";
             }
         }
 
