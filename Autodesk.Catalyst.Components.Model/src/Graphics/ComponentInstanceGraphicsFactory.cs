@@ -72,10 +72,10 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
                 float opacity = (float) localObject.GetTraitValue(ComponentInstanceTraitName.OpacityTrait, request.DisplayNode);
                 graphic.Attributes.SetOpacity(opacity, View3DClientId);
                 // This disabled attribute uses its own client id, not View3DClientId.
-                DisabledAttribute attribute2 = new DisabledAttribute(0xa9) {
+                DisabledAttribute disablingClientAttribute = new DisabledAttribute(0xa9) {
                     ClientId = 0xa9
                 };
-                graphic.Attributes.Add(attribute2);
+                graphic.Attributes.Add(disablingClientAttribute);
                 ProteinMaterial proteinMaterial = localObject.GetTraitValue(ComponentInstanceTraitName.ProteinMaterialTrait, request.DisplayNode) as ProteinMaterial;
                 Material m = localObject.GetTraitValue(ComponentInstanceTraitName.MaterialTrait, request.DisplayNode) as Material;
                 // A protein material takes precedence over a plain material; only one appearance
@@ -84,29 +84,29 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
                 if (proteinMaterial != null)
                 {
                     StdProteinMaterial appearance = base.GetProteinMaterial(proteinMaterial);
-                    AppearanceAttribute attribute3 = new AppearanceAttribute(appearance) {
+                    AppearanceAttribute appearanceAttribute = new AppearanceAttribute(appearance) {
                         Priority = 3,
                         ClientId = View3DClientId
                     };
-                    graphic.Attributes.Add(attribute3);
+                    graphic.Attributes.Add(appearanceAttribute);
                     if (localObject.ProteinMaterialResolution == ProteinMaterialResolution.One)
                     {
-                        DisabledAttribute attribute4 = new DisabledAttribute(AttributeTypes.Appearance);
-                        graphic.Attributes.Add(attribute4);
+                        DisabledAttribute disablingAttribute = new DisabledAttribute(AttributeTypes.Appearance);
+                        graphic.Attributes.Add(disablingAttribute);
                     }
                 }
                 else if (m != null)
                 {
-                    StdMaterial material3 = base.GetMaterial(m);
-                    AppearanceAttribute attribute5 = new AppearanceAttribute(material3) {
+                    StdMaterial material = base.GetMaterial(m);
+                    AppearanceAttribute appearanceAttribute = new AppearanceAttribute(material) {
                         Priority = 3,
                         ClientId = View3DClientId
                     };
-                    graphic.Attributes.Add(attribute5);
+                    graphic.Attributes.Add(appearanceAttribute);
                     if (localObject.MaterialResolution == MaterialResolution.One)
                     {
-                        DisabledAttribute attribute6 = new DisabledAttribute(AttributeTypes.Appearance);
-                        graphic.Attributes.Add(attribute6);
+                        DisabledAttribute disablingAttribute = new DisabledAttribute(AttributeTypes.Appearance);
+                        graphic.Attributes.Add(disablingAttribute);
                     }
                 }
                 base.AttachChild(graphic, localObject.Child);
@@ -158,8 +158,8 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
                             // example, a path of 9 entries gives 3 levels and priority 6, while 3
                             // or 5 entries give 1 level and the base priority of 3. The byte cast
                             // means very deep paths could wrap past 255.
-                            int num = path.Count / 3;
-                            attribute.Priority = (num > 1) ? ((byte) (num + 3)) : ((byte) 3);
+                            int depth = path.Count / 3;
+                            attribute.Priority = (depth > 1) ? ((byte) (depth + 3)) : ((byte) 3);
                         }
                         return;
                     }
@@ -176,58 +176,58 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
                     // Selectability is refreshed here as well, because SetSelectability is called
                     // whenever visibility changes.
                     displayNode.Attributes.SetSelectability(!instance.IsPositioning, View3DClientId);
-                    bool flag3 = (bool) instance.GetTraitValue(ComponentInstanceTraitName.VisibleTrait, request.DisplayNode);
-                    ComponentInstanceOccurrence occurrence2 = null;
-                    if (ComponentInstanceOccurrence.IsCIO(request.DisplayNode, out occurrence2))
+                    bool visible = (bool) instance.GetTraitValue(ComponentInstanceTraitName.VisibleTrait, request.DisplayNode);
+                    ComponentInstanceOccurrence occurrence = null;
+                    if (ComponentInstanceOccurrence.IsCIO(request.DisplayNode, out occurrence))
                     {
                         NodePath nodePath = ComponentInstanceOccurrence.ConvertScenePathToRelativeNodePath(request.DisplayNode);
                         AttributeTypes visibility = AttributeTypes.Visibility;
-                        VisibilityAttribute attribute4 = nodePath.First.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(visibility, View3DClientId, nodePath) as VisibilityAttribute;
+                        VisibilityAttribute visibilityAttribute = nodePath.First.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(visibility, View3DClientId, nodePath) as VisibilityAttribute;
                         // If no override exists at this path, the code looks one nesting level up
                         // by dropping three leading entries. Any visibility override found there
                         // is removed before the new one is set. PopFirst runs three times on a
                         // copy, so nodePath itself stays unchanged for the later SetVisibility
                         // call.
-                        if (attribute4 == null)
+                        if (visibilityAttribute == null)
                         {
-                            NodePath path3 = new NodePath(nodePath);
-                            path3.PopFirst();
-                            path3.PopFirst();
-                            path3.PopFirst();
-                            attribute4 = path3.First.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(visibility, View3DClientId, path3) as VisibilityAttribute;
-                            if (attribute4 != null)
+                            NodePath parentPath = new NodePath(nodePath);
+                            parentPath.PopFirst();
+                            parentPath.PopFirst();
+                            parentPath.PopFirst();
+                            visibilityAttribute = parentPath.First.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(visibility, View3DClientId, parentPath) as VisibilityAttribute;
+                            if (visibilityAttribute != null)
                             {
-                                path3.First.Attributes.Remove(attribute4);
+                                parentPath.First.Attributes.Remove(visibilityAttribute);
                             }
                         }
                         // A suspended occurrence keeps the clean-up above but gets no new
                         // visibility override. Suspend removes these overrides while an occurrence
                         // is suspended.
-                        if (!occurrence2.Suspend)
+                        if (!occurrence.Suspend)
                         {
                             // A visibility override keyed by the relative path lets one nested
                             // occurrence differ from other uses of the same node.
-                            nodePath.First.Attributes.SetVisibility(flag3, View3DClientId, View3DClientId, 0xfffc, nodePath);
+                            nodePath.First.Attributes.SetVisibility(visible, View3DClientId, View3DClientId, 0xfffc, nodePath);
                         }
                         return;
                     }
-                    displayNode.Attributes.SetVisibility(flag3, View3DClientId, View3DClientId);
+                    displayNode.Attributes.SetVisibility(visible, View3DClientId, View3DClientId);
                     return;
                 }
                 case UpdateFlags.Appearance:
                 {
-                    ComponentInstanceOccurrence occurrence3 = null;
-                    bool flag7 = ComponentInstanceOccurrence.IsCIO(request.DisplayNode, out occurrence3);
+                    ComponentInstanceOccurrence occurrence = null;
+                    bool isCio = ComponentInstanceOccurrence.IsCIO(request.DisplayNode, out occurrence);
                     Material m = instance.GetTraitValue(ComponentInstanceTraitName.MaterialTrait, request.DisplayNode) as Material;
                     ProteinMaterial proteinMaterial = instance.GetTraitValue(ComponentInstanceTraitName.ProteinMaterialTrait, request.DisplayNode) as ProteinMaterial;
                     if (proteinMaterial != null)
                     {
                         StdProteinMaterial material = base.GetProteinMaterial(proteinMaterial);
                         AppearanceAttribute appearanceAttribute = null;
-                        if (flag7)
+                        if (isCio)
                         {
-                            NodePath path2 = ComponentInstanceOccurrence.ConvertScenePathToRelativeNodePath(request.DisplayNode);
-                            appearanceAttribute = path2.First.Attributes.SetAppearanceAttribute(material, instance.ProteinMaterialResolution, path2);
+                            NodePath path = ComponentInstanceOccurrence.ConvertScenePathToRelativeNodePath(request.DisplayNode);
+                            appearanceAttribute = path.First.Attributes.SetAppearanceAttribute(material, instance.ProteinMaterialResolution, path);
                         }
                         else
                         {
@@ -240,8 +240,8 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
                             // entries give priority 4, and 6 entries give 2, which is raised to 3.
                             // scenePath is only set by GetNodeAndPathFromRequest, and it is read
                             // here whether or not this is an occurrence.
-                            byte num2 = (byte) (scenePath.Count / 3);
-                            appearanceAttribute.Priority = (num2 > 3) ? num2 : ((byte) 3);
+                            byte depth = (byte) (scenePath.Count / 3);
+                            appearanceAttribute.Priority = (depth > 3) ? depth : ((byte) 3);
                         }
                         else
                         {
@@ -250,14 +250,14 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
                     }
                     else if (m != null)
                     {
-                        StdMaterial material2 = base.GetMaterial(m);
-                        if (flag7)
+                        StdMaterial material = base.GetMaterial(m);
+                        if (isCio)
                         {
-                            scenePath.First.Attributes.SetAppearanceAttribute(material2, instance.MaterialResolution, scenePath, View3DClientId);
+                            scenePath.First.Attributes.SetAppearanceAttribute(material, instance.MaterialResolution, scenePath, View3DClientId);
                         }
                         else
                         {
-                            displayNode.Attributes.SetAppearanceAttribute(material2, instance.MaterialResolution, null, View3DClientId);
+                            displayNode.Attributes.SetAppearanceAttribute(material, instance.MaterialResolution, null, View3DClientId);
                         }
                     }
                     // This branch runs only when neither material trait is set. It removes any
@@ -265,35 +265,35 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
                     // its own appearance.
                     if ((m == null) && (proteinMaterial == null))
                     {
-                        if (flag7)
+                        if (isCio)
                         {
                             NodePath path = ComponentInstanceOccurrence.ConvertScenePathToRelativeNodePath(request.DisplayNode);
-                            Attribute attribute6 = path.First.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(AttributeTypes.Appearance, View3DClientId, path);
+                            Attribute appearance = path.First.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(AttributeTypes.Appearance, View3DClientId, path);
                             // The disabled marker tied to the appearance is removed before the
                             // appearance itself, because it is looked up through that attribute.
                             // Removing the appearance first would leave the lookup nothing to
                             // match.
-                            if (attribute6 != null)
+                            if (appearance != null)
                             {
-                                DisabledAttribute attribute7 = path.First.Attributes.GetDisabledAttributeByAttribute(attribute6);
-                                if (attribute7 != null)
+                                DisabledAttribute disablingAttribute = path.First.Attributes.GetDisabledAttributeByAttribute(appearance);
+                                if (disablingAttribute != null)
                                 {
-                                    path.First.Attributes.Remove(attribute7);
+                                    path.First.Attributes.Remove(disablingAttribute);
                                 }
-                                path.First.Attributes.Remove(attribute6);
+                                path.First.Attributes.Remove(appearance);
                             }
                         }
                         else
                         {
-                            Attribute attribute9 = displayNode.Attributes.GetAttributeByAttributeTypeAndClientId(AttributeTypes.Appearance, View3DClientId);
-                            if (attribute9 != null)
+                            Attribute appearance = displayNode.Attributes.GetAttributeByAttributeTypeAndClientId(AttributeTypes.Appearance, View3DClientId);
+                            if (appearance != null)
                             {
-                                DisabledAttribute attribute10 = displayNode.Attributes.GetDisabledAttributeByAttribute(attribute9);
-                                if (attribute10 != null)
+                                DisabledAttribute disablingAttribute = displayNode.Attributes.GetDisabledAttributeByAttribute(appearance);
+                                if (disablingAttribute != null)
                                 {
-                                    displayNode.Attributes.Remove(attribute10);
+                                    displayNode.Attributes.Remove(disablingAttribute);
                                 }
-                                displayNode.Attributes.Remove(attribute9);
+                                displayNode.Attributes.Remove(appearance);
                             }
                         }
                     }
@@ -302,8 +302,8 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
                 case UpdateFlags.AppearanceAsset:
                 {
                     ProteinMaterial proteinMaterial = instance.GetTraitValue(ComponentInstanceTraitName.ProteinMaterialTrait, request.DisplayNode) as ProteinMaterial;
-                    ComponentInstanceOccurrence occurrence4 = null;
-                    bool isCio = ComponentInstanceOccurrence.IsCIO(request.DisplayNode, out occurrence4);
+                    ComponentInstanceOccurrence occurrence = null;
+                    bool isCio = ComponentInstanceOccurrence.IsCIO(request.DisplayNode, out occurrence);
                     if (proteinMaterial != null)
                     {
                         Attributes attributes = null;
@@ -367,8 +367,8 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
                     // Bodies are resolved against the occurrence path rather than the scene node,
                     // so nested occurrences can show different bodies.
                     PathedObject objectPath = ComponentInstanceOccurrence.ConvertComponentScenePathToOccurrence(request.DisplayNode);
-                    Bodies theObj = (Bodies) instance.GetTraitValue(ComponentInstanceTraitName.BodiesTrait, objectPath);
-                    ComponentInstanceOccurrence.ShowBodies(theObj, objectPath);
+                    Bodies bodies = (Bodies) instance.GetTraitValue(ComponentInstanceTraitName.BodiesTrait, objectPath);
+                    ComponentInstanceOccurrence.ShowBodies(bodies, objectPath);
                     return;
                 }
                 case UpdateFlags.Child:
@@ -418,11 +418,11 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
             if ((displayNode != null) && (instance != null))
             {
                 ComponentInstanceOccurrence cio = null;
-                bool flag2 = ComponentInstanceOccurrence.IsCIO(scenePathedObj, out cio);
+                bool isCio = ComponentInstanceOccurrence.IsCIO(scenePathedObj, out cio);
                 switch (flag)
                 {
                     case UpdateFlags.Transform:
-                        if (flag2)
+                        if (isCio)
                         {
                             NodePath nodePath = null;
                             Node node = null;
@@ -453,50 +453,50 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
                         }
                         else
                         {
-                            TransformAttribute attribute2 = displayNode.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(AttributeTypes.Transform, View3DClientId, null) as TransformAttribute;
-                            if (attribute2 != null)
+                            TransformAttribute attribute = displayNode.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(AttributeTypes.Transform, View3DClientId, null) as TransformAttribute;
+                            if (attribute != null)
                             {
-                                displayNode.Attributes.Remove(attribute2);
+                                displayNode.Attributes.Remove(attribute);
                             }
                         }
                         return;
 
                     case UpdateFlags.Visibility:
-                        if (flag2)
+                        if (isCio)
                         {
-                            NodePath nodePath2 = ComponentInstanceOccurrence.ConvertScenePathToRelativeNodePath(scenePathedObj);
-                            Attribute attribute3 = nodePath2.First.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(AttributeTypes.Visibility, View3DClientId, nodePath2) as VisibilityAttribute;
-                            if (attribute3 != null)
+                            NodePath nodePath = ComponentInstanceOccurrence.ConvertScenePathToRelativeNodePath(scenePathedObj);
+                            Attribute attribute = nodePath.First.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(AttributeTypes.Visibility, View3DClientId, nodePath) as VisibilityAttribute;
+                            if (attribute != null)
                             {
-                                nodePath2.First.Attributes.Remove(attribute3);
+                                nodePath.First.Attributes.Remove(attribute);
                             }
                         }
                         else
                         {
-                            Attribute attribute4 = displayNode.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(AttributeTypes.Visibility, View3DClientId, null) as VisibilityAttribute;
-                            if (attribute4 != null)
+                            Attribute attribute = displayNode.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(AttributeTypes.Visibility, View3DClientId, null) as VisibilityAttribute;
+                            if (attribute != null)
                             {
-                                displayNode.Attributes.Remove(attribute4);
+                                displayNode.Attributes.Remove(attribute);
                             }
                         }
                         return;
 
                     case UpdateFlags.Appearance:
-                        if (flag2)
+                        if (isCio)
                         {
-                            NodePath nodePath3 = ComponentInstanceOccurrence.ConvertScenePathToRelativeNodePath(scenePathedObj);
-                            Attribute attribute5 = nodePath3.First.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(AttributeTypes.Appearance, View3DClientId, nodePath3) as AppearanceAttribute;
-                            if (attribute5 != null)
+                            NodePath nodePath = ComponentInstanceOccurrence.ConvertScenePathToRelativeNodePath(scenePathedObj);
+                            Attribute attribute = nodePath.First.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(AttributeTypes.Appearance, View3DClientId, nodePath) as AppearanceAttribute;
+                            if (attribute != null)
                             {
-                                nodePath3.First.Attributes.Remove(attribute5);
+                                nodePath.First.Attributes.Remove(attribute);
                             }
                         }
                         else
                         {
-                            Attribute attribute6 = displayNode.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(AttributeTypes.Appearance, View3DClientId, null) as AppearanceAttribute;
-                            if (attribute6 != null)
+                            Attribute attribute = displayNode.Attributes.GetAttributeByAttributeTypeAndClientIdAndOverridePath(AttributeTypes.Appearance, View3DClientId, null) as AppearanceAttribute;
+                            if (attribute != null)
                             {
-                                displayNode.Attributes.Remove(attribute6);
+                                displayNode.Attributes.Remove(attribute);
                             }
                         }
                         return;
