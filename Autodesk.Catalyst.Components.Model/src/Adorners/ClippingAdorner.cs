@@ -55,18 +55,18 @@ namespace Autodesk.Catalyst.Components.Model.Adorners
                     }
                 }
                 // When its componentdefinitions.
-                var componentInstance = ((AdornedObject.Object as ComponentDefinition));
-                if (componentInstance != null)
+                var componentDefinition = ((AdornedObject.Object as ComponentDefinition));
+                if (componentDefinition != null)
                 {
                     // A definition result overwrites whatever the collection check set.
-                    isResiElevationNeeded = (componentInstance.ProviderInformation == null);
+                    isResiElevationNeeded = (componentDefinition.ProviderInformation == null);
                 }
 
                 // When its childreference.
-                var childReference1 = ((AdornedObject.Object as ComponentInstance));
-                if (childReference1 != null)
+                var componentInstance = ((AdornedObject.Object as ComponentInstance));
+                if (componentInstance != null)
                 {
-                    if (childReference1.Child.ProviderInformation == null)
+                    if (componentInstance.Child.ProviderInformation == null)
                     {
                         isResiElevationNeeded = true;
                     }
@@ -97,10 +97,10 @@ namespace Autodesk.Catalyst.Components.Model.Adorners
                     return clippingResiliencyService.IsResiliencyNeed(componentDefinition);
                 }
                 // When its childreference.
-                var childReference1 = ((AdornedObject.Object as ComponentInstance));
-                if (childReference1 != null)
+                var componentInstance = ((AdornedObject.Object as ComponentInstance));
+                if (componentInstance != null)
                 {
-                    if (clippingResiliencyService.IsResiliencyNeed(childReference1.Child))
+                    if (clippingResiliencyService.IsResiliencyNeed(componentInstance.Child))
                     {
                         isResiElevationNeeded = true;
                     }
