@@ -168,10 +168,10 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 			mImages.AddLast(image);
 
 			// The image is attached under this node so that it is drawn as a child.
-			TypedPathedObject<IDisplayNode, IDisplayNode> landlord = new TypedPathedObject<IDisplayNode, IDisplayNode>(this);
+			TypedPathedObject<IDisplayNode, IDisplayNode> parent = new TypedPathedObject<IDisplayNode, IDisplayNode>(this);
 			TypedPathedObject<IDisplayNode, IDisplayNode> child = new TypedPathedObject<IDisplayNode, IDisplayNode>(image);
-			DisplayNodeGraphicsFactoryAttachRequest request = new DisplayNodeGraphicsFactoryAttachRequest(landlord, child);
-			landlord.Object.GraphicsFactory.Attach(request);
+			DisplayNodeGraphicsFactoryAttachRequest request = new DisplayNodeGraphicsFactoryAttachRequest(parent, child);
+			parent.Object.GraphicsFactory.Attach(request);
 		}
 
 		#endregion
@@ -204,10 +204,10 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 			// sent a detach request.
 			mImages.Remove(image);
 
-			TypedPathedObject<IDisplayNode, IDisplayNode> landlord = new TypedPathedObject<IDisplayNode, IDisplayNode>(this);
+			TypedPathedObject<IDisplayNode, IDisplayNode> parent = new TypedPathedObject<IDisplayNode, IDisplayNode>(this);
 			TypedPathedObject<IDisplayNode, IDisplayNode> child = new TypedPathedObject<IDisplayNode, IDisplayNode>(image);
-			DisplayNodeGraphicsFactoryDetachRequest request = new DisplayNodeGraphicsFactoryDetachRequest(landlord, child);
-			landlord.Object.GraphicsFactory.Detach(request);
+			DisplayNodeGraphicsFactoryDetachRequest request = new DisplayNodeGraphicsFactoryDetachRequest(parent, child);
+			parent.Object.GraphicsFactory.Detach(request);
 		}
 		#endregion
 
