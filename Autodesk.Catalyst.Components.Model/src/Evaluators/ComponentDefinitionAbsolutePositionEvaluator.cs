@@ -132,7 +132,7 @@ namespace Autodesk.Catalyst.Components.Model.Evaluators
                 IPathedObjectUtility pathedObjectUtilityService = Singletons.PathedObjectUtility;
                 Matrix3d transformMat = pathedObjectUtilityService.CalculateTransformFromObjectPathToWorld(pathedObject);
 
-                var wherever = this.Evaluated.Object;
+                var evaluatedObject = this.Evaluated.Object;
                 Point3d newBasePoint = LOCALCOORDINATION.basePoint;
                 // With the origin and unit axes of LOCALCOORDINATION, this sum is just mParameter.
                 // For example, parameter (1, 2, 0) under a transform that translates by (10, 0, 0)
@@ -161,7 +161,7 @@ namespace Autodesk.Catalyst.Components.Model.Evaluators
 
             Matrix3d converseTransformMat = transformMat;
             converseTransformMat.invert();
-            var wherever = this.Evaluated.Object;
+            var evaluatedObject = this.Evaluated.Object;
             mParameter = converseTransformMat * this.Position - LOCALCOORDINATION.basePoint;
             // Dividing by each axis length turns the offset into multiples of that axis. With unit
             // axes the values do not change.
