@@ -133,12 +133,12 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
             sp = newTrait.StorageProvider;
             rawDocument = Interfaces.Core.Singletons.
                                 StorageProviderHost.GetDocumentForStorageProvider(sp);
-            var document2 = rawDocument as ModelDocument;
-            if (document2 == null)
-                document2 = occurrence.Document;
+            var newDocument = rawDocument as ModelDocument;
+            if (newDocument == null)
+                newDocument = occurrence.Document;
             // Both documents must resolve before anything is removed, so a failure here cannot
             // drop the old adorner without a replacement path.
-            if (document2 == null)
+            if (newDocument == null)
                 return;
 
             // The removal happens before the path check, so when the path cannot be converted the
@@ -168,7 +168,7 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
             }
             if (newAdorner != null)
             {
-                document2.Adorners.Add(newAdorner);
+                newDocument.Adorners.Add(newAdorner);
             }
 
             newPayload = newAdorner;
@@ -492,10 +492,10 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
             sp = newTrait.StorageProvider;
             rawDocument = Interfaces.Core.Singletons.
                                 StorageProviderHost.GetDocumentForStorageProvider(sp);
-            var document2 = rawDocument as ModelDocument;
-            if (document2 == null)
-                document2 = occurrence.Document;
-            if (document2 == null)
+            var newDocument = rawDocument as ModelDocument;
+            if (newDocument == null)
+                newDocument = occurrence.Document;
+            if (newDocument == null)
                 return;
 
             // Removal comes before the path check, so an unconvertible path leaves no hatching
@@ -519,7 +519,7 @@ namespace Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceT
             }
             if (null != newAdorner)
             {
-                document2.Adorners.Add(newAdorner);
+                newDocument.Adorners.Add(newAdorner);
             }
 
             newPayload = newAdorner;
