@@ -371,9 +371,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
               {
                       // A single adorner covers the owner's referenced component instances.
                       var clippingAdorner = new ClippingAdorner(new PathedObject(this.mOwner.Target.ReferencedComponentInstances), this.mUnited, capMaterial, scene);
-                      foreach (StorageObjectHandle<SectionPlane> current2 in this.mSectionPlanes)
+                      foreach (StorageObjectHandle<SectionPlane> s in this.mSectionPlanes)
                       {
-                          SectionPlane section = current2;
+                          SectionPlane section = s;
                           if (section.Visibility)
                           {
                               Plane pln = new Plane(section.Position,
