@@ -159,7 +159,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Traits
                     // set.
                     if (active && !transient)
                     {
-                        Trait<T> lTrait = (Trait<T>)this.newInstance();
+                        Trait<T> lTrait = this.newInstance();
                         lTrait.Value = value;
                         ts.SetActiveTraitValue(lTrait);
                     }
@@ -200,7 +200,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Traits
         public ITrait Clone()
         {
             // The copy keeps the parent layer but has no owner, matching the summary above.
-            ITrait clone = (ITrait)newInstance();
+            ITrait clone = newInstance();
             clone.Parent = this.Parent;
             clone.StorageProvider = this._StorageProvider;
             return clone;
@@ -212,7 +212,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Traits
         /// <returns>the new trait</returns>
         public ITrait Clone(ITraitOwner newOwner)
         {
-            Trait<T> clone = (Trait<T>)newInstance();
+            Trait<T> clone = newInstance();
             clone.Owner = newOwner;
             clone._StorageProvider = this._StorageProvider;
             // The copy is attached to the new owner, and the layer parent and cached key are

@@ -83,7 +83,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Traits
         public override void Save(IStorageContext context)
         {
             context.CurrentStream.SaveHandle("Trait", this.mTrait);
-            context.CurrentStream.SaveInt32("Key", (int)this.mKey);
+            context.CurrentStream.SaveInt32("Key", this.mKey);
         }
 
         public override void Load(IStorageContext context)

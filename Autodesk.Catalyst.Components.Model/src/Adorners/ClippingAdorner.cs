@@ -30,7 +30,7 @@ namespace Autodesk.Catalyst.Components.Model.Adorners
             // Without a resiliency service, an object whose ProviderInformation is null is treated
             // as needing resiliency; with the service, the service decides.
             var isResiElevationNeeded = false;
-            var plugIn = (PlugIn.Instance as PlugIn);
+            var plugIn = PlugIn.Instance;
             //Declare a resiliency service to delete resiliency keys saved in included components.
             ClippingPlaneResiliencyServiceBase clippingResiliencyService = plugIn.ClippingPlaneResiliencyService as
                                                                                 ClippingPlaneResiliencyServiceBase;

@@ -22,7 +22,7 @@ namespace Autodesk.Catalyst.Components.Model.Events
         /// Constructs the PartsList event context using PartsList
         /// </summary>
         /// <param name="partsList">The PartsList that is corresponding to this event context</param>
-        public PartsListEventContext(PartsList partsList) : base(partsList.Application, (Framework.Objects.Document)partsList.ComponentDefinition.Document) { mPartsList = partsList; }
+        public PartsListEventContext(PartsList partsList) : base(partsList.Application, partsList.ComponentDefinition.Document) { mPartsList = partsList; }
     }
 
     /// <summary>

@@ -52,7 +52,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         IComponentInstance IComponentInstanceOccurrence.ComponentInstance
         {
-            get { return ComponentInstance as IComponentInstance; }
+            get { return ComponentInstance; }
         }
 
         /// <summary>
@@ -223,10 +223,10 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 if (instance == null)
                     continue;
                 if (!first && instance.Parent != null)
-                    scenePath.Push((IDisplayNode)instance.Parent.ReferencedComponentInstances);
-                scenePath.Push((IDisplayNode)instance);
+                    scenePath.Push(instance.Parent.ReferencedComponentInstances);
+                scenePath.Push(instance);
                 if (instance.Child != null)
-                    scenePath.Push((IDisplayNode)instance.Child);
+                    scenePath.Push(instance.Child);
                 first = false;
             }
             // The path ends at the last instance, not at its definition.

@@ -103,7 +103,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                     return null;
                 foreach (TypedPathedStorageObject<ComponentDefinition> path in mPaths)
                 {
-                    return path.Object as ComponentDefinition;
+                    return path.Object;
                 }
                 return null;
             }
