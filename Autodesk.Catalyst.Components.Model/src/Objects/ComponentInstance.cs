@@ -357,7 +357,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         public void SetTraitValue(string traitName, PathedObject path, object value)
         {
-            SetTraitValue(traitName, path, value, (TraitSystemModes)0);
+            SetTraitValue(traitName, path, value, TraitSystemModes.None);
         }
 
         /// <summary>
