@@ -55,29 +55,29 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
         /// </summary>
         protected override void OnCreate(DisplayNodeGraphicsFactoryCreateRequest request)
         {
-            ComponentInstance localObject = request.DisplayNode.Object as ComponentInstance;
-            if (localObject != null)
+            ComponentInstance instance = request.DisplayNode.Object as ComponentInstance;
+            if (instance != null)
             {
-                Group graphic = new Group(localObject._StorageProvider);
-                graphic.UserData = localObject;
-                bool traitValue = (bool) localObject.GetTraitValue(ComponentInstanceTraitName.VisibleTrait, request.DisplayNode);
+                Group graphic = new Group(instance._StorageProvider);
+                graphic.UserData = instance;
+                bool traitValue = (bool) instance.GetTraitValue(ComponentInstanceTraitName.VisibleTrait, request.DisplayNode);
                 // A positioning instance is never selectable, whatever its visibility. Otherwise
                 // selectability follows the visible trait.
-                graphic.Attributes.SetSelectability(!localObject.IsPositioning ? traitValue : false, View3DClientId);
-                Matrix3d transform = (Matrix3d) localObject.GetTraitValue(ComponentInstanceTraitName.TransformationTrait, request.DisplayNode);
+                graphic.Attributes.SetSelectability(!instance.IsPositioning ? traitValue : false, View3DClientId);
+                Matrix3d transform = (Matrix3d) instance.GetTraitValue(ComponentInstanceTraitName.TransformationTrait, request.DisplayNode);
                 graphic.Attributes.SetTransform(transform, View3DClientId, false, null);
                 graphic.Attributes.SetVisibility(traitValue, View3DClientId, View3DClientId);
                 graphic.Attributes.SetShadowCast(true, View3DClientId);
                 graphic.Attributes.SetShadowReceive(true, View3DClientId);
-                float opacity = (float) localObject.GetTraitValue(ComponentInstanceTraitName.OpacityTrait, request.DisplayNode);
+                float opacity = (float) instance.GetTraitValue(ComponentInstanceTraitName.OpacityTrait, request.DisplayNode);
                 graphic.Attributes.SetOpacity(opacity, View3DClientId);
                 // This disabled attribute uses its own client id, not View3DClientId.
                 DisabledAttribute disablingClientAttribute = new DisabledAttribute(0xa9) {
                     ClientId = 0xa9
                 };
                 graphic.Attributes.Add(disablingClientAttribute);
-                ProteinMaterial proteinMaterial = localObject.GetTraitValue(ComponentInstanceTraitName.ProteinMaterialTrait, request.DisplayNode) as ProteinMaterial;
-                Material m = localObject.GetTraitValue(ComponentInstanceTraitName.MaterialTrait, request.DisplayNode) as Material;
+                ProteinMaterial proteinMaterial = instance.GetTraitValue(ComponentInstanceTraitName.ProteinMaterialTrait, request.DisplayNode) as ProteinMaterial;
+                Material m = instance.GetTraitValue(ComponentInstanceTraitName.MaterialTrait, request.DisplayNode) as Material;
                 // A protein material takes precedence over a plain material; only one appearance
                 // is added. With resolution One, an Appearance-type disabled attribute is added as
                 // well.
@@ -89,7 +89,7 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
                         ClientId = View3DClientId
                     };
                     graphic.Attributes.Add(appearanceAttribute);
-                    if (localObject.ProteinMaterialResolution == ProteinMaterialResolution.One)
+                    if (instance.ProteinMaterialResolution == ProteinMaterialResolution.One)
                     {
                         DisabledAttribute disablingAttribute = new DisabledAttribute(AttributeTypes.Appearance);
                         graphic.Attributes.Add(disablingAttribute);
@@ -103,13 +103,13 @@ namespace Autodesk.Catalyst.Components.Model.Graphics
                         ClientId = View3DClientId
                     };
                     graphic.Attributes.Add(appearanceAttribute);
-                    if (localObject.MaterialResolution == MaterialResolution.One)
+                    if (instance.MaterialResolution == MaterialResolution.One)
                     {
                         DisabledAttribute disablingAttribute = new DisabledAttribute(AttributeTypes.Appearance);
                         graphic.Attributes.Add(disablingAttribute);
                     }
                 }
-                base.AttachChild(graphic, localObject.Child);
+                base.AttachChild(graphic, instance.Child);
                 request.Result = graphic;
             }
         }
