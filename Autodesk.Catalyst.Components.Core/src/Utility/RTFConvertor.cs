@@ -28,10 +28,10 @@ namespace Autodesk.Catalyst.Components.Core.Utility
             lock (mThreadLookUp)
             {
                 // if there is no existing thread, create a new one
-                bool keyDoesNotExist = mThreadLookUp.TryGetValue(requester, out workingThread);
+                bool keyExists = mThreadLookUp.TryGetValue(requester, out workingThread);
                 // TryGetValue returns true when the key exists, so this branch runs only for a
                 // thread with no helper yet.
-                if (!keyDoesNotExist)
+                if (!keyExists)
                 {
                     workingThread = new STAThread();
                     mThreadLookUp.Add(requester, workingThread);
