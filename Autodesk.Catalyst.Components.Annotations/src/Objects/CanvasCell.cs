@@ -391,11 +391,11 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             // Unlike the CanvasRow property, this lookup does not check for a null row collection.
             TableAnnotation TA = (TableAnnotation)mTableAnnotation;
             CanvasRow row = TA.CanvasRows[RowID];
-            CanvasColumn cell = TA.CanvasColumns[ColumnID];
+            CanvasColumn column = TA.CanvasColumns[ColumnID];
 
             // The widths and heights are cut to whole numbers, so a 12.9 wide column gives a width
             // of 12.
-            mRepresentor.Size = new System.Drawing.Size((int)cell.Width, (int)row.Height);
+            mRepresentor.Size = new System.Drawing.Size((int)column.Width, (int)row.Height);
 
             if (mTableAnnotation.Target.IsUpdating)
             {
