@@ -108,7 +108,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                     flags |= UpdateFlags.Shape;
                     // The bounding box must be set before UpdateShape reads
                     // CircumscribedBoundingBox, or the new shape would be built at the old size.
-                    mShape.UpdateShape(CircumscribedBoundingBox, AutoFit, (Guid)ShapeGuid);
+                    mShape.UpdateShape(CircumscribedBoundingBox, AutoFit, ShapeGuid);
                     needUpdating = true;
                     // Raise a flag to let the UpdateManager know that when this Trait's OnValueChanged is callback,
                     // it means that the environment has a shape change 
@@ -133,7 +133,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                         mShape.UpdateEnvelop(InscribedBoundingBox);
                     }
 
-                    mShape.SetText(mCalloutRtfStringTrait.ActiveValue, AutoFit, (Guid)ShapeGuid);
+                    mShape.SetText(mCalloutRtfStringTrait.ActiveValue, AutoFit, ShapeGuid);
                     needUpdating = true;
                 }
                 else if (mCalloutCircumscribedBoundingBoxTrait != null && type == mCalloutCircumscribedBoundingBoxTrait.Type)
@@ -149,14 +149,14 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                                    AutoFit;
                     if (!changedToken)
                     {
-                        mShape.UpdateSize(CircumscribedBoundingBox, true, (Guid)ShapeGuid);
+                        mShape.UpdateSize(CircumscribedBoundingBox, true, ShapeGuid);
 
                         mCalloutEvents.FireCircumscribedBoundingBoxUpdated(
                             new CalloutEventContext(this.Application, this));
                     }
                     else
                     {
-                        mShape.UpdateShape(CircumscribedBoundingBox, true, (Guid)ShapeGuid);
+                        mShape.UpdateShape(CircumscribedBoundingBox, true, ShapeGuid);
                     }
 
                     needUpdating = true;
@@ -176,7 +176,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                     {
                         flags |= UpdateFlags.Position;
 
-                        mShape.UpdateSize(InscribedBoundingBox, false, (Guid)ShapeGuid);
+                        mShape.UpdateSize(InscribedBoundingBox, false, ShapeGuid);
                     }
                 }
                 else if (mCalloutAutoFitTrait != null && type == mCalloutAutoFitTrait.Type && mCalloutAutoFitTrait.ActiveValue)
@@ -188,7 +188,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                     if (Application.TransactionManager == null ||
                         Application.TransactionManager.IsUndoingOrRedoing == false)
                     {
-                        mShape.UpdateShape(CircumscribedBoundingBox, AutoFit, (Guid)ShapeGuid);
+                        mShape.UpdateShape(CircumscribedBoundingBox, AutoFit, ShapeGuid);
                     }
 
                     // No graphics request is sent, even though the Shape flag is set.
@@ -444,7 +444,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         {
             string pureText = Core.Utility.RTFConvertor.GetText(mShape.TextBlock.Message);
             string rtf = Core.Utility.RTFConvertor.ApplyText(mCalloutRtfStringTrait.ActiveValue, pureText);
-            mShape.SetText(rtf, AutoFit, (Guid)ShapeGuid);
+            mShape.SetText(rtf, AutoFit, ShapeGuid);
         }
 
         /// <summary>

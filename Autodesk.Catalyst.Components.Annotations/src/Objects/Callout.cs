@@ -98,14 +98,14 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         {
             get
             {
-                return (LeaderType)((CalloutLeaderTypeTrait)mCalloutLeaderType).ActiveValue;
+                return (LeaderType)mCalloutLeaderType.ActiveValue;
             }
             set
             {
                 // Assigning the current value does nothing, so the leaders are not reprocessed.
-                if ((short)value != ((CalloutLeaderTypeTrait)mCalloutLeaderType).ActiveValue)
+                if ((short)value != mCalloutLeaderType.ActiveValue)
                 {
-                    ((CalloutLeaderTypeTrait) mCalloutLeaderType).ActiveValue = (ushort) value;
+                    mCalloutLeaderType.ActiveValue = (ushort) value;
 
                     // Leaders are told about the new type only when it becomes Elbow. Switching to
                     // any other type changes the trait and leaves the existing leaders as they
@@ -114,7 +114,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                     {
                         foreach (Leader leader in Leaders)
                         {
-                            leader.OnLeaderTypeChange((LeaderType)((CalloutLeaderTypeTrait)mCalloutLeaderType).ActiveValue);
+                            leader.OnLeaderTypeChange((LeaderType)mCalloutLeaderType.ActiveValue);
                             leader.UpdateMiddlePoint();
                         }
                     }
@@ -126,14 +126,14 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         {
             get
             {
-                return ((CalloutAlwaysOnTopTrait)mCalloutAlwaysOnTopTrait).ActiveValue;
+                return mCalloutAlwaysOnTopTrait.ActiveValue;
             }
             set
             {
                 // Assigning the current value does nothing.
-                if (value != ((CalloutAlwaysOnTopTrait)mCalloutAlwaysOnTopTrait).ActiveValue)
+                if (value != mCalloutAlwaysOnTopTrait.ActiveValue)
                 {
-                    ((CalloutAlwaysOnTopTrait)mCalloutAlwaysOnTopTrait).ActiveValue = value;
+                    mCalloutAlwaysOnTopTrait.ActiveValue = value;
                 }
             }
         }

@@ -721,7 +721,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
 
                 // While the document opens, a visibility change forces cone leaders to rebuild
                 // their geometry.
-                if (traitType is VisibilityTraitType && Document != null && ((ModelDocument)Document).IsOpening &&
+                if (traitType is VisibilityTraitType && Document != null && Document.IsOpening &&
                     this.LeaderType == LeaderType.Cone)
                 {
                         var pathedObject = new TypedPathedObject<IDisplayNode, IDisplayNode>(this);
