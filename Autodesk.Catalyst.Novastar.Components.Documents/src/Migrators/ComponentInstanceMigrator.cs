@@ -109,7 +109,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Migrators
                     var seqEntry = sequenceEntry as SnapshotSequenceEntry;
                     // Once any snapshot reports a change, retVal stays true. Later entries can
                     // only set it, never clear it.
-                    retVal = UpdateTraitLayer(document, (TraitLayer) seqEntry.Snapshot) ? true : retVal;
+                    retVal = UpdateTraitLayer(document, seqEntry.Snapshot) ? true : retVal;
                 }
                 // for sequence entries that have child sequence, update its child sequence
                 else if (sequenceEntry is StoryboardSequenceEntry)
@@ -140,7 +140,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Migrators
                 if (sequenceEntry is SnapshotSequenceEntry)
                 {
                     var seqEntry = sequenceEntry as SnapshotSequenceEntry;
-                    retVal = UpdateTraitLayer(document, (TraitLayer) seqEntry.Snapshot, pathedCI) ? true : retVal;
+                    retVal = UpdateTraitLayer(document, seqEntry.Snapshot, pathedCI) ? true : retVal;
                 }
                 // for sequence entries that have child sequence, update its child sequence
                 else if (sequenceEntry is StoryboardSequenceEntry)

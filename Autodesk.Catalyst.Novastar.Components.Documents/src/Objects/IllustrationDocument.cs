@@ -1698,12 +1698,12 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
             newSnapshot.Thumbnail = snapshot.Thumbnail;
             newSnapshot.DisplayName = snapshot.DisplayName;
             newSnapshot.Description = snapshot.Description;
-            (newSnapshot as TraitLayer).InheritedTraitLayers.Push(snapshot);
+            newSnapshot.InheritedTraitLayers.Push(snapshot);
 
             Camera cameraA = this.ActiveModelSheet.ActiveCamera;
             IllustrationDocument doc = snapshot.Document as IllustrationDocument;
             Camera cameraB = doc.ActiveModelSheet.ActiveCamera;
-            (snapshot as TraitLayer).CopyTo(cameraB, cameraA, newSnapshot);
+            snapshot.CopyTo(cameraB, cameraA, newSnapshot);
 
             storyboardSequenceEntry.Storyboard.Sequence.AddSnapshotSequenceEntry(newSnapshot, storyboardSequenceEntry);
         }
@@ -2174,7 +2174,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
                 {
                     if (ka.Key.Equals(key))
                     {
-                        return ka as T;
+                        return ka;
                     }
                 }
             }

@@ -270,7 +270,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
         {
             // This is the provider of the shared document, which can differ from the asset's own
             // provider.
-            get { return ((StorageObject)StyleSetDocument)._StorageProvider; }
+            get { return StyleSetDocument._StorageProvider; }
         }
 
         /// <summary>

@@ -601,7 +601,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Browser.Objects
                 return;
             }
 
-            ComponentInstance instance = context.Instance as Autodesk.Catalyst.Components.Model.Objects.ComponentInstance;
+            ComponentInstance instance = context.Instance;
                 
             if(instance == null)
             {

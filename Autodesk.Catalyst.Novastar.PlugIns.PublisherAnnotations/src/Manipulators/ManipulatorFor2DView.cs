@@ -309,7 +309,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Manipulators
                                                                         ACCIDisplay.UpdateFlags.kUpdateGraphics);
             displayNodePathedObject.Object.GraphicsFactory.Update(displayNodeGraphicsFactoryUpdateRequest);
 
-            if (((ACCModel.Objects.ModelModifier)mSizeModifier).GraphicsCache != null)
+            if (mSizeModifier.GraphicsCache != null)
             {
                 displayNodePathedObject =
                 new ACCCore.Utility.TypedPathedObject<ACCIDisplay.IDisplayNode,

@@ -57,7 +57,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects
 		{
 			// create a new TwoDViewHandleCollection that is owned by the current StyleManager 
 			TwoDViewStyleHandleCollection twoDViewStyleHandles
-				= new TwoDViewStyleHandleCollection( sm as IStorageObject );
+				= new TwoDViewStyleHandleCollection( sm );
 
 			var doc = sm.Document;
 			if ( doc == null )
@@ -107,7 +107,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Objects
 
 						// create a new 2DView Style Handle
 						TwoDViewStyleHandle newStyleHandle
-							= new TwoDViewStyleHandle( sm.DefaultStyleSet.StyleHandleProvider, newStyle as Style );
+							= new TwoDViewStyleHandle( sm.DefaultStyleSet.StyleHandleProvider, newStyle );
 
 						// update the collection with the new style handle
 						twoDViewStyleHandles.Add( sm.DefaultStyleSet, newStyleHandle );

@@ -66,7 +66,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Plugin
 
             // Create event instance first.
             TwoDViewEventsInstance = new TwoDViewEvents(_application);
-            _application.EventManager.Add((Autodesk.Catalyst.Components.Interfaces.Framework.Events.Events)TwoDViewEventsInstance);
+            _application.EventManager.Add(TwoDViewEventsInstance);
 
             _application.EventManager.ContextMenuEvents.OnContextMenuEventQueryContents += new ContextMenuEventQueryContentsContextHandler(contextMenuEvents_OnContextMenuEventQueryContents);
             _application.EventManager.ContextMenuEvents.OnContextMenuEventShow += new ContextMenuEventShowContextHandler(contextMenuEvents_OnContextMenuEventShow);
@@ -94,8 +94,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Plugin
 
             // Deactivation undoes each registration made in OnActivate, against the same events
             // and handlers.
-            _application.EventManager.Remove((Autodesk.Catalyst.Components.Interfaces.Framework.Events.Events)
-                TwoDViewEventsInstance);
+            _application.EventManager.Remove(TwoDViewEventsInstance);
 
             ContextMenuEvents contextMenuEvents = _application.EventManager.ContextMenuEvents;
 
@@ -125,7 +124,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Plugin
         {
             // Every command takes the application; registration order here is the order they enter
             // the command collection.
-            var commands = (_application as Application).CommandManager.Commands;
+            var commands = _application.CommandManager.Commands;
             commands.Add(new CommandForTest2D(_application));
             commands.Add(new CommandForToggleLineStyles(_application));
             commands.Add(new CommandForDebugData(_application));
@@ -475,7 +474,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.Plugin
                 {
                     view.beenDeleted = false;
                     
-                    TypedPathedObject<IDisplayNode, IDisplayNode> input = new TypedPathedObject<IDisplayNode, IDisplayNode>(context.Annotation as IDisplayNode);
+                    TypedPathedObject<IDisplayNode, IDisplayNode> input = new TypedPathedObject<IDisplayNode, IDisplayNode>(context.Annotation);
                     DisplayNodeGraphicsFactoryUpdateRequest request_ToppNode = 
                         new DisplayNodeGraphicsFactoryUpdateRequest(input, UpdateFlags.ForceFull);
                     // ForceFull makes the view's graphics factory rebuild its graphics rather than

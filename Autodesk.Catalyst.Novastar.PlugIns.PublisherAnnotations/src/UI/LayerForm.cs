@@ -83,7 +83,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublisherAnnotations.UI
 			DialogResult = DialogResult.Cancel;
 			BtnCancel.Text = Resources.LayerCancel;
 			BtnOK.Text = Resources.LayerOK;
-			buttonHelp.Image = (Image) HelpTopicImage;
+			buttonHelp.Image = HelpTopicImage;
 			StyleGrid.AllowUserToResizeRows = false;
 
 			columnName.HeaderText = Resources.LayerColName;

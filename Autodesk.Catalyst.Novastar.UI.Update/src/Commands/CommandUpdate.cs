@@ -405,7 +405,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Update.Commands
 
             // The document is set after the Before event fires, so listeners of that event see the
             // options without a document.
-            updateOptions.Document = def.Document as Document;
+            updateOptions.Document = def.Document;
             TranslatorUpdateResults updateResults = translator.Update(updateOptions);
             if (updateResults.ReplaceFromDifferentFile)
             {
@@ -447,7 +447,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Update.Commands
                     ComponentInstanceOccurrenceManager.CollectComponentInstances(instance.Child.ReferencedComponentInstances, ref pathObj1, ref referDict);
                     foreach (PathedStorageObject ps in updateResults.AddedInstances)
                     {
-                        if (manager.IsOccurrenceNecessary((PathedObject)ps))
+                        if (manager.IsOccurrenceNecessary(ps))
                         {
                             PathedObject pathObj2 = new PathedObject(instance.Document.ActiveComponentInstance);
                             // pathObj2 already starts at the active instance, so the first
@@ -566,7 +566,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Update.Commands
             foreach (IComponentInstance ci in updateResults.DeletedInstances)
             {
                 ComponentInstance deletedInstance = ci as ComponentInstance;
-                ((StorageObject)deletedInstance)._StorageChangeState(StorageObjectStates.TransientPurged);
+                deletedInstance._StorageChangeState(StorageObjectStates.TransientPurged);
             }
 
             // The source modification time is stored only when the path came from the vault. It is
@@ -681,7 +681,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Update.Commands
                     pathObj.Push(deleteFromCI);
                     cmdDel.Execute(pathObj);
                     Translator translator = GetTranslator(fileName);
-                    TranslatorOpenOptions openOptions = (TranslatorOpenOptions)translator.CreateOpenOptions();
+                    TranslatorOpenOptions openOptions = translator.CreateOpenOptions();
                     openOptions.FileName = fileName;
                     // The handler is attached only around InsertFile so that only assets created
                     // by this insertion are added to the document.

@@ -435,7 +435,7 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
                     if (null == layer)
                     {
                         Snapshot layer2 = new Snapshot(doc, settings);
-                        doc.ActiveSheet.TraitSystem.TraitLayerStack.Peek().SetSupplement(layer2 as TraitLayer);
+                        doc.ActiveSheet.TraitSystem.TraitLayerStack.Peek().SetSupplement(layer2);
                         layer = layer2;
                     }
 

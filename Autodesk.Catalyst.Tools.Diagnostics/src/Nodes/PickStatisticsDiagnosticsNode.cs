@@ -61,7 +61,7 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
             Expand();
 
             // The cast requires the attached document to be a ModelDocument.
-            ModelDocument document = (ModelDocument) ModelDocument;
+            ModelDocument document = ModelDocument;
             System.Drawing.Size size = document.MDIChild.ClientWindowSize;
             // A 16 by 16 grid; the step is (size - 1) / 15 in integer division, so with width 301
             // the columns are 0, 20, ... 300.

@@ -316,7 +316,7 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
 			path.AddFirst(mGrpViewport);
 			path.AddFirst(mParent.Scene.TopNode);
 			//now move it to world space
-			var newPointW = Scene.TransformViewportPointToWorld((object[])PathedObjectUtility.EnsurePathForScene(path).ToObjectArray(), hit.Point);
+			var newPointW = Scene.TransformViewportPointToWorld(PathedObjectUtility.EnsurePathForScene(path).ToObjectArray(), hit.Point);
 			//the remap point
 			ins = new Instance(mHitSphere);
 			ins.Attributes.SetTransform(new Matrix3d(new Vector3d(Point3d.kOrigin, newPointW)));
