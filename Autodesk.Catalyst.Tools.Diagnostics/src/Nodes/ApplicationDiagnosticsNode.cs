@@ -79,37 +79,37 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
         {
             base.GetOperations(operations);
 
-            DiagnosticNodeOperation allLayerBoundingBoxes =
+            DiagnosticNodeOperation garbageCollect =
                 new DiagnosticNodeOperation();
 
-            allLayerBoundingBoxes.DisplayText = Autodesk.Catalyst.Tools.Diagnostics.Properties.Resources.OperationGC;
-            allLayerBoundingBoxes.Callback = new EventHandler(OnOperationGarbageCollect);
+            garbageCollect.DisplayText = Autodesk.Catalyst.Tools.Diagnostics.Properties.Resources.OperationGC;
+            garbageCollect.Callback = new EventHandler(OnOperationGarbageCollect);
 
-            operations.Add(allLayerBoundingBoxes);
+            operations.Add(garbageCollect);
 
-            DiagnosticNodeOperation siz1080 =
+            DiagnosticNodeOperation resize1080 =
                 new DiagnosticNodeOperation();
 
-            siz1080.DisplayText = Autodesk.Catalyst.Tools.Diagnostics.Properties.Resources.ResizeApp1080;
-            siz1080.Callback = new EventHandler(OnSetSize1080);
+            resize1080.DisplayText = Autodesk.Catalyst.Tools.Diagnostics.Properties.Resources.ResizeApp1080;
+            resize1080.Callback = new EventHandler(OnSetSize1080);
 
-            operations.Add(siz1080);
+            operations.Add(resize1080);
 
-            DiagnosticNodeOperation siz720 =
+            DiagnosticNodeOperation resize720 =
                 new DiagnosticNodeOperation();
 
-            siz720.DisplayText = Autodesk.Catalyst.Tools.Diagnostics.Properties.Resources.ResizeApp720;
-            siz720.Callback = new EventHandler(OnSetSize720);
+            resize720.DisplayText = Autodesk.Catalyst.Tools.Diagnostics.Properties.Resources.ResizeApp720;
+            resize720.Callback = new EventHandler(OnSetSize720);
 
-            operations.Add(siz720);
+            operations.Add(resize720);
 
-            DiagnosticNodeOperation sizsd =
+            DiagnosticNodeOperation resizeSD =
                 new DiagnosticNodeOperation();
 
-            sizsd.DisplayText = Autodesk.Catalyst.Tools.Diagnostics.Properties.Resources.ResizeAppSD;
-            sizsd.Callback = new EventHandler(OnSetSizeSD);
+            resizeSD.DisplayText = Autodesk.Catalyst.Tools.Diagnostics.Properties.Resources.ResizeAppSD;
+            resizeSD.Callback = new EventHandler(OnSetSizeSD);
 
-            operations.Add(sizsd);
+            operations.Add(resizeSD);
         }
     }
 }
