@@ -66,31 +66,31 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
                 mUniqueGeometrySet = null;
                 mUniqueNodeSet = null;
 
-                DiagnosticsNode rootNode = new DiagnosticsNode("Nodes (Unique): " + this.mUniqueNodes);
-                DiagnosticsNode grootNode = new DiagnosticsNode("Nodes (Total): " + this.mTotalNodes);
+                DiagnosticsNode uniqueNodesNode = new DiagnosticsNode("Nodes (Unique): " + this.mUniqueNodes);
+                DiagnosticsNode totalNodesNode = new DiagnosticsNode("Nodes (Total): " + this.mTotalNodes);
 
-                DiagnosticsNode guniquenode = new DiagnosticsNode("Group Nodes (Unique): " + this.mUniqueGroups);
-                DiagnosticsNode gnode = new DiagnosticsNode("Group Nodes (Total): " + this.mTotalGroups);
+                DiagnosticsNode uniqueGroupsNode = new DiagnosticsNode("Group Nodes (Unique): " + this.mUniqueGroups);
+                DiagnosticsNode totalGroupsNode = new DiagnosticsNode("Group Nodes (Total): " + this.mTotalGroups);
 
-                DiagnosticsNode uniquenode = new DiagnosticsNode("Vertices (Unique): " + this.mUniqueVertices);
-                DiagnosticsNode node = new DiagnosticsNode("Vertices (Total): " + this.mTotalVertices);
+                DiagnosticsNode uniqueVerticesNode = new DiagnosticsNode("Vertices (Unique): " + this.mUniqueVertices);
+                DiagnosticsNode totalVerticesNode = new DiagnosticsNode("Vertices (Total): " + this.mTotalVertices);
 
-                DiagnosticsNode tuniquenode = new DiagnosticsNode("Triangles (Unique): " + this.mUniqueTriangles);
-                DiagnosticsNode tnode = new DiagnosticsNode("Triangles (Total): " + this.mTotalTriangles);
+                DiagnosticsNode uniqueTrianglesNode = new DiagnosticsNode("Triangles (Unique): " + this.mUniqueTriangles);
+                DiagnosticsNode totalTrianglesNode = new DiagnosticsNode("Triangles (Total): " + this.mTotalTriangles);
 
-                DiagnosticsNode guniquenodeg = new DiagnosticsNode("Geometry (Unique): " + this.mUniqueGeometry);
-                DiagnosticsNode gnodeg = new DiagnosticsNode("Geometry (Total): " + this.mTotalGeometry);
+                DiagnosticsNode uniqueGeometryNode = new DiagnosticsNode("Geometry (Unique): " + this.mUniqueGeometry);
+                DiagnosticsNode totalGeometryNode = new DiagnosticsNode("Geometry (Total): " + this.mTotalGeometry);
 
-                this.Nodes.Add(rootNode);
-                this.Nodes.Add(grootNode);
-                this.Nodes.Add(guniquenode);
-                this.Nodes.Add(gnode);
-                this.Nodes.Add(uniquenode);
-                this.Nodes.Add(node);
-                this.Nodes.Add(tuniquenode);
-                this.Nodes.Add(tnode);
-                this.Nodes.Add(guniquenodeg);
-                this.Nodes.Add(gnodeg);
+                this.Nodes.Add(uniqueNodesNode);
+                this.Nodes.Add(totalNodesNode);
+                this.Nodes.Add(uniqueGroupsNode);
+                this.Nodes.Add(totalGroupsNode);
+                this.Nodes.Add(uniqueVerticesNode);
+                this.Nodes.Add(totalVerticesNode);
+                this.Nodes.Add(uniqueTrianglesNode);
+                this.Nodes.Add(totalTrianglesNode);
+                this.Nodes.Add(uniqueGeometryNode);
+                this.Nodes.Add(totalGeometryNode);
             }
         }
 
