@@ -406,8 +406,8 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
                     return mOBodies;
                 // Shorter keys are visited first, so when two keys resolve to the same path, the
                 // deeper key's bodies are stored last and win.
-                var mapozd = from item in map orderby item.Key.Length select item;
-                foreach (var item in mapozd)
+                var ordered = from item in map orderby item.Key.Length select item;
+                foreach (var item in ordered)
                 {
                     KeyValuePair<string, AsmOverrides> kvPair = item;
                     if (kvPair.Value.overridebodies == null)
@@ -767,8 +767,8 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
                 commonPath.Push(soId);
             }
 
-            var mapozd = from item in mOverridesMapCache orderby item.Key.Length select item;
-            foreach (var item in mapozd)
+            var ordered = from item in mOverridesMapCache orderby item.Key.Length select item;
+            foreach (var item in ordered)
             {
                 KeyValuePair<string, AsmOverrides> kvPair = item;
                 if (kvPair.Value.overridebodies == null)
@@ -948,8 +948,8 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
             ModelSheet3D illSheet = ActiveModelSheet as ModelSheet3D;
             ComponentInstance topInstance = illSheet.Model.ComponentInstance;
 
-            var mapozd = from item in mOverridesMap orderby item.Key.Length select item;
-            foreach (var item in mapozd)
+            var ordered = from item in mOverridesMap orderby item.Key.Length select item;
+            foreach (var item in ordered)
             {
                 KeyValuePair<string, AsmOverrides> kvPair = item;
 
@@ -1020,8 +1020,8 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
             {
                 // Keys are applied shortest first, so an override on a sub-assembly is written
                 // before overrides on its descendants, and the deeper ones land last.
-                var mapozd = from item in mOverridesMap orderby item.Key.Length select item;
-                foreach (var item in mapozd)
+                var ordered = from item in mOverridesMap orderby item.Key.Length select item;
+                foreach (var item in ordered)
                 {
                     PathedObject path = new PathedObject();
                     ComponentInstance searchInstance = topInstance;
