@@ -1209,9 +1209,9 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Objects
                 return asmInstance;
             foreach (ComponentInstance ich in asmInstance.Child.ReferencedComponentInstances)
             {
-                var retcompany = FindOccurrence(ich, occname);
-                if (retcompany != null)
-                    return retcompany;
+                var occurrence = FindOccurrence(ich, occname);
+                if (occurrence != null)
+                    return occurrence;
             }
 
             return null;
