@@ -25,12 +25,12 @@ namespace Autodesk.Catalyst.Tools.Diagnostics.Nodes
                 int num = 0;
                 // Entries are numbered from 1 so each graph node and tree node pair shares the
                 // same number.
-                foreach (PathedObject thiso in ModelDocument.SelectionSet)
+                foreach (PathedObject selected in ModelDocument.SelectionSet)
                 {
                     num++;
                     // The path is made scene-relative before looking up the node, so both entries
                     // refer to the same scene location.
-                    PathedObject pathedObject    = PathedObjectUtility.EnsurePathForScene(thiso);
+                    PathedObject pathedObject    = PathedObjectUtility.EnsurePathForScene(selected);
                     AGNode       node            = pathedObject.Object as AGNode;
                     TreeNode     stackTreeNode   = Components.Display.Scene.Scene.GetTreeNodeFromPath(pathedObject);
                     var          sceneNode       = new SceneNodeDiagnosticsNode(node);
