@@ -238,9 +238,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
             CreateTrailElbowCommandButtons();
 
             // There are five fixed slots with ids RenderingStyle0 to RenderingStyle4. The list
-            // capacity and the loop bound are both 5, so change them together.
-            mFavoriteStyleList = new List<RibbonControlButton>(5);
-            for (int i = 0; i < 5; i++)
+            // capacity and the loop bound are both KFavoriteStylesCount.
+            mFavoriteStyleList = new List<RibbonControlButton>(KFavoriteStylesCount);
+            for (int i = 0; i < KFavoriteStylesCount; i++)
             {
                 // All five buttons share one handler command. Only the control id tells the slots
                 // apart, so each id must stay unique inside this control context.

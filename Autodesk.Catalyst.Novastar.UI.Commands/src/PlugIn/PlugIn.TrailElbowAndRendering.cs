@@ -184,10 +184,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.PlugIn
             mTrailElbowButtons.Items.Add(ribbonControl_BySnapShotButton);
 
             // dynamic recently used dashes buttons
-            mRecentlyUsedDashes = new List<RibbonControlButton>(4);
+            mRecentlyUsedDashes = new List<RibbonControlButton>(kRecentlyUsedDashes);
             // Makes exactly four reusable buttons for the recently used section. Their count caps
             // how many recent dashes UpdateTrailElbowDashesRecentlyUsedList can show.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < kRecentlyUsedDashes; i++)
             {
                 // Ids are "Trail Elbow Dash 0" through "Trail Elbow Dash 3", so they stay unique
                 // within ControlDefinitions. Text and Tag are filled in later, when the list is
