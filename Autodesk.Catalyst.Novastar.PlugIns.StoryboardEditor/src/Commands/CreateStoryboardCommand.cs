@@ -59,10 +59,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Commands
             actionTransaction.Commit();
             Application.TransactionManager.AddToMultiTransaction(transaction);
             newSBSE.Visible = newSBSE.Storyboard.Visible; // and now, make the new creation pop into existence
-            ((Transaction)transaction).Commit();
+            transaction.Commit();
             // Closes the group only after both transactions are committed.
             Application.TransactionManager.EndMultiTransaction();
-            ((Document)IllustrationDocument).Draw();
+            IllustrationDocument.Draw();
        }
     }
 

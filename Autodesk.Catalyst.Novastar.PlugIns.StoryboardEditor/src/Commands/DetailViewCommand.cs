@@ -87,7 +87,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Commands
                 global::Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Views.StoryboardView currentView = StoryboardEditor.StoryboardViewFactory.GetView(global::Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Views.StoryboardViewFactory.StoryboardViewType.DetailView);
                 StoryboardEditor.ActiveView = currentView;
 
-                ((HeadsUpDisplay)StoryboardEditor).Invalidate();
+                StoryboardEditor.Invalidate();
                 Application.ActiveDocument.Draw();
             }                      
         }

@@ -106,7 +106,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Commands
             {
                 Autodesk.Catalyst.UI.Common.Utility.AnimatedBusyCursor busyCursor = new Autodesk.Catalyst.UI.Common.Utility.AnimatedBusyCursor(storyboard.Document);
                 // The current status text is kept so the finally block can put it back.
-                string burntStatusBarText = (string)Application.StatusBarText;
+                string burntStatusBarText = Application.StatusBarText;
                 ProgressBar appProgressBar = Application.ControlManager.ProgressBar;
 
                 Autodesk.Catalyst.Components.Interfaces.Events.TraitSystemEvents traitSystemEvents = Application.ApplicationInstance.EventManager["Catalyst-Events-TraitSystem"] as Autodesk.Catalyst.Components.Interfaces.Events.TraitSystemEvents;

@@ -17,7 +17,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Menus
         /// </summary>
         public StoryboardsContextMenu(ContextMenuEventShowContext context)
             : base(context.ParentRectangle,
-            ((WindowEventContext)context).Window,
+            context.Window,
             MenuWindowLocationAnchor.BottomCentre)
         {
         }

@@ -12,7 +12,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Menus
             : base(context.ParentRectangle, context.Window, MenuWindowLocationAnchor.BottomLeft)
         {
             // Commands in this menu run against the object that raised the context menu.
-            CommandContext = (context as ContextMenuEventContext).Source;
+            CommandContext = context.Source;
         }
     }
 }

@@ -131,24 +131,24 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
             if (originalEntry == null)
                 return;
             StoryboardSequenceEntry withParent = originalEntry;
-            StoryboardSequenceEntry parent = ((SequenceEntry)originalEntry).Parent;
+            StoryboardSequenceEntry parent = originalEntry.Parent;
             StoryboardSequenceEntry targetEntry = parentEntry;
             int targetIndex1 = targetIndex;
-            int index = parent.Storyboard.Sequence.IndexOf((SequenceEntry)originalEntry);
+            int index = parent.Storyboard.Sequence.IndexOf(originalEntry);
             // Removing the entry first shifts every later sibling down by one, so a forward move
             // within the same parent must aim one slot lower. Example: moving from index 2 to
             // index 5 inserts at 4, which lands it just before the item that was at 5.
             if (parent == targetEntry && targetIndex1 > index)
                 --targetIndex1;
-            parent.Storyboard.Sequence.Remove((SequenceEntry)originalEntry, false);
-            ((SequenceEntry)withParent).Parent = targetEntry;
-            targetEntry.Storyboard.Sequence.Insert((SequenceEntry)withParent, targetIndex1);
-            TransactionForMoveSequenceEntry transaction = new TransactionForMoveSequenceEntry(this.mApplication.TransactionManager, (SequenceEntry)originalEntry, (SequenceEntry)withParent, parent, targetEntry, index, targetIndex1);
+            parent.Storyboard.Sequence.Remove(originalEntry, false);
+            withParent.Parent = targetEntry;
+            targetEntry.Storyboard.Sequence.Insert(withParent, targetIndex1);
+            TransactionForMoveSequenceEntry transaction = new TransactionForMoveSequenceEntry(this.mApplication.TransactionManager, originalEntry, withParent, parent, targetEntry, index, targetIndex1);
             // The move has already been applied to the sequences. The transaction records both
             // indices so undo can reverse it, and it joins the enclosing multi-transaction opened
             // by DoDragDrop.
-            this.mApplication.TransactionManager.AddToMultiTransaction((Transaction)transaction, false);
-            ((Transaction)transaction).Commit();
+            this.mApplication.TransactionManager.AddToMultiTransaction(transaction, false);
+            transaction.Commit();
         }
 
         private void DropSnapshot(SnapshotSequenceEntry originalEntry, StoryboardSequenceEntry parentEntry, int targetIndex)
@@ -156,16 +156,16 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
             if (originalEntry == null)
                 return;
             IllustrationDocument illustrationDocument = this.mApplication.ActiveDocument as IllustrationDocument;
-            IllustrationSheet illustrationSheet = ((Document)illustrationDocument).ActiveSheet as IllustrationSheet;
+            IllustrationSheet illustrationSheet = illustrationDocument.ActiveSheet as IllustrationSheet;
             // Snapshots are not moved while the sheet's root storyboard is the active one.
-            if (((Document)illustrationDocument).ActiveSheet.StoryboardSequenceEntry == illustrationSheet.ActiveStoryboardSequenceEntry)
+            if (illustrationDocument.ActiveSheet.StoryboardSequenceEntry == illustrationSheet.ActiveStoryboardSequenceEntry)
                 return;
             SnapshotSequenceEntry movedEntry = originalEntry;
             SnapshotSequenceEntry withParent = originalEntry;
-            StoryboardSequenceEntry parent = ((SequenceEntry)withParent).Parent;
+            StoryboardSequenceEntry parent = withParent.Parent;
             StoryboardSequenceEntry targetEntry = parentEntry;
             int targetIndex1 = targetIndex;
-            int index = parent.Storyboard.Sequence.IndexOf((SequenceEntry)withParent);
+            int index = parent.Storyboard.Sequence.IndexOf(withParent);
             // Same rule as for storyboards: a forward move within one parent loses one slot once
             // the snapshot is removed.
             if (parent == targetEntry && targetIndex1 > index)
@@ -176,25 +176,25 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
             TransitionSequenceEntry movedTransition = transition;
             StoryboardSequenceEntry transitionParent = parent;
             StoryboardSequenceEntry transitionTarget = targetEntry;
-            parent.Storyboard.Sequence.Remove((SequenceEntry)withParent, false);
-            ((SequenceEntry)movedEntry).Parent = targetEntry;
-            targetEntry.Storyboard.Sequence.Insert((SequenceEntry)movedEntry, targetIndex1);
-            TransactionForMoveSequenceEntry transaction = new TransactionForMoveSequenceEntry(this.mApplication.TransactionManager, (SequenceEntry)withParent, (SequenceEntry)movedEntry, parent, targetEntry, index, targetIndex1);
-            this.mApplication.TransactionManager.AddToMultiTransaction((Transaction)transaction, false);
-            ((Transaction)transaction).Commit();
+            parent.Storyboard.Sequence.Remove(withParent, false);
+            movedEntry.Parent = targetEntry;
+            targetEntry.Storyboard.Sequence.Insert(movedEntry, targetIndex1);
+            TransactionForMoveSequenceEntry transaction = new TransactionForMoveSequenceEntry(this.mApplication.TransactionManager, withParent, movedEntry, parent, targetEntry, index, targetIndex1);
+            this.mApplication.TransactionManager.AddToMultiTransaction(transaction, false);
+            transaction.Commit();
             // This is read after the snapshot was removed, so it is the transition's index in the
             // shortened sequence. The undo record needs that index, not the one from before the
             // move.
-            int transitionIndex = transitionParent.Storyboard.Sequence.IndexOf((SequenceEntry)transition);
-            transitionParent.Storyboard.Sequence.Remove((SequenceEntry)transition, false);
+            int transitionIndex = transitionParent.Storyboard.Sequence.IndexOf(transition);
+            transitionParent.Storyboard.Sequence.Remove(transition, false);
             // The transition goes right after the snapshot's new position. This is computed after
             // the snapshot insert, so it already includes any shift caused by that insert.
-            int transitionTargetIndex = targetEntry.Storyboard.Sequence.IndexOf((SequenceEntry)movedEntry) + 1;
-            ((SequenceEntry)movedTransition).Parent = transitionTarget;
-            transitionTarget.Storyboard.Sequence.Insert((SequenceEntry)movedTransition, transitionTargetIndex);
-            TransactionForMoveSequenceEntry transitionTransaction = new TransactionForMoveSequenceEntry(this.mApplication.TransactionManager, (SequenceEntry)transition, (SequenceEntry)movedTransition, transitionParent, transitionTarget, transitionIndex, transitionTargetIndex);
-            this.mApplication.TransactionManager.AddToMultiTransaction((Transaction)transitionTransaction, false);
-            ((Transaction)transitionTransaction).Commit();
+            int transitionTargetIndex = targetEntry.Storyboard.Sequence.IndexOf(movedEntry) + 1;
+            movedTransition.Parent = transitionTarget;
+            transitionTarget.Storyboard.Sequence.Insert(movedTransition, transitionTargetIndex);
+            TransactionForMoveSequenceEntry transitionTransaction = new TransactionForMoveSequenceEntry(this.mApplication.TransactionManager, transition, movedTransition, transitionParent, transitionTarget, transitionIndex, transitionTargetIndex);
+            this.mApplication.TransactionManager.AddToMultiTransaction(transitionTransaction, false);
+            transitionTransaction.Commit();
         }
 
         /// <summary>
@@ -240,18 +240,18 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
                     return;
                 // All moves of one drop share a single multi-transaction, so the whole drop undoes
                 // as one step.
-                this.mApplication.TransactionManager.StartMultiTransaction(this.mApplication.ActiveDocument, Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties.Resources.DragAndDropActionTransactionName, (TransactionManager.TransactionUndoRedoEventHandler)null, false);
+                this.mApplication.TransactionManager.StartMultiTransaction(this.mApplication.ActiveDocument, Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties.Resources.DragAndDropActionTransactionName, null, false);
                 foreach (KeyValuePair<SnapshotSequenceEntry, IList<Autodesk.Catalyst.Components.Interfaces.Actions.Action>> pair in dictionary)
                 {
                     foreach (Autodesk.Catalyst.Components.Interfaces.Actions.Action action in pair.Value)
                         pair.Key.MoveActionTo(sequenceEntry, action);
                 }
-                this.mApplication.TransactionManager.EndMultiTransaction((TransactionManager.TransactionUndoRedoEventHandler)null, TransactionManager.TransactingUnitLevel.UndoRootStart);
+                this.mApplication.TransactionManager.EndMultiTransaction(null, TransactionManager.TransactingUnitLevel.UndoRootStart);
                 dragSource.Clear();
             }
             else
             {
-                this.mApplication.TransactionManager.StartMultiTransaction(this.mApplication.ActiveDocument, Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties.Resources.DragAndDropTranscationName, (TransactionManager.TransactionUndoRedoEventHandler)null, false);
+                this.mApplication.TransactionManager.StartMultiTransaction(this.mApplication.ActiveDocument, Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Properties.Resources.DragAndDropTranscationName, null, false);
                 int targetIndex = 0;
                 SequenceEntry parentEntry = null;
                 foreach (SequenceEntry originalEntry in sequenceEntryList)
@@ -299,7 +299,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
                     else if (originalEntry is SnapshotSequenceEntry)
                         this.DropSnapshot(originalEntry as SnapshotSequenceEntry, parentEntry as StoryboardSequenceEntry, targetIndex);
                 }
-                this.mApplication.TransactionManager.EndMultiTransaction((TransactionManager.TransactionUndoRedoEventHandler)null, TransactionManager.TransactingUnitLevel.UndoRootStart);
+                this.mApplication.TransactionManager.EndMultiTransaction(null, TransactionManager.TransactingUnitLevel.UndoRootStart);
             }
         }
 
@@ -374,7 +374,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
             }
             // The view may replace both the control and the position it receives by ref. Its
             // answer decides the effect shown to the user and whether Drop does anything.
-            return storyboardEditor.ActiveView.GetDragDropEffects(sbSelectionSet, ((Document)illustrationDocument).ActiveSheet.StoryboardSequenceEntry, sequenceField, hitItem, ref control, ref dropPosition);
+            return storyboardEditor.ActiveView.GetDragDropEffects(sbSelectionSet, illustrationDocument.ActiveSheet.StoryboardSequenceEntry, sequenceField, hitItem, ref control, ref dropPosition);
         }
 
         /// <summary>
@@ -500,9 +500,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
             if (rectangle.IsEmpty)
                 return;
             IllustrationDocument document = ((HeadsUpDisplay)activeHeadsUpDisplay).Document as IllustrationDocument;
-            ((Document)document).UpdateThumbnails();
-            int width = ((Autodesk.Catalyst.Components.Framework.Objects.Window)((ModelDocument)document).DefaultModelWindow).Size.Width;
-            int height = ((Autodesk.Catalyst.Components.Framework.Objects.Window)((ModelDocument)document).DefaultModelWindow).Size.Height;
+            document.UpdateThumbnails();
+            int width = document.DefaultModelWindow.Size.Width;
+            int height = document.DefaultModelWindow.Size.Height;
             // The crop origin is clamped to zero and the render size is grown so the crop always
             // fits inside the image. Bitmap.Clone fails for a rectangle outside the source.
             // Example: extents (-10, 5, 200, 50) in a 150 by 100 window become (0, 5, 200, 50)
@@ -515,7 +515,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
                 width = rectangle.Width + rectangle.X;
             if (height < rectangle.Height + rectangle.Y)
                 height = rectangle.Height + rectangle.Y;
-            Bitmap image = ((ModelDocument)document).DefaultModelWindow.DrawImage((Autodesk.Catalyst.Components.Interfaces.Display.IView)((ModelDocument)document).ActiveModelSheet.Scene.View, (Autodesk.Catalyst.Components.Framework.Objects.Sheet)((ModelDocument)document).ActiveModelSheet, dragItems, width, height);
+            Bitmap image = document.DefaultModelWindow.DrawImage((Autodesk.Catalyst.Components.Interfaces.Display.IView)document.ActiveModelSheet.Scene.View, document.ActiveModelSheet, dragItems, width, height);
             Bitmap bitmap = image.Clone(rectangle, PixelFormat.Format24bppRgb);
             // Only the cropped copy is kept. It is disposed in DragAndDropEvents_OnDragEventDrop.
             image.Dispose();
@@ -541,7 +541,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
             Point client = this.mApplication.ActiveDocument.MDIChild.PointToClientWindow(mousePos);
             // A mouse move is fired with client coordinates so hover handling in the editor keeps
             // updating during the drag.
-            context.Application.EventManager.MouseEvents.FireMouseMove(new MouseEventContext(context.Application, (object)context.Application.EventManager.DragAndDropEvents, new System.Windows.Forms.MouseEventArgs(MouseButtons.None, 1, client.X, client.Y, 1)));
+            context.Application.EventManager.MouseEvents.FireMouseMove(new MouseEventContext(context.Application, context.Application.EventManager.DragAndDropEvents, new System.Windows.Forms.MouseEventArgs(MouseButtons.None, 1, client.X, client.Y, 1)));
             // Repaint so the drop indicator set in TestHitItemApplyVisualEffect is shown.
             context.Document.Draw(true);
         }

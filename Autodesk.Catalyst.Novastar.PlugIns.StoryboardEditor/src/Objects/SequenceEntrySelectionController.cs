@@ -76,7 +76,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Objects
                 return;
             }
 
-            var activeStoryboardEntry = (StoryboardSequenceEntry)activeSheet.ActiveStoryboardSequenceEntry;
+            var activeStoryboardEntry = activeSheet.ActiveStoryboardSequenceEntry;
 
             if ( activeStoryboardEntry == null )
             {

@@ -45,7 +45,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot.
         /// Width is the name image plus the AV image, height is the name image's. All instances
         /// share it, and the static Size returns it.
         /// </summary>
-        private static System.Drawing.Size DEFAULT_ACTIONCONTROL_SIZE = new System.Drawing.Size((int)(Statics.ActionNameImageNormal.Width + Statics.ActionAVImageNormal.Width), Statics.ActionNameImageNormal.Height);
+        private static System.Drawing.Size DEFAULT_ACTIONCONTROL_SIZE = new System.Drawing.Size(Statics.ActionNameImageNormal.Width + Statics.ActionAVImageNormal.Width, Statics.ActionNameImageNormal.Height);
 
         public ActionControl(HeadsUpDisplay headsUpDisplay, SnapshotAction snapshotAction, SnapshotActionsContainer actionsContainer, Autodesk.Catalyst.Components.Interfaces.Actions.Action action)
             : base(headsUpDisplay, snapshotAction.SequenceEntry)
@@ -124,7 +124,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot.
 
             // Define context menu source
             ContextMenuSource source = null;
-            ContextMenuHeadsUpDisplayTrigger trigger = new ContextMenuHeadsUpDisplayTrigger(HeadsUpDisplay, (HeadsUpDisplayItem)this);
+            ContextMenuHeadsUpDisplayTrigger trigger = new ContextMenuHeadsUpDisplayTrigger(HeadsUpDisplay, this);
 
             // The explicit cast throws if the set is of another type. The menu gets an action
             // source only when the storyboard selection set has entries; otherwise the source

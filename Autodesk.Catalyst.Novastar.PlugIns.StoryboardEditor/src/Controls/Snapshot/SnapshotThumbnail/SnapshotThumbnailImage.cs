@@ -209,7 +209,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Snapshot.
                 {
                     mSnapshotSequenceEntryControl.Select();
                 }
-                ((SnapshotSequenceEntryControl)SnapshotSequenceEntryControl).ShowContextMenu();
+                SnapshotSequenceEntryControl.ShowContextMenu();
 
 
             }
