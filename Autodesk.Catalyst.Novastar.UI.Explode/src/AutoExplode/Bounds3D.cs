@@ -276,7 +276,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.AutoExplode
                 p.Y = 0;
             }
 
-            var sz = ((Autodesk.Catalyst.Components.Framework.Objects.Window)modelSheet.ModelDocument.DefaultModelWindow).Size;
+            var sz = modelSheet.ModelDocument.DefaultModelWindow.Size;
             if (p.X + size.Width > sz.Width)
                 size.Width = sz.Width - p.X;
             if (p.Y + size.Height > sz.Height)

@@ -46,7 +46,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.Commands
             // The type is set before Begin, so the first mode starts with it.
             pullInteractor.ExplodeType = ExplodeType.PullAutoSeparate;    
 
-         (pullInteractor as Interactor).Begin();
+         pullInteractor.Begin();
         }
 
         public override bool Enabled

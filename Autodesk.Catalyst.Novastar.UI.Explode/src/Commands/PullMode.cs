@@ -473,7 +473,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.Commands
             PathedObject po = context.Selection.PathedObject;
             if (po.Object is PullModifierComponent)
             {
-                mInteractor.ActiveCursor = (Cursor)ResourceUtilities.LoadCursor(Resources.CursorMove);
+                mInteractor.ActiveCursor = ResourceUtilities.LoadCursor(Resources.CursorMove);
             }
         }
 
@@ -588,7 +588,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.Commands
             mInteractor.Document.Adorners.Add(mAdorner);
 
             mInteractor.EndOperation();
-            mInteractor.ActiveCursor = (Cursor)ResourceUtilities.LoadCursor(Resources.CursorMove);
+            mInteractor.ActiveCursor = ResourceUtilities.LoadCursor(Resources.CursorMove);
             // Build only for the axis, matching DragMove, which calls Explode only for the axis.
             // Build runs before the operation and transaction open.
             if (mModifier.ActiveComponent is PullAxis)

@@ -62,7 +62,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.HUDs
         public override void Draw(HeadsUpDisplayDrawContext context) {
             ModelHeadsUpDisplayDrawContext modelDrawContext = context as ModelHeadsUpDisplayDrawContext;
             OpacityAttribute opacity = null;
-            if (modelDrawContext != null && HeadsUpDisplay.ActiveItem == (HeadsUpDisplayItem)this) {
+            if (modelDrawContext != null && HeadsUpDisplay.ActiveItem == this) {
                 opacity = OpacityAttribute.AbsoluteOpaque;
                 modelDrawContext.PushAttribute(opacity);
             }
