@@ -36,7 +36,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Ribbons
             selectFilterComboBox.Text = Properties.Resources.RibbonComboboxSelectFilter;
             selectFilterComboBox.ShowImage = false;
             selectFilterComboBox.ShowText = false;
-            selectFilterComboBox.Image = Properties.Resources.SF_component.ToBitmap() as Bitmap;
+            selectFilterComboBox.Image = Properties.Resources.SF_component.ToBitmap();
 
             // The same rule applies here: the command registered as the select filter must
             // implement IRibbonControlComboBoxHandler.
@@ -44,7 +44,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Ribbons
 
             string commandSelectAllName = Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandSelectAll;
             RibbonControlComboBoxItem selectFilterAll = controlDefinitions.CreateRibbonControlComboBoxItem(commandSelectAllName);
-            selectFilterAll.Image = Properties.Resources.SF_all.ToBitmap() as Bitmap;
+            selectFilterAll.Image = Properties.Resources.SF_all.ToBitmap();
             selectFilterAll.Text = Autodesk.Catalyst.Novastar.UI.Commands.Properties.Resources.ComboBoxItemSF_All;            
             // The Tag carries the selection mode that is applied when this item is picked. "All"
             // and "Multiple occurrences" both use ActivationSelectionMode.Instance.
@@ -53,21 +53,21 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Ribbons
             
             string commandSelectComponentName = Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandSelectComponent;
             RibbonControlComboBoxItem selectFilterComponent = controlDefinitions.CreateRibbonControlComboBoxItem(commandSelectComponentName);
-            selectFilterComponent.Image = Properties.Resources.SF_component.ToBitmap() as Bitmap;
+            selectFilterComponent.Image = Properties.Resources.SF_component.ToBitmap();
             selectFilterComponent.Text = Properties.Resources.ComboBoxItemSF_Component;
             selectFilterComponent.Tag = PlugIn.PlugIn.ComponentSelectionMode;
             selectFilterComboBox.Items.Add(selectFilterComponent);
 
             string commandSelectGeometryName = Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandSelectGeometry;
             RibbonControlComboBoxItem selectFilterGeometry = controlDefinitions.CreateRibbonControlComboBoxItem(commandSelectGeometryName);
-            selectFilterGeometry.Image = Properties.Resources.SF_geometry.ToBitmap() as Bitmap;
+            selectFilterGeometry.Image = Properties.Resources.SF_geometry.ToBitmap();
             selectFilterGeometry.Text = Properties.Resources.ComboBoxItemSF_Geometry;
             selectFilterGeometry.Tag = PlugIn.PlugIn.GeometrySelectionMode;
             selectFilterComboBox.Items.Add(selectFilterGeometry);
 
             string commandSelectMultipleOccurrencesName = Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandSelectMultipleOccurrences;
             RibbonControlComboBoxItem selectFilterMultipleOccurrences = controlDefinitions.CreateRibbonControlComboBoxItem(commandSelectMultipleOccurrencesName);
-            selectFilterMultipleOccurrences.Image = Properties.Resources.SF_multiple_occurances.ToBitmap() as Bitmap;
+            selectFilterMultipleOccurrences.Image = Properties.Resources.SF_multiple_occurances.ToBitmap();
             selectFilterMultipleOccurrences.Text = Properties.Resources.ComboBoxItemSF_Multiple_Occurrences;
             selectFilterMultipleOccurrences.Tag = ActivationSelectionMode.Instance;
             selectFilterComboBox.Items.Add(selectFilterMultipleOccurrences);
@@ -156,8 +156,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Ribbons
                // carry their handle.
                unsetStyleItem.Tag = null;
                unsetStyleItem.Description = string.Empty;
-               unsetStyleItem.Image = Autodesk.Catalyst.Novastar.UI.Commands.Properties.Resources.UnsetStyle.ToBitmap() as Bitmap;
-               unsetStyleItem.LargeImage = Autodesk.Catalyst.Novastar.UI.Commands.Properties.Resources.UnsetStyle.ToBitmap() as Bitmap;
+               unsetStyleItem.Image = Autodesk.Catalyst.Novastar.UI.Commands.Properties.Resources.UnsetStyle.ToBitmap();
+               unsetStyleItem.LargeImage = Autodesk.Catalyst.Novastar.UI.Commands.Properties.Resources.UnsetStyle.ToBitmap();
             }
             else
                 unsetStyleItem = galleryGroup.Items[0];

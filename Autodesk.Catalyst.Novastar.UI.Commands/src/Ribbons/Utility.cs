@@ -433,7 +433,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Ribbons
 
             List<RibbonControlMenuItem> menuList;
             // HalfPT is left out, so this split button offers 1, 2, 4 and 6 point weights only.
-            var typeMask = (LineWeightType)(LineWeightType.OnePT | LineWeightType.TwoPT | LineWeightType.FourPT | LineWeightType.SixPT);
+            var typeMask = LineWeightType.OnePT | LineWeightType.TwoPT | LineWeightType.FourPT | LineWeightType.SixPT;
             CreateLineWeightMenuItemList(controlDefinitions, typeMask, out menuList);
 
             foreach (var i in menuList)

@@ -26,7 +26,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Transactions
             {
                 // The background is read after undo has finished, so listeners receive the value
                 // now in effect.
-                EventContext evcntxt = new EventContext(Application, ms3D.Background.ActiveValue, (EventContextTiming)
+                EventContext evcntxt = new EventContext(Application, ms3D.Background.ActiveValue,
                        EventContextTiming.Post, Document);
                 Application.EventManager.BackgroundEvents.FireBackgroundChanged(evcntxt);
             }
@@ -45,7 +45,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Commands.Transactions
             {
                 // The same notification as PostUndo, sent with the background now in effect after
                 // redo.
-                EventContext evcntxt = new EventContext(Application, ms3D.Background.ActiveValue, (EventContextTiming)
+                EventContext evcntxt = new EventContext(Application, ms3D.Background.ActiveValue,
                        EventContextTiming.Post, Document);
                 Application.EventManager.BackgroundEvents.FireBackgroundChanged(evcntxt);
             }
