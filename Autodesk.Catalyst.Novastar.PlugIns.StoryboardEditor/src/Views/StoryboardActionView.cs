@@ -105,8 +105,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Views
         {
             get 
             {
-                HUDs.StoryboardEditor storyboardEditor = HeadsUpDisplay as HUDs.StoryboardEditor;
-                return storyboardEditor;
+                return HeadsUpDisplay as HUDs.StoryboardEditor;
             }
         }
 

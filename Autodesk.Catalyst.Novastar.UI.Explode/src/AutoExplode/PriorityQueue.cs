@@ -53,8 +53,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.AutoExplode
         public TValue PeekOneElem()
         {
             var e = list.First();
-            var val = e.Value.Peek();
-            return val;
+            return e.Value.Peek();
         }
 
         public void DequeueOneGroup()
@@ -71,8 +70,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.AutoExplode
         public Queue<TValue> PeekOneGroup()
         {
             var e = list.First();
-            Queue<TValue> val = e.Value;
-            return val;
+            return e.Value;
         }
         
         public bool IsEmpty

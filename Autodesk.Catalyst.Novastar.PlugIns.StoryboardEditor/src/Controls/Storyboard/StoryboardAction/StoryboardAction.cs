@@ -51,8 +51,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Controls.Storyboar
         {
             get
             {
-                HUDs.StoryboardEditor currentEditor = (HeadsUpDisplay as HUDs.StoryboardEditor);
-                return currentEditor;
+                return HeadsUpDisplay as HUDs.StoryboardEditor;
             }
         }
 
