@@ -192,7 +192,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Commands
             // The target must be the active layer before the state transaction is created and the
             // traits are edited.
             traitSystem.ActivateTraitLayer(target);
-            var transactionForTraitSysteForTraitSystemtState = new TransactionForTraitSystemState(transactionManager, this.IllustrationDocument, traitSystem);
+            var transactionForTraitSystemState = new TransactionForTraitSystemState(transactionManager, this.IllustrationDocument, traitSystem);
             var transactionForSnapshot = new TransactionForSnapshot(transactionManager, target);
 
             //Unrelationship camera traits
@@ -221,8 +221,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardEditor.Commands
             transactionManager.StartTransaction(this.IllustrationDocument, transactionForSnapshot);
             transactionForSnapshot.Commit();
 
-            transactionManager.StartTransaction(this.IllustrationDocument, transactionForTraitSysteForTraitSystemtState);
-            transactionForTraitSysteForTraitSystemtState.Commit();
+            transactionManager.StartTransaction(this.IllustrationDocument, transactionForTraitSystemState);
+            transactionForTraitSystemState.Commit();
         }
     }
 }
