@@ -141,16 +141,16 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Glyph
 
             // Disabled entries are skipped entirely, so they take no row. The glyph-wide text
             // padding is written onto each entry before its item is built.
-            foreach (GlyphFlyoutMenuItemStruct struckyStruck in mGlyphStruct.FlyoutItems)
+            foreach (GlyphFlyoutMenuItemStruct itemStruct in mGlyphStruct.FlyoutItems)
             {
-                if (struckyStruck.mEnabled)
+                if (itemStruct.mEnabled)
                 {
-                    struckyStruck.mTextPercentOffsetX = mGlyphStruct.TextPaddingPercent;
-                    GlyphFlyoutMenuItem bob = CreateMenuItem(struckyStruck);
+                    itemStruct.mTextPercentOffsetX = mGlyphStruct.TextPaddingPercent;
+                    GlyphFlyoutMenuItem menuItem = CreateMenuItem(itemStruct);
                     // CreateMenuItem is virtual; a null result drops the entry.
-                    if (bob != null)
+                    if (menuItem != null)
                     {
-                        mGlyphMenuItems.Add(bob);
+                        mGlyphMenuItems.Add(menuItem);
                     }
                 }
             }
