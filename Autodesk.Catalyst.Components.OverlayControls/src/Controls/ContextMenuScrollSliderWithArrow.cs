@@ -72,20 +72,20 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
                 {
                     // The arrow sits 3 px below the top for Up and 1 px below for Down. Left and
                     // Right use the top edge itself.
-                    int icon_store = Extents.Location.Y;
+                    int arrowTop = Extents.Location.Y;
                     switch (mScrollDirection)
                     {
                         case AutoScrollDirection.Up:
-                            icon_store = Extents.Location.Y + 3;
+                            arrowTop = Extents.Location.Y + 3;
                             break;
                         case AutoScrollDirection.Down:
-                            icon_store = Extents.Location.Y + 1;
+                            arrowTop = Extents.Location.Y + 1;
                             break;
                     }
 
                     // The arrow is centred horizontally with integer division. For example, X 100,
                     // width 41 and icon width 10 give 100 + 20 - 5 = 115.
-                    Point center = new Point(Extents.Location.X + Extents.Width / 2 - mArrowIcon.Extents.Width / 2, icon_store);
+                    Point center = new Point(Extents.Location.X + Extents.Width / 2 - mArrowIcon.Extents.Width / 2, arrowTop);
                     mArrowIcon.Extents = new Rectangle(center, mArrowIcon.Extents.Size);
                     modelDrawContext.Draw(mArrowIcon);
                 }
