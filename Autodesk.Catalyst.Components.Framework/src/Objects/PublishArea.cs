@@ -124,12 +124,12 @@ namespace Autodesk.Catalyst.Components.Framework.Objects {
         }
 
         void ITraitOwner.OnTraitChanged(TraitChangedContext context) {
-            ITraitType traitTrait = context.Trait.Type;
+            ITraitType traitType = context.Trait.Type;
 
             // Only a change to the size trait, once it has been applied, raises the size-changed
             // event; PPI changes raise nothing.
             if (context.Timing == ValueChangedTiming.AfterChange &&
-                mSize != null && mSize.Type == traitTrait) {
+                mSize != null && mSize.Type == traitType) {
                 PublishAreaEventContext startContext = new PublishAreaEventContext(Document, this, this, EventContextTiming.BeforeOperation);
                 Application.ApplicationInstance.EventManager.PublishAreaEvents.FireSizeChanged(startContext);
 
