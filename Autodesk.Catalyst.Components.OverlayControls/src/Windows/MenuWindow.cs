@@ -111,8 +111,8 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Windows
         {
             // Only a ModelHeadsUpDisplayDrawContext draws the menu; any other context draws
             // nothing.
-            ModelHeadsUpDisplayDrawContext context2 = context as ModelHeadsUpDisplayDrawContext;
-            if (context2 != null)
+            ModelHeadsUpDisplayDrawContext modelDrawContext = context as ModelHeadsUpDisplayDrawContext;
+            if (modelDrawContext != null)
             {
                 this.PushDefaultAttributes(context);
                 ClippingRectangleAttribute attribute = null;
@@ -124,7 +124,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Windows
                     Rectangle bounds = this.Bounds;
                     bounds.Width = (int)(this.mVisiblePortion * bounds.Width);
                     attribute = new ClippingRectangleAttribute(bounds);
-                    context2.PushAttribute(attribute);
+                    modelDrawContext.PushAttribute(attribute);
                 }
                 // Frame and rows are both drawn inside the clip, and the clip is popped before the
                 // default attributes, reversing the push order.
@@ -132,9 +132,9 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Windows
                 this.mCellView.Draw(context);
                 if (attribute != null)
                 {
-                    context2.PopAttribute();
+                    modelDrawContext.PopAttribute();
                 }
-                this.PopDefaultAttributes(context2);
+                this.PopDefaultAttributes(modelDrawContext);
             }
         }
 
@@ -734,9 +734,9 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Windows
 
         private void HideAll()
         {
-            foreach (Control ls in this.ControlView)
+            foreach (Control control in this.ControlView)
             {
-                ContextMenuItem cmi = ls as ContextMenuItem;
+                ContextMenuItem cmi = control as ContextMenuItem;
 
                 if (cmi != null)
                 {
