@@ -52,8 +52,8 @@ namespace Autodesk.Catalyst.Components.Framework.Transactions
         {
             // A fresh copy is assigned on each Undo so later edits to the sequence's list cannot
             // alter the saved initial state, which can be restored again after a Redo.
-            LinkedList<StorageObjectHandle<SequenceEntry>> deleteThisLater = new LinkedList<StorageObjectHandle<SequenceEntry>>(mInitialState);
-            mSequence.SequenceEntries = deleteThisLater;
+            LinkedList<StorageObjectHandle<SequenceEntry>> initialEntries = new LinkedList<StorageObjectHandle<SequenceEntry>>(mInitialState);
+            mSequence.SequenceEntries = initialEntries;
         }
 
 
@@ -73,8 +73,8 @@ namespace Autodesk.Catalyst.Components.Framework.Transactions
         {
             // Copies the final state for the same reason as Undo, keeping the snapshot reusable
             // across repeated undo and redo.
-            LinkedList<StorageObjectHandle<SequenceEntry>> deleteThisLater = new LinkedList<StorageObjectHandle<SequenceEntry>>(mFinalState);
-            mSequence.SequenceEntries = deleteThisLater;
+            LinkedList<StorageObjectHandle<SequenceEntry>> finalEntries = new LinkedList<StorageObjectHandle<SequenceEntry>>(mFinalState);
+            mSequence.SequenceEntries = finalEntries;
         }
 
         /// <summary>
