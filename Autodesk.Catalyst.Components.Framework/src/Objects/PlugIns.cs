@@ -103,19 +103,17 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 				applicationSettings.PlugInLocation,
 				applicationSettings.PlatformSpecificPluginLocation
 			};
-			string[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < array.Length; i++)
 			{
-				string name = array2[i];
+				string name = array[i];
 				DirectoryInfo directoryInfo = new DirectoryInfo(name);
 				// A missing folder is skipped silently, not reported.
 				if (directoryInfo.Exists)
 				{
 					FileInfo[] dllNamesForStartup = this.mApplication.GetDllNamesForStartup(directoryInfo);
-					FileInfo[] array3 = dllNamesForStartup;
-					for (int j = 0; j < array3.Length; j++)
+					for (int j = 0; j < dllNamesForStartup.Length; j++)
 					{
-						FileInfo assemblyPath = array3[j];
+						FileInfo assemblyPath = dllNamesForStartup[j];
 						// The operational-mode check comes first. It reflection-loads the file
 						// without running it, so a plug-in excluded for this mode never gets
 						// executed.
@@ -256,8 +254,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 							Type type2 = interfaces[j];
 							if (typeof(IPlugIn) == type2)
 							{
-								object obj = Activator.CreateInstance(type);
-								IPlugIn plugInDef = obj as IPlugIn;
+								IPlugIn plugInDef = Activator.CreateInstance(type) as IPlugIn;
 								PlugIn plugIn = null;
 								// A match here usually means a delayed, cache-created entry, which
 								// is upgraded in place. It is not recorded again in assemblyInfo.
@@ -288,8 +285,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 							}
 							if (typeof(ITranslator) == type2)
 							{
-								object obj2 = Activator.CreateInstance(type);
-								ITranslator translatorDef = obj2 as ITranslator;
+								ITranslator translatorDef = Activator.CreateInstance(type) as ITranslator;
 								Translator translator = null;
 								if (this.Application.Translators.TryGetValue(translatorDef.UniqueIdentifier, out translator))
 								{
