@@ -98,14 +98,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 			this.LoadPlugInCache();
 			string uniqueIdentifier = Autodesk.Catalyst.Components.Interfaces.Names.Settings.ApplicationSettings.UniqueIdentifier;
 			ApplicationSettings applicationSettings = this.Application.Settings[uniqueIdentifier] as ApplicationSettings;
-			string[] array = new string[]
+			string[] plugInLocations = new string[]
 			{
 				applicationSettings.PlugInLocation,
 				applicationSettings.PlatformSpecificPluginLocation
 			};
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < plugInLocations.Length; i++)
 			{
-				string name = array[i];
+				string name = plugInLocations[i];
 				DirectoryInfo directoryInfo = new DirectoryInfo(name);
 				// A missing folder is skipped silently, not reported.
 				if (directoryInfo.Exists)
@@ -142,21 +142,21 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 			// prefix is configured. With an empty prefix list every DLL passes.
 			if (!this.mIsAutomationSupport && this.mApplication.ServiceManager.ApplicationService.OnlyLoadRegularPlugIns && this.mApplication.ServiceManager.ApplicationService.RegularPlugInsPrefix.Count > 0)
 			{
-				bool flag = false;
-				foreach (string current in this.mApplication.ServiceManager.ApplicationService.RegularPlugInsPrefix)
+				bool hasRegularPrefix = false;
+				foreach (string prefix in this.mApplication.ServiceManager.ApplicationService.RegularPlugInsPrefix)
 				{
-					if (assemblyPath.Name.StartsWith(current))
+					if (assemblyPath.Name.StartsWith(prefix))
 					{
-						flag = true;
+						hasRegularPrefix = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!hasRegularPrefix)
 				{
 					return;
 				}
 			}
-			bool flag2 = true;
+			bool loadAssembly = true;
 			AssemblyInformation cachedAssemblyInformation = this.GetCachedAssemblyInformation(assemblyPath);
 			// A cache entry counts only if it is valid. Otherwise the assembly is loaded for real
 			// and fresh information is gathered.
@@ -164,9 +164,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 			{
 				// A delayed entry is registered from cached metadata alone. Its assembly file is
 				// not opened until DelayLoad.
-				flag2 = !cachedAssemblyInformation.IsLoadingDelayed();
+				loadAssembly = !cachedAssemblyInformation.IsLoadingDelayed();
 			}
-			if (flag2)
+			if (loadAssembly)
 			{
 				try
 				{
@@ -193,14 +193,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 			{
 				return;
 			}
-			foreach (PlugInInformation current in assemblyInformation.PlugIns)
+			foreach (PlugInInformation plugInInformation in assemblyInformation.PlugIns)
 			{
-				PlugIn val = new PlugIn(this.Application, assemblyInformation, current);
-				base[current.UniqueIdentifier] = val;
+				PlugIn plugIn = new PlugIn(this.Application, assemblyInformation, plugInInformation);
+				base[plugInInformation.UniqueIdentifier] = plugIn;
 			}
-			foreach (TranslatorInformation current2 in assemblyInformation.Translators)
+			foreach (TranslatorInformation translatorInformation in assemblyInformation.Translators)
 			{
-				Translator translator = new Translator(this.Application, assemblyInformation, current2);
+				Translator translator = new Translator(this.Application, assemblyInformation, translatorInformation);
 				this.Application.Translators[translator.UniqueIdentifier] = translator;
 			}
 			this.mCurrentCache.Add(assemblyInformation);
@@ -251,8 +251,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 						Type[] interfaces = type.GetInterfaces();
 						for (int j = 0; j < interfaces.Length; j++)
 						{
-							Type type2 = interfaces[j];
-							if (typeof(IPlugIn) == type2)
+							Type interfaceType = interfaces[j];
+							if (typeof(IPlugIn) == interfaceType)
 							{
 								IPlugIn plugInDef = Activator.CreateInstance(type) as IPlugIn;
 								PlugIn plugIn = null;
@@ -283,7 +283,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 								}
 								modules.Add(plugIn);
 							}
-							if (typeof(ITranslator) == type2)
+							if (typeof(ITranslator) == interfaceType)
 							{
 								ITranslator translatorDef = Activator.CreateInstance(type) as ITranslator;
 								Translator translator = null;
@@ -334,9 +334,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 			if (null != assembly)
 			{
 				Modules modules = this.Load(assembly, assemblyInformation);
-				foreach (Module current in (IEnumerable<Module>)modules)
+				foreach (Module module in (IEnumerable<Module>)modules)
 				{
-					current.Activate();
+					module.Activate();
 				}
 			}
 		}
@@ -371,11 +371,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 				// plug-in. The attribute type is therefore matched by full name, not by its Type
 				// object.
 				Assembly assembly = Assembly.ReflectionOnlyLoadFrom(potentialPlugin.FullName);
-				foreach (CustomAttributeData current in CustomAttributeData.GetCustomAttributes(assembly))
+				foreach (CustomAttributeData attributeData in CustomAttributeData.GetCustomAttributes(assembly))
 				{
-					if (current.Constructor.DeclaringType.FullName == typeof(EnableOperationalModeAttribute).FullName)
+					if (attributeData.Constructor.DeclaringType.FullName == typeof(EnableOperationalModeAttribute).FullName)
 					{
-						text = (string)current.ConstructorArguments[0].Value;
+						text = (string)attributeData.ConstructorArguments[0].Value;
 						break;
 					}
 				}
