@@ -144,7 +144,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         {
             // The enumeration runs from the oldest registration to the newest, which is the
             // opposite of the order GetService uses to choose a service.
-            return (IEnumerator<Service>)(mServices.GetEnumerator());
+            return mServices.GetEnumerator();
         }
 
         #endregion
@@ -157,7 +157,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         /// <returns>Service enumerator</returns>
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return ((IEnumerator)(mServices.GetEnumerator()));
+            return mServices.GetEnumerator();
         }
 
         #endregion

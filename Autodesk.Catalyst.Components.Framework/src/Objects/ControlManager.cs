@@ -188,9 +188,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 }
 
                 // handle the current control
-                if (control is RibbonControl && (control as Control).UniqueIdentifier == id)
+                if (control is RibbonControl && control.UniqueIdentifier == id)
                 {
-                    foundControl = control as RibbonControl;
+                    foundControl = control;
                     return true;
                 }
             }
@@ -228,9 +228,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 }
 
                 // handle the current control
-                if (control is RibbonControl && (control as Control).UniqueIdentifier == id)
+                if (control is RibbonControl && control.UniqueIdentifier == id)
                 {
-                    foundControl = control as RibbonControl;
+                    foundControl = control;
                     return true;
                 }
             }

@@ -350,8 +350,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 Shutdown();
                 return null;
             }
-            IStorageContext storageContext = mStorageContext as IStorageContext;
-            IStorageProvider storageProvider = mStorageProvider as IStorageProvider;
+            IStorageContext storageContext = mStorageContext;
+            IStorageProvider storageProvider = mStorageProvider;
             // Holding Shift while opening forces a full load, the same as passing bForceFullLoad.
             if ((Control.ModifierKeys & Keys.Shift) != 0 || bForceFullLoad)
             {
@@ -490,7 +490,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 // The journal provider is built from the existing provider so that objects not yet
                 // loaded can still be copied from the source file.
                 StorageProvider journalStorageProvider = new StorageProvider(mStorageProvider, journalContext, binaryWriter);
-                IStorageProvider storageProvider = journalStorageProvider as IStorageProvider;
+                IStorageProvider storageProvider = journalStorageProvider;
                 Save(storageProvider);
                 journalStorageProvider.Close();
                 if (mStorageProvider != null)

@@ -90,7 +90,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public Document Add(Guid documentType, bool bVisible)
         {
             //----- open the document
-            IClientMDIParent clientMDIParent = Application.MDIParent as IClientMDIParent;
+            IClientMDIParent clientMDIParent = Application.MDIParent;
             // Layout is suspended so that creating and adding the window does not cause repeated
             // MDI relayouts.
             if (clientMDIParent != null)

@@ -270,7 +270,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 									plugInInformation.UniqueIdentifier = plugInDef.UniqueIdentifier;
 									// A plug-in with no type factories is cached as having 0
 									// registered types.
-									if ((object)plugInDef.RegisteredTypeFactories == null)
+									if (plugInDef.RegisteredTypeFactories == null)
 									{
 										plugInInformation.RegisteredTypeCount = 0;
 									}
@@ -334,7 +334,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 			if (null != assembly)
 			{
 				Modules modules = this.Load(assembly, assemblyInformation);
-				foreach (Module module in (IEnumerable<Module>)modules)
+				foreach (Module module in modules)
 				{
 					module.Activate();
 				}

@@ -642,7 +642,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         {
             get
             {
-                return this.Document as IDocument;
+                return this.Document;
             }
         }
 

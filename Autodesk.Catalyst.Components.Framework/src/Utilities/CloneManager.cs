@@ -128,7 +128,7 @@ namespace Autodesk.Catalyst.Components.Framework.Utilities
             Storage.Binary.StorageProvider lOldProvider = lStorageObject.StorageProvider as Storage.Binary.StorageProvider;
 
             Storage.Cloning.CloneStorageProvider lNewStorageProvider = new Storage.Cloning.CloneStorageProvider(lOldProvider, lContext, lWriter, lPrepContext);
-            IStorageProvider lStorageProvider = (IStorageProvider)lNewStorageProvider;
+            IStorageProvider lStorageProvider = lNewStorageProvider;
 
             foreach (IStorageObject lStorableObject in mObjectsToClone)
             {

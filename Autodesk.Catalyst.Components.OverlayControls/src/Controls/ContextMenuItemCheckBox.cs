@@ -50,7 +50,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
                     if (mRibbonControlCheckBox.CommandControlEnableState)
                     {
                         var targetCommand = mRibbonControlCheckBox.Handler as Command;
-                        if (targetCommand as Command != null)
+                        if (targetCommand != null)
                         {
                             return targetCommand.Enabled;
                         }
@@ -105,7 +105,7 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             // A Command handler takes precedence and is executed with the check box as its
             // argument. Any other handler gets OnClick. With no handler, a click does nothing.
             var targetCommand = mRibbonControlCheckBox.Handler as Command;
-            if (targetCommand as Command != null)
+            if (targetCommand != null)
             {
                 targetCommand.Execute(this.mRibbonControlCheckBox);
             }

@@ -842,8 +842,8 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Controls
             // so truncated or overflowing text never paints outside the control. The two pops
             // below undo these two pushes in reverse order.
             drawContext.PushAttribute(new ClippingRectangleAttribute(
-                new System.Drawing.Rectangle((int)Extents.X, (int)Extents.Y, 
-                    (int)Extents.Width, (int)Extents.Height)));
+                new System.Drawing.Rectangle(Extents.X, Extents.Y, 
+                    Extents.Width, Extents.Height)));
             drawContext.Draw(mCaptionText);
             drawContext.PopAttribute();
             drawContext.PopAttribute();
