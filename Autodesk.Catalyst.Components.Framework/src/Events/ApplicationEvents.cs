@@ -351,8 +351,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 				Delegate[] invocationList = this.mOnApplicationEventDelete.GetInvocationList();
 				for (int i = 0; i < invocationList.Length; i++)
 				{
-					Delegate @delegate = invocationList[i];
-					ApplicationEventDeleteContextHandler applicationEventDeleteContextHandler = (ApplicationEventDeleteContextHandler)@delegate;
+					ApplicationEventDeleteContextHandler applicationEventDeleteContextHandler = (ApplicationEventDeleteContextHandler)invocationList[i];
 					applicationEventDeleteContextHandler(context);
 					if (context.Handled)
 					{
