@@ -107,22 +107,22 @@ namespace Autodesk.Catalyst.Novastar.UI.Dimensions.Commands
             // that matches the value of the thickness being used in the selection.
             foreach (IControl iControl in UnderlyingControls)
             {
-                RibbonControlMenuItem ricmi = iControl as RibbonControlMenuItem;
+                RibbonControlMenuItem menuItem = iControl as RibbonControlMenuItem;
 
                 // Required because dynamic control may not have tags.
                 // If the control has no tags, then there is no support
                 // for selection updating.
-                if (ricmi != null && ricmi.Tag != null && ricmi.Tag is float)
+                if (menuItem != null && menuItem.Tag != null && menuItem.Tag is float)
                 {
                     // Exactly the items within tolerance are checked and all other float items
                     // cleared, so a stale check is not left behind.
-                    if (Math.Abs(lineWeight - (float)ricmi.Tag) < tol)
+                    if (Math.Abs(lineWeight - (float)menuItem.Tag) < tol)
                     {
-                        ricmi.IsChecked = true;
+                        menuItem.IsChecked = true;
                     }
                     else
                     {
-                        ricmi.IsChecked = false;
+                        menuItem.IsChecked = false;
                     }
                 }
             }
