@@ -362,7 +362,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
                 // to its own label. Only annotation manipulators receive it.
                 if (manipulator is IAnnotationManipulator && manipulator != this)
                 {
-                    ((IAnnotationManipulator)(manipulator as IAnnotationManipulator)).PositionDragMove(screenDelta);
+                    (manipulator as IAnnotationManipulator).PositionDragMove(screenDelta);
                 }
             }
         }
@@ -376,7 +376,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
             // The position is set from the start point plus the total delta. Forwarded
             // manipulators each apply the same screen delta to their own start point, so the
             // selected labels move together.
-            mLabel.Position = mLabel.Document.ActiveModelSheet.Scene.View.WindowToWorld((Point2d)(mDragBeginPos + screenDelta));
+            mLabel.Position = mLabel.Document.ActiveModelSheet.Scene.View.WindowToWorld(mDragBeginPos + screenDelta);
             mSizeModifier.Position = mLabel.Position;
             mSizeModifier.Position2d = mLabel.Position2d;
             UpdatePositionForModifier();
@@ -409,7 +409,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
             {
                 if (manipulator is IAnnotationManipulator && manipulator != this)
                 {
-                    ((IAnnotationManipulator)(manipulator as IAnnotationManipulator)).PositionDragBegin();
+                    (manipulator as IAnnotationManipulator).PositionDragBegin();
                 }
             }
         }
@@ -429,7 +429,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
             {
                 if (manipulator is IAnnotationManipulator && manipulator != this)
                 {
-                    ((IAnnotationManipulator)(manipulator as IAnnotationManipulator)).PositionDragEnd();
+                    (manipulator as IAnnotationManipulator).PositionDragEnd();
                 }
             }
         }
@@ -466,7 +466,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
             {
                 if (manipulator is IAnnotationManipulator && manipulator != this)
                 {
-                    ((IAnnotationManipulator)(manipulator as IAnnotationManipulator)).ReSizeDragMove(sizeDelta, positionDelta, operatingId);
+                    (manipulator as IAnnotationManipulator).ReSizeDragMove(sizeDelta, positionDelta, operatingId);
                 }
             }
         }
@@ -641,7 +641,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
             {
                 if (manipulator is IAnnotationManipulator && manipulator != this)
                 {
-                    ((IAnnotationManipulator)(manipulator as IAnnotationManipulator)).ReSizeDragBegin();
+                    (manipulator as IAnnotationManipulator).ReSizeDragBegin();
                 }
             }
         }
@@ -660,7 +660,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Manipulators
             {
                 if (manipulator is IAnnotationManipulator && manipulator != this)
                 {
-                    ((IAnnotationManipulator)(manipulator as IAnnotationManipulator)).ReSizeDragEnd();
+                    (manipulator as IAnnotationManipulator).ReSizeDragEnd();
                 }
             }
         }

@@ -82,7 +82,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context {
 
             group.Controls.Add(CreateScaleFactorSplitButton(controlDefinitions, application));
 
-            string syncDetailViewCmdId = (string)PlugIn.Globals.CommandSyncDetailView;
+            string syncDetailViewCmdId = PlugIn.Globals.CommandSyncDetailView;
             RibbonControlButton syncBtn = controlDefinitions.CreateRibbonControlButton(syncDetailViewCmdId);
             syncBtn.Text = Autodesk.Catalyst.Novastar.UI.Annotations.Properties.Resources.SyncDetailViewName;
             syncBtn.Icon = PlugIn.Statics.SyncDetailView;
@@ -102,7 +102,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context {
 
             detailViewCheckBoxGroup.Controls.Add(controlDefinitions.CreateRibbonControlRowBreak());
 
-            string lockFocalCmdId = (string)PlugIn.Globals.CommandLockDetailViewFocalPoint;
+            string lockFocalCmdId = PlugIn.Globals.CommandLockDetailViewFocalPoint;
             RibbonControlCheckBox lockFocalPointBtn = controlDefinitions.CreateRibbonControlCheckBox(lockFocalCmdId);
             lockFocalPointBtn.Image = PlugIn.Statics.DetailViewLocalFocal;
             // The checked and unchecked images let the box show its state: focal point locked or
@@ -117,7 +117,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context {
 
             detailViewCheckBoxGroup.Controls.Add(controlDefinitions.CreateRibbonControlRowBreak());
 
-            string associateCmdId = (string)PlugIn.Globals.CommandAssociateDetailView;
+            string associateCmdId = PlugIn.Globals.CommandAssociateDetailView;
             RibbonControlCheckBox associateBtn = controlDefinitions.CreateRibbonControlCheckBox(associateCmdId);
             associateBtn.Image = PlugIn.Statics.AssociativeDetailView;
             // The unchecked image shows the callout as non-associative.
@@ -140,7 +140,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context {
         /// Builds the leader gallery; its items are ordered none, simple line, elbow, cone.
         /// </summary>
         private static RibbonControlGallery CreateLeaderGallery(ControlDefinitions controlDefinitions, Application application) {
-            string cmdId = (string)PlugIn.Globals.CommandEditLeader;
+            string cmdId = PlugIn.Globals.CommandEditLeader;
             RibbonControlGallery leaderGallery = controlDefinitions.CreateRibbonControlGallery(cmdId);
             leaderGallery.Text = Resources.LeaderGlb;
             leaderGallery.KeyTip = "LD";
