@@ -399,9 +399,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Modifiers
         {
             get
             {
-                var rval = new Matrix3d(TableAnnotation.Position);
-
-                return rval;
+                return new Matrix3d(TableAnnotation.Position);
             }
         }
 
