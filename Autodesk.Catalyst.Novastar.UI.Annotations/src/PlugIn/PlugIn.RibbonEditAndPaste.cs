@@ -676,16 +676,16 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn
                 selection.Add(pathedObject);
             }
 
-            List<SavedSelection> ssent = mApplication.ActiveDocument.SavedSelectionSet.Query(selection);
+            List<SavedSelection> savedSelections = mApplication.ActiveDocument.SavedSelectionSet.Query(selection);
 
             // Saved selection entries are added only when at least one saved selection matches the
             // current selection.
-            if (ssent == null || ssent.Count == 0)
+            if (savedSelections == null || savedSelections.Count == 0)
             {
                 return;
             }
 
-            List<RibbonControl> controls = Novastar.UI.Commands.Utility.SavedSelectionCategoryBuilder.Instance.BuildContextMenu(ssent);
+            List<RibbonControl> controls = Novastar.UI.Commands.Utility.SavedSelectionCategoryBuilder.Instance.BuildContextMenu(savedSelections);
 
             if (controls != null && controls.Count > 0)
             {
