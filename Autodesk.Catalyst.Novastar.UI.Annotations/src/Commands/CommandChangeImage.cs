@@ -151,8 +151,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
             if (snapshot != null)
             {
                 scopeEditEventContext = new ScopeEditEventContext(doc, raster, snapshot, false, EventContextTiming.Begin);
-                var dee = doc.Application.EventManager.ScopeEditEvents;
-                dee.FireScopeEditEventBegin(scopeEditEventContext);
+                var scopeEditEvents = doc.Application.EventManager.ScopeEditEvents;
+                scopeEditEvents.FireScopeEditEventBegin(scopeEditEventContext);
             }
             string orgHash = ImageAsset.GetHash(raster.GetTexture());
             string newHash = ImageAsset.GetHash(bitmap);
@@ -173,8 +173,8 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
             if (scopeEditEventContext != null)
             {
                 var endContext = new ScopeEditEventContext(doc, raster, snapshot, false, EventContextTiming.End);
-                var dee = doc.Application.EventManager.ScopeEditEvents;
-                dee.FireScopeEditEventEnd(endContext);
+                var scopeEditEvents = doc.Application.EventManager.ScopeEditEvents;
+                scopeEditEvents.FireScopeEditEventEnd(endContext);
             }
             // Commit comes after the end event so the snapshot edit is recorded inside the same
             // transaction.
