@@ -19,44 +19,44 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context
 
             // The page is registered under the text box context identifier even though it serves
             // labels.
-            RibbonPage contextualTablAnnotationPage = controlDefinitions.CreateRibbonPage(Globals.RibbonPageTextBoxContext);
-            contextualTablAnnotationPage.Text = Properties.Resources.AnnotationContextGlb;
-            contextualTablAnnotationPage.KeyTip = "A";
+            RibbonPage labelContextPage = controlDefinitions.CreateRibbonPage(Globals.RibbonPageTextBoxContext);
+            labelContextPage.Text = Properties.Resources.AnnotationContextGlb;
+            labelContextPage.KeyTip = "A";
             // The order value positions this tab among the other ribbon pages; it only needs to
             // stay consistent with the values used by sibling pages.
-            contextualTablAnnotationPage.Order = 1179648;
+            labelContextPage.Order = 1179648;
             // A contextual page appears only while its context is active, and because it is not
             // merged it stays a separate tab.
-            contextualTablAnnotationPage.IsContextualPage = true;
-            contextualTablAnnotationPage.IsMergedContextualPage = false;
+            labelContextPage.IsContextualPage = true;
+            labelContextPage.IsMergedContextualPage = false;
 
 
             //create the font group
             RibbonPageGroup fontgrp = Utility.CreateFontGroup(controlDefinitions, application, "font");
             fontgrp.Text = Properties.Resources.FontGlb;
             fontgrp.KeyTip = "FT";
-            contextualTablAnnotationPage.Groups.Add(fontgrp);
+            labelContextPage.Groups.Add(fontgrp);
             //create the label style group
-            RibbonPageGroup tableContextualGroup1 = CreateLabelContextGroup(controlDefinitions, application);
-            tableContextualGroup1.Text = Properties.Resources.RibbonGroupLabelStyle;
-            tableContextualGroup1.KeyTip = "LS";
-            contextualTablAnnotationPage.Groups.Add(tableContextualGroup1);
+            RibbonPageGroup labelStyleGroup = CreateLabelContextGroup(controlDefinitions, application);
+            labelStyleGroup.Text = Properties.Resources.RibbonGroupLabelStyle;
+            labelStyleGroup.KeyTip = "LS";
+            labelContextPage.Groups.Add(labelStyleGroup);
             //create the size group
             RibbonPageGroup sizeGroup = AnnotationContext.CreateSizeContextGroup(controlDefinitions, application);
-            tableContextualGroup1.Text = Properties.Resources.RibbonGroupLabelStyle;
-            contextualTablAnnotationPage.Groups.Add(sizeGroup);
+            labelStyleGroup.Text = Properties.Resources.RibbonGroupLabelStyle;
+            labelContextPage.Groups.Add(sizeGroup);
             //create the screen placement group
             RibbonPageGroup screenPlacementGroup = AnnotationContext.CreateScreenPlacementContextGroup(controlDefinitions, application);
             screenPlacementGroup.Text = Properties.Resources.RibbonGroupLayer;
             screenPlacementGroup.KeyTip = "LG";
-            contextualTablAnnotationPage.Groups.Add(screenPlacementGroup);
+            labelContextPage.Groups.Add(screenPlacementGroup);
             //create the halo gap group
             RibbonPageGroup haloGapGroup = AnnotationContext.CreateHaloGapContextGroup(controlDefinitions, application);
             haloGapGroup.Text = Properties.Resources.Halo;
             haloGapGroup.KeyTip = "HG";
-            contextualTablAnnotationPage.Groups.Add(haloGapGroup);
+            labelContextPage.Groups.Add(haloGapGroup);
 
-            return contextualTablAnnotationPage;
+            return labelContextPage;
         }
 
         /// <summary>
