@@ -43,16 +43,16 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Ribbons.Context {
 
             // The layer and halo groups come from AnnotationContext, so this page shares those
             // controls with the general annotation context.
-            RibbonPageGroup group3 = AnnotationContext.CreateScreenPlacementContextGroup(controlDefinitions, application);
+            RibbonPageGroup screenPlacementGroup = AnnotationContext.CreateScreenPlacementContextGroup(controlDefinitions, application);
 
-            group3.Text = Resources.RibbonGroupLayer;
-            group3.KeyTip = "LG";
-            page.Groups.Add(group3);
+            screenPlacementGroup.Text = Resources.RibbonGroupLayer;
+            screenPlacementGroup.KeyTip = "LG";
+            page.Groups.Add(screenPlacementGroup);
 
-            RibbonPageGroup group5 = AnnotationContext.CreateHaloGapContextGroup(controlDefinitions, application);
-            group5.Text = Resources.Halo;
-            group5.KeyTip = "HG";
-            page.Groups.Add(group5);
+            RibbonPageGroup haloGapGroup = AnnotationContext.CreateHaloGapContextGroup(controlDefinitions, application);
+            haloGapGroup.Text = Resources.Halo;
+            haloGapGroup.KeyTip = "HG";
+            page.Groups.Add(haloGapGroup);
 
             return page;
         }
