@@ -189,11 +189,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
             foreach (KeyValuePair<PathedObject, Neighborhoods> componentToNeighborPair in componentToneighborhoodsPairs)
             {
                 // Check for 1st level instances
-                PathedObject index = new PathedObject(componentToNeighborPair.Key);
-                bool isComponentInstance = index.PopToLast(typeof(ComponentDefinition), true);
+                PathedObject compPath = new PathedObject(componentToNeighborPair.Key);
+                bool isComponentInstance = compPath.PopToLast(typeof(ComponentDefinition), true);
                 // The pixel area is checked later, when the callouts are created. InSelectionSet
                 // keeps only instances under a selected path.
-                if(isComponentInstance && InSelectionSet(index))
+                if(isComponentInstance && InSelectionSet(compPath))
                 {
                     filteredComponentNeighborPairs.Add(componentToNeighborPair.Key, componentToNeighborPair.Value);
                 }
