@@ -13,7 +13,7 @@ using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Material = Autodesk.Catalyst.Components.Interfaces.Core.Material;
 
-internal partial class Module1
+internal partial class ModuleGlobals
 {
     /// <summary>
     /// Win32 error code that AddWithOverflowCheck passes through HRESULT_FROM_WIN32 when a sum

@@ -10,7 +10,7 @@ using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 
-internal partial class Module1
+internal partial class ModuleGlobals
 {
     /// <summary>
     /// Recursively sets MaterialResolution to None on the instance's definition and on every

@@ -20,7 +20,7 @@ using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
 
-internal static partial class Module1
+internal static partial class ModuleGlobals
 {
 	/// <summary>
 	/// The instance pointer is reinterpreted as the range itself. The bounds 0 and ulong.MaxValue

@@ -8,7 +8,7 @@ using DWFToolkit;
 
 #pragma warning disable 109
 
-internal partial class Module1
+internal partial class ModuleGlobals
 {
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]

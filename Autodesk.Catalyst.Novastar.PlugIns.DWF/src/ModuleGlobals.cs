@@ -12,7 +12,7 @@ using Autodesk.Catalyst.Components.Model.Traits;
 
 using Autodesk.Catalyst.Components.Framework.Objects;
 
-internal unsafe partial class Module1
+internal unsafe partial class ModuleGlobals
 {
 	internal static unsafe ArrowExporter* AsArrowExporterPointer(ArrowExporter* exporter)
 	{

@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Security;
 
-internal partial class Module1
+internal partial class ModuleGlobals
 {
         /// <summary>
         /// Every reader is built before any is registered. An exception from any constructor
@@ -16,317 +16,317 @@ internal partial class Module1
         {
             // The value passed to rzq is fixed per reader type, so readers of one type share it.
             // The three circle readers all use 0x98, and the two matrix readers both use 0xa0.
-            CHoopsTKShellHandler* shellHandler = (CHoopsTKShellHandler*) Module1.rzq(0x680UL);
+            CHoopsTKShellHandler* shellHandler = (CHoopsTKShellHandler*) ModuleGlobals.rzq(0x680UL);
             try
             {
                 // puh runs only on a non-null result from rzq. A null result stays null and is
                 // still passed to sct below.
-                shellHandler = shellHandler != null ? Module1.puh(shellHandler) : null;
+                shellHandler = shellHandler != null ? ModuleGlobals.puh(shellHandler) : null;
             }
             catch
             {
                 // The pointer goes to rzr before the exception leaves this method. The bare throw
                 // keeps the original exception and stack trace.
-                Module1.rzr(shellHandler);
+                ModuleGlobals.rzr(shellHandler);
                 throw;
             }
 
-            CHoopsTKOpenSegmentHandler* openSegmentHandler = (CHoopsTKOpenSegmentHandler*) Module1.rzq(0x70UL);
+            CHoopsTKOpenSegmentHandler* openSegmentHandler = (CHoopsTKOpenSegmentHandler*) ModuleGlobals.rzq(0x70UL);
             try
             {
-                openSegmentHandler = openSegmentHandler != null ? Module1.pts(openSegmentHandler) : null;
+                openSegmentHandler = openSegmentHandler != null ? ModuleGlobals.pts(openSegmentHandler) : null;
             }
             catch
             {
-                Module1.rzr(openSegmentHandler);
+                ModuleGlobals.rzr(openSegmentHandler);
                 throw;
             }
 
-            CHoopsTKCloseSegmentHandler* closeSegmentHandler = (CHoopsTKCloseSegmentHandler*) Module1.rzq(0x60UL);
+            CHoopsTKCloseSegmentHandler* closeSegmentHandler = (CHoopsTKCloseSegmentHandler*) ModuleGlobals.rzq(0x60UL);
             try
             {
-                closeSegmentHandler = closeSegmentHandler != null ? Module1.prs(closeSegmentHandler) : null;
+                closeSegmentHandler = closeSegmentHandler != null ? ModuleGlobals.prs(closeSegmentHandler) : null;
             }
             catch
             {
-                Module1.rzr(closeSegmentHandler);
+                ModuleGlobals.rzr(closeSegmentHandler);
                 throw;
             }
 
-            CHoopsTKMatrixHandler* modellingMatrixHandler = (CHoopsTKMatrixHandler*) Module1.rzq(0xa0UL);
+            CHoopsTKMatrixHandler* modellingMatrixHandler = (CHoopsTKMatrixHandler*) ModuleGlobals.rzq(0xa0UL);
             try
             {
                 // One matrix type is built twice, and the second argument equals the code that
                 // instance is registered under: 0x25 here, 0x24 for the texture matrix. When
                 // adding or moving a reader of a shared type, keep this argument and its sct code
                 // equal.
-                modellingMatrixHandler = modellingMatrixHandler != null ? Module1.pth(modellingMatrixHandler, 0x25) : null;
+                modellingMatrixHandler = modellingMatrixHandler != null ? ModuleGlobals.pth(modellingMatrixHandler, 0x25) : null;
             }
             catch
             {
-                Module1.rzr(modellingMatrixHandler);
+                ModuleGlobals.rzr(modellingMatrixHandler);
                 throw;
             }
 
-            CHoopsTKMatrixHandler* textureMatrixHandler = (CHoopsTKMatrixHandler*) Module1.rzq(0xa0UL);
+            CHoopsTKMatrixHandler* textureMatrixHandler = (CHoopsTKMatrixHandler*) ModuleGlobals.rzq(0xa0UL);
             try
             {
-                textureMatrixHandler = textureMatrixHandler != null ? Module1.pth(textureMatrixHandler, 0x24) : null;
+                textureMatrixHandler = textureMatrixHandler != null ? ModuleGlobals.pth(textureMatrixHandler, 0x24) : null;
             }
             catch
             {
-                Module1.rzr(textureMatrixHandler);
+                ModuleGlobals.rzr(textureMatrixHandler);
                 throw;
             }
 
-            CHoopsTKIncludeSegmentHandler* includeSegmentHandler = (CHoopsTKIncludeSegmentHandler*) Module1.rzq(0x98UL);
+            CHoopsTKIncludeSegmentHandler* includeSegmentHandler = (CHoopsTKIncludeSegmentHandler*) ModuleGlobals.rzq(0x98UL);
             try
             {
-                includeSegmentHandler = includeSegmentHandler != null ? Module1.psw(includeSegmentHandler) : null;
+                includeSegmentHandler = includeSegmentHandler != null ? ModuleGlobals.psw(includeSegmentHandler) : null;
             }
             catch
             {
-                Module1.rzr(includeSegmentHandler);
+                ModuleGlobals.rzr(includeSegmentHandler);
                 throw;
             }
 
-            CHoopsTKHeuristicsHandler* heuristicsHandler = (CHoopsTKHeuristicsHandler*) Module1.rzq(0xb8UL);
+            CHoopsTKHeuristicsHandler* heuristicsHandler = (CHoopsTKHeuristicsHandler*) ModuleGlobals.rzq(0xb8UL);
             try
             {
-                heuristicsHandler = heuristicsHandler != null ? Module1.psr(heuristicsHandler) : null;
+                heuristicsHandler = heuristicsHandler != null ? ModuleGlobals.psr(heuristicsHandler) : null;
             }
             catch
             {
-                Module1.rzr(heuristicsHandler);
+                ModuleGlobals.rzr(heuristicsHandler);
                 throw;
             }
 
-            CHoopsTKColorHandler* colorHandler = (CHoopsTKColorHandler*) Module1.rzq(0x120UL);
+            CHoopsTKColorHandler* colorHandler = (CHoopsTKColorHandler*) ModuleGlobals.rzq(0x120UL);
             try
             {
-                colorHandler = colorHandler != null ? Module1.prx(colorHandler) : null;
+                colorHandler = colorHandler != null ? ModuleGlobals.prx(colorHandler) : null;
             }
             catch
             {
-                Module1.rzr(colorHandler);
+                ModuleGlobals.rzr(colorHandler);
                 throw;
             }
 
-            CHoopsTKColorRGBHandler* colorRgbHandler = (CHoopsTKColorRGBHandler*) Module1.rzq(0x70UL);
+            CHoopsTKColorRGBHandler* colorRgbHandler = (CHoopsTKColorRGBHandler*) ModuleGlobals.rzq(0x70UL);
             try
             {
-                colorRgbHandler = colorRgbHandler != null ? Module1.psc(colorRgbHandler) : null;
+                colorRgbHandler = colorRgbHandler != null ? ModuleGlobals.psc(colorRgbHandler) : null;
             }
             catch
             {
-                Module1.rzr(colorRgbHandler);
+                ModuleGlobals.rzr(colorRgbHandler);
                 throw;
             }
 
-            CHoopsTKTextureHandler* textureHandler = (CHoopsTKTextureHandler*) Module1.rzq(0xa8UL);
+            CHoopsTKTextureHandler* textureHandler = (CHoopsTKTextureHandler*) ModuleGlobals.rzq(0xa8UL);
             try
             {
-                textureHandler = textureHandler != null ? Module1.pus(textureHandler) : null;
+                textureHandler = textureHandler != null ? ModuleGlobals.pus(textureHandler) : null;
             }
             catch
             {
-                Module1.rzr(textureHandler);
+                ModuleGlobals.rzr(textureHandler);
                 throw;
             }
 
-            CHoopsTKVisibilityHandler* visibilityHandler = (CHoopsTKVisibilityHandler*) Module1.rzq(0x68UL);
+            CHoopsTKVisibilityHandler* visibilityHandler = (CHoopsTKVisibilityHandler*) ModuleGlobals.rzq(0x68UL);
             try
             {
-                visibilityHandler = visibilityHandler != null ? Module1.pvx(visibilityHandler) : null;
+                visibilityHandler = visibilityHandler != null ? ModuleGlobals.pvx(visibilityHandler) : null;
             }
             catch
             {
-                Module1.rzr(visibilityHandler);
+                ModuleGlobals.rzr(visibilityHandler);
                 throw;
             }
 
-            CHoopsTKCameraHandler* cameraHandler = (CHoopsTKCameraHandler*) Module1.rzq(0xa8UL);
+            CHoopsTKCameraHandler* cameraHandler = (CHoopsTKCameraHandler*) ModuleGlobals.rzq(0xa8UL);
             try
             {
-                cameraHandler = cameraHandler != null ? Module1.pri(cameraHandler) : null;
+                cameraHandler = cameraHandler != null ? ModuleGlobals.pri(cameraHandler) : null;
             }
             catch
             {
-                Module1.rzr(cameraHandler);
+                ModuleGlobals.rzr(cameraHandler);
                 throw;
             }
 
-            CHoopsW3DImageHandler* imageHandler = (CHoopsW3DImageHandler*) Module1.rzq(120UL);
+            CHoopsW3DImageHandler* imageHandler = (CHoopsW3DImageHandler*) ModuleGlobals.rzq(120UL);
             try
             {
-                imageHandler = imageHandler != null ? Module1.pwc(imageHandler) : null;
+                imageHandler = imageHandler != null ? ModuleGlobals.pwc(imageHandler) : null;
             }
             catch
             {
-                Module1.rzr(imageHandler);
+                ModuleGlobals.rzr(imageHandler);
                 throw;
             }
 
-            CHoopsTKCompressionHandler* compressionHandler = (CHoopsTKCompressionHandler*) Module1.rzq(0x60UL);
+            CHoopsTKCompressionHandler* compressionHandler = (CHoopsTKCompressionHandler*) ModuleGlobals.rzq(0x60UL);
             try
             {
                 // 0x7a is also the code this reader is registered under.
-                compressionHandler = compressionHandler != null ? Module1.psh(compressionHandler, 0x7a) : null;
+                compressionHandler = compressionHandler != null ? ModuleGlobals.psh(compressionHandler, 0x7a) : null;
             }
             catch
             {
-                Module1.rzr(compressionHandler);
+                ModuleGlobals.rzr(compressionHandler);
                 throw;
             }
 
-            CHoopsTKRenderingOptionsHandler* renderingOptionsHandler = (CHoopsTKRenderingOptionsHandler*) Module1.rzq(0x2b0UL);
+            CHoopsTKRenderingOptionsHandler* renderingOptionsHandler = (CHoopsTKRenderingOptionsHandler*) ModuleGlobals.rzq(0x2b0UL);
             try
             {
-                renderingOptionsHandler = renderingOptionsHandler != null ? Module1.puc(renderingOptionsHandler) : null;
+                renderingOptionsHandler = renderingOptionsHandler != null ? ModuleGlobals.puc(renderingOptionsHandler) : null;
             }
             catch
             {
-                Module1.rzr(renderingOptionsHandler);
+                ModuleGlobals.rzr(renderingOptionsHandler);
                 throw;
             }
 
-            CHoopsTKLineHandler* lineHandler = (CHoopsTKLineHandler*) Module1.rzq(120UL);
+            CHoopsTKLineHandler* lineHandler = (CHoopsTKLineHandler*) ModuleGlobals.rzq(120UL);
             try
             {
-                lineHandler = lineHandler != null ? Module1.ptc(lineHandler) : null;
+                lineHandler = lineHandler != null ? ModuleGlobals.ptc(lineHandler) : null;
             }
             catch
             {
-                Module1.rzr(lineHandler);
+                ModuleGlobals.rzr(lineHandler);
                 throw;
             }
 
-            CHoopsTKPolygonHandler* polylineHandler = (CHoopsTKPolygonHandler*) Module1.rzq(0x70UL);
+            CHoopsTKPolygonHandler* polylineHandler = (CHoopsTKPolygonHandler*) ModuleGlobals.rzq(0x70UL);
             try
             {
                 // The polygon type serves two codes, 0x4c here and 0x47 for the next reader. Each
                 // argument matches its sct code below.
-                polylineHandler = polylineHandler != null ? Module1.ptx(polylineHandler, 0x4c) : null;
+                polylineHandler = polylineHandler != null ? ModuleGlobals.ptx(polylineHandler, 0x4c) : null;
             }
             catch
             {
-                Module1.rzr(polylineHandler);
+                ModuleGlobals.rzr(polylineHandler);
                 throw;
             }
 
-            CHoopsTKPolygonHandler* polygonHandler = (CHoopsTKPolygonHandler*) Module1.rzq(0x70UL);
+            CHoopsTKPolygonHandler* polygonHandler = (CHoopsTKPolygonHandler*) ModuleGlobals.rzq(0x70UL);
             try
             {
-                polygonHandler = polygonHandler != null ? Module1.ptx(polygonHandler, 0x47) : null;
+                polygonHandler = polygonHandler != null ? ModuleGlobals.ptx(polygonHandler, 0x47) : null;
             }
             catch
             {
-                Module1.rzr(polygonHandler);
+                ModuleGlobals.rzr(polygonHandler);
                 throw;
             }
 
-            CHoopsTKNURBSCurveHandler* nurbsCurveHandler = (CHoopsTKNURBSCurveHandler*) Module1.rzq(0x90UL);
+            CHoopsTKNURBSCurveHandler* nurbsCurveHandler = (CHoopsTKNURBSCurveHandler*) ModuleGlobals.rzq(0x90UL);
             try
             {
-                nurbsCurveHandler = nurbsCurveHandler != null ? Module1.ptm(nurbsCurveHandler) : null;
+                nurbsCurveHandler = nurbsCurveHandler != null ? ModuleGlobals.ptm(nurbsCurveHandler) : null;
             }
             catch
             {
-                Module1.rzr(nurbsCurveHandler);
+                ModuleGlobals.rzr(nurbsCurveHandler);
                 throw;
             }
 
-            CHoopsTKCircleHandler* circleHandler = (CHoopsTKCircleHandler*) Module1.rzq(0x98UL);
+            CHoopsTKCircleHandler* circleHandler = (CHoopsTKCircleHandler*) ModuleGlobals.rzq(0x98UL);
             try
             {
                 // The circle type serves three codes: 0x43, 0x63 (next) and 0x5c (after that).
                 // Each argument matches its sct code below.
-                circleHandler = circleHandler != null ? Module1.prn(circleHandler, 0x43) : null;
+                circleHandler = circleHandler != null ? ModuleGlobals.prn(circleHandler, 0x43) : null;
             }
             catch
             {
-                Module1.rzr(circleHandler);
+                ModuleGlobals.rzr(circleHandler);
                 throw;
             }
 
-            CHoopsTKCircleHandler* circularArcHandler = (CHoopsTKCircleHandler*) Module1.rzq(0x98UL);
+            CHoopsTKCircleHandler* circularArcHandler = (CHoopsTKCircleHandler*) ModuleGlobals.rzq(0x98UL);
             try
             {
-                circularArcHandler = circularArcHandler != null ? Module1.prn(circularArcHandler, 0x63) : null;
+                circularArcHandler = circularArcHandler != null ? ModuleGlobals.prn(circularArcHandler, 0x63) : null;
             }
             catch
             {
-                Module1.rzr(circularArcHandler);
+                ModuleGlobals.rzr(circularArcHandler);
                 throw;
             }
 
-            CHoopsTKCircleHandler* circularWedgeHandler = (CHoopsTKCircleHandler*) Module1.rzq(0x98UL);
+            CHoopsTKCircleHandler* circularWedgeHandler = (CHoopsTKCircleHandler*) ModuleGlobals.rzq(0x98UL);
             try
             {
-                circularWedgeHandler = circularWedgeHandler != null ? Module1.prn(circularWedgeHandler, 0x5c) : null;
+                circularWedgeHandler = circularWedgeHandler != null ? ModuleGlobals.prn(circularWedgeHandler, 0x5c) : null;
             }
             catch
             {
-                Module1.rzr(circularWedgeHandler);
+                ModuleGlobals.rzr(circularWedgeHandler);
                 throw;
             }
 
-            CHoopsTKEllipseHandler* ellipseHandler = (CHoopsTKEllipseHandler*) Module1.rzq(0x90UL);
+            CHoopsTKEllipseHandler* ellipseHandler = (CHoopsTKEllipseHandler*) ModuleGlobals.rzq(0x90UL);
             try
             {
                 // The ellipse type serves 0x45 here and 0x65 for the next reader. Both match their
                 // sct codes below.
-                ellipseHandler = ellipseHandler != null ? Module1.psm(ellipseHandler, 0x45) : null;
+                ellipseHandler = ellipseHandler != null ? ModuleGlobals.psm(ellipseHandler, 0x45) : null;
             }
             catch
             {
-                Module1.rzr(ellipseHandler);
+                ModuleGlobals.rzr(ellipseHandler);
                 throw;
             }
 
-            CHoopsTKEllipseHandler* ellipticalArcHandler = (CHoopsTKEllipseHandler*) Module1.rzq(0x90UL);
+            CHoopsTKEllipseHandler* ellipticalArcHandler = (CHoopsTKEllipseHandler*) ModuleGlobals.rzq(0x90UL);
             try
             {
-                ellipticalArcHandler = ellipticalArcHandler != null ? Module1.psm(ellipticalArcHandler, 0x65) : null;
+                ellipticalArcHandler = ellipticalArcHandler != null ? ModuleGlobals.psm(ellipticalArcHandler, 0x65) : null;
             }
             catch
             {
-                Module1.rzr(ellipticalArcHandler);
+                ModuleGlobals.rzr(ellipticalArcHandler);
                 throw;
             }
 
             // Each code is used once in this run, so no registration here replaces another. Codes
             // are written in hex except 40 and 60, which are 0x28 and 0x3c, so search for both
             // forms when checking for a clash.
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x53, (BBaseOpcodeHandler*) shellHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 40, (BBaseOpcodeHandler*) openSegmentHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x29, (BBaseOpcodeHandler*) closeSegmentHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x25, (BBaseOpcodeHandler*) modellingMatrixHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x24, (BBaseOpcodeHandler*) textureMatrixHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 60, (BBaseOpcodeHandler*) includeSegmentHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x48, (BBaseOpcodeHandler*) heuristicsHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x22, (BBaseOpcodeHandler*) colorHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x7e, (BBaseOpcodeHandler*) colorRgbHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x74, (BBaseOpcodeHandler*) textureHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x56, (BBaseOpcodeHandler*) visibilityHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x7d, (BBaseOpcodeHandler*) cameraHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0xe0, (BBaseOpcodeHandler*) imageHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x7a, (BBaseOpcodeHandler*) compressionHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x52, (BBaseOpcodeHandler*) renderingOptionsHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x6c, (BBaseOpcodeHandler*) lineHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x4c, (BBaseOpcodeHandler*) polylineHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x47, (BBaseOpcodeHandler*) polygonHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x4e, (BBaseOpcodeHandler*) nurbsCurveHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x43, (BBaseOpcodeHandler*) circleHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x63, (BBaseOpcodeHandler*) circularArcHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x5c, (BBaseOpcodeHandler*) circularWedgeHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x45, (BBaseOpcodeHandler*) ellipseHandler);
-            Module1.sct(*(BStreamFileToolkit**) importer, 0x65, (BBaseOpcodeHandler*) ellipticalArcHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x53, (BBaseOpcodeHandler*) shellHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 40, (BBaseOpcodeHandler*) openSegmentHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x29, (BBaseOpcodeHandler*) closeSegmentHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x25, (BBaseOpcodeHandler*) modellingMatrixHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x24, (BBaseOpcodeHandler*) textureMatrixHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 60, (BBaseOpcodeHandler*) includeSegmentHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x48, (BBaseOpcodeHandler*) heuristicsHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x22, (BBaseOpcodeHandler*) colorHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x7e, (BBaseOpcodeHandler*) colorRgbHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x74, (BBaseOpcodeHandler*) textureHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x56, (BBaseOpcodeHandler*) visibilityHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x7d, (BBaseOpcodeHandler*) cameraHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0xe0, (BBaseOpcodeHandler*) imageHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x7a, (BBaseOpcodeHandler*) compressionHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x52, (BBaseOpcodeHandler*) renderingOptionsHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x6c, (BBaseOpcodeHandler*) lineHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x4c, (BBaseOpcodeHandler*) polylineHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x47, (BBaseOpcodeHandler*) polygonHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x4e, (BBaseOpcodeHandler*) nurbsCurveHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x43, (BBaseOpcodeHandler*) circleHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x63, (BBaseOpcodeHandler*) circularArcHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x5c, (BBaseOpcodeHandler*) circularWedgeHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x45, (BBaseOpcodeHandler*) ellipseHandler);
+            ModuleGlobals.sct(*(BStreamFileToolkit**) importer, 0x65, (BBaseOpcodeHandler*) ellipticalArcHandler);
         }
 
         internal static unsafe ATL.AtlStringRef* ConvertCharPointer(ATL.AtlStringRef* text)
         {
-            return Module1.ouw(Module1.ozz(text));
+            return ModuleGlobals.ouw(ModuleGlobals.ozz(text));
         }
 
         /// <summary>
@@ -334,7 +334,7 @@ internal partial class Module1
         /// </summary>
         internal static unsafe ATL.AtlStringRef* ConvertCharPointerTo(ATL.AtlStringRef* text, [MarshalAs(UnmanagedType.U2)] char chTarget)
         {
-            return Module1.ouw(Module1.ozz(text, chTarget), chTarget);
+            return ModuleGlobals.ouw(ModuleGlobals.ozz(text, chTarget), chTarget);
         }
 
         /// <summary>
@@ -542,7 +542,7 @@ internal partial class Module1
         /// </summary>
         internal static unsafe NativeLayouts.BdkElement* AssignBdkBuffer(NativeLayouts.BdkElement* destination, NativeLayouts.BdkElement* source)
         {
-            Module1.paj((NativeLayouts.BdsElement*) destination, (NativeLayouts.BdsElement*) source);
+            ModuleGlobals.paj((NativeLayouts.BdsElement*) destination, (NativeLayouts.BdsElement*) source);
             return destination;
         }
 

@@ -10,7 +10,7 @@ using DWFToolkit;
 using DWFCore;
 using NativeLayouts2;
 
-internal partial class Module1
+internal partial class ModuleGlobals
 {
     internal static unsafe void ReleasePointerRange(NativeBlockThirtyFive** _First, NativeBlockThirtyFive** _Last, bjx* _Al, _Scalar_ptr_iterator_tag tag)
     {
