@@ -24,7 +24,7 @@ public enum PublishContent
 /// animation tables. The native exporter that filled those tables is not part of this build, so
 /// no table is ever made here and the helpers only clear and free what they are given.
 /// </summary>
-internal unsafe partial class Module1
+internal unsafe partial class ModuleGlobals
 {
     internal static int IFXCOMInitialize()
     {

@@ -26,7 +26,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.U3D
 	public virtual void OnActivate(IApplication application)
     {
         mApp = application as Application;
-        if (!m_bActivated && Module1.IFXCOMInitialize() == 0)
+        if (!m_bActivated && ModuleGlobals.IFXCOMInitialize() == 0)
         {
             m_bActivated = true;
         }
@@ -40,7 +40,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.U3D
     {
         if (m_bActivated)
         {
-            Module1.IFXCOMUninitialize();
+            ModuleGlobals.IFXCOMUninitialize();
             m_bActivated = false;
         }
     }

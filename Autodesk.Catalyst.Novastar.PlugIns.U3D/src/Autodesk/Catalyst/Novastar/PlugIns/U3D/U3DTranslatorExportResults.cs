@@ -33,15 +33,15 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.U3D
             std.DequeBase* snapshotMap = this.m_pSnapshotMap;
             if (snapshotMap != null)
             {
-                Module1.DestroySnapshotTable((std.SnapshotTable*) snapshotMap);
-                Module1.delete((void*) snapshotMap);
+                ModuleGlobals.DestroySnapshotTable((std.SnapshotTable*) snapshotMap);
+                ModuleGlobals.delete((void*) snapshotMap);
                 this.m_pSnapshotMap = null;
             }
             CStoryboardData* dataPtr = this.m_pRootAnimationData;
             if (dataPtr != null)
             {
-                Module1.DestroyStoryboardData(dataPtr);
-                Module1.delete((void*) dataPtr);
+                ModuleGlobals.DestroyStoryboardData(dataPtr);
+                ModuleGlobals.delete((void*) dataPtr);
                 this.m_pRootAnimationData = null;
             }
         }
@@ -74,7 +74,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.U3D
             // When the lookup gives a zero pointer, the map is left unchanged.
             if (pSnapshotData != null)
             {
-                Module1.FillModelMaterialMap(pSnapshotData, ref mapModelMaterial);
+                ModuleGlobals.FillModelMaterialMap(pSnapshotData, ref mapModelMaterial);
             }
         }
 

@@ -9,7 +9,7 @@ using std;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 
-internal partial class Module1
+internal partial class ModuleGlobals
 {
     /// <summary>
     /// The HRESULT occupies the first 4 bytes of the exception object.

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using std;
 
-internal partial class Module1
+internal partial class ModuleGlobals
 {
 	/// <summary>
 	/// FixedAddressValueType keeps this static at one address for the life of the application

@@ -20,7 +20,7 @@ using Document = Autodesk.Catalyst.Components.Framework.Objects.Document;
 using Material = Autodesk.Catalyst.Components.Interfaces.Core.Material;
 using Texture = Autodesk.Catalyst.Components.Display.Common.Texture;
 
-internal partial class Module1
+internal partial class ModuleGlobals
 {
     /// <summary>
     /// This is the texture-cache bit tested against IRenderCacheContainer.CacheCapabilities.

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using Autodesk.Catalyst.Components.Model.Objects;
 
-unsafe partial class Module1
+unsafe partial class ModuleGlobals
 {
 	/// <summary>
 	/// Stores the address of rpPtr in the first 8 bytes of a, then zeroes *rpPtr, so the referenced

@@ -13,7 +13,7 @@ using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
 
-internal partial class Module1
+internal partial class ModuleGlobals
 {
 	internal unsafe static std._Scalar_ptr_iterator_tag GetScalarIteratorTag([In][Out] CSequence** first, [In][Out] CSequence** last)
 	{
@@ -42,7 +42,7 @@ internal partial class Module1
 		{
 			if (!constructed)
 			{
-				Module1.delete((void*)_Ptr);
+				ModuleGlobals.delete((void*)_Ptr);
 			}
 		}
 	}
@@ -70,7 +70,7 @@ internal partial class Module1
 		ewd(self);
 		if ((flags & 1u) != 0u)
 		{
-			Module1.delete((void*)self);
+			ModuleGlobals.delete((void*)self);
 		}
 		return (void*)self;
 	}
@@ -156,7 +156,7 @@ internal partial class Module1
 
 	internal unsafe static void FreeTreeNode([Out] std.NodeAllocator* self, std.TreeBase._Node* _Ptr, ulong __unnamed001)
 	{
-		Module1.delete((void*)_Ptr);
+		ModuleGlobals.delete((void*)_Ptr);
 	}
 
 	internal unsafe static std.VectorIterator* SetVectorIterator(std.VectorIterator* self, std.TreeBase._Node* _Pnode, [In][Out] std.KeyComparer* _Plist)
@@ -388,7 +388,7 @@ internal partial class Module1
 		fdp(slot);
 		if ((flags & 1u) != 0u)
 		{
-			Module1.delete((void*)slot);
+			ModuleGlobals.delete((void*)slot);
 		}
 		return (void*)slot;
 	}
@@ -445,12 +445,12 @@ internal partial class Module1
 	{
 		// With a source length of -1, the returned count includes the terminating null.
 		// Subtracting 1 gives the character count without it.
-		return Module1.MultiByteToWideChar(3u, 0u, pszSrc, -1, null, 0) - 1;
+		return ModuleGlobals.MultiByteToWideChar(3u, 0u, pszSrc, -1, null, 0) - 1;
 	}
 
 	internal unsafe static void ConvertUtf8ToUtf16([In][Out] char* pszDest, int nDestLength, sbyte* pszSrc, int nSrcLength)
 	{
-		Module1.MultiByteToWideChar(3u, 0u, pszSrc, nSrcLength, pszDest, nDestLength);
+		ModuleGlobals.MultiByteToWideChar(3u, 0u, pszSrc, nSrcLength, pszDest, nDestLength);
 	}
 
 	internal static double AbsoluteValue(double _X)
@@ -470,7 +470,7 @@ internal partial class Module1
 		fuq(self);
 		if ((flags & 1u) != 0u)
 		{
-			Module1.delete((void*)self);
+			ModuleGlobals.delete((void*)self);
 		}
 		return (void*)self;
 	}
@@ -804,7 +804,7 @@ internal partial class Module1
 		fpu((std.ListBase2*)self);
 		if ((flags & 1u) != 0u)
 		{
-			Module1.delete((void*)self);
+			ModuleGlobals.delete((void*)self);
 		}
 		return (void*)self;
 	}
