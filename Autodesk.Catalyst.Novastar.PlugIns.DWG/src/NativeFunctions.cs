@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using System.Xml;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 
-internal unsafe partial class Module1
+internal unsafe partial class ModuleGlobals
 {
     internal static void ThrowHResult(int hresult)
     {

@@ -52,8 +52,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.DWG
         public bool Import(DwgBlock block, ComponentDefinition definition)
         {
             ImportBlock(block, definition, Matrix3d.Identity);
-            Module1.CoalesceAllBodies(definition);
-            return !Module1.IsEmptyDefinition(definition);
+            ModuleGlobals.CoalesceAllBodies(definition);
+            return !ModuleGlobals.IsEmptyDefinition(definition);
         }
 
         private void ImportBlock(DwgBlock block, ComponentDefinition definition, Matrix3d transform)
@@ -78,7 +78,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.DWG
                     if (mUseBlocks)
                     {
                         ComponentDefinition blockDefinition = GetBlockDefinition(child);
-                        if (!Module1.IsEmptyDefinition(blockDefinition))
+                        if (!ModuleGlobals.IsEmptyDefinition(blockDefinition))
                         {
                             ComponentInstance instance = definition.ReferencedComponentInstances.Add(blockDefinition, transform * placement);
                             instance.Name = child.Name;

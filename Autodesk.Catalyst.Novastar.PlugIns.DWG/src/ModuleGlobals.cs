@@ -16,7 +16,7 @@ using Autodesk.Catalyst.Novastar.PlugIns.DWG;
 using Autodesk.Catalyst.Novastar.PlugIns.Providers.Views;
 using PropertySets = Autodesk.Catalyst.Components.Interfaces.Names.PropertySets;
 
-internal partial class Module1
+internal partial class ModuleGlobals
 {
     private const int HResultFail = unchecked((int)0x80004005);
     private const int HResultInvalidArg = unchecked((int)0x80070057);

@@ -8,7 +8,7 @@ using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Novastar.PlugIns.DWG;
 
-internal unsafe partial class Module1
+internal unsafe partial class ModuleGlobals
 {
 	[SecuritySafeCritical]
 	internal static Material GetMaterialTarget(MaterialHandle* _Val)
