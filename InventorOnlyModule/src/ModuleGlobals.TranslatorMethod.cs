@@ -3,7 +3,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using ATL;
 
-internal partial class Module1
+internal partial class ModuleGlobals
 {
     /// <summary>
     /// U1 marshals the result as a one-byte bool for the native caller, instead of the default

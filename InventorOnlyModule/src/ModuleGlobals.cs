@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 
-internal partial class Module1
+internal partial class ModuleGlobals
 {
     // Methods
     internal static unsafe ATL.RefCount* ZeroInt(ATL.RefCount* c)

@@ -9,7 +9,7 @@ using Autodesk.Catalyst.Components.Model;
 
 #pragma warning disable 109
 
-internal partial class Module1
+internal partial class ModuleGlobals
 {
 	internal static unsafe ATL.ux* ClearAtlHandle(ATL.ux* handle)
 	{

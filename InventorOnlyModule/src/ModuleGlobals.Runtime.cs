@@ -4,7 +4,7 @@
 using System.Threading;
 using ATL;
 
-internal unsafe partial class Module1
+internal unsafe partial class ModuleGlobals
 {
     internal static _GUID GUID_NULL;
     internal static _GUID ala;
