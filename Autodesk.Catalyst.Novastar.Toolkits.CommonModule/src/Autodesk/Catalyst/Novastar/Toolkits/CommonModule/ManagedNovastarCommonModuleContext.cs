@@ -49,12 +49,12 @@ namespace Autodesk.Catalyst.Novastar.Toolkits.CommonModule
         /// </summary>
         public unsafe  Autodesk.Catalyst.Components.Interfaces.Core.Material CurrentMaterial()
         {
-            return Module1.hls(singleton.mpNovastarCommonModuleContext);
+            return ModuleGlobals.hls(singleton.mpNovastarCommonModuleContext);
         }
 
         public unsafe Autodesk.Catalyst.Components.Interfaces.Core.ProteinMaterial CurrentProteinMaterial()
         {
-            return Module1.hlu(singleton.mpNovastarCommonModuleContext);
+            return ModuleGlobals.hlu(singleton.mpNovastarCommonModuleContext);
         }
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-internal unsafe partial class Module1
+internal unsafe partial class ModuleGlobals
 {
     /// <summary>
     /// Keeps instanceList in step with one instance and, when adding, with the instances below it.
@@ -44,11 +44,11 @@ internal unsafe partial class Module1
                     // The check is made against the parent gcInstance, not against ci, and it runs
                     // again on every iteration. That is because the list grows as earlier children
                     // are added.
-                    if (bAdded && Autodesk.Catalyst.Novastar.Toolkits.CommonModule.Module1.IsComponentInstanceDeletable(gcInstance, instanceList))
+                    if (bAdded && Autodesk.Catalyst.Novastar.Toolkits.CommonModule.ModuleGlobals.IsComponentInstanceDeletable(gcInstance, instanceList))
                     {
                         // The same translator and list are passed down, so the whole subtree adds
                         // into one shared list.
-                        Module1.SyncComponentInstances(translator, ci, instanceList, bAdded);
+                        ModuleGlobals.SyncComponentInstances(translator, ci, instanceList, bAdded);
                     }
                 }
             }
@@ -666,7 +666,7 @@ internal unsafe partial class Module1
         ulong pointer = (ulong)(*((long*)_this));
         if (pointer == 0ul)
         {
-            Module1._com_issue_error(-2147467261);
+            ModuleGlobals._com_issue_error(-2147467261);
         }
         return (Inventor.CosmeticWeld*)pointer;
     }

@@ -6,7 +6,7 @@ using System.Security;
 using Autodesk.Catalyst.Components.Core.Math;
 using Inventor;
 
-internal partial class Module1
+internal partial class ModuleGlobals
 {
     /// <summary>
     /// The slot holds a GCHandle as a 64-bit integer. A null target yields null. A target of

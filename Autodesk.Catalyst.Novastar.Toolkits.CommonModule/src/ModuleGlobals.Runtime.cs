@@ -3,7 +3,7 @@
 // so a lookup finds no node and nothing is inserted.
 using ATL;
 
-internal unsafe partial class Module1
+internal unsafe partial class ModuleGlobals
 {
     internal static int _com_dispatch_raw_method(IDispatch* dispatch, int dispid, int flags, int variantType, void* result, long arguments) => Crt.DispatchInvoke(dispatch, dispid, flags, variantType, result);
     internal static void _com_issue_error(int hr) => Crt.IssueError(hr);
@@ -39,7 +39,7 @@ internal unsafe partial class Module1
 
 namespace Autodesk.Catalyst.Novastar.Toolkits.CommonModule
 {
-    internal partial class Module1
+    internal partial class ModuleGlobals
     {
         /// <summary>The context's current material and protein material, kept as handles in its first two slots.</summary>
         internal static unsafe Autodesk.Catalyst.Components.Interfaces.Core.Material hls(CNovastarCommonModuleContext* context) => (Autodesk.Catalyst.Components.Interfaces.Core.Material)System.Runtime.InteropServices.GCHandle.FromIntPtr(((System.IntPtr*)context)[0]).Target;

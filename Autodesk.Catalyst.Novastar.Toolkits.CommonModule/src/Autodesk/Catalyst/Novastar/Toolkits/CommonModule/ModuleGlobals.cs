@@ -19,7 +19,7 @@ using Autodesk.Catalyst.Components.Body.Objects;
 
 namespace Autodesk.Catalyst.Novastar.Toolkits.CommonModule
 {
-    internal partial class Module1
+    internal partial class ModuleGlobals
     {
         internal static unsafe object VariantToObject(tagVARIANT* v)
         {
