@@ -71,13 +71,13 @@ internal partial class ModuleGlobals
 	/// This copies the first 8 bytes of the container into the iterator, so the container's first
 	/// field must be the start of its element range.
 	/// </summary>
-	internal static unsafe NativeLayouts2.Block8_62* GetInstanceBegin(NativeLayouts2.NativeBlockOne* self, NativeLayouts2.Block8_62* result)
+	internal static unsafe NativeLayouts.Block8_62* GetInstanceBegin(NativeLayouts.NativeBlockOne* self, NativeLayouts.Block8_62* result)
 	{
 		*(long*)result = *(long*)self;
 		return result;
 	}
 
-	internal static unsafe NativeLayouts2.Block8_30* GetInstanceBegin(NativeLayouts2.NativeBlockOne* self, NativeLayouts2.Block8_30* result)
+	internal static unsafe NativeLayouts.Block8_30* GetInstanceBegin(NativeLayouts.NativeBlockOne* self, NativeLayouts.Block8_30* result)
 	{
 		*(long*)result = *(long*)self;
 		return result;
@@ -128,7 +128,7 @@ internal partial class ModuleGlobals
 		return (Autodesk.Catalyst.Components.Framework.Objects.Snapshot)gcHandle.Target;
 	}
 
-	internal static unsafe NativeLayouts2.Block8_60* GetTransformBegin(NativeLayouts2.bht* self, NativeLayouts2.Block8_60* result)
+	internal static unsafe NativeLayouts.Block8_60* GetTransformBegin(NativeLayouts.bht* self, NativeLayouts.Block8_60* result)
 	{
 		*(long*)result = *(long*)self;
 		return result;
@@ -186,14 +186,14 @@ internal partial class ModuleGlobals
 		return (List<ArrowItem>)gcHandle.Target;
 	}
 
-	internal static unsafe CInstanceInfo** GetInstancePointer(NativeLayouts2.Block8_62* self)
+	internal static unsafe CInstanceInfo** GetInstancePointer(NativeLayouts.Block8_62* self)
 	{
 		// This returns the element slot address the iterator holds. It must not be the end
 		// iterator, because that address lies past the last element.
 		return (CInstanceInfo**)(*(long*)self);
 	}
 
-	internal static unsafe CInstanceInfo** GetConstInstancePointer(NativeLayouts2.Block8_30* self)
+	internal static unsafe CInstanceInfo** GetConstInstancePointer(NativeLayouts.Block8_30* self)
 	{
 		return (CInstanceInfo**)(*(long*)self);
 	}
@@ -203,65 +203,65 @@ internal partial class ModuleGlobals
 	/// </summary>
 	[return:
 	MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool InstanceIteratorsDiffer(NativeLayouts2.Block8_30* self, NativeLayouts2.Block8_30* _Right)
+	internal static unsafe bool InstanceIteratorsDiffer(NativeLayouts.Block8_30* self, NativeLayouts.Block8_30* _Right)
 	{
 		// This compares raw addresses, so the result means something only for iterators into the
 		// same vector.
 		return *(long*)self != *(long*)_Right;
 	}
 
-	internal static unsafe CArrowTransformationInfo** GetTransformPointer(NativeLayouts2.Block8_60* self)
+	internal static unsafe CArrowTransformationInfo** GetTransformPointer(NativeLayouts.Block8_60* self)
 	{
 		return (CArrowTransformationInfo**)(*(long*)self);
 	}
 
 	[return:
 	MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool TransformIteratorsDiffer(NativeLayouts2.Block8_28* self, NativeLayouts2.Block8_28* _Right)
+	internal static unsafe bool TransformIteratorsDiffer(NativeLayouts.Block8_28* self, NativeLayouts.Block8_28* _Right)
 	{
 		return *(long*)self != *(long*)_Right;
 	}
 
-	internal static unsafe void OrphanInstanceRange(NativeLayouts2.NativeBlockOne* self, CInstanceInfo** first, CInstanceInfo** last)
+	internal static unsafe void OrphanInstanceRange(NativeLayouts.NativeBlockOne* self, CInstanceInfo** first, CInstanceInfo** last)
 	{
 	}
 
-	internal static unsafe void ReleaseInstanceVectorBase(NativeLayouts2.bif* self)
+	internal static unsafe void ReleaseInstanceVectorBase(NativeLayouts.bif* self)
 	{
 	}
 
-	internal static unsafe NativeLayouts2.bib* InitInstanceAllocator(NativeLayouts2.bib* self)
+	internal static unsafe NativeLayouts.bib* InitInstanceAllocator(NativeLayouts.bib* self)
 	{
 		return self;
 	}
 
 	[SpecialName]
-	internal static unsafe NativeLayouts2.bib* InitInstanceAllocator(NativeLayouts2.bib* self, NativeLayouts2.bib* other)
+	internal static unsafe NativeLayouts.bib* InitInstanceAllocator(NativeLayouts.bib* self, NativeLayouts.bib* other)
 	{
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.Block8_28* GetTransformBegin(NativeLayouts2.bht* self, NativeLayouts2.Block8_28* result)
+	internal static unsafe NativeLayouts.Block8_28* GetTransformBegin(NativeLayouts.bht* self, NativeLayouts.Block8_28* result)
 	{
 		*(long*)result = *(long*)self;
 		return result;
 	}
 
-	internal static unsafe void OrphanTransformRange(NativeLayouts2.bht* self, CArrowTransformationInfo** first, CArrowTransformationInfo** last)
+	internal static unsafe void OrphanTransformRange(NativeLayouts.bht* self, CArrowTransformationInfo** first, CArrowTransformationInfo** last)
 	{
 	}
 
-	internal static unsafe void ReleaseTransformVectorBase(NativeLayouts2.big* self)
+	internal static unsafe void ReleaseTransformVectorBase(NativeLayouts.big* self)
 	{
 	}
 
-	internal static unsafe NativeLayouts2.bid* InitTransformAllocator(NativeLayouts2.bid* self)
+	internal static unsafe NativeLayouts.bid* InitTransformAllocator(NativeLayouts.bid* self)
 	{
 		return self;
 	}
 
 	[SpecialName]
-	internal static unsafe NativeLayouts2.bid* InitTransformAllocator(NativeLayouts2.bid* self, NativeLayouts2.bid* other)
+	internal static unsafe NativeLayouts.bid* InitTransformAllocator(NativeLayouts.bid* self, NativeLayouts.bid* other)
 	{
 		return self;
 	}
@@ -270,7 +270,7 @@ internal partial class ModuleGlobals
 	/// _Pvector is ignored. The iterator holds only the raw element address, so it has no link back
 	/// to its vector, and the Check helpers have nothing to verify.
 	/// </summary>
-	internal static unsafe NativeLayouts2.Block8_62* InitInstanceIterator(NativeLayouts2.Block8_62* self, CInstanceInfo** _Parg, NativeLayouts2._Container_base0* _Pvector)
+	internal static unsafe NativeLayouts.Block8_62* InitInstanceIterator(NativeLayouts.Block8_62* self, CInstanceInfo** _Parg, NativeLayouts._Container_base0* _Pvector)
 	{
 		*(long*)self = (long)_Parg;
 		return self;
@@ -280,19 +280,19 @@ internal partial class ModuleGlobals
 	/// This adds 8 bytes, one pointer-sized element, so a slot at offset 16 moves to offset 24.
 	/// There is no bound check, and the caller must stop at the end iterator.
 	/// </summary>
-	internal static unsafe NativeLayouts2.Block8_62* IncrementInstanceIterator(NativeLayouts2.Block8_62* self)
+	internal static unsafe NativeLayouts.Block8_62* IncrementInstanceIterator(NativeLayouts.Block8_62* self)
 	{
 		*(long*)self += 8;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.Block8_30* InitConstInstanceIterator(NativeLayouts2.Block8_30* self, CInstanceInfo** _Parg, NativeLayouts2._Container_base0* _Pvector)
+	internal static unsafe NativeLayouts.Block8_30* InitConstInstanceIterator(NativeLayouts.Block8_30* self, CInstanceInfo** _Parg, NativeLayouts._Container_base0* _Pvector)
 	{
 		*(long*)self = (long)_Parg;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.Block8_30* IncrementConstInstanceIterator(NativeLayouts2.Block8_30* self)
+	internal static unsafe NativeLayouts.Block8_30* IncrementConstInstanceIterator(NativeLayouts.Block8_30* self)
 	{
 		*(long*)self += 8;
 		return self;
@@ -300,36 +300,36 @@ internal partial class ModuleGlobals
 
 	[return:
 	MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool ConstInstanceIteratorsEqual(NativeLayouts2.Block8_30* self, NativeLayouts2.Block8_30* _Right)
+	internal static unsafe bool ConstInstanceIteratorsEqual(NativeLayouts.Block8_30* self, NativeLayouts.Block8_30* _Right)
 	{
 		return *(long*)self == *(long*)_Right;
 	}
 
-	internal static unsafe NativeLayouts2.Block8_60* InitTransformIterator(NativeLayouts2.Block8_60* self, CArrowTransformationInfo** _Parg, NativeLayouts2._Container_base0* _Pvector)
+	internal static unsafe NativeLayouts.Block8_60* InitTransformIterator(NativeLayouts.Block8_60* self, CArrowTransformationInfo** _Parg, NativeLayouts._Container_base0* _Pvector)
 	{
 		*(long*)self = (long)_Parg;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.Block8_60* IncrementTransformIterator(NativeLayouts2.Block8_60* self)
+	internal static unsafe NativeLayouts.Block8_60* IncrementTransformIterator(NativeLayouts.Block8_60* self)
 	{
 		*(long*)self += 8;
 		return self;
 	}
 
-	internal static unsafe CArrowTransformationInfo** GetConstTransformPointer(NativeLayouts2.Block8_28* self)
+	internal static unsafe CArrowTransformationInfo** GetConstTransformPointer(NativeLayouts.Block8_28* self)
 	{
 		return (CArrowTransformationInfo**)(*(long*)self);
 	}
 
 	[return:
 	MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool ConstTransformIteratorsEqual(NativeLayouts2.Block8_28* self, NativeLayouts2.Block8_28* _Right)
+	internal static unsafe bool ConstTransformIteratorsEqual(NativeLayouts.Block8_28* self, NativeLayouts.Block8_28* _Right)
 	{
 		return *(long*)self == *(long*)_Right;
 	}
 
-	internal static unsafe ulong GetInstanceVectorMaxSize(NativeLayouts2.NativeBlockOne* self)
+	internal static unsafe ulong GetInstanceVectorMaxSize(NativeLayouts.NativeBlockOne* self)
 	{
 		// 2305843009213693951 is 2^61 − 1, which is ulong.MaxValue / 8: the largest count of
 		// 8-byte elements whose total byte size still fits in a ulong.
@@ -340,7 +340,7 @@ internal partial class ModuleGlobals
 	/// The elements are raw pointers, so destroying a range frees nothing. The CInstanceInfo
 	/// objects must be released by whoever owns them.
 	/// </summary>
-	internal static unsafe void DestroyInstanceRange(NativeLayouts2.NativeBlockOne* self, CInstanceInfo** _First, CInstanceInfo** _Last)
+	internal static unsafe void DestroyInstanceRange(NativeLayouts.NativeBlockOne* self, CInstanceInfo** _First, CInstanceInfo** _Last)
 	{
 	}
 
@@ -348,54 +348,54 @@ internal partial class ModuleGlobals
 	/// Only the pointer array block is freed. count is ignored, and the objects the pointers name
 	/// stay alive.
 	/// </summary>
-	internal static unsafe void DeallocateInstances(NativeLayouts2.bib* self, CInstanceInfo** _Ptr, ulong count)
+	internal static unsafe void DeallocateInstances(NativeLayouts.bib* self, CInstanceInfo** _Ptr, ulong count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe ulong GetTransformVectorMaxSize(NativeLayouts2.bht* self)
+	internal static unsafe ulong GetTransformVectorMaxSize(NativeLayouts.bht* self)
 	{
 		return 2305843009213693951uL;
 	}
 
-	internal static unsafe void DestroyTransformRange(NativeLayouts2.bht* self, CArrowTransformationInfo** _First, CArrowTransformationInfo** _Last)
+	internal static unsafe void DestroyTransformRange(NativeLayouts.bht* self, CArrowTransformationInfo** _First, CArrowTransformationInfo** _Last)
 	{
 	}
 
 	/// <summary>
 	/// Only the array block is freed, and count is ignored.
 	/// </summary>
-	internal static unsafe void DeallocateTransforms(NativeLayouts2.bid* self, CArrowTransformationInfo** _Ptr, ulong count)
+	internal static unsafe void DeallocateTransforms(NativeLayouts.bid* self, CArrowTransformationInfo** _Ptr, ulong count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe void CheckInstanceIterators(NativeLayouts2.Block8_30* self, NativeLayouts2.Block8_30* other)
+	internal static unsafe void CheckInstanceIterators(NativeLayouts.Block8_30* self, NativeLayouts.Block8_30* other)
 	{
 	}
 
-	internal static unsafe NativeLayouts2.Block8_28* InitConstTransformIterator(NativeLayouts2.Block8_28* self, CArrowTransformationInfo** _Parg, NativeLayouts2._Container_base0* _Pvector)
+	internal static unsafe NativeLayouts.Block8_28* InitConstTransformIterator(NativeLayouts.Block8_28* self, CArrowTransformationInfo** _Parg, NativeLayouts._Container_base0* _Pvector)
 	{
 		*(long*)self = (long)_Parg;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.Block8_28* IncrementConstTransformIterator(NativeLayouts2.Block8_28* self)
+	internal static unsafe NativeLayouts.Block8_28* IncrementConstTransformIterator(NativeLayouts.Block8_28* self)
 	{
 		*(long*)self += 8;
 		return self;
 	}
 
-	internal static unsafe void CheckTransformIterators(NativeLayouts2.Block8_28* self, NativeLayouts2.Block8_28* other)
+	internal static unsafe void CheckTransformIterators(NativeLayouts.Block8_28* self, NativeLayouts.Block8_28* other)
 	{
 	}
 
-	internal static unsafe ulong GetInstanceAllocatorMaxSize(NativeLayouts2.bib* self)
+	internal static unsafe ulong GetInstanceAllocatorMaxSize(NativeLayouts.bib* self)
 	{
 		return 2305843009213693951uL;
 	}
 
-	internal static unsafe ulong GetTransformAllocatorMaxSize(NativeLayouts2.bid* self)
+	internal static unsafe ulong GetTransformAllocatorMaxSize(NativeLayouts.bid* self)
 	{
 		return 2305843009213693951uL;
 	}
@@ -410,7 +410,7 @@ internal partial class ModuleGlobals
 	/// pointer is copied as is, so both slots name the same CInstanceInfo and neither takes
 	/// ownership of it.
 	/// </summary>
-	internal static unsafe void ConstructInstance(NativeLayouts2.bib* _Alval, CInstanceInfo** _Pdest, CInstanceInfo** _Src)
+	internal static unsafe void ConstructInstance(NativeLayouts.bib* _Alval, CInstanceInfo** _Pdest, CInstanceInfo** _Src)
 	{
 		CInstanceInfo** target = _Pdest;
 		bool constructed = false;
@@ -437,7 +437,7 @@ internal partial class ModuleGlobals
 		}
 	}
 
-	internal static unsafe void ConstructInstanceCopy(NativeLayouts2.bib* _Alval, CInstanceInfo** _Pdest, CInstanceInfo** _Src)
+	internal static unsafe void ConstructInstanceCopy(NativeLayouts.bib* _Alval, CInstanceInfo** _Pdest, CInstanceInfo** _Src)
 	{
 		CInstanceInfo** target = _Pdest;
 		void* placement = _Pdest;
@@ -474,7 +474,7 @@ internal partial class ModuleGlobals
 	/// This follows the same rules as ConstructInstance: a null destination is skipped, and the
 	/// pointer is copied without any ownership change.
 	/// </summary>
-	internal static unsafe void ConstructTransform(NativeLayouts2.bid* _Alval, CArrowTransformationInfo** _Pdest, CArrowTransformationInfo** _Src)
+	internal static unsafe void ConstructTransform(NativeLayouts.bid* _Alval, CArrowTransformationInfo** _Pdest, CArrowTransformationInfo** _Src)
 	{
 		CArrowTransformationInfo** target = _Pdest;
 		bool constructed = false;
@@ -501,7 +501,7 @@ internal partial class ModuleGlobals
 		}
 	}
 
-	internal static unsafe void ConstructTransformCopy(NativeLayouts2.bid* _Alval, CArrowTransformationInfo** _Pdest, CArrowTransformationInfo** _Src)
+	internal static unsafe void ConstructTransformCopy(NativeLayouts.bid* _Alval, CArrowTransformationInfo** _Pdest, CArrowTransformationInfo** _Src)
 	{
 		CArrowTransformationInfo** target = _Pdest;
 		void* placement = _Pdest;
@@ -529,15 +529,15 @@ internal partial class ModuleGlobals
 		}
 	}
 
-	internal static unsafe void DestroyInstances(CInstanceInfo** _First, CInstanceInfo** _Last, NativeLayouts2.bib* _Al)
+	internal static unsafe void DestroyInstances(CInstanceInfo** _First, CInstanceInfo** _Last, NativeLayouts.bib* _Al)
 	{
 	}
 
-	internal static unsafe void DestroyTransforms(CArrowTransformationInfo** _First, CArrowTransformationInfo** _Last, NativeLayouts2.bid* _Al)
+	internal static unsafe void DestroyTransforms(CArrowTransformationInfo** _First, CArrowTransformationInfo** _Last, NativeLayouts.bid* _Al)
 	{
 	}
 
-	internal static unsafe void AllocatorConstructInstance(NativeLayouts2.bib* self, CInstanceInfo** _Ptr, CInstanceInfo** _Val)
+	internal static unsafe void AllocatorConstructInstance(NativeLayouts.bib* self, CInstanceInfo** _Ptr, CInstanceInfo** _Val)
 	{
 		CInstanceInfo** target = _Ptr;
 		CInstanceInfo** placement = _Ptr;
@@ -565,7 +565,7 @@ internal partial class ModuleGlobals
 		}
 	}
 
-	internal static unsafe void AllocatorConstructTransform(NativeLayouts2.bid* self, CArrowTransformationInfo** _Ptr, CArrowTransformationInfo** _Val)
+	internal static unsafe void AllocatorConstructTransform(NativeLayouts.bid* self, CArrowTransformationInfo** _Ptr, CArrowTransformationInfo** _Val)
 	{
 		CArrowTransformationInfo** target = _Ptr;
 		CArrowTransformationInfo** placement = _Ptr;
@@ -593,9 +593,9 @@ internal partial class ModuleGlobals
 		}
 	}
 
-	internal static unsafe CInstanceInfo** CopyInstances(NativeLayouts2.Block8_30 _First, NativeLayouts2.Block8_30 _Last, CInstanceInfo** _Dest, NativeLayouts2.bib* _Al)
+	internal static unsafe CInstanceInfo** CopyInstances(NativeLayouts.Block8_30 _First, NativeLayouts.Block8_30 _Last, CInstanceInfo** _Dest, NativeLayouts.bib* _Al)
 	{
-		NativeLayouts2._Nonscalar_ptr_iterator_tag category = default(NativeLayouts2._Nonscalar_ptr_iterator_tag);
+		NativeLayouts._Nonscalar_ptr_iterator_tag category = default(NativeLayouts._Nonscalar_ptr_iterator_tag);
 		// The tag holds no data; its type alone selects the qef overload.
 		return qef(_First, _Last, _Dest, _Al, category);
 	}
@@ -605,7 +605,7 @@ internal partial class ModuleGlobals
 		return _Arg;
 	}
 
-	internal static unsafe void PlaceInstance(NativeLayouts2.bib* self, CInstanceInfo** _Ptr, CInstanceInfo** _Val)
+	internal static unsafe void PlaceInstance(NativeLayouts.bib* self, CInstanceInfo** _Ptr, CInstanceInfo** _Val)
 	{
 		CInstanceInfo** target = _Ptr;
 		bool constructed = false;
@@ -637,9 +637,9 @@ internal partial class ModuleGlobals
 		return _Arg;
 	}
 
-	internal static unsafe CArrowTransformationInfo** CopyTransforms(NativeLayouts2.Block8_28 _First, NativeLayouts2.Block8_28 _Last, CArrowTransformationInfo** _Dest, NativeLayouts2.bid* _Al)
+	internal static unsafe CArrowTransformationInfo** CopyTransforms(NativeLayouts.Block8_28 _First, NativeLayouts.Block8_28 _Last, CArrowTransformationInfo** _Dest, NativeLayouts.bid* _Al)
 	{
-		NativeLayouts2._Nonscalar_ptr_iterator_tag category = default(NativeLayouts2._Nonscalar_ptr_iterator_tag);
+		NativeLayouts._Nonscalar_ptr_iterator_tag category = default(NativeLayouts._Nonscalar_ptr_iterator_tag);
 		return qeh(_First, _Last, _Dest, _Al, category);
 	}
 
@@ -648,7 +648,7 @@ internal partial class ModuleGlobals
 		return _Arg;
 	}
 
-	internal static unsafe void PlaceTransform(NativeLayouts2.bid* self, CArrowTransformationInfo** _Ptr, CArrowTransformationInfo** _Val)
+	internal static unsafe void PlaceTransform(NativeLayouts.bid* self, CArrowTransformationInfo** _Ptr, CArrowTransformationInfo** _Val)
 	{
 		CArrowTransformationInfo** target = _Ptr;
 		bool constructed = false;
@@ -680,23 +680,23 @@ internal partial class ModuleGlobals
 		return _Arg;
 	}
 
-	internal static unsafe NativeLayouts2._Scalar_ptr_iterator_tag GetInstancePointerCategory(CInstanceInfo** first, CInstanceInfo** last)
+	internal static unsafe NativeLayouts._Scalar_ptr_iterator_tag GetInstancePointerCategory(CInstanceInfo** first, CInstanceInfo** last)
 	{
-		NativeLayouts2._Scalar_ptr_iterator_tag result = default(NativeLayouts2._Scalar_ptr_iterator_tag);
+		NativeLayouts._Scalar_ptr_iterator_tag result = default(NativeLayouts._Scalar_ptr_iterator_tag);
 		return result;
 	}
 
-	internal static unsafe void DestroyInstances(CInstanceInfo** _First, CInstanceInfo** _Last, NativeLayouts2.bib* _Al, NativeLayouts2._Scalar_ptr_iterator_tag category)
+	internal static unsafe void DestroyInstances(CInstanceInfo** _First, CInstanceInfo** _Last, NativeLayouts.bib* _Al, NativeLayouts._Scalar_ptr_iterator_tag category)
 	{
 	}
 
-	internal static unsafe NativeLayouts2._Scalar_ptr_iterator_tag GetTransformPointerCategory(CArrowTransformationInfo** first, CArrowTransformationInfo** last)
+	internal static unsafe NativeLayouts._Scalar_ptr_iterator_tag GetTransformPointerCategory(CArrowTransformationInfo** first, CArrowTransformationInfo** last)
 	{
-		NativeLayouts2._Scalar_ptr_iterator_tag result = default(NativeLayouts2._Scalar_ptr_iterator_tag);
+		NativeLayouts._Scalar_ptr_iterator_tag result = default(NativeLayouts._Scalar_ptr_iterator_tag);
 		return result;
 	}
 
-	internal static unsafe void DestroyTransforms(CArrowTransformationInfo** _First, CArrowTransformationInfo** _Last, NativeLayouts2.bid* _Al, NativeLayouts2._Scalar_ptr_iterator_tag category)
+	internal static unsafe void DestroyTransforms(CArrowTransformationInfo** _First, CArrowTransformationInfo** _Last, NativeLayouts.bid* _Al, NativeLayouts._Scalar_ptr_iterator_tag category)
 	{
 	}
 
@@ -756,15 +756,15 @@ internal partial class ModuleGlobals
 		}
 	}
 
-	internal static unsafe NativeLayouts2._Nonscalar_ptr_iterator_tag GetInstanceIteratorCategory(NativeLayouts2.Block8_30* self, CInstanceInfo*** destination)
+	internal static unsafe NativeLayouts._Nonscalar_ptr_iterator_tag GetInstanceIteratorCategory(NativeLayouts.Block8_30* self, CInstanceInfo*** destination)
 	{
-		NativeLayouts2._Nonscalar_ptr_iterator_tag result = default(NativeLayouts2._Nonscalar_ptr_iterator_tag);
+		NativeLayouts._Nonscalar_ptr_iterator_tag result = default(NativeLayouts._Nonscalar_ptr_iterator_tag);
 		return result;
 	}
 
-	internal static unsafe NativeLayouts2._Nonscalar_ptr_iterator_tag GetTransformIteratorCategory(NativeLayouts2.Block8_28* self, CArrowTransformationInfo*** destination)
+	internal static unsafe NativeLayouts._Nonscalar_ptr_iterator_tag GetTransformIteratorCategory(NativeLayouts.Block8_28* self, CArrowTransformationInfo*** destination)
 	{
-		NativeLayouts2._Nonscalar_ptr_iterator_tag result = default(NativeLayouts2._Nonscalar_ptr_iterator_tag);
+		NativeLayouts._Nonscalar_ptr_iterator_tag result = default(NativeLayouts._Nonscalar_ptr_iterator_tag);
 		return result;
 	}
 
@@ -778,19 +778,19 @@ internal partial class ModuleGlobals
 		return (CArrowTransformationInfo**)((void*)0);
 	}
 
-	internal static unsafe void DestroyInstanceAt(NativeLayouts2.bib* _Alval, CInstanceInfo** _Pdest)
+	internal static unsafe void DestroyInstanceAt(NativeLayouts.bib* _Alval, CInstanceInfo** _Pdest)
 	{
 	}
 
-	internal static unsafe void DestroyTransformAt(NativeLayouts2.bid* _Alval, CArrowTransformationInfo** _Pdest)
+	internal static unsafe void DestroyTransformAt(NativeLayouts.bid* _Alval, CArrowTransformationInfo** _Pdest)
 	{
 	}
 
-	internal static unsafe void AllocatorDestroyInstance(NativeLayouts2.bib* self, CInstanceInfo** _Ptr)
+	internal static unsafe void AllocatorDestroyInstance(NativeLayouts.bib* self, CInstanceInfo** _Ptr)
 	{
 	}
 
-	internal static unsafe void AllocatorDestroyTransform(NativeLayouts2.bid* self, CArrowTransformationInfo** _Ptr)
+	internal static unsafe void AllocatorDestroyTransform(NativeLayouts.bid* self, CArrowTransformationInfo** _Ptr)
 	{
 	}
 
@@ -802,14 +802,14 @@ internal partial class ModuleGlobals
 	{
 	}
 
-	internal static unsafe void DestroyPrimaryMap(NativeLayouts2.PrimaryMap* self)
+	internal static unsafe void DestroyPrimaryMap(NativeLayouts.PrimaryMap* self)
 	{
-		qfo((NativeLayouts2.PrimaryMapBase*)self);
+		qfo((NativeLayouts.PrimaryMapBase*)self);
 	}
 
-	internal static unsafe void DestroySecondaryMap(NativeLayouts2.SecondaryMap* self)
+	internal static unsafe void DestroySecondaryMap(NativeLayouts.SecondaryMap* self)
 	{
-		qfr((NativeLayouts2.SecondaryMapBase*)self);
+		qfr((NativeLayouts.SecondaryMapBase*)self);
 	}
 
 	/// <summary>
@@ -888,20 +888,20 @@ internal partial class ModuleGlobals
 	}
 
 	[SpecialName]
-	internal static unsafe NativeLayouts2.PrimaryMap* AssignPrimaryMap(NativeLayouts2.PrimaryMap* self, NativeLayouts2.PrimaryMap* _Right)
+	internal static unsafe NativeLayouts.PrimaryMap* AssignPrimaryMap(NativeLayouts.PrimaryMap* self, NativeLayouts.PrimaryMap* _Right)
 	{
-		qfs((NativeLayouts2.PrimaryMapBase*)self, (NativeLayouts2.PrimaryMapBase*)_Right);
+		qfs((NativeLayouts.PrimaryMapBase*)self, (NativeLayouts.PrimaryMapBase*)_Right);
 		return self;
 	}
 
 	[SpecialName]
-	internal static unsafe NativeLayouts2.SecondaryMap* AssignSecondaryMap(NativeLayouts2.SecondaryMap* self, NativeLayouts2.SecondaryMap* _Right)
+	internal static unsafe NativeLayouts.SecondaryMap* AssignSecondaryMap(NativeLayouts.SecondaryMap* self, NativeLayouts.SecondaryMap* _Right)
 	{
-		qfz((NativeLayouts2.SecondaryMapBase*)self, (NativeLayouts2.SecondaryMapBase*)_Right);
+		qfz((NativeLayouts.SecondaryMapBase*)self, (NativeLayouts.SecondaryMapBase*)_Right);
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.mn* FindInPrimaryMap(NativeLayouts2.PrimaryMapBase* self, NativeLayouts2.mn* result, int* _Keyval)
+	internal static unsafe NativeLayouts.mn* FindInPrimaryMap(NativeLayouts.PrimaryMapBase* self, NativeLayouts.mn* result, int* _Keyval)
 	{
 		*(long*)result = (long)qgr(self, _Keyval);
 		return result;
@@ -909,65 +909,65 @@ internal partial class ModuleGlobals
 
 	[return:
 	MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool CompareKeys(NativeLayouts2.mq* self, int* _Left, int* _Right)
+	internal static unsafe bool CompareKeys(NativeLayouts.mq* self, int* _Left, int* _Right)
 	{
 		// Strict less-than on the int keys gives ascending order. Two equal keys are each not less
 		// than the other, so they count as the same key.
 		return *_Left < *_Right;
 	}
 
-	internal static unsafe NativeLayouts2.mr* FindInSecondaryMap(NativeLayouts2.SecondaryMapBase* self, NativeLayouts2.mr* result, int* _Keyval)
+	internal static unsafe NativeLayouts.mr* FindInSecondaryMap(NativeLayouts.SecondaryMapBase* self, NativeLayouts.mr* result, int* _Keyval)
 	{
 		*(long*)result = (long)qha(self, _Keyval);
 		return result;
 	}
 
-	internal static unsafe NativeLayouts2.nb* GetPrimaryIteratorValue(NativeLayouts2.mn* self)
+	internal static unsafe NativeLayouts.nb* GetPrimaryIteratorValue(NativeLayouts.mn* self)
 	{
 		// The entry starts 24 bytes into the node, after three pointer-sized fields. The left link
 		// is the first of those fields, and the entry's int key comes first in the entry.
-		return (NativeLayouts2.nb*)(*(long*)self + 24L);
+		return (NativeLayouts.nb*)(*(long*)self + 24L);
 	}
 
 	[return:
 	MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool PrimaryConstIteratorsEqual(NativeLayouts2.lk* self, NativeLayouts2.lk* _Right)
+	internal static unsafe bool PrimaryConstIteratorsEqual(NativeLayouts.lk* self, NativeLayouts.lk* _Right)
 	{
 		return *(long*)self == *(long*)_Right;
 	}
 
-	internal static unsafe NativeLayouts2.mp._Node* GetPrimaryNode(NativeLayouts2.Block8_03* self)
+	internal static unsafe NativeLayouts.mp._Node* GetPrimaryNode(NativeLayouts.Block8_03* self)
 	{
-		return (NativeLayouts2.mp._Node*)(*(long*)self);
+		return (NativeLayouts.mp._Node*)(*(long*)self);
 	}
 
-	internal static unsafe NativeLayouts2.nd* GetSecondaryIteratorValue(NativeLayouts2.mr* self)
+	internal static unsafe NativeLayouts.nd* GetSecondaryIteratorValue(NativeLayouts.mr* self)
 	{
-		return (NativeLayouts2.nd*)(*(long*)self + 24L);
+		return (NativeLayouts.nd*)(*(long*)self + 24L);
 	}
 
 	[return:
 	MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SecondaryConstIteratorsEqual(NativeLayouts2.ll* self, NativeLayouts2.ll* _Right)
+	internal static unsafe bool SecondaryConstIteratorsEqual(NativeLayouts.ll* self, NativeLayouts.ll* _Right)
 	{
 		return *(long*)self == *(long*)_Right;
 	}
 
-	internal static unsafe NativeLayouts2.mu._Node* GetSecondaryNode(NativeLayouts2.Block8_02* self)
+	internal static unsafe NativeLayouts.mu._Node* GetSecondaryNode(NativeLayouts.Block8_02* self)
 	{
-		return (NativeLayouts2.mu._Node*)(*(long*)self);
+		return (NativeLayouts.mu._Node*)(*(long*)self);
 	}
 
 	/// <summary>
 	/// The comparer has no state, so result is returned without being written.
 	/// </summary>
-	internal static unsafe NativeLayouts2.mq* GetPrimaryKeyComparer(NativeLayouts2.PrimaryMapBase* self, NativeLayouts2.mq* result)
+	internal static unsafe NativeLayouts.mq* GetPrimaryKeyComparer(NativeLayouts.PrimaryMapBase* self, NativeLayouts.mq* result)
 	{
 		return result;
 	}
 
 	[SpecialName]
-	internal static unsafe NativeLayouts2.oc* ReturnOcPointer(NativeLayouts2.oc* self, NativeLayouts2.oc* other)
+	internal static unsafe NativeLayouts.oc* ReturnOcPointer(NativeLayouts.oc* self, NativeLayouts.oc* other)
 	{
 		return self;
 	}
@@ -975,72 +975,72 @@ internal partial class ModuleGlobals
 	/// <summary>
 	/// count is ignored; only the single node block is deleted.
 	/// </summary>
-	internal static unsafe void DeallocatePrimaryNode(NativeLayouts2.nl* self, NativeLayouts2.mp._Node* _Ptr, ulong count)
+	internal static unsafe void DeallocatePrimaryNode(NativeLayouts.nl* self, NativeLayouts.mp._Node* _Ptr, ulong count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe NativeLayouts2.mq* GetSecondaryKeyComparer(NativeLayouts2.SecondaryMapBase* self, NativeLayouts2.mq* result)
+	internal static unsafe NativeLayouts.mq* GetSecondaryKeyComparer(NativeLayouts.SecondaryMapBase* self, NativeLayouts.mq* result)
 	{
 		return result;
 	}
 
 	[SpecialName]
-	internal static unsafe NativeLayouts2.of* ReturnOfPointer(NativeLayouts2.of* self, NativeLayouts2.of* other)
+	internal static unsafe NativeLayouts.of* ReturnOfPointer(NativeLayouts.of* self, NativeLayouts.of* other)
 	{
 		return self;
 	}
 
-	internal static unsafe void DeallocateSecondaryNode(NativeLayouts2.nm* self, NativeLayouts2.mu._Node* _Ptr, ulong count)
+	internal static unsafe void DeallocateSecondaryNode(NativeLayouts.nm* self, NativeLayouts.mu._Node* _Ptr, ulong count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe NativeLayouts2.mn* InitPrimaryIterator(NativeLayouts2.mn* self, NativeLayouts2.mp._Node* _Pnode, NativeLayouts2.Block32_20* _Plist)
+	internal static unsafe NativeLayouts.mn* InitPrimaryIterator(NativeLayouts.mn* self, NativeLayouts.mp._Node* _Pnode, NativeLayouts.Block32_20* _Plist)
 	{
 		*(long*)self = (long)_Pnode;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.nb* GetPrimaryConstIteratorValue(NativeLayouts2.lk* self)
+	internal static unsafe NativeLayouts.nb* GetPrimaryConstIteratorValue(NativeLayouts.lk* self)
 	{
-		return (NativeLayouts2.nb*)(*(long*)self + 24L);
+		return (NativeLayouts.nb*)(*(long*)self + 24L);
 	}
 
-	internal static unsafe NativeLayouts2.mr* InitSecondaryIterator(NativeLayouts2.mr* self, NativeLayouts2.mu._Node* _Pnode, NativeLayouts2.Block32_19* _Plist)
+	internal static unsafe NativeLayouts.mr* InitSecondaryIterator(NativeLayouts.mr* self, NativeLayouts.mu._Node* _Pnode, NativeLayouts.Block32_19* _Plist)
 	{
 		*(long*)self = (long)_Pnode;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.nd* GetSecondaryConstIteratorValue(NativeLayouts2.ll* self)
+	internal static unsafe NativeLayouts.nd* GetSecondaryConstIteratorValue(NativeLayouts.ll* self)
 	{
-		return (NativeLayouts2.nd*)(*(long*)self + 24L);
+		return (NativeLayouts.nd*)(*(long*)self + 24L);
 	}
 
-	internal static unsafe NativeLayouts2.mp._Node** GetPrimaryLeftLink(NativeLayouts2.mp._Node* _Pnode)
+	internal static unsafe NativeLayouts.mp._Node** GetPrimaryLeftLink(NativeLayouts.mp._Node* _Pnode)
 	{
 		// The left link sits at offset 0 of the node, so the node address is also the link's
 		// address.
-		return (NativeLayouts2.mp._Node**)_Pnode;
+		return (NativeLayouts.mp._Node**)_Pnode;
 	}
 
-	internal static unsafe NativeLayouts2.mp* InitPrimaryTree(NativeLayouts2.mp* self, NativeLayouts2.mq* _Parg, NativeLayouts2.oc* _Al)
+	internal static unsafe NativeLayouts.mp* InitPrimaryTree(NativeLayouts.mp* self, NativeLayouts.mq* _Parg, NativeLayouts.oc* _Al)
 	{
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.mu._Node** GetSecondaryLeftLink(NativeLayouts2.mu._Node* _Pnode)
+	internal static unsafe NativeLayouts.mu._Node** GetSecondaryLeftLink(NativeLayouts.mu._Node* _Pnode)
 	{
-		return (NativeLayouts2.mu._Node**)_Pnode;
+		return (NativeLayouts.mu._Node**)_Pnode;
 	}
 
-	internal static unsafe NativeLayouts2.mu* InitSecondaryTree(NativeLayouts2.mu* self, NativeLayouts2.mq* _Parg, NativeLayouts2.of* _Al)
+	internal static unsafe NativeLayouts.mu* InitSecondaryTree(NativeLayouts.mu* self, NativeLayouts.mq* _Parg, NativeLayouts.of* _Al)
 	{
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.lk* InitPrimaryConstIterator(NativeLayouts2.lk* self, NativeLayouts2.mp._Node* _Pnode, NativeLayouts2.Block32_20* _Plist)
+	internal static unsafe NativeLayouts.lk* InitPrimaryConstIterator(NativeLayouts.lk* self, NativeLayouts.mp._Node* _Pnode, NativeLayouts.Block32_20* _Plist)
 	{
 		*(long*)self = (long)_Pnode;
 		return self;
@@ -1048,12 +1048,12 @@ internal partial class ModuleGlobals
 
 	[return:
 	MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool PrimaryConstIteratorsDiffer(NativeLayouts2.lk* self, NativeLayouts2.lk* _Right)
+	internal static unsafe bool PrimaryConstIteratorsDiffer(NativeLayouts.lk* self, NativeLayouts.lk* _Right)
 	{
 		return *(long*)self != *(long*)_Right;
 	}
 
-	internal static unsafe NativeLayouts2.ll* InitSecondaryConstIterator(NativeLayouts2.ll* self, NativeLayouts2.mu._Node* _Pnode, NativeLayouts2.Block32_19* _Plist)
+	internal static unsafe NativeLayouts.ll* InitSecondaryConstIterator(NativeLayouts.ll* self, NativeLayouts.mu._Node* _Pnode, NativeLayouts.Block32_19* _Plist)
 	{
 		*(long*)self = (long)_Pnode;
 		return self;
@@ -1061,56 +1061,56 @@ internal partial class ModuleGlobals
 
 	[return:
 	MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SecondaryConstIteratorsDiffer(NativeLayouts2.ll* self, NativeLayouts2.ll* _Right)
+	internal static unsafe bool SecondaryConstIteratorsDiffer(NativeLayouts.ll* self, NativeLayouts.ll* _Right)
 	{
 		return *(long*)self != *(long*)_Right;
 	}
 
-	internal static unsafe NativeLayouts2.nx* InitPrimaryCompareBase(NativeLayouts2.nx* self, NativeLayouts2.mq _Parg)
+	internal static unsafe NativeLayouts.nx* InitPrimaryCompareBase(NativeLayouts.nx* self, NativeLayouts.mq _Parg)
 	{
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.ny* InitSecondaryCompareBase(NativeLayouts2.ny* self, NativeLayouts2.mq _Parg)
+	internal static unsafe NativeLayouts.ny* InitSecondaryCompareBase(NativeLayouts.ny* self, NativeLayouts.mq _Parg)
 	{
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.lk* InitPrimaryConstIteratorBase(NativeLayouts2.lk* self)
+	internal static unsafe NativeLayouts.lk* InitPrimaryConstIteratorBase(NativeLayouts.lk* self)
 	{
-		qjd((NativeLayouts2.Block8_03*)self);
+		qjd((NativeLayouts.Block8_03*)self);
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.Block8_03* InitPrimaryNodeIterator(NativeLayouts2.Block8_03* self, NativeLayouts2.mp._Node* _Pnode, NativeLayouts2.Block32_20* _Plist)
-	{
-		*(long*)self = (long)_Pnode;
-		return self;
-	}
-
-	internal static unsafe NativeLayouts2.ll* InitSecondaryConstIteratorBase(NativeLayouts2.ll* self)
-	{
-		qje((NativeLayouts2.Block8_02*)self);
-		return self;
-	}
-
-	internal static unsafe NativeLayouts2.Block8_02* InitSecondaryNodeIterator(NativeLayouts2.Block8_02* self, NativeLayouts2.mu._Node* _Pnode, NativeLayouts2.Block32_19* _Plist)
+	internal static unsafe NativeLayouts.Block8_03* InitPrimaryNodeIterator(NativeLayouts.Block8_03* self, NativeLayouts.mp._Node* _Pnode, NativeLayouts.Block32_20* _Plist)
 	{
 		*(long*)self = (long)_Pnode;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.mn* InsertIntoPrimaryMap(NativeLayouts2.PrimaryMapBase* self, NativeLayouts2.mn* result, NativeLayouts2.lk _Where, NativeLayouts2.nb* _Val)
+	internal static unsafe NativeLayouts.ll* InitSecondaryConstIteratorBase(NativeLayouts.ll* self)
+	{
+		qje((NativeLayouts.Block8_02*)self);
+		return self;
+	}
+
+	internal static unsafe NativeLayouts.Block8_02* InitSecondaryNodeIterator(NativeLayouts.Block8_02* self, NativeLayouts.mu._Node* _Pnode, NativeLayouts.Block32_19* _Plist)
+	{
+		*(long*)self = (long)_Pnode;
+		return self;
+	}
+
+	internal static unsafe NativeLayouts.mn* InsertIntoPrimaryMap(NativeLayouts.PrimaryMapBase* self, NativeLayouts.mn* result, NativeLayouts.lk _Where, NativeLayouts.nb* _Val)
 	{
 		// qks runs before qjv, and its result is what qjv receives. _Where is passed as a by-value
 		// copy.
-		qjv(self, result, _Where, qks((NativeLayouts2.Block32_20*)self, _Val));
+		qjv(self, result, _Where, qks((NativeLayouts.Block32_20*)self, _Val));
 		return result;
 	}
 
-	internal static unsafe NativeLayouts2.mr* InsertIntoSecondaryMap(NativeLayouts2.SecondaryMapBase* self, NativeLayouts2.mr* result, NativeLayouts2.ll _Where, NativeLayouts2.nd* _Val)
+	internal static unsafe NativeLayouts.mr* InsertIntoSecondaryMap(NativeLayouts.SecondaryMapBase* self, NativeLayouts.mr* result, NativeLayouts.ll _Where, NativeLayouts.nd* _Val)
 	{
-		qjy(self, result, _Where, qku((NativeLayouts2.Block32_19*)self, _Val));
+		qjy(self, result, _Where, qku((NativeLayouts.Block32_19*)self, _Val));
 		return result;
 	}
 
@@ -1118,12 +1118,12 @@ internal partial class ModuleGlobals
 	/// The int key is the first field of each entry, so the entry address doubles as the key
 	/// address.
 	/// </summary>
-	internal static unsafe int* GetPrimaryKey(NativeLayouts2.nb* _Val)
+	internal static unsafe int* GetPrimaryKey(NativeLayouts.nb* _Val)
 	{
 		return (int*)_Val;
 	}
 
-	internal static unsafe int* GetSecondaryKey(NativeLayouts2.nd* _Val)
+	internal static unsafe int* GetSecondaryKey(NativeLayouts.nd* _Val)
 	{
 		return (int*)_Val;
 	}
@@ -1142,39 +1142,39 @@ internal partial class ModuleGlobals
 		return _Arg;
 	}
 
-	internal static unsafe NativeLayouts2.nb* ForwardPrimaryEntry(NativeLayouts2.nb* _Val)
+	internal static unsafe NativeLayouts.nb* ForwardPrimaryEntry(NativeLayouts.nb* _Val)
 	{
 		return _Val;
 	}
 
-	internal static unsafe void DestroyPrimaryEntryAt(NativeLayouts2.oc* _Alval, NativeLayouts2.nb* _Pdest)
+	internal static unsafe void DestroyPrimaryEntryAt(NativeLayouts.oc* _Alval, NativeLayouts.nb* _Pdest)
 	{
 	}
 
-	internal static unsafe NativeLayouts2.nl* InitPrimaryNodeAllocator(NativeLayouts2.nl* self, NativeLayouts2.oc* other)
+	internal static unsafe NativeLayouts.nl* InitPrimaryNodeAllocator(NativeLayouts.nl* self, NativeLayouts.oc* other)
 	{
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.nd* ForwardSecondaryEntry(NativeLayouts2.nd* _Val)
+	internal static unsafe NativeLayouts.nd* ForwardSecondaryEntry(NativeLayouts.nd* _Val)
 	{
 		return _Val;
 	}
 
-	internal static unsafe void DestroySecondaryEntryAt(NativeLayouts2.of* _Alval, NativeLayouts2.nd* _Pdest)
+	internal static unsafe void DestroySecondaryEntryAt(NativeLayouts.of* _Alval, NativeLayouts.nd* _Pdest)
 	{
 	}
 
-	internal static unsafe NativeLayouts2.nm* InitSecondaryNodeAllocator(NativeLayouts2.nm* self, NativeLayouts2.of* other)
+	internal static unsafe NativeLayouts.nm* InitSecondaryNodeAllocator(NativeLayouts.nm* self, NativeLayouts.of* other)
 	{
 		return self;
 	}
 
-	internal static unsafe void AllocatorDestroyPrimaryEntry(NativeLayouts2.oc* self, NativeLayouts2.nb* _Ptr)
+	internal static unsafe void AllocatorDestroyPrimaryEntry(NativeLayouts.oc* self, NativeLayouts.nb* _Ptr)
 	{
 	}
 
-	internal static unsafe void AllocatorDestroySecondaryEntry(NativeLayouts2.of* self, NativeLayouts2.nd* _Ptr)
+	internal static unsafe void AllocatorDestroySecondaryEntry(NativeLayouts.of* self, NativeLayouts.nd* _Ptr)
 	{
 	}
 
@@ -1182,119 +1182,119 @@ internal partial class ModuleGlobals
 	/// A zero node pointer means the iterator refers to no node. It compares equal only to other
 	/// zeroed iterators.
 	/// </summary>
-	internal static unsafe NativeLayouts2.lk* InitPrimaryConstIterator(NativeLayouts2.lk* self)
+	internal static unsafe NativeLayouts.lk* InitPrimaryConstIterator(NativeLayouts.lk* self)
 	{
 		*(long*)self = 0L;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.lk* ResetPrimaryConstIterator(NativeLayouts2.lk* self)
+	internal static unsafe NativeLayouts.lk* ResetPrimaryConstIterator(NativeLayouts.lk* self)
 	{
-		qki((NativeLayouts2.Block8_03*)self);
+		qki((NativeLayouts.Block8_03*)self);
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.ll* InitSecondaryConstIterator(NativeLayouts2.ll* self)
+	internal static unsafe NativeLayouts.ll* InitSecondaryConstIterator(NativeLayouts.ll* self)
 	{
 		*(long*)self = 0L;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.ll* ResetSecondaryConstIterator(NativeLayouts2.ll* self)
+	internal static unsafe NativeLayouts.ll* ResetSecondaryConstIterator(NativeLayouts.ll* self)
 	{
-		qkk((NativeLayouts2.Block8_02*)self);
+		qkk((NativeLayouts.Block8_02*)self);
 		return self;
 	}
 
-	internal static unsafe ulong GetPrimaryMapMaxSize(NativeLayouts2.PrimaryMapBase* self)
+	internal static unsafe ulong GetPrimaryMapMaxSize(NativeLayouts.PrimaryMapBase* self)
 	{
 		// 1152921504606846975 is 2^60 − 1, which is ulong.MaxValue / 16.
 		return 1152921504606846975uL;
 	}
 
-	internal static unsafe ulong GetSecondaryMapMaxSize(NativeLayouts2.SecondaryMapBase* self)
+	internal static unsafe ulong GetSecondaryMapMaxSize(NativeLayouts.SecondaryMapBase* self)
 	{
 		return 1152921504606846975uL;
 	}
 
-	internal static unsafe NativeLayouts2.mn* ResetPrimaryIterator(NativeLayouts2.mn* self)
+	internal static unsafe NativeLayouts.mn* ResetPrimaryIterator(NativeLayouts.mn* self)
 	{
-		qki((NativeLayouts2.Block8_03*)self);
+		qki((NativeLayouts.Block8_03*)self);
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.Block8_03* InitPrimaryNodeIterator(NativeLayouts2.Block8_03* self)
+	internal static unsafe NativeLayouts.Block8_03* InitPrimaryNodeIterator(NativeLayouts.Block8_03* self)
 	{
 		*(long*)self = 0L;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.mr* ResetSecondaryIterator(NativeLayouts2.mr* self)
+	internal static unsafe NativeLayouts.mr* ResetSecondaryIterator(NativeLayouts.mr* self)
 	{
-		qkk((NativeLayouts2.Block8_02*)self);
+		qkk((NativeLayouts.Block8_02*)self);
 		return self;
 	}
 
-	internal static unsafe NativeLayouts2.Block8_02* InitSecondaryNodeIterator(NativeLayouts2.Block8_02* self)
+	internal static unsafe NativeLayouts.Block8_02* InitSecondaryNodeIterator(NativeLayouts.Block8_02* self)
 	{
 		*(long*)self = 0L;
 		return self;
 	}
 
-	internal static unsafe ulong GetPrimaryAllocatorMaxSize(NativeLayouts2.oc* self)
+	internal static unsafe ulong GetPrimaryAllocatorMaxSize(NativeLayouts.oc* self)
 	{
 		return 1152921504606846975uL;
 	}
 
-	internal static unsafe ulong GetSecondaryAllocatorMaxSize(NativeLayouts2.of* self)
+	internal static unsafe ulong GetSecondaryAllocatorMaxSize(NativeLayouts.of* self)
 	{
 		return 1152921504606846975uL;
 	}
 
-	internal static unsafe NativeLayouts2.nb* MovePrimaryEntry(NativeLayouts2.nb* _Arg)
+	internal static unsafe NativeLayouts.nb* MovePrimaryEntry(NativeLayouts.nb* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe NativeLayouts2.nd* MoveSecondaryEntry(NativeLayouts2.nd* _Arg)
+	internal static unsafe NativeLayouts.nd* MoveSecondaryEntry(NativeLayouts.nd* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe NativeLayouts2.nb* PassPrimaryEntry(NativeLayouts2.nb* _Arg)
+	internal static unsafe NativeLayouts.nb* PassPrimaryEntry(NativeLayouts.nb* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe NativeLayouts2.nd* PassSecondaryEntry(NativeLayouts2.nd* _Arg)
+	internal static unsafe NativeLayouts.nd* PassSecondaryEntry(NativeLayouts.nd* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe void DestroyPrimaryEntry(NativeLayouts2.nb* _Ptr)
+	internal static unsafe void DestroyPrimaryEntry(NativeLayouts.nb* _Ptr)
 	{
 	}
 
-	internal static unsafe void DestroySecondaryEntry(NativeLayouts2.nd* _Ptr)
+	internal static unsafe void DestroySecondaryEntry(NativeLayouts.nd* _Ptr)
 	{
 	}
 
-	internal static unsafe NativeLayouts2.mn* MovePrimaryIterator(NativeLayouts2.mn* _Arg)
-	{
-		return _Arg;
-	}
-
-	internal static unsafe NativeLayouts2.mr* MoveSecondaryIterator(NativeLayouts2.mr* _Arg)
+	internal static unsafe NativeLayouts.mn* MovePrimaryIterator(NativeLayouts.mn* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe NativeLayouts2.mn* ForwardPrimaryIterator(NativeLayouts2.mn* _Arg)
+	internal static unsafe NativeLayouts.mr* MoveSecondaryIterator(NativeLayouts.mr* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe NativeLayouts2.mr* ForwardSecondaryIterator(NativeLayouts2.mr* _Arg)
+	internal static unsafe NativeLayouts.mn* ForwardPrimaryIterator(NativeLayouts.mn* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static unsafe NativeLayouts.mr* ForwardSecondaryIterator(NativeLayouts.mr* _Arg)
 	{
 		return _Arg;
 	}

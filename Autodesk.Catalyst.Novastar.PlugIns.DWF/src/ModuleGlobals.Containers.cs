@@ -8,7 +8,7 @@ using Microsoft.VisualC.StlClr;
 using Microsoft.VisualC.StlClr.Generic;
 using DWFToolkit;
 using DWFCore;
-using NativeLayouts2;
+using NativeLayouts;
 
 internal partial class ModuleGlobals
 {
@@ -1010,7 +1010,7 @@ internal partial class ModuleGlobals
     {
         return (bkv*)(*(byte**)self + 24L);
     }
-    internal static unsafe blb* ConstructNodeAllocator(blb* self, NativeLayouts2.StringComparer* _Parg, bky* _Al)
+    internal static unsafe blb* ConstructNodeAllocator(blb* self, NativeLayouts.StringComparer* _Parg, bky* _Al)
     {
         return self;
     }
@@ -1028,7 +1028,7 @@ internal partial class ModuleGlobals
         *(blg._Node**)self = _Pnode;
         return self;
     }
-    internal static unsafe blm* ConstructAllocatorRef(blm* self, NativeLayouts2.StringComparer _Parg)
+    internal static unsafe blm* ConstructAllocatorRef(blm* self, NativeLayouts.StringComparer _Parg)
     {
         return self;
     }
