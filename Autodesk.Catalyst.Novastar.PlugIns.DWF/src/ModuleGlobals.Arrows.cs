@@ -901,7 +901,7 @@ internal partial class ModuleGlobals
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.mn* FindInPrimaryMap(NativeLayouts.PrimaryMapBase* self, NativeLayouts.mn* result, int* _Keyval)
+	internal static unsafe NativeLayouts.PrimaryMapIterator* FindInPrimaryMap(NativeLayouts.PrimaryMapBase* self, NativeLayouts.PrimaryMapIterator* result, int* _Keyval)
 	{
 		*(long*)result = (long)qgr(self, _Keyval);
 		return result;
@@ -909,65 +909,65 @@ internal partial class ModuleGlobals
 
 	[return:
 	MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool CompareKeys(NativeLayouts.mq* self, int* _Left, int* _Right)
+	internal static unsafe bool CompareKeys(NativeLayouts.IntLess* self, int* _Left, int* _Right)
 	{
 		// Strict less-than on the int keys gives ascending order. Two equal keys are each not less
 		// than the other, so they count as the same key.
 		return *_Left < *_Right;
 	}
 
-	internal static unsafe NativeLayouts.mr* FindInSecondaryMap(NativeLayouts.SecondaryMapBase* self, NativeLayouts.mr* result, int* _Keyval)
+	internal static unsafe NativeLayouts.SecondaryMapIterator* FindInSecondaryMap(NativeLayouts.SecondaryMapBase* self, NativeLayouts.SecondaryMapIterator* result, int* _Keyval)
 	{
 		*(long*)result = (long)qha(self, _Keyval);
 		return result;
 	}
 
-	internal static unsafe NativeLayouts.nb* GetPrimaryIteratorValue(NativeLayouts.mn* self)
+	internal static unsafe NativeLayouts.PrimaryMapEntry* GetPrimaryIteratorValue(NativeLayouts.PrimaryMapIterator* self)
 	{
 		// The entry starts 24 bytes into the node, after three pointer-sized fields. The left link
 		// is the first of those fields, and the entry's int key comes first in the entry.
-		return (NativeLayouts.nb*)(*(long*)self + 24L);
+		return (NativeLayouts.PrimaryMapEntry*)(*(long*)self + 24L);
 	}
 
 	[return:
 	MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool PrimaryConstIteratorsEqual(NativeLayouts.lk* self, NativeLayouts.lk* _Right)
+	internal static unsafe bool PrimaryConstIteratorsEqual(NativeLayouts.PrimaryMapConstIterator* self, NativeLayouts.PrimaryMapConstIterator* _Right)
 	{
 		return *(long*)self == *(long*)_Right;
 	}
 
-	internal static unsafe NativeLayouts.mp._Node* GetPrimaryNode(NativeLayouts.Block8_03* self)
+	internal static unsafe NativeLayouts.PrimaryMapTree._Node* GetPrimaryNode(NativeLayouts.Block8_03* self)
 	{
-		return (NativeLayouts.mp._Node*)(*(long*)self);
+		return (NativeLayouts.PrimaryMapTree._Node*)(*(long*)self);
 	}
 
-	internal static unsafe NativeLayouts.nd* GetSecondaryIteratorValue(NativeLayouts.mr* self)
+	internal static unsafe NativeLayouts.SecondaryMapEntry* GetSecondaryIteratorValue(NativeLayouts.SecondaryMapIterator* self)
 	{
-		return (NativeLayouts.nd*)(*(long*)self + 24L);
+		return (NativeLayouts.SecondaryMapEntry*)(*(long*)self + 24L);
 	}
 
 	[return:
 	MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SecondaryConstIteratorsEqual(NativeLayouts.ll* self, NativeLayouts.ll* _Right)
+	internal static unsafe bool SecondaryConstIteratorsEqual(NativeLayouts.SecondaryMapConstIterator* self, NativeLayouts.SecondaryMapConstIterator* _Right)
 	{
 		return *(long*)self == *(long*)_Right;
 	}
 
-	internal static unsafe NativeLayouts.mu._Node* GetSecondaryNode(NativeLayouts.Block8_02* self)
+	internal static unsafe NativeLayouts.SecondaryMapTree._Node* GetSecondaryNode(NativeLayouts.Block8_02* self)
 	{
-		return (NativeLayouts.mu._Node*)(*(long*)self);
+		return (NativeLayouts.SecondaryMapTree._Node*)(*(long*)self);
 	}
 
 	/// <summary>
 	/// The comparer has no state, so result is returned without being written.
 	/// </summary>
-	internal static unsafe NativeLayouts.mq* GetPrimaryKeyComparer(NativeLayouts.PrimaryMapBase* self, NativeLayouts.mq* result)
+	internal static unsafe NativeLayouts.IntLess* GetPrimaryKeyComparer(NativeLayouts.PrimaryMapBase* self, NativeLayouts.IntLess* result)
 	{
 		return result;
 	}
 
 	[SpecialName]
-	internal static unsafe NativeLayouts.oc* ReturnOcPointer(NativeLayouts.oc* self, NativeLayouts.oc* other)
+	internal static unsafe NativeLayouts.PrimaryEntryAllocator* ReturnPrimaryEntryAllocator(NativeLayouts.PrimaryEntryAllocator* self, NativeLayouts.PrimaryEntryAllocator* other)
 	{
 		return self;
 	}
@@ -975,72 +975,72 @@ internal partial class ModuleGlobals
 	/// <summary>
 	/// count is ignored; only the single node block is deleted.
 	/// </summary>
-	internal static unsafe void DeallocatePrimaryNode(NativeLayouts.nl* self, NativeLayouts.mp._Node* _Ptr, ulong count)
+	internal static unsafe void DeallocatePrimaryNode(NativeLayouts.PrimaryNodeAllocator* self, NativeLayouts.PrimaryMapTree._Node* _Ptr, ulong count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe NativeLayouts.mq* GetSecondaryKeyComparer(NativeLayouts.SecondaryMapBase* self, NativeLayouts.mq* result)
+	internal static unsafe NativeLayouts.IntLess* GetSecondaryKeyComparer(NativeLayouts.SecondaryMapBase* self, NativeLayouts.IntLess* result)
 	{
 		return result;
 	}
 
 	[SpecialName]
-	internal static unsafe NativeLayouts.of* ReturnOfPointer(NativeLayouts.of* self, NativeLayouts.of* other)
+	internal static unsafe NativeLayouts.SecondaryEntryAllocator* ReturnSecondaryEntryAllocator(NativeLayouts.SecondaryEntryAllocator* self, NativeLayouts.SecondaryEntryAllocator* other)
 	{
 		return self;
 	}
 
-	internal static unsafe void DeallocateSecondaryNode(NativeLayouts.nm* self, NativeLayouts.mu._Node* _Ptr, ulong count)
+	internal static unsafe void DeallocateSecondaryNode(NativeLayouts.SecondaryNodeAllocator* self, NativeLayouts.SecondaryMapTree._Node* _Ptr, ulong count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe NativeLayouts.mn* InitPrimaryIterator(NativeLayouts.mn* self, NativeLayouts.mp._Node* _Pnode, NativeLayouts.Block32_20* _Plist)
+	internal static unsafe NativeLayouts.PrimaryMapIterator* InitPrimaryIterator(NativeLayouts.PrimaryMapIterator* self, NativeLayouts.PrimaryMapTree._Node* _Pnode, NativeLayouts.Block32_20* _Plist)
 	{
 		*(long*)self = (long)_Pnode;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.nb* GetPrimaryConstIteratorValue(NativeLayouts.lk* self)
+	internal static unsafe NativeLayouts.PrimaryMapEntry* GetPrimaryConstIteratorValue(NativeLayouts.PrimaryMapConstIterator* self)
 	{
-		return (NativeLayouts.nb*)(*(long*)self + 24L);
+		return (NativeLayouts.PrimaryMapEntry*)(*(long*)self + 24L);
 	}
 
-	internal static unsafe NativeLayouts.mr* InitSecondaryIterator(NativeLayouts.mr* self, NativeLayouts.mu._Node* _Pnode, NativeLayouts.Block32_19* _Plist)
+	internal static unsafe NativeLayouts.SecondaryMapIterator* InitSecondaryIterator(NativeLayouts.SecondaryMapIterator* self, NativeLayouts.SecondaryMapTree._Node* _Pnode, NativeLayouts.Block32_19* _Plist)
 	{
 		*(long*)self = (long)_Pnode;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.nd* GetSecondaryConstIteratorValue(NativeLayouts.ll* self)
+	internal static unsafe NativeLayouts.SecondaryMapEntry* GetSecondaryConstIteratorValue(NativeLayouts.SecondaryMapConstIterator* self)
 	{
-		return (NativeLayouts.nd*)(*(long*)self + 24L);
+		return (NativeLayouts.SecondaryMapEntry*)(*(long*)self + 24L);
 	}
 
-	internal static unsafe NativeLayouts.mp._Node** GetPrimaryLeftLink(NativeLayouts.mp._Node* _Pnode)
+	internal static unsafe NativeLayouts.PrimaryMapTree._Node** GetPrimaryLeftLink(NativeLayouts.PrimaryMapTree._Node* _Pnode)
 	{
 		// The left link sits at offset 0 of the node, so the node address is also the link's
 		// address.
-		return (NativeLayouts.mp._Node**)_Pnode;
+		return (NativeLayouts.PrimaryMapTree._Node**)_Pnode;
 	}
 
-	internal static unsafe NativeLayouts.mp* InitPrimaryTree(NativeLayouts.mp* self, NativeLayouts.mq* _Parg, NativeLayouts.oc* _Al)
+	internal static unsafe NativeLayouts.PrimaryMapTree* InitPrimaryTree(NativeLayouts.PrimaryMapTree* self, NativeLayouts.IntLess* _Parg, NativeLayouts.PrimaryEntryAllocator* _Al)
 	{
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.mu._Node** GetSecondaryLeftLink(NativeLayouts.mu._Node* _Pnode)
+	internal static unsafe NativeLayouts.SecondaryMapTree._Node** GetSecondaryLeftLink(NativeLayouts.SecondaryMapTree._Node* _Pnode)
 	{
-		return (NativeLayouts.mu._Node**)_Pnode;
+		return (NativeLayouts.SecondaryMapTree._Node**)_Pnode;
 	}
 
-	internal static unsafe NativeLayouts.mu* InitSecondaryTree(NativeLayouts.mu* self, NativeLayouts.mq* _Parg, NativeLayouts.of* _Al)
+	internal static unsafe NativeLayouts.SecondaryMapTree* InitSecondaryTree(NativeLayouts.SecondaryMapTree* self, NativeLayouts.IntLess* _Parg, NativeLayouts.SecondaryEntryAllocator* _Al)
 	{
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.lk* InitPrimaryConstIterator(NativeLayouts.lk* self, NativeLayouts.mp._Node* _Pnode, NativeLayouts.Block32_20* _Plist)
+	internal static unsafe NativeLayouts.PrimaryMapConstIterator* InitPrimaryConstIterator(NativeLayouts.PrimaryMapConstIterator* self, NativeLayouts.PrimaryMapTree._Node* _Pnode, NativeLayouts.Block32_20* _Plist)
 	{
 		*(long*)self = (long)_Pnode;
 		return self;
@@ -1048,12 +1048,12 @@ internal partial class ModuleGlobals
 
 	[return:
 	MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool PrimaryConstIteratorsDiffer(NativeLayouts.lk* self, NativeLayouts.lk* _Right)
+	internal static unsafe bool PrimaryConstIteratorsDiffer(NativeLayouts.PrimaryMapConstIterator* self, NativeLayouts.PrimaryMapConstIterator* _Right)
 	{
 		return *(long*)self != *(long*)_Right;
 	}
 
-	internal static unsafe NativeLayouts.ll* InitSecondaryConstIterator(NativeLayouts.ll* self, NativeLayouts.mu._Node* _Pnode, NativeLayouts.Block32_19* _Plist)
+	internal static unsafe NativeLayouts.SecondaryMapConstIterator* InitSecondaryConstIterator(NativeLayouts.SecondaryMapConstIterator* self, NativeLayouts.SecondaryMapTree._Node* _Pnode, NativeLayouts.Block32_19* _Plist)
 	{
 		*(long*)self = (long)_Pnode;
 		return self;
@@ -1061,46 +1061,46 @@ internal partial class ModuleGlobals
 
 	[return:
 	MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool SecondaryConstIteratorsDiffer(NativeLayouts.ll* self, NativeLayouts.ll* _Right)
+	internal static unsafe bool SecondaryConstIteratorsDiffer(NativeLayouts.SecondaryMapConstIterator* self, NativeLayouts.SecondaryMapConstIterator* _Right)
 	{
 		return *(long*)self != *(long*)_Right;
 	}
 
-	internal static unsafe NativeLayouts.nx* InitPrimaryCompareBase(NativeLayouts.nx* self, NativeLayouts.mq _Parg)
+	internal static unsafe NativeLayouts.PrimaryCompareBase* InitPrimaryCompareBase(NativeLayouts.PrimaryCompareBase* self, NativeLayouts.IntLess _Parg)
 	{
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.ny* InitSecondaryCompareBase(NativeLayouts.ny* self, NativeLayouts.mq _Parg)
+	internal static unsafe NativeLayouts.SecondaryCompareBase* InitSecondaryCompareBase(NativeLayouts.SecondaryCompareBase* self, NativeLayouts.IntLess _Parg)
 	{
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.lk* InitPrimaryConstIteratorBase(NativeLayouts.lk* self)
+	internal static unsafe NativeLayouts.PrimaryMapConstIterator* InitPrimaryConstIteratorBase(NativeLayouts.PrimaryMapConstIterator* self)
 	{
 		qjd((NativeLayouts.Block8_03*)self);
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.Block8_03* InitPrimaryNodeIterator(NativeLayouts.Block8_03* self, NativeLayouts.mp._Node* _Pnode, NativeLayouts.Block32_20* _Plist)
+	internal static unsafe NativeLayouts.Block8_03* InitPrimaryNodeIterator(NativeLayouts.Block8_03* self, NativeLayouts.PrimaryMapTree._Node* _Pnode, NativeLayouts.Block32_20* _Plist)
 	{
 		*(long*)self = (long)_Pnode;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.ll* InitSecondaryConstIteratorBase(NativeLayouts.ll* self)
+	internal static unsafe NativeLayouts.SecondaryMapConstIterator* InitSecondaryConstIteratorBase(NativeLayouts.SecondaryMapConstIterator* self)
 	{
 		qje((NativeLayouts.Block8_02*)self);
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.Block8_02* InitSecondaryNodeIterator(NativeLayouts.Block8_02* self, NativeLayouts.mu._Node* _Pnode, NativeLayouts.Block32_19* _Plist)
+	internal static unsafe NativeLayouts.Block8_02* InitSecondaryNodeIterator(NativeLayouts.Block8_02* self, NativeLayouts.SecondaryMapTree._Node* _Pnode, NativeLayouts.Block32_19* _Plist)
 	{
 		*(long*)self = (long)_Pnode;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.mn* InsertIntoPrimaryMap(NativeLayouts.PrimaryMapBase* self, NativeLayouts.mn* result, NativeLayouts.lk _Where, NativeLayouts.nb* _Val)
+	internal static unsafe NativeLayouts.PrimaryMapIterator* InsertIntoPrimaryMap(NativeLayouts.PrimaryMapBase* self, NativeLayouts.PrimaryMapIterator* result, NativeLayouts.PrimaryMapConstIterator _Where, NativeLayouts.PrimaryMapEntry* _Val)
 	{
 		// qks runs before qjv, and its result is what qjv receives. _Where is passed as a by-value
 		// copy.
@@ -1108,7 +1108,7 @@ internal partial class ModuleGlobals
 		return result;
 	}
 
-	internal static unsafe NativeLayouts.mr* InsertIntoSecondaryMap(NativeLayouts.SecondaryMapBase* self, NativeLayouts.mr* result, NativeLayouts.ll _Where, NativeLayouts.nd* _Val)
+	internal static unsafe NativeLayouts.SecondaryMapIterator* InsertIntoSecondaryMap(NativeLayouts.SecondaryMapBase* self, NativeLayouts.SecondaryMapIterator* result, NativeLayouts.SecondaryMapConstIterator _Where, NativeLayouts.SecondaryMapEntry* _Val)
 	{
 		qjy(self, result, _Where, qku((NativeLayouts.Block32_19*)self, _Val));
 		return result;
@@ -1118,12 +1118,12 @@ internal partial class ModuleGlobals
 	/// The int key is the first field of each entry, so the entry address doubles as the key
 	/// address.
 	/// </summary>
-	internal static unsafe int* GetPrimaryKey(NativeLayouts.nb* _Val)
+	internal static unsafe int* GetPrimaryKey(NativeLayouts.PrimaryMapEntry* _Val)
 	{
 		return (int*)_Val;
 	}
 
-	internal static unsafe int* GetSecondaryKey(NativeLayouts.nd* _Val)
+	internal static unsafe int* GetSecondaryKey(NativeLayouts.SecondaryMapEntry* _Val)
 	{
 		return (int*)_Val;
 	}
@@ -1142,39 +1142,39 @@ internal partial class ModuleGlobals
 		return _Arg;
 	}
 
-	internal static unsafe NativeLayouts.nb* ForwardPrimaryEntry(NativeLayouts.nb* _Val)
+	internal static unsafe NativeLayouts.PrimaryMapEntry* ForwardPrimaryEntry(NativeLayouts.PrimaryMapEntry* _Val)
 	{
 		return _Val;
 	}
 
-	internal static unsafe void DestroyPrimaryEntryAt(NativeLayouts.oc* _Alval, NativeLayouts.nb* _Pdest)
+	internal static unsafe void DestroyPrimaryEntryAt(NativeLayouts.PrimaryEntryAllocator* _Alval, NativeLayouts.PrimaryMapEntry* _Pdest)
 	{
 	}
 
-	internal static unsafe NativeLayouts.nl* InitPrimaryNodeAllocator(NativeLayouts.nl* self, NativeLayouts.oc* other)
+	internal static unsafe NativeLayouts.PrimaryNodeAllocator* InitPrimaryNodeAllocator(NativeLayouts.PrimaryNodeAllocator* self, NativeLayouts.PrimaryEntryAllocator* other)
 	{
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.nd* ForwardSecondaryEntry(NativeLayouts.nd* _Val)
+	internal static unsafe NativeLayouts.SecondaryMapEntry* ForwardSecondaryEntry(NativeLayouts.SecondaryMapEntry* _Val)
 	{
 		return _Val;
 	}
 
-	internal static unsafe void DestroySecondaryEntryAt(NativeLayouts.of* _Alval, NativeLayouts.nd* _Pdest)
+	internal static unsafe void DestroySecondaryEntryAt(NativeLayouts.SecondaryEntryAllocator* _Alval, NativeLayouts.SecondaryMapEntry* _Pdest)
 	{
 	}
 
-	internal static unsafe NativeLayouts.nm* InitSecondaryNodeAllocator(NativeLayouts.nm* self, NativeLayouts.of* other)
+	internal static unsafe NativeLayouts.SecondaryNodeAllocator* InitSecondaryNodeAllocator(NativeLayouts.SecondaryNodeAllocator* self, NativeLayouts.SecondaryEntryAllocator* other)
 	{
 		return self;
 	}
 
-	internal static unsafe void AllocatorDestroyPrimaryEntry(NativeLayouts.oc* self, NativeLayouts.nb* _Ptr)
+	internal static unsafe void AllocatorDestroyPrimaryEntry(NativeLayouts.PrimaryEntryAllocator* self, NativeLayouts.PrimaryMapEntry* _Ptr)
 	{
 	}
 
-	internal static unsafe void AllocatorDestroySecondaryEntry(NativeLayouts.of* self, NativeLayouts.nd* _Ptr)
+	internal static unsafe void AllocatorDestroySecondaryEntry(NativeLayouts.SecondaryEntryAllocator* self, NativeLayouts.SecondaryMapEntry* _Ptr)
 	{
 	}
 
@@ -1182,25 +1182,25 @@ internal partial class ModuleGlobals
 	/// A zero node pointer means the iterator refers to no node. It compares equal only to other
 	/// zeroed iterators.
 	/// </summary>
-	internal static unsafe NativeLayouts.lk* InitPrimaryConstIterator(NativeLayouts.lk* self)
+	internal static unsafe NativeLayouts.PrimaryMapConstIterator* InitPrimaryConstIterator(NativeLayouts.PrimaryMapConstIterator* self)
 	{
 		*(long*)self = 0L;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.lk* ResetPrimaryConstIterator(NativeLayouts.lk* self)
+	internal static unsafe NativeLayouts.PrimaryMapConstIterator* ResetPrimaryConstIterator(NativeLayouts.PrimaryMapConstIterator* self)
 	{
 		qki((NativeLayouts.Block8_03*)self);
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.ll* InitSecondaryConstIterator(NativeLayouts.ll* self)
+	internal static unsafe NativeLayouts.SecondaryMapConstIterator* InitSecondaryConstIterator(NativeLayouts.SecondaryMapConstIterator* self)
 	{
 		*(long*)self = 0L;
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.ll* ResetSecondaryConstIterator(NativeLayouts.ll* self)
+	internal static unsafe NativeLayouts.SecondaryMapConstIterator* ResetSecondaryConstIterator(NativeLayouts.SecondaryMapConstIterator* self)
 	{
 		qkk((NativeLayouts.Block8_02*)self);
 		return self;
@@ -1217,7 +1217,7 @@ internal partial class ModuleGlobals
 		return 1152921504606846975uL;
 	}
 
-	internal static unsafe NativeLayouts.mn* ResetPrimaryIterator(NativeLayouts.mn* self)
+	internal static unsafe NativeLayouts.PrimaryMapIterator* ResetPrimaryIterator(NativeLayouts.PrimaryMapIterator* self)
 	{
 		qki((NativeLayouts.Block8_03*)self);
 		return self;
@@ -1229,7 +1229,7 @@ internal partial class ModuleGlobals
 		return self;
 	}
 
-	internal static unsafe NativeLayouts.mr* ResetSecondaryIterator(NativeLayouts.mr* self)
+	internal static unsafe NativeLayouts.SecondaryMapIterator* ResetSecondaryIterator(NativeLayouts.SecondaryMapIterator* self)
 	{
 		qkk((NativeLayouts.Block8_02*)self);
 		return self;
@@ -1241,60 +1241,60 @@ internal partial class ModuleGlobals
 		return self;
 	}
 
-	internal static unsafe ulong GetPrimaryAllocatorMaxSize(NativeLayouts.oc* self)
+	internal static unsafe ulong GetPrimaryAllocatorMaxSize(NativeLayouts.PrimaryEntryAllocator* self)
 	{
 		return 1152921504606846975uL;
 	}
 
-	internal static unsafe ulong GetSecondaryAllocatorMaxSize(NativeLayouts.of* self)
+	internal static unsafe ulong GetSecondaryAllocatorMaxSize(NativeLayouts.SecondaryEntryAllocator* self)
 	{
 		return 1152921504606846975uL;
 	}
 
-	internal static unsafe NativeLayouts.nb* MovePrimaryEntry(NativeLayouts.nb* _Arg)
+	internal static unsafe NativeLayouts.PrimaryMapEntry* MovePrimaryEntry(NativeLayouts.PrimaryMapEntry* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe NativeLayouts.nd* MoveSecondaryEntry(NativeLayouts.nd* _Arg)
+	internal static unsafe NativeLayouts.SecondaryMapEntry* MoveSecondaryEntry(NativeLayouts.SecondaryMapEntry* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe NativeLayouts.nb* PassPrimaryEntry(NativeLayouts.nb* _Arg)
+	internal static unsafe NativeLayouts.PrimaryMapEntry* PassPrimaryEntry(NativeLayouts.PrimaryMapEntry* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe NativeLayouts.nd* PassSecondaryEntry(NativeLayouts.nd* _Arg)
+	internal static unsafe NativeLayouts.SecondaryMapEntry* PassSecondaryEntry(NativeLayouts.SecondaryMapEntry* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe void DestroyPrimaryEntry(NativeLayouts.nb* _Ptr)
+	internal static unsafe void DestroyPrimaryEntry(NativeLayouts.PrimaryMapEntry* _Ptr)
 	{
 	}
 
-	internal static unsafe void DestroySecondaryEntry(NativeLayouts.nd* _Ptr)
+	internal static unsafe void DestroySecondaryEntry(NativeLayouts.SecondaryMapEntry* _Ptr)
 	{
 	}
 
-	internal static unsafe NativeLayouts.mn* MovePrimaryIterator(NativeLayouts.mn* _Arg)
-	{
-		return _Arg;
-	}
-
-	internal static unsafe NativeLayouts.mr* MoveSecondaryIterator(NativeLayouts.mr* _Arg)
+	internal static unsafe NativeLayouts.PrimaryMapIterator* MovePrimaryIterator(NativeLayouts.PrimaryMapIterator* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe NativeLayouts.mn* ForwardPrimaryIterator(NativeLayouts.mn* _Arg)
+	internal static unsafe NativeLayouts.SecondaryMapIterator* MoveSecondaryIterator(NativeLayouts.SecondaryMapIterator* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe NativeLayouts.mr* ForwardSecondaryIterator(NativeLayouts.mr* _Arg)
+	internal static unsafe NativeLayouts.PrimaryMapIterator* ForwardPrimaryIterator(NativeLayouts.PrimaryMapIterator* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static unsafe NativeLayouts.SecondaryMapIterator* ForwardSecondaryIterator(NativeLayouts.SecondaryMapIterator* _Arg)
 	{
 		return _Arg;
 	}

@@ -384,11 +384,11 @@ internal partial class ModuleGlobals
         riw((SecondaryMapBase*)self, (SecondaryMapBase*)_Right);
         return self;
     }
-    internal static unsafe oc* ReturnOcPointer(oc* self)
+    internal static unsafe PrimaryEntryAllocator* ReturnPrimaryEntryAllocator(PrimaryEntryAllocator* self)
     {
         return self;
     }
-    internal static unsafe of* ReturnOfPointer(of* self)
+    internal static unsafe SecondaryEntryAllocator* ReturnSecondaryEntryAllocator(SecondaryEntryAllocator* self)
     {
         return self;
     }
