@@ -34,7 +34,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static ip* CreateProteinHandle(ip* _Pdest)
+	internal static ProteinMaterialHandle* CreateProteinHandle(ProteinMaterialHandle* _Pdest)
 	{
 		System.IntPtr pda;
 		
@@ -47,7 +47,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static void FreeProteinHandle(ip* _Val)
+	internal static void FreeProteinHandle(ProteinMaterialHandle* _Val)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Val);
 		GCHandle gch = (GCHandle)pm;
@@ -60,7 +60,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static ip* SetProteinMaterial(ip* _Pdest, ProteinMaterial t)
+	internal static ProteinMaterialHandle* SetProteinMaterial(ProteinMaterialHandle* _Pdest, ProteinMaterial t)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Pdest);
 		GCHandle gch = (GCHandle)pm;
@@ -73,7 +73,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static ProteinMaterial GetProteinMaterial(ip* _Val)
+	internal static ProteinMaterial GetProteinMaterial(ProteinMaterialHandle* _Val)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Val);
 		GCHandle uh = (GCHandle)p;
@@ -82,7 +82,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static ProteinMaterial PeekProteinMaterial(ip* _Right)
+	internal static ProteinMaterial PeekProteinMaterial(ProteinMaterialHandle* _Right)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Right);
 		GCHandle uh = (GCHandle)p;
@@ -92,7 +92,7 @@ internal unsafe partial class ModuleGlobals
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static iq* CreatePointListHandle(iq* _Pdest)
+	internal static PointListHandle* CreatePointListHandle(PointListHandle* _Pdest)
 	{
 		System.IntPtr pda;
 		
@@ -103,7 +103,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static void FreePointListHandle(iq* _Val)
+	internal static void FreePointListHandle(PointListHandle* _Val)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Val);
 		GCHandle gch = (GCHandle)pm;
@@ -114,7 +114,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static iq* SetPointList(iq* _Pdest, List<Point3f> t)
+	internal static PointListHandle* SetPointList(PointListHandle* _Pdest, List<Point3f> t)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Pdest);
 		GCHandle gch = (GCHandle)pm;
@@ -128,14 +128,14 @@ internal unsafe partial class ModuleGlobals
 	/// The copy shares the list: both slots end up referencing the same List instance, so a change
 	/// made through either slot is visible through the other.
 	/// </summary>
-	internal static iq* CopyPointList(iq* _Pdest, iq* _Source)
+	internal static PointListHandle* CopyPointList(PointListHandle* _Pdest, PointListHandle* _Source)
 	{
 		List<Point3f> t = GetPointList(_Source);
 		return SetPointList(_Pdest, t);
 	}
 
 	[SecuritySafeCritical]
-	internal static List<Point3f> GetPointList(iq* _Val)
+	internal static List<Point3f> GetPointList(PointListHandle* _Val)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Val);
 		GCHandle uh = (GCHandle)p;
@@ -144,7 +144,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static List<Point3f> PeekPointList(iq* _Right)
+	internal static List<Point3f> PeekPointList(PointListHandle* _Right)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Right);
 		GCHandle uh = (GCHandle)p;
@@ -154,7 +154,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static ir* CreateVector3ListHandle(ir* _Pdest)
+	internal static Vector3ListHandle* CreateVector3ListHandle(Vector3ListHandle* _Pdest)
 	{
 		System.IntPtr pda;
 		
@@ -165,7 +165,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static void FreeVector3ListHandle(ir* _Val)
+	internal static void FreeVector3ListHandle(Vector3ListHandle* _Val)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Val);
 		GCHandle gch = (GCHandle)pm;
@@ -176,7 +176,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static ir* SetVector3List(ir* _Pdest, List<Vector3f> t)
+	internal static Vector3ListHandle* SetVector3List(Vector3ListHandle* _Pdest, List<Vector3f> t)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Pdest);
 		GCHandle gch = (GCHandle)pm;
@@ -189,14 +189,14 @@ internal unsafe partial class ModuleGlobals
 	/// <summary>
 	/// Like CopyPointList, this aliases the source list instead of duplicating its elements.
 	/// </summary>
-	internal static ir* CopyVector3List(ir* _Pdest, ir* _Source)
+	internal static Vector3ListHandle* CopyVector3List(Vector3ListHandle* _Pdest, Vector3ListHandle* _Source)
 	{
 		List<Vector3f> t = GetVector3List(_Source);
 		return SetVector3List(_Pdest, t);
 	}
 
 	[SecuritySafeCritical]
-	internal static List<Vector3f> GetVector3List(ir* _Val)
+	internal static List<Vector3f> GetVector3List(Vector3ListHandle* _Val)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Val);
 		GCHandle uh = (GCHandle)p;
@@ -205,7 +205,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static List<Vector3f> PeekVector3List(ir* _Right)
+	internal static List<Vector3f> PeekVector3List(Vector3ListHandle* _Right)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Right);
 		GCHandle uh = (GCHandle)p;
@@ -215,7 +215,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static it* CreateVector2ListHandle(it* _Pdest)
+	internal static Vector2ListHandle* CreateVector2ListHandle(Vector2ListHandle* _Pdest)
 	{
 		System.IntPtr pda;
 		
@@ -226,7 +226,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static void FreeVector2ListHandle(it* _Val)
+	internal static void FreeVector2ListHandle(Vector2ListHandle* _Val)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Val);
 		GCHandle gch = (GCHandle)pm;
@@ -237,7 +237,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static it* SetVector2List(it* _Pdest, List<Vector2f> t)
+	internal static Vector2ListHandle* SetVector2List(Vector2ListHandle* _Pdest, List<Vector2f> t)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Pdest);
 		GCHandle gch = (GCHandle)pm;
@@ -250,14 +250,14 @@ internal unsafe partial class ModuleGlobals
 	/// <summary>
 	/// Like CopyPointList, this aliases the source list instead of duplicating its elements.
 	/// </summary>
-	internal static it* CopyVector2List(it* _Pdest, it* _Source)
+	internal static Vector2ListHandle* CopyVector2List(Vector2ListHandle* _Pdest, Vector2ListHandle* _Source)
 	{
 		List<Vector2f> t = GetVector2List(_Source);
 		return SetVector2List(_Pdest, t);
 	}
 
 	[SecuritySafeCritical]
-	internal static List<Vector2f> GetVector2List(it* _Val)
+	internal static List<Vector2f> GetVector2List(Vector2ListHandle* _Val)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Val);
 		GCHandle uh = (GCHandle)p;
@@ -266,7 +266,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static List<Vector2f> PeekVector2List(it* _Right)
+	internal static List<Vector2f> PeekVector2List(Vector2ListHandle* _Right)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Right);
 		GCHandle uh = (GCHandle)p;
@@ -276,7 +276,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static iu* CreateIntListHandle(iu* _Pdest)
+	internal static IntListHandle* CreateIntListHandle(IntListHandle* _Pdest)
 	{
 		System.IntPtr pda;
 		
@@ -287,7 +287,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static void FreeIntListHandle(iu* _Val)
+	internal static void FreeIntListHandle(IntListHandle* _Val)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Val);
 		GCHandle gch = (GCHandle)pm;
@@ -299,7 +299,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static iu* SetIntList(iu* _Pdest, List<int> t)
+	internal static IntListHandle* SetIntList(IntListHandle* _Pdest, List<int> t)
 	{
 		System.IntPtr pda = *((System.IntPtr*)_Pdest);
 		GCHandle gch = (GCHandle)pda;
@@ -312,14 +312,14 @@ internal unsafe partial class ModuleGlobals
 	/// <summary>
 	/// Like CopyPointList, this aliases the source list instead of duplicating its elements.
 	/// </summary>
-	internal static iu* CopyIntList(iu* _Pdest, iu* _Source)
+	internal static IntListHandle* CopyIntList(IntListHandle* _Pdest, IntListHandle* _Source)
 	{
 		List<int> t = GetIntList(_Source);
 		return SetIntList(_Pdest, t);
 	}
 
 	[SecuritySafeCritical]
-	internal static List<int> GetIntList(iu* _Val)
+	internal static List<int> GetIntList(IntListHandle* _Val)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Val);
 		GCHandle uh = (GCHandle)p;
@@ -328,7 +328,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static List<int> PeekIntList(iu* _Right)
+	internal static List<int> PeekIntList(IntListHandle* _Right)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Right);
 		GCHandle uh = (GCHandle)p;
@@ -338,7 +338,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static iv* CreateTranslatorOpenResultsHandle(iv* _Pdest)
+	internal static OpenResultsHandle* CreateTranslatorOpenResultsHandle(OpenResultsHandle* _Pdest)
 	{
 		System.IntPtr pda;
 		
@@ -349,7 +349,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static void FreeTranslatorOpenResultsHandle(iv* _Val)
+	internal static void FreeTranslatorOpenResultsHandle(OpenResultsHandle* _Val)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Val);
 		GCHandle gch = (GCHandle)pm;
@@ -360,7 +360,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static iv* SetTranslatorOpenResults(iv* _Pdest, TranslatorOpenResults t)
+	internal static OpenResultsHandle* SetTranslatorOpenResults(OpenResultsHandle* _Pdest, TranslatorOpenResults t)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Pdest);
 		GCHandle gch = (GCHandle)pm;
@@ -371,7 +371,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static TranslatorOpenResults GetTranslatorOpenResults(iv* _Val)
+	internal static TranslatorOpenResults GetTranslatorOpenResults(OpenResultsHandle* _Val)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Val);
 		GCHandle uh = (GCHandle)p;
@@ -381,7 +381,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static iw* CreateOpenOptionsHandle(iw* _Pdest)
+	internal static OpenOptionsHandle* CreateOpenOptionsHandle(OpenOptionsHandle* _Pdest)
 	{
 		System.IntPtr pda;
 		
@@ -392,7 +392,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static void FreeOpenOptionsHandle(iw* _Val)
+	internal static void FreeOpenOptionsHandle(OpenOptionsHandle* _Val)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Val);
 		GCHandle gch = (GCHandle)pm;
@@ -403,7 +403,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static iw* SetOpenOptions(iw* _Pdest, CDWGTranslatorOpenOptions t)
+	internal static OpenOptionsHandle* SetOpenOptions(OpenOptionsHandle* _Pdest, CDWGTranslatorOpenOptions t)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Pdest);
 		GCHandle gch = (GCHandle)pm;
@@ -414,7 +414,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static CDWGTranslatorOpenOptions GetOpenOptions(iw* _Val)
+	internal static CDWGTranslatorOpenOptions GetOpenOptions(OpenOptionsHandle* _Val)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Val);
 		GCHandle uh = (GCHandle)p;
@@ -423,7 +423,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static CDWGTranslatorOpenOptions PeekOpenOptions(iw* _Right)
+	internal static CDWGTranslatorOpenOptions PeekOpenOptions(OpenOptionsHandle* _Right)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Right);
 		GCHandle uh = (GCHandle)p;
@@ -433,7 +433,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static ix* CreateUpdateResultsHandle(ix* _Pdest)
+	internal static UpdateResultsHandle* CreateUpdateResultsHandle(UpdateResultsHandle* _Pdest)
 	{
 		System.IntPtr pda;
 		
@@ -444,7 +444,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static void FreeUpdateResultsHandle(ix* _Val)
+	internal static void FreeUpdateResultsHandle(UpdateResultsHandle* _Val)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Val);
 		GCHandle gch = (GCHandle)pm;
@@ -455,7 +455,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static ix* SetUpdateResults(ix* _Pdest, TranslatorUpdateResults t)
+	internal static UpdateResultsHandle* SetUpdateResults(UpdateResultsHandle* _Pdest, TranslatorUpdateResults t)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Pdest);
 		GCHandle gch = (GCHandle)pm;
@@ -466,7 +466,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static TranslatorUpdateResults GetUpdateResults(ix* _Val)
+	internal static TranslatorUpdateResults GetUpdateResults(UpdateResultsHandle* _Val)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Val);
 		GCHandle uh = (GCHandle)p;
@@ -476,7 +476,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static iy* CreateUpdateOptionsHandle(iy* _Pdest)
+	internal static UpdateOptionsHandle* CreateUpdateOptionsHandle(UpdateOptionsHandle* _Pdest)
 	{
 		System.IntPtr pda;
 		
@@ -487,7 +487,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static void FreeUpdateOptionsHandle(iy* _Val)
+	internal static void FreeUpdateOptionsHandle(UpdateOptionsHandle* _Val)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Val);
 		GCHandle gch = (GCHandle)pm;
@@ -498,7 +498,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static iy* SetUpdateOptions(iy* _Pdest, TranslatorUpdateOptions t)
+	internal static UpdateOptionsHandle* SetUpdateOptions(UpdateOptionsHandle* _Pdest, TranslatorUpdateOptions t)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Pdest);
 		GCHandle gch = (GCHandle)pm;
@@ -510,7 +510,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static iz* CreateModelDocumentHandle(iz* _Pdest)
+	internal static ModelDocumentHandle* CreateModelDocumentHandle(ModelDocumentHandle* _Pdest)
 	{
 		System.IntPtr pda;
 		
@@ -521,7 +521,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static void FreeModelDocumentHandle(iz* _Val)
+	internal static void FreeModelDocumentHandle(ModelDocumentHandle* _Val)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Val);
 		GCHandle gch = (GCHandle)pm;
@@ -532,7 +532,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static iz* SetModelDocument(iz* _Pdest, Autodesk.Catalyst.Components.Model.Objects.ModelDocument t)
+	internal static ModelDocumentHandle* SetModelDocument(ModelDocumentHandle* _Pdest, Autodesk.Catalyst.Components.Model.Objects.ModelDocument t)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Pdest);
 		GCHandle gch = (GCHandle)pm;
@@ -543,7 +543,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static Autodesk.Catalyst.Components.Model.Objects.ModelDocument GetModelDocument(iz* _Val)
+	internal static Autodesk.Catalyst.Components.Model.Objects.ModelDocument GetModelDocument(ModelDocumentHandle* _Val)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Val);
 		GCHandle uh = (GCHandle)p;
@@ -552,7 +552,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static Autodesk.Catalyst.Components.Model.Objects.ModelDocument PeekModelDocument(iz* _Right)
+	internal static Autodesk.Catalyst.Components.Model.Objects.ModelDocument PeekModelDocument(ModelDocumentHandle* _Right)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Right);
 		GCHandle uh = (GCHandle)p;
@@ -567,7 +567,7 @@ internal unsafe partial class ModuleGlobals
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static jk* CreateComponentDefinitionListHandle(jk* _Pdest)
+	internal static DefinitionListHandle* CreateComponentDefinitionListHandle(DefinitionListHandle* _Pdest)
 	{
 		System.IntPtr pda;
 		
@@ -578,7 +578,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static void FreeComponentDefinitionListHandle(jk* _Val)
+	internal static void FreeComponentDefinitionListHandle(DefinitionListHandle* _Val)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Val);
 		GCHandle gch = (GCHandle)pm;
@@ -589,7 +589,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static jk* SetComponentDefinitionList(jk* _Pdest, List<Autodesk.Catalyst.Components.Model.Objects.ComponentDefinition> t)
+	internal static DefinitionListHandle* SetComponentDefinitionList(DefinitionListHandle* _Pdest, List<Autodesk.Catalyst.Components.Model.Objects.ComponentDefinition> t)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Pdest);
 		GCHandle gch = (GCHandle)pm;
@@ -600,7 +600,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static List<Autodesk.Catalyst.Components.Model.Objects.ComponentDefinition> GetComponentDefinitionList(jk* _Val)
+	internal static List<Autodesk.Catalyst.Components.Model.Objects.ComponentDefinition> GetComponentDefinitionList(DefinitionListHandle* _Val)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Val);
 		GCHandle uh = (GCHandle)p;
@@ -609,7 +609,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static List<Autodesk.Catalyst.Components.Model.Objects.ComponentDefinition> PeekComponentDefinitionList(jk* _Right)
+	internal static List<Autodesk.Catalyst.Components.Model.Objects.ComponentDefinition> PeekComponentDefinitionList(DefinitionListHandle* _Right)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Right);
 		GCHandle uh = (GCHandle)p;
@@ -619,7 +619,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static jl* CreateInstanceMapHandle(jl* _Pdest)
+	internal static InstanceMapHandle* CreateInstanceMapHandle(InstanceMapHandle* _Pdest)
 	{
 		System.IntPtr pda;
 		
@@ -630,7 +630,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static void FreeInstanceMapHandle(jl* _Val)
+	internal static void FreeInstanceMapHandle(InstanceMapHandle* _Val)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Val);
 		GCHandle gch = (GCHandle)pm;
@@ -641,7 +641,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static jl* SetInstanceMap(jl* _Pdest, Dictionary<Autodesk.Catalyst.Components.Model.Objects.ComponentInstance, bool> t)
+	internal static InstanceMapHandle* SetInstanceMap(InstanceMapHandle* _Pdest, Dictionary<Autodesk.Catalyst.Components.Model.Objects.ComponentInstance, bool> t)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Pdest);
 		GCHandle gch = (GCHandle)pm;
@@ -652,7 +652,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static Dictionary<Autodesk.Catalyst.Components.Model.Objects.ComponentInstance, bool> GetInstanceMap(jl* _Val)
+	internal static Dictionary<Autodesk.Catalyst.Components.Model.Objects.ComponentInstance, bool> GetInstanceMap(InstanceMapHandle* _Val)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Val);
 		GCHandle uh = (GCHandle)p;
@@ -661,7 +661,7 @@ internal unsafe partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static Dictionary<Autodesk.Catalyst.Components.Model.Objects.ComponentInstance, bool> PeekInstanceMap(jl* _Right)
+	internal static Dictionary<Autodesk.Catalyst.Components.Model.Objects.ComponentInstance, bool> PeekInstanceMap(InstanceMapHandle* _Right)
 	{
 		System.IntPtr p = *((System.IntPtr*)_Right);
 		GCHandle uh = (GCHandle)p;
@@ -675,7 +675,7 @@ internal unsafe partial class ModuleGlobals
 	/// </summary>
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static void FreeBodyHandle(jm* _Val)
+	internal static void FreeBodyHandle(BodyHandle* _Val)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Val);
 		GCHandle gch = (GCHandle)pm;
@@ -686,7 +686,7 @@ internal unsafe partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static jm* SetBody(jm* _Pdest, Autodesk.Catalyst.Components.Body.Objects.Body t)
+	internal static BodyHandle* SetBody(BodyHandle* _Pdest, Autodesk.Catalyst.Components.Body.Objects.Body t)
 	{
 		System.IntPtr pm = *((System.IntPtr*)_Pdest);
 		GCHandle gch = (GCHandle)pm;
