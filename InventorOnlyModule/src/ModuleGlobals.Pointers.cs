@@ -45,7 +45,7 @@ internal partial class ModuleGlobals
 
 	internal static unsafe void DestroyLocaleFacet(std.locale.facet* facet)
 	{
-		koh(facet);
+		ReleaseLocaleFacet(facet);
 	}
 
 	internal static unsafe BODY* GetBodyPointer(HiddenLineData* hiddenLineDatum)
@@ -225,7 +225,7 @@ internal partial class ModuleGlobals
 	/// native memory can refer to a managed object. Each call allocates a handle, and every handle
 	/// must be released exactly once through FreeEntityHandle or it leaks.
 	/// </summary>
-	internal static unsafe afa* AllocateEntityHandle(afa* member1, Entity3d t)
+	internal static unsafe EntityHandle* AllocateEntityHandle(EntityHandle* member1, Entity3d t)
 	{
 		GCHandle gchandle = GCHandle.Alloc(t);
 		*(void**)member1 = GCHandle.ToIntPtr(gchandle).ToPointer();
@@ -234,7 +234,7 @@ internal partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeEntityHandle(afa* member1)
+	internal static unsafe void FreeEntityHandle(EntityHandle* member1)
 	{
 		// The slot must still hold a live handle from AllocateEntityHandle. FromIntPtr on a null
 		// or already freed value is not valid.
@@ -246,7 +246,7 @@ internal partial class ModuleGlobals
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe afa* SetEntityHandleTarget(afa* member1, Entity3d t)
+	internal static unsafe EntityHandle* SetEntityHandleTarget(EntityHandle* member1, Entity3d t)
 	{
 		IntPtr p = new IntPtr(*(void**)member1);
 		GCHandle gchandle = GCHandle.FromIntPtr(p);
@@ -256,7 +256,7 @@ internal partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Entity3d GetEntityHandleTarget(afa* member1)
+	internal static unsafe Entity3d GetEntityHandleTarget(EntityHandle* member1)
 	{
 		IntPtr p = new IntPtr(*(void**)member1);
 		GCHandle gchandle = GCHandle.FromIntPtr(p);
@@ -266,7 +266,7 @@ internal partial class ModuleGlobals
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Entity3d ReadEntityHandleTarget(afa* member1)
+	internal static unsafe Entity3d ReadEntityHandleTarget(EntityHandle* member1)
 	{
 		IntPtr p = new IntPtr(*(void**)member1);
 		GCHandle gchandle = GCHandle.FromIntPtr(p);
@@ -310,10 +310,10 @@ internal partial class ModuleGlobals
 	internal static unsafe DispatchPointer* InitVariantFromVariant(DispatchPointer* var001, _variant_t* varSrc)
 	{
 		*(void**)var001 = null;
-		// The destination slot is cleared before jny runs, so a failed call never leaves a stale
+		// The destination slot is cleared before CopyVariant runs, so a failed call never leaves a stale
 		// pointer there. One specific negative code is tolerated and left without a throw; any
 		// other negative result is raised through _com_issue_error.
-		int num = jny(var001, varSrc);
+		int num = CopyVariant(var001, varSrc);
 		if (num < 0 && num != -2147467262)
 		{
 			_com_issue_error(num);

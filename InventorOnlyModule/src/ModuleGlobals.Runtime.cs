@@ -12,8 +12,8 @@ internal unsafe partial class ModuleGlobals
     internal static bool amb;
     internal static bool bek;
     internal static bool bel;
-    internal static bool bem;
-    internal static AFX_MODULE_STATE* ben;
+    internal static bool ModuleInitialized;
+    internal static AFX_MODULE_STATE* ModuleState;
 
     internal static int _com_dispatch_raw_method(IDispatch* dispatch, int dispid, int flags, int variantType, void* result, long arguments) => Crt.DispatchInvoke(dispatch, dispid, flags, variantType, result);
     internal static int _com_dispatch_raw_method(IDispatch* dispatch, int dispid, int flags, int variantType, void* result, void* arguments) => Crt.DispatchInvoke(dispatch, dispid, flags, variantType, result);
@@ -25,13 +25,13 @@ internal unsafe partial class ModuleGlobals
     internal static void* @new(ulong size) => Crt.New(size);
     internal static void* memmove(void* destination, void* source, ulong count) { System.Buffer.MemoryCopy(source, destination, (long)count, (long)count); return destination; }
     internal static int lstrlenW(char* text) => Crt.WideLength(text);
-    internal static int kos(ElementPointer* left, char* right) => Crt.WideCompare(*(char**)left, right);
+    internal static int CompareWideString(ElementPointer* left, char* right) => Crt.WideCompare(*(char**)left, right);
     internal static char* kow(FrameZone* text) => *(char**)text;
     internal static char* GetStringBuffer(FrameZone* text) => *(char**)text;
     internal static int VariantClear(tagVARIANT* variant) { *(ushort*)variant = 0; return 0; }
     internal static void VariantInit(tagVARIANT* variant) => *(ushort*)variant = 0;
     internal static void SysFreeString(char* text) => System.Runtime.InteropServices.Marshal.FreeBSTR((System.IntPtr)text);
-    internal static int jny(DispatchPointer* destination, _variant_t* source) { *(tagVARIANT*)destination = *(tagVARIANT*)source; return 0; }
+    internal static int CopyVariant(DispatchPointer* destination, _variant_t* source) { *(tagVARIANT*)destination = *(tagVARIANT*)source; return 0; }
     internal static uint GetLastError() => (uint)System.Runtime.InteropServices.Marshal.GetLastWin32Error();
     internal static uint GetEnvironmentVariableW(char* name, char* buffer, uint size)
     {
@@ -50,8 +50,8 @@ internal unsafe partial class ModuleGlobals
     internal static void EnterCriticalSection(_RTL_CRITICAL_SECTION* section) => Monitor.Enter(typeof(_RTL_CRITICAL_SECTION));
     internal static void LeaveCriticalSection(_RTL_CRITICAL_SECTION* section) => Monitor.Exit(typeof(_RTL_CRITICAL_SECTION));
     internal static void DeleteCriticalSection(_RTL_CRITICAL_SECTION* section) { }
-    internal static AFX_MODULE_STATE* AfxGetModuleState() => ben;
-    internal static void AfxSetModuleState(AFX_MODULE_STATE* state) => ben = state;
+    internal static AFX_MODULE_STATE* AfxGetModuleState() => ModuleState;
+    internal static void AfxSetModuleState(AFX_MODULE_STATE* state) => ModuleState = state;
     internal static IAtlStringMgr* AfxGetStringManager() => null;
     internal static void _atexit_m(delegate*<void> handler) => System.AppDomain.CurrentDomain.ProcessExit += (sender, e) => handler();
     internal static void glu() { }
@@ -66,7 +66,7 @@ internal unsafe partial class ModuleGlobals
     internal static void ghp(CAtlModule* module) { }
     internal static void ghq(CComModule* module) { }
     internal static void hoq(std.ResourcePool* pool) { }
-    internal static void koh(std.locale.facet* facet) { }
+    internal static void ReleaseLocaleFacet(std.locale.facet* facet) { }
     internal static void kon(long locale) { }
     internal static void kot(COleMessageFilter* filter) { }
     internal static void kpd(std.exception* exception) { }

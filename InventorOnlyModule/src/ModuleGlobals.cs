@@ -592,22 +592,22 @@ internal partial class ModuleGlobals
     }
 
     /// <summary>
-    /// True only when kos returns 0 for str1 against the buffer from kow.
+    /// True only when CompareWideString returns 0 for str1 against the buffer from kow.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool EqualStrings(ATL.ElementPointer* str1, ATL.ElementPointer* str2)
     {
-        return kos(str1, kow((ATL.FrameZone*)str2)) == 0;
+        return CompareWideString(str1, kow((ATL.FrameZone*)str2)) == 0;
     }
 
     /// <summary>
-    /// True when kos returns a nonzero result, which is the opposite of EqualStrings for the same
+    /// True when CompareWideString returns a nonzero result, which is the opposite of EqualStrings for the same
     /// inputs.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool CompareStringsEqual(ATL.ElementPointer* str1, ATL.ElementPointer* str2)
     {
-        return kos(str1, kow((ATL.FrameZone*)str2)) != 0;
+        return CompareWideString(str1, kow((ATL.FrameZone*)str2)) != 0;
     }
 
     internal static unsafe std.SizeLimits* AssignStringView(std.SizeLimits* c, std.SizeLimits* e)
@@ -837,17 +837,17 @@ internal partial class ModuleGlobals
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsModuleInitialized()
     {
-        return bem;
+        return ModuleInitialized;
     }
 
     internal static void ClearModuleInitialized()
     {
-        bem = false;
+        ModuleInitialized = false;
     }
 
     internal static unsafe void SetModuleState(AFX_MODULE_STATE* pModuleState)
     {
-        ben = pModuleState;
+        ModuleState = pModuleState;
     }
 
     internal static unsafe void DisposeKw(std.kw* c)

@@ -76,7 +76,7 @@ internal struct NodeIterator
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct WaitHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct aex { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct aey { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct afa { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct EntityHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct afj { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct afk { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct afx { }
