@@ -42,7 +42,7 @@ namespace Autodesk.Catalyst.Novastar.Toolkits.CommonModule
     internal partial class ModuleGlobals
     {
         /// <summary>The context's current material and protein material, kept as handles in its first two slots.</summary>
-        internal static unsafe Autodesk.Catalyst.Components.Interfaces.Core.Material hls(CNovastarCommonModuleContext* context) => (Autodesk.Catalyst.Components.Interfaces.Core.Material)System.Runtime.InteropServices.GCHandle.FromIntPtr(((System.IntPtr*)context)[0]).Target;
-        internal static unsafe Autodesk.Catalyst.Components.Interfaces.Core.ProteinMaterial hlu(CNovastarCommonModuleContext* context) => (Autodesk.Catalyst.Components.Interfaces.Core.ProteinMaterial)System.Runtime.InteropServices.GCHandle.FromIntPtr(((System.IntPtr*)context)[1]).Target;
+        internal static unsafe Autodesk.Catalyst.Components.Interfaces.Core.Material CurrentMaterial(CNovastarCommonModuleContext* context) => (Autodesk.Catalyst.Components.Interfaces.Core.Material)System.Runtime.InteropServices.GCHandle.FromIntPtr(((System.IntPtr*)context)[0]).Target;
+        internal static unsafe Autodesk.Catalyst.Components.Interfaces.Core.ProteinMaterial CurrentProteinMaterial(CNovastarCommonModuleContext* context) => (Autodesk.Catalyst.Components.Interfaces.Core.ProteinMaterial)System.Runtime.InteropServices.GCHandle.FromIntPtr(((System.IntPtr*)context)[1]).Target;
     }
 }

@@ -49,12 +49,12 @@ namespace Autodesk.Catalyst.Novastar.Toolkits.CommonModule
         /// </summary>
         public unsafe  Autodesk.Catalyst.Components.Interfaces.Core.Material CurrentMaterial()
         {
-            return ModuleGlobals.hls(singleton.mpNovastarCommonModuleContext);
+            return ModuleGlobals.CurrentMaterial(singleton.mpNovastarCommonModuleContext);
         }
 
         public unsafe Autodesk.Catalyst.Components.Interfaces.Core.ProteinMaterial CurrentProteinMaterial()
         {
-            return ModuleGlobals.hlu(singleton.mpNovastarCommonModuleContext);
+            return ModuleGlobals.CurrentProteinMaterial(singleton.mpNovastarCommonModuleContext);
         }
     }
 }
