@@ -34,14 +34,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.U3D
             if (snapshotMap != null)
             {
                 ModuleGlobals.DestroySnapshotTable((std.SnapshotTable*) snapshotMap);
-                ModuleGlobals.delete((void*) snapshotMap);
+                ModuleGlobals.delete(snapshotMap);
                 this.m_pSnapshotMap = null;
             }
             CStoryboardData* dataPtr = this.m_pRootAnimationData;
             if (dataPtr != null)
             {
                 ModuleGlobals.DestroyStoryboardData(dataPtr);
-                ModuleGlobals.delete((void*) dataPtr);
+                ModuleGlobals.delete(dataPtr);
                 this.m_pRootAnimationData = null;
             }
         }
@@ -54,8 +54,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.U3D
         {
             get
             {
-                IntPtr num = new IntPtr((void*) this.m_pRootAnimationData);
-                return num;
+                return new IntPtr(this.m_pRootAnimationData);
             }
         }
 
