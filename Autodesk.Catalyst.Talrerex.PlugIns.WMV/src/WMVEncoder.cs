@@ -72,7 +72,7 @@ namespace Autodesk.Catalyst.Talrerex.PlugIns.WMV.Encoder
             return true;
         }
 
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool h)
+        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
             Finish(null);
         }
