@@ -153,7 +153,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 			// A fresh publisher is used for each export, and the whole job, including the options,
 			// goes to ExportDesign.
 			bool succeeded = publish.ExportDesign(options);
-			((TranslatorResults)translatorExportResults).Succeeded = succeeded;
+			translatorExportResults.Succeeded = succeeded;
 			// An exception thrown by the publisher is not caught here and reaches the caller in
 			// place of a result.
 			return translatorExportResults;

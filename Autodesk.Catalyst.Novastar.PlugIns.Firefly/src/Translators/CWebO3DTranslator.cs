@@ -151,7 +151,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 			// Unlike the mobile path, the work is handed to ExportWebO3DTranslatorDesign, declared
 			// in another part of this partial class, along with a new publisher.
 			bool succeeded = ExportWebO3DTranslatorDesign(publish, options);
-			((TranslatorResults)translatorExportResults).Succeeded = succeeded;
+			translatorExportResults.Succeeded = succeeded;
 			// Exceptions are not caught, so a throwing export yields no result object.
 			return translatorExportResults;
 		}
