@@ -775,7 +775,7 @@ internal partial class ModuleGlobals
 	internal unsafe static System.UInt32 GetDirectoryLength (System.Char* lpszPathName)
 	{
 		if (lpszPathName == null)
-			return (System.UInt32)0;
+			return 0;
 		
 		System.Char* next;
 		System.UInt16 current;
@@ -904,7 +904,7 @@ internal partial class ModuleGlobals
 	/// </summary>
 	internal unsafe static System.Int32 GetSnapshotType (CSnapshot* t, System.UInt16* pVal)
 	{
-		*(short*)pVal = (short)1;
+		*(short*)pVal = 1;
 		return 0;
 	}
 	
@@ -1120,7 +1120,7 @@ internal partial class ModuleGlobals
 	
 	internal unsafe static System.Int32 GetStoryboardType (CStoryboard* t, System.UInt16* pVal)
 	{
-		*(short*)pVal = (short)0;
+		*(short*)pVal = 0;
 		return 0;
 	}
 	
@@ -1185,7 +1185,7 @@ internal partial class ModuleGlobals
 	
 	internal unsafe static System.Int32 GetTransitionType (CTransition* t, System.UInt16* pVal)
 	{
-		*(short*)pVal = (short)2;
+		*(short*)pVal = 2;
 		return 0;
 	}
 	
@@ -1285,7 +1285,7 @@ internal partial class ModuleGlobals
 		if (null == (object)illustration)
 			return null;
 		
-		return ((Autodesk.Catalyst.Components.Model.Objects.ModelDocument)illustration).ActiveModelSheet;
+		return illustration.ActiveModelSheet;
 	}
 	
 	/// <summary>
@@ -1594,7 +1594,7 @@ internal partial class ModuleGlobals
 			if (counted)
 				Cleanup(t, null);
 			
-			ThrowModuleLoadException(GetStringRoot((StringRoot*)t), (System.Exception)null);
+			ThrowModuleLoadException(GetStringRoot((StringRoot*)t), null);
 		}
 	}
 	
@@ -1608,7 +1608,7 @@ internal partial class ModuleGlobals
 		if (ModuleGlobals.lockHandle != null)
 		{
 			System.IntPtr handlePointer = new System.IntPtr(ModuleGlobals.lockHandle);
-			return (System.ValueType)System.Runtime.InteropServices.GCHandle.FromIntPtr(handlePointer);
+			return System.Runtime.InteropServices.GCHandle.FromIntPtr(handlePointer);
 		}
 		
 		return null;
@@ -1764,7 +1764,7 @@ internal partial class ModuleGlobals
 			System.IntPtr memory = System.Runtime.InteropServices.Marshal.AllocHGlobal(256);
 			ModuleGlobals.onExitBegin = (delegate*<void>*)ModuleGlobals.EncodePointer(memory.ToPointer());
 			ModuleGlobals.onExitEnd = ModuleGlobals.onExitBegin;
-			ModuleGlobals.exitListSize = (System.UInt64)32;
+			ModuleGlobals.exitListSize = 32;
 			result = 1;
 		}
 		
@@ -1786,7 +1786,7 @@ internal partial class ModuleGlobals
 			System.IntPtr memory = System.Runtime.InteropServices.Marshal.AllocHGlobal(256);
 			ModuleGlobals.__onexitbegin_app_domain = (delegate*<void>*)ModuleGlobals.EncodePointer(memory.ToPointer());
 			ModuleGlobals.__onexitend_app_domain = ModuleGlobals.__onexitbegin_app_domain;
-			ModuleGlobals.__exit_list_size_app_domain = (System.UInt64)32;
+			ModuleGlobals.__exit_list_size_app_domain = 32;
 		}
 		
 		return 1;

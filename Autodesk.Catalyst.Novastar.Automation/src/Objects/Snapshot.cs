@@ -77,7 +77,7 @@ namespace Autodesk.Catalyst.Novastar.Automation
                 Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationDocument document = ModuleGlobals.GetSnapshotDocument((CSnapshot*)mRoot) as Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationDocument;
                 if (null == (object)document)
                     return null;
-                Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationSheet sheet = ((Autodesk.Catalyst.Components.Model.Objects.ModelDocument)document).ActiveModelSheet as Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationSheet;
+                Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationSheet sheet = document.ActiveModelSheet as Autodesk.Catalyst.Novastar.Components.Documents.Objects.IllustrationSheet;
                 if (null == (object)sheet || null == (object)sheet.PublishArea)
                     return null;
                 return new PublishArea(sheet.PublishArea);
