@@ -731,22 +731,22 @@ internal unsafe partial class ModuleGlobals
 	/// </summary>
 	internal static void DeallocateNode(std.kx* _This, std.ke._Node* _Ptr, ulong _Size)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static void DeallocateKkNode(std.ky* _This, std.kk._Node* _Ptr, ulong _Size)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static void DeallocateImNode(std.jr* _This, std.im* _Ptr, ulong _Size)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static void DeallocateLocalMeshes(std.jt* _This, LocalMesh** _Ptr, ulong _Size)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static std.kk._Node** AsKkNodePointer(std.kk._Node* _Pnode)
@@ -785,7 +785,7 @@ internal unsafe partial class ModuleGlobals
 		{
 			if (!_Ok)
 			{
-				delete((void*)_Pdest, (void*)(_Pdest));
+				delete(_Pdest, _Pdest);
 			}
 		}
 	}
@@ -817,7 +817,7 @@ internal unsafe partial class ModuleGlobals
 		{
 			if (!_Ok)
 			{
-				delete((void*)_Pdest, (void*)(_Pdest));
+				delete(_Pdest, _Pdest);
 			}
 		}
 	}
@@ -861,7 +861,7 @@ internal unsafe partial class ModuleGlobals
 		{
 			if (!_Ok)
 			{
-				delete((void*)(_Pdest), (void*)_Pdest);
+				delete(_Pdest, _Pdest);
 
 			}
 		}
@@ -889,7 +889,7 @@ internal unsafe partial class ModuleGlobals
 		{
 			if (!_Ok)
 			{
-				delete((void*)(_Pdest), (void*)(_Pdest));
+				delete(_Pdest, _Pdest);
 
 			}
 		}
@@ -917,7 +917,7 @@ internal unsafe partial class ModuleGlobals
 		{
 			if (!_Ok)
 			{
-				delete((void*)(_Pdest), (void*)_Pdest);
+				delete(_Pdest, _Pdest);
 
 			}
 		}
@@ -949,7 +949,7 @@ internal unsafe partial class ModuleGlobals
 	/// </summary>
 	internal static AcDbObjectId* GetNullObjectId(AcGiContext* __this, AcDbObjectId* _Id)
 	{
-		*(ulong*)(_Id) = ((ulong)(0));
+		*(ulong*)(_Id) = 0;
 		return _Id;
 	}
 

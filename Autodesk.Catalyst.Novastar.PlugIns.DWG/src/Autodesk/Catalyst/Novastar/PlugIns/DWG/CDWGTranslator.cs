@@ -158,7 +158,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.DWG
         /// </summary>
         public object TranslateView(string file, string viewName)
         {
-            Document document = (Document)mApplication.ActiveDocument;
+            Document document = mApplication.ActiveDocument;
             DwgDatabase database = DwgDatabase.Read(file);
             return CDwgImporter.ReadView(document._StorageProvider, database, file, viewName);
         }
