@@ -126,9 +126,9 @@ internal partial class ModuleGlobals
 		izj(hiddenLineDatum);
 		if ((ucDeletingFlag & 1U) != 0U)
 		{
-			delete((void*)hiddenLineDatum);
+			delete(hiddenLineDatum);
 		}
-		return (void*)hiddenLineDatum;
+		return hiddenLineDatum;
 	}
 
 	/// <summary>
@@ -140,9 +140,9 @@ internal partial class ModuleGlobals
 		ksq(avtice);
 		if ((ucDeletingFlag & 1U) != 0U)
 		{
-			kuo((void*)avtice);
+			kuo(avtice);
 		}
-		return (void*)avtice;
+		return avtice;
 	}
 
 	/// <summary>
@@ -153,9 +153,9 @@ internal partial class ModuleGlobals
 		jab(bodyDatum);
 		if ((ucDeletingFlag & 1U) != 0U)
 		{
-			delete((void*)bodyDatum);
+			delete(bodyDatum);
 		}
-		return (void*)bodyDatum;
+		return bodyDatum;
 	}
 
 	/// <summary>
@@ -167,9 +167,9 @@ internal partial class ModuleGlobals
 		jff((WaitHandle*)strC);
 		if ((ucDeletingFlag & 1U) != 0U)
 		{
-			delete((void*)strC);
+			delete(strC);
 		}
-		return (void*)strC;
+		return strC;
 	}
 
 	internal static unsafe void ReleaseStdUo(std.uo* strC)
@@ -181,12 +181,12 @@ internal partial class ModuleGlobals
 	{
 		// Calls the getter by raw dispatch ID and writes the interface pointer into *definition.
 		// The HRESULT is returned unchanged, so the caller must test it before using the output.
-		return _com_dispatch_raw_method((IDispatch*)thisA, 67113778, 2, 9, (void*)definition, null);
+		return _com_dispatch_raw_method((IDispatch*)thisA, 67113778, 2, 9, definition, null);
 	}
 
 	internal static unsafe int GetComponentOccurrence(Inventor.ComponentOccurrence* thisA, Inventor.ComponentOccurrence** parentOcc)
 	{
-		return _com_dispatch_raw_method((IDispatch*)thisA, 67113780, 2, 9, (void*)parentOcc, null);
+		return _com_dispatch_raw_method((IDispatch*)thisA, 67113780, 2, 9, parentOcc, null);
 	}
 
 	internal static unsafe int InvokeOccurrenceMethod(Inventor.ComponentOccurrence* thisA)
@@ -197,7 +197,7 @@ internal partial class ModuleGlobals
 
 	internal static unsafe int GetAssemblyFeatures(Inventor.AssemblyComponentDefinition* thisA, Inventor.Features** result)
 	{
-		return _com_dispatch_raw_method((IDispatch*)thisA, 100663826, 2, 9, (void*)result, null);
+		return _com_dispatch_raw_method((IDispatch*)thisA, 100663826, 2, 9, result, null);
 	}
 
 	internal static unsafe int InvokeDocumentMethod(Inventor.Document* thisA)
@@ -207,7 +207,7 @@ internal partial class ModuleGlobals
 
 	internal static unsafe int GetDrawingCurveSegments(Inventor.DrawingCurve* thisA, Inventor.DrawingCurveSegments** ret_val)
 	{
-		return _com_dispatch_raw_method((IDispatch*)thisA, 117473800, 2, 9, (void*)ret_val, null);
+		return _com_dispatch_raw_method((IDispatch*)thisA, 117473800, 2, 9, ret_val, null);
 	}
 
 	internal static unsafe int InvokeTransactionMethod(Inventor.Transaction* thisA)
@@ -217,7 +217,7 @@ internal partial class ModuleGlobals
 
 	internal static unsafe int GetWeldsCollection(Inventor.WeldmentComponentDefinition* thisA, Inventor.Welds** result)
 	{
-		return _com_dispatch_raw_method((IDispatch*)thisA, 100673281, 2, 9, (void*)result, null);
+		return _com_dispatch_raw_method((IDispatch*)thisA, 100673281, 2, 9, result, null);
 	}
 
 	/// <summary>
@@ -1128,7 +1128,7 @@ internal partial class ModuleGlobals
 	internal static unsafe void FreeFqBuffer(SizeLimits* allocListCh, sbyte* _Ptr, ulong count)
 	{
 		// count is ignored; the whole block goes to delete however many elements it held.
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe ulong GetAeoMaxSize(std.aeo* alloToken)
@@ -1139,7 +1139,7 @@ internal partial class ModuleGlobals
 
 	internal static unsafe void FreeAgkBuffer(BufferAllocator* allocBuffer, VectorBuffer* _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe ulong GetAepMaxSize(std.aep* alloc)
@@ -1154,7 +1154,7 @@ internal partial class ModuleGlobals
 
 	internal static unsafe void FreeAgmBuffer(FaceAllocator* allocFace, FACE** _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe ulong GetUpMaxSize(std.up* allocHidden)
@@ -1168,7 +1168,7 @@ internal partial class ModuleGlobals
 
 	internal static unsafe void FreeAgoBuffer(HiddenAllocator* allocHidden, HiddenLineData** _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe ulong GetTsMaxSize(VectorBuffer* allocListCh)
@@ -1188,7 +1188,7 @@ internal partial class ModuleGlobals
 
 	internal static unsafe void FreeAhjBuffer(IteratorHolder* allocNode, NodeIterator._Node* _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe Semaphore* InitAejFromNode(Semaphore* holder, NodeIterator._Node* _Pnode, NodeList* _Plist)
@@ -1219,7 +1219,7 @@ internal partial class ModuleGlobals
 
 	internal static unsafe void FreeAgqBuffer(UmAllocator* allocComp, Um** _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe ulong GetUmMaxSize(Um* alloccomp)
@@ -1233,7 +1233,7 @@ internal partial class ModuleGlobals
 
 	internal static unsafe void FreeAgsBuffer(BodyAllocator* allocBody, BODY** _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe std.ael* InitAelFromParg(std.ael* itrBody, BODY** _Parg, std._Container_base0* _Pvector)

@@ -15,7 +15,7 @@ internal partial class ModuleGlobals
     /// </summary>
     internal static unsafe int GetFileAccessEvents(Inventor.InventorServerObject* c, Inventor.FileAccessEventsObject** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50331924, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50331924, 2, 9, _result, 0L);
     }
 
     /// <summary>
@@ -651,7 +651,7 @@ internal partial class ModuleGlobals
     /// </summary>
     internal static unsafe void DeallocateChars(std.fs* c, char* _Ptr, ulong count)
     {
-        delete((void*)_Ptr);
+        delete(_Ptr);
     }
 
     internal static unsafe ATL.PackedLong54* ZeroStored(ATL.PackedLong54* c)
@@ -877,22 +877,22 @@ internal partial class ModuleGlobals
     /// </summary>
     internal static unsafe int GetObjectType(Inventor.ComponentDefinition* c, Inventor.ObjectTypeEnum* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 2130706435, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 2130706435, 2, 3, _result, 0L);
     }
 
     internal static unsafe int GetSurfaceBodies(Inventor.ComponentDefinition* c, Inventor.SurfaceBodies** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67113265, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67113265, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetComponentOccurrences(Inventor.ComponentDefinition* c, Inventor.ComponentOccurrences** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67113268, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67113268, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetDefinitionObject(Inventor.ComponentDefinition* c, IDispatch** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67113270, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67113270, 2, 9, _result, 0L);
     }
 
     /// <summary>
@@ -900,7 +900,7 @@ internal partial class ModuleGlobals
     /// </summary>
     internal static unsafe int GetDefinitionName(Inventor.ComponentDefinition* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67113281, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67113281, 2, 8, _result, 0L);
     }
 
     /// <summary>
@@ -909,42 +909,42 @@ internal partial class ModuleGlobals
     /// </summary>
     internal static unsafe int GetSurfaceBodiesCount(Inventor.SurfaceBodies* c, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 2130706438, 2, 3, _result, 0L);
     }
 
     internal static unsafe int GetFaceCount(Inventor.Faces* c, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 2130706438, 2, 3, _result, 0L);
     }
 
     internal static unsafe int GetPartFeature(Inventor.Face* c, Inventor.PartFeature** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67119421, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67119421, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetFaceObject(Inventor.Face* c, IDispatch** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67119422, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67119422, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetFaces(Inventor.PartFeature* c, Inventor.Faces** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 83886854, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 83886854, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetRenderStyleName(Inventor.RenderStyle* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50359309, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50359309, 2, 8, _result, 0L);
     }
 
     internal static unsafe int GetRenderStyleDescription(Inventor.RenderStyle* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50359312, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50359312, 2, 8, _result, 0L);
     }
 
     internal static unsafe int GetRenderStyleComment(Inventor.RenderStyle* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50359314, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50359314, 2, 8, _result, 0L);
     }
 
     /// <summary>
@@ -952,37 +952,37 @@ internal partial class ModuleGlobals
     /// </summary>
     internal static unsafe int GetRenderStyleFlags(Inventor.RenderStyle* c, short* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50359317, 2, 11, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50359317, 2, 11, _result, 0L);
     }
 
     internal static unsafe int GetRenderStyleId(Inventor.RenderStyle* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50359324, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50359324, 2, 8, _result, 0L);
     }
 
     internal static unsafe int GetRenderStyleSource(Inventor.RenderStyle* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50359330, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50359330, 2, 8, _result, 0L);
     }
 
     internal static unsafe int GetOccurrenceDefinition(Inventor.ComponentOccurrence* c, Inventor.ComponentDefinition** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67113779, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67113779, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetOccurrenceEnumerator(Inventor.ComponentOccurrence* c, Inventor.ComponentOccurrencesEnumerator** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67113781, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67113781, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetOccurrenceRenderStyle(Inventor.ComponentOccurrence* c, Inventor.RenderStyle** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67113796, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67113796, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetOccurrenceDocumentDescriptor(Inventor.ComponentOccurrence* c, Inventor.DocumentDescriptor** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67113818, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67113818, 2, 9, _result, 0L);
     }
 
     /// <summary>
@@ -990,107 +990,107 @@ internal partial class ModuleGlobals
     /// </summary>
     internal static unsafe int GetOccurrenceFlagsA(Inventor.ComponentOccurrence* c, short* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67113828, 2, 11, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67113828, 2, 11, _result, 0L);
     }
 
     internal static unsafe int GetOccurrenceFlagsB(Inventor.ComponentOccurrence* c, short* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67113843, 2, 11, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67113843, 2, 11, _result, 0L);
     }
 
     internal static unsafe int GetOccurrenceReferencedFile(Inventor.ComponentOccurrence* c, Inventor.ReferencedFileDescriptor** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67113812, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67113812, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetAssemblyOccurrences(Inventor.AssemblyComponentDefinition* c, Inventor.ComponentOccurrences** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67113268, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67113268, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetRepresentationsManager(Inventor.AssemblyComponentDefinition* c, Inventor.RepresentationsManager** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 100663829, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 100663829, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetOccurrenceCount(Inventor.ComponentOccurrences* c, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 2130706438, 2, 3, _result, 0L);
     }
 
     internal static unsafe int GetDocumentType(Inventor.Document* c, Inventor.DocumentTypeEnum* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50332172, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50332172, 2, 3, _result, 0L);
     }
 
     internal static unsafe int GetDocumentName(Inventor.Document* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50332161, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50332161, 2, 8, _result, 0L);
     }
 
     internal static unsafe int GetDocumentPath(Inventor.Document* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50332237, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50332237, 2, 8, _result, 0L);
     }
 
     internal static unsafe int GetDocumentDescriptors(Inventor.Document* c, Inventor.DocumentDescriptorsEnumerator** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50332239, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50332239, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetDocumentDisplayName(Inventor.Document* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50332162, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50332162, 2, 8, _result, 0L);
     }
 
     internal static unsafe int GetDocumentFlag(Inventor.Document* c, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50332182, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50332182, 2, 3, _result, 0L);
     }
 
     internal static unsafe int GetPropertySets(Inventor.Document* c, Inventor.PropertySets** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50332191, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50332191, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetDocumentSubject(Inventor.Document* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50332263, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50332263, 2, 8, _result, 0L);
     }
 
     internal static unsafe int GetReferenceKeyManager(Inventor.Document* c, Inventor.ReferenceKeyManager** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50332216, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50332216, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetDescriptorFullName(Inventor.DocumentDescriptor* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50407938, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50407938, 2, 8, _result, 0L);
     }
 
     internal static unsafe int GetDescriptorDocument(Inventor.DocumentDescriptor* c, IDispatch** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50407939, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50407939, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetPropertySetCount(Inventor.PropertySets* c, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 2130706438, 2, 3, _result, 0L);
     }
 
     internal static unsafe int GetPropertySetName(Inventor.PropertySet* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50338562, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50338562, 2, 8, _result, 0L);
     }
 
     internal static unsafe int GetPropertyCount(Inventor.PropertySet* c, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 2130706438, 2, 3, _result, 0L);
     }
 
     internal static unsafe int GetPropertyName(Inventor.Property* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50339074, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50339074, 2, 8, _result, 0L);
     }
 
     /// <summary>
@@ -1098,42 +1098,42 @@ internal partial class ModuleGlobals
     /// </summary>
     internal static unsafe int GetPropertyValue(Inventor.Property* c, tagVARIANT* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50339075, 2, 12, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50339075, 2, 12, _result, 0L);
     }
 
     internal static unsafe int GetDesignProjectName(Inventor.DesignProject* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50379015, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50379015, 2, 8, _result, 0L);
     }
 
     internal static unsafe int GetProjectPaths(Inventor.DesignProject* c, Inventor.ProjectPaths** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50379024, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50379024, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetProjectPathCount(Inventor.ProjectPaths* c, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 2130706438, 2, 3, _result, 0L);
     }
 
     internal static unsafe int GetProjectPathName(Inventor.ProjectPath* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50432257, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50432257, 2, 8, _result, 0L);
     }
 
     internal static unsafe int GetProjectPathValue(Inventor.ProjectPath* c, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50432258, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50432258, 2, 8, _result, 0L);
     }
 
     internal static unsafe int GetDesignProjects(Inventor.DesignProjectManager* c, Inventor.DesignProjects** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50401025, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50401025, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetDesignProjectItem(Inventor.DesignProjectManager* c, Inventor.DesignProject** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 50401026, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 50401026, 2, 9, _result, 0L);
     }
 
     /// <summary>
@@ -1141,22 +1141,22 @@ internal partial class ModuleGlobals
     /// </summary>
     internal static unsafe int GetReferenceKeyFlag(Inventor.ReferenceKeyManager* c, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67128578, 1, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67128578, 1, 3, _result, 0L);
     }
 
     internal static unsafe int GetArcCenter(Inventor.Arc3d* c, Inventor.Point** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67130115, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67130115, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetArcNormal(Inventor.Arc3d* c, Inventor.UnitVector** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67130116, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67130116, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetArcAxis(Inventor.Arc3d* c, Inventor.UnitVector** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67130117, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67130117, 2, 9, _result, 0L);
     }
 
     /// <summary>
@@ -1164,7 +1164,7 @@ internal partial class ModuleGlobals
     /// </summary>
     internal static unsafe int GetArcRadius(Inventor.Arc3d* c, double* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67130118, 2, 5, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67130118, 2, 5, _result, 0L);
     }
 
     /// <summary>
@@ -1172,7 +1172,7 @@ internal partial class ModuleGlobals
     /// </summary>
     internal static unsafe int GetArcStartAngle(Inventor.Arc3d* c, double* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67130119, 2, 5, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67130119, 2, 5, _result, 0L);
     }
 
     /// <summary>
@@ -1180,32 +1180,32 @@ internal partial class ModuleGlobals
     /// </summary>
     internal static unsafe int GetArcSweepAngle(Inventor.Arc3d* c, double* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67130120, 2, 5, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67130120, 2, 5, _result, 0L);
     }
 
     internal static unsafe int GetLineStartPoint(Inventor.LineSegment* c, Inventor.Point** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67129859, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67129859, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetLineEndPoint(Inventor.LineSegment* c, Inventor.Point** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67129860, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67129860, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetEllipseCenter(Inventor.EllipseFull* c, Inventor.Point** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67115827, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67115827, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetEllipseNormal(Inventor.EllipseFull* c, Inventor.UnitVector** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67115828, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67115828, 2, 9, _result, 0L);
     }
 
     internal static unsafe int GetEllipseMajorAxis(Inventor.EllipseFull* c, Inventor.Vector** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67115829, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67115829, 2, 9, _result, 0L);
     }
 
     /// <summary>
@@ -1213,11 +1213,11 @@ internal partial class ModuleGlobals
     /// </summary>
     internal static unsafe int GetEllipseMajorRadius(Inventor.EllipseFull* c, double* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67115830, 2, 5, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67115830, 2, 5, _result, 0L);
     }
 
     internal static unsafe int GetEllipticalArcCenter(Inventor.EllipticalArc* c, Inventor.Point** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)c, 67130371, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)c, 67130371, 2, 9, _result, 0L);
     }
 }
