@@ -478,7 +478,7 @@ internal partial class ModuleGlobals
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsLessInt(std.LzLess* self, int* _Left, int* _Right)
     {
-        return *(int*)_Left < *(int*)_Right;
+        return *_Left < *_Right;
     }
 
     internal static unsafe ATL.SrHandle* ClearSrHandle(ATL.SrHandle* self)

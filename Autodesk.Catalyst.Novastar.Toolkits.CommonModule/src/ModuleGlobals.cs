@@ -63,72 +63,72 @@ internal unsafe partial class ModuleGlobals
     /// </summary>
     unsafe internal static int GetObjectType(Inventor.ComponentDefinition* _this, Inventor.ObjectTypeEnum* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 2130706435, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 2130706435, 2, 3, _result, 0L);
     }
 
     unsafe internal static int GetSurfaceBodies(Inventor.ComponentDefinition* _this, Inventor.SurfaceBodies** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67113265, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67113265, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetBomQuantity(Inventor.ComponentDefinition* _this, Inventor.BOMQuantity** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67113283, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67113283, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetSurfaceBodiesCount(Inventor.SurfaceBodies* _this, int* _result)
     {
         // The same member id is used for the count on every collection wrapper here (surface
         // bodies, faces, edges, definitions, BOM rows, BOM views, features, work surfaces, welds).
-        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, _result, 0L);
     }
 
     unsafe internal static int GetSurfaceBodyParent(Inventor.SurfaceBody* _this, IDispatch** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 2130706434, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 2130706434, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetSurfaceBodyFaces(Inventor.SurfaceBody* _this, Inventor.Faces** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67118898, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67118898, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetSurfaceBodyEdges(Inventor.SurfaceBody* _this, Inventor.Edges** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67118899, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67118899, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetSurfaceBodyComponent(Inventor.SurfaceBody* _this, Inventor.ComponentDefinition** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67118900, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67118900, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetFaceCount(Inventor.Faces* _this, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, _result, 0L);
     }
 
     unsafe internal static int GetFaceEdges(Inventor.Face* _this, Inventor.Edges** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67119410, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67119410, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetFaceIndex(Inventor.Face* _this, int* _result)
     {
         // This shares its member id with GetEdgeIndex, so faces and edges report their index
         // through the same property.
-        return _com_dispatch_raw_method((IDispatch*)_this, 2130706474, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 2130706474, 2, 3, _result, 0L);
     }
 
     unsafe internal static int GetFaceName(Inventor.Face* _this, char** _result)
     {
         // String results come back through char**. The caller owns whatever the call writes there.
-        return _com_dispatch_raw_method((IDispatch*)_this, 67119438, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67119438, 2, 8, _result, 0L);
     }
 
     unsafe internal static int GetRenderStyleName(Inventor.RenderStyle* _this, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 50359330, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 50359330, 2, 8, _result, 0L);
     }
 
     /// <summary>
@@ -136,256 +136,256 @@ internal unsafe partial class ModuleGlobals
     /// </summary>
     unsafe internal static int GetOccurrenceFlag(Inventor.ComponentOccurrence* _this, short* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67113806, 2, 11, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67113806, 2, 11, _result, 0L);
     }
 
     unsafe internal static int GetOccurrenceSurfaceBodies(Inventor.ComponentOccurrence* _this, Inventor.SurfaceBodies** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67113784, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67113784, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetOccurrenceName(Inventor.ComponentOccurrence* _this, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67113787, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67113787, 2, 8, _result, 0L);
     }
 
     unsafe internal static int GetOccurrenceDefinition(Inventor.ComponentOccurrence* _this, Inventor.ComponentDefinition** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67113778, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67113778, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetOccurrenceDefinitionProxy(Inventor.ComponentOccurrence* _this, Inventor.ComponentDefinition** _result)
     {
         // This differs from GetOccurrenceDefinition only in the member id it reads, and both fill
         // a ComponentDefinition pointer.
-        return _com_dispatch_raw_method((IDispatch*)_this, 67113779, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67113779, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetOccurrenceParent(Inventor.ComponentOccurrence* _this, Inventor.ComponentOccurrence** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67113780, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67113780, 2, 9, _result, 0L);
     }
 
     unsafe internal static int IsOccurrenceSuppressed(Inventor.ComponentOccurrence* _this, short* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67113828, 2, 11, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67113828, 2, 11, _result, 0L);
     }
 
     unsafe internal static int IsOccurrenceGrounded(Inventor.ComponentOccurrence* _this, short* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67113843, 2, 11, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67113843, 2, 11, _result, 0L);
     }
 
     unsafe internal static int GetOccurrenceFileDescriptor(Inventor.ComponentOccurrence* _this, Inventor.ReferencedFileDescriptor** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67113812, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67113812, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetAssemblyBom(Inventor.AssemblyComponentDefinition* _this, Inventor.BOM** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100663825, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100663825, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetAssemblyFeatures(Inventor.AssemblyComponentDefinition* _this, Inventor.Features** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100663826, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100663826, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetAssemblyRepresentations(Inventor.AssemblyComponentDefinition* _this, Inventor.RepresentationsManager** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100663829, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100663829, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetEdgeFaces(Inventor.Edge* _this, Inventor.Faces** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67120180, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67120180, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetEdgeIndex(Inventor.Edge* _this, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 2130706474, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 2130706474, 2, 3, _result, 0L);
     }
 
     unsafe internal static int GetEdgeCount(Inventor.Edges* _this, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, _result, 0L);
     }
 
     unsafe internal static int GetBomRowComponentDefinitions(Inventor.BOMRow* _this, Inventor.ComponentDefinitionsEnumerator** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100674819, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100674819, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetBomRowStructure(Inventor.BOMRow* _this, Inventor.BOMStructureEnum* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100674820, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100674820, 2, 3, _result, 0L);
     }
 
     unsafe internal static int GetBomRowItemNumber(Inventor.BOMRow* _this, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100674821, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100674821, 2, 8, _result, 0L);
     }
 
     unsafe internal static int GetBomRowLevel(Inventor.BOMRow* _this, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100674822, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100674822, 2, 3, _result, 0L);
     }
 
     unsafe internal static int GetBomRowPartNumber(Inventor.BOMRow* _this, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100674823, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100674823, 2, 8, _result, 0L);
     }
 
     unsafe internal static int GetBomRowChildren(Inventor.BOMRow* _this, Inventor.BOMRowsEnumerator** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100674826, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100674826, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetComponentDefinitionsCount(Inventor.ComponentDefinitionsEnumerator* _this, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, _result, 0L);
     }
 
     unsafe internal static int GetBomRowsCount(Inventor.BOMRowsEnumerator* _this, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, _result, 0L);
     }
 
     unsafe internal static int GetDesignViewName(Inventor.DesignViewRepresentation* _this, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100679425, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100679425, 2, 8, _result, 0L);
     }
 
     unsafe internal static int GetDesignViewDescription(Inventor.DesignViewRepresentation* _this, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100679434, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100679434, 2, 8, _result, 0L);
     }
 
     unsafe internal static int GetLevelOfDetailRepresentations(Inventor.RepresentationsManager* _this, Inventor.LevelOfDetailRepresentation** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100678404, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100678404, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetDesignViewRepresentations(Inventor.RepresentationsManager* _this, Inventor.DesignViewRepresentation** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100678406, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100678406, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetLevelOfDetailName(Inventor.LevelOfDetailRepresentation* _this, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100679937, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100679937, 2, 8, _result, 0L);
     }
 
     unsafe internal static int GetBomQuantityValue(Inventor.BOMQuantity* _this, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67131139, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67131139, 2, 8, _result, 0L);
     }
 
     unsafe internal static int GetBomQuantityLabel(Inventor.BOMQuantity* _this, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 67131140, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 67131140, 2, 8, _result, 0L);
     }
 
     unsafe internal static int GetBomViews(Inventor.BOM* _this, Inventor.BOMViews** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100673794, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100673794, 2, 9, _result, 0L);
     }
 
     unsafe internal static int IsBomStructured(Inventor.BOM* _this, short* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100673795, 2, 11, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100673795, 2, 11, _result, 0L);
     }
 
     unsafe internal static int IsBomPartsOnly(Inventor.BOM* _this, short* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100673797, 2, 11, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100673797, 2, 11, _result, 0L);
     }
 
     unsafe internal static int IsBomHidden(Inventor.BOM* _this, short* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100673800, 2, 11, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100673800, 2, 11, _result, 0L);
     }
 
     unsafe internal static int GetBomViewsCount(Inventor.BOMViews* _this, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, _result, 0L);
     }
 
     unsafe internal static int GetBomViewRows(Inventor.BOMView* _this, Inventor.BOMRowsEnumerator** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100674313, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100674313, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetBomViewType(Inventor.BOMView* _this, Inventor.BOMViewTypeEnum* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100674314, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100674314, 2, 3, _result, 0L);
     }
 
     unsafe internal static int GetFeaturesCount(Inventor.Features* _this, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, _result, 0L);
     }
 
     unsafe internal static int GetWorkSurfacesCount(Inventor.WorkSurfaces* _this, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, _result, 0L);
     }
 
     unsafe internal static int IsWorkSurfaceVisible(Inventor.WorkSurface* _this, short* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 83945221, 2, 11, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 83945221, 2, 11, _result, 0L);
     }
 
     unsafe internal static int IsWorkSurfaceDerived(Inventor.WorkSurface* _this, short* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 83945222, 2, 11, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 83945222, 2, 11, _result, 0L);
     }
 
     unsafe internal static int GetWorkSurfaceBodies(Inventor.WorkSurface* _this, Inventor.SurfaceBodies** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 83945224, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 83945224, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetCosmeticWeldName(Inventor.CosmeticWeld* _this, char** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100672513, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100672513, 2, 8, _result, 0L);
     }
 
     unsafe internal static int GetCosmeticWeldPoint(Inventor.CosmeticWeld* _this, Inventor.Point** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100672515, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100672515, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetPartWorkSurfaces(Inventor.PartComponentDefinition* _this, Inventor.WorkSurfaces** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 83886615, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 83886615, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetPartDocumentDefinition(Inventor.PartDocument* _this, Inventor.PartComponentDefinition** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 83886338, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 83886338, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetWeldBeadName(Inventor.WeldBead* _this, char** _result)
     {
         // This uses the same member id as GetCosmeticWeldName, so both weld kinds expose their
         // name through one property.
-        return _com_dispatch_raw_method((IDispatch*)_this, 100672513, 2, 8, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100672513, 2, 8, _result, 0L);
     }
 
     unsafe internal static int GetWeldBeadFaces(Inventor.WeldBead* _this, Inventor.Faces** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100672769, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100672769, 2, 9, _result, 0L);
     }
 
     unsafe internal static int GetWeldsCount(Inventor.Welds* _this, int* _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 2130706438, 2, 3, _result, 0L);
     }
 
     unsafe internal static int GetWeldmentWelds(Inventor.WeldmentComponentDefinition* _this, Inventor.Welds** _result)
     {
-        return _com_dispatch_raw_method((IDispatch*)_this, 100673281, 2, 9, (void*)_result, 0L);
+        return _com_dispatch_raw_method((IDispatch*)_this, 100673281, 2, 9, _result, 0L);
     }
 
     /// <summary>
