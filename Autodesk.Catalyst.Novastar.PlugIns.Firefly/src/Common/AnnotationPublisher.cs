@@ -44,7 +44,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Common
             {
                 // Only the raw block is freed here, because construction did not complete and
                 // there is nothing to destroy.
-                NativeModule.delete((void*)utilityPtr);
+                NativeModule.delete(utilityPtr);
                 throw;
             }
             // May be null if allocation returned null; both release paths check for null before
@@ -60,7 +60,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Common
                 // Destroy runs before delete, the reverse of construct-then-allocate, so the
                 // object is torn down before its memory goes.
                 NativeModule.DestroyTextureUtility(mTextureUtility);
-                NativeModule.delete((void*)mTextureUtility);
+                NativeModule.delete(mTextureUtility);
             }
         }
 
@@ -191,7 +191,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Common
                 if (mTextureUtility != null)
                 {
                     NativeModule.DestroyTextureUtility(mTextureUtility);
-                    NativeModule.delete((void*)mTextureUtility);
+                    NativeModule.delete(mTextureUtility);
                     this.mTextureUtility = null;
                 }
             }

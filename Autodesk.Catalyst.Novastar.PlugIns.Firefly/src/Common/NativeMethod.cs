@@ -273,10 +273,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Common
                 }
                 if (Path.Length > 0 && instance.Parent != null)
                 {
-                    Path.Push((IDisplayNode)instance.Parent);
-                    Path.Push((IDisplayNode)instance.Parent.ReferencedComponentInstances);
+                    Path.Push(instance.Parent);
+                    Path.Push(instance.Parent.ReferencedComponentInstances);
                 }
-                Path.Push((IDisplayNode)instance);
+                Path.Push(instance);
             }
 
             public void Leave()

@@ -54,7 +54,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 
         private static unsafe bool Publish(IDocument document, PublishContent content, string title, Action<FireflyScene> save)
         {
-            IllustrationDocument illustration = (document ?? (IDocument)Application.ApplicationInstance.ActiveDocument) as IllustrationDocument;
+            IllustrationDocument illustration = (document ?? Application.ApplicationInstance.ActiveDocument) as IllustrationDocument;
             IllustrationSheet sheet = illustration == null ? null : illustration.ActiveSheet as IllustrationSheet;
             if (sheet == null)
             {
