@@ -83,7 +83,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PDF.Objects
                 if (isPublishArea)
                 {
                     //get the approprate matches for the current sheet, populate the data and be done with it
-                    PublishArea publishArea = (Application.ApplicationInstance.ActiveDocument.ActiveSheet as Components.Documents.Objects.IllustrationSheet).PublishArea as PublishArea;
+                    PublishArea publishArea = (Application.ApplicationInstance.ActiveDocument.ActiveSheet as Components.Documents.Objects.IllustrationSheet).PublishArea;
                     {
                         this.Width = publishArea.Size.Width;
                         this.Height = publishArea.Size.Height;
@@ -214,7 +214,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PDF.Objects
                 if (isPublishArea)
                 {
                     //get the approprate matches for the current sheet, populate the data and be done with it
-                    PublishArea publishArea = (Application.ApplicationInstance.ActiveDocument.ActiveSheet as Components.Documents.Objects.IllustrationSheet).PublishArea as PublishArea;
+                    PublishArea publishArea = (Application.ApplicationInstance.ActiveDocument.ActiveSheet as Components.Documents.Objects.IllustrationSheet).PublishArea;
                     {
                         this.Width = publishArea.Size.Width;
                         this.Height = publishArea.Size.Height;
