@@ -1320,20 +1320,17 @@ internal partial class ModuleGlobals
 	
 	internal static void ThrowNestedModuleLoadException (System.Exception innerException, System.Exception nestedException)
 	{
-		System.Exception exception = new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
-		throw exception;
+		throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
 	}
 	
 	internal static void ThrowModuleLoadException (System.String errorMessage)
 	{
-		System.Exception exception = new CrtImplementationDetails.ModuleLoadException(errorMessage);
-		throw exception;
+		throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
 	}
 	
 	internal static void ThrowModuleLoadException (System.String errorMessage, System.Exception innerException)
 	{
-		System.Exception exception = new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
-		throw exception;
+		throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
 	}
 	
 	internal static void RegisterUninitializeHandler (System.EventHandler handler)

@@ -93,8 +93,7 @@ internal partial class ModuleGlobals
 				// match_param directly. With params 0.5 and 1.0 at points (0,0,0) and (2,0,0),
 				// match_param 0.75 gives (1,0,0).
 				lineSeg3d.setInterval(new Interval(@params[num2], @params[i]));
-				Point3d point3d2 = lineSeg3d.evalPoint(match_param);
-				closePnt3d = point3d2;
+				closePnt3d = lineSeg3d.evalPoint(match_param);
 				return i;
 			}
 		}
@@ -110,8 +109,7 @@ internal partial class ModuleGlobals
 	{
 		for (int i = start; i <= end; i++)
 		{
-			Point3d item = points3d[i];
-			outpoints3d.Add(item);
+			outpoints3d.Add(points3d[i]);
 		}
 		return outpoints3d.Count;
 	}

@@ -68,8 +68,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.U3D
 
         public unsafe void GetModelMaterialMap(string number, ref Dictionary<string, Autodesk.Catalyst.Components.Interfaces.Core.Material> mapModelMaterial)
         {
-            IntPtr snapshotDataByNumber = GetSnapshotDataByNumber(number);
-            CSnapshotData* pSnapshotData = (CSnapshotData*) snapshotDataByNumber.ToPointer();
+            CSnapshotData* pSnapshotData = (CSnapshotData*) GetSnapshotDataByNumber(number).ToPointer();
             // When the lookup gives a zero pointer, the map is left unchanged.
             if (pSnapshotData != null)
             {
