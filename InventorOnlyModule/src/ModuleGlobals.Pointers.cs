@@ -60,8 +60,8 @@ internal partial class ModuleGlobals
 	/// </summary>
 	internal static unsafe int FindParamIndex(HiddenLineData* hiddenLineDatum, List<double> @params, double matchparam)
 	{
-		int num = @params.Count;
-		for (int i = 0; i < num; i++)
+		int count = @params.Count;
+		for (int i = 0; i < count; i++)
 		{
 			if (Math.Abs(@params[i] - matchparam) < 0.00001)
 			{
@@ -78,21 +78,21 @@ internal partial class ModuleGlobals
 	/// </summary>
 	internal static unsafe int EvaluatePointAtParam(HiddenLineData* hiddenLineDatum, List<double> @params, double match_param, List<Point3d> pnt3ds, ref Point3d closePnt3d)
 	{
-		int num = @params.Count;
-		for (int i = 0; i < num; i++)
+		int count = @params.Count;
+		for (int i = 0; i < count; i++)
 		{
 			// The first sample strictly greater than match_param ends the search. If that is
-			// sample 0, num2 becomes -1 and the list indexer throws, so match_param must not fall
+			// sample 0, previous becomes -1 and the list indexer throws, so match_param must not fall
 			// below params[0] - 0.00001.
 			if (@params[i] - match_param > 0.00001)
 			{
 				Point3d point3d = pnt3ds[i];
-				int num2 = i - 1;
-				LineSeg3d lineSeg3d = new LineSeg3d(pnt3ds[num2], point3d);
+				int previous = i - 1;
+				LineSeg3d lineSeg3d = new LineSeg3d(pnt3ds[previous], point3d);
 				// The segment is reparameterised to the two sample parameters so evalPoint takes
 				// match_param directly. With params 0.5 and 1.0 at points (0,0,0) and (2,0,0),
 				// match_param 0.75 gives (1,0,0).
-				lineSeg3d.setInterval(new Interval(@params[num2], @params[i]));
+				lineSeg3d.setInterval(new Interval(@params[previous], @params[i]));
 				closePnt3d = lineSeg3d.evalPoint(match_param);
 				return i;
 			}
@@ -311,10 +311,10 @@ internal partial class ModuleGlobals
 		// The destination slot is cleared before CopyVariant runs, so a failed call never leaves a stale
 		// pointer there. One specific negative code is tolerated and left without a throw; any
 		// other negative result is raised through _com_issue_error.
-		int num = CopyVariant(var001, varSrc);
-		if (num < 0 && num != -2147467262)
+		int hr = CopyVariant(var001, varSrc);
+		if (hr < 0 && hr != -2147467262)
 		{
-			_com_issue_error(num);
+			_com_issue_error(hr);
 		}
 		return var001;
 	}
