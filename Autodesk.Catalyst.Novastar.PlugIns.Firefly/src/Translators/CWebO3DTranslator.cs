@@ -2,16 +2,12 @@ using Autodesk.Catalyst.Components.Interfaces.Framework;
 
 namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 {
-	// Token: 0x0200036C RID: 876
 	public partial class CWebO3DTranslator : ITranslator, ITranslatorExport
 	{
-		// Token: 0x06001E55 RID: 7765 RVA: 0x0000626F File Offset: 0x0000446F
 		public CWebO3DTranslator()
 		{
 		}
 
-		// Token: 0x17000A5A RID: 2650
-		// (get) Token: 0x06001E57 RID: 7767 RVA: 0x0000627C File Offset: 0x0000447C
 		public virtual string UniqueIdentifier
 		{
 			get
@@ -22,18 +18,14 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 			}
 		}
 
-		// Token: 0x06001E58 RID: 7768 RVA: 0x0000625A File Offset: 0x0000445A
 		public virtual void OnActivate(IApplication application)
 		{
 		}
 
-		// Token: 0x06001E59 RID: 7769 RVA: 0x0000625C File Offset: 0x0000445C
 		public virtual void OnDeactivate()
 		{
 		}
 
-		// Token: 0x17000A5B RID: 2651
-		// (get) Token: 0x06001E5A RID: 7770 RVA: 0x0000625E File Offset: 0x0000445E
 		public virtual string FileFilterDescription
 		{
 			get
@@ -44,8 +36,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 			}
 		}
 
-		// Token: 0x17000A5C RID: 2652
-		// (get) Token: 0x06001E5B RID: 7771 RVA: 0x0000625E File Offset: 0x0000445E
 		public virtual string FileFilterExtensions
 		{
 			get
@@ -54,8 +44,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 			}
 		}
 
-		// Token: 0x17000A5D RID: 2653
-		// (get) Token: 0x06001E5C RID: 7772 RVA: 0x00006265 File Offset: 0x00004465
 		public virtual TranslatorCapabilities Capabilities
 		{
 			get
@@ -66,8 +54,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 			}
 		}
 
-		// Token: 0x17000A5E RID: 2654
-		// (get) Token: 0x06001E5D RID: 7773 RVA: 0x00006212 File Offset: 0x00004412
 		public virtual ITranslatorOpen TranslatorForOpen
 		{
 			get
@@ -78,8 +64,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 			}
 		}
 
-		// Token: 0x17000A5F RID: 2655
-		// (get) Token: 0x06001E5E RID: 7774 RVA: 0x00006212 File Offset: 0x00004412
 		public virtual ITranslatorSave TranslatorForSave
 		{
 			get
@@ -88,8 +72,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 			}
 		}
 
-		// Token: 0x17000A60 RID: 2656
-		// (get) Token: 0x06001E5F RID: 7775 RVA: 0x00006212 File Offset: 0x00004412
 		public virtual ITranslatorImport TranslatorForImport
 		{
 			get
@@ -98,8 +80,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 			}
 		}
 
-		// Token: 0x17000A61 RID: 2657
-		// (get) Token: 0x06001E60 RID: 7776 RVA: 0x0000626C File Offset: 0x0000446C
 		public virtual ITranslatorExport TranslatorForExport
 		{
 			get
@@ -109,8 +89,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 			}
 		}
 
-		// Token: 0x17000A62 RID: 2658
-		// (get) Token: 0x06001E61 RID: 7777 RVA: 0x00006212 File Offset: 0x00004412
 		public virtual ITranslatorUpdate TranslatorForUpdate
 		{
 			get
@@ -119,7 +97,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 			}
 		}
 
-		// Token: 0x06001E68 RID: 7784 RVA: 0x00006284 File Offset: 0x00004484
 		public virtual TranslatorExportOptions CreateExportOptions()
 		{
 			// Returns options of the web type, which the export step below receives back
@@ -127,22 +104,18 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Translators
 			return new CWebO3DTranslatorExportOptions();
 		}
 
-		// Token: 0x06001E69 RID: 7785 RVA: 0x0000625A File Offset: 0x0000445A
 		public virtual void ReadExportOptions(TranslatorExportOptions options)
 		{
 		}
 
-		// Token: 0x06001E6A RID: 7786 RVA: 0x0000625A File Offset: 0x0000445A
 		public virtual void WriteExportOptions(TranslatorExportOptions options)
 		{
 		}
 
-		// Token: 0x06001E6B RID: 7787 RVA: 0x0000625A File Offset: 0x0000445A
 		public virtual void DisplayExportOptions(TranslatorExportOptions options)
 		{
 		}
 
-		// Token: 0x06001E6C RID: 7788 RVA: 0x0000B1C4 File Offset: 0x000093C4
 		public virtual TranslatorExportResults Export(TranslatorExportOptions options)
 		{
 			// Results start as failed and take their Succeeded value from the export outcome.
