@@ -256,17 +256,17 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
 
 
 
-            InPlaceEditShowEventContext initArra = new InPlaceEditShowEventContext(Application, Document);
-            initArra.Text = mLinearDimension.Text.DisplayText;
+            InPlaceEditShowEventContext showContext = new InPlaceEditShowEventContext(Application, Document);
+            showContext.Text = mLinearDimension.Text.DisplayText;
             // The box sits 10 pixels right of and below the click. It is 20 pixels wider than the
             // measured text to leave room for typing.
-            initArra.ShowPlace = new Rectangle(point.X + 10, point.Y + 10, size.Width + 20, size.Height);
-            initArra.SelectAll = true;
-            initArra.MultiLines = false;
-            initArra.AutoHide = false;
-            initArra.AutoSize = true;
-            initArra.NeedCallBackValidation = true;
-            inPlaceEditEvents.FireInPlaceEditShow(initArra);
+            showContext.ShowPlace = new Rectangle(point.X + 10, point.Y + 10, size.Width + 20, size.Height);
+            showContext.SelectAll = true;
+            showContext.MultiLines = false;
+            showContext.AutoHide = false;
+            showContext.AutoSize = true;
+            showContext.NeedCallBackValidation = true;
+            inPlaceEditEvents.FireInPlaceEditShow(showContext);
 
             InPlaceEditChangeStyleEventContext changeFont =
                 new InPlaceEditChangeStyleEventContext(Application, Document);
