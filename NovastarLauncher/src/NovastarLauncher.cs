@@ -56,8 +56,7 @@ namespace NovastarLauncher
                 if (bSuccess)
                 {
                     // Go ahead and try to open the file.
-                    bool bOpenSuccess = remoteObj.OpenFileWithArgs(args);
-                    bOpened = bOpenSuccess;
+                    bOpened = remoteObj.OpenFileWithArgs(args);
                 }
             }
             return bOpened;

@@ -210,8 +210,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
 
     protected RenderingStyleSettings GetRenderingSettings()
     {
-      RenderingStyleSettings ret = RenderingStyleSettings.GetFor(this.Application.ActiveDocument);
-      return ret;
+      return RenderingStyleSettings.GetFor(this.Application.ActiveDocument);
     }
     #endregion
     #region BeginTransaction

@@ -56,8 +56,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
 
         public override InteractorForPreviewing CreateInteractorForPreviewing()
         {
-            CommandRenderingStyleForGalleryItemsInteractor interactor = new CommandRenderingStyleForGalleryItemsInteractor(Application, ModelDocument, this);
-            return interactor;
+            return new CommandRenderingStyleForGalleryItemsInteractor(Application, ModelDocument, this);
         }
 
         public override string UniqueIdentifier

@@ -29,8 +29,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Tools
                 if (Application.ActiveDocument.SelectionSet.Count != 1)
                     return null;
 
-                var componentInstance = Application.ActiveDocument.SelectionSet[0].Object as ComponentInstance;
-                return componentInstance;
+                return Application.ActiveDocument.SelectionSet[0].Object as ComponentInstance;
             }
         }
 

@@ -175,8 +175,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
         {
             get
             {
-                ModelDocument doc = this.Application.ActiveDocument as ModelDocument;
-                return doc;
+                return this.Application.ActiveDocument as ModelDocument;
             }
         }
 

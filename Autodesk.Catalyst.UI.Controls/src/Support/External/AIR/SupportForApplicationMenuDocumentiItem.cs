@@ -220,9 +220,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
                 HeaderInfo info = GetFileHeaderInfo(strFullPath);
                 if (info != null) {
                     // Version is filled from the header's ProductName.
-                    var tname = info.ProductName;
-
-                    actualAppMenuDocItem.Version = tname;
+                    actualAppMenuDocItem.Version = info.ProductName;
                     actualAppMenuDocItem.LastSavedBy = info.UserName;
                 }
 

@@ -59,8 +59,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
 
         private Command GetCommandFromParameter(object parameter)
         {
-            Command command = parameter as Command;
-            return command;
+            return parameter as Command;
         }
         #endregion
 
