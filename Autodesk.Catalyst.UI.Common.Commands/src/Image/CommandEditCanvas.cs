@@ -109,7 +109,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
             // The display node's graphics must be rebuilt with the matching update kind before
             // drawing. Geometry is used for a moved plane, Appearance for a new bitmap or opacity.
             // Otherwise the old picture stays on screen.
-            TypedPathedObject<IDisplayNode, IDisplayNode> NodeImg = new TypedPathedObject<IDisplayNode, IDisplayNode>(mImage as IDisplayNode);
+            TypedPathedObject<IDisplayNode, IDisplayNode> NodeImg = new TypedPathedObject<IDisplayNode, IDisplayNode>(mImage);
             DisplayNodeGraphicsFactoryUpdateRequest dispNodeUpdateReq = new DisplayNodeGraphicsFactoryUpdateRequest(NodeImg, uFlags);
             NodeImg.Object.GraphicsFactory.Update(dispNodeUpdateReq);
 
@@ -149,7 +149,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
                     break;
             }
 
-            TypedPathedObject<IDisplayNode, IDisplayNode> NodeImg = new TypedPathedObject<IDisplayNode, IDisplayNode>(mImage as IDisplayNode);
+            TypedPathedObject<IDisplayNode, IDisplayNode> NodeImg = new TypedPathedObject<IDisplayNode, IDisplayNode>(mImage);
             DisplayNodeGraphicsFactoryUpdateRequest dispNodeUpdateReq = new DisplayNodeGraphicsFactoryUpdateRequest(NodeImg, uFlags);
             NodeImg.Object.GraphicsFactory.Update(dispNodeUpdateReq);
 
@@ -330,7 +330,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
             activeImage.Resource.Image = newBitmap;
 
             // update
-            TypedPathedObject<IDisplayNode, IDisplayNode> NodeImg = new TypedPathedObject<IDisplayNode, IDisplayNode>(activeImage as IDisplayNode);
+            TypedPathedObject<IDisplayNode, IDisplayNode> NodeImg = new TypedPathedObject<IDisplayNode, IDisplayNode>(activeImage);
             DisplayNodeGraphicsFactoryUpdateRequest dispNodeUpdateReq = new DisplayNodeGraphicsFactoryUpdateRequest(NodeImg, UpdateFlags.Appearance);
             NodeImg.Object.GraphicsFactory.Update(dispNodeUpdateReq);
             

@@ -1194,8 +1194,8 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
 
                 if (null != command)
                 {
-                    EditCanvasTransaction.ImageProperties oldImageProps = new EditCanvasTransaction.ImageProperties(ImageFlags.Location, null, (Autodesk.Catalyst.Components.Core.Math.BoundedPlane)command.OldLocation, 0);
-                    EditCanvasTransaction.ImageProperties newImageProps = new EditCanvasTransaction.ImageProperties(ImageFlags.Location, null, (Autodesk.Catalyst.Components.Core.Math.BoundedPlane)Image.Location, 0);
+                    EditCanvasTransaction.ImageProperties oldImageProps = new EditCanvasTransaction.ImageProperties(ImageFlags.Location, null, command.OldLocation, 0);
+                    EditCanvasTransaction.ImageProperties newImageProps = new EditCanvasTransaction.ImageProperties(ImageFlags.Location, null, Image.Location, 0);
                     mTransaction = new EditCanvasTransaction(Application.TransactionManager, Document, Image, oldImageProps, newImageProps);
 
                     mTransaction.UserName = Resources.EditCanvas;

@@ -30,7 +30,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Image
             imageObj.IsScaled = !bTemporary;
             if (bTemporary)
             {
-                imageObj.DepthPriority = (byte)19; // background image
+                imageObj.DepthPriority = 19; // background image
             }
 
             Size size = doc.DefaultWindow.Size;

@@ -86,7 +86,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials {
             MaterialDefinition materialDef = MaterialLibrary.Instance.MaterialDefinitions.Find(materialName);
             if (materialDef != null) {
                 // Returns null when the name is not in the library.
-                mat = materialDef.GetMaterialForDocument((ModelDocument)ModelDocument);
+                mat = materialDef.GetMaterialForDocument(ModelDocument);
             }
             return mat;
         }

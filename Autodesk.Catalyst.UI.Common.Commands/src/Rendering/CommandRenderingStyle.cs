@@ -176,7 +176,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
                 TransactionManager transactionManager = Application.TransactionManager;
                 // The multi-transaction groups the adorner, trait system and snapshot transactions
                 // so that one undo or redo covers all of them.
-                transactionManager.StartMultiTransaction(ModelDocument, (string)UserName, (TransactionManager.TransactionUndoRedoEventHandler)null);
+                transactionManager.StartMultiTransaction(ModelDocument, UserName, null);
 
                 LinkedList<Adorner> addedRenderingStyles = new LinkedList<Adorner>();
                 if (newAdorner != null)
@@ -250,7 +250,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
                 }
 
                 // end transaction
-                transactionManager.EndMultiTransaction((TransactionManager.TransactionUndoRedoEventHandler)null);
+                transactionManager.EndMultiTransaction(null);
 
                 // clear temps
                 mTransactionForAdorner = null;

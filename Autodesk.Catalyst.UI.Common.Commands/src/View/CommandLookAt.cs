@@ -62,11 +62,11 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
       {
         ModelSelection modelSelection = context.Selection as ModelSelection;
         // Do we have a model selection with pick item
-        if (null != modelSelection && !modelSelection.Empty && null != (modelSelection as ModelSelection).PickItem)
+        if (null != modelSelection && !modelSelection.Empty && null != modelSelection.PickItem)
         {
           // Get the point information and calculate geometry bounding box center
 
-          PickItem item = (modelSelection as ModelSelection).PickItem;
+          PickItem item = modelSelection.PickItem;
           // The center changes only when the picked geometry has bounds; otherwise the center from
           // an earlier pick is kept, while target and normal below are always replaced.
           if (null != item.Geometry && null != item.Geometry.Bounds)

@@ -136,8 +136,8 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
 
       // Each line is 20% of the inner ring, draw through it a bit
       Lines lineMarkerCenterH = CreateLineSegment(
-        new Point2d(mScreenCenter.x - ((float)mInnerRadius / 10), this.mScreenCenter.y),
-        new Point2d(mScreenCenter.x + ((float)mInnerRadius / 10), this.mScreenCenter.y), colorlist);
+        new Point2d(mScreenCenter.x - (mInnerRadius / 10), this.mScreenCenter.y),
+        new Point2d(mScreenCenter.x + (mInnerRadius / 10), this.mScreenCenter.y), colorlist);
 
       // The center cross spans inner/10 on each side, 2 x 200 / 10 = 40 pixels for a 200 pixel
       // ring, which is 20% of the radius.
@@ -146,8 +146,8 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
       displayItems.Add(circleItem);
 
       Lines lineMarkerCenterV = CreateLineSegment(
-        new Point2d(mScreenCenter.x, this.mScreenCenter.y - ((float)mInnerRadius / 10)),
-        new Point2d(mScreenCenter.x, this.mScreenCenter.y + ((float)mInnerRadius / 10)), colorlist);
+        new Point2d(mScreenCenter.x, this.mScreenCenter.y - (mInnerRadius / 10)),
+        new Point2d(mScreenCenter.x, this.mScreenCenter.y + (mInnerRadius / 10)), colorlist);
 
       circleItem = new DisplayListItem(lineMarkerCenterV);
       circleItem.Attributes = attributes;

@@ -129,7 +129,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
             {
                 // Before dragging, the crosshair spans the larger viewport dimension so it reaches
                 // across the whole view.
-                var drawListItem = new DisplayListItem(CreateCrossHair(Center, (float) Math.Max(Window.ClientWindowRectangle.Width, Window.ClientWindowRectangle.Height), colors), attributes);
+                var drawListItem = new DisplayListItem(CreateCrossHair(Center, Math.Max(Window.ClientWindowRectangle.Width, Window.ClientWindowRectangle.Height), colors), attributes);
                 displayList.Add(drawListItem);
             }
             else
