@@ -7,7 +7,7 @@ using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 
 namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
 {
-    using Listbox = Autodesk.Windows;
+    using AdWindows = Autodesk.Windows;
 
     /// <summary>
     /// Contains information for a Ribbon button.

@@ -4,7 +4,7 @@ using System.Linq;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Support;
-using Listbox = Autodesk.Windows;
+using AdWindows = Autodesk.Windows;
 
 namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
 {
@@ -46,7 +46,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
         /// </summary>
         /// <param name="logicalGallery">The logical gallery to generate or update.</param>
         /// <param name="actualGallery">The actual gallery to build or update</param>
-        internal void Update(RibbonControlGallery logicalGallery, Listbox.RibbonGallery actualGallery)
+        internal void Update(RibbonControlGallery logicalGallery, AdWindows.RibbonGallery actualGallery)
         {
             // the id
             actualGallery.Id = logicalGallery.UniqueIdentifier;
@@ -81,22 +81,22 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
                 // object already had.
                 case GalleryMode.Combo:
                     {
-                        actualGallery.DisplayMode = Listbox.GalleryDisplayMode.Combo;
+                        actualGallery.DisplayMode = AdWindows.GalleryDisplayMode.Combo;
                         break;
                     }
                 case GalleryMode.Menu:
                     {
-                        actualGallery.DisplayMode = Listbox.GalleryDisplayMode.Menu;
+                        actualGallery.DisplayMode = AdWindows.GalleryDisplayMode.Menu;
                         break;
                     }
                 case GalleryMode.Gallery:
                     {
-                        actualGallery.DisplayMode = Listbox.GalleryDisplayMode.Gallery;
+                        actualGallery.DisplayMode = AdWindows.GalleryDisplayMode.Gallery;
                         break;
                     }
                 case GalleryMode.List:
                     {
-                        actualGallery.DisplayMode = Listbox.GalleryDisplayMode.List;
+                        actualGallery.DisplayMode = AdWindows.GalleryDisplayMode.List;
                         break;
                     }
             }
@@ -112,7 +112,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
                     // Items are appended without clearing first, so calling this twice on the same
                     // actual gallery duplicates every item; the public Update clears before
                     // rebuilding.
-                    Listbox.RibbonItem comboBoxItem = new Listbox.RibbonItem();
+                    AdWindows.RibbonItem comboBoxItem = new AdWindows.RibbonItem();
                     comboBoxItem.Id = galleryItem.UniqueIdentifier;
                     comboBoxItem.Text = galleryItem.Text;
                     comboBoxItem.Image = this.SupportForRibbon.Support.GetBitmapSourceFromBitmap(galleryItem.Image);
@@ -132,7 +132,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
                 {
                     // Menu items of every group go into one flat MenuItems list, in group order,
                     // after that group's gallery items.
-                    Listbox.RibbonMenuItem actualItem = this.SupportForRibbon.Support.RawSupportForRibbonControlMenuItem.CreateActualFromLogical(menuItem);
+                    AdWindows.RibbonMenuItem actualItem = this.SupportForRibbon.Support.RawSupportForRibbonControlMenuItem.CreateActualFromLogical(menuItem);
                     actualGallery.MenuItems.Add(actualItem);
                 }
             }
@@ -147,7 +147,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
         /// Only the first FullToolTip in the list is shown; other tooltip kinds are skipped, and if
         /// none is a FullToolTip a null is passed to the builder.
         /// </summary>
-        internal void UpdateActualToolTips(RibbonControl logicalItem, Listbox.RibbonItem actualItem)
+        internal void UpdateActualToolTips(RibbonControl logicalItem, AdWindows.RibbonItem actualItem)
         {
             if (logicalItem.ToolTips != null)
             {
@@ -174,10 +174,10 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
         /// <param name="logicalGallery">The logical gallery with which to 
         /// generate an actual gallery.</param>
         /// <returns>An actual gallery object with which to use in the ribbon.</returns>
-        internal Listbox.RibbonGallery CreateActualFromLogical(RibbonControlGallery logicalGallery)
+        internal AdWindows.RibbonGallery CreateActualFromLogical(RibbonControlGallery logicalGallery)
         {
             // Create the combobox from the comboboxParameter
-            Listbox.RibbonGallery actualGallery = new Listbox.RibbonGallery();
+            AdWindows.RibbonGallery actualGallery = new AdWindows.RibbonGallery();
 
             // These handlers tell the control manager a drop-down is open so it can hold back
             // while the user picks an entry; RemoveInternalEventHandlers detaches them.
@@ -215,7 +215,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
             // control reports disabled.
             foreach (object o in control.UnderlyingControls)
             {
-                Listbox.RibbonGallery actualGallery = o as Listbox.RibbonGallery;
+                AdWindows.RibbonGallery actualGallery = o as AdWindows.RibbonGallery;
                 if (actualGallery != null)
                 {
                     return actualGallery.IsEnabled;
@@ -235,7 +235,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
             // step.
             foreach (object o in control.UnderlyingControls)
             {
-                Listbox.RibbonGallery actualGallery = o as Listbox.RibbonGallery;
+                AdWindows.RibbonGallery actualGallery = o as AdWindows.RibbonGallery;
                 if (actualGallery != null)
                 {
                     actualGallery.IsEnabled = bEnabled;
@@ -252,7 +252,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
             // Returns false, not an error, when no underlying gallery exists yet.
             foreach (object o in control.UnderlyingControls)
             {
-                Listbox.RibbonGallery actualGallery = o as Listbox.RibbonGallery;
+                AdWindows.RibbonGallery actualGallery = o as AdWindows.RibbonGallery;
                 if (actualGallery != null)
                 {
                     return actualGallery.IsVisible;
@@ -270,7 +270,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
         {
             foreach (object o in control.UnderlyingControls)
             {
-                Listbox.RibbonGallery actualGallery = o as Listbox.RibbonGallery;
+                AdWindows.RibbonGallery actualGallery = o as AdWindows.RibbonGallery;
                 if (actualGallery != null)
                 {
                    actualGallery.IsVisible = bVisibled;
@@ -286,7 +286,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
         {
             foreach (object o in control.UnderlyingControls)
             {
-                Listbox.RibbonGallery actualGallery = o as Listbox.RibbonGallery;
+                AdWindows.RibbonGallery actualGallery = o as AdWindows.RibbonGallery;
                 if (actualGallery != null)
                 {
                     return actualGallery.Text;
@@ -305,7 +305,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
         {
             foreach (object o in control.UnderlyingControls)
             {
-                Listbox.RibbonGallery actualGallery = o as Listbox.RibbonGallery;
+                AdWindows.RibbonGallery actualGallery = o as AdWindows.RibbonGallery;
                 if (actualGallery != null)
                 {
                     actualGallery.Text = text;
@@ -323,7 +323,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
         {
             foreach (object o in control.UnderlyingControls)
             {
-                Listbox.RibbonGallery actualGallery = o as Listbox.RibbonGallery;
+                AdWindows.RibbonGallery actualGallery = o as AdWindows.RibbonGallery;
                 if (actualGallery != null)
                 {
                     // The same icon feeds both sizes; the flag asks the helper for the large or
@@ -349,10 +349,10 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
             // one; entries without a logical tag are passed over.
             foreach (object o in gallery.UnderlyingControls)
             {
-                Listbox.RibbonGallery actualGallery = o as Listbox.RibbonGallery;
+                AdWindows.RibbonGallery actualGallery = o as AdWindows.RibbonGallery;
                 if (actualGallery != null)
                 {
-                    Listbox.RibbonItem current = actualGallery.Current as Listbox.RibbonItem;
+                    AdWindows.RibbonItem current = actualGallery.Current as AdWindows.RibbonItem;
                     if (current != null)
                     {
                         IRibbonControlGalleryItem item = current.Tag as IRibbonControlGalleryItem;
@@ -378,10 +378,10 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
             bool found = false;
             foreach (object o in gallery.UnderlyingControls)
             {
-                Listbox.RibbonGallery actualGallery = o as Listbox.RibbonGallery;
+                AdWindows.RibbonGallery actualGallery = o as AdWindows.RibbonGallery;
                 if (actualGallery != null)
                 {
-                    foreach (Listbox.RibbonItem actualItem in actualGallery.Items)
+                    foreach (AdWindows.RibbonItem actualItem in actualGallery.Items)
                     {
                         if (actualItem.Tag == item)
                         {
@@ -436,7 +436,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
 
             // The cast is unchecked: every underlying control must be a RibbonGallery here, or the
             // loop throws InvalidCastException.
-            foreach (Listbox.RibbonGallery actualGallery in logicalGallery.UnderlyingControls)
+            foreach (AdWindows.RibbonGallery actualGallery in logicalGallery.UnderlyingControls)
             {
                 // Fist we must clear all the items of the gallery
                 actualGallery.Items.Clear();
@@ -449,7 +449,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
                         // the first build, visibility and menu items are not set here.
                         if (galleryItem.UnderlyingControls.Count <= 0)
                         {
-                            Listbox.RibbonItem comboBoxItem = new Listbox.RibbonItem();
+                            AdWindows.RibbonItem comboBoxItem = new AdWindows.RibbonItem();
                             comboBoxItem.Id = galleryItem.UniqueIdentifier;
                             comboBoxItem.Text = galleryItem.Text;
                             comboBoxItem.Image = this.SupportForRibbon.Support.GetBitmapSourceFromBitmap(galleryItem.Image);
@@ -512,7 +512,7 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
         /// Removes the drop down event handlers for the specified actual gallery.
         /// </summary>
         /// <param name="actualButton">The actual gallery to remove the event handlers for.</param>
-        internal void RemoveInternalEventHandlers(Listbox.RibbonGallery actualButton)
+        internal void RemoveInternalEventHandlers(AdWindows.RibbonGallery actualButton)
         {
             // remove the internal handlers. this makes gc easier, by de-referencing the gallery
             RibbonControlGallery logicalGallery = actualButton.Tag as RibbonControlGallery;
