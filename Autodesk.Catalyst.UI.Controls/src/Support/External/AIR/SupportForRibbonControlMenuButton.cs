@@ -102,15 +102,15 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
                 // builds their own nested children.
                 if (childItem is RibbonControlSeperator)
                 {
-                    RibbonSeparator abc = this.mSupportForRibbon.Support.RawSupportForRibbonControlSeparator.CreateActualFromLogical(childItem as RibbonControlSeperator);
+                    RibbonSeparator actualChildItem = this.mSupportForRibbon.Support.RawSupportForRibbonControlSeparator.CreateActualFromLogical(childItem as RibbonControlSeperator);
 
-                    actualButton.Items.Add(abc);
+                    actualButton.Items.Add(actualChildItem);
                 }
                 else if (childItem is RibbonControlMenuItem)
                 {
-                    RibbonMenuItem abc = this.mSupportForRibbon.Support.RawSupportForRibbonControlMenuItem.CreateActualFromLogical(childItem as RibbonControlMenuItem);
+                    RibbonMenuItem actualChildItem = this.mSupportForRibbon.Support.RawSupportForRibbonControlMenuItem.CreateActualFromLogical(childItem as RibbonControlMenuItem);
 
-                    actualButton.Items.Add(abc);
+                    actualButton.Items.Add(actualChildItem);
                 }
             }
 

@@ -218,14 +218,14 @@ namespace Autodesk.Catalyst.UI.Controls.Support.External.AIR
                     if (childItem is RibbonControlSeperator)
                     {
 
-                        RibbonSeparator abc = this.mSupportForRibbon.Support.RawSupportForRibbonControlSeparator.CreateActualFromLogical(childItem as RibbonControlSeperator);
-                        actualMenuItem.Items.Add(abc);
+                        RibbonSeparator actualChildItem = this.mSupportForRibbon.Support.RawSupportForRibbonControlSeparator.CreateActualFromLogical(childItem as RibbonControlSeperator);
+                        actualMenuItem.Items.Add(actualChildItem);
                     }
                     else if (childItem is RibbonControlMenuItem)
                     {
 
-                        RibbonMenuItem abc = this.mSupportForRibbon.Support.RawSupportForRibbonControlMenuItem.CreateActualFromLogical(childItem as RibbonControlMenuItem);
-                        actualMenuItem.Items.Add(abc);
+                        RibbonMenuItem actualChildItem = this.mSupportForRibbon.Support.RawSupportForRibbonControlMenuItem.CreateActualFromLogical(childItem as RibbonControlMenuItem);
+                        actualMenuItem.Items.Add(actualChildItem);
                     }
                 }
             }
