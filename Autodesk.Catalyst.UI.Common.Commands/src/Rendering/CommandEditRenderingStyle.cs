@@ -107,31 +107,31 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
       }
       else if (1 < this.ModelDocument.SelectionSet.Count)
       {
-        ComponentInstance item1 = this.ModelDocument.SelectionSet[0].Object as ComponentInstance;
-        if (null == item1)
+        ComponentInstance componentInstance = this.ModelDocument.SelectionSet[0].Object as ComponentInstance;
+        if (null == componentInstance)
         {
           return null;
         }
 
-        RenderingStyleHandle style1 = item1.GetTraitValue(ComponentInstanceTraitName.RenderingStyle, this.ModelDocument.SelectionSet[0])
+        RenderingStyleHandle styleHandle = componentInstance.GetTraitValue(ComponentInstanceTraitName.RenderingStyle, this.ModelDocument.SelectionSet[0])
                                       as RenderingStyleHandle;
-        if (null == style1 || StyleClassification.NotDefined == style1.Classification)
+        if (null == styleHandle || StyleClassification.NotDefined == styleHandle.Classification)
         {
           return null;
         }
 
-        RenderingStyle name1 = style1.Style;
+        RenderingStyle firstStyle = styleHandle.Style;
         ret.Add(this.ModelDocument.SelectionSet[0]);
 
         for (int i = 1; i < this.ModelDocument.SelectionSet.Count; i++)
         {
-          item1 = this.ModelDocument.SelectionSet[i].Object as ComponentInstance;
-          if (null != item1)
+          componentInstance = this.ModelDocument.SelectionSet[i].Object as ComponentInstance;
+          if (null != componentInstance)
           {
-            style1 = item1.GetTraitValue(ComponentInstanceTraitName.RenderingStyle, this.ModelDocument.SelectionSet[i])
+            styleHandle = componentInstance.GetTraitValue(ComponentInstanceTraitName.RenderingStyle, this.ModelDocument.SelectionSet[i])
                      as RenderingStyleHandle;
             // Styles are matched by UniqueIdentifier, not by reference.
-            if (null != style1 && StyleClassification.NotDefined != style1.Classification && style1.Style.UniqueIdentifier == name1.UniqueIdentifier)
+            if (null != styleHandle && StyleClassification.NotDefined != styleHandle.Classification && styleHandle.Style.UniqueIdentifier == firstStyle.UniqueIdentifier)
             {
               ret.Add(this.ModelDocument.SelectionSet[i]);
             }
