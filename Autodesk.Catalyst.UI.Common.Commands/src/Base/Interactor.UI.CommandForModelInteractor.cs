@@ -149,16 +149,16 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Base {
             // their flags; controls not found are left alone.
             set {
                 mButtonState = value;
-                Autodesk.Catalyst.Components.Controls.Objects.RibbonControl info = base.Application.ControlManager.LookUpRibbonControlById(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandDone);
+                Autodesk.Catalyst.Components.Controls.Objects.RibbonControl doneControl = base.Application.ControlManager.LookUpRibbonControlById(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandDone);
 
-                if (info != null) {
-                    info.Enabled = (mButtonState & Autodesk.Catalyst.Components.Framework.Objects.Interactor.UIInteractButtonStates.IS_DONE_ENABLE) != 0;
+                if (doneControl != null) {
+                    doneControl.Enabled = (mButtonState & Autodesk.Catalyst.Components.Framework.Objects.Interactor.UIInteractButtonStates.IS_DONE_ENABLE) != 0;
                 }
 
-                Autodesk.Catalyst.Components.Controls.Objects.RibbonControl info2 = base.Application.ControlManager.LookUpRibbonControlById(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandCancel);
+                Autodesk.Catalyst.Components.Controls.Objects.RibbonControl cancelControl = base.Application.ControlManager.LookUpRibbonControlById(Autodesk.Catalyst.Components.Interfaces.Names.Commands.CommandCancel);
 
-                if (info2 != null) {
-                    info2.Enabled = (mButtonState & Autodesk.Catalyst.Components.Framework.Objects.Interactor.UIInteractButtonStates.IS_CANCEL_ENABLE) != 0;
+                if (cancelControl != null) {
+                    cancelControl.Enabled = (mButtonState & Autodesk.Catalyst.Components.Framework.Objects.Interactor.UIInteractButtonStates.IS_CANCEL_ENABLE) != 0;
                 }
             }
         }
