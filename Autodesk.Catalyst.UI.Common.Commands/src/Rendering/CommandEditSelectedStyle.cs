@@ -36,13 +36,13 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
       // get the rendering style and the selected instance
       // exit if getting the rendering style failed
       // check to see if this style was derived or needs an implicit override
-      RenderingStyleHandle handle1 = null;
+      RenderingStyleHandle styleHandle = null;
 
       // When the context is already a style handle, that handle is edited and the selection is
       // ignored.
       if (this.ExecuteContext is RenderingStyleHandle)
       {
-        handle1 = this.ExecuteContext as RenderingStyleHandle;
+        styleHandle = this.ExecuteContext as RenderingStyleHandle;
       }
       else
       {
@@ -52,32 +52,32 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
           return;
         }
 
-        handle1 = (instList[0].Object as ComponentInstance).GetTraitValue(ComponentInstanceTraitName.RenderingStyle, instList[0])
+        styleHandle = (instList[0].Object as ComponentInstance).GetTraitValue(ComponentInstanceTraitName.RenderingStyle, instList[0])
                                                                    as RenderingStyleHandle;
-        if (null == handle1 || null == handle1.Style)
+        if (null == styleHandle || null == styleHandle.Style)
         {
           return;
         }
 
         // handle the special case, it is a style that is from a template, document, etc.
-        if (handle1.Classification == StyleClassification.Defined && handle1.RefHandles.Count == 1)
+        if (styleHandle.Classification == StyleClassification.Defined && styleHandle.RefHandles.Count == 1)
         {
           // This is the same unwrapping of a single-reference Defined handle as in Enabled, so the
           // dialog edits the referenced style.
-          handle1 = handle1.RefHandles.First();
+          styleHandle = styleHandle.RefHandles.First();
         }
 
-        if (null == handle1.Style || 
-            handle1.Classification == StyleClassification.NotDefined)
+        if (null == styleHandle.Style || 
+            styleHandle.Classification == StyleClassification.NotDefined)
         {   // error
           return;
         }
       }
-      if (null == handle1)
+      if (null == styleHandle)
       {
         return;
       }
-      RenderingStyle style = handle1.Style;
+      RenderingStyle style = styleHandle.Style;
       EditStyleForm dlg =
           new EditStyleForm(style, this.ModelDocument, CommandEditRenderingStyle.SharedColorDialog);
 

@@ -93,10 +93,10 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Rendering
             }
             foreach (RibbonControlGalleryItem item in group.Items)
             {
-                RenderingStyleHandle hand2 = item.Tag as RenderingStyleHandle;
-                if (null != hand2 &&
-                    null != hand2.Style &&
-                    hand2.Style.UniqueIdentifier == style.UniqueIdentifier)
+                RenderingStyleHandle styleHandle = item.Tag as RenderingStyleHandle;
+                if (null != styleHandle &&
+                    null != styleHandle.Style &&
+                    styleHandle.Style.UniqueIdentifier == style.UniqueIdentifier)
                 {
                     AppearanceGallery.SelectedItem = item;
                     return;
