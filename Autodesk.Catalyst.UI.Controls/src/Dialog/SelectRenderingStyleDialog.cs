@@ -251,7 +251,7 @@ namespace Autodesk.Catalyst.UI.Controls.Dialog
 		/// </summary>
 		private void lwRenderingStyle_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
 		{
-			bool flag = false;
+			bool editable = false;
 			var selectedStyle = Style;
 			if (selectedStyle != null)
 			{
@@ -261,11 +261,11 @@ namespace Autodesk.Catalyst.UI.Controls.Dialog
 				}
 				if (selectedStyle.Classification == StyleClassification.Custom || selectedStyle.Classification == StyleClassification.Global)
 				{
-					flag = true;
+					editable = true;
 				}
 			}
-			btnDeleteStyle.Enabled = flag;
-			btnEditStyle.Enabled = flag;
+			btnDeleteStyle.Enabled = editable;
+			btnEditStyle.Enabled = editable;
 		}
 		#endregion
 
