@@ -68,20 +68,20 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.LandeLia.PlugIn
             application.ServiceManager.RegisterService(mLandeLia);
             // Read from the 360Environment app setting, ignoring case. A missing, empty or
             // unrecognized value selects Production.
-            string num = ConfigurationManager.AppSettings["360Environment"];
-            if (string.IsNullOrEmpty(num))
+            string environmentName = ConfigurationManager.AppSettings["360Environment"];
+            if (string.IsNullOrEmpty(environmentName))
             {
                 environment360 = Environments360.Production;
             }
-            else if (string.Compare(num, "Development", true) == 0)
+            else if (string.Compare(environmentName, "Development", true) == 0)
             {
                 environment360 = Environments360.Development;
             }
-            else if (string.Compare(num, "Staging", true) == 0)
+            else if (string.Compare(environmentName, "Staging", true) == 0)
             {
                 environment360 = Environments360.Staging;
             }
-            else if (string.Compare(num, "Production", true) == 0)
+            else if (string.Compare(environmentName, "Production", true) == 0)
             {
                 environment360 = Environments360.Production;
             }
