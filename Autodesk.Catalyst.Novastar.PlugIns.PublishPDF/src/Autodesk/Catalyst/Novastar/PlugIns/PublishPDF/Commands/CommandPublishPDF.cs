@@ -112,7 +112,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPDF.Commands
                         return;
                     }
 
-                    bool flag = false;
+                    bool isPathTooLong = false;
                     try
                     {
                         string filename = saveFileDialog.FileName;
@@ -127,23 +127,23 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPDF.Commands
                         // path becomes 259 characters and exceeds 258.
                         if (filename.Length > Statics.FilenameMaxLength)
                         {
-                            flag = true;
+                            isPathTooLong = true;
                         }
                         else
                         {
                             string directory = Path.GetDirectoryName(filename);
                             if (directory.Length > Statics.PathMaxLength)
                             {
-                                flag = true;
+                                isPathTooLong = true;
                             }
                         }
                     }
                     catch (PathTooLongException)
                     {
-                        flag = true;
+                        isPathTooLong = true;
                     }
    
-                    if (flag)
+                    if (isPathTooLong)
                     {
                         PathTooLongOutcome
                             tooLongOutcome = new PathTooLongOutcome();
