@@ -67,8 +67,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishDWF.Objects
 			exportOptions.ExportAllSnapShots = false;
 			exportOptions.ExportAllAnimations = false;
 
-			var mSnapshots = new List<Snapshot>();
-			var mAnimations = new List<Storyboard>();
+			var snapshots = new List<Snapshot>();
+			var animations = new List<Storyboard>();
 
 			switch(publishOptions.PublishContent)
 			{
@@ -81,7 +81,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishDWF.Objects
             	        if (entry is StoryboardSequenceEntry)
                         {
                             var storyboardSequenceEntry = entry as StoryboardSequenceEntry;
-                            mAnimations.Add(storyboardSequenceEntry.Storyboard);
+                            animations.Add(storyboardSequenceEntry.Storyboard);
                         }
                     }
 					break;
@@ -89,13 +89,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishDWF.Objects
 					// A missing active storyboard or snapshot still exports, with empty lists.
 					if (this.ActiveStoryboard != null)
 					{
-				        mAnimations.Add(this.ActiveStoryboard);
+				        animations.Add(this.ActiveStoryboard);
 					}
 					break;
 				case ContentType.MODEL_CURRENT_SNAPSHOT:
 					if (this.ActiveSnapshot != null)
 					{
-				        mSnapshots.Add(this.ActiveSnapshot);
+				        snapshots.Add(this.ActiveSnapshot);
 					}
 					break;
 				default:
@@ -103,8 +103,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishDWF.Objects
 					return;
 			}
 
-			exportOptions.Snapshots = mSnapshots;
-			exportOptions.Animations = mAnimations;
+			exportOptions.Snapshots = snapshots;
+			exportOptions.Animations = animations;
 
 			exportOptions.FileName = publishOptions.FileName;
 			exportOptions.ExportAnnotations = publishOptions.PublishAnnotations;
