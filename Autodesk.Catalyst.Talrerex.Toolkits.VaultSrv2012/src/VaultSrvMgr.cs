@@ -491,9 +491,9 @@ namespace Autodesk.Catalyst.Talrerex.Toolkits.VaultSrv2012.Objects
 
             // The service takes an array of names, so the single name is wrapped in a one-element
             // array.
-            string[] filenames1 = new string[] {filename};
+            string[] filenames = new string[] {filename};
 
-            FilePathArray[] rawFilePathsList = this.DocumentService.GetLatestFilePathsByNames(filenames1);
+            FilePathArray[] rawFilePathsList = this.DocumentService.GetLatestFilePathsByNames(filenames);
             if (rawFilePathsList == null)
             {
                 return filePathsList;
