@@ -137,15 +137,15 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile
             // false is returned.
             if(error == string.Empty)
                 return true;
-            TaskDialog dialog1 = new TaskDialog("ErrorSettingOptions");
-            dialog1.MainIcon = TaskDialogIcon.Error;
-            dialog1.MainInstruction = PlugIn.Resources.GetString("ErrorSettingOptions");
-            dialog1.ContentText = error;
-            dialog1.WindowTitle = PlugIn.Resources.GetString("ErrorSettingOptionsTitle");
-            dialog1.AllowDialogCancellation = true;
-            dialog1.CommonButtons = TaskDialogCommonButtons.Ok;
-            dialog1.DefaultButton = (int)TaskDialogResult.Ok;
-            dialog1.Show(mApplication.MDIParent.Window);
+            TaskDialog dialog = new TaskDialog("ErrorSettingOptions");
+            dialog.MainIcon = TaskDialogIcon.Error;
+            dialog.MainInstruction = PlugIn.Resources.GetString("ErrorSettingOptions");
+            dialog.ContentText = error;
+            dialog.WindowTitle = PlugIn.Resources.GetString("ErrorSettingOptionsTitle");
+            dialog.AllowDialogCancellation = true;
+            dialog.CommonButtons = TaskDialogCommonButtons.Ok;
+            dialog.DefaultButton = (int)TaskDialogResult.Ok;
+            dialog.Show(mApplication.MDIParent.Window);
             return false;
         }
 
