@@ -72,8 +72,8 @@ namespace Autodesk.Catalyst.PlugIns.LandeLia.UI
                                 // ShowDialog blocks, so the modal dialog gets its own thread with
                                 // its own message loop. That keeps this caller free to go on and
                                 // report progress.
-                                Thread constat = new Thread(Progress);
-                                constat.Start(parent);
+                                Thread dialogThread = new Thread(Progress);
+                                dialogThread.Start(parent);
                             }
                         }
                         else if ( mProgressDlg == null )
