@@ -473,7 +473,7 @@ namespace Autodesk.Catalyst.PlugIns.LandeLia.Migrators
          if (mProgressService.Interrupted == false)
             mProgressService.ShowProgress = false;
 
-         TaskDialog alreadyExist = new TaskDialog("MigrationReportFromNitrogenToNitrous")
+         TaskDialog report = new TaskDialog("MigrationReportFromNitrogenToNitrous")
          {
             MainIcon = TaskDialogIcon.Information,
             MainInstruction = String.Format(NitrogenToNitrousRes.LoadString("IDS_MIGRATION_RESULT_REPORT_MSG"), numOfMigrated, numOfAll),
@@ -481,7 +481,7 @@ namespace Autodesk.Catalyst.PlugIns.LandeLia.Migrators
             CommonButtons = TaskDialogCommonButtons.Ok,
             DefaultButton = (int)System.Windows.Forms.DialogResult.OK,
          };
-         alreadyExist.Show(Application.ApplicationInstance.MDIParent?.Window);
+         report.Show(Application.ApplicationInstance.MDIParent?.Window);
 
          return true;
       }
