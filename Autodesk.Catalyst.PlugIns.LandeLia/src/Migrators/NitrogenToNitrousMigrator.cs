@@ -292,9 +292,9 @@ namespace Autodesk.Catalyst.PlugIns.LandeLia.Migrators
                   CommonButtons = TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No,
                   DefaultButton = (int)System.Windows.Forms.DialogResult.OK,
                };
-               int ret2 = alreadyExist.Show(mProgressService.Window);
+               int answer = alreadyExist.Show(mProgressService.Window);
 
-               if (ret2 == (int)System.Windows.Forms.DialogResult.Yes)
+               if (answer == (int)System.Windows.Forms.DialogResult.Yes)
                {
                   ret = mAutodeskWebService.UpdateFile(strParent, strlocalFullfileName, iter.Id, metaData, null);
                }
