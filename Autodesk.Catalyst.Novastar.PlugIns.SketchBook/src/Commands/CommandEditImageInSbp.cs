@@ -79,9 +79,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Commands
 
                 if ( ModelDocument.Interactors != null && ModelDocument.Interactors.ActiveInteractor != null)
                 {
-                    CommandForModelInteractor ampm = ModelDocument.Interactors.ActiveInteractor as CommandForModelInteractor;
+                    CommandForModelInteractor interactor = ModelDocument.Interactors.ActiveInteractor as CommandForModelInteractor;
 
-                    if (ampm != null && ampm.IsCreating)
+                    if (interactor != null && interactor.IsCreating)
                         return false;
                 }
 
