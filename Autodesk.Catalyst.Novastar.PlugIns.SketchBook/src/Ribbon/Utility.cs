@@ -27,8 +27,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Ribbon
             {
                 return;
             }
-            var groupint = controlDefinitions.CreateRibbonPageGroup(Globals.CommandSbpGroup);
-            groupint.Text = Properties.Resources.SBPGroupText;
+            var group = controlDefinitions.CreateRibbonPageGroup(Globals.CommandSbpGroup);
+            group.Text = Properties.Resources.SBPGroupText;
 
             //Create the split button for sketch book pro
             var listBtnid = Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn.Globals.CommandImageLableSpiltBtn;
@@ -71,7 +71,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Ribbon
             
             // The split button goes into the group before any item exists, so its drop-down list
             // can end up with one item or two depending on what is installed.
-            groupint.Controls.Add(listBtn);
+            group.Controls.Add(listBtn);
             if (showSbpCmd)
             {
                 // Add drop-down menu item for sketch book pro.                
@@ -100,12 +100,12 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Ribbon
             var groupPageImageLabel = ctx.ControlDefinitions.RibbonPages[Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn.Globals.RibbonPageImageLabelContext];
             if(groupPageImageLabel != null)
             {
-                groupPageImageLabel.Groups.Add(groupint);
+                groupPageImageLabel.Groups.Add(group);
             }
             var groupPageImageCallout = ctx.ControlDefinitions.RibbonPages[Autodesk.Catalyst.Novastar.UI.Annotations.PlugIn.Globals.RibbonPageImageCalloutContext];
             if (groupPageImageCallout != null)
             {
-                groupPageImageCallout.Groups.Add(groupint);
+                groupPageImageCallout.Groups.Add(group);
             }
         }
 
