@@ -272,12 +272,12 @@ namespace Autodesk.Catalyst.Novastar.UI.Publish.PlugIn
                         {
                             // The command list is empty until OnCreateCommands has run, so a
                             // document opened earlier takes the fallback sizing below.
-                            Command mUICreateDefaultBrowPubAreaCommand = mApplication.CommandManager.Commands[Globals.CommandCreateDefaultPublishArea];
-                            mUICreateDefaultBrowPubAreaCommand.ExecuteContext = doc;
-                            mUICreateDefaultBrowPubAreaCommand.Execute();
+                            Command createDefaultPublishAreaCommand = mApplication.CommandManager.Commands[Globals.CommandCreateDefaultPublishArea];
+                            createDefaultPublishAreaCommand.ExecuteContext = doc;
+                            createDefaultPublishAreaCommand.Execute();
                             // ExecuteContext is cleared after the run so the shared command does
                             // not keep a reference to this document.
-                            mUICreateDefaultBrowPubAreaCommand.ExecuteContext = null;
+                            createDefaultPublishAreaCommand.ExecuteContext = null;
                         }
                         else
                         {
