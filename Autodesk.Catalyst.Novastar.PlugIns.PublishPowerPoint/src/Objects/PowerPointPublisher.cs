@@ -266,10 +266,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Objects
             // storyboard leads into the next storyboard's first visible snapshot.
             Snapshot nextSnapshot = FindNextSnapshot(snapshotSequenceEntry.Parent,
                 snapshotSequenceEntry, true);
-            string transitionFileName = transitionSequenceEntry.Transition.Description;
+            string transitionDescription = transitionSequenceEntry.Transition.Description;
             slidePart = presentation.CopySlide(presentation.TransitionSlideTemplate.TemplateSlidePart);
             PresentationUtility.ReplacePlaceholderWithText(slidePart, Statics.TransitionDescription,
-                transitionFileName);
+                transitionDescription);
             foreach (TransitionImageTag imageTag in presentation.TransitionSlideTemplate.ImageTags)
             {
                 Image transitionImage = GetTransitionImage(transitionSequenceEntry.Transition, snapshotSequenceEntry.Snapshot,
