@@ -24,8 +24,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Utility
         public static PowerPointPresentation OpenPresentation(string filename)
         {
             // Opens the package for editing, so changes are written back to the file.
-            PresentationDocument presentationPart = PresentationDocument.Open(filename, true);
-            return new PowerPointPresentation(presentationPart);   
+            PresentationDocument presentationDocument = PresentationDocument.Open(filename, true);
+            return new PowerPointPresentation(presentationDocument);   
         }
         
         /// <summary>
@@ -36,8 +36,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Utility
         public static PowerPointPresentation OpenRead(string filename)
         {
             // Opens the package read-only, so any attempt to modify it fails.
-            PresentationDocument presentationPart = PresentationDocument.Open(filename, false);
-            return new PowerPointPresentation(presentationPart);
+            PresentationDocument presentationDocument = PresentationDocument.Open(filename, false);
+            return new PowerPointPresentation(presentationDocument);
         }
         
         /// <summary>
