@@ -244,11 +244,11 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Utility
             if (application == null)
                 return;
 
-            bool failed = false;
+            bool bNeedToUpdateDocument = false;
 
             bool bUseAHLToGenerateGeoInfo = UseAHLForVectorOutput();
 
-            Dictionary<List<Point2d>, bool> PolyLinesData = SVGSupportUtil.CreateGeometryInformationFromInventor(application, ref failed, ref bUseAHLToGenerateGeoInfo);
+            Dictionary<List<Point2d>, bool> PolyLinesData = SVGSupportUtil.CreateGeometryInformationFromInventor(application, ref bNeedToUpdateDocument, ref bUseAHLToGenerateGeoInfo);
             if (PolyLinesData == null)
                 return;
 
