@@ -453,13 +453,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Utility
             TraitSystem traitSystem = app.ActiveDocument.ActiveSheet.TraitSystem;
             TraitLayer traitLayer = traitSystem.ActivateTraitLayer(detailView.DetailViewSnapshot);
 
-            Application olapp = detailView.Application;
-            ModelWindow modelWindow = olapp.ActiveDocument.DefaultWindow as ModelWindow;
-            ModelWindowEvents events = olapp.EventManager["Catalyst-Events-ModelWindow"] as ModelWindowEvents;
+            Application detailViewApplication = detailView.Application;
+            ModelWindow modelWindow = detailViewApplication.ActiveDocument.DefaultWindow as ModelWindow;
+            ModelWindowEvents events = detailViewApplication.EventManager["Catalyst-Events-ModelWindow"] as ModelWindowEvents;
 
             // The Before/After pair of draw-image events brackets the conversion. The After event
             // is fired below with the same context, only after all annotations are converted.
-            DrawImageEventContext context = new DrawImageEventContext(olapp, modelWindow, new Size(modelWindow.ClientWindowSize.Width - 1, modelWindow.ClientWindowSize.Height),
+            DrawImageEventContext context = new DrawImageEventContext(detailViewApplication, modelWindow, new Size(modelWindow.ClientWindowSize.Width - 1, modelWindow.ClientWindowSize.Height),
                                                                       96, DrawImageFlags.RubberBandDisplayList, EventContextTiming.Before);
             events.FireDrawImage(context);
 
