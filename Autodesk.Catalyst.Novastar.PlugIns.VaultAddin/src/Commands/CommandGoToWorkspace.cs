@@ -116,13 +116,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
             {
                 // Collected errors are shown under an outcome named for this command, with the
                 // workspace help topic.
-                VaultCommandFailedOutcome out0 = new VaultCommandFailedOutcome(Properties.Resources.GoToWorkspaceText);
-                OutcomeManager.Instance.PushOutcome(out0);
+                VaultCommandFailedOutcome outcome = new VaultCommandFailedOutcome(Properties.Resources.GoToWorkspaceText);
+                OutcomeManager.Instance.PushOutcome(outcome);
                 // Create the outcome dialog and invoke it.
                 Autodesk.Catalyst.UI.Controls.Dialog.OutcomeDialog dlg = new Autodesk.Catalyst.UI.Controls.Dialog.OutcomeDialog();
                 dlg.HelpTopic = "LINK_ID_WORKSPACE.htm";
                 dlg.ActiveCommandName = Properties.Resources.GoToWorkspaceText;
-                dlg.ShowDialog(out0);
+                dlg.ShowDialog(outcome);
             }
         }
     }
