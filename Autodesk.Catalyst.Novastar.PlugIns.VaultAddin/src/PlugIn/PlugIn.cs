@@ -572,11 +572,11 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn
 		/// </summary>
 		private static RibbonPageGroup CreateFileStatusGroup(ControlDefinitions controlDefinitions, Application application)
 		{
-			RibbonPageGroup group2 = (RibbonPageGroup)controlDefinitions.CreateRibbonPageGroup(
+			RibbonPageGroup group = (RibbonPageGroup)controlDefinitions.CreateRibbonPageGroup(
 				"Catalyst-Group-Vault-FileStatus");
-			group2.Text = Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties.Resources.RibbonGroupFileStatusVault;
-			group2.KeyTip = "F";
-			group2.Order = Globals.RibbonPageGroupOrder.FileStatusVault;
+			group.Text = Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties.Resources.RibbonGroupFileStatusVault;
+			group.KeyTip = "F";
+			group.Order = Globals.RibbonPageGroupOrder.FileStatusVault;
 
 			#region CheckIn
 
@@ -588,7 +588,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn
 			button.Image = Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties.Resources.VaultCheckIn_16x16.ToBitmap();
 			button.Handler = application.CommandManager.Commands[cmdCheckIn];
 			button.KeyTip = "CI";
-			group2.Controls.Add(button);
+			group.Controls.Add(button);
 
 			#endregion
 
@@ -602,7 +602,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn
 			buttonCheckOut.Image = Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties.Resources.VaultCheckOut_16x16.ToBitmap();
 			buttonCheckOut.Handler = application.CommandManager.Commands[cmdCheckOut];
 			buttonCheckOut.KeyTip = "CO";
-			group2.Controls.Add(buttonCheckOut);
+			group.Controls.Add(buttonCheckOut);
 
 			#endregion
 
@@ -617,7 +617,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn
 			buttonUndoCheckOut.Image = Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties.Resources.VaultUndoCheckOut_16x16.ToBitmap();
 			buttonUndoCheckOut.Handler = application.CommandManager.Commands[cmdUndoCheckOut];
 			buttonUndoCheckOut.KeyTip = "U";
-			group2.Controls.Add(buttonUndoCheckOut);
+			group.Controls.Add(buttonUndoCheckOut);
 
 			#endregion
 
@@ -630,10 +630,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn
 			buttonRefresh.Icon = Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties.Resources.VaultRefresh;
 			buttonRefresh.Handler = application.CommandManager.Commands[cmdRefresh];
 			buttonRefresh.KeyTip = "R";
-			group2.Controls.Add(buttonRefresh);
+			group.Controls.Add(buttonRefresh);
 			#endregion
 
-			return group2;
+			return group;
 		}
 
 		private void ApplicationEvents_OnApplicationEventReady(ApplicationEventContext context)
