@@ -25,12 +25,12 @@ namespace Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Utility
 		{
 			// Example: 300 pixels at 96 dpi gives 3.125 inches; a dpi of zero yields infinity or
 			// NaN.
-			return (float)pixel * 1f / (float)dpi;
+			return (float)pixel / dpi;
 		}
 
 		public static int Inch2Pixel(float inch, int dpi)
 		{
-			float num = inch * (float)dpi;
+			float num = inch * dpi;
 			// Products beyond int range clamp to int.MaxValue instead of overflowing.
 			if (num > 2.1474836E+09f)
 			{
