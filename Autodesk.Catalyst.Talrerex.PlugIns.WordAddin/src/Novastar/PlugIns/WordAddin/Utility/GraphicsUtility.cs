@@ -30,14 +30,14 @@ namespace Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Utility
 
 		public static int Inch2Pixel(float inch, int dpi)
 		{
-			float num = inch * dpi;
+			float pixels = inch * dpi;
 			// Products beyond int range clamp to int.MaxValue instead of overflowing.
-			if (num > 2.1474836E+09f)
+			if (pixels > 2.1474836E+09f)
 			{
 				return 2147483647;
 			}
 			// The cast truncates toward zero, so 2.5 inches at 96 dpi gives 240.
-			return (int)num;
+			return (int)pixels;
 		}
 	}
 }
