@@ -32,9 +32,9 @@ namespace Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Utility
 		{
 			float pixels = inch * dpi;
 			// Products beyond int range clamp to int.MaxValue instead of overflowing.
-			if (pixels > 2.1474836E+09f)
+			if (pixels > int.MaxValue)
 			{
-				return 2147483647;
+				return int.MaxValue;
 			}
 			// The cast truncates toward zero, so 2.5 inches at 96 dpi gives 240.
 			return (int)pixels;
