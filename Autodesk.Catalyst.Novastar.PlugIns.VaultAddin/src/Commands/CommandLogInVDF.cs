@@ -73,15 +73,11 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
 
         if (File.Exists(fullname)) 
         {
-            var AssemblyX =
-                    Assembly.LoadFile(fullname);
-            return AssemblyX;
+            return Assembly.LoadFile(fullname);
         }
         else if (File.Exists(localizedFullName))
         {
-            var AssemblyY =
-                    Assembly.LoadFile (localizedFullName);
-            return AssemblyY;
+            return Assembly.LoadFile (localizedFullName);
         }
         else
         {
