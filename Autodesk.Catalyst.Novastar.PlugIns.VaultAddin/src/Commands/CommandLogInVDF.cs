@@ -129,7 +129,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
 	{
 		var dialog = new Autodesk.Catalyst.Components.Controls.Objects.TaskDialog("Prompt Restart for 2013");
         dialog.CommonButtons = Autodesk.Catalyst.Components.Interfaces.Controls.Objects.TaskDialogCommonButtons.Ok;
-        dialog.DefaultButton = 1;
+        dialog.DefaultButton = (int)Autodesk.Catalyst.Components.Interfaces.Controls.Objects.TaskDialogResult.Ok;
 
         dialog.MainInstruction = string.Format(Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties.Resources.RestartPromptFor2013);
         dialog.CustomMainIcon = System.Drawing.SystemIcons.Warning;
