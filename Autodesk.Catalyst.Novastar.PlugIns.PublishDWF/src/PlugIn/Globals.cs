@@ -17,16 +17,16 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishDWF.PlugIn
         public static readonly string UniqueIdentifier = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
 
         // Used to identify commands and controls
-        public static readonly string DWFPublisher = (String)(Globals.UniqueIdentifier + ".DWFPublisher");
-        public static readonly string DWFPasswordOption = (String)(Globals.UniqueIdentifier + ".DWFPasswordOption");
-        public static readonly string DWFPermissionOption = (String)(Globals.UniqueIdentifier + ".DWFPermissionOption");
-        public static readonly string DWFDisplayFileOption = (String)(Globals.UniqueIdentifier + ".DWFDisplayFileOption");
+        public static readonly string DWFPublisher = Globals.UniqueIdentifier + ".DWFPublisher";
+        public static readonly string DWFPasswordOption = Globals.UniqueIdentifier + ".DWFPasswordOption";
+        public static readonly string DWFPermissionOption = Globals.UniqueIdentifier + ".DWFPermissionOption";
+        public static readonly string DWFDisplayFileOption = Globals.UniqueIdentifier + ".DWFDisplayFileOption";
         /// <summary>
         /// The plug-in registers the command under this key and looks it up again under the same
         /// key when building the menu and ribbon, so both must use this field.
         /// </summary>
-        public static readonly string CommandPublishDWF = (String)(Globals.UniqueIdentifier + ".CommandPublishDWF");
-        public static readonly string AppMenuItemPublishDWF = (String)(Globals.UniqueIdentifier + ".AppMenuItemPublishDWF");
+        public static readonly string CommandPublishDWF = Globals.UniqueIdentifier + ".CommandPublishDWF";
+        public static readonly string AppMenuItemPublishDWF = Globals.UniqueIdentifier + ".AppMenuItemPublishDWF";
 
         /// <summary>
         /// Nested empty types with public constructors; they declare no members.
