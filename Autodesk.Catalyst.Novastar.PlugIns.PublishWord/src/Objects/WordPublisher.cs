@@ -47,12 +47,12 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWord.Objects
 
         public Autodesk.Catalyst.Components.Framework.Objects.StoryboardSequenceEntry ActiveStoryboardSequenceEntry
         {
-            get { return (((Autodesk.Catalyst.Components.Framework.Objects.Document)ActiveDocument).ActiveSheet as IllustrationSheet).ActiveStoryboardSequenceEntry; }
+            get { return (ActiveDocument.ActiveSheet as IllustrationSheet).ActiveStoryboardSequenceEntry; }
         }
 
         public Autodesk.Catalyst.Components.Framework.Objects.SnapshotSequenceEntry ActiveSnapshotSequenceEntry
         {
-            get { return (((Autodesk.Catalyst.Components.Framework.Objects.Document)ActiveDocument).ActiveSheet as IllustrationSheet).ActiveSnapshotSequenceEntry; }
+            get { return (ActiveDocument.ActiveSheet as IllustrationSheet).ActiveSnapshotSequenceEntry; }
         }
 
         #endregion
@@ -96,7 +96,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWord.Objects
 
                 // Publishing activates one trait layer after another; the layer active now is kept
                 // so the view can be restored once all content is written.
-                TraitLayer activeTraitLayer = ((Autodesk.Catalyst.Components.Framework.Objects.Document)ActiveDocument).ActiveSheet.TraitSystem.ActiveTraitLayer;
+                TraitLayer activeTraitLayer = ActiveDocument.ActiveSheet.TraitSystem.ActiveTraitLayer;
                 ContentType publishContent = wordOptions.PublishContent;
                 switch (publishContent)
                 {
@@ -104,9 +104,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWord.Objects
                         // Progress units per unit of duration, so the full duration maps to 100.
                         // For example, a duration of 50 gives a rate of 2, and a snapshot of 10
                         // with a transition of 5 adds 30.
-                        mProgressRate = 100.0 / ((Autodesk.Catalyst.Components.Framework.Objects.Document)ActiveDocument).ActiveSheet.StoryboardSequenceEntry.Storyboard.Duration;
-                        Snapshot lastSnapshot = FindLastSnapshot(((Autodesk.Catalyst.Components.Framework.Objects.Document)ActiveDocument).ActiveSheet.StoryboardSequenceEntry);
-                        foreach (SequenceEntry subStoryboardEntry in ((Autodesk.Catalyst.Components.Framework.Objects.Document)ActiveDocument).ActiveSheet.StoryboardSequenceEntry.Storyboard.Sequence)
+                        mProgressRate = 100.0 / ActiveDocument.ActiveSheet.StoryboardSequenceEntry.Storyboard.Duration;
+                        Snapshot lastSnapshot = FindLastSnapshot(ActiveDocument.ActiveSheet.StoryboardSequenceEntry);
+                        foreach (SequenceEntry subStoryboardEntry in ActiveDocument.ActiveSheet.StoryboardSequenceEntry.Storyboard.Sequence)
                         {
                             if (subStoryboardEntry is StoryboardSequenceEntry)
                             {
@@ -124,12 +124,12 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWord.Objects
                         AddStoryboardToDocument(document, ActiveStoryboardSequenceEntry, wordOptions);
                         break;
                     case ContentType.CurrentSnapshot:
-                        mProgressRate = 100.0 / (((Autodesk.Catalyst.Components.Framework.Objects.Document)ActiveDocument).ActiveSheet as IllustrationSheet).ActiveSnapshotSequenceEntry.Snapshot.Duration;
+                        mProgressRate = 100.0 / (ActiveDocument.ActiveSheet as IllustrationSheet).ActiveSnapshotSequenceEntry.Snapshot.Duration;
                         AddSnapshotToDocument(document, ActiveSnapshotSequenceEntry, true, wordOptions);
                         break;
                 }
 
-                ((Autodesk.Catalyst.Components.Framework.Objects.Document)ActiveDocument).ActiveSheet.TraitSystem.ActivateTraitLayer(activeTraitLayer);
+                ActiveDocument.ActiveSheet.TraitSystem.ActivateTraitLayer(activeTraitLayer);
                 // Template controls are removed only after every copy has been made from them,
                 // since each storyboard, snapshot and transition copies these controls.
                 document.RemoveTemplateControls();
