@@ -169,7 +169,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishVideo.Commands
       switch (options.PublishContent)
       {
         case Novastar.UI.Publish.Objects.ContentType.Document:
-          filename = ((Document)ActiveDocument).DisplayName;
+          filename = ActiveDocument.DisplayName;
           break;
         case Novastar.UI.Publish.Objects.ContentType.Storyboard:
           filename = ActiveStoryboard.Name;
