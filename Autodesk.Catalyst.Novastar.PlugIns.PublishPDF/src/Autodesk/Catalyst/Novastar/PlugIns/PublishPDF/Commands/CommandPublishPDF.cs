@@ -80,7 +80,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPDF.Commands
             //Show publish PDF dialog.
             commonDialog.Text = Resources.PublishDialogTitle;
 
-            commonDialog.PublisherImage = Resources.Publish_PDF.ToBitmap() as System.Drawing.Image;
+            commonDialog.PublisherImage = Resources.Publish_PDF.ToBitmap();
 
             /**********************************************************/
             DirectoryInfo di = new DirectoryInfo(Statics.TemplateFolderPath2D);
