@@ -207,7 +207,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchUp.Common
             }
 
             // There is no need to create a new component definition
-            ComponentDefinition loCDef = mContext.GetCurrentComponentDefinition() as ComponentDefinition;
+            ComponentDefinition loCDef = mContext.GetCurrentComponentDefinition();
 
             // Import geometry
             foreach (SketchUpServer.SketchUpBody loMB in loMeshComponent.mBodies)
@@ -495,8 +495,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchUp.Common
             ComponentInstance loCatalystMeshCI = mContext.QueryCatalystEntity(meshCI) as ComponentInstance;
 
             Autodesk.Catalyst.Components.Model.Objects.ComponentInstanceOccurrenceManager manager = 
-                mContext.GetEmbedDoc().GetTopLevelComponentDefinition().ComponentInstanceOccurrenceManager as 
-                Autodesk.Catalyst.Components.Model.Objects.ComponentInstanceOccurrenceManager;
+                mContext.GetEmbedDoc().GetTopLevelComponentDefinition().ComponentInstanceOccurrenceManager;
             // One instance can appear through many parent paths; each occurrence gets its own
             // hidden override.
             List<Autodesk.Catalyst.Components.Core.Utility.PathedObject> pathedCI =
