@@ -237,7 +237,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWebAndMobile
                     // make existing list button push a default item
                     if (modelGroup != null)
                     {
-                        ((RibbonControlListButton)(RibbonControlSplitButton)modelGroup.Controls[Autodesk.Catalyst.Novastar.UI.Publish.PlugIn.Globals.CommandPublish]).Items.Add(publishMobileRibbonControlButton);
+                        ((RibbonControlSplitButton)modelGroup.Controls[Autodesk.Catalyst.Novastar.UI.Publish.PlugIn.Globals.CommandPublish]).Items.Add(publishMobileRibbonControlButton);
                     }
                 }
             }
