@@ -414,7 +414,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn
 		{
 			ControlDefinitions controlDefinitions = context.ControlDefinitions;
 			
-			RibbonPage page = (RibbonPage)controlDefinitions.CreateRibbonPage("Catalyst-Page-Model-Vault");
+			RibbonPage page = controlDefinitions.CreateRibbonPage("Catalyst-Page-Model-Vault");
 			page.Text = Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties.Resources.RibbonPageVault;
 			page.KeyTip = "T";
 			// This order value positions the Vault page among the host's ribbon pages.
@@ -434,7 +434,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn
 		/// </summary>
 		private static RibbonPageGroup CreateAccessGroup(ControlDefinitions controlDefinitions, Application application)
 		{
-			RibbonPageGroup group = (RibbonPageGroup)controlDefinitions.CreateRibbonPageGroup(
+			RibbonPageGroup group = controlDefinitions.CreateRibbonPageGroup(
 				"Catalyst-Group-Vault-Access");
 			group.Text = Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties.Resources.RibbonGroupAccessVault;
 			group.KeyTip = "A";
@@ -445,7 +445,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn
 			// The split button and its first item share the VDF command identifier. The button is
 			// kept in a static field because ActiveLoginBtnVersion reads and sets its
 			// CurrentIndex.
-			mLogInSplitBtn = (RibbonControlSplitButton)controlDefinitions.CreateRibbonControlSplitButton(
+			mLogInSplitBtn = controlDefinitions.CreateRibbonControlSplitButton(
 				cmdLogInVDF);
 			mLogInSplitBtn.Text = Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties.Resources.LogInText;
 			// Keeping the button synchronized with the current item makes the top of the split
@@ -572,7 +572,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.PlugIn
 		/// </summary>
 		private static RibbonPageGroup CreateFileStatusGroup(ControlDefinitions controlDefinitions, Application application)
 		{
-			RibbonPageGroup group = (RibbonPageGroup)controlDefinitions.CreateRibbonPageGroup(
+			RibbonPageGroup group = controlDefinitions.CreateRibbonPageGroup(
 				"Catalyst-Group-Vault-FileStatus");
 			group.Text = Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Properties.Resources.RibbonGroupFileStatusVault;
 			group.KeyTip = "F";
