@@ -285,7 +285,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SketchBook.Tools
             {
                 return defaultValue;
             }
-            if (hresult != 0)
+            if (hresult != SUCCESS)
             {
                 throw new Win32Exception(hresult);
             }
