@@ -111,7 +111,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishPowerPoint.Objects
                             int.TryParse(height, out height_int);
 
                             // Not explicitly set but we need what we need.
-                            mImageTag = new ImageTag(innerText, width_int, height_int, 72, false);
+                            mImageTag = new ImageTag(innerText, width_int, height_int, Statics.PPI, false);
                         }
                     }
                     else
