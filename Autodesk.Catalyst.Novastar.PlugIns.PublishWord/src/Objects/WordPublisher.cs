@@ -254,8 +254,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWord.Objects
                     obTag += ";" + imageTag.Width.ToString();
                     obTag += ";" + imageTag.Height.ToString();
                     obTag += ";" + dpi.ToString();
-                    obTag += ";" + (((byte)flags & 1) > 0 ? "Y" : "N");
-                    obTag += ";" + (((byte)flags & 8) > 0 ? "Y" : "N");
+                    obTag += ";" + ((flags & DrawImageFlags.TransparentBackground) > 0 ? "Y" : "N");
+                    obTag += ";" + ((flags & DrawImageFlags.HighQuality) > 0 ? "Y" : "N");
                     document.UpdateImage(control, imageTag, image, snapshotEntry.Snapshot.UniqueID.ToString(), obTag);
                     image.Dispose();
                 }
@@ -437,7 +437,7 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishWord.Objects
         {
             // Flag value 1 marks a transparent background; this is the bit the snapshot tag
             // reports.
-            flags = (DrawImageFlags)(options.TransparentBackgroundInImages ? 1 : 0);
+            flags = options.TransparentBackgroundInImages ? DrawImageFlags.TransparentBackground : DrawImageFlags.None;
 
             var windowSize = Application.ActiveDocument.DefaultWindow.Size;
             Image image = null;
