@@ -589,12 +589,12 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.PublishVector.UI
 
 			// For example, an extension ".abc" gives the filter "*.abc|*.abc", meaning one entry
 			// whose label and pattern are identical.
-			string filter1 = "*" + strOriginalExt;
-			string filter2 = filter1 + "|" + filter1;
+			string pattern = "*" + strOriginalExt;
+			string filter = pattern + "|" + pattern;
 
 			OpenFileDialog openFileDlg = new OpenFileDialog();
 			openFileDlg.Title = Autodesk.Catalyst.Novastar.PlugIns.PublishVector.Properties.Resources.ChooseReferenceTitle;
-			openFileDlg.Filter = filter2;
+			openFileDlg.Filter = filter;
 
 			if (DialogResult.OK == openFileDlg.ShowDialog())
 			{
