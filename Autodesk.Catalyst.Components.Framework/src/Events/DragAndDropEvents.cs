@@ -163,7 +163,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
                 dragImage.crColorKey = System.Drawing.Color.Black.ToArgb();
             }
 
-            IDragSourceHelper dragSource = new DragDropHelper();
+            IDragSourceHelper dragSource = (IDragSourceHelper)new DragDropHelper();
             dragSource.InitializeFromBitmap(ref dragImage, dataObject);
             // An active selection drag is ended and disabled first, so the in-view drag and area
             // selection do not compete with the system drag.
