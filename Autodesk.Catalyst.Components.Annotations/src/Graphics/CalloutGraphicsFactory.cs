@@ -72,8 +72,9 @@ namespace Autodesk.Catalyst.Components.Annotations.Graphics
 
             group.UserData = callout;
             group.Attributes.SetVisibility(callout.Visibility);
-            // Every callout group carries a DisabledAttribute from the moment it is created.
-            group.Attributes.Add(new DisabledAttribute());
+            // Every callout group carries a DisabledAttribute from the moment it is created; it
+            // turns off only the attributes of client 169, as the arrow's and the label's do.
+            group.Attributes.Add(new DisabledAttribute(169));
 
             // Overlay0 is applied at create time only when AlwaysOnTop is set. Later changes go
             // through the Overlay and OverlayFillColor update flags.
