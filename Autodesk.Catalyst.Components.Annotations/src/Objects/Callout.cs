@@ -214,8 +214,8 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         public Callout(ComponentDefinition componentDefinition, Point3d anchorPosition, Point3d calloutPosition)
             : base(componentDefinition)
         {
-            // The global settings supply only the associate property values. Everything else comes
-            // from the callout style.
+            // The global settings supply the associate property values. Everything else comes
+            // from the callout style, or from the settings when there is no callout style.
             BaseCalloutStyleSettings settings = CalloutStyleSettings.Instance;
             mCalloutEvents = new CalloutEvents(Application);
 
@@ -223,21 +223,21 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
             if (StyleHandle != null)
                 calloutStyle = StyleHandle.Style as CalloutStyle;
 
-            mCalloutFillColorTrait = new CalloutFillColorTrait(this, calloutStyle.FillColor);
-            mCalloutLineColorTrait = new CalloutLineColorTrait(this, calloutStyle.OutlineColor);
-            mCalloutLineWeightTrait = new CalloutLineWeightTrait(this, calloutStyle.LineWeight);
-            mCalloutShapeGuidTrait = new CalloutShapeGuidTrait(this, calloutStyle.ShapeGuid);
-            mCalloutArrowHeadGuidTrait = new CalloutArrowHeadGuidTrait(this, calloutStyle.ArrowHeadGuid);
+            mCalloutFillColorTrait = new CalloutFillColorTrait(this, calloutStyle != null ? calloutStyle.FillColor : settings.FillColor);
+            mCalloutLineColorTrait = new CalloutLineColorTrait(this, calloutStyle != null ? calloutStyle.OutlineColor : settings.LineColor);
+            mCalloutLineWeightTrait = new CalloutLineWeightTrait(this, calloutStyle != null ? calloutStyle.LineWeight : settings.LineWeight);
+            mCalloutShapeGuidTrait = new CalloutShapeGuidTrait(this, calloutStyle != null ? calloutStyle.ShapeGuid : settings.ShapeGuid);
+            mCalloutArrowHeadGuidTrait = new CalloutArrowHeadGuidTrait(this, calloutStyle != null ? calloutStyle.ArrowHeadGuid : settings.ArrowHeadGuid);
             mCalloutRtfStringTrait = new CalloutRTFStringTrait(this,
-                                                               RTFConvertor.ApplyText(calloutStyle.RTFString,
+                                                               RTFConvertor.ApplyText(calloutStyle != null ? calloutStyle.RTFString : settings.RTFString,
                                                                                       DEFAULT_TEXT));
             mCalloutManualText = new CalloutManualTextTrait(this, Resources.DefaultText);
-            mCalloutAutoFitTrait = new CalloutAutoFitTrait(this, calloutStyle.AutoFit);
+            mCalloutAutoFitTrait = new CalloutAutoFitTrait(this, calloutStyle == null || calloutStyle.AutoFit);
             mCalloutEnableAssociateProperty = new CalloutEnableAssociatePropertyTrait(this, settings.AssociateProperty);
             mCalloutAssociateProperty = new CalloutAssociatePropertyTrait(this, settings.AssociatedPropertyString);
-            mCalloutNoBorder = new CalloutNoBorderTrait(this, calloutStyle.NoBorder);
-            mCalloutLeaderType = new CalloutLeaderTypeTrait(this, calloutStyle.LeaderType);
-            mCalloutAlwaysOnTopTrait = new CalloutAlwaysOnTopTrait(this, calloutStyle.OnTop);
+            mCalloutNoBorder = new CalloutNoBorderTrait(this, calloutStyle != null ? calloutStyle.NoBorder : settings.NoBorder);
+            mCalloutLeaderType = new CalloutLeaderTypeTrait(this, calloutStyle != null ? calloutStyle.LeaderType : settings.LeaderType);
+            mCalloutAlwaysOnTopTrait = new CalloutAlwaysOnTopTrait(this, calloutStyle != null ? calloutStyle.OnTop : settings.OnTop);
             mPositionTrait = new PositionTrait(this, calloutPosition);
             mAnchorPosition = anchorPosition;
 
@@ -261,14 +261,14 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                 mShape.UpdateShape(CircumscribedBoundingBox, AutoFit, ShapeGuid);
             }
 
-            mLeaders.AddLeader(anchorPosition, calloutPosition, calloutStyle.LeaderType,
+            mLeaders.AddLeader(anchorPosition, calloutPosition, calloutStyle != null ? calloutStyle.LeaderType : settings.LeaderType,
                                (Guid)mCalloutArrowHeadGuidTrait);
 
             DisplayName = DefaultNameGenerator.GetDefaultName(componentDefinition.Annotations, DEFAULT_NAME);
             AnnotationUtility.PushWriteToObjectMode(Document);
             Position2d = Document.ActiveModelSheet.Scene.View.WorldToWindow(calloutPosition);
             AnnotationUtility.PopWriteToObjectMode(Document);
-            mHaloGapTrait = new HaloGapTrait(this, calloutStyle.HaloGap);
+            mHaloGapTrait = new HaloGapTrait(this, calloutStyle != null ? calloutStyle.HaloGap : settings.HaloGap);
             UpdateAssociateProperty();
 
             // Of the constructors here, only this one calls InitializeNonTraitProps.
