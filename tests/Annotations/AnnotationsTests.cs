@@ -12,6 +12,7 @@ using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Framework.Contexts;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
+using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
@@ -25,6 +26,8 @@ using LinearArrow = Autodesk.Catalyst.Components.Annotations.Objects.LinearArrow
 using CircularArrow = Autodesk.Catalyst.Components.Annotations.Objects.CircularArrow;
 using CircularArrowInfo = Autodesk.Catalyst.Components.Shapes.Objects.Arrows.CircularArrowInfo;
 using DVStyleSettings = Autodesk.Catalyst.Components.Annotations.PlugIn.DVStyleSettings;
+using CalloutStyleSettings = Autodesk.Catalyst.Components.Annotations.PlugIn.CalloutStyleSettings;
+using Group = Autodesk.Catalyst.Components.Display.Scene.Group;
 using ModelAnnotations = Autodesk.Catalyst.Components.Model.Objects.Annotations;
 
 namespace Tests.Annotations
@@ -198,6 +201,30 @@ namespace Tests.Annotations
             Point3d moved = new Point3d(30, 40, 0);
             callout.Position = moved;
             Assert.True(callout.Position2d.isEqualTo(mDocument.ActiveModelSheet.Scene.View.WorldToWindow(moved)));
+        }
+
+        [Fact]
+        public void ACalloutIsDrawnWithItsOwnAttributesInForce()
+        {
+            // The node of the callout turns off the attributes of one client only, not its own
+            // visibility.
+            Callout callout = new Callout(Model, new Point3d(0, 0, 0), new Point3d(10, 10, 0));
+            var create = new DisplayNodeGraphicsFactoryCreateRequest(new TypedPathedObject<IDisplayNode, IDisplayNode>(callout));
+            callout.GraphicsFactory.Create(create);
+            Group group = (Group)create.Result;
+            Assert.Null(group.Attributes.GetDisabledAttributeByAttribute(group.Attributes.VisibilityAttribute));
+        }
+
+        [Fact]
+        public void ACalloutWithoutAStyleTakesTheLookOfTheSettings()
+        {
+            // The document has no style for image callouts.
+            Texture texture = new Texture(mDocument._StorageProvider, new Bitmap(40, 20));
+            ImageCallout callout = new ImageCallout(Model, new Point3d(0, 0, 0), new Point3d(10, 10, 0), texture);
+            Assert.Null(callout.StyleHandle);
+            Assert.Equal(CalloutStyleSettings.Instance.FillColor, callout.FillColor);
+            Assert.Equal(CalloutStyleSettings.Instance.HaloGap, callout.HaloGap);
+            CreateAndDelete(callout);
         }
 
         [Fact]
