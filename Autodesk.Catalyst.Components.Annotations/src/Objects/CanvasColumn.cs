@@ -386,7 +386,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
 		public void UpdatePixelScaling()
 		{
 			var pathedObject = new TypedPathedObject<IDisplayNode, IDisplayNode>(this.mTextBlock);
-			var updateRequest = new DisplayNodeGraphicsFactoryUpdateRequest(pathedObject, UpdateFlags.UncommittedTransform);
+			var updateRequest = new DisplayNodeGraphicsFactoryUpdateRequest(pathedObject, UpdateFlags.eDisplayFlagPixelScaling);
 			pathedObject.Object.GraphicsFactory.Update(updateRequest);
 		}
 
