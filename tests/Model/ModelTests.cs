@@ -155,6 +155,29 @@ namespace Tests.Model
         }
 
         [Fact]
+        public void PartsListItemsAddedAfterAReloadTakeNewIDs()
+        {
+            ModelDocument document = NewDocument();
+            ComponentInstance top;
+            Assembly(document, out top);
+            PartsListItem first = top.Child.PartsList.Add(new PathedObject(new object[] { top, top.Child, top.Child.ReferencedComponentInstances.First() }));
+            Assert.Equal(1, first.ID);
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "model-" + Guid.NewGuid().ToString("N") + ".nov");
+            document.Storage.SaveNative(file);
+            document.Close();
+
+            // The item read back keeps its ID; the next part added takes the one after it.
+            ModelDocument opened = (ModelDocument)mApplication.Documents.OpenNative(file, true);
+            ComponentInstance readTop = ((ModelSheet3D)opened.ActiveModelSheet).Model.ComponentDefinition.ReferencedComponentInstances.First();
+            PartsList partsList = readTop.Child.PartsList;
+            Assert.Equal(1, partsList.Items.Single().ID);
+            PartsListItem added = partsList.Add(new PathedObject(new object[] { readTop, readTop.Child, readTop.Child.ReferencedComponentInstances.Last() }));
+            Assert.Equal(2, added.ID);
+            opened.Close();
+            System.IO.File.Delete(file);
+        }
+
+        [Fact]
         public void CamerasTurnToStandardViewsAndTheHomeViewIsAppliedWithItsProjection()
         {
             ModelDocument document = NewDocument();

@@ -13,14 +13,15 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 {
     /// <summary>
     /// Holds the items of one component definition. Each item gets an ID from mLastID, which
-    /// increases and is never reused within this instance.
+    /// increases and is never reused, also after a load.
     /// </summary>
     public class PartsList : StorageObject, IStorageObjectCloneable
     {
         private StorageObjectHandle<ComponentDefinition> mOwner;
         private StorageObjectHandle<PartsListItems> mItems;
         /// <summary>
-        /// mLastID is not written by Save or read by Load, so after a load it starts again from 0.
+        /// mLastID is not written by Save or read by Load: after a load it starts again from 0, and
+        /// Create raises it to the highest ID of the items before it gives the next one.
         /// </summary>
         private int mLastID = 0;
 
@@ -65,6 +66,8 @@ namespace Autodesk.Catalyst.Components.Model.Objects
                 Autodesk.Catalyst.Components.Interfaces.Storage.TypedPathedStorageObject<ComponentDefinition> pso =new Autodesk.Catalyst.Components.Interfaces.Storage.TypedPathedStorageObject<ComponentDefinition>(this._StorageProvider, pathedObject);
                 Set<Autodesk.Catalyst.Components.Interfaces.Storage.TypedPathedStorageObject<ComponentDefinition>> paths = new Set<Autodesk.Catalyst.Components.Interfaces.Storage.TypedPathedStorageObject<ComponentDefinition>>();
                 paths.Add(pso);
+                foreach (PartsListItem listed in this.Items)
+                    mLastID = Math.Max(mLastID, listed.ID);
                 // The pre-increment makes the first ID 1.
                 PartsListComponentItem pli = new PartsListComponentItem(this, paths, ++mLastID);
                 pli.UpdateImage();
