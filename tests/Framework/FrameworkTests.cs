@@ -214,6 +214,13 @@ namespace Tests.Framework
         public override Guid UniqueIdentifier { get { return mId; } }
     }
 
+    public class TestAdorner : Adorner
+    {
+        public TestAdorner() : base(null) { }
+        protected override void OnBegin(Adorners adorners) { }
+        protected override void OnEnd(Adorners adorners) { }
+    }
+
     public class TestCommand : Command
     {
         public int Runs;
@@ -385,6 +392,32 @@ namespace Tests.Framework
             Assert.Equal(1, snapshot.Duration);
             manager.Redo();
             Assert.Equal("After", snapshot.DisplayName);
+        }
+
+        [Fact]
+        public void AnAbortedTransactionIsRevertedAndLeavesNoStepOpen()
+        {
+            Document document = NewDocument();
+            TransactionManager manager = mApplication.TransactionManager;
+            Transition transition = new Transition(document) { Duration = 1 };
+            TransactionForTransition forTransition = new TransactionForTransition(manager, transition);
+            transition.Duration = 2;
+            manager.StartTransaction(document, forTransition);
+            forTransition.Abort();
+            Assert.Equal(1, transition.Duration);
+            Assert.False(manager.IsMultiTransaction());
+
+            TestAdorner adorner = new TestAdorner();
+            TransactionForAdorner forAdorner = new TransactionForAdorner(manager, new LinkedList<Adorner>(), new LinkedList<Adorner>(new Adorner[] { adorner }), document);
+            document.Adorners.Add(adorner);
+            manager.StartTransaction(document, forAdorner);
+            forAdorner.Abort();
+            Assert.False(document.Adorners.Contains(adorner));
+            Assert.False(manager.IsMultiTransaction());
+
+            // The next change is an undo step of its own.
+            Change(manager, document, transition, 3);
+            Assert.Equal(1, manager.UndoItems.Count);
         }
 
         [Fact]

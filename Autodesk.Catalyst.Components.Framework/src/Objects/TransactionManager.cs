@@ -668,7 +668,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 }
                 //Scrub this transaction marker.
                 mMark = null;
+                return;
             }
+            mCurrentTransactingUnit.AbortTransacting();
         }
 
         internal void AddTransaction(Transaction trans)

@@ -22,7 +22,6 @@ namespace Autodesk.Catalyst.Components.Framework.Transactions
         /// </summary>
         public override void Commit()
         {
-            // Abort does not go back through the manager. It only reverts the change.
             TransactionManager.CommitTransaction(this);
         }
 
@@ -32,6 +31,7 @@ namespace Autodesk.Catalyst.Components.Framework.Transactions
         public override void Abort()
         {
             Undo();
+            TransactionManager.AbortTransaction(this);
         }
 
         /// <summary>
