@@ -440,6 +440,16 @@ namespace Tests.Framework
         }
 
         [Fact]
+        public void HatchingStylesThatDifferByARoundingErrorAreOneKey()
+        {
+            Document document = NewDocument();
+            HatchingStyle style = new HatchingStyle(document) { PatternId = "ANSI31", LineWeight = 0.1 * 3, Scale = 0.7 };
+            HatchingStyle same = new HatchingStyle(document) { PatternId = "ANSI31", LineWeight = 0.3, Scale = 0.1 * 7 };
+            Assert.Equal(style, same);
+            Assert.Contains(same, new HashSet<HatchingStyle> { style });
+        }
+
+        [Fact]
         public void SavingOverAFileKeepsOldVersionsByTheBackupRules()
         {
             string file = Path.Combine(mFolder, "Plan.nov");

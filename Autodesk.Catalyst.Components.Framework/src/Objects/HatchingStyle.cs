@@ -137,13 +137,10 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         /// <inheritdoc/>
         public override int GetHashCode()
         {
-            // The hash combines the same five fields that Equals compares, mixing them in a fixed
-            // order.
-            int result = HashUtil.MixCodes(mPatternId.GetHashCode(), mLineColor.GetHashCode());
-            result = HashUtil.MixCodes(result, mLineWeight.GetHashCode());
-            result = HashUtil.MixCodes(result, mScale.GetHashCode());
-            result = HashUtil.MixCodes(result, mAngle.GetHashCode());
-            return result;
+            // The hash combines only the two fields that Equals compares exactly: weight, scale
+            // and angle are compared within a tolerance, so styles equal under it must not hash
+            // apart.
+            return HashUtil.MixCodes(mPatternId.GetHashCode(), mLineColor.GetHashCode());
         }
 
         /// <inheritdoc/>
