@@ -1,6 +1,13 @@
 using System;
+using System.Drawing;
+using System.Linq;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Attributes;
+using Autodesk.Catalyst.Components.Display.Common;
+using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Transactions;
@@ -109,6 +116,23 @@ namespace Tests.Dimensions
             Assert.True(dimension.IsNonTraitPropertyOverridden(AnnotativeDimension.LinearUnitTypeProperty));
             Manager.Undo();
             Assert.Equal(before, dimension.DimensionProperties.UnitType);
+        }
+
+        [Fact]
+        public void ANewLineColourReachesTheLinesAndTheWholeMaterialOnAnAppearanceUpdate()
+        {
+            LinearDimension dimension = new LinearDimension(mModel, Anchor(0, 0), Anchor(10, 0), mPlane, new Point3d(5, 0, 0));
+            mModel.Dimensions.Add(dimension);
+            // Its graphics, made as a scene that shows it makes them.
+            dimension.GraphicsFactory.Create(new DisplayNodeGraphicsFactoryCreateRequest(new TypedPathedObject<IDisplayNode, IDisplayNode>(dimension)));
+            Group node = (Group)dimension.GraphicsCache;
+
+            dimension.DimensionProperties.DimensionLineColor = Color.Red;
+            dimension.Update(UpdateFlags.Appearance);
+            Assert.Equal(Color.Red, node.Attributes.OfType<LineAppearanceAttribute>().Single().LineAppearance.Color);
+            StdMaterial material = (StdMaterial)node.Attributes.AppearanceAttribute.Appearance;
+            Assert.Equal(new[] { Color.Red, Color.Red, Color.Red, Color.Red },
+                new[] { material.DiffuseColor, material.AmbientColor, material.EmissiveColor, material.SpecularColor });
         }
     }
 }

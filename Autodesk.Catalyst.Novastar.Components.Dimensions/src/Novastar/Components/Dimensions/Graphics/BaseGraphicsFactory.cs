@@ -183,9 +183,18 @@ namespace Autodesk.Catalyst.Novastar.Components.Dimensions.Graphics
                         // material.
                         topNode.Attributes.Remove(Autodesk.Catalyst.Components.Display.Attributes.Attribute.AttributeTypes.Appearance);
 
+                        // The lines take the new colour as well, replacing their old appearance.
+                        LineAppearanceAttribute line = new LineAppearanceAttribute(GetLineAppearance(dimension));
+                        line.Priority = NodeAttributeGroups.None;
+                        topNode.Attributes.Add(line);
+
+                        Color color = dimension.DimensionProperties.DimensionLineColor;
                         AppearanceAttribute appearance = new AppearanceAttribute(new StdMaterial(topNode._StorageProvider)
                         {
-                            DiffuseColor = dimension.DimensionProperties.DimensionLineColor,
+                            DiffuseColor = color,
+                            AmbientColor = color,
+                            EmissiveColor = color,
+                            SpecularColor = color,
                         });
 
                         appearance.Priority = NodeAttributeGroups.None;
