@@ -2,15 +2,20 @@ using System;
 using System.IO;
 using System.Linq;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Services;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Migrators;
 using Autodesk.Catalyst.Novastar.Components.Dimensions.Objects;
+using Autodesk.Catalyst.Novastar.Components.Documents.Migrators;
 using Autodesk.Catalyst.Novastar.Components.Documents.Objects;
 using Tests.Documents;
 using Xunit;
+using InstanceOpacity = Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceTraits.OpacityTrait;
+using PlaceOpacity = Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits.OpacityTrait;
 
 namespace Tests.Migrations
 {
@@ -78,6 +83,41 @@ namespace Tests.Migrations
             {
                 service.Migrators.Add(CalculateInitAngularDimensionMigrator.Instance);
             }
+        }
+
+        [Fact]
+        public void AnOpacityThatASnapshotGaveAPartPlacedTwiceGoesToItsPlaces()
+        {
+            IllustrationDocument document = mProgram.NewDocument();
+            ComponentDefinition model = document.GetTopLevelComponentDefinition();
+            ComponentInstance modelInstance = ((ModelSheet3D)document.ActiveModelSheet).Model.ComponentInstance;
+            ComponentDefinition assembly = document.CreateComponentDefinition();
+            ComponentInstance part = assembly.ReferencedComponentInstances.Add(document.CreateComponentDefinition());
+            PathedObject[] places = new[] { model.ReferencedComponentInstances.Add(assembly), model.ReferencedComponentInstances.Add(assembly) }
+                .Select(placed => new PathedObject(new object[] { modelInstance, placed, part })).ToArray();
+            foreach (PathedObject place in places)
+                model.ComponentInstanceOccurrenceManager.CreateOccurrence(part, place);
+            // As an older version kept it: the part's own opacity, changed in a snapshot.
+            part.Traits.Add(new InstanceOpacity(part, 1.0f));
+            StoryboardSequenceEntry root = document.ActiveSheet.StoryboardSequenceEntry;
+            Func<string, Snapshot> faded = name =>
+            {
+                Snapshot snapshot = root.Storyboard.Sequence.AddSnapshotSequenceEntry(name, root).Snapshot;
+                snapshot.Add(new InstanceOpacity(part, 0.5f));
+                return snapshot;
+            };
+
+            // On open, to each place; for one place, to that place alone.
+            Snapshot both = faded("Faded");
+            ComponentInstanceMigrator.Instance.Migrate(document);
+            Assert.Equal(new[] { 0.5f, 0.5f }, both.OfType<PlaceOpacity>().Select(trait => trait.Value));
+            Assert.Empty(both.OfType<InstanceOpacity>());
+            Snapshot one = faded("One faded");
+            ComponentInstanceMigrator.Instance.TransferTraitsFromCIToCIO(document, places[1]);
+            PlaceOpacity moved = one.OfType<PlaceOpacity>().Single();
+            Assert.Same(model.ComponentInstanceOccurrenceManager.GetOccurrence(places[1]), moved.Owner);
+            Assert.Equal(0.5f, moved.Value);
+            Assert.Empty(one.OfType<InstanceOpacity>());
         }
 
         /// <summary>

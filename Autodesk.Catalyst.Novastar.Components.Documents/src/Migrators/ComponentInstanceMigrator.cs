@@ -19,6 +19,7 @@ using TraitLayerStack = Autodesk.Catalyst.Components.Interfaces.Traits.TraitLaye
 using Attribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
 using MaterialTrait = Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits.MaterialTrait;
 using ProteinMaterialTrait = Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits.ProteinMaterialTrait;
+using OpacityTrait = Autodesk.Catalyst.Components.Model.Traits.ComponentInstanceOccurrenceTraits.OpacityTrait;
 
 namespace Autodesk.Catalyst.Novastar.Components.Documents.Migrators
 {
@@ -368,7 +369,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Migrators
                         }
                         case "Components-Model-ComponentInstance-Opacity":
                         {
-                            RenderingStyleHandleTrait pTrait = new RenderingStyleHandleTrait(pCIO, (RenderingStyleHandle)trait.ActiveValue);
+                            OpacityTrait pTrait = new OpacityTrait(pCIO, (float)trait.ActiveValue);
                             if (null == pTrait) { continue; }
                             currentTraitLayer.Add(pTrait);
                             if (!bSetDirtyFlag)
@@ -451,7 +452,7 @@ namespace Autodesk.Catalyst.Novastar.Components.Documents.Migrators
                 }
                 case "Components-Model-ComponentInstance-Opacity":
                 {
-                    currentTraitLayer.Add(new RenderingStyleHandleTrait(pCIO, (RenderingStyleHandle)trait.ActiveValue));
+                    currentTraitLayer.Add(new OpacityTrait(pCIO, (float)trait.ActiveValue));
                     var pNode = pComponentInstance.GraphicsCache as Node;
                     if (null != pNode) { pNode.Attributes.Remove(Attribute.AttributeTypes.Alpha); }
                     break;
