@@ -260,6 +260,26 @@ namespace Tests.CommonCommands
         }
 
         [Fact]
+        public void ALibraryMaterialAppliedToTheSelectedPartIsUndoneAndRedone()
+        {
+            PathedObject part = PlacePart();
+            ComponentInstance instance = (ComponentInstance)part.Object;
+            Document.SelectionSet.Add(part);
+            var apply = (Autodesk.Catalyst.UI.Common.Commands.Materials.CommandModelApplyProteinMaterial)mApplication.CommandManager.Commands[Names.Commands.CommandModelApplyProteinMaterial];
+            apply.AssetDefinitionName = "Steel";
+            apply.LibraryName = "Metals";
+            apply.ApplyMaterialOption = Autodesk.Catalyst.Components.ProteinMaterialUI.ApplyProteinMaterialOption.NoPreview;
+            apply.Execute();
+            object steel = instance.GetTraitValue(ComponentInstanceTraitName.ProteinMaterial, part);
+            Assert.NotNull(steel);
+
+            Run(Names.Commands.CommandUndo);
+            Assert.Null(instance.GetTraitValue(ComponentInstanceTraitName.ProteinMaterial, part));
+            Run(Names.Commands.CommandRedo);
+            Assert.Same(steel, instance.GetTraitValue(ComponentInstanceTraitName.ProteinMaterial, part));
+        }
+
+        [Fact]
         public void APresetColourOfTheColourMenuOverridesTheStyleOfTheSelectedPart()
         {
             PathedObject part = PlacePart();

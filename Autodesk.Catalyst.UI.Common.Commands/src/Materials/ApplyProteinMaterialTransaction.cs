@@ -60,7 +60,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials
                     ComponentInstance instance = obj as ComponentInstance;
                     // Instances store the material as a trait keyed by path, so the same instance
                     // can differ between occurrences.
-                    instance.SetTraitValue(ComponentInstanceTraitName.Material, pathedObject, mOldMaterials[index]);
+                    instance.SetTraitValue(ComponentInstanceTraitName.ProteinMaterial, pathedObject, mOldMaterials[index]);
                 }
                 else if (obj is Mesh)
                 {
@@ -99,7 +99,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.Materials
                 else if (obj is ComponentInstance)
                 {
                     ComponentInstance instance = obj as ComponentInstance;
-                    instance.SetTraitValue(ComponentInstanceTraitName.Material, pathedObject, mNewMaterial);
+                    instance.SetTraitValue(ComponentInstanceTraitName.ProteinMaterial, pathedObject, mNewMaterial);
                 }
                 else if (obj is Mesh)
                 {
