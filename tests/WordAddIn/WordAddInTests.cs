@@ -62,6 +62,9 @@ namespace Tests.WordAddIn
             Assert.Equal("/models/b.publisher", BackendContext.GetLinkedPublisherFilePath(mWordDocument, "snapshot-2"));
             Assert.Equal(new[] { "/models/b.publisher" }, BackendContext.GetLinkedPublisherFileList(mWordDocument));
             Assert.Equal(-1, BackendContext.ReplaceLinkedPublisherFile(mWordDocument, "/models/c.publisher", "/models/d.publisher"));
+            // A file that is not linked is removed without touching the others.
+            BackendContext.RemoveLinkedPublisherFile(mWordDocument, "/models/c.publisher");
+            Assert.Equal(new[] { "/models/b.publisher" }, BackendContext.GetLinkedPublisherFileList(mWordDocument));
             Assert.Equal(2, mWordDocument.CustomXMLParts.Count);
             Assert.Equal(0, active.CustomXMLParts.Count);
         }

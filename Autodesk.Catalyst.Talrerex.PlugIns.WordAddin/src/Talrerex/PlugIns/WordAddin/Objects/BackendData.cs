@@ -81,11 +81,13 @@ namespace Autodesk.Catalyst.Talrerex.PlugIns.WordAddin.Objects
 
         /// <summary>
         /// Drops every snapshot that points at the file, then blanks its slot rather than removing
-        /// it so other indices stay valid.
+        /// it so other indices stay valid. A file that is not linked changes nothing.
         /// </summary>
         public void RemoveLinkedPublisherFile(string fileName)
         {
             int fileId = GetLinkedPublisherFileId(fileName);
+            if (fileId < 0)
+                return;
 
             List<string> removeSnapshotsList = new List<string>();
             foreach (KeyValuePair<string, int> kvp in mSnapshotsMap)
