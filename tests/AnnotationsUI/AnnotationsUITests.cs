@@ -219,6 +219,27 @@ namespace Tests.AnnotationsUI
             Assert.True(first.Transform.getAxis(2).isEqualTo(last.Transform.getAxis(2)));
         }
 
+        /// <summary>
+        /// A circular arrow whose centre is clicked, then the mouse moved about (the half turn
+        /// shown follows it) before the start and end are clicked: the arrow drawn is the only one
+        /// left, and one undo takes it away.
+        /// </summary>
+        [Fact]
+        public void ACircularArrowShownWhileTheStartIsChosenLeavesOnlyTheArrowDrawn()
+        {
+            Execute(Globals.CommandCreateCircularArrow);
+            Click(100, 300);
+            Move(130, 330);
+            Move(150, 320);
+            Click(150, 300);
+            Click(100, 350);
+            Escape();
+
+            Assert.IsType<CircularArrow>(Assert.Single(Annotations));
+            Undo();
+            Assert.DoesNotContain(Annotations, annotation => annotation._IsValid);
+        }
+
         Callout PlaceCallout(int anchorX, int anchorY, int x, int y)
         {
             Execute(Globals.CommandCallout);

@@ -461,6 +461,11 @@ namespace Autodesk.Catalyst.Novastar.UI.Annotations.Commands
                 double angle = Math.PI/6.0;
                 CircularArrowInfo info = ComputeCircularArrowInfo(mCenterPoint, mStartPoint, angle, normal,
                     out transform);
+                // The half turn shown while the start was chosen gives way to the new arrow.
+                if (CreatingArrow != null)
+                {
+                    ModelSheet3D.Model.ComponentDefinition.Annotations.Remove(CreatingArrow);
+                }
                 CreatingArrow = CreateArrow(info, transform);
                 if (CreatingArrow != null)
                 {
