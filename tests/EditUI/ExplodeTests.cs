@@ -211,20 +211,29 @@ namespace Tests.EditUI
 
         /// <summary>
         /// The mouse brought over the step bar shows its buttons; two clicks on "−" take the
-        /// explosion from step 3 to step 1.
+        /// explosion from step 3 to step 1 and one on "+" back to step 2, each reported in the
+        /// way it went.
         /// </summary>
         [Fact]
-        public void TwoClicksOnTheStepBarsDecreaseButtonGoTwoStepsBack()
+        public void TwoClicksOnTheStepBarsDecreaseButtonGoTwoStepsBackAndOneOnIncreaseOneOn()
         {
             Select(mAssembly);
             Run(ExplodeGlobals.CommandExplodeAllParts);
             Document.Draw();
+            List<ChangedState> reported = new List<ChangedState>();
+            Hud.ExplosionEvents.OnExplosionStepChanged += (sender, e) => reported.Add(e.State);
             Rectangle decrease = ((Control)typeof(ExplosionStepBar).GetField("mbtnDecrease", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Hud.ExplosionStepBar)).Extents;
+            Rectangle increase = ((Control)typeof(ExplosionStepBar).GetField("mbtnIncrease", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Hud.ExplosionStepBar)).Extents;
             Point at = new Point(decrease.X + decrease.Width / 2, decrease.Y + decrease.Height / 2);
             Move(at.X, at.Y);
             Click(at.X, at.Y);
             Click(at.X, at.Y);
             Assert.Equal(1, Hud.ExplosionStepBar.Value);
+            at = new Point(increase.X + increase.Width / 2, increase.Y + increase.Height / 2);
+            Move(at.X, at.Y);
+            Click(at.X, at.Y);
+            Assert.Equal(2, Hud.ExplosionStepBar.Value);
+            Assert.Equal(new[] { ChangedState.Decrease, ChangedState.Decrease, ChangedState.Increase }, reported.ToArray());
         }
 
         [Fact]

@@ -181,7 +181,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.HUDs
                 mValue = mMaxValue;  
             }
             UpdateSliderPosition();
-            mExplosionHUD.ExplosionEvents.FireExplosionStepChanged(this, new ValueChangedEventsAgrs(Autodesk.Catalyst.Novastar.UI.Explode.ChangedState.Decrease, mValue));
+            mExplosionHUD.ExplosionEvents.FireExplosionStepChanged(this, new ValueChangedEventsAgrs(Autodesk.Catalyst.Novastar.UI.Explode.ChangedState.Increase, mValue));
         }
 
         void OnDecrease()
@@ -192,7 +192,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.HUDs
                 mValue = mMinValue;
             }
             UpdateSliderPosition();
-            mExplosionHUD.ExplosionEvents.FireExplosionStepChanged(this, new ValueChangedEventsAgrs(Autodesk.Catalyst.Novastar.UI.Explode.ChangedState.Increase, mValue));
+            mExplosionHUD.ExplosionEvents.FireExplosionStepChanged(this, new ValueChangedEventsAgrs(Autodesk.Catalyst.Novastar.UI.Explode.ChangedState.Decrease, mValue));
         }
 
         /// <summary>
