@@ -143,6 +143,35 @@ namespace Tests.EditUI
         }
 
         /// <summary>
+        /// The pull arrow dragged 2 along its direction and then back to 1 behind where it started,
+        /// in one drag, leaves the part 1 behind its place.
+        /// </summary>
+        [Fact]
+        public void ThePullArrowDraggedOnAndThenBackPastItsStartLeavesThePartWhereTheDragEnds()
+        {
+            Tests.Publish.PublishProgram.SizeDocumentWindow(Document, new System.Drawing.Size(600, 400));
+            Run(Names.Commands.CommandZoomFit);
+            Select(mParts[2]);
+            Run(ExplodeGlobals.CommandPull);
+            Modifier pull = Document.Modifiers.OfType<Modifier>().Single(modifier => modifier.GetType().Name == "PullModifier");
+            Point3d start = (Point3d)pull.GetType().GetProperty("StartPosition").GetValue(pull);
+            Vector3d direction = (Vector3d)pull.GetType().GetProperty("Direction").GetValue(pull);
+            double pixel = Document.ActiveModelSheet.Scene.View.GetPixelSize(start);
+            Point2d at = Document.ActiveModelSheet.Scene.View.WorldToWindow(start + direction * 30 * pixel);
+            Point2d on = Document.ActiveModelSheet.Scene.View.WorldToWindow(start + direction * (30 * pixel + 2));
+
+            Move((int)at.x, (int)at.y);
+            Input("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, (int)at.x, (int)at.y, 0));
+            Move((int)on.x, (int)on.y);
+            // Taken after the move, which may pan the view when the screen's pointer is near an edge.
+            Point2d back = Document.ActiveModelSheet.Scene.View.WorldToWindow(start + direction * (30 * pixel - 1));
+            Move((int)back.x, (int)back.y);
+            Input("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, (int)back.x, (int)back.y, 0));
+            Assert.True(Offset(2).isCodirectionalTo(-direction));
+            Assert.Equal(1, Offset(2).length(), 0);
+        }
+
+        /// <summary>
         /// The explode panel, dragged by its title in the document's window, follows the mouse.
         /// </summary>
         [Fact]

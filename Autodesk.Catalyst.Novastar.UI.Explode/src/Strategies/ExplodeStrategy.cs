@@ -70,6 +70,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.Strategies
 				{
 					comp.ResetTransform();
 				}
+				// The items are back where the drag started, so the offset is taken from the start.
+				Point3d current = Context.CurrentPosition;
+				Context.CurrentPosition = Context.StartPosition;
+				Context.CurrentPosition = current;
 				Context.Direction = -Context.Direction;
 				return true;
 			}
