@@ -156,6 +156,14 @@ namespace Tests.CommonCommands
         }
 
         [Fact]
+        public void OrientingTheViewSouthLooksFromTheSouth()
+        {
+            Run(Names.Commands.CommandOrientSouth);
+            Vector3d toEye = (Camera.Position - Camera.Target).normal();
+            Assert.True(toEye.isEqualTo(Vector3d.kAxisMY, Tol.defaultTol), toEye.ToString());
+        }
+
+        [Fact]
         public void ZoomingDragsTheViewLargerUpwardsAndSmallerDownwards()
         {
             Start(null, true);

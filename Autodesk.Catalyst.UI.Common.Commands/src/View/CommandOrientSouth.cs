@@ -5,7 +5,7 @@ using Autodesk.Catalyst.Components.Model.Objects;
 namespace Autodesk.Catalyst.UI.Common.Commands.View
 {
     /// <summary>
-    /// Despite its name, this command orients the camera to the isometric view, as OnExecute shows.
+    /// Orients the camera to the south view.
     /// </summary>
     internal class CommandOrientSouth : CommandOrientCamera
     {
@@ -21,7 +21,7 @@ namespace Autodesk.Catalyst.UI.Common.Commands.View
 
         protected override void OnExecute()
         {
-            Orient(CameraView.Iso);
+            Orient(CameraView.South);
         }
     }
 }
