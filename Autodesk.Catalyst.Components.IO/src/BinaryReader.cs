@@ -106,6 +106,8 @@ namespace Autodesk.Catalyst.Components.IO
 				// Source bytes are fed to the codec in slices of at most 8192; for example a
 				// 20000-byte source is decoded in three passes of 8192, 8192 and 3616.
 				int nDecode = Math.Min(8192, mDecodingBytesRemaining);
+				// A source that is itself a codec layer decodes these source bytes first.
+				mDecodingSource.SecureDecodedStream(nDecode);
 				// The codec is told how many source bytes to take; it writes back how many it
 				// actually consumed.
 				mDecodingContext.SourceBytes = nDecode;
@@ -407,7 +409,7 @@ namespace Autodesk.Catalyst.Components.IO
 			//	Possibly recurse to decode.
 			//
 			if(mActiveDecoder != null)
-				return mActiveDecoder.Read(buffer, index, 2 * count);
+				return mActiveDecoder.Read(buffer, index, count);
 
 			//	Decode (if needed) and base class read.
 			//
@@ -935,10 +937,13 @@ namespace Autodesk.Catalyst.Components.IO
 			if(mActiveDecoder != null)
 				return mActiveDecoder.ReadString();
 
-			//	Base strings do not attempt to extend the base stream for safe Decoding.
+			//	The length prefix is read ahead, so the whole string is decoded before the base read.
 			//
+			PushPosition();
+			SecureDecodedStream(Read7BitEncodedInt());
+			PopPosition();
 
-			//	If no decoding invoke default implementation.
+			//	Then invoke the default implementation.
 			//
 			return base.ReadString();
 		}
@@ -1150,7 +1155,7 @@ namespace Autodesk.Catalyst.Components.IO
 
 					//	Extend the attached base stream and (any inner) encoded streams.
 					//
-					mDecodingSource.SecureDecodedStream(nBytes);
+					SecureDecodedStream(nBytes);
 
 					//	Check if attempting to extend beyond that which can be decoded.
 					//
