@@ -100,10 +100,12 @@ namespace Autodesk.Catalyst.Components.IO
 			// counts at the base size); larger ones go straight to disk.
 			if(count < (mReadCache.Size == 0 ? Chunk.SIZE : mReadCache.Size) && !mForceSuppress)
 			{
-				UpdateReadCache(offset, count);
-				long index = mPosition + offset;
-				// The copied bytes land at index 0 of the destination, not at the given offset.
-				Copy(mReadCache.byteArray, (int)(index - mReadCache.StartPosition), array, 0, count);
+				UpdateReadCache(0, count);
+				long index = mPosition;
+				// Near the end of the file only the bytes left in it are read, as from the disk.
+				count = (int)Math.Max(0, Math.Min(count, mLength - mPosition));
+				// The copied bytes land in the destination at the given offset.
+				Copy(mReadCache.byteArray, (int)(index - mReadCache.StartPosition), array, offset, count);
 				mPosition += count;
 				return count;
 			}
@@ -128,6 +130,10 @@ namespace Autodesk.Catalyst.Components.IO
 				mPosition += 1;
 				return nResult;
 			}
+
+			// At the end of the file there is no byte to read.
+			if(mPosition >= mLength)
+				return -1;
 
 			// A single byte is looked up in the cache chunk after making sure it covers the
 			// position.
@@ -247,7 +253,7 @@ namespace Autodesk.Catalyst.Components.IO
 				// The chunk records the file position its first byte stands for.
 				mReadCache.StartPosition = startPosition;
 				base.Position = startPosition;
-				mReadCache.Length = base.Read(mReadCache.byteArray, offset, (int)nSize);
+				mReadCache.Length = base.Read(mReadCache.byteArray, 0, (int)nSize);
 			}
 		}
 
