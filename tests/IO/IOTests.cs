@@ -100,6 +100,84 @@ namespace Tests.IO
             reader.PopCodec();
         }
 
+        private static Autodesk.Catalyst.Components.IO.BinaryReader ReaderOfACodecLayer()
+        {
+            MemoryStream stream = new MemoryStream();
+            Autodesk.Catalyst.Components.IO.BinaryWriter writer = new Autodesk.Catalyst.Components.IO.BinaryWriter(stream);
+            writer.PushCodec(new XorCodec(0x5A));
+            writer.Write(7);
+            writer.Write(8);
+            writer.Write(new char[] { 'a', 'b', 'c' });
+            writer.PopCodec();
+            writer.Flush();
+
+            stream.Position = 0;
+            Autodesk.Catalyst.Components.IO.BinaryReader reader = new Autodesk.Catalyst.Components.IO.BinaryReader(stream);
+            reader.PushCodec(new XorCodec(0x5A), 11);
+            return reader;
+        }
+
+        [Fact]
+        public void ACodecLayerSkipsAheadOfTheDecodedData()
+        {
+            Autodesk.Catalyst.Components.IO.BinaryReader reader = ReaderOfACodecLayer();
+            reader.Skip(4);
+            Assert.Equal(8, reader.ReadInt32());
+            reader.PopCodec();
+        }
+
+        [Fact]
+        public void ACodecLayerReadsCharactersIntoAnArray()
+        {
+            Autodesk.Catalyst.Components.IO.BinaryReader reader = ReaderOfACodecLayer();
+            Assert.Equal(7, reader.ReadInt32());
+            Assert.Equal(8, reader.ReadInt32());
+            char[] chars = new char[3];
+            Assert.Equal(3, reader.Read(chars, 0, 3));
+            Assert.Equal("abc", new string(chars));
+            reader.PopCodec();
+        }
+
+        [Fact]
+        public void ACodecLayerReadsAStringPastItsFirstDecodedSlice()
+        {
+            MemoryStream stream = new MemoryStream();
+            Autodesk.Catalyst.Components.IO.BinaryWriter writer = new Autodesk.Catalyst.Components.IO.BinaryWriter(stream);
+            writer.PushCodec(new XorCodec(0x5A));
+            writer.Write(new byte[8190]);
+            writer.Write("hello world");
+            writer.PopCodec();
+            writer.Flush();
+
+            stream.Position = 0;
+            Autodesk.Catalyst.Components.IO.BinaryReader reader = new Autodesk.Catalyst.Components.IO.BinaryReader(stream);
+            reader.PushCodec(new XorCodec(0x5A), (int)stream.Length);
+            Assert.Equal(8190, reader.ReadBytes(8190).Length);
+            Assert.Equal("hello world", reader.ReadString());
+            reader.PopCodec();
+        }
+
+        [Fact]
+        public void NestedCodecLayersReadBack()
+        {
+            MemoryStream stream = new MemoryStream();
+            Autodesk.Catalyst.Components.IO.BinaryWriter writer = new Autodesk.Catalyst.Components.IO.BinaryWriter(stream);
+            writer.PushCodec(new XorCodec(0x5A));
+            writer.PushCodec(new XorCodec(0x33));
+            writer.Write(7);
+            writer.PopCodec();
+            writer.PopCodec();
+            writer.Flush();
+
+            stream.Position = 0;
+            Autodesk.Catalyst.Components.IO.BinaryReader reader = new Autodesk.Catalyst.Components.IO.BinaryReader(stream);
+            reader.PushCodec(new XorCodec(0x5A), 4);
+            reader.PushCodec(new XorCodec(0x33), 4);
+            System.Threading.Tasks.Task<int> read = System.Threading.Tasks.Task.Run(() => reader.ReadInt32());
+            Assert.True(read.Wait(10000));
+            Assert.Equal(7, read.Result);
+        }
+
         [Fact]
         public void MemoryFileStreamKeepsWritesInMemoryUntilSaved()
         {
@@ -130,6 +208,56 @@ namespace Tests.IO
                     Assert.Equal(2, reader.ReadInt32());
                     stream.Position = 3992;
                     Assert.Equal(998, reader.ReadInt32());
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void MemoryFileStreamReadsIntoABufferAtAnOffset()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "mfs-" + Guid.NewGuid().ToString("N") + ".bin");
+            try
+            {
+                byte[] data = new byte[5000];
+                for (int i = 0; i < data.Length; i++)
+                {
+                    data[i] = (byte)(i % 251);
+                }
+                File.WriteAllBytes(file, data);
+
+                using (MemoryFileStream stream = new MemoryFileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    byte[] buffer = new byte[150];
+                    Assert.Equal(50, stream.Read(buffer, 100, 50));
+                    Assert.Equal(new byte[100], new ArraySegment<byte>(buffer, 0, 100));
+                    Assert.Equal(new ArraySegment<byte>(data, 0, 50), new ArraySegment<byte>(buffer, 100, 50));
+                    Assert.Equal(50, stream.Read(buffer, 0, 50));
+                    Assert.Equal(new ArraySegment<byte>(data, 50, 50), new ArraySegment<byte>(buffer, 0, 50));
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void MemoryFileStreamEndsAtTheEndOfTheFile()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "mfs-" + Guid.NewGuid().ToString("N") + ".bin");
+            try
+            {
+                File.WriteAllBytes(file, new byte[] { 1, 0, 0, 0, 2, 0 });
+                using (MemoryFileStream stream = new MemoryFileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    Autodesk.Catalyst.Components.IO.BinaryReader reader = new Autodesk.Catalyst.Components.IO.BinaryReader(stream);
+                    Assert.Equal(1, reader.ReadInt32());
+                    Assert.Throws<EndOfStreamException>(() => reader.ReadInt32());
+                    Assert.Equal(-1, stream.ReadByte());
                 }
             }
             finally
