@@ -7,13 +7,13 @@ namespace Autodesk.Catalyst.Components.Core.Win32
     public struct MSG
     {
         /// <summary>
-        /// All fields are 32-bit ints, so this layout matches the native message structure only in
-        /// a 32-bit process.
+        /// The window handle and the two message parameters are pointer-sized, so this layout
+        /// matches the native message structure in a 32-bit and in a 64-bit process.
         /// </summary>
-        public int hwnd;
+        public nint hwnd;
         public int message;
-        public int wParam;
-        public int lParam;
+        public nint wParam;
+        public nint lParam;
         public int time;
         private POINT pt;
     }
