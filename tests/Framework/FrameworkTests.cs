@@ -395,6 +395,19 @@ namespace Tests.Framework
         }
 
         [Fact]
+        public void UndoAndRedoWithNoHistoryLeftDoNothing()
+        {
+            Document document = NewDocument();
+            TransactionManager manager = mApplication.TransactionManager;
+            Transition transition = new Transition(document) { Duration = 1 };
+            Change(manager, document, transition, 2);
+            manager.TruncateUndo();
+            manager.Undo();
+            manager.Redo();
+            Assert.Equal(2, transition.Duration);
+        }
+
+        [Fact]
         public void AnAbortedTransactionIsRevertedAndLeavesNoStepOpen()
         {
             Document document = NewDocument();

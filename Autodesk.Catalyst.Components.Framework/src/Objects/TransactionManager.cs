@@ -838,8 +838,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 // this can happen if the transaction level hierarchy is broken because of calls
                 // being made to low level methods directly without corresponding start multi
-                // transaction calls 
-                if (mParentTransUnit.mMark == this)
+                // transaction calls; the root, which has no parent, then has nothing to undo.
+                if (mParentTransUnit != null && mParentTransUnit.mMark == this)
                 {
                     try
                     {
@@ -910,8 +910,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             {
                 // this can happen if the transaction level hierarchy is broken because of calls
                 // being made to low level methods directly without corresponding start multi
-                // transaction calls 
-                if (mParentTransUnit.mCurrentTransactingUnit != this)
+                // transaction calls; the root, which has no parent, then has nothing to redo.
+                if (mParentTransUnit != null && mParentTransUnit.mCurrentTransactingUnit != this)
                 {
                     try
                     {
