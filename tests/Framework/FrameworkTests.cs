@@ -533,6 +533,24 @@ namespace Tests.Framework
         }
 
         [Fact]
+        public void RestoringWithBackupsTurnedOffStillKeepsTheCurrentFile()
+        {
+            string file = Path.Combine(mFolder, "Plan.nov");
+            string oldVersions = Path.Combine(mFolder, "OldVersions");
+            mApplication.GeneralAppSettings.mFileBackupState.MaxFileNumber = -1;
+            File.WriteAllText(file, "v1");
+            FileHandleUtil.SaveOldVersion(mApplication, file, 1);
+            File.WriteAllText(file, "v2");
+            mApplication.GeneralAppSettings.mFileBackupState.MaxFileNumber = 0;
+
+            string current;
+            int restored;
+            Assert.True(FileHandleUtil.RestoreOldVersion(Path.Combine(oldVersions, "Plan.0001.nov"), out current, out restored));
+            Assert.Equal("v1", File.ReadAllText(file));
+            Assert.Equal("v2", File.ReadAllText(Path.Combine(oldVersions, "Plan.0002.nov")));
+        }
+
+        [Fact]
         public void RecentFilesAreAddedPinnedWrittenAndReadBack()
         {
             // Pinned entries outlive the list's length, so a list left by earlier runs is cleared first.

@@ -27,8 +27,8 @@ namespace Autodesk.Catalyst.Components.Framework.Utilities
         #region Members
 
         /// <summary>
-        /// Cached by SaveOldVersion; RestoreOldVersion and OutOfCapacity read it, so they depend on
-        /// SaveOldVersion having run at least once.
+        /// Cached by SaveOldVersion; OutOfCapacity reads it, and RestoreOldVersion falls back to the
+        /// running application while no save has run.
         /// </summary>
         private static Application mApplication = null;
 
@@ -298,8 +298,14 @@ namespace Autodesk.Catalyst.Components.Framework.Utilities
                     // cleanup cannot remove it.
                     string setAsideFilePath = Path.Combine(oldVerFileInfo.DirectoryName, Guid.NewGuid().ToString("N") + ".tmp");
                     File.Move(oldVersionFilePath, setAsideFilePath);
-                    SaveOldVersion(mApplication, currentFilePath, (ushort)nHighestVer);
+                    Boolean bVersioned = SaveOldVersion(mApplication ?? Application.ApplicationInstance, currentFilePath, (ushort)nHighestVer);
                     File.Move(setAsideFilePath, oldVersionFilePath);
+                    // With backups turned off or a read-only current file the save keeps it in
+                    // place, so it is moved under that number here, without cleanup.
+                    if (!bVersioned)
+                    {
+                        File.Move(currentFilePath, Path.Combine(oldVerFileInfo.DirectoryName, rawFileName.Remove(dotIndex) + FormatVersionDot((ushort)nHighestVer) + oldVerFileInfo.Extension));
+                    }
                 }
 
                 // Move old version file into current version path.
@@ -310,7 +316,7 @@ namespace Autodesk.Catalyst.Components.Framework.Utilities
                 }
 
                 // Throws if the current file still exists, for example when the versioning step
-                // above was skipped or failed.
+                // above was skipped or its move failed.
                 File.Move(oldVersionFilePath, currentFilePath);
                 // Result is two past the highest old version, so a restore found with none returns
                 // false.
