@@ -1,8 +1,10 @@
 using System.Drawing;
 using System.Linq;
 using Autodesk.Catalyst.Components.Controls.Objects;
+using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Transactions;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Novastar.UI.Publish.HUD.Controls;
 using Autodesk.Catalyst.Novastar.UI.Publish.Objects;
 using Xunit;
@@ -76,6 +78,23 @@ namespace Tests.Publish
 
             Assert.Equal(Frame.Bounds.Width, Frame.Bounds.Height);
             Assert.Equal("400 x 400 px, 72 ppi", Window.HeadsUpDisplays.OfType<PublishAreaOptions>().Single().Text);
+        }
+
+        [Fact]
+        public void ANewSizeIsAnnouncedAsDone()
+        {
+            Autodesk.Catalyst.Components.Framework.Objects.PublishArea area = mProgram.Sheet.PublishArea;
+            Document document = mProgram.Application.ActiveDocument;
+            System.Collections.Generic.List<EventContextTiming> timings = new System.Collections.Generic.List<EventContextTiming>();
+            PublishAreaEventHandler record = context => timings.Add(context.Timing);
+            mProgram.Application.EventManager.PublishAreaEvents.OnPublishAreaSizeChanged += record;
+            TransactionForDocument transaction = new TransactionForDocument(mProgram.Application.TransactionManager, document);
+            mProgram.Application.TransactionManager.StartTransaction(document, transaction);
+            area.Size = new Size(300, 200);
+            transaction.Commit();
+            mProgram.Application.EventManager.PublishAreaEvents.OnPublishAreaSizeChanged -= record;
+
+            Assert.Equal(EventContextTiming.AfterOperation, timings.Distinct().Single());
         }
 
         [Fact]

@@ -131,9 +131,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects {
             if (context.Timing == ValueChangedTiming.AfterChange &&
                 mSize != null && mSize.Type == traitType) {
                 PublishAreaEventContext startContext = new PublishAreaEventContext(Document, this, this, EventContextTiming.BeforeOperation);
-                Application.ApplicationInstance.EventManager.PublishAreaEvents.FireSizeChanged(startContext);
 
                 PublishAreaEventContext endContext = new PublishAreaEventContext(Document, this, this, EventContextTiming.AfterOperation);
+                Application.ApplicationInstance.EventManager.PublishAreaEvents.FireSizeChanged(endContext);
             }
         }
 
