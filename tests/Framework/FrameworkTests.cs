@@ -745,6 +745,23 @@ namespace Tests.Framework
         }
 
         [Fact]
+        public void ASnapshotAddedAfterAnotherGoesRightAfterItOrAfterItsTransition()
+        {
+            Document document = NewDocument();
+            StoryboardSequenceEntry root = document.ActiveSheet.StoryboardSequenceEntry;
+            Sequence sequence = root.Storyboard.Sequence;
+            SnapshotSequenceEntry first = sequence.AddSnapshotSequenceEntry(new Snapshot(document), root);
+            SnapshotSequenceEntry last = sequence.AddSnapshotSequenceEntry(new Snapshot(document), root);
+
+            SnapshotSequenceEntry afterLast = sequence.AddSnapshotSequenceEntry(new Snapshot(document), last, root);
+            SnapshotSequenceEntry afterFirst = sequence.AddSnapshotSequenceEntry(new Snapshot(document), first, root);
+            TransitionSequenceEntry transition = sequence.AddTransitionSequenceEntry(0.3, afterFirst, root);
+            SnapshotSequenceEntry afterTransition = sequence.AddSnapshotSequenceEntry(new Snapshot(document), afterFirst, root);
+
+            Assert.Equal(new SequenceEntry[] { first, afterFirst, transition, afterTransition, last, afterLast }, sequence.ToArray());
+        }
+
+        [Fact]
         public void TheMouseHighlightsPressesAndClicksTheItemsOfHeadsUpDisplays()
         {
             mApplication.OnApplicationBegin(new Autodesk.Catalyst.Components.Interfaces.Headless.ClientApplication());

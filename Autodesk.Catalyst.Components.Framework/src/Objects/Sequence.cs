@@ -144,9 +144,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects {
 
             SnapshotSequenceEntry entry = new SnapshotSequenceEntry(snapshot, parent);
 
-            // The insert position is index + 2, one slot past the entry that follows addAfter,
-            // unlike the index + 1 used by the storyboard and transition overloads.
-            Insert(entry, index + 2);
+            // When addAfter is followed by its transition, the snapshot goes after that transition
+            // (index + 2); otherwise it goes directly after addAfter (index + 1).
+            Insert(entry, FindNext(addAfter) is TransitionSequenceEntry ? index + 2 : index + 1);
 
             return entry;
         }
