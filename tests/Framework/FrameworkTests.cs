@@ -762,6 +762,21 @@ namespace Tests.Framework
         }
 
         [Fact]
+        public void AnEntryWithoutAParentLeavesTheOthersNumberedOnRemove()
+        {
+            Document document = NewDocument();
+            StoryboardSequenceEntry root = document.ActiveSheet.StoryboardSequenceEntry;
+            Sequence sequence = root.Storyboard.Sequence;
+            sequence.AddSnapshotSequenceEntry(new Snapshot(document), null);
+            SnapshotSequenceEntry second = sequence.AddSnapshotSequenceEntry(new Snapshot(document), root);
+            SnapshotSequenceEntry third = sequence.AddSnapshotSequenceEntry(new Snapshot(document), root);
+
+            sequence.Remove(second);
+
+            Assert.Equal("2", third.Number);
+        }
+
+        [Fact]
         public void TheMouseHighlightsPressesAndClicksTheItemsOfHeadsUpDisplays()
         {
             mApplication.OnApplicationBegin(new Autodesk.Catalyst.Components.Interfaces.Headless.ClientApplication());

@@ -345,7 +345,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects {
             foreach (SequenceEntry item in sequence) {
                if ((item is SnapshotSequenceEntry && !(item as SnapshotSequenceEntry).Snapshot.Hidden) || 
                     item is StoryboardSequenceEntry && !(item as StoryboardSequenceEntry).Storyboard.Hidden) {
-                    SetNumber(item, index);
+                    if (item.Parent != null) {
+                        SetNumber(item, index);
+                    }
                     index++;
                     if (item is StoryboardSequenceEntry) {
                         RegenerateNumbers((item as StoryboardSequenceEntry).Storyboard.Sequence);
