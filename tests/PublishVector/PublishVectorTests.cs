@@ -125,6 +125,20 @@ namespace Tests.PublishVector
             Assert.Equal(callout.ManualText, Publish(new VectorPublishOptions()).Descendants(Svg + "text").Single().Value);
         }
 
+        [Fact]
+        public void ATextWithItsOwnTextIsWrittenWithItsStyle()
+        {
+            string file = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".svg");
+            Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects.SVGFile svgFile = new Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects.SVGFile(file, System.Drawing.Rectangle.Empty);
+            svgFile.SaveElement(new Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects.SVGText(svgFile) { Text = "Bolt", Font = "Arial", FontSize = 12 });
+            svgFile.Close();
+
+            XElement text = XDocument.Load(file).Descendants(Svg + "text").Single();
+            File.Delete(file);
+            Assert.Equal("Bolt", text.Value);
+            Assert.NotNull(text.Attribute("style"));
+        }
+
         XDocument Publish(VectorPublishOptions options)
         {
             options.FileName = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".svg");

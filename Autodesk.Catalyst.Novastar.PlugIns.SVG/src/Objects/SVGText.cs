@@ -99,12 +99,13 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.SVG.Objects
             if (mUnderline)
                 writer.WriteAttributeString("text-decoration", "underline");
 
-            // Null or empty text writes no content.
+            // The style is an attribute, so it goes before the text content. Null or empty text
+            // writes no content.
+            SaveStyleInformation(writer);
             if (!string.IsNullOrEmpty(mString))
             {
                 writer.WriteValue(mString);
             }
-            SaveStyleInformation(writer);
 
             // Spans are written as child elements after this element's own text, in the order they
             // were added.
