@@ -641,6 +641,10 @@ internal partial class ModuleGlobals
           return proteinMaterial2;
         }
       }
+      if (null == proteinMaterial)
+      {
+        return null;
+      }
       // With no native asset instance, only the names are copied. Otherwise the asset instance
       // handle is shared with the new material as well.
       if (proteinMaterial.AssetInstance == IntPtr.Zero)
