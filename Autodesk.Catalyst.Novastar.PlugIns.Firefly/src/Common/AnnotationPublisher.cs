@@ -187,6 +187,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Firefly.Model.Common
         {
             if (disposing)
             {
+                foreach (AnnotationEntry entry in this.mAnnotations.Values)
+                {
+                    entry.Dispose();
+                }
                 TextureUtility* mTextureUtility = this.mTextureUtility;
                 if (mTextureUtility != null)
                 {
