@@ -58,11 +58,6 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardPresenter.PresenterManage
 
         public void Play()
         {
-            // These handlers are attached before the null checks below, so an early return still
-            // leaves them attached until Exit removes them.
-            mApplication.EventManager.DocumentEvents.OnDocumentEventQueryClose += DocumentEvents_OnDocumentEventQueryClose;
-            mApplication.EventManager.DocumentEvents.OnDocumentEventDeactivated += DocumentEvents_OnDocumentEventDeactivated;
-
             if (mDocument == null)
                 return;
 
@@ -72,6 +67,10 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.StoryboardPresenter.PresenterManage
 
             if (mStartSnapshot == null)
                 return;
+
+            // Attached only once playing goes ahead; Exit removes them.
+            mApplication.EventManager.DocumentEvents.OnDocumentEventQueryClose += DocumentEvents_OnDocumentEventQueryClose;
+            mApplication.EventManager.DocumentEvents.OnDocumentEventDeactivated += DocumentEvents_OnDocumentEventDeactivated;
 
             initialize();
 
