@@ -344,6 +344,30 @@ namespace Tests.Vault
             AllAnswered();
         }
 
+        /// <summary>
+        /// An undo the server refuses (the check-out undone elsewhere while the dialog was open)
+        /// is reported, and the copy is left writable.
+        /// </summary>
+        [Fact]
+        public void UndoCheckOutTheServerRefusesIsReportedAndLeavesTheCopyWritable()
+        {
+            SignIn();
+            OpenFromVault();
+            Answer<VaultCheckOutDialog>(dialog => Click(dialog, "OK"));
+            Run(Globals.CommandCheckOut);
+
+            Answer<VaultUndoCheckOutDialog>(dialog =>
+            {
+                byte[] none;
+                Manager.UndoCheckoutFile(InVault.MasterId, false, out none);
+                Click(dialog, "OK");
+            });
+            Answer<Autodesk.Catalyst.UI.Controls.Utility.OutcomeDialog>(dialog => dialog.DialogResult = DialogResult.OK);
+            Run(Globals.CommandUndoCheckOut);
+            Assert.False(new FileInfo(LocalCopy).IsReadOnly);
+            AllAnswered();
+        }
+
         [Fact]
         public void CheckInSendsTheSavedFileAsANewVersionAndLeavesTheCopyReadOnly()
         {

@@ -119,8 +119,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
                     {
                         // On server error code 1101 the undo is retried without replacing the
                         // working copy, and the latest version is then downloaded in parts into
-                        // the local file's directory under the same name. Any other SOAP error is
-                        // swallowed here and processing continues.
+                        // the local file's directory under the same name. Any other SOAP error goes
+                        // on to the catch below and is shown, and nothing more is done.
                         if (VaultExceptionHandler.GetErrorCodeString(ex) == "1101")
                         {
                             replaceWorkingCopy = false;
@@ -131,6 +131,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.VaultAddin.Commands
                             DocumentUtility.DownloadFileInParts(vaultFile.Id, new DirectoryInfo(localDirectory), filename);
                             updatedFileContained = File.ReadAllBytes(undoCheckOutOptions.LocalFilename);
                         }
+                        else
+                            throw;
                     }
 
                     //Like GetLatestVersion function, we just make the read-only file local copy a temp read-write file,
