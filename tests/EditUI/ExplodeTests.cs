@@ -60,8 +60,7 @@ namespace Tests.EditUI
         }
 
         /// <summary>
-        /// A part whose one mesh spans the 10 unit cube lifted by z (each corner ten times: the
-        /// explode bounds sample every tenth coordinate).
+        /// A part whose one mesh spans the 10 unit cube lifted by z (each corner ten times).
         /// </summary>
         ComponentDefinition Box(float z)
         {
@@ -207,6 +206,26 @@ namespace Tests.EditUI
 
             Hud.ExplosionEvents.FireExplosionExit(Hud, new ExitEventArgs(ExitState.Ok, false));
             Assert.Empty(Document.DefaultWindow.HeadsUpDisplays.OfType<ExplosionHUD>());
+            Assert.Equal(3, Enumerable.Range(0, 3).Select(part => Offset(part).ToString()).Distinct().Count());
+        }
+
+        /// <summary>
+        /// Parts whose meshes hold each corner once, fewer than ten coordinates, separate too.
+        /// </summary>
+        [Fact]
+        public void PartsOfMeshesOfFewerThanTenCoordinatesSeparate()
+        {
+            foreach (PathedObject part in mParts)
+            {
+                Mesh mesh = ((ComponentInstance)part.Object).Child.Bodies.Cast<Body>().Single().Meshes.Single();
+                List<Point3f> corners = mesh.Payload.Coordinates.Where((point, k) => k % 10 == 0).ToList();
+                mesh.Payload.Coordinates.Clear();
+                mesh.Payload.Coordinates.AddRange(corners);
+                mesh.Indices.Clear();
+                mesh.Indices.AddRange(new[] { 0, 1, 2 });
+            }
+            Select(mAssembly);
+            Run(ExplodeGlobals.CommandExplodeAllParts);
             Assert.Equal(3, Enumerable.Range(0, 3).Select(part => Offset(part).ToString()).Distinct().Count());
         }
 

@@ -551,13 +551,10 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.AutoExplode
             BoundBlock3d bound = new BoundBlock3d();
             List<Point3f> pointlst = mesh.Payload.Coordinates;
             int len = pointlst.Count;
-            // Samples every tenth coordinate, starting at index 0. With 25 points, incLen is 2, so
-            // only points 0 and 10 are used. A mesh with fewer than 10 points leaves the block
-            // empty.
-            int incLen = len / 10;
-            for (int i = 0; i < incLen; i++)
+            // Every coordinate is taken, so the block encloses the whole mesh.
+            for (int i = 0; i < len; i++)
             {
-                 bound.orthoExtend(pointlst[i * 10]);
+                 bound.orthoExtend(pointlst[i]);
             }
             return mtx * bound;
         }
