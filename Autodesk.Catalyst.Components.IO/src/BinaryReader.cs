@@ -937,11 +937,15 @@ namespace Autodesk.Catalyst.Components.IO
 			if(mActiveDecoder != null)
 				return mActiveDecoder.ReadString();
 
-			//	The length prefix is read ahead, so the whole string is decoded before the base read.
+			//	While decoding, the length prefix is read ahead, so the whole string is decoded before
+			//	the base read.
 			//
-			PushPosition();
-			SecureDecodedStream(Read7BitEncodedInt());
-			PopPosition();
+			if(mDecodingBytesRemaining != 0)
+			{
+				PushPosition();
+				SecureDecodedStream(Read7BitEncodedInt());
+				PopPosition();
+			}
 
 			//	Then invoke the default implementation.
 			//
