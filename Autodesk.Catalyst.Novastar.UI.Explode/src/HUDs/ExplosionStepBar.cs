@@ -149,9 +149,9 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.HUDs
         }
 
         /// <summary>
-        /// Places the thumb from the current value and redraws. Travel is the track width minus the
-        /// thumb width. Example: value 2, Step 4, track 100 px and thumb 20 px put the thumb 40 px
-        /// right of the track's left edge.
+        /// Places the thumb from the value's place in the range and redraws. Travel is the track width
+        /// minus the thumb width. Example: value 2 in the range 0 to 4, track 100 px and thumb 20 px
+        /// put the thumb 40 px right of the track's left edge.
         /// </summary>
         public void UpdateSliderPosition()
         {
@@ -161,7 +161,7 @@ namespace Autodesk.Catalyst.Novastar.UI.Explode.HUDs
             if (Value == MinValue)
                 mbtnSlider.SetLocation(new Point(mSliderbg.Extents.X, y));
             else
-                mbtnSlider.SetLocation(new Point((int)(mSliderbg.Extents.X + (mValue / mStep) * (mSliderbg.Extents.Width - mbtnSlider.Extents.Width)), y));
+                mbtnSlider.SetLocation(new Point((int)(mSliderbg.Extents.X + ((mValue - mMinValue) / (mMaxValue - mMinValue)) * (mSliderbg.Extents.Width - mbtnSlider.Extents.Width)), y));
 
             mSlideOffset = mbtnSlider.Extents.X - mSliderbg.Extents.X;
             mSlideLastPosition = mbtnSlider.Extents.Location;
