@@ -434,6 +434,29 @@ namespace Tests.Framework
         }
 
         [Fact]
+        public void ImplicitStepsInACommandCloseOnCommitAndUndoAsTheCommand()
+        {
+            Document document = NewDocument();
+            TransactionManager manager = mApplication.TransactionManager;
+            Transition transition = new Transition(document) { Duration = 1 };
+            manager.StartMultiTransaction(document, "Command");
+            for (int duration = 2; duration <= 3; ++duration)
+            {
+                TransactionForTransition transaction = new TransactionForTransition(manager, transition);
+                transition.Duration = duration;
+                manager.AddToMultiTransaction(transaction, true);
+                transaction.Commit();
+                // The commit closes the step, so each change is a step of its own.
+                Assert.Equal(1, manager.UndoItems.Count);
+            }
+            manager.EndMultiTransaction();
+            Assert.False(manager.IsMultiTransaction());
+            Assert.Equal("Command", manager.GetUndoTransactingUnitName());
+            manager.Undo();
+            Assert.Equal(1, transition.Duration);
+        }
+
+        [Fact]
         public void TraitsOfAnObjectDeletedInACommandAreBackWhenTheCommandAborts()
         {
             // The discarded removal leaves no traits lost.

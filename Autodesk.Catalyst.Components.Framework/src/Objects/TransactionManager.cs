@@ -474,7 +474,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 // nest the new multi-transaction inside it
                 if (mCurrentTransactingUnit.mTransactions == null || mCurrentTransactingUnit.mTransactions.Count == 0)
                 {
-                    mCurrentTransactingUnit.BeginTransacting(identifier);
+                    mCurrentTransactingUnit.BeginTransacting(identifier, implicitlyStarted);
                 }
             }
         }
