@@ -121,6 +121,29 @@ namespace Tests.Translators
         }
 
         [Fact]
+        public void MadeNormalsAreAveragedOverSharedCornersOnlyInASmoothingGroupThatIsOn()
+        {
+            // Two triangles folded along the edge of vertices 1 and 2: the first faces +z, the second +y.
+            const string folded = "v 0 0 0\nv 1 0 0\nv 0 1 0\nv 0 0 1\n";
+            const string faces = "f 1 2 3\nf 2 1 4\n";
+            Vector3f z = new Vector3f(0, 0, 1), y = new Vector3f(0, 1, 0), both = new Vector3f(0, 0.70710677f, 0.70710677f);
+            foreach (var test in new[] {
+                Tuple.Create("none.obj", folded + faces, new[] { z, z, z, y, y, y }),
+                Tuple.Create("off.obj", folded + "s off\n" + faces, new[] { z, z, z, y, y, y }),
+                Tuple.Create("zero.obj", folded + "s 0\n" + faces, new[] { z, z, z, y, y, y }),
+                Tuple.Create("on.obj", folded + "s 1\n" + faces, new[] { both, both, z, both, both, y }) })
+            {
+                TranslatorOpenResults results = Open(test.Item1, test.Item2);
+                ComponentInstance group = ((IllustrationDocument)results.Documents.Single()).GetTopLevelComponentDefinition().ReferencedComponentInstances.Single();
+                Vector3f[] normals = OnlyMesh(group).Payload.Normals.ToArray();
+                Assert.Equal(test.Item3.Length, normals.Length);
+                for (int i = 0; i < normals.Length; ++i)
+                    Assert.True(Math.Abs(normals[i].x - test.Item3[i].x) + Math.Abs(normals[i].y - test.Item3[i].y) + Math.Abs(normals[i].z - test.Item3[i].z) < 1e-5f,
+                        test.Item1 + " corner " + i + ": " + normals[i]);
+            }
+        }
+
+        [Fact]
         public void AnObjOfNegativeIndicesOnlyIsRefusedWithAWarning()
         {
             TranslatorOpenResults results = Open("relative.obj", "v 0 0 0\nv 1 0 0\nv 0 1 0\nf -3 -2 -1\n");

@@ -273,7 +273,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
 
             // Corners are pooled by smoothing group plus source vertex index, so every use of the
             // same file vertex within one smoothing group shares an averaged normal. Example:
-            // group "1" and vertex index 7 give the key "1_7".
+            // group "1" and vertex index 7 give the key "1_7". Corners with smoothing off ("off",
+            // "0" or the default "<def>") join no pool and keep their flat normals.
             var sSmoothGrp = string.Format("{0}_{1}", sSmoothGroup, arrVtxInfo[0]);
             List<int> lst = null;
             if (!m_mapSmoothGroup.ContainsKey(sSmoothGrp))
@@ -285,7 +286,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
             // Every corner gets its own copy of the position and a new sequential index, so
             // Indices is always 0, 1, 2, ... and vertices are never shared between triangles.
             m_lstIndices.Add(Vertices.Count);
-            lst.Add(Vertices.Count);
+            if (sSmoothGroup != "<def>" && sSmoothGroup != "off" && sSmoothGroup != "0")
+                lst.Add(Vertices.Count);
 
             if (arrVtxInfo[0] >= 0)
             {
@@ -781,8 +783,8 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
                 }
                 else if (sComponents[0].Equals("s"))
                 {
-                    // Smoothing-group names are lower-cased so "Off" and "off" share pools, though
-                    // "off" and "0" are still grouped like any other name.
+                    // Smoothing-group names are lower-cased so "Off" and "off" both turn smoothing
+                    // off; "off" and "0" (like the default "<def>") pool no corners.
                     sSmoothGroup = sComponents[1].ToLower();
                 }
             }
@@ -990,9 +992,9 @@ namespace Autodesk.Catalyst.Novastar.PlugIns.Obj.Objects
                                 {
                                     if (!face.HasNormals)
                                     {
-                                        // Normals are computed and smoothed only for faces without
-                                        // any file normals, and UVs are wrapped and flipped once
-                                        // per read.
+                                        // Normals are computed only for faces without any file
+                                        // normals, and smoothed only within smoothing groups that
+                                        // are on; UVs are wrapped and flipped once per read.
                                         face.CalcNormals(true);
                                     }
 
