@@ -23,8 +23,7 @@ namespace Autodesk.Catalyst.Components.IO
 		/// </summary>
 		private long mPosition;
 		/// <summary>
-		/// The length is set only at construction and never updated by writes, so bytes written
-		/// past it are not reported by Length.
+		/// The length is set at construction and grows with every write that passes it.
 		/// </summary>
 		private long mLength;
 		private bool mForceSuppress;
@@ -96,6 +95,8 @@ namespace Autodesk.Catalyst.Components.IO
 
 		public override int Read( byte[] array, int offset, int count )
 		{
+			// Pending writes reach the disk first, so the read sees them.
+			SaveCacheToDisk();
 			// Only reads smaller than the chunk size use the cache (a chunk not yet allocated
 			// counts at the base size); larger ones go straight to disk.
 			if(count < (mReadCache.Size == 0 ? Chunk.SIZE : mReadCache.Size) && !mForceSuppress)
@@ -123,6 +124,7 @@ namespace Autodesk.Catalyst.Components.IO
 
 		public override int ReadByte()
 		{
+			SaveCacheToDisk();
 			if(mForceSuppress)
 			{
 				base.Position = mPosition;
@@ -167,9 +169,11 @@ namespace Autodesk.Catalyst.Components.IO
 			// counts at the base size); larger ones go straight to disk.
 			if(count < (mWriteCache.Size == 0 ? Chunk.SIZE : mWriteCache.Size))
 			{
-				UpdateWriteCache(offset, count);
+				UpdateWriteCache(0, count);
 				Copy(array, offset, mWriteCache.byteArray, (int)(mPosition - mWriteCache.StartPosition), count);
 				mPosition += count;
+				if(mPosition > mLength)
+					mLength = mPosition;
 				// The chunk's high-water mark only grows, and marks how many bytes SaveCacheToDisk
 				// writes out.
 				if((mPosition - mWriteCache.StartPosition) > mWriteCache.CurrentPostion)
@@ -177,10 +181,17 @@ namespace Autodesk.Catalyst.Components.IO
 			}
 			else
 			{	
-				// Large writes bypass the buffer and go to disk at the logical position.
+				// Large writes bypass the buffer and go to disk at the logical position. Pending
+				// buffered bytes are written first, so their flush cannot overwrite this write later,
+				// and the read chunks' cached bytes become stale.
+				SaveCacheToDisk();
+				mReadCache.Length = 0;
+				mBackupReadCache.Length = 0;
 				base.Position = mPosition;
 				mPosition += count;
 				base.Write(array, offset, count);
+				if(mPosition > mLength)
+					mLength = mPosition;
 			}
 		}
 
@@ -190,6 +201,8 @@ namespace Autodesk.Catalyst.Components.IO
 			UpdateWriteCache(0, 1);
 			mWriteCache.byteArray[mPosition - mWriteCache.StartPosition] = value;
 			mPosition += 1;
+			if(mPosition > mLength)
+				mLength = mPosition;
 			if((mPosition - mWriteCache.StartPosition) > mWriteCache.CurrentPostion)
 				mWriteCache.CurrentPostion = (int)(mPosition - mWriteCache.StartPosition);
 		}
@@ -197,12 +210,16 @@ namespace Autodesk.Catalyst.Components.IO
 
 		public void SaveCacheToDisk()
 		{
-			// An empty chunk has nothing to flush.
-			if(mWriteCache.CurrentPostion == 0)
-				return;
-
-			base.Position = mWriteCache.StartPosition;
-			base.Write(mWriteCache.byteArray, 0, mWriteCache.CurrentPostion);
+			// An empty chunk has nothing to write, but still restarts at the current logical
+			// position.
+			if(mWriteCache.CurrentPostion > 0)
+			{
+				base.Position = mWriteCache.StartPosition;
+				base.Write(mWriteCache.byteArray, 0, mWriteCache.CurrentPostion);
+				// The written bytes leave the read chunks' cached bytes stale, so they are refilled.
+				mReadCache.Length = 0;
+				mBackupReadCache.Length = 0;
+			}
 			// After flushing, the chunk restarts at the current logical position.
 			mWriteCache.StartPosition = mPosition;
 			mWriteCache.CurrentPostion = 0;
@@ -237,7 +254,7 @@ namespace Autodesk.Catalyst.Components.IO
 				long nSize = mReadCache.Size;
 				// Near end of file, suppressed mode reads only the remaining bytes, while
 				// unsuppressed mode shifts the window back so a full chunk ending at the file end
-				// is read.
+				// is read, starting no earlier than the file start.
 				if((mLength - startPosition) < nSize)
 				{
 					if(mSuppressCacheMode)
@@ -246,7 +263,7 @@ namespace Autodesk.Catalyst.Components.IO
 					}
 					else
 					{
-						startPosition = mLength - nSize;
+						startPosition = Math.Max(0, mLength - nSize);
 					}
 				}
 

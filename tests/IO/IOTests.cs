@@ -179,6 +179,53 @@ namespace Tests.IO
         }
 
         [Fact]
+        public void MemoryFileStreamReadsBackAndOverwritesWhatItWrote()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "mfs-" + Guid.NewGuid().ToString("N") + ".bin");
+            try
+            {
+                byte[] large = new byte[5000];
+                for (int i = 0; i < large.Length; i++)
+                {
+                    large[i] = (byte)(250 - i % 251);
+                }
+                using (MemoryFileStream stream = new MemoryFileStream(file, FileMode.Create, FileAccess.ReadWrite))
+                {
+                    stream.Write(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, 0, 8);
+                    Assert.Equal(8, stream.Length);
+                    stream.Position = 0;
+                    byte[] buffer = new byte[8];
+                    Assert.Equal(8, stream.Read(buffer, 0, 8));
+                    Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, buffer);
+
+                    // A large write over the bytes just read, then over a small write still pending.
+                    stream.Position = 0;
+                    stream.Write(large, 0, large.Length);
+                    stream.Position = 0;
+                    Assert.Equal(8, stream.Read(buffer, 0, 8));
+                    Assert.Equal(new ArraySegment<byte>(large, 0, 8), buffer);
+                    stream.Position = 0;
+                    stream.Write(new byte[] { 0xAA, 0xAA, 0xAA, 0xAA }, 0, 4);
+                    stream.Position = 0;
+                    stream.Write(large, 0, large.Length);
+                    stream.WriteByte(0xEE);
+                    Assert.Equal(5001, stream.Length);
+                    stream.Position = 5000;
+                    Assert.Equal(0xEE, stream.ReadByte());
+                    stream.SaveCacheToDisk();
+                }
+                byte[] saved = File.ReadAllBytes(file);
+                Assert.Equal(5001, saved.Length);
+                Assert.Equal(large, new ArraySegment<byte>(saved, 0, 5000));
+                Assert.Equal(0xEE, saved[5000]);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void MemoryFileStreamKeepsWritesInMemoryUntilSaved()
         {
             string file = Path.Combine(Path.GetTempPath(), "mfs-" + Guid.NewGuid().ToString("N") + ".bin");
@@ -237,6 +284,27 @@ namespace Tests.IO
                     Assert.Equal(new ArraySegment<byte>(data, 0, 50), new ArraySegment<byte>(buffer, 100, 50));
                     Assert.Equal(50, stream.Read(buffer, 0, 50));
                     Assert.Equal(new ArraySegment<byte>(data, 50, 50), new ArraySegment<byte>(buffer, 0, 50));
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void MemoryFileStreamReadsAFileShorterThanAChunkWithoutSuppressMode()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "mfs-" + Guid.NewGuid().ToString("N") + ".bin");
+            try
+            {
+                File.WriteAllBytes(file, new byte[] { 1, 0, 0, 0, 2, 0, 0, 0 });
+                using (MemoryFileStream stream = new MemoryFileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    stream.SuppressMode = false;
+                    Autodesk.Catalyst.Components.IO.BinaryReader reader = new Autodesk.Catalyst.Components.IO.BinaryReader(stream);
+                    Assert.Equal(1, reader.ReadInt32());
+                    Assert.Equal(2, reader.ReadInt32());
                 }
             }
             finally
