@@ -413,9 +413,9 @@ namespace Autodesk.Catalyst.Components.IO
 
 			//	Decode (if needed) and base class read.
 			//
-			SecureDecodedStream(count);
-			// Only count bytes are secured here although characters may take more than one byte
-			// each; a short decoded stream makes the base read return fewer characters.
+			SecureDecodedStream(4 * count);
+			// Four bytes per character are secured, the most any encoding takes for one character,
+			// so a character is not cut at the end of the decoded stream.
 			return base.Read(buffer, index, count);
 		}
 
@@ -628,9 +628,9 @@ namespace Autodesk.Catalyst.Components.IO
 
 			//	Decode (if needed) and base class read.
 			//
-			SecureDecodedStream(2 * count);
-			// Two bytes per character are secured, for example 10 characters need 20 decoded
-			// bytes.
+			SecureDecodedStream(4 * count);
+			// Four bytes per character are secured, the most any encoding takes for one character;
+			// for example 10 characters secure 40 decoded bytes.
 			return base.ReadChars(count);
 		}
 
@@ -1431,6 +1431,9 @@ namespace Autodesk.Catalyst.Components.IO
 
 		private void EndCodec()
 		{
+			// The rest of the layer is decoded, so its source stands after the layer's encoded
+			// bytes and the decoder is finished even after a partial read.
+			SecureDecodedStream(Int32.MaxValue);
 		}
 
 		#endregion Codec Methods

@@ -26,7 +26,8 @@ namespace Tests.IO
             public void DecoderInitialize() { }
             public CodecContext DecoderBegin() { return new CodecContext(); }
             public void Decode(CodecContext context) { Transform(context); }
-            public void DecoderFinish(CodecContext context) { }
+            public int Finished;
+            public void DecoderFinish(CodecContext context) { Finished++; }
             public void DecoderDeinitialize() { }
 
             private void Transform(CodecContext context)
@@ -139,6 +140,31 @@ namespace Tests.IO
         }
 
         [Fact]
+        public void ACodecLayerReadsMultiByteCharactersAtTheEndOfADecodedSlice()
+        {
+            MemoryStream stream = new MemoryStream();
+            Autodesk.Catalyst.Components.IO.BinaryWriter writer = new Autodesk.Catalyst.Components.IO.BinaryWriter(stream);
+            writer.PushCodec(new XorCodec(0x5A));
+            writer.Write(new byte[8187]);
+            writer.Write("\u65E5\u672C".ToCharArray());
+            writer.Write(new byte[8186]);
+            writer.Write("\u65E5\u672C".ToCharArray());
+            writer.PopCodec();
+            writer.Flush();
+
+            stream.Position = 0;
+            Autodesk.Catalyst.Components.IO.BinaryReader reader = new Autodesk.Catalyst.Components.IO.BinaryReader(stream);
+            reader.PushCodec(new XorCodec(0x5A), (int)stream.Length);
+            reader.Skip(8187);
+            Assert.Equal("\u65E5\u672C", new string(reader.ReadChars(2)));
+            reader.Skip(8186);
+            char[] chars = new char[2];
+            Assert.Equal(2, reader.Read(chars, 0, 2));
+            Assert.Equal("\u65E5\u672C", new string(chars));
+            reader.PopCodec();
+        }
+
+        [Fact]
         public void ACodecLayerReadsAStringPastItsFirstDecodedSlice()
         {
             MemoryStream stream = new MemoryStream();
@@ -176,6 +202,39 @@ namespace Tests.IO
             System.Threading.Tasks.Task<int> read = System.Threading.Tasks.Task.Run(() => reader.ReadInt32());
             Assert.True(read.Wait(10000));
             Assert.Equal(7, read.Result);
+        }
+
+        [Fact]
+        public void NestedCodecLayersPoppedAfterAPartialReadLeaveTheReaderAfterThem()
+        {
+            MemoryStream stream = new MemoryStream();
+            Autodesk.Catalyst.Components.IO.BinaryWriter writer = new Autodesk.Catalyst.Components.IO.BinaryWriter(stream);
+            writer.Write(1);
+            writer.PushCodec(new XorCodec(0x5A));
+            writer.PushCodec(new XorCodec(0x33));
+            writer.Write(2);
+            writer.Write(new byte[9000]);
+            writer.PopCodec();
+            writer.Write(3);
+            writer.Write(new byte[9000]);
+            writer.PopCodec();
+            writer.Write(4);
+            writer.Flush();
+
+            stream.Position = 0;
+            Autodesk.Catalyst.Components.IO.BinaryReader reader = new Autodesk.Catalyst.Components.IO.BinaryReader(stream);
+            XorCodec outer = new XorCodec(0x5A);
+            XorCodec inner = new XorCodec(0x33);
+            Assert.Equal(1, reader.ReadInt32());
+            reader.PushCodec(outer, 2 * 9004);
+            reader.PushCodec(inner, 9004);
+            Assert.Equal(2, reader.ReadInt32());
+            reader.PopCodec();
+            Assert.Equal(1, inner.Finished);
+            Assert.Equal(3, reader.ReadInt32());
+            reader.PopCodec();
+            Assert.Equal(1, outer.Finished);
+            Assert.Equal(4, reader.ReadInt32());
         }
 
         [Fact]
