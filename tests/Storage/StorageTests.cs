@@ -250,6 +250,18 @@ namespace Tests.Storage
         }
 
         [Fact]
+        public void LoadedHandleIsFoundInAHashedCollectionByAHandleToItsTarget()
+        {
+            StorageProvider storage = NewDocumentStorage();
+            Save(storage, mFile, Document(storage));
+
+            Part document = (Part)((IStorageProvider)Open(mFile, StorageContextFlags.Full)).LoadObject("Document");
+            Assert.True(document.Shared.HasHandle && document.Shared.HasTarget);
+            HashSet<StorageObjectHandle<Part>> keys = new HashSet<StorageObjectHandle<Part>> { document.Shared };
+            Assert.True(keys.Contains(new StorageObjectHandle<Part>(document.Shared.Target)));
+        }
+
+        [Fact]
         public void CloneCopiesPreparedObjectsAndSharesTheOthers()
         {
             StorageProvider storage = NewDocumentStorage();

@@ -425,19 +425,19 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 		}
 
 		/// <summary>
-		/// Hashes by id when there is one, otherwise by target. A handle that later gets an id will
-		/// hash differently than before.
+		/// Hashes by target when the handle holds one (without binding it), otherwise by id. A handle
+		/// that later gets its target will hash differently than before.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			if( HasHandle ) 
-			{
-				return (int)( Handle );
-			}
-			else if( HasTarget )
+			if( HasTarget )
 			{
 				T target = Target;
 				return target.GetHashCode();
+			}
+			else if( HasHandle ) 
+			{
+				return (int)( Handle );
 			}
 
 			return 0;
